@@ -1,0 +1,12 @@
+using DravaVik.Addin.View;
+using DravaVik.Addin.ViewModel;
+using Obledex.Laser.NcConfig.Data;
+using Obledex.Laser.NcConfig.SharpDevelop;
+
+namespace DravaVik.Addin
+{
+    public class DravaVikUseCasesTreeMenuItem : ConfigFeature<DravaVikUseCasesTreeView, DravaVikUseCasesTreeViewModel>
+    {
+        protected override string FeatureName => LaserNc.ResourceService.GetString("DravaVik.Addin.DravaVikUseCasesTree");
+    }
+}

@@ -1,0 +1,6 @@
+namespace netG
+{
+    public partial class SolidWoodNc
+    {
+    }
+}

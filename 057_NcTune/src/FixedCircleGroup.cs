@@ -1,0 +1,20 @@
+using System.Runtime.InteropServices;
+
+namespace NcTune
+{
+    /// <summary>
+    /// Pack 8 with three doubles and an int gives 32 bytes, the int padded by four; StudyCondition
+    /// nests this layout.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 8)]
+    public struct FixedCircleGroup
+    {
+        public double Radius;
+        public double MinSpeed;
+        public double MaxSpeed;
+        /// <summary>
+        /// Percentage as an int, not a fraction.
+        /// </summary>
+        public int OffsetPercent;
+    }
+}

@@ -1,0 +1,6 @@
+namespace netCore.MachinePoints
+{
+    public partial class SlotPos
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Xml.Serialization;
+using System.Windows.Forms;
+using netCore.Model;
+
+
+using netModel.Base;
+using netModel.Model;
+using System.Windows;
+
+
+namespace netCore.Model
+{
+    #region  全局机械工艺参数数据结构
+    [Serializable]
+    public partial class GlobalProcessParamUtil : GlobalPara
+    {
+    }
+    #endregion
+}

@@ -1,0 +1,24 @@
+using netCore.netMap;
+using netDxf;
+using netDxf.Entities;
+using netHole;
+using netHoleModel;
+using netModel;
+using netModel.Enum;
+using netModel.netAlgorithm;
+using netModel.netG;
+using netModel.netHole;
+using netModel.netHole.BasePanelHoleSlot;
+using netModel.netHole.CreatingEditingParam;
+using netModel.netHole.ParamHelper;
+using netToolLib;
+
+namespace netCore.ParamHelper
+{
+    /// <summary>
+    /// An empty class that holds no members.
+    /// </summary>
+    class ParamToHole
+    {
+    }
+}

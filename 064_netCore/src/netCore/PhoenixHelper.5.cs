@@ -1,0 +1,65 @@
+using netCore.CommonModule;
+using netCore.Model;
+using netG;
+
+namespace netCore
+{
+    public partial class PhoenixHelper
+    {
+		/// <summary>
+		/// Returns the work-offset object of the active channel. Order of rules: a channel default,
+		/// then the brush table forces G55, then door/wall machines with station change shown take
+		/// the code from station, quadrant and mirror flag.
+		/// </summary>
+		public static object GetCurrentWorkCoorForDoor(GlobalProcessParamUtil paramStation, bool isSymmetry = false)
+		{
+			dynamic currentChannel = PhoenixHelper.GetCurrentChannel(paramStation);
+			object result;
+			if (currentChannel.Name == "Ch1")
+			{
+				result = currentChannel.WorkCoor.G55;
+			}
+			else
+			{
+				result = currentChannel.WorkCoor.G54;
+			}
+			object result2 = result;
+			if (paramStation.DeviceTypeAll == DeviceTypeEnum.SgBrushMachineTable)
+			{
+				result2 = currentChannel.WorkCoor.G55;
+			}
+			else if (DeviceTypeHelper.IsDoorWallDevice(paramStation.DeviceTypeAll))
+			{
+				// With the check off, door/wall devices keep the channel default.
+				if (paramStation.ShowStationChangeCheck)
+				{
+					string input = CommonHelper.GetCodesCoorForDoor(paramStation.DoorWallStationType, paramStation.CoorQuadrant, isSymmetry, paramStation.CoorCodesLeftStation, paramStation.CoorCodesRightStation, paramStation.CoorCodesLeftStationSym, paramStation.CoorCodesRightStationSym);
+					// Any code other than G55–G59 (including null) falls to G54, overriding the
+					// channel default.
+					switch (input)
+					{
+					case "G55":
+						result2 = currentChannel.WorkCoor.G55;
+						break;
+					case "G56":
+						result2 = currentChannel.WorkCoor.G56;
+						break;
+					case "G57":
+						result2 = currentChannel.WorkCoor.G57;
+						break;
+					case "G58":
+						result2 = currentChannel.WorkCoor.G58;
+						break;
+					case "G59":
+						result2 = currentChannel.WorkCoor.G59;
+						break;
+					default:
+						result2 = currentChannel.WorkCoor.G54;
+						break;
+					}
+				}
+			}
+			return result2;
+		}
+	}
+}

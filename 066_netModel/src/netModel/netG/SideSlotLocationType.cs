@@ -1,0 +1,15 @@
+using netCommon;
+using netLib;
+
+namespace netModel.netG
+{
+    public enum SideSlotLocationType // 判断 这个侧面槽 在第一侧面的什么位置
+    {
+        /// <summary>
+        /// Only NormalEdge is given a value; the others follow as 1 and 2.
+        /// </summary>
+        NormalEdge = 0, // 在 板边
+        ProfiledEdge, // 在 异形边 
+        Inner // 在 板内
+    }
+}

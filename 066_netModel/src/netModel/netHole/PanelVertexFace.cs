@@ -1,0 +1,29 @@
+using System.Xml.Serialization;
+using netCommon;
+using netDxf.Ex;
+using netHoleLib;
+using netLib;
+using netLib.BLL.Algorithm;
+using netModel.netHole.EnumFlags;
+using Obledex.Phoenix.ERP.MTS.Common;
+using Obledex.Phoenix.ERP.MTS.Common.baseTables;
+
+namespace netModel.netHole
+{
+    //-------一些枚举类型-------
+
+    #region 柜旋后，板子顶点的对应关系
+
+
+    public enum PanelVertexFace
+    {
+        /// <summary>
+        /// Each name gives a corner as minimum (0) or maximum (1) along X, Y and Z; the value
+        /// follows binary order with X as the highest bit, e.g. X1Y0Z1 = 4 + 0 + 1 = 5.
+        /// </summary>
+        X0Y0Z0, X0Y0Z1, X0Y1Z0, X0Y1Z1,
+        X1Y0Z0, X1Y0Z1, X1Y1Z0, X1Y1Z1
+    }
+
+    #endregion
+}

@@ -1,0 +1,89 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using Obledex.Phoenix.Core.Contracts;
+using Obledex.Phoenix.Core.UIInteractor;
+using Obledex.Phoenix.DeviceManager;
+using Obledex.Phoenix.Drill;
+using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.Job;
+using Obledex.Phoenix.Json.Converter;
+using Obledex.Phoenix.LogService;
+using Obledex.Phoenix.MotionControl.Management;
+using Obledex.Phoenix.RS274_NGC;
+using Obledex.Phoenix.RS274_NGC2;
+using Obledex.Phoenix.RS274_NGC2.Interpreter;
+using Obledex.Phoenix.UI.Interactions.Scripts;
+using Obledex.Phoenix.Wood.UI;
+
+namespace PhoenixWood.Project
+{
+    /// <summary>
+    /// 用于Entity
+    /// </summary>
+    public class KeyEntity : EntityBase
+    {
+        /// <summary>
+        /// Names of all entries in the ScriptCommands Lua table. They are filled once per process,
+        /// before the first KeyEntity is created.
+        /// </summary>
+        private static readonly List<string> fnames;
+        private string name = string.Empty;
+
+        public KeyEntity(string fname, string inport = "", string outportled = "") : base(fname, inport, outportled)
+        {
+        }
+
+        static KeyEntity()
+        {
+            fnames = new List<string>();
+            // If ScriptCommands.lua is missing, the list stays empty and every KeyEntity gets a
+            // null command table.
+            string fileFPath = Runtime.Instance.Setting.UIDir + "ScriptCommands.lua";
+            if (File.Exists(fileFPath))
+            {
+                Lua.DoFile(fileFPath);
+                foreach (object key in ((Dictionary<object, object>)Lua.GetTableItemsByPath("ScriptCommands")).Keys)
+                    KeyEntity.fnames.Add((string)key);
+            }
+        }
+
+        /// <summary>
+        /// The base constructor assigns Name through this override, so the command table is already
+        /// bound when construction finishes.
+        /// </summary>
+        public override string Name
+        {
+            set
+            {
+                name = value;
+                if (fnames.Count <= 0 || string.IsNullOrEmpty(value))
+                {
+                    cmdTable = null;
+                }
+                else
+                {
+                    // Only names present in ScriptCommands get a table. Any other name leaves the
+                    // entity empty.
+                    if (fnames.Find((string p) => p == value) == null)
+                    {
+                        cmdTable = null;
+                    }
+                    else
+                    {
+                        cmdTable = Lua["ScriptCommands." + name];
+                    }
+                }
+            }
+            get
+            {
+                return this.name;
+            }
+        }
+    }
+}
