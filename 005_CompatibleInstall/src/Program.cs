@@ -198,7 +198,8 @@ namespace CompatibleInstall
                 LogWriter.WriteLine(string.Format("{0}\t {1}路径不存在，退出ParamView.xml兼容性处理！", DateTime.Now.ToString(), tempPath));
                 return;
             }
-            UpgradedFileInformation ParamViewInfo = new PatamViewUpgrade(tempPath, Path.Combine(NcConfigPath, @"Data/Parameter/ParamView.xml"));
+            // Typed as PatamViewUpgrade: its OldDefaultConfigDic and OEMConfigFilePath hide the base ones.
+            PatamViewUpgrade ParamViewInfo = new PatamViewUpgrade(tempPath, Path.Combine(NcConfigPath, @"Data/Parameter/ParamView.xml"));
             // Without the old default ParamView there is nothing to diff against, so the step ends
             // without a completion log line.
             if( ParamViewInfo.OldDefaultConfigDic == null)

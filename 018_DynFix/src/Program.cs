@@ -61,7 +61,7 @@ namespace DynFix
         {
             try
             {
-                SQLiteConnection conn = new SQLiteConnection("Data Source=D:\\Obledex\\NcStudio\\ActiveConfig\\ncstudio.dyn");
+                SQLiteConnection conn = new SQLiteConnection("Data Source=" + (Environment.GetEnvironmentVariable("DYNFIX_DB") ?? "D:\\Obledex\\NcStudio\\ActiveConfig\\ncstudio.dyn"));
                 conn.Open();
                 return conn;
             }

@@ -154,12 +154,12 @@ namespace netLog
                                 for (int i = 0; i < logList.Count; i++)
                                 {
                                     LogItem logItem = (LogItem)logList[i];
-                                    sql_cmd.Parameters.AddWithValue("@flag", SqliteEscape(logItem.Flag));
-                                    sql_cmd.Parameters.AddWithValue("@type", SqliteEscape(logItem.Type.ToString()));
-                                    sql_cmd.Parameters.AddWithValue("@stateid", SqliteEscape(logItem.StateId));
-                                    sql_cmd.Parameters.AddWithValue("@source", SqliteEscape(logItem.Source));
-                                    sql_cmd.Parameters.AddWithValue("@text", SqliteEscape(logItem.Text));
-                                    sql_cmd.Parameters.AddWithValue("@createtime", SqliteEscape(logItem.CreateTime));
+                                    sql_cmd.Parameters.AddWithValue("@flag", logItem.Flag);
+                                    sql_cmd.Parameters.AddWithValue("@type", logItem.Type.ToString());
+                                    sql_cmd.Parameters.AddWithValue("@stateid", logItem.StateId);
+                                    sql_cmd.Parameters.AddWithValue("@source", logItem.Source);
+                                    sql_cmd.Parameters.AddWithValue("@text", logItem.Text);
+                                    sql_cmd.Parameters.AddWithValue("@createtime", logItem.CreateTime);
                                     sql_cmd.ExecuteNonQuery();
                                 }
                             }
@@ -295,12 +295,12 @@ namespace netLog
                                 sqlCmd.CommandText = "insert into Log(ID, Flag, Type, StateId, Source, Text, CreateTime) values(NULL, @flag, @type, @stateid, @source, @text, @createtime);";
                                 foreach (DataRow dataRow in dataTable.Rows)
                                 {
-                                    sqlCmd.Parameters.AddWithValue("@flag", SqliteEscape(dataRow["Flag"].ToString()));
-                                    sqlCmd.Parameters.AddWithValue("@type", SqliteEscape(dataRow["Type"].ToString()));
-                                    sqlCmd.Parameters.AddWithValue("@stateid", SqliteEscape(dataRow["StateId"].ToString()));
-                                    sqlCmd.Parameters.AddWithValue("@source", SqliteEscape(dataRow["Source"].ToString()));
-                                    sqlCmd.Parameters.AddWithValue("@text", SqliteEscape(dataRow["Text"].ToString()));
-                                    sqlCmd.Parameters.AddWithValue("@createtime", SqliteEscape((SqliteEscape(DateTime.Parse(dataRow["CreateTime"].ToString()).ToString("yyyy-MM-dd HH:mm:ss")))));
+                                    sqlCmd.Parameters.AddWithValue("@flag", dataRow["Flag"].ToString());
+                                    sqlCmd.Parameters.AddWithValue("@type", dataRow["Type"].ToString());
+                                    sqlCmd.Parameters.AddWithValue("@stateid", dataRow["StateId"].ToString());
+                                    sqlCmd.Parameters.AddWithValue("@source", dataRow["Source"].ToString());
+                                    sqlCmd.Parameters.AddWithValue("@text", dataRow["Text"].ToString());
+                                    sqlCmd.Parameters.AddWithValue("@createtime", (DateTime.Parse(dataRow["CreateTime"].ToString()).ToString("yyyy-MM-dd HH:mm:ss")));
                                     sqlCmd.ExecuteNonQuery();
                                 }
                             }
@@ -378,12 +378,12 @@ namespace netLog
                 backupCmd.CommandText = "insert into Log(ID, Flag, Type, StateId, Source, Text, CreateTime) values(NULL, @flag, @type, @stateid, @source, @text, @createtime);";
                 foreach (DataRow dataRow in dataTable.Rows)
                 {
-                    backupCmd.Parameters.AddWithValue("@flag", SqliteEscape(dataRow["Flag"].ToString()));
-                    backupCmd.Parameters.AddWithValue("@type", SqliteEscape(dataRow["Type"].ToString()));
-                    backupCmd.Parameters.AddWithValue("@stateid", SqliteEscape(dataRow["StateId"].ToString()));
-                    backupCmd.Parameters.AddWithValue("@source", SqliteEscape(dataRow["Source"].ToString()));
-                    backupCmd.Parameters.AddWithValue("@text", SqliteEscape(dataRow["Text"].ToString()));
-                    backupCmd.Parameters.AddWithValue("@createtime", SqliteEscape(DateTime.Parse(dataRow["CreateTime"].ToString()).ToString("yyyy-MM-dd HH:mm:ss")));
+                    backupCmd.Parameters.AddWithValue("@flag", dataRow["Flag"].ToString());
+                    backupCmd.Parameters.AddWithValue("@type", dataRow["Type"].ToString());
+                    backupCmd.Parameters.AddWithValue("@stateid", dataRow["StateId"].ToString());
+                    backupCmd.Parameters.AddWithValue("@source", dataRow["Source"].ToString());
+                    backupCmd.Parameters.AddWithValue("@text", dataRow["Text"].ToString());
+                    backupCmd.Parameters.AddWithValue("@createtime", DateTime.Parse(dataRow["CreateTime"].ToString()).ToString("yyyy-MM-dd HH:mm:ss"));
                     backupCmd.ExecuteNonQuery();
                 }
                 deal.Commit();

@@ -5,7 +5,7 @@ using System.IO.Compression;
 namespace MultiConfigInstall {
     class MultiConfigInstall {
         public MultiConfigInstall() { }
-        private static readonly string localNcStudio = "C:/Program Files/Obledex/NcStudio/";
+        private static readonly string localNcStudio = Environment.GetEnvironmentVariable("NCSTUDIO_DIR") ?? "C:/Program Files/Obledex/NcStudio/";
 
         /// <summary>
         /// 安装多配置

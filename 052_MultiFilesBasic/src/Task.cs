@@ -612,7 +612,7 @@ namespace MultiFilesBasic
             // Files is the source of a WPF collection view, which by default accepts changes only
             // on the dispatcher thread. Invoke runs synchronously, so the loop below sees the
             // shortened list.
-            Application.Current.Dispatcher.Invoke(new Action(() =>
+            UiDispatcher.Invoke(new Action(() =>
             {
                 this.Files.RemoveAt(currentIndex);
             }));
@@ -649,7 +649,7 @@ namespace MultiFilesBasic
             // The position comes from the stored Index, not a search, so Index must be current.
             int currentIndex = list[0].Index - 1;
 
-            Application.Current.Dispatcher.Invoke(new Action(() =>
+            UiDispatcher.Invoke(new Action(() =>
             {
                 this.Files.Remove(list[0]);
             }));
@@ -737,7 +737,7 @@ namespace MultiFilesBasic
             // always returns true.
             Log.Inner(string.Format("多任务,文件列表排序,SortFiles：SortType={0}, negativeFlag={1}, positiveFlag={2}, flagPlace={3}", sortType, negativeFlag, positiveFlag, flagPlace), null);
 
-            Application.Current.Dispatcher.Invoke(new Action(() =>
+            UiDispatcher.Invoke(new Action(() =>
             {
                 switch (sortType)
                 {
@@ -967,7 +967,7 @@ namespace MultiFilesBasic
                 {
                     return;
                 }
-                Application.Current.Dispatcher.Invoke(new Action(DoDeleteAllFiles));
+                UiDispatcher.Invoke(new Action(DoDeleteAllFiles));
 
                 // 删除所有刀路后，更新当前刀路为-1
                 CurProcessIndex = -1;
@@ -990,7 +990,7 @@ namespace MultiFilesBasic
                 {
                     return;
                 }
-                Application.Current.Dispatcher.Invoke(new Action(() => { DoDeleteAllFilesByArea(value); }));
+                UiDispatcher.Invoke(new Action(() => { DoDeleteAllFilesByArea(value); }));
 
                 // 删除所有刀路后，更新当前刀路为-1
                 CurProcessIndex = -1;
@@ -1751,7 +1751,7 @@ namespace MultiFilesBasic
                     PTPFixPlacement = LastPTPFixPlacement;
                     return;
                 }
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                UiDispatcher.Invoke(new Action(() =>
                 {
                     InsertSingleFile(Files.Count, value);
                 }));
@@ -1780,7 +1780,7 @@ namespace MultiFilesBasic
                     Log.Warning(System.IO.Path.GetFileName(value) + Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.CannotAddRepeatedFile", "是重复的刀路文件，不可添加。"), Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.PromptMessage", "提示信息"));
                     return;
                 }
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                UiDispatcher.Invoke(new Action(() =>
                 {
                     // The file goes to Files position CurIndex + 1, just below the selection in an
                     // unfiltered view. With nothing selected (-1) it goes to position 0.
@@ -1827,7 +1827,7 @@ namespace MultiFilesBasic
                     Log.Warning(System.IO.Path.GetFileName(value) + Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.CannotAddRepeatedFile", "是重复的刀路文件，不可添加。"), Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.PromptMessage", "提示信息"));
                     return;
                 }
-                Application.Current.Dispatcher.Invoke(new Action(() =>
+                UiDispatcher.Invoke(new Action(() =>
                 {
                     // Files.Count + 1 is past the end, so the file is appended and tagged station
                     // 2.
@@ -2328,7 +2328,7 @@ namespace MultiFilesBasic
                     var xmlFiles = Directory.GetFiles(path, "*.xml", SearchOption.TopDirectoryOnly);
                     if (xmlFiles.Count() > 0)
                     {
-                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        UiDispatcher.Invoke(new Action(() =>
                         {
                             AddFilesByListXml(xmlFiles);
                         }));

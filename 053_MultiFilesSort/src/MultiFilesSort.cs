@@ -214,7 +214,7 @@ namespace MultiFilesSort
                 return a.fileItem.Name.CompareTo(b.fileItem.Name);
             });
             // 合并，先从正面列表的顺序开始
-            Application.Current.Dispatcher.Invoke(new Action(delegate
+            UiDispatcher.Invoke(new Action(delegate
             {
                 int ii = 0;
                 int jj = 0;
@@ -370,7 +370,7 @@ namespace MultiFilesSort
                 }
             }
             // 最后合并文件
-            Application.Current.Dispatcher.Invoke(new Action(delegate
+            UiDispatcher.Invoke(new Action(delegate
             {
                 int m = 0;
                 int jj = 0;
@@ -426,7 +426,7 @@ namespace MultiFilesSort
             }
             int delta = firstListFiles.Count - secondListFiles.Count;
             int minCount = Math.Min(firstListFiles.Count, secondListFiles.Count);
-            Application.Current.Dispatcher.Invoke(new Action(delegate
+            UiDispatcher.Invoke(new Action(delegate
             {
                 for (int ii = 0; ii < minCount; ii++)
                 {
@@ -461,12 +461,13 @@ namespace MultiFilesSort
             if (task == null) return;
             List<FileItem> area1Files = new List<FileItem>();
             List<FileItem> area2Files = new List<FileItem>();
+            List<FileItem> otherFiles = new List<FileItem>();
             foreach(FileItem fi in task.Files)
             {
-                // Files whose AreaNumber is neither 1 nor 2 are not put back into the rebuilt
-                // order.
+                // Files whose AreaNumber is neither 1 nor 2 go after the interleaved ones.
                 if (fi.AreaNumber == 1) area1Files.Add(fi);
                 else if (fi.AreaNumber == 2) area2Files.Add(fi);
+                else otherFiles.Add(fi);
             }
             // 合并文件
             int ii = 0;
@@ -487,6 +488,12 @@ namespace MultiFilesSort
                     task.Files[ii] = area2Files[kk];
                     task.Files[ii].Index = ii + 1;
                     kk++;
+                    ii++;
+                }
+                if (jj >= area1Files.Count && kk >= area2Files.Count && ii < task.Files.Count)
+                {
+                    task.Files[ii] = otherFiles[ii - jj - kk];
+                    task.Files[ii].Index = ii + 1;
                     ii++;
                 }
             }

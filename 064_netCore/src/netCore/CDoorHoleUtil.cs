@@ -5,6 +5,7 @@ using netToolLib;
 using netModel.Param;
 using netModel.netG;
 using netG;
+using Tips = netModel.Tips;
 
 namespace netCore
 {

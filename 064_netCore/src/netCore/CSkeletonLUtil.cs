@@ -9,6 +9,7 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Tips = netModel.Tips;
 
 namespace netCore
 {

@@ -18,10 +18,10 @@ using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
 using Phoenix = Obledex.Phoenix.LogService.Log;
 using netDxf;
-using Obledex.Phoenix.Log;
 using netModel.Enum;
 using netModel.netHole;
 using System.Text.RegularExpressions;
+using EnumFlags = netModel.netHole.EnumFlags;
 namespace netCore
 {
     /// <summary>

@@ -6,7 +6,6 @@ using netMapModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using netCore.Tools;
 using netCore.ParamHelper;
 
 namespace netCore

@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using netCore.Zmachine;
 using netModel.Model;
-using netModel.Snippets;
 using netG;
-using netModel.Business;
 using netCore.Model;
 using DrillService;
 

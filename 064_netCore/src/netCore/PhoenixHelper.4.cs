@@ -3,7 +3,7 @@ using Obledex.Phoenix.Framework;
 
 namespace netCore
 {
-    public class PhoenixHelper
+    public partial class PhoenixHelper
     {
         /// <summary>
         /// 使用苏州方式钻孔两端木榫

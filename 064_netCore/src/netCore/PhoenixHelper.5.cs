@@ -1,4 +1,3 @@
-using netCore.CommonModule;
 using netCore.Model;
 using netG;
 

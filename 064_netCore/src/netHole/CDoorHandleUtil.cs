@@ -11,7 +11,6 @@ using netModel.netHole;
 using netModel.Param;
 using netModel.netG;
 using netToolLib;
-using netModel.Models;
 using Obledex.Phoenix.Localization;
 using Tips = netModel.Tips;
 

@@ -4,17 +4,10 @@ using System.Xml.Serialization;
 using netDxf;
 using netHoleModel;
 using netModel;
-using netModel.Util;
 using netHole;
 using netToolLib;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Localization;
-using netHole.CAM;
-using netHole.Drill;
-using netHole.Group;
-using netHole.Model;
-using netModel.Area;
-using netModel.Common;
 
 namespace netHole
 {

@@ -3,22 +3,14 @@ using System.Collections.Generic;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Tables;
-using netDxf.Header;
-using netHoleModel.Element;
 using netHoleModel;
-using netHoleModel.CreateAssist;
 using netToolLib;
-using netMap.Map;
 using netMap;
-using netHoleLib.Hole.Base;
 using netHole;
-using netHoleLock.Element;
-using netHoleCam.CreateAssist;
 using netCore;
 using netCore.netMap;
-using netCore.Create;
-using netHoleLib;
-using netHoleModel.Function;
+using netModel.netHole;
+using ParamHelper = netCore.ParamHelper;
 
 namespace netHole
 {

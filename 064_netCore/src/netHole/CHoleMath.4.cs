@@ -10,13 +10,11 @@ using netCore.ParamHelper;
 using netToolLib;
 using DoorToolManagement;
 using netModel.netG;
-using netModel.netSoftSetting;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.CreatingEditingParam;
 using netModel.Enum;
 using netEnum = netModel.Enum;
-using static netModel.netG.CUnFace;
 using Obledex.Phoenix.Localization;
 
 namespace netHole

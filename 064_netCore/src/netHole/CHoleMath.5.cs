@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using netModel.Enum;
 using netDxf;
+using netModel.netHole;
 namespace netHole
 {
     public partial class CHoleMath

@@ -3,11 +3,10 @@ using netHole;
 using netDxf;
 using netHoleModel;
 using System.Windows.Forms;
-using netHoleControlLib;
 using netCore;
 using netCore.ParamHelper;
 using netToolLib;
-using CboModule;
+using netModel.netUiData;
 namespace netHole
 {
     public partial class CHoleMath

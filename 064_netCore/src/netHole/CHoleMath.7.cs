@@ -5,6 +5,7 @@ using netHoleModel;
 using netToolLib;
 using System;
 using System.Collections.Generic;
+using netModel.netHole;
 
 namespace netHole
 {

@@ -5,12 +5,12 @@ using netDxf;
 using netHoleModel;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.CreatingEditingParam;
-using netModelRender;
 using netToolLib;
-using netG = netModel.netG;
+using netModel.netHole;
 
 namespace netHole
 {
+    using netG = netModel.netG;
     public partial class CHoleMath
     {
         /// <summary>

@@ -7,11 +7,9 @@ using netModel;
 using netModel.Enum;
 using netModel.netHole;
 using netToolLib;
-using ParameterDataGeneralLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WinFormTestProj;
 
 namespace netHole
 {

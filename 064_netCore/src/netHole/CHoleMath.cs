@@ -6,6 +6,7 @@ using netHole;
 using netHoleModel;
 using netMap;
 using netToolLib;
+using netModel.netHole;
 
 namespace netHole
 {

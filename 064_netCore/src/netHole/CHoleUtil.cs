@@ -15,6 +15,8 @@ using netCore;
 using netCore.netMap;
 using netCore.Model;
 using netCore.Util;
+using netModel.netHole;
+using MapGObj = netCore.MapGObj;
 
 namespace netHole
 {

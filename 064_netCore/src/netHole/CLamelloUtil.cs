@@ -5,7 +5,6 @@ using netCore.Util;
 using netG;
 using netHoleModel;
 using netModel;
-using netModel.Enums;
 using netModel.netG;
 using netModel.Param;
 using netModel.Tips;

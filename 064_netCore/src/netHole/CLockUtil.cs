@@ -10,6 +10,7 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MapGObj = netCore.MapGObj;
 
 namespace netHole
 {

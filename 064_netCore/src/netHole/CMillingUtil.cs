@@ -4,7 +4,6 @@ using netCore;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using cfg = netCore.CSettings;
 using Utils = netCore.ObjectHelper;
 using colls = System.Collections;
 

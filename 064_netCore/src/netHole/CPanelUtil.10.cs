@@ -1,23 +1,16 @@
 using Clipper2Lib;
 using netCore;
-using netHole.Clipper2;
-using netModel.Dxf;
 using netModel.Enum;
 using netModel.netG;
 using netModel.netHole;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Obledex.Phoenix.Framework.Platforms.WinForm;
 using Obledex.Phoenix.Localization;
-using static netModel.IConst;
-using netCore.Tool;
 using netCore.ParamHelper;
 using netModel.netHole.BasePanelHoleSlot;
-using static netModel.DxfDefine;
 using netDxf;
-using netCore.CodeEditor.Highlighter;
-using ToolParaManagement.Database;
+using ParamHelper = netCore.ParamHelper;
 
 namespace netHole
 {

@@ -6,7 +6,6 @@ using netModel.Attachment;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.EnumFlags;
-using Obledex.Phoenix.Log;
 using netModel.netG;
 
 namespace netHole

@@ -1,8 +1,6 @@
 using netCore;
 using netCore.Model;
 using netCore.ParamHelper;
-using netCore.ParamHelper.HoleParamMgr;
-using netCore.ToolHelper;
 using netDxf;
 using netDxf.Entities;
 using netHoleModel;
@@ -12,14 +10,7 @@ using netModel.netG;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netMilling;
-using netModel.netMilling.Enum;
-using netModel.netMilling.MachineParam;
-using netModel.netMilling.StandardParam;
-using netModel.ParametersGroup;
-using netModel.TechData;
 using netToolLib;
-using RtcpNetFrameWorkWrapper.Card.RTC6;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
@@ -28,9 +19,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using netCore.netMap;
-using netCore.Service;
-using netModel.netDrill;
-using netModel.netDrill.MachineParam;
+using netModel.netUiData;
 
 namespace netHole
 {

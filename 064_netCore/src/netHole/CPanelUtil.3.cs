@@ -16,7 +16,7 @@ namespace netHole
     /// Static helpers that decide whether a whole panel can be produced with the current machine
     /// setup.
     /// </summary>
-    public static class CPanelUtil
+    public static partial class CPanelUtil
     {
         ///<summary>
         ///<para>Description:判断面板是否可加工</para>

@@ -11,7 +11,7 @@ using System.Collections.Concurrent;
 using netToolLib;
 using Obledex.Phoenix.Framework;
 using Clipper2Lib;
-using Obledex.Phoenix.Log;
+using netModel.netHole;
 
 namespace netHole
 {

@@ -7,10 +7,9 @@ using netToolLib;
 using netModel.netG;
 using netDxf.Entities;
 using netHoleModel;
-using HoleModel;
 using Clipper2Lib;
-using netModel.netHole.ShapeParam;
 using netModel;
+using netModel.netUiData;
 
 namespace netHole
 {

@@ -8,6 +8,7 @@ using netDxf.Tables;
 using netCore.Model;
 using netHoleModel;
 using netToolLib;
+using netModel.netUiData;
 
 namespace netHole
 {

@@ -1,21 +1,16 @@
 using System.Collections.Generic;
-using MillingData;
 using netDxf;
 using netDxf.Entities;
 using netHoleModel;
-using netHoleModel.Cabinet;
 using netModel;
 using netModel.Enum;
 using netModel.netG;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.EnumFlags;
-using netModel.ToolPara;
 using netToolLib;
 using netCore;
 using netCore.Model;
-using netCore.HolesHelper.切杠工艺;
-using netToolLib.ToolPara;
 using HolesHelper = netCore.HolesHelper;
 
 namespace netHole

@@ -7,8 +7,10 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static netModel.netG;
+using netModel.netG;
+using netModel.netHole;
 using BaseCamObjType = netModel.netG.CamObjectType;
+using HolesHelper = netCore.HolesHelper;
 
 namespace netHole
 {

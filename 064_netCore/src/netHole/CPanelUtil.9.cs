@@ -6,7 +6,6 @@ using netModel;
 using netToolLib;
 using netCore.Model;
 using netCore;
-using netModel.TempMode;
 using netModel.netG;
 
 

@@ -2,23 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using netModel.netG;
-using netGeometry;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
-using netCore.Common;
 using netToolLib;
 using netModel.Model;
-using netModel.UCModel;
 using netHoleModel;
 using netCore.ParamHelper;
 using netModel.Enum;
 using netCore.Model;
-using netModel.Model.Workpiece;
-using netModel.Model.WorkpieceMaterial;
 using System.Xml.Serialization;
-using netModel.Model.Sign;
-using netCore.Board_G2.Process.G2CPanelDoorBoardCreatorHelper;
-using netCore.Saw.Process.Door.DoorDivide;
 
 namespace netHole
 {

@@ -8,7 +8,6 @@ using netToolLib;
 using netModel;
 using netModel.Param;
 using netModel.netG;
-using netModel.Models;
 using Obledex.Phoenix.Localization;
 using Tips = netModel.Tips;
 

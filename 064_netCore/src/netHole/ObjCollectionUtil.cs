@@ -3,16 +3,15 @@ using netCore.HolesHelper;
 using netCore.Model;
 using netHoleModel;
 using netModel;
-using netModel.Context;
 using netModel.Enum;
 using netModel.netG;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.Param;
 using netToolLib;
-using netToolLib.ToolMillingHandle;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using netModel.netHole;
 
 namespace netHole
 {

@@ -1,17 +1,16 @@
 using netCore;
-using netCore.Constant;
 using netCore.Model;
 using netCore.Util;
 using netG;
 using netModel;
 using netModel.netG;
 using netModel.Param;
-using netModel.Param.Camm;
 using netModel.Tips;
 using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MapGObj = netCore.MapGObj;
 
 namespace netHole
 {

@@ -10,7 +10,7 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Obledex.Phoenix.Log;
+using MapGObj = netCore.MapGObj;
 
 namespace netHole
 {

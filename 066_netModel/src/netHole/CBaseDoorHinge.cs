@@ -1,3 +1,4 @@
+using netModel.netHole;
 namespace netHole
 {
     using netModel.Enum;

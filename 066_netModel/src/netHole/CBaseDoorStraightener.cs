@@ -4,6 +4,7 @@ using System.Linq;
 using netModel.netG;
 using Obledex.Phoenix.Localization;
 using netDxf;
+using netModel.netHole;
 
 namespace netHole
 {

@@ -14,6 +14,7 @@ using System;
 
 
 using Obledex.Phoenix.Localization;
+using netModel.netUiData;
 
 
 

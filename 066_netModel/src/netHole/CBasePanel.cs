@@ -9,6 +9,8 @@ using netModel.Attachment;
 
 using Obledex.Phoenix.Localization;
 using netToolLib;
+using netModel.netHole;
+using netModel.netBmp;
 
 namespace netHole
 {

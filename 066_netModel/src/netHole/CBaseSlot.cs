@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using netHole;
 using netDxf;
 using Obledex.Phoenix.Localization;
+using netModel.netHole;
 
 namespace netHole
 {

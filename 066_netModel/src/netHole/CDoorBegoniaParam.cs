@@ -1,4 +1,6 @@
 using System;
+using netModel.netUiData;
+using netModel.netHole;
 
 namespace netHole
 {

@@ -10,6 +10,7 @@ using netToolLib;
 using Obledex.Phoenix.Localization;
 using netModel.netG;
 using netHoleModel;
+using netModel.netHole;
 
 namespace netHole
 {

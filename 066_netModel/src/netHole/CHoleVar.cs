@@ -1,16 +1,12 @@
 using netHole;
 using netModel.Enum;
-using netModel.netDrill2;
-using netModel.netFunc;
 using netModel.netHole;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netHole.DrawHoleParam;
-using netModel.Utils;
-using netModel.W_Event;
 using netToolLib;
 using System.Collections.Generic;
 using Obledex.Phoenix.Localization;
-using static netModel.netHole.EnumFlags;
+using netModel.netHole.EnumFlags;
+using netModel.netUiData;
 
 namespace netHole
 {

@@ -6,7 +6,6 @@ using netModel.netHole.EnumFlags;
 using netModel.Enum;
 using netModel.Attachment;
 using netModel.netG;
-using DrillService.Service.HoleProcessing;
 
 namespace netHole
 {

@@ -1,6 +1,4 @@
 using netModel.netG;
-using netModel.netG.netParamModel;
-using netModel.netRouter;
 
 namespace netHole
 {

@@ -2,6 +2,7 @@ using System;
 using netMapModel;
 using netDxf;
 using System.Collections.Generic;
+using MapEnum = netMapModel.MapEnum;
 
 namespace netMap
 {

@@ -1,6 +1,7 @@
 using System;
 using netMapModel;
 using netDxf;
+using MapEnum = netMapModel.MapEnum;
 
 namespace netMap
 {

@@ -1,5 +1,6 @@
 using System;
 using netMapModel;
+using MapEnum = netMapModel.MapEnum;
 
 namespace netMap
 {

@@ -4,6 +4,7 @@ using netDxf;
 using netToolLib;
 using netHoleModel;
 using System.Collections.Specialized;
+using MapEnum = netMapModel.MapEnum;
 
 namespace netMap
 {

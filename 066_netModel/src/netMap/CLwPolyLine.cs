@@ -5,6 +5,7 @@ using netMapModel;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Tables;
+using MapEnum = netMapModel.MapEnum;
 
 
 namespace netMap

@@ -6,16 +6,12 @@ using netDxf.Entities;
 using netDxf.Collections;
 using netDxf;
 using netDxf.Objects;
-using netCommon;
-using netLib;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Security;
-using ObledexLocalization;
 using System.Security.Cryptography;
 using System.Xml.Linq;
 using netModel.netHole.EnumFlags;
-using System.Windows.Forms;
 
 namespace netModel
 {

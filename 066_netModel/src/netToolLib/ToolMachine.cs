@@ -1,4 +1,3 @@
-using netCommon;
 
 namespace netToolLib
 {

@@ -10,6 +10,7 @@ using Obledex.Phoenix.Localization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using netModel.netHole;
 namespace netCore.Attachment
 {
     /// <summary>

@@ -2,7 +2,6 @@ using NceCrcHelper;
 using netDxf;
 using netDxf.Entities;
 using netModel.Attachment;
-using netModel.Models;
 using netCore.netMap;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using netModel.AxisTripLimit.Enum;
 using netModel.netG;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.Param;

@@ -10,9 +10,7 @@ using netG;
 using netModel.netG;
 using netModel.netHole;
 using netModel.Param;
-using netToolLib.Param;
 
-using ToolParaManagement.Param;
 
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.Enum;

@@ -3,10 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using netCore.Config;
 using netCore.Util;
 using netModel;
-using netModel.Configs;
 using netModel.netG;
 using netModel.Param;
 using netToolLib;

@@ -6,8 +6,6 @@ using netModel.Enum;
 using netToolLib;
 using System.Collections.Generic;
 using System.Linq;
-using netModel.AxisTripLimit;
-using netModel.AxisTripLimit.Enum;
 
 namespace netCore.HolesHelper
 {

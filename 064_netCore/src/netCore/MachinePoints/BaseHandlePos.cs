@@ -1,4 +1,3 @@
-using netCore.MachinePoints.Device;
 using NceCrcHelper;
 using netCore.Util;
 using netDxf;
@@ -21,6 +20,7 @@ using netCore.ParamHelper;
 using netCore.Model;
 using crc_t = NceCrcHelper.NceCrcApi.crc_t;
 using insert_t = NceCrcHelper.NceCrcApi.insert_t;
+using EnumFlags = netModel.netHole.EnumFlags;
 namespace netCore.MachinePoints
 {
   public abstract class BaseHandlePos

@@ -7,7 +7,6 @@ using netModel.Attachment;
 using netModel.Enum;
 using System.Collections.Generic;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.Log;
 
 #endregion
 

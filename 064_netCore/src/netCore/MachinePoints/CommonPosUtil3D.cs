@@ -3,7 +3,6 @@ using netDxf.Entities;
 using netG;
 using netModel.Attachment;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netPlate.processPoint;
 using netToolLib;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using netModel;
 using netModel.Attachment;
 using netModel.Enum;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netPlate.processPoint;
 using netToolLib;
 using System;
 using System.Collections.Generic;

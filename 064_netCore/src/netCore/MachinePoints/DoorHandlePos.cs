@@ -8,17 +8,11 @@ using netHole;
 using netModel;
 using netModel.Attachment;
 using netModel.Enum;
-using netModel.SysFrame;
-using netModel.SysOptimiztion;
-using netModel.TransZones;
-using netModel.Util.GeoLib;
 using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static netCore.Util.GeometryHelper;
-using static netToolLib.AttachToolHelper;
-using static netToolLib.ToolHelper;
+using netModel.netHole;
 
 namespace netCore.MachinePoints
 {

@@ -3,7 +3,6 @@ using netDxf;
 using netDxf.Entities;
 using netCore.MachinePoints;
 using netCore.netMap;
-using netCore.Param;
 using netCore.ParamHelper;
 using netCore.Model;
 using netDxf.Collections;
@@ -15,7 +14,7 @@ using Obledex.Phoenix.Localization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using netCore.LotProcessAttachment;
+using CAM_INSERTTYPE = NceCrcHelper.NceCrcApi.insert_t;
 
 
 

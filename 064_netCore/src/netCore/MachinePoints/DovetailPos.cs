@@ -7,7 +7,6 @@ using netG;
 using netCore.Model;
 using netCore.ParamHelper;
 using netModel.Enum;
-using netModel.CornerMortises;
 using netModel.netHole.BasePanelHoleSlot;
 using netCore.RotatePanel;
 using netModel.netHole.CreatingEditingParam;

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Obledex.Phoenix.Localization;
 using netToolLib;
+using EnumFlags = netModel.netHole.EnumFlags;
 
 namespace netCore.MachinePoints
 {

@@ -12,11 +12,11 @@ using netModel.netG;
 using netModel.netHole;
 using NceCrcHelper;
 using netToolLib;
-using netModel.BiggerClap;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obledex.Phoenix.Localization;
+using DoorHandlesType = netModel.netHole.EnumFlags.DoorHandlesType;
 
 namespace netCore.MachinePoints
 {

@@ -14,7 +14,7 @@ using static NceCrcHelper.NceCrcApi;
 using netToolLib;
 using netModel;
 using netModel.Enum;
-using netCore.Camtool;
+using netModel.netHole;
 
 namespace netCore.MachinePoints
 {

@@ -1,6 +1,3 @@
-using netCore.DrillHandle;
-using netCore.DrillHoleManager;
-using netCore.GlblConfig;
 using netCore.netMap;
 using netCore.Util;
 using netG;
@@ -15,12 +12,8 @@ using netDxf.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Obledex.Phoenix.Framework.CommonUtil;
 using Obledex.Phoenix.Localization;
 using netCore.RotatePanel;
-using netCore.MachinePoints.ClearEdge;
-using Obledex.Phoenix.Framework.DoorToolManagement;
-using Utils;
 using crc_t = NceCrcHelper.NceCrcApi.crc_t;
 using insert_t = NceCrcHelper.NceCrcApi.insert_t;
 

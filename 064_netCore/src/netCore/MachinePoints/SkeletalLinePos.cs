@@ -7,7 +7,6 @@ namespace netCore.MachinePoints
     using netDxf.Entities;
     using netG;
     using netModel;
-    using netModel.device;
     using netModel.Enum;
     using netModel.netHole;
     using netToolLib;

@@ -1,8 +1,6 @@
 using Clipper2Lib;
-using netCore.forWPF;
 using netCore.Model;
 using netCore.netMap;
-using netCore.Tool;
 using netDxf;
 using netG;
 using netModel.Enum;

@@ -10,10 +10,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obledex.Phoenix.Localization;
+using netModel.netHole;
 
 namespace netCore.MachinePoints
 {
-    public class SlotPos
+    public partial class SlotPos
     {
         /// <summary>
         /// 计算一个矩形槽的铣孔机床加工路径，最后的路径点需要根据加工次序重新调节。

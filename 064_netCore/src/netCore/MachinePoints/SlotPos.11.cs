@@ -11,7 +11,7 @@ using netCore.netMap;
 
 namespace netCore.MachinePoints
 {
-    public class SlotPos
+    public partial class SlotPos
     {
         /// <summary>
         /// 侧槽铣刀加工路径

@@ -1,25 +1,19 @@
 using Clipper2Lib;
 using DoorToolManagement;
-using netCore.Ecam;
-using netCore.MachinePoints.CommonFunction;
 using netCore.Model;
-using netCore.NestingModel.UtilityExtension;
 using netCore.netMap;
 using netDxf;
 using netDxf.Collections;
 using netDxf.Entities;
 using netG;
 using netHole;
-using NetInterface.Model;
 using netModel;
 using netModel.netG;
 using netToolLib;
-using RtcpNetFrameWorkWrapper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.Log;
 
 #pragma warning disable CA1416
 

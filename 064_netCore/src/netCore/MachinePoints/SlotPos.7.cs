@@ -3,7 +3,6 @@ using netCore.Model;
 using netDxf;
 using netG;
 using netHole;
-using NetMath;
 using netModel;
 using netModel.Attachment;
 using netModel.Enum;

@@ -10,11 +10,7 @@ using netCore.netMap;
 using NceCrcHelper;
 using static NceCrcHelper.NceCrcApi;
 
-using netCore.Helper;
 using netCore.Util;
-using netToolLib.localization;
-using static netCore.ClientConstValue;
-using netCore.LogHelper;
 using path = System.ValueTuple<System.Collections.Generic.List<netDxf.Vector3>, netDxf.Vector3>;
 using paths = System.Collections.Generic.List<System.ValueTuple<System.Collections.Generic.List<netDxf.Vector3>, netDxf.Vector3>>;
 using netCore.Model;

@@ -21,7 +21,7 @@ namespace netCore.MachinePoints
         /// </summary>
         /// <param name="slotBase">参数的实体内容</param>
         /// <returns></returns>
-        public static List<MachiningSpeedPoint> GetMachiningSpeedPoints(BasePanelHoleSlot.CBaseSpecialSlot slotBase, PanelSimpleForRotate panelSimple, Model.GlobalProcessParamUtil paramStation, CTool Tool, MachineStyleEnum machineStyle, bool advanceSettingEnable, AdvanceSettingEntity advanceSetting)
+        public static List<MachiningSpeedPoint> GetMachiningSpeedPoints(netModel.netHole.BasePanelHoleSlot.CBaseSpecialSlot slotBase, PanelSimpleForRotate panelSimple, Model.GlobalProcessParamUtil paramStation, CTool Tool, MachineStyleEnum machineStyle, bool advanceSettingEnable, AdvanceSettingEntity advanceSetting)
         {
             // This empty list is replaced by the result below and is never returned itself.
             List<MachiningSpeedPoint> li = new List<MachiningSpeedPoint>();

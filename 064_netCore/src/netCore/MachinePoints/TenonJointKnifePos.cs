@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using netCore.japMachiningSpeed;
-using netModel.items;
-using netCore.modeling;
 using netModel.netHole.BasePanelHoleSlot;
 using netG;
 using netDxf;

@@ -9,6 +9,7 @@ using netHole;
 using netModel;
 using netModel.Enum;
 using netToolLib;
+using netModel.netHole;
 
 namespace netCore.MachinePoints
 {

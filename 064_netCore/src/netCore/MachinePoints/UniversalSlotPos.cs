@@ -1,4 +1,3 @@
-using netCore.MachinePoints.UniversalSlotHelper;
 using netCore.Model;
 using netCore.Util;
 using netDxf;

@@ -6,7 +6,6 @@ namespace netCore.MapGObj
     using netModel.Enum;
     using netModel.netHole;
     using netModel.netHole.CreatingEditingParam;
-    using netModel.netPanel;
     using netToolLib;
     using System;
     using System.Collections.Generic;

@@ -13,7 +13,7 @@ namespace netCore.MapGObj
     /// feature. Input order is preserved, and every add is followed by a continue or is the last
     /// step, so a tool appears at most once.
     /// </summary>
-    public class ToolsForObj
+    public partial class ToolsForObj
     {
         /// <summary>
         /// 腰圆斜撑槽

@@ -1,17 +1,12 @@
 using DoorToolManagement;
 using DrillService;
 using netCore.Model;
-using netCore.Tools;
-using netCore.Tools.CustomDoorBufferUploadTool;
 using netHole;
 using netModel;
 using netModel.Enum;
 using netModel.netHole;
 using netModel.netHole.EnumFlags;
-using netNodeService;
-using netService.Service;
 using netToolLib;
-using netToolLib.BaseEnum;
 
 
 using System;

@@ -9,6 +9,7 @@ using netModel.Enum;
 using netModel.netG;
 using netModel.netHole.EnumFlags;
 using netToolLib;
+using netModel.netHole;
 
 namespace netCore.MapGObj
 {

@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using netFramwork;
-using netCore.DataAccess;
 using netCore.Model;
 using netModel.Model;
-using netModel.Singleton;
-using netModel.Util;
-using netModel.Properties;
 
 namespace netCore.Model
 {

@@ -1,6 +1,3 @@
-using netCore.Model.Process;
-using netCore.Verify;
-using netG.Drill.Model.Entity.PersonProcess;
 using netModel;
 using netModel.Attachment;
 using netToolLib;

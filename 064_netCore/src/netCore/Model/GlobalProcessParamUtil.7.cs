@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using netCore.netUtil;
-using netCore.netDTO;
-using netModel.Util;
 using netModel.Model;
 using netModel;
-using schemasdataTransform;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using netToolLib;
@@ -14,7 +10,6 @@ using netModel.netG;
 using DrillService;
 using netModel.Param;
 using System.Collections;
-using netModel.OptMachine;
 
 namespace netCore.Model
 {

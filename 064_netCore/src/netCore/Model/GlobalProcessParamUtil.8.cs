@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using netCore.Model;
 
 
-using netModel.Base;
 using netModel.Model;
 using System.Windows;
 
@@ -12,7 +11,6 @@ using System.Windows;
 namespace netCore.Model
 {
     #region  全局机械工艺参数数据结构
-    [Serializable]
     public partial class GlobalProcessParamUtil : GlobalPara
     {
     }

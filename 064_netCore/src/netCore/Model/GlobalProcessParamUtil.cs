@@ -1,4 +1,3 @@
-using netCore.netG;
 using netHoleModel;
 using netModel;
 using netModel.Attachment;
@@ -7,6 +6,7 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using netG;
 
 namespace netCore.Model
 {

@@ -1,8 +1,6 @@
 using netModel.Attachment;
 using System.Collections.Generic;
 using System.Linq;
-using netCore.ParamHelper.DoorParamHelper;
-using netModel.netDoor;
 using netModel.Enum;
 
 namespace netCore.ParamHelper

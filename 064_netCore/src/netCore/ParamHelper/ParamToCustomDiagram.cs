@@ -10,6 +10,7 @@ using netHoleModel;
 using netDxf;
 using netCore.netMap;
 using System.Collections.ObjectModel;
+using netModel.netHole;
 
 namespace netCore.ParamHelper
 {

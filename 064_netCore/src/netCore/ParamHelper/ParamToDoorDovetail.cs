@@ -7,7 +7,6 @@ using netModel;
 using netModel.Enum;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netTool;
 using netToolLib;
 using System;
 using System.Collections.Generic;

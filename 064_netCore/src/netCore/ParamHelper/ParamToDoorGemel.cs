@@ -9,9 +9,7 @@ using netModel.Enum;
 using netHoleModel;
 using netCore.netMap;
 using netModel.netG;
-using netHoleModel.DAL;
-using PhoenixExtensions.netModel;
-using Phnx.Basic.Toolkit;
+using netModel.netHole;
 
 namespace netCore.ParamHelper
 {

@@ -13,6 +13,7 @@ using netToolLib;
 using netHoleModel;
 using netDxf;
 using netDxf.Entities;
+using netModel.netHole;
 
 namespace netCore.ParamHelper
 {

@@ -10,6 +10,7 @@ using Obledex.Phoenix.Localization;
 using netModel.netHole.EnumFlags;
 using netDxf.Entities;
 using netToolLib;
+using netModel.netHole;
 
 namespace netCore.ParamHelper
 {

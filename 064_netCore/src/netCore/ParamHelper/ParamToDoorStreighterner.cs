@@ -1,18 +1,14 @@
-using ClipperLib;
-using Geo.Clipper;
 using netDxf.Entities;
 using netHole;
 using netHoleModel;
 using netModel.Enum;
 using netToolLib;
-using netToolLib.Door;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using netCore.Geo;
 using netCore.netMap;
-using netCore.netSpace;
-using NCEOPENTOOL;
+using netModel.netHole;
 
 namespace netCore.ParamHelper
 {

@@ -5,12 +5,10 @@ using netHole;
 using netHoleModel;
 using netModel;
 using netModel.Enum;
-using netModel.netAlgorithm;
 using netModel.netG;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netHole.ParamHelper;
 using netToolLib;
 using System;
 using System.Collections.Generic;
@@ -86,7 +84,7 @@ namespace netCore.ParamHelper
             // Works on a deep copy because the identifiers written back later must not touch the
             // caller's object.
             CHeavenEarthSideParam heavenEarthSideParam = (CHeavenEarthSideParam)heavenEarthSide.DeepCopy();
-            netHole.CSlotParam outerSlot = new netHole.CSlotParam();
+            netModel.netHole.CSlotParam outerSlot = new netModel.netHole.CSlotParam();
             outerSlot.Depth = heavenEarthSideParam.ShallowDepth;
             outerSlot.MachineId = heavenEarthSideParam.ShallowMachineId;
             outerSlot.Face = heavenEarthSideParam.Direction;
@@ -99,7 +97,7 @@ namespace netCore.ParamHelper
             outerSlot.Radius = heavenEarthSideParam.Radius;
             outerSlot.ToolNum = heavenEarthSideParam.ToolNum;
             outerSlot.ToolNoClearEdge = heavenEarthSideParam.ToolNumClearEdge;
-            netHole.CSlotParam inSlot = new netHole.CSlotParam();
+            netModel.netHole.CSlotParam inSlot = new netModel.netHole.CSlotParam();
             inSlot.Depth = heavenEarthSideParam.DeepDepth;
             inSlot.MachineId = heavenEarthSideParam.DeepMachineId;
             inSlot.Face = heavenEarthSideParam.Direction;

@@ -5,12 +5,10 @@ using netHole;
 using netHoleModel;
 using netModel;
 using netModel.Enum;
-using netModel.netAlgorithm;
 using netModel.netG;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netHole.ParamHelper;
 using netToolLib;
 
 namespace netCore.ParamHelper

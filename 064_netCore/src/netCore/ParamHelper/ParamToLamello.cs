@@ -11,6 +11,8 @@ using netModel.Enum;
 using netModel.netG;
 using netModel.netHole.CreatingEditingParam;
 using netToolLib;
+using netModel.netHole;
+using netModel.netUiData;
 
 
 namespace netCore.ParamHelper

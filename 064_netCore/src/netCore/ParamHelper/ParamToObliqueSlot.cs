@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using netCore.Geo;
-using netCore.Tools;
 using netDxf.Entities;
 using netDxf;
 using netHole;
@@ -10,6 +9,7 @@ using netModel.Enum;
 using netToolLib;
 using netCore.netMap;
 using netHoleModel;
+using netModel.netHole;
 
 namespace netCore.ParamHelper
 {

@@ -5,8 +5,6 @@ using netModel.Enum;
 using netModel.netHole;
 using netCore.Model;
 
-using netDxfTool.Common;
-using netModel.Utility;
 
 using netToolLib;
 using System;

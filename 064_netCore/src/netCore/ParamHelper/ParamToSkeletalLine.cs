@@ -81,7 +81,7 @@ namespace netCore.ParamHelper
                 // regions use the parameter's Depth.
                 int index = 1;
                 Dictionary<int, Tuple<double, List<netDxf.Entities.LwPolylineVertex>>> dic = new Dictionary<int, Tuple<double, List<netDxf.Entities.LwPolylineVertex>>>();
-                netHole.CDoorHandleParam param1 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.FrontFace, panelLength, panelWidth);
+                netModel.netHole.CDoorHandleParam param1 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.FrontFace, panelLength, panelWidth);
                 netHole.CBaseDoorHandle doorHandle1 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param1);
                 // Each handle is bound to this skeletal line through GuIdCode, which was already
                 // settled above, so the old id is used when regenerating.
@@ -91,7 +91,7 @@ namespace netCore.ParamHelper
                 doorHandle1.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
                 doorHandle1.ParentMainGuIdCode = returnLine.GuIdCode;
                 dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle1.Vertexes));
-                netHole.CDoorHandleParam param2 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.BackFace, panelLength, panelWidth);
+                netModel.netHole.CDoorHandleParam param2 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.BackFace, panelLength, panelWidth);
                 netHole.CBaseDoorHandle doorHandle2 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param2);
                 doorHandle2.BindParentCamObj = true;
                 doorHandle2.ParentGuIdCode = returnLine.GuIdCode;
@@ -99,7 +99,7 @@ namespace netCore.ParamHelper
                 doorHandle2.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
                 doorHandle2.ParentMainGuIdCode = returnLine.GuIdCode;
                 dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle2.Vertexes));
-                netHole.CDoorHandleParam param3 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.LeftFace, panelLength, panelWidth);
+                netModel.netHole.CDoorHandleParam param3 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.LeftFace, panelLength, panelWidth);
                 netHole.CBaseDoorHandle doorHandle3 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param3);
                 doorHandle3.BindParentCamObj = true;
                 doorHandle3.ParentGuIdCode = returnLine.GuIdCode;
@@ -107,7 +107,7 @@ namespace netCore.ParamHelper
                 doorHandle3.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
                 doorHandle3.ParentMainGuIdCode = returnLine.GuIdCode;
                 dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle3.Vertexes));
-                netHole.CDoorHandleParam param4 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.RightFace, panelLength, panelWidth);
+                netModel.netHole.CDoorHandleParam param4 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.RightFace, panelLength, panelWidth);
                 netHole.CBaseDoorHandle doorHandle4 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param4);
                 doorHandle4.BindParentCamObj = true;
                 doorHandle4.ParentGuIdCode = returnLine.GuIdCode;
@@ -576,13 +576,13 @@ namespace netCore.ParamHelper
         /// Maps one face to handle parameters. DoubleLine styles use the DoorHandle_1 variant, and
         /// all others use DoorHandle_2 running the full panel length or width.
         /// </summary>
-        private static netHole.CDoorHandleParam GetHandleParamFromKeletalLine(netModel.netHole.CSkeletalLineParam param, netToolLib.OperatePlaneFlags slotFace, double panelLenth, double panelWidth)
+        private static netModel.netHole.CDoorHandleParam GetHandleParamFromKeletalLine(netModel.netHole.CSkeletalLineParam param, netToolLib.OperatePlaneFlags slotFace, double panelLenth, double panelWidth)
         {
             if(param.SkeletalLineStyle == netModel.Enum.SkeletalLineStyleEnum.DoubleLine)
             {
                 return GetHandleParamFromDoubleSlotSkeletalLine(param, slotFace, panelLenth, panelWidth);
             }
-            netHole.CDoorHandleParam handleParam = new netHole.CDoorHandleParam(netModel.netHole.EnumFlags.DoorHandlesType.DoorHandle_2);
+            netModel.netHole.CDoorHandleParam handleParam = new netModel.netHole.CDoorHandleParam(netModel.netHole.EnumFlags.DoorHandlesType.DoorHandle_2);
             handleParam.Direction = slotFace;
             // Faces along the length get ArrowFace Slot4 and the rest get Slot1, matching the
             // orientation chosen for each side.
@@ -636,11 +636,11 @@ namespace netCore.ParamHelper
             return handleParam;
         }
 
-        private static netHole.CDoorHandleParam GetHandleParamFromDoubleSlotSkeletalLine(netModel.netHole.CSkeletalLineParam param, netToolLib.OperatePlaneFlags slotFace, double panelLenth, double panelWidth)
+        private static netModel.netHole.CDoorHandleParam GetHandleParamFromDoubleSlotSkeletalLine(netModel.netHole.CSkeletalLineParam param, netToolLib.OperatePlaneFlags slotFace, double panelLenth, double panelWidth)
         {
             // Each handle is inset by EdgeDis at both ends and placed EdgeDis in from both edges,
             // with square corners.
-            netHole.CDoorHandleParam handleParam = new netHole.CDoorHandleParam(netModel.netHole.EnumFlags.DoorHandlesType.DoorHandle_1);
+            netModel.netHole.CDoorHandleParam handleParam = new netModel.netHole.CDoorHandleParam(netModel.netHole.EnumFlags.DoorHandlesType.DoorHandle_1);
             handleParam.Direction = slotFace;
             if (slotFace == netToolLib.OperatePlaneFlags.Slot2 || slotFace == netToolLib.OperatePlaneFlags.Slot1)
             {

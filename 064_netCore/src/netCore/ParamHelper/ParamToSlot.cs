@@ -12,6 +12,7 @@ using netToolLib;
 using System.Collections.Generic;
 using System.Linq;
 using Obledex.Phoenix.LogService;
+using netModel.netHole;
 namespace netCore.ParamHelper
 {
     //槽的参数 转换成 槽对象

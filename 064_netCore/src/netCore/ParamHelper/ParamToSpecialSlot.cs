@@ -11,7 +11,6 @@ using netModel;
 using netModel.Enum;
 using netModel.netG;
 using netModel.netHole.BasePanelHoleSlot;
-using netModel.netLog;
 using netToolLib;
 using System;
 using System.Collections.Generic;

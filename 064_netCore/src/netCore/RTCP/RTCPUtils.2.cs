@@ -1,4 +1,3 @@
-using DataTable;
 
 using DrillService;
 using netCore.RTCP;
@@ -6,15 +5,6 @@ using netCore.RTCP;
 using netDxf;
 using netModel;
 using netModel.Model;
-using netModel.Model.DBModel;
-using netModel.Model.NestDTO;
-using netModel.Nest;
-using netModel.Nest.Enum;
-using netModel.Nest.Utils;
-using netModel.Nest.Vo;
-using netModel.SVG;
-using netModel.Utils;
-using System.Ext;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
 using netModel;
-using netCore.MyControl;
-using RtcpNetFrameWorkWrapper;
 using Obledex.Phoenix.Framework;
 using ToolParaManagement;
-using ToolParaManagement.DataModel.Def;
 
 namespace netCore.RTCP
 {

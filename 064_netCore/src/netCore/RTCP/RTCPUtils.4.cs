@@ -1,16 +1,13 @@
 using System;
 using Obledex.Phoenix.Framework;
 using netDxf; 
-using RtcpNetFrameWorkWrapper;
 using netDxf.Entities;
 using netModel.Model;
-using netModel.Utils;
 using System.Windows.Forms;
 using ToolParaManagement;
 using Obledex.Phoenix.Localization;
 using netDxf.Objects;
 using DoorToolManagement;
-using DoorToolManagement.Tools;
 using Clipper2Lib;
 
 namespace netCore.RTCP

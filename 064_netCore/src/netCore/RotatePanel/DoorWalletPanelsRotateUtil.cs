@@ -13,8 +13,8 @@ using netModel.netG;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netToolLib;
-using Obledex.DrillService.UserCenterCore.DataModel;
 using Vector3 = netDxf.Vector3;
+using EnumFlags = netModel.netHole.EnumFlags;
 
 namespace netCore.RotatePanel
 {

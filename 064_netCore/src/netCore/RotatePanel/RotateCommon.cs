@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using netG;
 using netCore.netMap;
 using netModel.netG;
+using netModel.netHole;
 
 namespace netCore.RotatePanel
 {

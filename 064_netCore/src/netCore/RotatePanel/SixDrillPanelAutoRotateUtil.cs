@@ -7,6 +7,7 @@ using netHoleModel;
 using netModel.Enum;
 using netToolLib;
 using Obledex.Phoenix.Localization;
+using netModel.netHole;
 
 namespace netCore.RotatePanel
 {

@@ -23,30 +23,30 @@ namespace netCore.Strategy
         /// 
         /// ＜展示＞
         /// </remarks>
-        public abstract void Collect();
+        public virtual void Collect() { throw new System.NotSupportedException(); }
 
         /// <summary>
         /// 2、实时渲染
         /// </summary>
-        public abstract void DrawRealTime();
+        public virtual void DrawRealTime() { throw new System.NotSupportedException(); }
 
         /// <summary>
         /// 4、模拟-需要写得比较灵活，默认不实现，子类如果需要选择性实现
         /// </summary>
         /// <returns></returns>
-        public abstract void Simu();
+        public virtual void Simu() { throw new System.NotSupportedException(); }
 
         /// <summary>
         /// 5、获取需参数
         /// </summary>
         /// <returns></returns>
-        public abstract object GetParam();
+        public virtual object GetParam() { throw new System.NotSupportedException(); }
 
         /// <summary>
         /// 6、保存参数
         /// </summary>
         /// <param name="param"></param>
-        public abstract void SaveParam(object param);
+        public virtual void SaveParam(object param) { throw new System.NotSupportedException(); }
 
         /// <summary>
         /// 7、移动（默认不调用）
@@ -58,14 +58,14 @@ namespace netCore.Strategy
         /// 8、旋转（默认不调用）
         /// </summary>
         /// <param name="rAngle"></param>
-        public abstract void Rotate(CBasePanel panel, BaseCamObject oldBaseCamObject, Vector3 normal,
-          double rAngle, Vector3 delPtV);
+        public virtual void Rotate(CBasePanel panel, BaseCamObject oldBaseCamObject, Vector3 normal,
+          double rAngle, Vector3 delPtV) { throw new System.NotSupportedException(); }
 
         /// <summary>
         /// 9、镜像（默认不调用）
         /// </summary>
         /// <param name="mirrorPlane"></param>
-        public abstract void Mirror(CBasePanel panel, BaseCamObject oldBaseCamObject, MirrorPlane mirrorPlane, Vector3 delPtV);
+        public virtual void Mirror(CBasePanel panel, BaseCamObject oldBaseCamObject, MirrorPlane mirrorPlane, Vector3 delPtV) { throw new System.NotSupportedException(); }
     }
 
 

@@ -3,13 +3,9 @@ namespace netCore.Util
     using DrillService;
     using Model;
     using netCore.netMap;
-    using netCore.Param;
-    using netCore.Param.HoleManage;
     using netG;
     using netHoleModel;
     using netModel.Param;
-    using netModel.SheetModel;
-    using netModel.TaskModel;
     using netToolLib;
     using System;
     using System.Collections.Generic;

@@ -11,7 +11,6 @@ using System.Linq;
 using netCore.MachinePoints;
 using netCore.Model;
 using netCore.netMap;
-using netG.EngineExt.GEngineInterface;
 
 namespace netCore.Util
 {

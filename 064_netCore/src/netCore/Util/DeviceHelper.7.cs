@@ -1,4 +1,3 @@
-using Model;
 using netCore.Model;
 using netDxf;
 using netG;
@@ -9,11 +8,10 @@ using System.Collections.Generic;
 using System.Web.Script.Serialization;
 
 using netCore.netMap;
-using netCore.PostProcess;
 using netCore.MachinePoints;
 using MathHelper = netDxf.MathHelper;
 using NceCrcHelper;
-using NceCrcHelper.NceCrcApi;
+using static NceCrcHelper.NceCrcApi;
 using System.Linq;
 
 namespace netCore.Util

@@ -1,25 +1,17 @@
 using Clipper2Lib;
 using DoorToolManagement;
 using DrillService;
-using DrillService.Model;
 using netCore.Model;
 using netCore.netMap;
 using netCore.RotatePanel;
-using netCore.RotatePaneluBlock;
 using netDxf;
 using netDxf.Collections;
 using netDxf.Entities;
 using netG;
-using netG.Engrave;
-using netG.Tech;
 using netHoleModel;
 using netModel;
 using netModel.Param;
-using netPanel;
-using netPanel.Tile;
 using netToolLib;
-using netToolLib.Tech;
-using netToolLib.Tool;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -29,7 +21,7 @@ namespace netCore.Util
     /// Builds spindle and drill-head switch tables for door machines and projects 3D tool paths
     /// onto the work plane.
     /// </summary>
-    public class DeviceHelper
+    public partial class DeviceHelper
     {
 
         /// <summary>

@@ -7,7 +7,6 @@ using netToolLib;
 using netModel;
 using netHoleModel;
 using netModel.Param;
-using netCore.M6060;
 using netCore.Model;
 
 namespace netCore.Util

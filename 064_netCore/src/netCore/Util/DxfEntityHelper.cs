@@ -7,10 +7,7 @@ using System.Windows;
 using System.Windows.Forms;
 using netDxf;
 using netDxf.Entities;
-using netG.Engrave;
 using Math = System.Math;
-using netPanel;
-using netPanel.Tile;
 using netCore.netMap;
 using System.Security.Cryptography;
 

@@ -12,11 +12,10 @@ using netDxf.Entities;
 using System.Drawing.Drawing2D;
 
 using netModel.netHole.CreatingEditingParam;
-using static netCore.Util.CommonHelper;
-using static netG.ManagedCoordinateInterpoMachineCPP;
+using static netCore.CommonHelper;
 
 using Clipper2Lib;
-using NceCrcHelper.NceCrcApi;
+using static NceCrcHelper.NceCrcApi;
 
 namespace netCore.Util
 {

@@ -458,10 +458,10 @@ namespace netCore.Util
 
                 // Each call is given the first vertex of a corner pair, and the same corner
                 // direction is passed for all four.
-                netCore.Util.CMathHelper.ChangeRCornerToVertexes(lwpv, v1, radius, netModel.Enum.CornerDirection.LeftTop);
-                netCore.Util.CMathHelper.ChangeRCornerToVertexes(lwpv, v3, radius, netModel.Enum.CornerDirection.LeftTop);
-                netCore.Util.CMathHelper.ChangeRCornerToVertexes(lwpv, v6, radius, netModel.Enum.CornerDirection.LeftTop);
-                netCore.Util.CMathHelper.ChangeRCornerToVertexes(lwpv, v7, radius, netModel.Enum.CornerDirection.LeftTop);
+                netCore.CMathHelper.ChangeRCornerToVertexes(lwpv, v1, radius, netModel.Enum.CornerDirection.LeftTop);
+                netCore.CMathHelper.ChangeRCornerToVertexes(lwpv, v3, radius, netModel.Enum.CornerDirection.LeftTop);
+                netCore.CMathHelper.ChangeRCornerToVertexes(lwpv, v6, radius, netModel.Enum.CornerDirection.LeftTop);
+                netCore.CMathHelper.ChangeRCornerToVertexes(lwpv, v7, radius, netModel.Enum.CornerDirection.LeftTop);
             }
             else
             {

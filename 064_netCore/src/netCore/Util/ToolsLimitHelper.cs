@@ -1,7 +1,6 @@
 using DrillService;
 using netCore.Model;
 using netCore.netMap;
-using netCore.Processor;
 using netG;
 using netHole;
 using netHoleModel;

@@ -1,10 +1,6 @@
 using System.Xml.Serialization;
-using netCommon;
-using netHoleLib;
-using netLib;
 using netModel.netHole;
 using netModel.netHole.EnumFlags;
-using netModel.netMachineData;
 
 namespace netModel.Attachment
 {

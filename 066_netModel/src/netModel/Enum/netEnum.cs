@@ -1,4 +1,3 @@
-using netCommon;
 
 namespace netModel.Enum
 {

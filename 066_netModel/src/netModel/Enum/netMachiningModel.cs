@@ -1,10 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using netCommon;
-using netDxf.Ex;
-using netLib;
 using netModel.netG;
-using SlotInfo = System.Tuple<netLib.Vector1, netLib.Vector2, int>;
 
 namespace netModel.Enum
 {

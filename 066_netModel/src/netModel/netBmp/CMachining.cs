@@ -7,15 +7,8 @@ using netModel.netHole;
 using netModel.netBmp;
 using netToolLib;
 using netModel.netUiData;
-using netModel.netUtility;
 using netModel.netG;
-using netToolLib.netTrans;
 using netDxf;
-using netCom.NceCrc;
-using netCom.Helper;
-using netModel.netAlgorithmLib;
-using netModel.netG.CodeFile;
-using netModel.netG.CodeFile.NC;
 using netModel.Enum;
 
 namespace netModel.netBmp
@@ -389,11 +382,8 @@ namespace netModel.netBmp
 
             for (int i = 0; i < ptVs1.Count; i++)
             {
-                // Requires the very same vertex objects at each index, not just equal positions,
-                // so lists cloned from one another compare unequal. After the reference check, the
-                // position test adds nothing.
-                if (!ReferenceEquals(ptVs1[i], ptVs2[i]) ||
-                  ptVs1[i].Position != ptVs2[i].Position)
+                // Vertices compare by position, so lists cloned from one another compare equal.
+                if (ptVs1[i].Position != ptVs2[i].Position)
                     return false;
             }
 

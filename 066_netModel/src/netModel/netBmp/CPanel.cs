@@ -11,7 +11,7 @@ using netModel.netBmp;
 using netModel.netUiData;
 using netModel.netG;
 using netModel.netHole;
-using netModel.netDxf;
+using netHole;
 
 namespace netModel.netBmp
 {

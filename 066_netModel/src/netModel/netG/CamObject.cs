@@ -1,12 +1,8 @@
 using System;
-using netCommon;
 using netModel;
-using netLib;
 using System.Xml.Serialization;
 using netModel.Enum;
-using netDxf.Ex;
 using System.Xml.Schema;
-using Obledex.Phoenix.ERP.MTS.Common.baseTables;
 using netModel.netG;
 using netModel.Attachment;
 

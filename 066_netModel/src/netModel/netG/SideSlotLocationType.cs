@@ -1,5 +1,3 @@
-using netCommon;
-using netLib;
 
 namespace netModel.netG
 {

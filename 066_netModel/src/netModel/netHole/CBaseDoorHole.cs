@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using netDxf;
 using netDxf.Entities;
 using netModel.Enum;
-using netModel.Dxf;
 using netModel.netG;
 using netHole;
-using netModel.FileOp;
 using netToolLib;
 using Obledex.Phoenix.Localization;
 

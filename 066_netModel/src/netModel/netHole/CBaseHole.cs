@@ -2,10 +2,10 @@ using netDxf;
 using netHoleModel;
 using netModel.netG;
 using netModel.netHole.EnumFlags;
-using netModel.netUtility;
 using netToolLib;
 using System;
 using System.Collections.Generic;
+using netHole;
 
 namespace netModel.netHole
 {

@@ -5,7 +5,6 @@ using netG;
 using netHole;
 using netModel.Enum;
 using netModel.netG;
-using netModel.netSys;
 using netToolLib;
 
 namespace netModel.netHole

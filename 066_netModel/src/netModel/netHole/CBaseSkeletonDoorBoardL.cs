@@ -6,6 +6,7 @@ using netModel.Enum;
 using netModel.netG;
 using netToolLib;
 using Obledex.Phoenix.Localization;
+using netHole;
 
 namespace netModel.netHole
 {

@@ -1,7 +1,6 @@
 using netToolLib;
 using netDxf;
 using netDxf.Entities;
-using netModel.netDxf;
 using netModel.netG;
 using netModel.netUiData;
 

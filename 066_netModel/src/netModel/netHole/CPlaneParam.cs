@@ -1,4 +1,3 @@
-using netModel.netDxf;
 using netDxf.Entities;
 
 using System.Collections.Generic;

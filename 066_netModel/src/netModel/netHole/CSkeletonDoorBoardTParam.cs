@@ -4,7 +4,6 @@ using netDxf;
 using netDxf.Entities;
 using netModel.Enum;
 using netModel.netG;
-using netModel.netSys;
 using netToolLib;
 
 namespace netModel.netHole

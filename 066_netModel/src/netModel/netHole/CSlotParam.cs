@@ -3,8 +3,8 @@ using netToolLib;
 using netDxf;
 using netDxf.Tables;
 
-using netModel.netDxf;
 using netModel.netG;
+using netHole;
 
 namespace netModel.netHole
 {

@@ -1,12 +1,5 @@
 using System.Xml.Serialization;
-using netCommon;
-using netDxf.Ex;
-using netHoleLib;
-using netLib;
-using netLib.BLL.Algorithm;
 using netModel.netHole.EnumFlags;
-using Obledex.Phoenix.ERP.MTS.Common;
-using Obledex.Phoenix.ERP.MTS.Common.baseTables;
 
 namespace netModel.netHole
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using netDxf;
+using netHole;
 
 namespace netModel.netUiData
 {

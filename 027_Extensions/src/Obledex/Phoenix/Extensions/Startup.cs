@@ -33,5 +33,9 @@ namespace Obledex.Phoenix.Extensions
         SS_Launching,
         SS_Failed,
         SS_Finished,
+        // Names used by Startup (StartUpProcessImpl) for the same states.
+        Inited = SS_Starting,
+        Started = SS_Finished,
+        StartFailed = SS_Failed,
     }
 }

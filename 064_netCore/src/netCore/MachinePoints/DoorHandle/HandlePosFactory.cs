@@ -74,7 +74,7 @@ namespace netCore.MachinePoints.DoorHandle
         /// </summary>
         public static BaseHandlePos GetHandlePos(DoorHandlesType handleType,
              netCore.Model.GlobalProcessParamUtil paramStation,
-             netHole.CBaseDoorHandle doorhandleBase, netHole.CDoorHandleParam camParamSource,
+             netHole.CBaseDoorHandle doorhandleBase, netModel.netHole.CDoorHandleParam camParamSource,
               netToolLib.CTool handleTool, netModel.PanelSimpleForRotate panelSimple, netModel.Enum.MachineStyleEnum machineStyle)
         {
             // The single-argument overload returns null for any handle type without a case, so an

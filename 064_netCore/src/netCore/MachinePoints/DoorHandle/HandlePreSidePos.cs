@@ -12,7 +12,6 @@ using netHole;
 using netModel;
 using netModel.Enum;
 using netModel.netHole;
-using netModel.Utilities;
 
 using netToolLib;
 
@@ -20,6 +19,7 @@ using NceCrcHelper;
 using System;
 using System.Collections.Generic;
 using static NceCrcHelper.NceCrcApi;
+using DoorHandlesType = netModel.netHole.EnumFlags.DoorHandlesType;
 
 namespace netCore.MachinePoints.DoorHandle
 {

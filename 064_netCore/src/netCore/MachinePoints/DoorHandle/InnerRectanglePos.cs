@@ -1,5 +1,4 @@
 using DrillService;
-using netCore.DoorHandle;
 using netDxf;
 using netDxf.Entities;
 using netG;
@@ -11,6 +10,7 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DoorHandlesType = netModel.netHole.EnumFlags.DoorHandlesType;
 
 namespace netCore.MachinePoints.DoorHandle
 {

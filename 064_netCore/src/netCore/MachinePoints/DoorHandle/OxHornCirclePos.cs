@@ -7,7 +7,6 @@ using netHole;
 using netModel;
 using netModel.Enum;
 using netModel.netHole;
-using netModel.Utility;
 using netToolLib;
 
 namespace netCore.MachinePoints.DoorHandle

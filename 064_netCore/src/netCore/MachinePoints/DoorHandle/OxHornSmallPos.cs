@@ -1,4 +1,3 @@
-using MachineFlagsHelper;
 using netCore.ParamHelper;
 using netDxf;
 using netDxf.Entities;
@@ -8,6 +7,7 @@ using netModel.Enum;
 using netToolLib;
 using System;
 using System.Collections.Generic;
+using netModel.netHole;
 
 namespace netCore.MachinePoints.DoorHandle
 {

@@ -13,7 +13,8 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Obledex.Phoenix.Localization;
-using static netCore.MachinePoints.DoorHandle.HandlesCommonUtil;
+using netModel.netHole;
+using static netCore.MachinePoints.HandlesCommonUtil;
 using CrcType = NceCrcHelper.NceCrcApi.crc_t;
 
 namespace netCore.MachinePoints.DoorHandle

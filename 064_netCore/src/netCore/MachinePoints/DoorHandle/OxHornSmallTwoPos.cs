@@ -9,7 +9,7 @@ using netToolLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NceCrcHelper.NceCrcApi;
+using static NceCrcHelper.NceCrcApi;
 using System.Web;
 using netCore.netMap;
 using netCore.Util;

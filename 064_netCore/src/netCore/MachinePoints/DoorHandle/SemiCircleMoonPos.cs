@@ -10,7 +10,7 @@ using netModel.netHole;
 using netToolLib;
 using System;
 using System.Collections.Generic;
-using NceCrcHelper.NceCrcApi;
+using static NceCrcHelper.NceCrcApi;
 using System.Web;
 
 namespace netCore.MachinePoints.DoorHandle

@@ -7,6 +7,7 @@ using netModel.Enum;
 using netG;
 using netToolLib;
 using netCore.ParamHelper;
+using netModel.netHole;
 
 namespace netCore.MachinePoints.DoorHandle
 {

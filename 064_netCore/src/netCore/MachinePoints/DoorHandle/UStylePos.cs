@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using netDxf;
 using netDxf.Entities;
-using Obledex.Phoenix.Log;
 using netModel;
 using netToolLib;
 using netModel.Enum;
 using netModel.netHole;
-using netModel.netMap;
-using netModel.netVertex;
 using netHole;
 using netCore.netMap;
 namespace netCore.MachinePoints.DoorHandle

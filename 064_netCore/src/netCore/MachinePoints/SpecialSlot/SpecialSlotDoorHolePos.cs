@@ -8,8 +8,6 @@ using netModel.netHole;
 using netToolLib;
 using netCore.Util;
 using netCore.ParamHelper;
-using netModel.Profile;
-using netModel.netMap;
 using netCore.netMap;
 using netHole;
 using netDxf.Entities;

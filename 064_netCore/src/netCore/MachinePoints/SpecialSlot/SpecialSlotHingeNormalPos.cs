@@ -12,7 +12,6 @@ using netG;
 using netDxf.Entities;
 using netCore.netMap;
 using netCore.ParamHelper;
-using Obledex.Phoenix.Log;
 using System.Windows.Forms;
 using netCore.RotatePanel;
 using Obledex.Phoenix.Localization;

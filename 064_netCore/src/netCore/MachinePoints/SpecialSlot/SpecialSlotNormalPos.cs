@@ -1,7 +1,4 @@
 using NceCrcHelper;
-using netCore.Helper;
-using netCore.HoleHelpers;
-using netCore.Messager;
 using netCore.Model;
 using netCore.netMap;
 using netCore.RotatePanel;

@@ -2,6 +2,7 @@ using netHole;
 using netModel;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.LogService;
+using netModel.netHole;
 
 namespace netCore.Strategy.Impl
 {

@@ -1,18 +1,10 @@
-using netCore.AbstractSchema;
 using netCore.ParamHelper;
-using netCore.ParamManagement.WindowBlind;
 
-using netCore.SqliteAccess.WindowBlind;
 using netDxf;
 using netHole;
-using netHoleMachining;
 using netHoleModel;
 using netModel;
 using netModel.netHole.BasePanelHoleSlot;
-using netModel.netHole.DrillPanelHole;
-using netModel.netHole.DrillPanelHoleSlot;
-using netOperate.NetHole;
-using netOperate.NetHole.Param;
 using netToolLib;
 using System.Collections.Generic;
 using System.Linq;

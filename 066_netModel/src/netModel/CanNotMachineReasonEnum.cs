@@ -1,0 +1,55 @@
+namespace netModel
+{
+    /// <summary>
+    /// Why a feature can't be machined; the key of CHoleModels.MachineStatusErrorMsgDic, whose value is the
+    /// message shown. Each name is its own reason (its own message slot).
+    /// </summary>
+    public enum CanNotMachineReasonEnum
+    {
+        AxisLimit = 0,
+        CannotFindTool = 1,
+        CannotFindToolForLimit = 2,
+        CannotFindToolForNoneSetTool = 3,
+        CannotFindToolForSetTool = 4,
+        CannotFindToolSetToolError = 5,
+        CantFindToolForParams = 6,
+        DriverLimit = 7,
+        Err_NotFindToolsForLimit = 8,
+        Err_NotFindToolsForVertical = 9,
+        Err_NotFindToolsForVertical1 = 10,
+        Err_NotFindToolsForVertical3 = 11,
+        ErrorToolNumber = 12,
+        ErrorToolNumberForLimit = 13,
+        InvalidSetting = 14,
+        NoSetTool = 15,
+        NoTool = 16,
+        NoToolForLimit = 17,
+        NoToolForNone = 18,
+        NoToolForSpeLimit = 19,
+        NoToolsFromZFaceWithParam = 20,
+        NotFoundToolByCoordinateValueLimit = 21,
+        NotFoundToolByMachineCapability = 22,
+        NotHaveTool = 23,
+        NotSetInLimitTool = 24,
+        NotSetTool = 25,
+        SetToolNotInRangesForDoor = 26,
+        SetToolNotRight = 27,
+        ToolAndPosAndDocNull = 28,
+        ToolCanNotGetterForFaceDirections = 29,
+        ToolCanNotUseInPanel = 30,
+        ToolNotFound = 31,
+        ToolNotFoundForLimit = 32,
+        ToolNotFoundForNoneSetTool = 33,
+        ToolNotFoundForNotFoundSetTool = 34,
+        ToolOutLimit = 35,
+        ToolSetError = 36,
+        WorkToolCannotFind = 37,
+        WorkToolLimit = 38,
+        WorkToolNoneSet = 39,
+        WorkToolNull = 40,
+        不能正确出的界限 = 41,
+        刀具参数设置错误 = 42,
+        配置不能正确出的参数 = 43,
+        错误刀具参数 = 44,
+    }
+}

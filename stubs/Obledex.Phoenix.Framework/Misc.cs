@@ -1,0 +1,191 @@
+// Stand-in for smaller Obledex.Phoenix.Framework services (controller runtime, not available): system task
+// registry, the runtime's Lua library, dynamic-instance registry, lock dialogs and port mappings.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Obledex.Phoenix.Framework
+{
+    public class SystemTaskInfo
+    {
+        public SystemTaskInfo(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public bool IsWorking { get; set; }
+    }
+
+    /// <summary>The long-running system tasks (file loading, machining ...); the application refuses to close while one works.</summary>
+    public class SystemTaskManager : IEnumerable<SystemTaskInfo>
+    {
+        static readonly SystemTaskManager instance = new SystemTaskManager();
+        readonly List<SystemTaskInfo> tasks = new List<SystemTaskInfo>();
+
+        public static SystemTaskManager Instance
+        {
+            get { return instance; }
+        }
+
+        public bool IsWorking
+        {
+            get { lock (tasks) return tasks.Any(t => t.IsWorking); }
+        }
+
+        public SystemTaskInfo Register(string name)
+        {
+            lock (tasks)
+            {
+                var t = tasks.FirstOrDefault(x => x.Name == name);
+                if (t == null)
+                    tasks.Add(t = new SystemTaskInfo(name));
+                return t;
+            }
+        }
+
+        public void Unregister(string name)
+        {
+            lock (tasks)
+                tasks.RemoveAll(t => t.Name == name);
+        }
+
+        public IEnumerator<SystemTaskInfo> GetEnumerator()
+        {
+            lock (tasks)
+                return tasks.ToList().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>The runtime's library for Lua scripts: Phoenix.GetObject/SetObject/TryGetObject over the object tree, Log.Write.</summary>
+    public static class LuaRuntime
+    {
+        public static LuaNet.NLua MainLua
+        {
+            get { return Runtime.Instance.MainLua; }
+        }
+
+        public static void SetLuaLibrary(LuaNet.NLua lua)
+        {
+            var t = typeof(LuaLibraryFunctions);
+            lua.RegisterFunction("Phoenix.GetObject", null, t.GetMethod(nameof(LuaLibraryFunctions.GetObject)));
+            lua.RegisterFunction("Phoenix.SetObject", null, t.GetMethod(nameof(LuaLibraryFunctions.SetObject)));
+            lua.RegisterFunction("Phoenix.TryGetObject", null, t.GetMethod(nameof(LuaLibraryFunctions.TryGetObject)));
+            lua.RegisterFunction("Log.Write", null, t.GetMethod(nameof(LuaLibraryFunctions.Write)));
+        }
+
+        public static class LuaLibraryFunctions
+        {
+            public static object GetObject(string path)
+            {
+                return Phoenix.GetObject(path);
+            }
+
+            public static void SetObject(string path, object value)
+            {
+                Phoenix.SetObject(path, value);
+            }
+
+            public static object TryGetObject(string path)
+            {
+                object v;
+                return Phoenix.TryGetObject(path, out v) ? v : null;
+            }
+
+            public static void Write(string level, string text)
+            {
+                Obledex.Phoenix.LogService.Log.Write(level, text);
+            }
+        }
+    }
+
+    public static class DataManager
+    {
+        /// <summary>Objects whose [Dyn] members are read afresh each time, registered by name.</summary>
+        public static class DynManager
+        {
+            static readonly Dictionary<string, object> instances = new Dictionary<string, object>();
+
+            public static void RegisteDynInstance(string name, object instance)
+            {
+                lock (instances)
+                    instances[name] = instance;
+            }
+
+            public static bool TryGetDynInstance(string name, out object instance)
+            {
+                lock (instances)
+                    return instances.TryGetValue(name, out instance);
+            }
+
+            /// <summary>The [Dyn] members of a registered object.</summary>
+            public static IEnumerable<MemberInfo> GetDynMembers(string name)
+            {
+                object inst;
+                if (!TryGetDynInstance(name, out inst))
+                    return Enumerable.Empty<MemberInfo>();
+                return inst.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance).Where(m => m.IsDefined(typeof(DynAttribute), true)).ToList();
+            }
+        }
+    }
+
+    /// <summary>The host's blocking "please wait" dialog. Headless: the open locks are only counted.</summary>
+    public static class LockForm
+    {
+        static readonly Dictionary<int, string> open = new Dictionary<int, string>();
+        static int next;
+
+        /// <summary>Opens a lock with <paramref name="text"/>; returns its id for Close.</summary>
+        public static int Show(object owner, int timeoutMs, string text)
+        {
+            lock (open)
+            {
+                var id = ++next;
+                open[id] = text;
+                return id;
+            }
+        }
+
+        public static void Close(int id)
+        {
+            lock (open)
+                open.Remove(id);
+        }
+
+        public static IList<string> OpenTexts
+        {
+            get { lock (open) return open.Values.ToList(); }
+        }
+    }
+
+    /// <summary>A value that an input port drives (the port is memory here).</summary>
+    public class InPortMapping<T>
+    {
+        T value;
+
+        public InPortMapping(T initial)
+        {
+            value = initial;
+        }
+
+        public string Port { get; set; }
+
+        public T GetValue()
+        {
+            return value;
+        }
+
+        public void SetValue(T v)
+        {
+            value = v;
+        }
+    }
+}
