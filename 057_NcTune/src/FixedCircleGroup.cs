@@ -16,5 +16,12 @@ namespace NcTune
         /// Percentage as an int, not a fraction.
         /// </summary>
         public int OffsetPercent;
+
+        /// <summary>
+        /// Newer layout: the number of circles at RunCircles (an array of RunCircle) to learn.
+        /// </summary>
+        public int Count;
+
+        public System.IntPtr RunCircles;
     }
 }

@@ -9,6 +9,8 @@ using System.Collections.Generic;
 
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Framework;
+using WorkCoor = Obledex.Phoenix.MotionControl.Core.WorkCoor;
+using Runtime = Obledex.Phoenix.Framework.Runtime;
 
 namespace NcTune
 {

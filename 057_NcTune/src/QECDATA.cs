@@ -76,6 +76,11 @@ namespace NcTune
         /// </summary>
         NoError = 0x00,
         /// <summary>
+        /// Newer names of NoError.
+        /// </summary>
+        QECDATAINFO_SUCCESS = NoError,
+        DATAINFO_OK = NoError,
+        /// <summary>
         /// [SPD_RS_ConditionErr] 研究条件错误
         /// </summary>
         SPD_RS_ConditionErr = 1000,

@@ -343,6 +343,12 @@ namespace NcTune
         /// </summary>
         FixedCycle = 1,//固定圆
         /// <summary>
+        /// Newer names: learning over the radius/speed area with optimally spread circles, and the fast
+        /// (fixed circle list) learning.
+        /// </summary>
+        OptimalDistribution = Area,
+        StudyMode_Fast = FixedCycle,
+        /// <summary>
         /// Equals the number of real modes; place new modes before it.
         /// </summary>
         Count = 2,
@@ -406,7 +412,11 @@ namespace NcTune
         //开始学习
         StartCode,
         //速度前馈学习结束
-        SpeedFeedStudyFinish
+        SpeedFeedStudyFinish,
+        /// <summary>
+        /// Newer name of SpeedFeedStudyFinish (learning done, also the idle state).
+        /// </summary>
+        StudyState_Accomplished = SpeedFeedStudyFinish
     }
     /// <summary>
     /// Starts at 1, so default(TaskState) is zero and means no valid state.
@@ -440,7 +450,15 @@ namespace NcTune
         /// <summary>
         /// 反向间隙中
         /// </summary>
-        COLLECT_DATA_IN_REVERSE = 0x2
+        COLLECT_DATA_IN_REVERSE = 0x2,
+        /// <summary>
+        /// 位置数据 (positions only; the later runs of a circle)
+        /// </summary>
+        AposData = 0x4,
+        /// <summary>
+        /// 位置和速度数据 (positions and speeds; the first run of a circle)
+        /// </summary>
+        AposSpeedData = 0x8
     }
 
 

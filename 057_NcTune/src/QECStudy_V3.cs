@@ -8,6 +8,10 @@ using Obledex.Phoenix;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Protocol;
+using Obledex.Phoenix.MotionControl.Channel;
+using Axis = Obledex.Phoenix.MotionControl.Core.Axis;
+using Runtime = Obledex.Phoenix.Framework.Runtime;
+using LogService = Obledex.Phoenix.LogService;
 
 using ICSharpCode.Core;
 using ControllerApp;
@@ -300,7 +304,7 @@ namespace NcTune
 
             Point3D startPos = new Point3D
             {
-                LeftCoor = _startPos.Abscissa,
+                LeftCoor = startPosition.Abscissa,
                 RightCoor = startPosition.Ordinate
             };
 

@@ -10,6 +10,8 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
+using WorkCoor = Obledex.Phoenix.MotionControl.Core.WorkCoor;
+using Runtime = Obledex.Phoenix.Framework.Runtime;
 using AxisType = Obledex.Phoenix.MotionControl.Axis.AxisType;
 using NcTune.Delegate;
 using Obledex.Phoenix.LogService;

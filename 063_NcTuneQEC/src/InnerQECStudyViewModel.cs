@@ -4,11 +4,8 @@ using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Gui;
 using ICSharpCode.SharpDevelop.Workbench;
-using NcTune.Base;
 using NcTune.Delegate;
 using NcTune.QEC;
-using NcTune.QEC.Command;
-using NcTune.QEC.Compensation;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -24,6 +21,8 @@ using System.Windows.Threading;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.MotionControl.Channel;
+using WorkCoor = Obledex.Phoenix.MotionControl.Core.WorkCoor;
+using Obledex.Phoenix.MotionControl.Core;
 
 namespace NcTune.QEC
 {
@@ -887,8 +886,8 @@ namespace NcTune.QEC
                     var workPlaneArrayData = workCoor.Current.WorkCoor;
                     Point2D point2D = new Point2D
                     {
-                        Abscissa = workPlaneArrayData[2],
-                        Ordinate = workPlaneArrayData[0],
+                        Abscissa = workPlaneArrayData[HorizontalIndex],
+                        Ordinate = workPlaneArrayData[VerticalIndex],
                     };
                     qecStudy.RunFrame(maxRadiu, (double)FrameSpeed, point2D);
                 }, () =>

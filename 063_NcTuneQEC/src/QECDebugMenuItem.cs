@@ -2,6 +2,8 @@ using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
 using NcTune.Delegate;
 using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Channel;
+using Obledex.Phoenix.MotionControl.Core;
 
 namespace NcTune.QEC
 {

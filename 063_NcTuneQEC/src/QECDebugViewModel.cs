@@ -5,6 +5,7 @@ using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
 using NcTune.Delegate;
 using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Channel;
 
 namespace NcTune.QEC
 {

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using Obledex.Phoenix.MotionControl.Channel;
+using Obledex.Phoenix.MotionControl.Core;
 using Obledex.Phoenix.Framework;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;

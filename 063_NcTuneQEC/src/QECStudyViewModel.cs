@@ -2,6 +2,7 @@ using GalaSoft.MvvmLight;
 using NcTune.Delegate;
 using System.Collections.Generic;
 using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Channel;
 
 namespace NcTune.QEC
 {

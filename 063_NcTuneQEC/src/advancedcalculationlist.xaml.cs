@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using ICSharpCode.SharpDevelop;
-using NcTune.PropertyNcTuneUI;
 
 namespace NcTune.QEC
 {

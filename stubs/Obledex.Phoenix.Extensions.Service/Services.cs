@@ -31,7 +31,7 @@ namespace Obledex.Phoenix.Extensions.Service
     /// <summary>The object tree itself.</summary>
     public interface IGService
     {
-        object GetGRoot();
+        Obledex.Phoenix.Extensions.PhoenixItem.IPhoenixObject GetGRoot();
         void AddObject(string name, object value);
     }
 

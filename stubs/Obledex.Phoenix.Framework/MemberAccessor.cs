@@ -103,11 +103,38 @@ namespace Obledex.Phoenix.Framework
             return getter();
         }
 
+        /// <summary>Reads the value; false (and null) when the member cannot be read.</summary>
+        public bool GetMemberValue(out object value)
+        {
+            value = null;
+            if (getter == null)
+                return false;
+            try
+            {
+                value = getter();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         public void SetMemberValue(object value)
         {
             if (setter == null)
                 throw new InvalidOperationException(PhoenixPath + " cannot be written");
             setter(Phoenix.ConvertTo(value, MemberType));
+            Phoenix.RaiseValueChanged(this);
+        }
+
+        /// <summary>The parameter description of the member, made by ParseParameter() (NcTune's parameter editing).</summary>
+        public ParameterInfo ParameterInfo { get; private set; }
+
+        /// <summary>Reads the member's [Attr] entries (Desc, Unit, Tag, Format, Check, EffectTime) into ParameterInfo.</summary>
+        public void ParseParameter()
+        {
+            ParameterInfo = new ParameterInfo(this);
         }
 
         public override string ToString()
@@ -224,6 +251,188 @@ namespace Obledex.Phoenix.Framework
         public RootAccessor(string raw)
         {
             SetRoot(raw);
+        }
+    }
+
+    /// <summary>
+    /// The parameter description of one member: its value, the [Attr] metadata (Name, Desc, Unit, Tag, Format,
+    /// EffectTime) and the input check written in its Check entry: a range table "{LE = 0, GE = 100}" (L/G open,
+    /// LE/GE closed bounds), a list of allowed values "{ 0, 1 }", or a Lua function that takes the value and
+    /// returns ok[, message].
+    /// </summary>
+    public class ParameterInfo
+    {
+        public enum CType
+        {
+            None,
+            Custom,
+            Range,
+            Script
+        }
+
+        /// <summary>The Lua state that Script checks run in.</summary>
+        public static LuaNet.NLua DataLua { get; set; }
+
+        readonly MemberAccessor accessor;
+        readonly List<string> values = new List<string>();
+
+        public ParameterInfo(MemberAccessor accessor)
+        {
+            this.accessor = accessor;
+            Tags = new List<string>();
+            Precision = -1;
+            foreach (var attr in accessor.Attributes.OfType<Attr>())
+            {
+                foreach (var pair in attr.Entries)
+                    Read(pair.Key, pair.Value);
+            }
+            ParseCheck(Check);
+        }
+
+        void Read(string key, string value)
+        {
+            switch (key)
+            {
+                case "Name": Name = value; break;
+                case "Desc": Desc = value; break;
+                case "Unit": Unit = value; break;
+                case "Check": Check = value; break;
+                case "Format":
+                    Format = value;
+                    var digits = new string((value ?? string.Empty).Where(char.IsDigit).ToArray());
+                    int p;
+                    if (int.TryParse(digits, out p))
+                        Precision = p;
+                    break;
+                case "Tag":
+                    foreach (var t in (value ?? string.Empty).Split(','))
+                        if (!string.IsNullOrWhiteSpace(t))
+                            Tags.Add(t.Trim());
+                    break;
+                case "EffectTime":
+                    if (!string.IsNullOrWhiteSpace(value))
+                        Tags.Add("EFFECT_" + value.Trim().ToUpperInvariant());
+                    break;
+            }
+        }
+
+        void ParseCheck(string check)
+        {
+            CheckType = CType.None;
+            if (string.IsNullOrWhiteSpace(check))
+                return;
+            var text = check.Trim();
+            if (!text.StartsWith("{", StringComparison.Ordinal) || !text.EndsWith("}", StringComparison.Ordinal))
+            {
+                CheckType = CType.Script;
+                return;
+            }
+            foreach (var item in text.Substring(1, text.Length - 2).Split(','))
+            {
+                var entry = item.Trim();
+                if (entry.Length == 0)
+                    continue;
+                int eq = entry.IndexOf('=');
+                if (eq < 0)
+                {
+                    values.Add(entry.Trim('"', '\''));
+                    continue;
+                }
+                var key = entry.Substring(0, eq).Trim();
+                var bound = entry.Substring(eq + 1).Trim();
+                switch (key)
+                {
+                    case "L": L = bound; break;
+                    case "LE": LE = bound; break;
+                    case "G": G = bound; break;
+                    case "GE": GE = bound; break;
+                }
+            }
+            CheckType = values.Count > 0 ? CType.Custom : CType.Range;
+        }
+
+        public object Value
+        {
+            get { return accessor.GetMemberValue(); }
+            set { accessor.SetMemberValue(value); }
+        }
+
+        /// <summary>Decimals from the Format entry ("%f3"), -1 when it gives none.</summary>
+        public int Precision { get; private set; }
+        public string Format { get; private set; }
+        public List<string> Tags { get; private set; }
+        public string Name { get; private set; }
+        public string Desc { get; private set; }
+        public string Unit { get; private set; }
+        public string Check { get; private set; }
+        public CType CheckType { get; private set; }
+
+        /// <summary>Open lower bound.</summary>
+        public string L { get; private set; }
+        /// <summary>Closed lower bound.</summary>
+        public string LE { get; private set; }
+        /// <summary>Open upper bound.</summary>
+        public string G { get; private set; }
+        /// <summary>Closed upper bound.</summary>
+        public string GE { get; private set; }
+
+        /// <summary>Checks an input against the Check entry; false with a message when it does not pass.</summary>
+        public bool CheckInput(object v, out string msg)
+        {
+            msg = string.Empty;
+            switch (CheckType)
+            {
+                case CType.Custom:
+                    var text = Convert.ToString(v, CultureInfo.InvariantCulture);
+                    double dv;
+                    bool isNumber = double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out dv);
+                    foreach (var allowed in values)
+                    {
+                        double da;
+                        if (allowed == text || (isNumber && double.TryParse(allowed, NumberStyles.Float, CultureInfo.InvariantCulture, out da) && da == dv))
+                            return true;
+                    }
+                    msg = Check;
+                    return false;
+                case CType.Range:
+                    double x = Convert.ToDouble(v, CultureInfo.InvariantCulture);
+                    if ((L != null && !(x > Bound(L))) || (LE != null && !(x >= Bound(LE))) ||
+                        (G != null && !(x < Bound(G))) || (GE != null && !(x <= Bound(GE))))
+                    {
+                        msg = Check;
+                        return false;
+                    }
+                    return true;
+                case CType.Script:
+                    var lua = DataLua;
+                    if (lua == null)
+                    {
+                        msg = "no Lua state for " + Check;
+                        return false;
+                    }
+                    var function = LuaNet.NLua.IsLuaFunction(lua[Check]) ? lua[Check] : lua.DoString("return " + Check)[0];
+                    var results = lua.CallFunction(function, v);
+                    if (results == null || results.Length == 0)
+                        return false;
+                    if (results.Length > 1 && results[1] != null)
+                        msg = results[1].ToString();
+                    return results[0] is bool && (bool)results[0];
+                default:
+                    return true;
+            }
+        }
+
+        static double Bound(string text)
+        {
+            return double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Saves the persisted object that holds the member (its .pmtx).</summary>
+        public void Save()
+        {
+            var owner = SerializationService.GetSerializableObject(accessor);
+            if (owner != null)
+                owner.Save = true;
         }
     }
 }

@@ -188,4 +188,114 @@ namespace Obledex.Phoenix.Framework
             value = v;
         }
     }
+
+    /// <summary>The unit system codes that UnitService.UnitSystem holds (0 metric, 1 inch).</summary>
+    public static class UnitSystem
+    {
+        public const int Metric = 0;
+        public const int MetricSystem = Metric;
+        public const int Inch = 1;
+    }
+
+    /// <summary>
+    /// Conversion between the metric values the runtime keeps and the user's unit system (SLU): units with a map
+    /// (metric unit, inch unit, metric per inch) are divided by the factor in the inch system.
+    /// </summary>
+    public static class UnitService
+    {
+        static readonly Dictionary<string, KeyValuePair<string, double>> maps = new Dictionary<string, KeyValuePair<string, double>>
+        {
+            { "mm", new KeyValuePair<string, double>("in", 25.4) },
+            { "mm/min", new KeyValuePair<string, double>("in/min", 25.4) },
+            { "um", new KeyValuePair<string, double>("mil", 25.4) },
+        };
+
+        /// <summary>UnitSystem.Metric or UnitSystem.Inch.</summary>
+        public static int UnitSystem { get; set; }
+
+        public static void AddUnitMap(string metricUnit, string inchUnit, double factor)
+        {
+            maps[metricUnit] = new KeyValuePair<string, double>(inchUnit, factor);
+        }
+
+        public static bool NeedToSLU(string unit)
+        {
+            return unit != null && maps.ContainsKey(unit);
+        }
+
+        public static double MetricToSLU(double value, string unit)
+        {
+            return UnitSystem == Framework.UnitSystem.Inch && NeedToSLU(unit) ? value / maps[unit].Value : value;
+        }
+
+        public static double MetricFromSLU(double value, string unit)
+        {
+            return UnitSystem == Framework.UnitSystem.Inch && NeedToSLU(unit) ? value * maps[unit].Value : value;
+        }
+
+        public static string MetricToSLU_Unit(string unit)
+        {
+            return UnitSystem == Framework.UnitSystem.Inch && NeedToSLU(unit) ? maps[unit].Key : unit;
+        }
+
+        /// <summary>A message whose "number unit" pieces are given in the user's unit system.</summary>
+        public static string MetricToSLU_Msg(string msg)
+        {
+            if (msg == null || UnitSystem != Framework.UnitSystem.Inch)
+                return msg;
+            foreach (var unit in maps.Keys.OrderByDescending(k => k.Length))
+            {
+                msg = System.Text.RegularExpressions.Regex.Replace(msg, @"(-?\d+(\.\d+)?)\s*" + System.Text.RegularExpressions.Regex.Escape(unit) + @"(?![A-Za-z/])",
+                    m => MetricToSLU(double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), unit).ToString(System.Globalization.CultureInfo.InvariantCulture) + maps[unit].Key);
+            }
+            return msg;
+        }
+    }
+
+    /// <summary>An array value of the runtime (axis positions and the like).</summary>
+    public class ArrayData<T> : IEnumerable<T>
+    {
+        readonly T[] items;
+
+        public ArrayData(int length)
+        {
+            items = new T[length];
+        }
+
+        public ArrayData(T[] items)
+        {
+            this.items = items;
+        }
+
+        public int Length
+        {
+            get { return items.Length; }
+        }
+
+        public T this[int index]
+        {
+            get { return items[index]; }
+            set { items[index] = value; }
+        }
+
+        public static implicit operator ArrayData<T>(T[] items)
+        {
+            return items == null ? null : new ArrayData<T>(items);
+        }
+
+        public static implicit operator T[](ArrayData<T> data)
+        {
+            return data == null ? null : data.items;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return ((IEnumerable<T>)items).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+    }
 }

@@ -21,6 +21,29 @@ namespace Obledex.Phoenix.Framework
 
         public static string Prefix_Sharp => "#";
 
+        /// <summary>Raised after a value was written through an accessor (SetMemberValue / SetObject).</summary>
+        public static event EventHandler ValueChanged;
+
+        public class ValueChangedEventArgs : EventArgs
+        {
+            public ValueChangedEventArgs(string rawPath, string path)
+            {
+                RawPath = rawPath;
+                Path = path;
+            }
+
+            /// <summary>The path as the writer wrote it.</summary>
+            public string RawPath { get; private set; }
+
+            /// <summary>The normalised path (Phoenix.G....).</summary>
+            public string Path { get; private set; }
+        }
+
+        internal static void RaiseValueChanged(MemberAccessor accessor)
+        {
+            ValueChanged?.Invoke(accessor, new ValueChangedEventArgs(accessor.PhoenixPath_Raw, accessor.PhoenixPath));
+        }
+
         /// <summary>The root of the object tree, read and written without casts.</summary>
         public static dynamic G
         {

@@ -356,6 +356,7 @@ namespace Obledex.Phoenix.Framework
         {
             G.AddObject("Setting", Setting);
             G.AddObject("Localizer", new LocalizerObject());
+            G.AddObject("Tocs", new TocsSite(Setting.TocsDir, Path.Combine(Setting.OEMConfigDir, "Tocs")));
             if (!Phoenix.Root.Contains("App"))
                 G.AddObject("App", new GNode("Phoenix.G.App"));
             Localizer.AddResourceDir(Path.Combine(Setting.BootDir, "Resources"));

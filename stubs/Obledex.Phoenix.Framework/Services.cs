@@ -49,9 +49,9 @@ namespace Obledex.Phoenix.Framework
     [Exposed(typeof(IGService))]
     internal class GService : IGService
     {
-        public object GetGRoot()
+        public Obledex.Phoenix.Extensions.PhoenixItem.IPhoenixObject GetGRoot()
         {
-            return Phoenix.Root;
+            return new PhoenixItemTree.ObjectItem(Phoenix.Root, "Phoenix.G", null);
         }
 
         public void AddObject(string name, object value)

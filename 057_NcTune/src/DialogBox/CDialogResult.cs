@@ -1,6 +1,4 @@
 using System.Windows;
-using MCServiceManage.MessageMonitor;
-using Obledex.Phoenix.Localization;
 
 namespace NcTune.DialogBox
 {

@@ -1,0 +1,49 @@
+using System;
+using System.Windows;
+using System.Windows.Media;
+
+namespace NcTune.DialogBox
+{
+    /// <summary>
+    /// The tuning tool's dialogs: a message with one button, and a window around a view.
+    /// </summary>
+    public static class Input
+    {
+        /// <summary>A message box with an OK button; icon is the MessageBoxImage name ("Information", "Warning" ...).</summary>
+        public static CDialogResult ShowOK(string message, string caption, string ok, string icon)
+        {
+            MessageBoxImage image;
+            if (!Enum.TryParse(icon, true, out image))
+            {
+                image = MessageBoxImage.None;
+            }
+            MessageBox.Show(message, caption, MessageBoxButton.OK, image);
+            return CDialogResult.OK;
+        }
+
+        /// <summary>Shows content in a modal window titled title, owned by owner (or the active window).</summary>
+        public static bool? ShowWindow(string title, object content, Window owner)
+        {
+            var window = new Window
+            {
+                Title = title,
+                Content = content,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Owner = owner ?? (Application.Current != null ? Application.Current.MainWindow : null)
+            };
+            return window.ShowDialog();
+        }
+
+        /// <summary>The window that holds the element.</summary>
+        public static Window GetDialog(Visual element)
+        {
+            DependencyObject node = element;
+            while (node != null && !(node is Window))
+            {
+                node = VisualTreeHelper.GetParent(node) ?? (node as FrameworkElement)?.Parent;
+            }
+            return node as Window;
+        }
+    }
+}
