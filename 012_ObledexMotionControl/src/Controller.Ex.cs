@@ -6,10 +6,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Device.Applications;
-using EncryptAndDecrypt;
 using Microsoft.CSharp.RuntimeBinder;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.MotionControl;
 using SDO = Device.Applications.SDO;
 
 namespace Obledex.MotionControl
@@ -37,7 +35,7 @@ namespace Obledex.MotionControl
         /// The numeric values are passed to SetPortEmulate overrides, so reordering the members
         /// changes what they receive.
         /// </summary>
-        public enum EMULATE_STATE { EMULATE_ON = 0, EMULATE_OFF = 1, EMULATE_NULL = 2 };
+        public enum EMULATE_STATE { EMULATE_ON = 0, EMULATE_OFF = 1, EMULATE_NULL = 2, INVALID = EMULATE_NULL, FALSE = EMULATE_OFF };
 
         private const int NUMOF_CUSTOM_OPTION = 2;
 

@@ -4,17 +4,8 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Device;
 using Device.Applications;
-using Device.Config;
-using Device.EtherCAT;
-using EncryptAndDecrypt;
 using Obledex.Phoenix;
-using Obledex.Phoenix.Device;
-using Obledex.Phoenix.Device.Simulation;
-using Obledex.Phoenix.DeviceConfig.Models;
-using Obledex.Phoenix.DeviceConfig.Support;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.MotionControl;
-using Obledex.Phoenix.NativeMathWrapper;
 
 namespace Obledex.MotionControl
 {

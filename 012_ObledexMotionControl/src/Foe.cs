@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
 using System.IO;
-using Obledex.Phoenix.Device;
 
 namespace Obledex.MotionControl
 {
@@ -143,7 +142,7 @@ namespace Obledex.MotionControl
             _owner.Owner.Owner.appThread.appSynchronizationContext.Send((objArg =>
             {
                 var data_ = ((byte[])objArg);
-                if (!_owner.WriteAppInfo(data_, (ushort)(6)))
+                if (!_owner.WriteAppInfo(data_, (byte)(6)))
                 {
                     IsOk = false; return;
                 }

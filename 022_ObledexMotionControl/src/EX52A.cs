@@ -4,8 +4,6 @@ namespace Obledex.MotionControl
 	using System;
 	using System.Collections.Generic;
 	using System.Reflection;
-	using Obledex.MotionControl.Velledex.Phoenix;
-	using Device;
 
 	
 	/// <summary>

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Device;
+using Device.Applications;
 
 namespace Obledex.MotionControl
 {
     [ControllerSubClass("LD21E-04", "Lambda.dll", "Obledex.MotionControl.LD21E_04", ControllerType.Axl, "朗达控制器", "Lambda  Controller", true)]
-    public partial class LD21E_04 : Device.Controller
+    public partial class LD21E_04 : Controller
     {
         /// <summary>
         /// Port layout strings for inputs, outputs and synchronous outputs, kept as shown; the code

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using Device.Motion;
-using Device.Controller;
+using Device.Applications;
 namespace Obledex.MotionControl
 {
     [ControllerSubClass("LD22E-04", "Lambda.dll", "Obledex.MotionControl.LD22E_04", ControllerType.Motion, "朗达控制器", "Lambda  Controller", true)]

@@ -47,6 +47,11 @@ namespace NcConfig
         /// 模拟量输出(应该是触摸屏上显示的值，如转速，电流，压力等)
         /// </summary>
         OutputAnalog,
+        // Names used by the component plug-ins (Machine, CustomReset) for the same bit ports.
+        PortInput = Input,
+        PortOutput = Output,
+        DI = Input,
+        DO = Output,
     }
 
     /// <summary>
@@ -61,7 +66,10 @@ namespace NcConfig
         /// <summary>
         /// 带有总线的控制器.
         /// </summary>
-        Bus
+        Bus,
+        // Names used by Machine (encoder type, axis ports, AxisPort.nccfg Type): no bus / the controller bus.
+        None = NonBus,
+        NTLink = Bus,
     }
 
     /// <summary>
@@ -72,6 +80,12 @@ namespace NcConfig
         None = 0,
         Bus0,
         Bus1,
+        // Names used by Machine (PMCBus, NetworkA, 控制器) and ServoSpindle (LocalBus) for the link that holds
+        // the LD controllers: that is Bus0, the controller link (Bus1 is the panel link).
+        PMCBus = Bus0,
+        NetworkA = Bus0,
+        LocalBus = Bus0,
+        控制器 = Bus0,
     }
 
     /// <summary>
@@ -182,5 +196,7 @@ namespace NcConfig
         PhysicalPortChanged,
         DeletePortMapping,
         AddPortMapping,
+        // A mapping's logic address was changed (OldValue -> NewValue), as PortProtectionViewModelEx follows it.
+        Update = LogicPortChanged,
     }
 }

@@ -168,6 +168,9 @@ namespace ICSharpCode.SharpDevelop.Workbench
     {
         public abstract object Control { get; }
 
+        /// <summary>The pad's descriptor (its codon and add-in), set when the descriptor creates the pad.</summary>
+        public PadDescriptor PadDescriptor { get; internal set; }
+
         public virtual object InitiallyFocusedControl
         {
             get { return null; }
@@ -245,6 +248,9 @@ namespace ICSharpCode.SharpDevelop
             if (padContent != null)
                 return;
             padContent = (IPadContent)(codon != null ? codon.AddIn.CreateObject(Class) : Activator.CreateInstance(createType));
+            var abstractPad = padContent as AbstractPadContent;
+            if (abstractPad != null)
+                abstractPad.PadDescriptor = this;
         }
 
         public void BringPadToFront()

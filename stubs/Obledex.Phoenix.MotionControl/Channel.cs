@@ -12,12 +12,19 @@ namespace Obledex.Phoenix.MotionControl.Channel
         Idle,
         Ready = Idle,
         ChannelState_Ready = Idle,
+        Normal = Idle,
         Running,
         Runing = Running,
         Error,
         ERROR = Error,
         STOPPED,
-        MachiningIdle
+        MachiningIdle,
+        /// <summary>Reset (after a reset, before the channel is ready).</summary>
+        Reset,
+        /// <summary>Axes brake: the channel's axes are held by their brakes (servos off).</summary>
+        AxsBrkChn,
+        /// <summary>Emergency stopped.</summary>
+        EmgcStopped
     }
 
     public class ChannelStateChangedEventArgs : EventArgs

@@ -34,6 +34,52 @@ namespace Obledex.Phoenix.MotionControl.Core
         /// <summary>mm/s.</summary>
         public double MaxVelocity { get; set; }
         public MotionControl.Axis.AxisType Type { get; set; }
+
+        // Servo and encoder settings, feedback and limits of the axis (values held in memory).
+        public int ControlIndex { get; set; }
+        public int TargetIndex { get; set; }
+        public int CommMode { get; set; }
+        public int EncoderPPR { get; set; }
+        public int CommandPPR { get; set; }
+        public int EncodeDigit { get; set; }
+        public int GearRatioNum { get; set; } = 1;
+        public int GearRatioDen { get; set; } = 1;
+        public long FeedBackPulse { get; set; }
+        public long BaseFeedbackPulse { get; set; }
+        public double FeedBackPerPulse { get; set; } = 0.001;
+        public double HomePosition { get; set; }
+        public double ThreadPitch { get; set; }
+        public double Position { get; set; }
+        public double UpperLimit { get; set; }
+        public double LowerLimit { get; set; }
+        public double ActiveUpperLimit { get; set; }
+        public double ActiveLowerLimit { get; set; }
+        public Direction EncoderDirection { get; set; } = Direction.Positive;
+        public Direction AxisDirection { get; set; } = Direction.Positive;
+        public bool CanCorrectPos { get; set; } = true;
+        public bool EnableFeedBack { get; set; }
+        public bool IsReferenced { get; private set; }
+
+        /// <summary>Moves the feedback base by the given pulses (a position adjustment).</summary>
+        public void DoAdjust(long pulses)
+        {
+            BaseFeedbackPulse += pulses;
+            IsReferenced = false;
+        }
+
+        /// <summary>Takes the adjusted feedback base as the axis reference; refused when the axis can't correct its position.</summary>
+        public bool DoSetReference()
+        {
+            if (!CanCorrectPos) return false;
+            IsReferenced = true;
+            return true;
+        }
+    }
+
+    public enum Direction
+    {
+        Positive = 1,
+        Negative = -1,
     }
 
     public class WorkCoor
@@ -68,6 +114,9 @@ namespace Obledex.Phoenix.MotionControl.Core
     {
         static readonly MCC instance = new MCC();
 
+        /// <summary>The native controller handle (a block of unmanaged memory here), read by extensions by reflection.</summary>
+        private IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(64);
+
         public static MCC Instance
         {
             get { return instance; }
@@ -77,5 +126,21 @@ namespace Obledex.Phoenix.MotionControl.Core
 
         /// <summary>The control cycle in seconds.</summary>
         public double T { get; set; } = 0.001;
+
+        double estopTime = 0.1;
+
+        /// <summary>The emergency-stop deceleration time in seconds; a change raises EstopTimeChanged.</summary>
+        public double EstopTime
+        {
+            get { return estopTime; }
+            set
+            {
+                if (estopTime == value) return;
+                estopTime = value;
+                EstopTimeChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler EstopTimeChanged;
     }
 }

@@ -1,0 +1,228 @@
+// Stand-in for more of the Obledex.Phoenix motion-control runtime (not available): the axis table and the core's
+// period, spindle axes and their motion mode, monitor options, and the channel's motion tasks (Auto, Jog, Handwheel,
+// Increase, the engine task and the handwheel device), whose states are memory and whose events the runtime raises.
+using System;
+using System.Collections.Generic;
+
+namespace Obledex.Phoenix.MotionControl.Core
+{
+    /// <summary>A named module of the runtime.</summary>
+    public class ModuleBase
+    {
+        public ModuleBase(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; protected set; }
+    }
+
+    /// <summary>The axes of the machine, in index order.</summary>
+    public class Axes
+    {
+        static readonly Axes instance = new Axes();
+        readonly List<Axis> items = new List<Axis>();
+
+        public static Axes Instance
+        {
+            get { return instance; }
+        }
+
+        public int Length
+        {
+            get { lock (items) return items.Count; }
+        }
+
+        public Axis this[int index]
+        {
+            get { lock (items) return items[index]; }
+        }
+
+        /// <summary>Puts an axis into the table (the runtime does this when it loads the machine).</summary>
+        public void Add(Axis axis)
+        {
+            lock (items) items.Add(axis);
+        }
+
+        public void Clear()
+        {
+            lock (items) items.Clear();
+        }
+    }
+
+    /// <summary>The motion-control core: its settings and the axis table.</summary>
+    public static class MotionControlCore
+    {
+        public static MCC MCC
+        {
+            get { return MCC.Instance; }
+        }
+
+        public static Axes Axes
+        {
+            get { return Axes.Instance; }
+        }
+    }
+
+    /// <summary>Position or velocity control; both spellings of each are used.</summary>
+    public enum MotionMode
+    {
+        Pos = 0,
+        Position = Pos,
+        Vel = 1,
+        Speed = Vel,
+    }
+
+    /// <summary>What a monitor slot records for an axis.</summary>
+    public enum MonitorOption : byte
+    {
+        MON_INVALID = 0,
+        MON_POSITION,
+        MON_FEEDBACK,
+        MON_VELOCITY,
+        MON_FOLLOWING_ERROR,
+    }
+
+    /// <summary>A spindle axis: switched on and off and run in position or velocity mode.</summary>
+    public class SpindleAxis : Axis
+    {
+        public SpindleAxis(string name, int index) : base(name, index)
+        {
+        }
+
+        public bool CycleAngles { get; set; }
+        public bool IsCheckLimit { get; set; }
+        public bool On { get; set; }
+        public bool AxisOn { get; set; }
+        public int VRef { get; set; }
+        public MotionMode MotionMode { get; set; }
+    }
+}
+
+namespace Obledex.Phoenix.MotionControl.Core.Spindle
+{
+    /// <summary>A servo spindle: an axis whose motion mode is switched between position and velocity.</summary>
+    public class ServoSpindle : Axis
+    {
+        public ServoSpindle(string name, int index) : base(name, index)
+        {
+        }
+
+        public MotionMode MotionMode { get; set; }
+    }
+}
+
+namespace Obledex.Phoenix.MotionControl.Channel.Motions
+{
+    public enum TaskState
+    {
+        Idle,
+        Running,
+        Paused,
+        Stopping,
+    }
+
+    public class TaskStateChangedArgs : EventArgs
+    {
+        public TaskStateChangedArgs(TaskState oldValue, TaskState newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public TaskState OldValue { get; private set; }
+        public TaskState NewValue { get; private set; }
+    }
+
+    /// <summary>A motion task of a channel; State changes raise StateChanged.</summary>
+    public class MotionTask
+    {
+        TaskState state;
+
+        public TaskState State
+        {
+            get { return state; }
+            set
+            {
+                if (state == value) return;
+                var old = state;
+                state = value;
+                StateChanged?.Invoke(this, new TaskStateChangedArgs(old, value));
+            }
+        }
+
+        public event EventHandler<TaskStateChangedArgs> StateChanged;
+    }
+
+    public class Jog : MotionTask { }
+
+    public class Handwheel : MotionTask { }
+
+    public class Increase : MotionTask { }
+
+    /// <summary>The engine task that runs a channel's programs; the runtime raises its events.</summary>
+    public class EngineTask : MotionTask
+    {
+        public event Action CodeTaskStarting;
+        public event Action TaskResuming;
+        public event Action<bool> TaskStarting;
+
+        public void RaiseCodeTaskStarting() { CodeTaskStarting?.Invoke(); }
+        public void RaiseTaskResuming() { TaskResuming?.Invoke(); }
+        public void RaiseTaskStarting(bool isSimulation) { TaskStarting?.Invoke(isSimulation); }
+    }
+
+    public class TaskInfo
+    {
+        public string Code { get; set; }
+    }
+
+    /// <summary>A channel's automatic mode: StartCode runs the code in TaskInfo on the engine task.</summary>
+    public class Auto
+    {
+        public Auto()
+        {
+            TaskInfo = new TaskInfo();
+            MainTask = new EngineTask();
+        }
+
+        public TaskInfo TaskInfo { get; private set; }
+
+        EngineTask MainTask { get; set; }
+
+        /// <summary>Every code started, in order.</summary>
+        public List<string> StartedCodes { get; } = new List<string>();
+
+        public bool StartCode
+        {
+            set
+            {
+                if (!value || string.IsNullOrEmpty(TaskInfo.Code)) return;
+                StartedCodes.Add(TaskInfo.Code);
+                MainTask.RaiseCodeTaskStarting();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A handwheel device of the runtime: AxisNo and Ratio are the axis and ratio selected on the handwheel;
+    /// a device that has output registers for them names their addresses by overriding AxisNoAddress and RatioAddress.
+    /// </summary>
+    public class HandwheelDevice
+    {
+        public HandwheelDevice(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public virtual int AxisNoAddress { get { return 0; } }
+
+        public virtual int RatioAddress { get { return 0; } }
+
+        public int AxisNo { get; set; }
+
+        public int Ratio { get; set; }
+    }
+}

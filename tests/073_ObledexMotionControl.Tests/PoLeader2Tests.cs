@@ -1,0 +1,27 @@
+using System;
+using Xunit;
+
+namespace Obledex.MotionControl.Tests
+{
+    public class PoLeader2Tests
+    {
+        [Fact]
+        public void Inputs_read_typed_from_port_memory_and_outputs_land_there()
+        {
+            using (var b = new Bench())
+            {
+                SimController sim;
+                var board = b.Board((bus, name, no) => new PoLeader2(bus, name, no), out sim);
+                sim.WriteInput(0, BitConverter.GetBytes(12.5f));
+                sim.WriteInput(20, new byte[] { 200 });
+                sim.WriteInput(37, new byte[] { 1 });
+                Assert.Equal(12.5f, board.In00);
+                Assert.Equal(200u, board.In05);
+                Assert.Equal(1u, board.In13);
+                board.Out02 = -300;
+                Assert.Equal(BitConverter.GetBytes((short)-300), sim.ReadOutput(3, 2));
+                Assert.Equal(-300, board.Out02);
+            }
+        }
+    }
+}
