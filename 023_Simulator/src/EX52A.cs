@@ -13,8 +13,16 @@ namespace Simulator
         public UInt16[] AIns2 = new UInt16[4];
         uint m_PeriodCount = 0;
 
-        byte[] lastOutMapPackage = new byte[] { 0x53, 0x04, 0x0A, 0x00 };
+        // Byte 4 holds the output bitmap, so the stored OUTMAP starts as a 5-byte package.
+        byte[] lastOutMapPackage = new byte[] { 0x53, 0x05, 0x0A, 0x00, 0x00 };
         List<UInt32> m_nListSN = new List<uint>();
+
+        public EX52A()
+        {
+            // 22 in-map bytes: state 2, analog 2x8, inputs 4. Transmit_UCMD_INMAP writes them
+            // after the 2-byte header.
+            m_strInMap = ".....................\0";
+        }
 
         protected override unsafe void FillDynInfo(CONTROLLER_DYN_INFO_V1* p1)
         {

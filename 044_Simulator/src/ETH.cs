@@ -35,6 +35,9 @@ namespace Simulator
 
            m_EXIOInMap.nType = 1;
            m_EXIOOutMap.nType = 1;
+           // Both maps go by the board's own address, the one its config package reports.
+           m_EXIOInMap.nAddr = m_EXIOBaseInfo.nAddr;
+           m_EXIOOutMap.nAddr = m_EXIOBaseInfo.nAddr;
            m_EXIOOutMap.data = new byte[MAXOUTMAPDATALENGTH];
           m_EXIOInMap.data = new byte[MAXINMAPDATALENGTH];
         }
