@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.IO;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 
 namespace Eng2Nc
 {
@@ -71,6 +71,8 @@ namespace Eng2Nc
             translateEngine.Initialization(channelName);
             Result = new CLuaProxy();
             ProgressPtr = Marshal.AllocHGlobal(8);
+            // AllocHGlobal leaves the memory as it finds it: Progress starts from 0.
+            ResetProgress();
             // Each timer tick reads Progress so the cached value keeps following the buffer.
             Runtime.Instance.Application.MajorTimer.Tick += CheckLD3E;
         }

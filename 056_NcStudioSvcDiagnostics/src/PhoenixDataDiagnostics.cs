@@ -7,10 +7,7 @@ using System.Windows.Forms;
 using Obledex.Phoenix.Extensions.Service;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Framework.CNC;
-using Obledex.Phoenix.Framework.CNC.Device;
-using Obledex.Phoenix.Extensions.Diagnostics;
 using Obledex.Phoenix.Extensions.PhoenixItem;
-using Obledex.Phoenix.Extensions.Components;
 using Obledex.Phoenix.Extensions;
 
 namespace NcStudioSvc.Diagnostics

@@ -508,6 +508,25 @@ namespace Obledex.Phoenix.Framework
         }
     }
 
+    /// <summary>Whole objects saved as and read from XML files (XmlSerializer of the given type).</summary>
+    public static class XmlProvider
+    {
+        public static object LoadFromXml(string path, Type type)
+        {
+            using (var s = File.OpenRead(path))
+                return new XmlSerializer(type).Deserialize(s);
+        }
+
+        public static void SaveToXml(string path, object obj, Type type)
+        {
+            var dir = Path.GetDirectoryName(Path.GetFullPath(path));
+            if (!string.IsNullOrEmpty(dir))
+                Directory.CreateDirectory(dir);
+            using (var s = new FileStream(path, FileMode.Create, FileAccess.Write))
+                new XmlSerializer(type).Serialize(s, obj);
+        }
+    }
+
     /// <summary>Writes files through a second copy (path + ".bak"), so a failed write leaves a readable file.</summary>
     public static class AtomicFileService
     {

@@ -39,7 +39,7 @@ namespace Obledex.Phoenix.MotionControl.Channel
         public ChannelState NewValue { get; private set; }
     }
 
-    public class Channel
+    public class Channel : System.ComponentModel.IContainer
     {
         readonly Dictionary<string, object> components = new Dictionary<string, object>();
         ChannelState state = ChannelState.Idle;
@@ -51,7 +51,77 @@ namespace Obledex.Phoenix.MotionControl.Channel
             Axes = axes;
             Mode = "Manual";
             components["WorkCoor"] = new WorkCoor(axes.Length);
+            // the channel's motions, reached as #ChN.Auto, #ChN.Jog ...
+            components["Auto"] = new Motions.Auto();
+            components["Jog"] = new Motions.Jog();
+            components["Handwheel"] = new Motions.Handwheel();
+            components["Increase"] = new Motions.Increase();
+            Interlock = new Interlock();
         }
+
+        /// <summary>The channel's safety locks: while one is set, the channel must not move.</summary>
+        public Interlock Interlock { get; private set; }
+
+        #region IContainer: components added to the channel are sited in it (Site.Container is the channel; its services are its motions)
+        readonly List<System.ComponentModel.IComponent> sited = new List<System.ComponentModel.IComponent>();
+
+        System.ComponentModel.ComponentCollection System.ComponentModel.IContainer.Components
+        {
+            get { return new System.ComponentModel.ComponentCollection(sited.ToArray()); }
+        }
+
+        public void Add(System.ComponentModel.IComponent component)
+        {
+            Add(component, null);
+        }
+
+        public void Add(System.ComponentModel.IComponent component, string name)
+        {
+            sited.Add(component);
+            component.Site = new ChannelSite(this, component, name);
+            if (name != null)
+                components[name] = component;
+        }
+
+        public void Remove(System.ComponentModel.IComponent component)
+        {
+            sited.Remove(component);
+            component.Site = null;
+        }
+
+        void IDisposable.Dispose()
+        {
+            foreach (var c in sited.ToArray())
+                c.Dispose();
+            sited.Clear();
+        }
+
+        class ChannelSite : System.ComponentModel.ISite
+        {
+            readonly Channel channel;
+
+            public ChannelSite(Channel channel, System.ComponentModel.IComponent component, string name)
+            {
+                this.channel = channel;
+                Component = component;
+                Name = name;
+            }
+
+            public System.ComponentModel.IComponent Component { get; private set; }
+            public System.ComponentModel.IContainer Container { get { return channel; } }
+            public bool DesignMode { get { return false; } }
+            public string Name { get; set; }
+
+            /// <summary>A motion or component of the channel by its type.</summary>
+            public object GetService(Type serviceType)
+            {
+                foreach (var c in channel.components.Values)
+                    if (c != null && serviceType.IsInstanceOfType(c))
+                        return c;
+                return null;
+            }
+        }
+        #endregion
 
         public string Name { get; private set; }
         public int Index { get; private set; }
@@ -102,6 +172,34 @@ namespace Obledex.Phoenix.MotionControl.Channel
         public override string ToString()
         {
             return Name;
+        }
+    }
+
+    /// <summary>Named safety locks of a channel; a lock is registered with its description and owner, then set and cleared.</summary>
+    public class Interlock
+    {
+        readonly Dictionary<string, string[]> registered = new Dictionary<string, string[]>();
+        readonly HashSet<string> set = new HashSet<string>();
+
+        public void Register(string name, string desc, string owner)
+        {
+            lock (set)
+                registered[name] = new[] { desc, owner };
+        }
+
+        public bool this[string name]
+        {
+            get { lock (set) return set.Contains(name); }
+            set
+            {
+                lock (set)
+                {
+                    if (value)
+                        set.Add(name);
+                    else
+                        set.Remove(name);
+                }
+            }
         }
     }
 

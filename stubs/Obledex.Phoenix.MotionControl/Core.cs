@@ -16,17 +16,17 @@ namespace Obledex.Phoenix.MotionControl.Axis
 
 namespace Obledex.Phoenix.MotionControl.Core
 {
-    public class Axis
+    public class Axis : ModuleBase
     {
-        public Axis(string name, int index)
+        public Axis(string name, int index) : base(name)
         {
-            Name = name;
             Index = index;
             MaxVelocity = 500;
             Type = MotionControl.Axis.AxisType.Intp;
         }
 
-        public string Name { get; set; }
+        /// <summary>The axis's module name (the same name as ModuleBase.Name).</summary>
+        public new string Name { get { return base.Name; } set { base.Name = value; } }
 
         /// <summary>The physical axis number.</summary>
         public int Index { get; set; }
@@ -34,6 +34,9 @@ namespace Obledex.Phoenix.MotionControl.Core
         /// <summary>mm/s.</summary>
         public double MaxVelocity { get; set; }
         public MotionControl.Axis.AxisType Type { get; set; }
+
+        /// <summary>Servo enable of the axis (061 switches it off and on around encoder reset / speed compensation).</summary>
+        public bool AxisOn { get; set; }
 
         // Servo and encoder settings, feedback and limits of the axis (values held in memory).
         public int ControlIndex { get; set; }
@@ -142,5 +145,36 @@ namespace Obledex.Phoenix.MotionControl.Core
         }
 
         public event EventHandler EstopTimeChanged;
+
+        /// <summary>The vertical (straightness) compensation tables of the axes.</summary>
+        public CompensatorVerticalData CompensatorVerticalData { get; } = new CompensatorVerticalData();
+
+        /// <summary>The drill-tap timing compensation of each spindle: feed axis and feed per spindle degree, while on.</summary>
+        public System.Collections.Generic.Dictionary<int, Tuple<int, double>> DrillTaps { get; } = new System.Collections.Generic.Dictionary<int, Tuple<int, double>>();
+
+        /// <summary>Switches the drill-tap compensation of a spindle and its feed axis on (with the feed per spindle degree) or off.</summary>
+        public void SetDrillTap(int spindleIndex, int feedIndex, double feedPerDegree, bool on)
+        {
+            lock (DrillTaps)
+            {
+                if (on)
+                    DrillTaps[spindleIndex] = Tuple.Create(feedIndex, feedPerDegree);
+                else
+                    DrillTaps.Remove(spindleIndex);
+            }
+        }
+    }
+
+    /// <summary>The vertical compensation tables; an axis whose position was adjusted needs its table re-based.</summary>
+    public class CompensatorVerticalData
+    {
+        /// <summary>The axes told of an adjustment, in order.</summary>
+        public System.Collections.Generic.List<int> AdjustedAxes { get; } = new System.Collections.Generic.List<int>();
+
+        public void OnAdjusted(System.Collections.Generic.List<int> axes)
+        {
+            lock (AdjustedAxes)
+                AdjustedAxes.AddRange(axes);
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for more of the Obledex.Phoenix motion-control runtime (not available): the axis table and the core's
 // period, spindle axes and their motion mode, monitor options, and the channel's motion tasks (Auto, Jog, Handwheel,
-// Increase, the engine task and the handwheel device), whose states are memory and whose events the runtime raises.
+// Increase, the engine task and the handwheel device), whose states are memory and whose events the runtime raises;
+// Auto runs the loaded program: start or resume, pause, abort, and the end of the program.
 using System;
 using System.Collections.Generic;
 
@@ -201,6 +202,77 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
                 StartedCodes.Add(TaskInfo.Code);
                 MainTask.RaiseCodeTaskStarting();
             }
+        }
+
+        /// <summary>The loaded program file.</summary>
+        public string FilePath { get; private set; }
+
+        public string LoadFile
+        {
+            set { FilePath = value; }
+        }
+
+        /// <summary>Runs are simulations (nothing moves) while set.</summary>
+        public bool IsSimulation { get; set; }
+
+        /// <summary>True when the last run reached the end of its program, false when it was aborted.</summary>
+        public bool IsStoppedNormal { get; private set; }
+
+        public event Action<bool> TaskStarting;
+        public event Action TaskResuming;
+        public event Action<bool> TaskEnded;
+
+        /// <summary>Starts the loaded program (raising TaskStarting), or resumes a paused run (TaskResuming).</summary>
+        public bool StartOrContinue
+        {
+            set
+            {
+                if (!value) return;
+                if (MainTask.State == TaskState.Paused)
+                {
+                    MainTask.State = TaskState.Running;
+                    TaskResuming?.Invoke();
+                    MainTask.RaiseTaskResuming();
+                    return;
+                }
+                if (MainTask.State != TaskState.Idle || string.IsNullOrEmpty(FilePath)) return;
+                IsStoppedNormal = false;
+                TaskStarting?.Invoke(IsSimulation);
+                MainTask.RaiseTaskStarting(IsSimulation);
+                MainTask.State = TaskState.Running;
+            }
+        }
+
+        public bool Pause
+        {
+            set
+            {
+                if (value && MainTask.State == TaskState.Running)
+                    MainTask.State = TaskState.Paused;
+            }
+        }
+
+        /// <summary>Stops the run before the end of its program.</summary>
+        public bool Abort
+        {
+            set
+            {
+                if (value) End(false);
+            }
+        }
+
+        /// <summary>The engine reached the end of the program: the run ends normally.</summary>
+        public void ProgramEnd()
+        {
+            End(true);
+        }
+
+        void End(bool normal)
+        {
+            if (MainTask.State == TaskState.Idle) return;
+            IsStoppedNormal = normal;
+            MainTask.State = TaskState.Idle;
+            TaskEnded?.Invoke(IsSimulation);
         }
     }
 
