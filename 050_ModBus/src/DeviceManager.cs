@@ -15,8 +15,6 @@ using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Localization;
 
-using WSMBS;
-using WSMBT;
 
 namespace ModBus
 {

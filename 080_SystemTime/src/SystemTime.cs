@@ -111,7 +111,6 @@ namespace SystemTime
         {
             set
             {
-                start = value;
                 // Starting, including resuming, resets t0, so ElpasedTime counts only the current
                 // run.
                 if (value)
@@ -120,11 +119,11 @@ namespace SystemTime
                 }
                 else
                 {
-                    // Pausing folds the run so far into originalelpasedtime. Because start is
-                    // already false, ResumeElpasedTime returns its last cached value, so this sum
-                    // must have been refreshed by a read while the watch was running.
+                    // Pausing folds the run so far into originalelpasedtime. It is read while
+                    // start still holds the running state, so the sum is computed up to now.
                     originalelpasedtime = ResumeElpasedTime;
                 }
+                start = value;
             }
 
             get

@@ -75,7 +75,12 @@ namespace ToolLifeManagement
         /// 保存文件绝对路径
         /// </summary>
         [XmlIgnore]
-        public string SaveFilePath { get; set; } = "D:\\Obledex\\NcStudio\\ActiveConfig\\Machine\\ToolLiftParams_Ch0.xml";
+        public string SaveFilePath { get; set; } = SaveDir + "\\ToolLiftParams_Ch0.xml";
+
+        /// <summary>
+        /// Directory of the tool-life files: the setting TOOLLIFE_DIR (environment), else the controller's machine directory.
+        /// </summary>
+        static readonly string SaveDir = Environment.GetEnvironmentVariable("TOOLLIFE_DIR") ?? "D:\\Obledex\\NcStudio\\ActiveConfig\\Machine";
 
         #region 外部绑定文件路径
         #region NCStudio
@@ -373,7 +378,7 @@ namespace ToolLifeManagement
             MSG_WarnBefore = string.Format("ToolLifeManagementWarn_Ch{0}", chIndex);
             MSG_ErrorBefore = string.Format("ToolLifeManagementError_Ch{0}", chIndex);
             // The path is per channel, so each channel keeps its own XML file and _Temp file.
-            SaveFilePath = string.Format("D:\\Obledex\\NcStudio\\ActiveConfig\\Machine\\ToolLiftParams_Ch{0}.xml", chIndex);
+            SaveFilePath = string.Format(SaveDir + "\\ToolLiftParams_Ch{0}.xml", chIndex);
         }
         private ToolLifeManagementViewModel()
         {

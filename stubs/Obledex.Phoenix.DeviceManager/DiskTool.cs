@@ -133,5 +133,8 @@ namespace Obledex.Phoenix.DeviceManager
         {
             get { return diskTool; }
         }
+
+        /// <summary>The controllers that drive the machine's axes (the host fills it when it opens the device).</summary>
+        public System.Collections.Generic.List<Obledex.MotionControl.Controller> AxesCtrls { get; } = new System.Collections.Generic.List<Obledex.MotionControl.Controller>();
     }
 }

@@ -81,6 +81,8 @@ namespace Obledex.Phoenix.Framework
         public string Assembly { get; set; }
         public string Type { get; set; }
         public string Contract { get; set; }
+        /// <summary>Constructor arguments (Args="40,EngTools"), converted to the parameter types of the constructor with as many parameters.</summary>
+        public string Args { get; set; }
         public object Instance { get; set; }
     }
 
@@ -191,6 +193,7 @@ namespace Obledex.Phoenix.Framework
                     Assembly = (string)e.Attribute("Assembly"),
                     Type = (string)e.Attribute("Type"),
                     Contract = (string)e.Attribute("Contract"),
+                    Args = (string)e.Attribute("Args"),
                 };
                 Progress(string.Format(Localizer.LS("Framework.CreateMod", "创建模块{0}"), mod.Name), ++n * 50 / Math.Max(entries.Count, 1));
                 mod.Instance = CreateMod(mod);
@@ -327,6 +330,14 @@ namespace Obledex.Phoenix.Framework
             if (type == null)
                 throw new TypeLoadException(string.Format("plug-in {0}: type {1} not found in {2}", mod.Name, mod.Type ?? mod.Contract, mod.Assembly));
 
+            if (mod.Args != null)
+            {
+                var args = mod.Args.Split(',');
+                var ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == args.Length);
+                if (ctor == null)
+                    throw new MissingMethodException(string.Format("plug-in {0}: {1} has no constructor for Args=\"{2}\"", mod.Name, type.FullName, mod.Args));
+                return ctor.Invoke(ctor.GetParameters().Select((p, i) => Phoenix.ConvertTo(args[i].Trim(), p.ParameterType)).ToArray());
+            }
             // A plug-in takes its name when it has a constructor for it, else the parameterless one; a
             // singleton without public constructors is reached through its static Instance.
             var byName = type.GetConstructor(new[] { typeof(string) });
