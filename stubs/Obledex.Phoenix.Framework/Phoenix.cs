@@ -50,9 +50,11 @@ namespace Obledex.Phoenix.Framework
             get { return Root; }
         }
 
+        /// <summary>The value at the path; null where the path leads nowhere (callers test for null).</summary>
         public static object GetObject(string path)
         {
-            return GetAccessor(path).GetMemberValue();
+            object value;
+            return TryGetObject(path, out value) ? value : null;
         }
 
         public static bool TryGetObject(string path, out object value)

@@ -9,7 +9,10 @@ namespace Obledex.Phoenix.MotionControl.Channel
 {
     public enum ChannelState
     {
-        Idle,
+        /// <summary>Reset (after a reset, before the channel is ready).</summary>
+        Reset,
+        /// <summary>Idle is 1: 080 reads the state as a number.</summary>
+        Idle = 1,
         Ready = Idle,
         ChannelState_Ready = Idle,
         Normal = Idle,
@@ -19,8 +22,6 @@ namespace Obledex.Phoenix.MotionControl.Channel
         ERROR = Error,
         STOPPED,
         MachiningIdle,
-        /// <summary>Reset (after a reset, before the channel is ready).</summary>
-        Reset,
         /// <summary>Axes brake: the channel's axes are held by their brakes (servos off).</summary>
         AxsBrkChn,
         /// <summary>Emergency stopped.</summary>
@@ -155,7 +156,15 @@ namespace Obledex.Phoenix.MotionControl.Channel
                 object value;
                 return components.TryGetValue(name, out value) ? value : null;
             }
-            set { components[name] = value; }
+            set
+            {
+                // a component put in by name is sited in the channel (its Site.Container is the channel)
+                var component = value as System.ComponentModel.IComponent;
+                if (component != null && component.Site == null)
+                    Add(component, name);
+                else
+                    components[name] = value;
+            }
         }
 
         public WorkCoor WorkCoor
@@ -167,6 +176,12 @@ namespace Obledex.Phoenix.MotionControl.Channel
         public dynamic QEC_V3
         {
             get { return this["QEC_V3"]; }
+        }
+
+        /// <summary>The channel's axis map as Lua table entries: "{i0,i1,...};", the core axis index of each channel axis in order.</summary>
+        public string MapString
+        {
+            get { return "{" + string.Join(",", Array.ConvertAll(Axes, a => a.Index.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "};"; }
         }
 
         public override string ToString()
