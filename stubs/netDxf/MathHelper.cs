@@ -56,6 +56,13 @@ namespace netDxf
             return v * cos + Vector3.CrossProduct(k, v) * sin + k * (Vector3.DotProduct(k, v) * (1 - cos));
         }
 
+        /// <summary>Rotates a 2-D vector, taken at Z = 0, about an axis; the X and Y of the result.</summary>
+        public static Vector2 RotateAboutAxis(Vector2 v, Vector3 axis, double angle)
+        {
+            Vector3 r = RotateAboutAxis(new Vector3(v.X, v.Y, 0), axis, angle);
+            return new Vector2(r.X, r.Y);
+        }
+
         /// <summary>
         /// Converts a point between world coordinates and the object coordinate system of an entity whose extrusion
         /// direction is normal, by the DXF arbitrary axis algorithm.

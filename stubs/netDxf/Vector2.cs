@@ -129,6 +129,8 @@ namespace netDxf
         public static Vector2 operator *(Vector2 u, double a) { return new Vector2(u.x * a, u.y * a); }
         public static Vector2 operator *(double a, Vector2 u) { return new Vector2(u.x * a, u.y * a); }
         public static Vector2 operator /(Vector2 u, double a) { return new Vector2(u.x / a, u.y / a); }
+        /// <summary>Component-wise product (callers mask a vector with UnitX/UnitY this way).</summary>
+        public static Vector2 operator *(Vector2 u, Vector2 v) { return new Vector2(u.x * v.x, u.y * v.y); }
 
         public override string ToString()
         {

@@ -22,6 +22,12 @@ namespace netDxf
             this.x = x; this.y = y; this.z = z;
         }
 
+        /// <summary>X, Y and Z from the first three elements of the array.</summary>
+        public Vector3(double[] array)
+        {
+            x = array[0]; y = array[1]; z = array[2];
+        }
+
         public double X { get { return x; } set { x = value; } }
         public double Y { get { return y; } set { y = value; } }
         public double Z { get { return z; } set { z = value; } }
@@ -150,6 +156,8 @@ namespace netDxf
         public static Vector3 operator *(Vector3 u, double a) { return new Vector3(u.x * a, u.y * a, u.z * a); }
         public static Vector3 operator *(double a, Vector3 u) { return new Vector3(u.x * a, u.y * a, u.z * a); }
         public static Vector3 operator /(Vector3 u, double a) { return new Vector3(u.x / a, u.y / a, u.z / a); }
+        /// <summary>Component-wise product (callers keep or drop coordinates with a 0/1 mask vector).</summary>
+        public static Vector3 operator *(Vector3 u, Vector3 v) { return new Vector3(u.x * v.x, u.y * v.y, u.z * v.z); }
 
         public override string ToString()
         {

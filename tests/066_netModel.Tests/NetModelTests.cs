@@ -60,7 +60,8 @@ namespace NetModelTests
             var slot = new CBaseSlot { StartPoint = new Vector3(10, 50, 18), EndPoint = new Vector3(110, 50, 18), Width = 6, OperatePlane = OperatePlaneFlags.Up };
             Assert.Equal(110, slot.XMax);
             Assert.Equal(10, slot.XMin);
-            Assert.Contains("Up", slot.ToString());
+            // The face is printed by its enum name; Up has aliases (Top, 正面, ...), any of which the runtime may print.
+            Assert.Contains(OperatePlaneFlags.Up.ToString(), slot.ToString());
 
             var oblique = new CBaseObliqueHole { CenterPoint = new Vector3(100, 100, 18), Depth = 10, OperatePlane = OperatePlaneFlags.Up };
             oblique.ObliqueFace = OperatePlaneFlags.Right;

@@ -6,7 +6,30 @@ namespace netHoleModel
         UpDrill,    //上钻头
         DownDrill,  //下钻头
         UpDrill2,  //上钻头 2
-        DownDrill2,  //下钻头 2  
+        DownDrill2,  //下钻头 2
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        UP_DRILL = UpDrill,
+        上钻头 = UpDrill,
+        DOWN_DRILL = DownDrill,
+        下钻头 = DownDrill,
+        上钻头2 = UpDrill2,
+        下钻头2 = DownDrill2,
+        DOWN_DRILL_RIGHT = 8,
+        UP_DRILL_RIGHT = 9,
+        CT = 10,
+        Type_DoubleRight = 11,
+        Type_DoubleLeft = 12,
+        Type_BackOrLowe = 13,
+        Type_FrontOrTop = 14,
+        DT = 15,
+        Normal = 16,
+        FaceBottonDrill = 17,
+        FaceFrontDrill = 18,
+        FaceBackDrill = 19,
+        Type_Notuse = 20,
+        DownSideDrill = 21,
+        DownDrillRight = 22,
+        // -- end of netCore names --
     }
 
     public enum GrainTypeFlags
@@ -14,18 +37,65 @@ namespace netHoleModel
         None,
         H,
         V,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        WidthAsGrain = 4,
+        LengthAsGrain = 5,
+        // -- end of netCore names --
+        // -- names the netHoleOrderHelper callers use (aliases of the values above, or values of their own) --
+        无 = None,
+        未知 = None,
+        NoGrain = None,
+        N = None,
+        WU = None,
+        No = None,
+        NONE = None,
+        PlankBoardGrain = H,
+        TEXTURE_H = H,
+        X = H,
+        XING = H,
+        VerticalGrain = V,
+        TEXTURE_V = V,
+        Y = V,
+        SHU = V,
+        Width = WidthAsGrain,
+        Length = LengthAsGrain,
+        // -- end of netHoleOrderHelper names --
     }
 
     public enum HoleTypeFlags
     {
         VerticalHole,
-        SideHole
+        SideHole,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        HORIZONTAL = SideHole,
+        Horizontal = SideHole,
+        HorizontalHole = SideHole,
+        Side = SideHole,
+        Cylinder = 2,
+        UnRecognized = 3,
+        None = 4,
+        Top = 5,
+        Drill = 6,
+        Normal = 7,
+        OneProcessing = 8,
+        ThroughHole = 9,
+        // -- end of netCore names --
+        // -- names the netHoleOrderHelper callers use (aliases of the values above, or values of their own) --
+        ConnectHole = 10,
+        // -- end of netHoleOrderHelper names --
     }
 
     public enum LamelloDirType
     {
         Vertical,
-        Horizontal
+        Horizontal,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        Y = 2,
+        X = 3,
+        WIDTH = 4,
+        LamelloLong = 5,
+        LamelloShort = 6,
+        // -- end of netCore names --
     }
 
     public enum MirrorPlane
@@ -33,6 +103,23 @@ namespace netHoleModel
         ZOY,
         ZOX,
         XOY,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        XPlane = 4,
+        YPlane = 5,
+        XMirror = 6,
+        YMirror = 7,
+        YZ = 8,
+        XZ = 9,
+        ZPlane = 10,
+        ZMirror = 11,
+        x_0_Plane = 12,
+        y_0_Plane = 13,
+        z_0_Plane = 14,
+        XAxis = 15,
+        YAxis = 16,
+        XY = 17,
+        ZAxis = 18,
+        // -- end of netCore names --
     }
 
     /// <summary>
@@ -91,6 +178,20 @@ namespace netHoleModel
         /// 逆时针90镜像
         /// </summary>
         AntiClockWise90UpDown,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        横板_z正方向朝上 = 16,
+        横板_z正方向朝下 = 17,
+        横板_z正方向朝左 = 18,
+        横板_z正方向朝右 = 19,
+        侧板_x正方向朝右 = 20,
+        侧板_y正方向朝前 = 21,
+        侧板_x正方向朝下 = 22,
+        侧板_y正方向朝后 = 23,
+        侧板_x正方向朝左 = 24,
+        侧板_y正方向朝上 = 25,
+        侧板_x正方向朝上 = 26,
+        侧板_y正方向朝下 = 27,
+        // -- end of netCore names --
     }
 
     /// <summary>
@@ -102,6 +203,57 @@ namespace netHoleModel
         Processed,
         Forbid,     //XML中设置的禁用，例如SetSpecPanelType中配置
         UnmatchedTool,  //不匹配的刀具
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        NoProcess = None,
+        NoProcessed = None,
+        NotProcess = None,
+        NotProcessed = None,
+        UnProc = None,
+        UnProcess = None,
+        UnProcessed = None,
+        Unprocess = None,
+        Unprocessed = None,
+        未加工 = None,
+        Completed = Processed,
+        DONE = Processed,
+        DISENABLE = Forbid,
+        Disabled = Forbid,
+        过例外点 = 4,
+        Failed = 5,
+        NOMachin = 6,
+        Deleted = 7,
+        NotOutPut = 8,
+        ProcessOff = 9,
+        Regular = 10,
+        UnSelected = 11,
+        MyDisable = 12,
+        ConfigA0NotWill = 13,
+        Invalid = 14,
+        Unknown = 15,
+        SplitOprationed = 16,
+        NoProcessing = 17,
+        NotSet = 18,
+        IsDisableProcessed = 19,
+        Undone = 20,
+        ProcessIng = 21,
+        Processing = 22,
+        TempSelected = 23,
+        ForceProcess = 24,
+        Oprationed = 25,
+        ForbidValidate = 26,
+        NORMAL = 27,
+        Handle = 28,
+        VaildProcess = 29,
+        NotGenerateToolPath = 30,
+        Ready = 31,
+        InValid = 32,
+        进行中 = 33,
+        Success = 34,
+        Fail = 35,
+        NULL = 36,
+        Active = 37,
+        Passive = 38,
+        // -- end of netCore names --
     }
 
     public enum Quadrant
@@ -114,7 +266,35 @@ namespace netHoleModel
         XMinus,
         YPlus,
         YMinus,
-        Orign	//原点
+        Orign,	//原点
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        Quadrant1 = First,
+        first = First,
+        quadrant1 = First,
+        第一象限 = First,
+        Quadrant2 = Second,
+        quadrant2 = Second,
+        second = Second,
+        第二象限 = Second,
+        Quadrant3 = Third,
+        quadrant3 = Third,
+        third = Third,
+        Forth = Fourth,
+        Quadrant4 = Fourth,
+        forth = Fourth,
+        Origion = Orign,
+        quadrant0 = Orign,
+        KyklosB = 16,
+        KyklosC = 17,
+        KyklosD = 18,
+        KyklosA = 19,
+        // -- end of netCore names --
+        // -- names the netHoleOrderHelper callers use (aliases of the values above, or values of their own) --
+        SecondQuadrant = Second,
+        ThirdQuadrant = Third,
+        FourthQuadrant = Fourth,
+        NoQuadrant = 20,
+        // -- end of netHoleOrderHelper names --
     }
 
 
@@ -122,6 +302,25 @@ namespace netHoleModel
     {
         VerticalSlot,
         HorizontalSlot,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        Vertical = VerticalSlot,
+        Horizal = HorizontalSlot,
+        Horizonal = HorizontalSlot,
+        Horizontal = HorizontalSlot,
+        Left = 2,
+        Right = 3,
+        SlotLeftRight = 4,
+        SlotUpDown = 5,
+        XCoorDumbbellHole = 6,
+        W = 7,
+        L = 8,
+        YCoorDumbbellHole = 9,
+        X_OR_01 = 10,
+        Square = 11,
+        Round = 12,
+        PCRSlot = 13,
+        XSlot = 14,
+        // -- end of netCore names --
     }
 
     public enum ToolOffset
@@ -129,5 +328,18 @@ namespace netHoleModel
         Left,
         Middle,
         Right,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        Center = Middle,
+        XYMachining = 4,
+        Normal = 5,
+        Check = 6,
+        None = 7,
+        Limit = 8,
+        RadiusMachining = 9,
+        Outline = 10,
+        NO = 11,
+        NO_OFFSET = 12,
+        Polyline = 13,
+        // -- end of netCore names --
     }
 }

@@ -59,7 +59,7 @@ namespace netCore
                 //点
                 AddPoint(cFeatures, customerPoss[i].X, customerPoss[i].Y);
                 //文字
-                AddText(cFeatures, customerPoss[i].ID, customerPoss[i].X, customerPoss[i].Y);
+                AddText(cFeatures, customerPoss[i].ID.ToString(), customerPoss[i].X, customerPoss[i].Y);
 
             }
 

@@ -9,6 +9,12 @@ namespace netCore
     public class PhoenixParamFilePath
     {
         /// <summary>
+        /// Folder of the parameter backup: D:\CncVendor\XML\ unless the CNCVENDOR_XML_DIR setting
+        /// (environment) points elsewhere on this machine.
+        /// </summary>
+        public static string BackupDir = Environment.GetEnvironmentVariable("CNCVENDOR_XML_DIR") ?? @"D:\CncVendor\XML\";
+
+        /// <summary>
         /// Backs up only the first ParamsSettingGen.xml found, searching active, then OEM, then
         /// default config; if none exists, nothing is copied and BackupTime.txt is left unchanged.
         /// </summary>
@@ -17,7 +23,7 @@ namespace netCore
             string path = Phoenix.G.Setting.ActiveConfigDir + "\\XML\\ParamsSettingGen.xml";
             if (File.Exists(path))
             {
-                string toPath = @"D:\CncVendor\XML\";
+                string toPath = BackupDir;
                 DirectoryInfo dir = new DirectoryInfo(toPath);
                 if (!dir.Exists)
                     dir.Create();
@@ -36,7 +42,7 @@ namespace netCore
             path = Phoenix.G.Setting.OEMConfigDir + "\\XML\\ParamsSettingGen.xml";
             if (File.Exists(path))
             {
-                string toPath = @"D:\CncVendor\XML\";
+                string toPath = BackupDir;
                 DirectoryInfo dir = new DirectoryInfo(toPath);
                 if (!dir.Exists)
                     dir.Create();
@@ -50,7 +56,7 @@ namespace netCore
             path = Phoenix.G.Setting.DefaultConfigDir + "\\XML\\ParamsSettingGen.xml";
             if (File.Exists(path))
             {
-                string toPath = @"D:\CncVendor\XML\";
+                string toPath = BackupDir;
                 DirectoryInfo dir = new DirectoryInfo(toPath);
                 if (!dir.Exists)
                     dir.Create();
@@ -70,7 +76,7 @@ namespace netCore
             // correctly only when ActiveConfigDir ends with a backslash.
             string paramPath = Phoenix.G.Setting.ActiveConfigDir + "XML";
 
-            string fromPath = @"D:\CncVendor\XML\";
+            string fromPath = BackupDir;
 
             // Restore copies the whole backup folder into the active XML folder; BackupTime.txt is
             // deleted from the backup only after the copy, so it marks that a backup exists that

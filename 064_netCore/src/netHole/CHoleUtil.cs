@@ -10,6 +10,7 @@ using netModel.Enum;
 using netModel.Attachment;
 using netModel.Param;
 using netModel.netG;
+using DrillService;
 using netG;
 using netCore;
 using netCore.netMap;

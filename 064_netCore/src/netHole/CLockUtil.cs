@@ -4,6 +4,7 @@ using netCore.Util;
 using netHoleModel;
 using netModel;
 using netModel.netG;
+using DrillService;
 using netModel.Param;
 using netModel.Tips;
 using netToolLib;

@@ -363,6 +363,12 @@ namespace netHole
             return x < maxX - machiningTolerance && x > minX + machiningTolerance && y < maxY - machiningTolerance && y > minY + machiningTolerance;
         }
 
+        /// <summary>Callers of one version give no tolerance: strictly inside the bounds.</summary>
+        public static bool IsInPanel(double panelMaxX, double panelMinX, double panelMaxY, double panelMinY, double x, double y)
+        {
+            return IsInPanel(panelMaxX, panelMinX, panelMaxY, panelMinY, x, y, 0);
+        }
+
         public static bool IsInPanel(double panelMaxX, double panelMinX, double panelMaxY, double panelMinY, double x, double y, double machiningTolerance)
         {
             return x < panelMaxX - machiningTolerance && x > panelMinX + machiningTolerance && y < panelMaxY - machiningTolerance && y > panelMinY + machiningTolerance;

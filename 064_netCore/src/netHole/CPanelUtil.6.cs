@@ -272,6 +272,12 @@ namespace netHole
 
 
 
+        /// <summary>Callers of one version give no lengths: every run counts and no gap is bridged.</summary>
+        public static double GetActiveLengthPawFace(OperatePlaneFlags pawFace, CBasePanel panel, OperatePlaneFlags lengFlag)
+        {
+            return GetActiveLengthPawFace(pawFace, panel, lengFlag, 0, 0);
+        }
+
         /// <summary>
         /// 获取指定边主动加工的路径(主动加工指的是起铣点到下刀点、上抬点到出铣点的路径，不包括忽略一定间距的路径（木眼和柞木钉等）)
         /// </summary>

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using netModel.netG;
+using netG;
 using netModel.netHole;
 using BaseCamObjType = netModel.netG.CamObjectType;
 using HolesHelper = netCore.HolesHelper;

@@ -19,7 +19,7 @@ namespace netHole
         /// <returns>true:成功 false:失败</returns>
         public static bool GetPanelMachineSortForDoor(CBasePanel panel, GlobalProcessParamUtil paramStation, AxisTripLimitEntity tripLimitEntity)
         {
-            var endTime = CommonHelper.GetCheckTimeContent("GetPanelMachineSortForDoor2: " + panel.PID, 2, false, true);
+            CommonHelper.GetCheckTimeContent("GetPanelMachineSortForDoor2: " + panel.PID, 2, false, true);
             List<RotatePanelEnum> sortList = new List<RotatePanelEnum>();
             List<BaseCamObject> objNeedMachineList = new List<BaseCamObject>();
             List<BaseCamObject> objallList = panel.PanelObjSubAll;
@@ -71,12 +71,12 @@ namespace netHole
                     AddStepRotatePanelCanList(sortList, objallTemp, panelSubPartRotatePanelDic, RotatePanelEnum.DOWNBACKREVERSE);
                 }
 
-                endTime = CommonHelper.GetCheckTimeContent("SortSubPanelForDoor2: " + panel.PID, 2, false, true);
+                CommonHelper.GetCheckTimeContent("SortSubPanelForDoor2: " + panel.PID, 2, false, true);
                 // sortList is replaced by the returned list. SubPartRotatePanelDic loses every
                 // face dropped there, so later lookups by sortList key rely on sortList holding
                 // only surviving faces.
                 sortList = SortSubPanelForDoor(paramStation, objallList, objallTemp, panel.SubPartRotatePanelDic, sortList);
-                endTime = CommonHelper.GetCheckTimeContent("SortSubPanelForDoor2E: " + panel.PID, 2, false, true);
+                CommonHelper.GetCheckTimeContent("SortSubPanelForDoor2E: " + panel.PID, 2, false, true);
                 objNeedMachineList.Clear();
                 objNeedMachineList.AddRange(objallList.FindAll(o => objallTemp.Contains(o.GuIdCode)));
                 //当前加工对象在加工列表中不存在
@@ -270,7 +270,7 @@ namespace netHole
                 {
                     return true;
                 }
-                endTime = CommonHelper.GetCheckTimeContent("SortSubPanelForDoor2ER: " + panel.PID, 2, false, true);
+                CommonHelper.GetCheckTimeContent("SortSubPanelForDoor2ER: " + panel.PID, 2, false, true);
             }
             else
             {

@@ -149,7 +149,7 @@ namespace netHole
                     var isChangedInParam = true;
                     // A lock is replaced only when the rebuild reports a change; otherwise the
                     // existing instance is kept. Locks without ParamObj are left untouched.
-                    var lockTemp = netCore.ParamHelper.ParamToLock.GetLockFromParam(panel, panel.Locks[i].ParamObj ,panel.Locks[i], out isChangedInParam);
+                    var lockTemp = netCore.ParamHelper.ParamToLock.GetLockFromParam(panel, panel.Locks[i].ParamObj ,panel.Locks[i], ref isChangedInParam);
                     if (isChangedInParam == true)
                     {
                         panel.Locks[i] = lockTemp;
@@ -171,7 +171,7 @@ namespace netHole
                     if(panel.Slots[i].ParamObj != null)
                     {
                         var isChangedInParam = true;
-                        var slotTemp = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(panel.Slots[i].ParamObj, panel.Slots[i], panel, out isChangedInParam);
+                        var slotTemp = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(panel.Slots[i].ParamObj, panel.Slots[i], panel, ref isChangedInParam);
                         if (isChangedInParam == true)
                         {
                             panel.Slots[i] = slotTemp;
@@ -289,7 +289,7 @@ namespace netHole
                 for (var i = panel.ObliqueSlots.Count-1; i >= 0 ; i--)
                 {
                     var isChangedInParam = true;
-                    var doorToolObliqueSlotTemp = ParamToObliqueSlot.GetObliqueSlotBasicInfoFromParam(panel.ObliqueSlots[i].ParamObj, panel, out isChangedInParam, panel.ObliqueSlots[i]);
+                    var doorToolObliqueSlotTemp = ParamToObliqueSlot.GetObliqueSlotBasicInfoFromParam(panel.ObliqueSlots[i].ParamObj, panel, ref isChangedInParam, panel.ObliqueSlots[i]);
 
                     // Unlike the other features, an oblique slot whose rebuild reports no change
                     // is deleted instead of kept.

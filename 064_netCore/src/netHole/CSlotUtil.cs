@@ -944,7 +944,7 @@ namespace netHole
             }
             List<CTool> tools = ToolsForObj.GetToolsForSlotBySet(CTool.Tools, sixSideDrillGlobalParams, entity.OperatePlane, entity.ObliqueFace, entity.Width + clearEdgeSlotWidthAdd,
                 entity.Depth, isHorizontal, curCornerRadius, entity.ParentSourceType, panel.Width, panel.Length,
-               isIgnoreNoToolEnable: false, isHypotenuseCustomize: entity.IsHypotenuseCustomize, mustContainToolNos: mustContainToolNos);
+               isSelectTool: false, isHypotenseuse: entity.IsHypotenuseCustomize, selectToolNos: mustContainToolNos);
             // 根据设置查找刀
             if (tools == null || tools.Count < 1)
             {

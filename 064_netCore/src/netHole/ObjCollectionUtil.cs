@@ -893,6 +893,12 @@ namespace netHole
 
 
 
+        /// <summary>Callers of one version (the rotations) leave out ismirror: not mirrored.</summary>
+        public static void RatateMirrorCamObjectSuffix(BaseCamObject camObjectBase)
+        {
+            RatateMirrorCamObjectSuffix(camObjectBase, false);
+        }
+
         /// <summary>
         ///  镜像旋转孔Name后缀
         /// </summary>

@@ -208,6 +208,7 @@ namespace netHole
                      .Concat(DoorGemels)
                      .Concat(DoorKeyHoles)
                      .Concat(DoorHinges)
+                     .Concat(DoorClosers)
                      .Concat(ObjCollection)
                      .Concat(Lamellos)
                      .Concat(Locks).ToList();
@@ -379,6 +380,11 @@ namespace netHole
         /// 铰链孔
         /// </summary>
         public List<CBaseDoorHinge> DoorHinges = new List<CBaseDoorHinge>();
+
+        /// <summary>
+        /// 门关闭器
+        /// </summary>
+        public List<CBaseDoorCloser> DoorClosers = new List<CBaseDoorCloser>();
 
         /// <summary>
         /// 锁孔

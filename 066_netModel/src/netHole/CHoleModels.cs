@@ -184,7 +184,7 @@ namespace netHole
         /// </summary>
         public bool HasValidTools { get; set; } = true;
 
-        public object ParamSourceObj;
+        public dynamic ParamSourceObj;
 
         /// <summary>
         /// 从Nc映射表读的刀具号.

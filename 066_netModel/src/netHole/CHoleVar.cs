@@ -1,3 +1,4 @@
+using System;
 using netHole;
 using netModel.Enum;
 using netModel.netHole;
@@ -208,6 +209,9 @@ namespace netHole
         /// <summary>
         /// 默认点的精度
         /// </summary>
+        public const double PI = Math.PI;
+        public const double HalfPI = Math.PI / 2;
+
         public static double PointPrecision = 0.00001;
         /// <summary>
         /// 圆弧的凸度值比较精度

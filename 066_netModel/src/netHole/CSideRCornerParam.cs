@@ -56,3 +56,13 @@ namespace netHole
         public int CornerStyle { get; set; }
     }
 }
+
+namespace netHoleModel
+{
+    /// <summary>Codes of CSideRCornerParam.CornerStyle (an int): 0 a rounded (convex) corner, 1 a concave one.</summary>
+    public static class SideRCornerParamCornerStyle
+    {
+        public const int Convex = 0;
+        public const int Concave = 1;
+    }
+}

@@ -5,10 +5,10 @@ namespace netMapModel
 {
     /// <summary>
     /// Bounding rectangle of a map geometry (IGeometry.Extent). The corners are public fields, so callers can
-    /// set their X/Y/Z member-wise.
+    /// set their X/Y/Z member-wise. Drawn as a feature shape itself, it is a map geometry too (gtRectangle).
     /// </summary>
     [Serializable]
-    public class CRectangle
+    public class CRectangle : IGeometry
     {
         public Vector3 LowLeft;
         public Vector3 LowRight;
@@ -35,6 +35,43 @@ namespace netMapModel
             LowRight = new Vector3(maxX, minY, 0);
             UpLeft = new Vector3(minX, maxY, 0);
             UpRight = new Vector3(maxX, maxY, 0);
+        }
+
+        public Vector3 Normal { get; set; }
+        public int LayerIndex { get; set; }
+        public int GenID { get; set; } = 0;
+        public int SortedId { get; set; }
+        public string ParentGuIdCode { get; set; } = null;
+        public bool IsCanNotChangeMode { get; set; } = false;
+        public int SourceType { get; set; } = (int)MapEnum.MassageSource.DefaultReader;
+        public string GuIdCode { get; set; } = Guid.NewGuid().ToString("N");
+        public bool NeedBias { get; set; } = true;
+        public bool IsHypotenuseCustomize { get; set; } = false;
+        public Vector2 HypotenuseVector { get; set; }
+        public bool BindParentCamObj { get; set; } = false;
+
+        /// <summary>The axis-aligned box around the four corners.</summary>
+        CRectangle IGeometry.Extent
+        {
+            get
+            {
+                double minX = Math.Min(Math.Min(LowLeft.X, LowRight.X), Math.Min(UpLeft.X, UpRight.X));
+                double maxX = Math.Max(Math.Max(LowLeft.X, LowRight.X), Math.Max(UpLeft.X, UpRight.X));
+                double minY = Math.Min(Math.Min(LowLeft.Y, LowRight.Y), Math.Min(UpLeft.Y, UpRight.Y));
+                double maxY = Math.Max(Math.Max(LowLeft.Y, LowRight.Y), Math.Max(UpLeft.Y, UpRight.Y));
+                return new CRectangle(maxX, minX, maxY, minY);
+            }
+        }
+
+        GeometryTypeFlags IGeometry.GeoType
+        {
+            get { return GeometryTypeFlags.gtRectangle; }
+        }
+
+        /// <summary>One grip per corner.</summary>
+        public int HandleCount
+        {
+            get { return 4; }
         }
     }
 }

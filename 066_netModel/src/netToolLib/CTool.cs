@@ -8,13 +8,16 @@ namespace netToolLib
     /// kind and cutting data. <see cref="Tools"/> holds the tool library the process works with.
     /// </summary>
     [Serializable]
-    public class CTool
+    public class CTool : BaseTool
     {
         /// <summary>The current tool library; empty until the tools are loaded.</summary>
         public static List<CTool> Tools { get; set; } = new List<CTool>();
 
         /// <summary>Tool number (T code), the key the settings refer to (ToolNo).</summary>
         public string Number { get; set; } = "";
+
+        /// <summary>Number the tool is shown and kept under in the controller's tool table and magazine (ToolMagazine[ShowNo]).</summary>
+        public int ShowNo { get; set; }
 
         /// <summary>Tool kind, the name of a VisualType value (e.g. MILLING_TOOL, DRILL_TOOL).</summary>
         public string ToolType { get; set; } = "";
@@ -41,8 +44,6 @@ namespace netToolLib
 
         public double SawThickness { get; set; }
 
-        public double MachingSpeed { get; set; }
-        public double FeedSpeed { get; set; }
         public double SpindleSpeed { get; set; }
 
         /// <summary>Tool offsets from the spindle reference.</summary>
@@ -64,5 +65,15 @@ namespace netToolLib
         {
             return "T" + Number + " D" + Diameter + " " + OperatePlane;
         }
+    }
+
+    /// <summary>
+    /// What every tool has whatever its kind: its cutting (machining) and feed speeds.
+    /// </summary>
+    [Serializable]
+    public class BaseTool
+    {
+        public double MachingSpeed { get; set; }
+        public double FeedSpeed { get; set; }
     }
 }

@@ -23,6 +23,21 @@ namespace netToolLib
             }
         }
 
+        /// <summary>Name some callers use for GetFaceNormal (version skew).</summary>
+        public static Vector3 GetNormalByOperatePlane(OperatePlaneFlags face)
+        {
+            return GetFaceNormal(face);
+        }
+
+        /// <summary>
+        /// Normal of an inclined slot cut into face <paramref name="plane"/> at 45 degrees toward
+        /// <paramref name="obliqueFace"/>: the oblique-hole axis with one tilt face.
+        /// </summary>
+        public static Vector3 GetInclinedSlotNormal(OperatePlaneFlags plane, OperatePlaneFlags obliqueFace)
+        {
+            return GetObliqueHoleNormal(plane, obliqueFace, obliqueFace);
+        }
+
         /// <summary>
         /// Axis of an oblique hole drilled into face <paramref name="plane"/> and tilted 45 degrees toward
         /// <paramref name="obliqueFace"/> (and toward <paramref name="obliqueFace2"/> as well when that is another

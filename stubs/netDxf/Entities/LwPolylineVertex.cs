@@ -37,6 +37,9 @@ namespace netDxf.Entities
         public double EndWidth { get; set; }
         public double Bulge { get; set; }
 
+        /// <summary>Height of the vertex (0 unless a caller sets one).</summary>
+        public double Z { get; set; }
+
         public override string ToString()
         {
             return string.Format("{0}: ({1})", "LwPolylineVertex", Position);

@@ -8,5 +8,16 @@ namespace netModel.Attachment
         public string Code { get; set; }
 
         public string Name { get; set; }
+
+        public EnumItem()
+        {
+        }
+
+        /// <summary>Callers of one version build an item from its code and display name.</summary>
+        public EnumItem(string code, string name)
+        {
+            Code = code;
+            Name = name;
+        }
     }
 }

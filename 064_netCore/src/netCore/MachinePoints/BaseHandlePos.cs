@@ -197,8 +197,8 @@ namespace netCore.MachinePoints
 
       // The outline is extended by the side clearance in two passes, with direction 1 and then 2,
       // before the tool offset is taken.
-      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, direction: 1, isInSidePoints: true, backToolDirection: OperatePlaneFlags.铣刀平面无);
-      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, direction: 2, isInSidePoints: true, backToolDirection: OperatePlaneFlags.铣刀平面无);
+      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, firstorend: 1, posCanInPanel: true, direction: OperatePlaneFlags.铣刀平面无);
+      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, firstorend: 2, posCanInPanel: true, direction: OperatePlaneFlags.铣刀平面无);
 
       List<Vector3> centerPointsMain = GeoMathUtil.PoylinePtVsDoCrc(lwPolylineToPolyline, crcType, diameter / 2.0, insert_t.LEFT, false);
       List<Vector3> centerPoints = new List<Vector3>();
@@ -399,7 +399,7 @@ namespace netCore.MachinePoints
       double avoidSideDistance = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, false);
       double radius = avoidSideDistance + r;
 
-      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, direction: 0, isInSidePoints: false, backToolDirection: direction);
+      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, firstorend: 0, posCanInPanel: false, direction: direction);
       List<Vector3> offsetPoints = GeoMathUtil.PoylinePtVsDoCrc(lwPolylineToPolyline, crcType, diameter / 2.0 + arcSpacing, insert_t.LEFT, false);
       Dictionary<OperatePlaneFlags, double> dicRangeList = new Dictionary<OperatePlaneFlags, double>();
       dicRangeList.Add(OperatePlaneFlags.铣刀平面无, diameter * 0.5 + avoidSideDistance);
@@ -456,7 +456,7 @@ namespace netCore.MachinePoints
 
       double avoidSideDistance = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, false);
       double radius = avoidSideDistance + r;
-      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, direction: 0, isInSidePoints: false, backToolDirection: direction);
+      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, firstorend: 0, posCanInPanel: false, direction: direction);
       // The radial step between rings comes from the tool diameter and SlotToolSpacing. A positive
       // HandleToolMaxFeedLength caps it, and zero or less leaves it uncapped.
       double offset2 = CommonPosUtil.GetCutLengthForDiameter(diameter, paramStation.SlotToolSpacing, false);
@@ -698,7 +698,7 @@ namespace netCore.MachinePoints
         }
 
         double avoidSideDistance = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, false);
-        DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, direction: 0, isInSidePoints: false, backToolDirection: direction);
+        DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, panelMaxX, panelMinX, panelMaxY, panelMinY, firstorend: 0, posCanInPanel: false, direction: direction);
 
         List<MachiningSpeedPoint> speedPointsList = new List<MachiningSpeedPoint>();
         // The outline is first offset by this inner amount and then by the tool radius. A collapse
@@ -910,7 +910,7 @@ namespace netCore.MachinePoints
         lwPolylineToPolyline.Reverse();
 
       double avoidSideDistance = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, false);
-      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, maxX, minX, maxY, minY, direction: 0, isInSidePoints: false, backToolDirection: direction);
+      DeviceHelper.GetExtendMillingVertexByDistance(lwPolylineToPolyline, avoidSideDistance, diameter, maxX, minX, maxY, minY, firstorend: 0, posCanInPanel: false, direction: direction);
       Dictionary<OperatePlaneFlags, double> offsetList = new Dictionary<OperatePlaneFlags, double>();
       double offset2 = CommonPosUtil.GetCutLengthForDiameter(diameter, this.paramStation.SlotToolSpacing, false);
       if (this.paramStation.HandleToolMaxFeedLength > 0.0 && this.paramStation.HandleToolMaxFeedLength < offset2)

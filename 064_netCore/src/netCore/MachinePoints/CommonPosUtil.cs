@@ -142,6 +142,12 @@ namespace netCore.MachinePoints
             return OperatePlaneFlags.None;
         }
 
+        /// <summary>Callers of one version name the face "direction" and give it as a number (0: none).</summary>
+        public static Vector3 GetSafePositionForFeedBackTool(Vector3 nextpoint, double panelMaxX, double panelMinX, double panelMaxY, double panelMinY, double tooldiam, int direction)
+        {
+            return GetSafePositionForFeedBackTool(nextpoint, panelMaxX, panelMinX, panelMaxY, panelMinY, tooldiam, (OperatePlaneFlags)direction);
+        }
+
         /// <summary>
         /// 兼容开孔工艺或者洗孔工艺要在板边背部开孔或者洗孔，所以加上方向限制
         /// </summary>

@@ -30,7 +30,7 @@ namespace netCore.MachinePoints
             double panelLength = panelSimple.Length;
             double panelWidth = panelSimple.Width;
             double tdr = tool.Diameter * .5;
-            int toolnm = tool.Number;
+            int.TryParse(tool.Number, out int toolnm);
             double sdist = tool.SafeDist;
 
             List<MachiningSpeedPoint> machinePositions = new List<MachiningSpeedPoint>();

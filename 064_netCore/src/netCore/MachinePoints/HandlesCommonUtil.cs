@@ -169,6 +169,14 @@ namespace netCore.MachinePoints
             line.Add(endpos);
         }
 
+        /// <summary>Callers of one version name the range list lastRangeList (listTupleRange).</summary>
+        public static List<MachiningSpeedPoint> GetMachingSpeedPointInLevel(CBaseDoorHandle doorhandleBase, CDoorHandleParam camParam, GlobalProcessParamUtil paramStation,
+            List<Vector3> millingPointsLast, List<List<Vector3>> pointListCollection, OperatePlaneFlags objCurFace, double objDepth, PanelSimpleForRotate simplePanel, CTool handleTool,
+            List<Vector3> prePosList, List<Tuple<List<Vector3>, List<Vector3>, List<Vector3>>> lastRangeList)
+        {
+            return GetMachingSpeedPointInLevel(doorhandleBase, camParam, paramStation, millingPointsLast, pointListCollection, objCurFace, objDepth, simplePanel, handleTool, prePosList, listTupleRange: lastRangeList);
+        }
+
         /// <summary>
         /// Builds every pass for one face and depth: it orders the 2D passes, then repeats them at
         /// each cut depth with the linking moves between them.
@@ -1489,7 +1497,7 @@ namespace netCore.MachinePoints
             }
             double diameter = handleTool.Diameter;
             double halfTooldiam = diameter * 0.5;
-            int millingDirection = handleTool.Number;
+            int millingDirection = handleTool.MillDirection;
             double safedist = handleTool.SafeDist;
             double depth = camParam.Depth;
             NceCrcHelper.NceCrcApi.crc_t crc = 0;

@@ -601,7 +601,7 @@ namespace netCore.MachinePoints
             double toolDiam = this.handleTool.Diameter;
             double toolRadius = toolDiam * 0.5;
             double toolCirDiam = toolDiam;
-            int toolNo = this.handleTool.Number;
+            int.TryParse(this.handleTool.Number, out int toolNo);
             double toolSafeDist = this.handleTool.SafeDist;
             double depthWorld = camParam.Depth;
             OperatePlaneFlags directionFace = camParam.Direction;
@@ -657,7 +657,7 @@ namespace netCore.MachinePoints
             // and the real direction.
             if (camParamSource.Direction != OperatePlaneFlags.向后)
             {
-                string angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
+                double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
                 var result = RotateCommon.GetRotateAngleForMachinePoints(angle, tempPanel, machinePositions);
                 machinePositions = result.Item2;
             }
@@ -865,7 +865,7 @@ namespace netCore.MachinePoints
 
             if (camParamSource.Direction != OperatePlaneFlags.向后)
             {
-                string angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
+                double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
                 var result = RotateCommon.GetRotateAngleForMachinePoints(angle, tempPanel, machinePositions);
                 machinePositions = result.Item2;
             }
@@ -909,7 +909,7 @@ namespace netCore.MachinePoints
             double toolDiam = this.handleTool.Diameter;
             double toolRadius = toolDiam * 0.5;
             double toolCirDiam = toolDiam;
-            int toolNo = this.handleTool.Number;
+            int.TryParse(this.handleTool.Number, out int toolNo);
             double toolSafeDist = this.handleTool.SafeDist;
             double depthWorld = camParam.Depth;
 
@@ -1151,7 +1151,7 @@ namespace netCore.MachinePoints
 
             if (camParamSource.Direction != OperatePlaneFlags.向后)
             {
-                string angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
+                double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
                 machinePositions = RotateCommon.GetRotateAngleForMachinePoints(angle, tempPanel, machinePositions).Item2;
             }
 
@@ -1899,7 +1899,7 @@ namespace netCore.MachinePoints
 
             if (camParamSource.Direction != OperatePlaneFlags.向后)
             {
-                string angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
+                double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.向后, camParamSource.Direction);
                 var result = RotateCommon.GetRotateAngleForMachinePoints(angle, tempPanel, machinePositions);
                 machinePositions = result.Item2;
             }

@@ -22,7 +22,7 @@ namespace netCore.MachinePoints
     /// <summary>
     /// 牛角拉手加工点
     /// </summary>
-    public class OxHornThreePos : BaseHandlePos
+    public partial class OxHornThreePos : BaseHandlePos
     {
         /// <summary>
         /// 获取加工点
@@ -89,7 +89,7 @@ namespace netCore.MachinePoints
             }
             double toolDia = handleTool.Diameter;
             double toolRadio = toolDia * 0.5;
-            int toolNum = handleTool.Number;
+            int.TryParse(handleTool.Number, out int toolNum);
             double safeDist = handleTool.SafeDist;
             double cutDepth = handleParam.Depth;
             netToolLib.OperatePlaneFlags curDirection = handleParam.Direction;
@@ -167,7 +167,7 @@ namespace netCore.MachinePoints
             }
             double toolDia = handleTool.Diameter;
             double toolRadio = toolDia * 0.5;
-            int toolNum = handleTool.Number;
+            int.TryParse(handleTool.Number, out int toolNum);
             double safeDist = handleTool.SafeDist;
             double cutDepth = handleParam.Depth;
             netToolLib.OperatePlaneFlags curDirection = handleParam.Direction;
@@ -444,7 +444,7 @@ namespace netCore.MachinePoints
             // In the wide path the retreat clearance is one full diameter, not the avoid distance.
             double toolRadio2 = toolDia;
 
-            int toolNum = handleTool.Number;
+            int.TryParse(handleTool.Number, out int toolNum);
             double safeDist = handleTool.SafeDist;
             double cutDepth = handleParam.Depth;
             netToolLib.OperatePlaneFlags curDirection = handleParam.Direction;

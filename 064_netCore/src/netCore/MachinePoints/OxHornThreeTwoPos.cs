@@ -57,13 +57,13 @@ namespace netCore.MachinePoints
         /// <returns></returns>
         private List<MachiningSpeedPoint> GetMachingPointsClearEdge()
         {
-            var iterTuple = this.GetVertexesFromParam(true, machineStyle: MachineStyleEnum.HandleMachining, handleVertexType: HandleViewType.InLine);
+            var iterTuple = this.GetVertexesFromParam(true, styleEnum: MachineStyleEnum.HandleMachining, handleVertexType: HandleViewType.InLine);
 
             PanelSimpleForRotate panel = iterTuple.Item1;
             CDoorHandleParam param = iterTuple.Item3;
             List<LwPolylineVertex> vertexs = iterTuple.Item2;
 
-            List<Vector3> polygonVertexs = GeoMapHelper.LwPolylineToPolyline(vertexs, isTransToInt: false, isChangeDirection: true);
+            List<Vector3> polygonVertexs = GeoMapHelper.LwPolylineToPolyline(vertexs, false, true);
 
             double thick = panel.Thickness;
             double maxX = panel.MaxX;
@@ -80,7 +80,7 @@ namespace netCore.MachinePoints
             }
             double toolDiameter = handleTool.Diameter;
             double radius = toolDiameter * 0.5;
-            int toolNumber = handleTool.Number;
+            int.TryParse(handleTool.Number, out int toolNumber);
             double safeDist = handleTool.SafeDist;
             double slotHeight = param.InnerSlotHeight;
             OperatePlaneFlags panelDirection = param.Direction;
@@ -88,12 +88,12 @@ namespace netCore.MachinePoints
             OperatePlaneFlags arrowFace = param.ArrowFace;
             List<MachiningSpeedPoint> machinePositions = new List<MachiningSpeedPoint>();
             crc_t compensateSide = crc_t.crc_left;
-            double otherToolDiameter = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, isLeftHandle: false);
+            double otherToolDiameter = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, false);
             //由另一个刀补延长的值
             DeviceHelper.GetExtendMillingVertexByDistance(polygonVertexs, otherToolDiameter, toolDiameter, maxX, minX, maxY, minY, 1, false, OperatePlaneFlags.None);
             DeviceHelper.GetExtendMillingVertexByDistance(polygonVertexs, otherToolDiameter, toolDiameter, maxX, minX, maxY, minY, 2, false, OperatePlaneFlags.None);
 
-            double maxLeadingLength = CommonPosUtil.GetCutLengthForDiameter(toolDiameter, this.paramStation.SlotToolSpacing, isOpenFirstEdge: false);
+            double maxLeadingLength = CommonPosUtil.GetCutLengthForDiameter(toolDiameter, this.paramStation.SlotToolSpacing, false);
             // A configured feed limit only applies when it is positive and tighter than the
             // tool-derived step.
             if (this.paramStation.HandleToolMaxFeedLength > 0 && this.paramStation.HandleToolMaxFeedLength < maxLeadingLength)
@@ -134,13 +134,13 @@ namespace netCore.MachinePoints
         /// </summary>
         private List<MachiningSpeedPoint> GetMachingPointsNormal()
         {
-            var iterTuple = this.GetVertexesFromParam(true, machineStyle: MachineStyleEnum.HandleMachining, handleVertexType: HandleViewType.InLine);
+            var iterTuple = this.GetVertexesFromParam(true, styleEnum: MachineStyleEnum.HandleMachining, handleVertexType: HandleViewType.InLine);
 
             PanelSimpleForRotate panel = iterTuple.Item1;
             CDoorHandleParam param = iterTuple.Item3;
             List<LwPolylineVertex> vertexs = iterTuple.Item2;
 
-            List<Vector3> polygonVertexs = GeoMapHelper.LwPolylineToPolyline(vertexs, isTransToInt: false, isChangeDirection: true);
+            List<Vector3> polygonVertexs = GeoMapHelper.LwPolylineToPolyline(vertexs, false, true);
 
             double thick = panel.Thickness;
             double maxX = panel.MaxX;
@@ -155,20 +155,20 @@ namespace netCore.MachinePoints
             }
             double toolDiameter = handleTool.Diameter;
             double radius = toolDiameter * 0.5;
-            int toolNumber = handleTool.Number;
+            int.TryParse(handleTool.Number, out int toolNumber);
             double safeDist = handleTool.SafeDist;
             double slotHeight = param.InnerSlotHeight;
             OperatePlaneFlags panelDirection = param.Direction;
             OperatePlaneFlags panelCurFace = param.CurFace;
             OperatePlaneFlags arrowFace = param.ArrowFace;
-            double otherToolDiameter = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, isLeftHandle: true);
+            double otherToolDiameter = CommonHelper.GetSideAvoidDistance(handleTool, paramStation);
             crc_t compensateSide = crc_t.crc_left;
-            double rightOrLeftToolDiameter = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, isLeftHandle: false);
+            double rightOrLeftToolDiameter = CommonHelper.GetSideAvoidDistance(handleTool, paramStation, false);
             //由另一个刀补延长的值
             DeviceHelper.GetExtendMillingVertexByDistance(polygonVertexs, rightOrLeftToolDiameter, toolDiameter, maxX, minX, maxY, minY, 1, false, OperatePlaneFlags.None);
             DeviceHelper.GetExtendMillingVertexByDistance(polygonVertexs, rightOrLeftToolDiameter, toolDiameter, maxX, minX, maxY, minY, 2, false, OperatePlaneFlags.None);
 
-            double maxLeadingLength = CommonPosUtil.GetCutLengthForDiameter(toolDiameter, this.paramStation.SlotToolSpacing, isOpenFirstEdge: false);
+            double maxLeadingLength = CommonPosUtil.GetCutLengthForDiameter(toolDiameter, this.paramStation.SlotToolSpacing, false);
             if (this.paramStation.HandleToolMaxFeedLength > 0 && this.paramStation.HandleToolMaxFeedLength < maxLeadingLength)
             {
                 maxLeadingLength = this.paramStation.HandleToolMaxFeedLength;

@@ -77,7 +77,7 @@ namespace netCore.MachinePoints
 
             double diameter = handleTool.Diameter;
             double handleDiameter = diameter * 0.5;
-            int num = handleTool.Number;
+            int.TryParse(handleTool.Number, out int num);
             double safeDist = handleTool.SafeDist;
             double cutDepth = param.Depth;
             OperatePlaneFlags direction = param.Direction;
@@ -178,7 +178,7 @@ namespace netCore.MachinePoints
 
             double diameter = handleTool.Diameter;
             double handleDiameter = diameter * 0.5;
-            int num = handleTool.Number;
+            int.TryParse(handleTool.Number, out int num);
             double safeDist = handleTool.SafeDist;
             double cutDepth = param.Depth;
             OperatePlaneFlags direction = param.Direction;

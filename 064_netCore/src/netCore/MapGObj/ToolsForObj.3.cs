@@ -12,6 +12,12 @@ namespace netCore.MapGObj
 {
     public partial class ToolsForObj
     {
+        /// <summary>Callers of one version leave out isSelectTool: the machining check, not the tool choice.</summary>
+        public static List<CTool> GetToolsForSlot(List<CTool> availableTools, GlobalProcessParamUtil paramStation, OperatePlaneFlags slotface, OperatePlaneFlags obliqueFace, double slotwidth, double depth, bool? IsHorX, double radius, CamObjectType sourcetype, double panelWidth, double panelLength)
+        {
+            return GetToolsForSlot(availableTools, paramStation, slotface, obliqueFace, slotwidth, depth, IsHorX, radius, sourcetype, panelWidth, panelLength, false);
+        }
+
         /// <summary>
         /// 获取可用于加工的槽工具集合
         /// </summary>

@@ -11,6 +11,12 @@ namespace netCore.MapGObj
 {
     public partial class ToolsForObj
     {
+        /// <summary>Callers of one version leave out isSelectTool: the machining check, not the tool choice.</summary>
+        public static List<CTool> GetToolsForHole(List<CTool> availableTools, GlobalProcessParamUtil paramStation, OperatePlaneFlags holeFace, double diameter, double depth, double panelWidth, double panelLength)
+        {
+            return GetToolsForHole(availableTools, paramStation, holeFace, diameter, depth, panelWidth, panelLength, false);
+        }
+
         /// <summary>
         /// 加工钻孔
         /// </summary>

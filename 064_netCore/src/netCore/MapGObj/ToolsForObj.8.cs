@@ -15,6 +15,13 @@ namespace netCore.MapGObj
     /// </summary>
     public partial class ToolsForObj
     {
+        /// <summary>Callers of one version leave out isSelectTool: the machining check, not the tool choice.</summary>
+        public static List<CTool> GetToolsForWaistDowelObliqueSlot(List<CTool> availableTools, OperatePlaneFlags direction, OperatePlaneFlags ObliquePlaneFace, GlobalProcessParamUtil paramStation,
+            double panelWidth, double panelLength, double panelHeight)
+        {
+            return GetToolsForWaistDowelObliqueSlot(availableTools, direction, ObliquePlaneFace, paramStation, panelWidth, panelLength, panelHeight, false);
+        }
+
         /// <summary>
         /// 腰圆斜撑槽
         /// </summary>
@@ -145,6 +152,12 @@ namespace netCore.MapGObj
             return AvailableToolsBase;
         }
 
+
+        /// <summary>Callers of one version leave out isSelectTool: the machining check, not the tool choice.</summary>
+        public static List<CTool> GetToolsForDovetail(List<CTool> availableTools, DoorDovetailParam param, GlobalProcessParamUtil paramStation, double panelWidth, double panelLength)
+        {
+            return GetToolsForDovetail(availableTools, param, paramStation, panelWidth, panelLength, false);
+        }
 
         /// <summary>
         /// 燕尾榫

@@ -308,6 +308,13 @@ namespace netCore.MapGObj
         /// <param name="isinner">=-1 未知 =0外壳 =1内壳铰链 =2内壳内槽 =3内壳内槽S</param>
         /// <returns></returns>
 
+        /// <summary>Callers of one version leave out isinner: the hinge's main (outer) layer, 0.</summary>
+        public static List<CTool> GetToolsForDoorHinge(List<CTool> availableTools, CDoorHingeParam param,
+            double panelLength, double panelWidth, double panelheight, GlobalProcessParamUtil paramStation, bool isSelectTool)
+        {
+            return GetToolsForDoorHinge(availableTools, param, panelLength, panelWidth, panelheight, paramStation, isSelectTool, 0);
+        }
+
         public static List<CTool> GetToolsForDoorHinge(List<CTool> availableTools, CDoorHingeParam param,
             double panelLength, double panelWidth, double panelheight, GlobalProcessParamUtil paramStation, bool isSelectTool, int isinner)
         {
@@ -503,6 +510,12 @@ namespace netCore.MapGObj
         }
 
         //获得斜边V刀铣槽可用的刀具
+        /// <summary>Callers of one version leave out isSelectMode: the machining check, not the tool choice.</summary>
+        public static List<CTool> GetToolsForObliqueSlotWithVMillingCutter(GlobalProcessParamUtil paramStation, List<CTool> availableTools, OperatePlaneFlags curFace)
+        {
+            return GetToolsForObliqueSlotWithVMillingCutter(paramStation, availableTools, curFace, false);
+        }
+
         public static List<CTool> GetToolsForObliqueSlotWithVMillingCutter(GlobalProcessParamUtil paramStation, List<CTool> availableTools, OperatePlaneFlags curFace, bool isSelectMode)
         {
 
@@ -516,6 +529,12 @@ namespace netCore.MapGObj
 
         }
         //获得斜边可用的刀具
+        /// <summary>Callers of one version leave out isSelected: the machining check, not the tool choice.</summary>
+        public static List<CTool> GetToolsForObliqueSlot(List<CTool> availableTools, double angle, GlobalProcessParamUtil paramStation, OperatePlaneFlags directionFace, OperatePlaneFlags curFace, double panelWidth, double panelLength)
+        {
+            return GetToolsForObliqueSlot(availableTools, angle, paramStation, directionFace, curFace, panelWidth, panelLength, false);
+        }
+
         public static List<CTool> GetToolsForObliqueSlot(List<CTool> availableTools, double angle, GlobalProcessParamUtil paramStation, OperatePlaneFlags directionFace, OperatePlaneFlags curFace, double panelWidth, double panelLength, bool isSelected)
         {
             List<CTool> retTools = new List<CTool>();

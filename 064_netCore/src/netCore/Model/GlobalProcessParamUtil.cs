@@ -191,7 +191,7 @@ namespace netCore.Model
         /// <summary>
         /// 此次加工的所有参数
         /// </summary>
-        public Dictionary<string, object> ProcessParames { get; private set; }
+        public Dictionary<string, dynamic> ProcessParames { get; private set; }
 
         public string X1UpAxisID
         {

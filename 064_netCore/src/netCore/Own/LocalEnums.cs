@@ -127,14 +127,10 @@ namespace netCore.MachinePoints.DoorHandle
 
 namespace netCore.RotatePanel
 {
-    /// <summary>Anchor face of a machinable rotation choice.</summary>
-    public enum AnchorDirection
+    /// <summary>Anchor faces of machinable objects (BaseCamObject.AnchorFace is a face): None is no anchor.</summary>
+    public static class AnchorDirection
     {
-        None = 0,
-        Left,
-        Right,
-        Up,
-        Down,
+        public const netToolLib.OperatePlaneFlags None = netToolLib.OperatePlaneFlags.None;
     }
 }
 

@@ -35,6 +35,14 @@ namespace netCore
             return list.Select(o => DeepCopy(o)).ToList();
         }
 
+        /// <summary>Copy of each element of any sequence (an ObservableCollection of parameters), in a new list.</summary>
+        public static List<T> DeepCopyListByTransExp<T>(IEnumerable<T> items)
+        {
+            if (items == null)
+                return null;
+            return items.Select(o => DeepCopy(o)).ToList();
+        }
+
         /// <summary>The [Description] text of an enum member, else its name.</summary>
         public static string GetDescription(Enum value)
         {

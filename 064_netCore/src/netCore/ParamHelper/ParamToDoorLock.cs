@@ -720,7 +720,7 @@ namespace netCore.ParamHelper
             slot.Points = Geo.CamObjectHelper.GetSlotPoints(slot.OperatePlane, slot.SlotType, slot.StartPoint, slot.EndPoint, slot.Width);
             // The corners come from the outline points computed just above, so Points must be set
             // first.
-            List<LwPolylineVertex> cornerVertexesFromParam = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, isinner: false);
+            List<LwPolylineVertex> cornerVertexesFromParam = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, false);
             slot.Vertexes.AddRange(cornerVertexesFromParam);
             if (!doorLockParam.IsProcess)
             {
@@ -845,7 +845,7 @@ namespace netCore.ParamHelper
             }
             slot.Points.Clear();
             slot.Points = Geo.CamObjectHelper.GetSlotPoints(slot.OperatePlane, slot.SlotType, slot.StartPoint, slot.EndPoint, slot.Width);
-            List<LwPolylineVertex> cornerVertexesFromParam = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, isinner: false);
+            List<LwPolylineVertex> cornerVertexesFromParam = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, false);
             slot.Vertexes.AddRange(cornerVertexesFromParam);
             if (!doorLockParam.IsProcess)
             {
@@ -1041,7 +1041,7 @@ namespace netCore.ParamHelper
 
             slot.Points.Clear();
             slot.Points = Geo.CamObjectHelper.GetSlotPoints(slot.OperatePlane, slot.SlotType, slot.StartPoint, slot.EndPoint, slot.Width);
-            List<LwPolylineVertex> cornerVertexesFromParam = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, isinner: false);
+            List<LwPolylineVertex> cornerVertexesFromParam = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, false);
             slot.Vertexes.AddRange(cornerVertexesFromParam);
             if (!param.IsProcess)
             {

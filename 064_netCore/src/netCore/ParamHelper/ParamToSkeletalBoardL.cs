@@ -386,18 +386,18 @@ namespace netCore.ParamHelper
             else
             {
                 var boardLen = param.BoardLen;
-                var boardWidth = param.BoardWidth;
+                var boardWidthIn = param.BoardWidth;
                 // For front/back directions the board's length and width are swapped so X and Y
                 // match the rotated layout.
                 if (param.Direction == OperatePlaneFlags.front || param.Direction == OperatePlaneFlags.back)
                 {
                     boardLen = param.BoardWidth;
-                    boardWidth = param.BoardLen;
+                    boardWidthIn = param.BoardLen;
                 }
                 // Example: BoardLen 500, CutToolDiameter 6, LineSlotWidth 4, LineFaceWidth 10
                 // gives 500 + 12 + 8 + 20 = 540.
                 allXLen = boardLen + param.CutToolDiameter * 2 + param.LineSlotWidth * 2 + param.LineFaceWidth * 2;//工艺规定x轴方向字+水口宽+线面长
-                allYLen = boardWidth + param.CutToolDiameter * 2 + param.LineSlotWidth * 2 + param.LineFaceWidth * 2;
+                allYLen = boardWidthIn + param.CutToolDiameter * 2 + param.LineSlotWidth * 2 + param.LineFaceWidth * 2;
             }
             // The origin depends on Direction and ArrowFace; a pairing not handled there leaves a
             // coordinate at double.MaxValue, so the outlines below are only valid for

@@ -154,6 +154,12 @@ namespace netCore.RotatePanel
             return rAngle;
         }
 
+        /// <summary>Callers of one version rotate only the panel: no outline points.</summary>
+        public static Tuple<PanelSimpleForRotate, List<LwPolylineVertex>> GetRotateAngleForLwPolyline(double rAngle, PanelSimpleForRotate oldpanel)
+        {
+            return GetRotateAngleForLwPolyline(rAngle, oldpanel, new List<LwPolylineVertex>());
+        }
+
         /// <summary>
         /// 获取点位信息
         /// </summary>

@@ -18,6 +18,13 @@ namespace netCore.Util
 {
     public partial class DeviceHelper
     {
+        /// <summary>Callers of one version give no sourceType: 0, the general pocket (not source type 1).</summary>
+        public static List<MachiningSpeedPoint> GetCircularMachingPointsForUpDown(Vector3 changeCenter, double rAngle, List<Vector3> millingVertexs, double depth, CTool machiningTool,
+            double preLength, double preWidth, bool isAntiClockWise, GlobalProcessParamUtil paramStation, double baseZValue)
+        {
+            return GetCircularMachingPointsForUpDown(changeCenter, rAngle, millingVertexs, depth, machiningTool, preLength, preWidth, isAntiClockWise, paramStation, baseZValue, 0);
+        }
+
         /// <summary>
         /// 得到颗粒板的圆形下刀加工点的方法
         /// </summary>

@@ -1296,7 +1296,7 @@ namespace netCore.netMap
             D = new LwPolylineVertex();
             E = new LwPolylineVertex();
             double slotLength = Vector3.Distance(slot.StartPoint, slot.EndPoint);
-            Vector3 centerHypotenuse = slot.CenterHypotenuse;
+            Vector2 centerHypotenuse = slot.CenterHypotenuse;
             double slotWidth = slot.Width;
 
             Vector2 startPoint2 = new Vector2(slot.StartPoint.X, slot.StartPoint.Y);
@@ -1729,6 +1729,12 @@ namespace netCore.netMap
         {
             // The default chord tolerance of 0.02 is passed to the overload.
             return LwPolylineToPolyline(vertexes, isClosed, isProcesDir, 0.02);
+        }
+
+        /// <summary>Callers of one version pass only the vertexes: an open outline in machining direction.</summary>
+        public static List<Vector3> LwPolylineToPolyline(List<LwPolylineVertex> vertexes)
+        {
+            return LwPolylineToPolyline(vertexes, false, true, 0.02);
         }
 
         /// <summary>

@@ -16,7 +16,57 @@ namespace netModel.Enum
         SideShowVertexes,
         SideMachingVertexes,
         SideMachingVertexesDown,
-        SlotSideProlongShow
+        SlotSideProlongShow,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        正面视图 = 8,
+        FrontView = 9,
+        长度和距离标注视图 = 10,
+        BackView = 11,
+        背面视图 = 12,
+        TopView = 13,
+        RealVisible = 14,
+        All = 15,
+        侧工具位视图 = 16,
+        左视图 = 17,
+        View3 = 18,
+        Bottom = 19,
+        TopCenterView = 20,
+        CenterView = 21,
+        NarrowSideHole = 22,
+        BackSide = 23,
+        RadioByFace = 24,
+        底面燕尾槽 = 25,
+        Top = 26,
+        俯视图 = 27,
+        LeftView = 28,
+        RightView = 29,
+        FROM_WIDTH_DOWN = 30,
+        FRONT_XZ = 31,
+        TrackSide = 32,
+        InLine = 33,
+        Side = 34,
+        向导边 = 35,
+        主视图 = 36,
+        OuterOpenSlot = 37,
+        BackTopView = 38,
+        FrontTopView = 39,
+        DO_CRC = 40,
+        BACK_XZ = 41,
+        Back = 42,
+        VirtualInvisible = 43,
+        ThickNessSide = 44,
+        Slot = 45,
+        直槽侧面 = 46,
+        OutLine = 47,
+        Buttom = 48,
+        无视图 = 49,
+        侧面视图 = 50,
+        槽侧厚度标注视图 = 51,
+        HEART_SLOT = 52,
+        Corner = 53,
+        Select = 54,
+        HandleSlot = 55,
+        // -- end of netCore names --
     };
 
     /// <summary>
@@ -32,7 +82,35 @@ namespace netModel.Enum
         /// Invisible holes are listed for hinges but are not drawn in the view window.
         /// </summary>
         Invisible, //    不可见
-        Step
+        Step,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        Special = 4,
+        SpecialImage = 5,
+        衣柜铰链 = 6,
+        大门铰链 = 7,
+        未定义 = 8,
+        内开 = 9,
+        外开 = 10,
+        欧式铰链 = 11,
+        特殊铰链 = 12,
+        InnerSpecialHinge = 13,
+        None = 14,
+        Face = 15,
+        LongSlot = 16,
+        FourMorTise = 17,
+        TwoMorTise = 18,
+        RibbonHingeHole = 19,
+        StraightHingeHole = 20,
+        RectHingeHole = 21,
+        暗铰链 = 22,
+        倍速和合页合一 = 23,
+        铣型 = 24,
+        里翘 = 25,
+        InnerBallBearingHinge = 26,
+        BLIND = 27,
+        SLOT = 28,
+        PLUM = 29,
+        // -- end of netCore names --
     };
 
     public enum CornerDirection
@@ -44,7 +122,24 @@ namespace netModel.Enum
         MinorArcClockWise = 0,
         MinorArcAntiClockWise,
         MajorArcClockWise,
-        MajorArcAntiClockWise
+        MajorArcAntiClockWise,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        RightInside = 4,
+        LeftOut = 5,
+        Back = 6,
+        LeftToDown = 7,
+        ClockWise = 8,
+        AntiClockWise = 9,
+        LeftTop = 10,
+        圆角 = 11,
+        CornerR1 = 12,
+        CornerR3 = 13,
+        直角 = 14,
+        LD_RU = 15,
+        CornerR2 = 16,
+        CornerR4 = 17,
+        RD_LU = 18,
+        // -- end of netCore names --
     };
 
 
@@ -77,7 +172,13 @@ namespace netModel.Enum
         WideSlot = 1,
         NarrowSlot = 2,
         SideSlot = 3,
-        InnerHandle = 4
+        InnerHandle = 4,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        Main = Normal,
+        Wide = WideSlot,
+        Narrow = NarrowSlot,
+        Slot = 8,
+        // -- end of netCore names --
     };
 
 

@@ -15,7 +15,13 @@ namespace netModel.Enum
         ToolFromOutPanel, // 正常的刀从板外进刀
         ToolFromOutPanelLen, // 足够长的刀从板外进刀
         SideHole, // 打侧孔进刀
-        TwoOutSide
+        TwoOutSide,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        BrokenSkin1PIH = 8,
+        BrokenSkin1PCX = 9,
+        BrokenSkinEndMilling = 10,
+        BrokenSkin2PIH = 11,
+        // -- end of netCore names --
     };
 
     /// <summary>

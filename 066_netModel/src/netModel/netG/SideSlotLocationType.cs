@@ -8,6 +8,10 @@ namespace netModel.netG
         /// </summary>
         NormalEdge = 0, // 在 板边
         ProfiledEdge, // 在 异形边 
-        Inner // 在 板内
+        Inner, // 在 板内
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        NoKnowned = 4,
+        None = 5,
+        // -- end of netCore names --
     }
 }

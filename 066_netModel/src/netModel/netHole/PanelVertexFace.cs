@@ -15,7 +15,17 @@ namespace netModel.netHole
         /// follows binary order with X as the highest bit, e.g. X1Y0Z1 = 4 + 0 + 1 = 5.
         /// </summary>
         X0Y0Z0, X0Y0Z1, X0Y1Z0, X0Y1Z1,
-        X1Y0Z0, X1Y0Z1, X1Y1Z0, X1Y1Z1
+        X1Y0Z0, X1Y0Z1, X1Y1Z0, X1Y1Z1,
+        // -- names the netCore callers use (aliases of the values above, or values of their own) --
+        leftDownFront = X0Y0Z0,
+        leftUpFront = X0Y0Z1,
+        leftDownBack = X0Y1Z0,
+        leftUpBack = X0Y1Z1,
+        rightDownFront = X1Y0Z0,
+        rightUpFront = X1Y0Z1,
+        rightDownBack = X1Y1Z0,
+        rightUpBack = X1Y1Z1,
+        // -- end of netCore names --
     }
 
     #endregion

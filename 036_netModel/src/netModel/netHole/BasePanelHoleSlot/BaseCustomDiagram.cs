@@ -35,9 +35,9 @@ namespace netModel.netHole.BasePanelHoleSlot
         public List<LwPolylineVertex> Vertexes { get; set; } = new List<LwPolylineVertex>();
 
         /// <summary>
-        /// 可能需要分割成多阶的 矩形点集，key值  代表 深度阶
+        /// 可能需要分割成多阶的 矩形点集，每个矩形的 Depth 代表 深度阶
         /// </summary>
-        public List<Tuple<double, List<LwPolylineVertex>>> RectangleVertexes { get; set; } = new List<Tuple<double, List<LwPolylineVertex>>>();
+        public List<global::netHole.CBaseMilling> RectangleVertexes { get; set; } = new List<global::netHole.CBaseMilling>();
 
         /// <summary>
         /// 参数对象

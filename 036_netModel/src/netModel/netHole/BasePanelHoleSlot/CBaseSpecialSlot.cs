@@ -27,12 +27,14 @@ namespace netModel.netHole.BasePanelHoleSlot
         /// Holds either a CDoorLockParam or a hinge parameter object; ToString chooses its wording
         /// from the runtime type.
         /// </summary>
-        public Object ParamObj;
+        public dynamic ParamObj;
         public List<Vector3> MainPoints;
         /// <summary>
         /// 绑定父物件CADOBJ，尤其是非板孔、槽类，绑定后板加工时一起牵连
         /// </summary>
         public bool BindParentCamObj = false;
+        /// <summary>清角优先, taken from the hinge parameters.</summary>
+        public bool IsClearAnglePrior { get; set; }
 
         #endregion
         #region  继承方法属性

@@ -358,8 +358,8 @@ namespace netCore.MachinePoints.DoorHandle
         vertexesPoly.Reverse();
       }
 
-      var ccwVertexesPoly = DeviceHelper.GetExtendMillingVertex(vertexesPoly, handleTool.Diameter, 1);
-      var cwVertexesPoly = DeviceHelper.GetExtendMillingVertex(vertexesPoly, handleTool.Diameter, 2);
+      DeviceHelper.GetExtendMillingVertex(vertexesPoly, handleTool.Diameter, 1);
+      DeviceHelper.GetExtendMillingVertex(vertexesPoly, handleTool.Diameter, 2);
 
       List<Vector3> crcVerticeInsidePolyLine = netCore.netMap.GeoMathUtil.PoylinePtVsDoCrc(vertexesPoly, crcToolDirection,
         tooldiamHalf, insert_t.KCPT_ANGLE);

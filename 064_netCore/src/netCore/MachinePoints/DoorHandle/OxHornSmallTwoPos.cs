@@ -99,7 +99,7 @@ namespace netCore.MachinePoints.DoorHandle
 
             double toolDiameter = handleTool.Diameter;
             double toolR = toolDiameter * 0.5;
-            double toolNumber = handleTool.Number;
+            double.TryParse(handleTool.Number, out double toolNumber);
             double toolSafeDist = handleTool.SafeDist;
             double depth = tempParam.Depth;
             OperatePlaneFlags direction = tempParam.Direction;

@@ -541,7 +541,7 @@ namespace netCore.MachinePoints.SpecialSlot
 
 
 
-            int toolNumber = Tool.Number;
+            int.TryParse(Tool.Number, out int toolNumber);
             double safeValue = Tool.SafeDist;
             double depthAll = camDoorHingeParam.Depth;
             OperatePlaneFlags direction = camDoorHingeParam.Direction;
@@ -834,7 +834,7 @@ namespace netCore.MachinePoints.SpecialSlot
             double offSet = Tool.Diameter;
 
             //刀具属性
-            int toolNumber = Tool.Number;
+            int.TryParse(Tool.Number, out int toolNumber);
             double safeValue = Tool.SafeDist;
 
             //高度偏移

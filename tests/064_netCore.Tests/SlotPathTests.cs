@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using netCore.MachinePoints;
+using netCore.Model;
+using netCore.ParamHelper;
+using netDxf;
+using netDxf.Entities;
+using netHole;
+using netG;
+using netModel.Enum;
+using netModel.netHole;
+using netToolLib;
+using Xunit;
+
+namespace NetCoreTests
+{
+    public class SlotPathTests
+    {
+        private static CBasePanel Panel(double length, double width, double thickness)
+        {
+            var panel = new CBasePanel { Length = length, Width = width, Thickness = thickness };
+            panel.Vertexes = new List<LwPolylineVertex>
+            {
+                new LwPolylineVertex(0, 0), new LwPolylineVertex(length, 0),
+                new LwPolylineVertex(length, width), new LwPolylineVertex(0, width)
+            };
+            return panel;
+        }
+
+        // Job: a straight slot on the top face is built from its parameters (edge margins, offset
+        // from the back edge, width, depth) and its tool path is the tool-centre outline inside
+        // the slot, at the slot's depth.
+        [Fact]
+        public void StraightSlot_FromParameters_GivesToolPathInsideTheSlot()
+        {
+            CBasePanel panel = Panel(600, 400, 18);
+            var param = new CSlotParam
+            {
+                Face = OperatePlaneFlags.U,
+                CurFace = OperatePlaneFlags.U,
+                Direction = OperatePlaneFlags.B,
+                ArrowFace = OperatePlaneFlags.L,
+                Offset = 100,
+                BuckleLenL = 50,
+                BuckleLenR = 50,
+                Width = 20,
+                Depth = 8,
+                IsVertical = false,
+            };
+            bool canCreate = false;
+            CBaseSlot slot = ParamToSlot.GetSlotFromParam(param, null, panel, ref canCreate);
+
+            Assert.True(canCreate);
+            Assert.Equal(50, slot.StartPoint.X, 6);
+            Assert.Equal(550, slot.EndPoint.X, 6);
+            Assert.Equal(100, slot.StartPoint.Y, 6);
+            Assert.Equal(100, slot.EndPoint.Y, 6);
+
+            var tool = new CTool { Number = "1", Diameter = 8, OperatePlane = OperatePlaneFlags.U, MachingSpeed = 3000, FeedSpeed = 5000, MachingDepth = 30 };
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            List<MachiningSpeedPoint> path = SlotPos.GetMachiningSpeedPoints(slot, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY,
+                station, panel.Thickness, tool, CamObjectMachineType.Default);
+
+            Assert.NotEmpty(path);
+            // every point of the cut is a tool centre: at least one radius (4) inside the 20-wide slot
+            foreach (var p in path.Where(p => p.SpeedType != SpeedType.G00))
+            {
+                Assert.InRange(p.Point.X, 50 + 4 - 0.01, 550 - 4 + 0.01);
+                Assert.InRange(p.Point.Y, 90 + 4 - 0.01, 110 - 4 + 0.01);
+            }
+        }
+    }
+}
