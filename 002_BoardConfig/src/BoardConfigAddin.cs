@@ -13,7 +13,6 @@ using Machine;
 using NcConfig.Controls;
 using NcConfig;
 using ICSharpCode.SharpDevelop.Gui;
-using ICSharpCode.SharpDevelop.Project.Commands;
 using GalaSoft.MvvmLight;
 using NcConfig.ConfigHelper.Toc;
 

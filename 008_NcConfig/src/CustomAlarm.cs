@@ -2,8 +2,6 @@ namespace NcConfig
 {
     using ICSharpCode.Core;
     using ICSharpCode.SharpDevelop;
-    using ICSharpCode.SharpDevelop.Editor;
-    using ICSharpCode.SharpDevelop.Project;
     using ICSharpCode.SharpDevelop.Workbench;
     using Machine;
     using NcConfig.Controls;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using ConfigHelper;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.Core;
 using NcConfig;

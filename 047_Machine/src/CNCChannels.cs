@@ -19,7 +19,7 @@ namespace Machine
     /// <summary>
     /// NC配置
     /// </summary>
-    public class CNCChannels
+    public partial class CNC
     {
         /// <summary>
         /// Replaced by the instance passed to the constructor.
@@ -93,7 +93,7 @@ namespace Machine
         /// <summary>
         /// The counts below are read once from the Lua CNC table and are set only here.
         /// </summary>
-        private CNCChannels(LuaNet.NLua nLua)
+        private CNC(LuaNet.NLua nLua)
         {
             nLuaCNC = nLua;
             DefaultAxesCount = Convert.ToInt32(nLuaCNC.FindTable(nLuaCNC["CNC"], "InitAxesCount"));

@@ -255,7 +255,9 @@ namespace Machine
 			Nil,
 			Action,
 			PortOpen,
-			PortClose
+			PortClose,
+			// An M code bound to a function value (MCodeConfig's user-defined M codes).
+			Mcode
 		}
 		/// <summary>
 		/// 功能方法的类型

@@ -37,6 +37,7 @@ namespace NcTune.BusAdjust
             // about as often as the dispatcher can schedule it.
             this.timer.Interval = new TimeSpan(3L);            
             this.timer.Tick += new EventHandler(TimeElapsed);
+            this.timer.Start();
         }
         #endregion
 

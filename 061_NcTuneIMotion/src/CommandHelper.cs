@@ -3,7 +3,6 @@ using System.Linq;
 using Obledex.IMotion.UI;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Obledex.IMotion.Config;
 using ICSharpCode.SharpDevelop;
 
 namespace NcTune.IMotion
@@ -41,7 +40,7 @@ namespace NcTune.IMotion
                 // An already docked view of this type is selected instead of creating a second
                 // one.
                 var viewContent =
-                    SD.Workbench.PadContentCollection.OfType<WinFormViewContent>().FirstOrDefault(it => it.ChildType == type);
+                    SD.Workbench.ViewContentCollection.OfType<WinFormViewContent>().FirstOrDefault(it => it.ChildType == type);
                 if (viewContent == null)
                 {
                     string conflictName;

@@ -32,12 +32,11 @@ namespace NcTune.IMotion
 
         public override bool Open()
         {
-            // isOpen is still false here, so these writes return early and nothing is sent.
-            WriteSdo(0x3300, 0x01, true, DATAPACKETLENGTH, new byte[DATAPACKETLENGTH]);
-            WriteSdo(0x3302, 0x01, true, DATAPACKETLENGTH, new byte[DATAPACKETLENGTH]);
-            // Always reports success, even when no write took place.
+            // Open first: WriteSdo sends only while the link is open.
             isOpen = true;
-            return true;
+            isOpen = WriteSdo(0x3300, 0x01, true, DATAPACKETLENGTH, new byte[DATAPACKETLENGTH])
+                && WriteSdo(0x3302, 0x01, true, DATAPACKETLENGTH, new byte[DATAPACKETLENGTH]);
+            return isOpen;
         }
         public override bool Close()
         {

@@ -6,7 +6,6 @@ using System.Linq;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Workbench;
 using Obledex.IMotion.Data;
-using Obledex.IMotion.Lib.Communications;
 using Obledex.IMotion.Servo;
 using Obledex.Phoenix.Framework;
 using System.ComponentModel;

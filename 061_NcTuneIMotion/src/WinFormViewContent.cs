@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms.Integration;
 using System.Windows.Forms;
-using ICSharpCode.SharpDevelop.Services;
 using ICSharpCode.SharpDevelop.Workbench;
 using ICSharpCode.SharpDevelop;
-using Obledex.IMotion.Lib.Communications;
 using Obledex.IMotion.Data;
 using System.Runtime.CompilerServices;
 

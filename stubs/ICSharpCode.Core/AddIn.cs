@@ -91,9 +91,21 @@ namespace ICSharpCode.Core
         /// <summary>Finds the type in this add-in's runtime assemblies, then in those of the other add-ins, and creates it.</summary>
         public object CreateObject(string className)
         {
+            return CreateObject(className, null);
+        }
+
+        /// <summary>As CreateObject(className); a class whose only constructor takes its Codon gets codon (null when not given).</summary>
+        public object CreateObject(string className, Codon codon)
+        {
             var type = FindType(className);
             if (type == null)
                 throw new TypeLoadException("Cannot find class '" + className + "' named by add-in '" + Name + "' (" + FileName + ").");
+            if (type.GetConstructor(Type.EmptyTypes) == null)
+            {
+                var withCodon = type.GetConstructor(new[] { typeof(Codon) });
+                if (withCodon != null)
+                    return withCodon.Invoke(new object[] { codon });
+            }
             return Activator.CreateInstance(type);
         }
 

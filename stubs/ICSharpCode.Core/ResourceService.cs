@@ -123,4 +123,55 @@ namespace ICSharpCode.Core
             }
         }
     }
+
+    /// <summary>The resource service as a service object (the static ResourceService behind it).</summary>
+    public interface IResourceService
+    {
+        string Language { get; set; }
+        event EventHandler LanguageChanged;
+        string GetString(string name);
+    }
+
+    /// <summary>Hands on to ResourceService; raises LanguageChanged with itself as the sender.</summary>
+    public sealed class ResourceServiceImpl : IResourceService
+    {
+        public ResourceServiceImpl()
+        {
+            ResourceService.LanguageChanged += (s, e) => LanguageChanged?.Invoke(this, e);
+        }
+
+        public string Language
+        {
+            get { return ResourceService.Language; }
+            set { ResourceService.Language = value; }
+        }
+
+        public event EventHandler LanguageChanged;
+
+        public string GetString(string name)
+        {
+            return ResourceService.GetString(name);
+        }
+    }
+
+    /// <summary>
+    /// The core's services: ServiceProvider when the host sets one, else the core's own
+    /// (IResourceService).
+    /// </summary>
+    public static class ServiceSingleton
+    {
+        static readonly ResourceServiceImpl resourceService = new ResourceServiceImpl();
+
+        public static IServiceProvider ServiceProvider { get; set; }
+
+        public static T GetRequiredService<T>() where T : class
+        {
+            var service = ServiceProvider?.GetService(typeof(T)) as T;
+            if (service == null && typeof(T).IsInstanceOfType(resourceService))
+                service = (T)(object)resourceService;
+            if (service == null)
+                throw new InvalidOperationException("Service " + typeof(T).FullName + " not found.");
+            return service;
+        }
+    }
 }

@@ -12,6 +12,8 @@ namespace ICSharpCode.SharpDevelop.Workbench
         ICollection<IViewContent> ViewContentCollection { get; }
         IList<PadDescriptor> PadContentCollection { get; }
         IViewContent ActiveViewContent { get; }
+        /// <summary>The active view content, or the pad content last brought to the front.</summary>
+        object ActiveContent { get; }
         IWorkbenchWindow ActiveWorkbenchWindow { get; }
         event EventHandler ActiveViewContentChanged;
         event EventHandler ActiveWorkbenchWindowChanged;
@@ -62,6 +64,13 @@ namespace ICSharpCode.SharpDevelop.Workbench
         public IWorkbenchWindow ActiveWorkbenchWindow
         {
             get { return activeViewContent == null ? null : activeViewContent.WorkbenchWindow; }
+        }
+
+        object activeContent;
+
+        public object ActiveContent
+        {
+            get { return activeContent ?? activeViewContent; }
         }
 
         public event EventHandler ActiveViewContentChanged;
@@ -120,8 +129,12 @@ namespace ICSharpCode.SharpDevelop.Workbench
         internal void BringToFront(object item)
         {
             var view = item as IViewContent;
+            var pad = item as PadDescriptor;
+            activeContent = pad != null ? (object)pad.PadContent : null;
             if (view != null)
                 ActiveViewContent = view;
+            else if (pad != null)
+                ActiveWorkbenchWindowChanged?.Invoke(this, EventArgs.Empty);
             BringToFrontRequested?.Invoke(this, new WorkbenchItemEventArgs(item));
         }
 
@@ -314,6 +327,7 @@ namespace ICSharpCode.SharpDevelop
             registered = true;
             AddInTree.Doozers["Pad"] = new PadDoozer();
             AddInTree.Doozers["OptionPanel"] = new OptionPanelDoozer();
+            AddInTree.Doozers["NcTuneCommand"] = new NcAdapter.NcTuneCommandDoozer();
         }
 
         sealed class PadDoozer : IDoozer

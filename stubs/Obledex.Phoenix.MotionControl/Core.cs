@@ -127,6 +127,12 @@ namespace Obledex.Phoenix.MotionControl.Core
 
         public MccType ControllerType { get; set; } = MccType.Physical;
 
+        /// <summary>The number of axes of the core (the axis table's length).</summary>
+        public int NumofAxes
+        {
+            get { return Axes.Instance.Length; }
+        }
+
         /// <summary>The control cycle in seconds.</summary>
         public double T { get; set; } = 0.001;
 

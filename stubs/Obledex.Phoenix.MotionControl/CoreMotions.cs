@@ -176,6 +176,33 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
     public class TaskInfo
     {
         public string Code { get; set; }
+
+        /// <summary>The loaded program file and its type (its extension in lower case: "eng", "nc", "dxf" ...).</summary>
+        public string FilePath { get; set; }
+        public string FileType { get; set; }
+
+        /// <summary>The file format version found by the analysis ("" when it has none).</summary>
+        public string FileVersion { get; set; } = "";
+
+        /// <summary>The analysis result: the tools in program order with their line ranges, and the tools' names.</summary>
+        public int ToolCount { get; set; }
+        public List<TaskToolInfo> ToolsInfo { get; } = new List<TaskToolInfo>();
+        public List<ToolName> ToolsName { get; } = new List<ToolName>();
+    }
+
+    /// <summary>One tool's block of a program: the tool number and the program lines it runs.</summary>
+    public class TaskToolInfo
+    {
+        public uint ToolNo { get; set; }
+        public long BeginLineNo { get; set; }
+        public long EndLineNo { get; set; }
+    }
+
+    /// <summary>A tool number and the tool's name in a program.</summary>
+    public class ToolName
+    {
+        public uint ToolNo { get; set; }
+        public string TName { get; set; }
     }
 
     /// <summary>A channel's automatic mode: StartCode runs the code in TaskInfo on the engine task.</summary>
@@ -209,7 +236,39 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
 
         public string LoadFile
         {
-            set { FilePath = value; }
+            set
+            {
+                FilePath = value;
+                // the loaded file is the task's; its analysis follows (Analysised)
+                TaskInfo.FilePath = value;
+                TaskInfo.FileType = System.IO.Path.GetExtension(value ?? "").TrimStart('.').ToLowerInvariant();
+                FileLoaded?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Unloads the program file.</summary>
+        public bool Unload
+        {
+            set
+            {
+                if (!value || FilePath == null) return;
+                FilePath = null;
+                TaskInfo.FilePath = null;
+                FileUnloaded?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler FileLoaded;
+        public event EventHandler FileUnloaded;
+        /// <summary>The parse engine finished analysing the loaded file (TaskInfo holds the result).</summary>
+        public event EventHandler Analysised;
+        /// <summary>A run has started (true for a simulation).</summary>
+        public event Action<bool> TaskStarted;
+
+        /// <summary>The parse engine reports the analysis of the loaded file: TaskInfo's tools are set, Analysised is raised.</summary>
+        public void RaiseAnalysised()
+        {
+            Analysised?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Runs are simulations (nothing moves) while set.</summary>
@@ -240,6 +299,7 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
                 TaskStarting?.Invoke(IsSimulation);
                 MainTask.RaiseTaskStarting(IsSimulation);
                 MainTask.State = TaskState.Running;
+                TaskStarted?.Invoke(IsSimulation);
             }
         }
 
@@ -289,9 +349,9 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
 
         public string Name { get; private set; }
 
-        public virtual int AxisNoAddress { get { return 0; } }
+        public virtual long AxisNoAddress { get { return 0; } }
 
-        public virtual int RatioAddress { get { return 0; } }
+        public virtual long RatioAddress { get { return 0; } }
 
         public int AxisNo { get; set; }
 

@@ -50,6 +50,11 @@ namespace NcConfig.Tests
             return false;
         }
 
+        static bool ReferencesWpf(Type type)
+        {
+            return type.Assembly.GetReferencedAssemblies().Any(a => a.Name == "PresentationFramework" || a.Name == "PresentationCore");
+        }
+
         [Fact]
         public void BootLoadsTheLaidOutAddInsAndCreatesTheirCommandsAndViewContents()
         {
@@ -78,8 +83,9 @@ namespace NcConfig.Tests
                 {
                     isCommandOrView = typeof(ICommand).IsAssignableFrom(type) || typeof(IViewContent).IsAssignableFrom(type);
                 }
-                catch (Exception ex) when (IsWpfLoadFailure(ex))
+                catch (Exception ex) when (IsWpfLoadFailure(ex) || (ex is TypeLoadException && ReferencesWpf(type)))
                 {
+                    // A field typed as one of the part's WPF views fails the type load.
                     wpfOnly++;
                     output.WriteLine("WPF (not loadable here): " + codon);
                     continue;

@@ -32,6 +32,12 @@ namespace Obledex.Laser.NcConfig.Controls
         public const string PART_InputAttachInfo_Popup = "PART_InputAttachInfo_Popup";
         public const string PART_OutputAttachInfo_Popup = "PART_OutputAttachInfo_Popup";
 
+        static PortSelector()
+        {
+            // The template is the style of Themes/Generic.xaml.
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PortSelector), new FrameworkPropertyMetadata(typeof(PortSelector)));
+        }
+
         /// <summary>
         /// Defaults to an empty array so PortSource is not null until a null is bound in, which
         /// UpdateControllers still guards against.

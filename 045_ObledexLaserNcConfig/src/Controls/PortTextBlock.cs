@@ -15,6 +15,12 @@ namespace Obledex.Laser.NcConfig.Controls
         public const string PART_PortName = "PART_PortName";
         public const string PART_ControllerIndex = "PART_ControllerIndex";
 
+        static PortTextBlock()
+        {
+            // The template is the style of Themes/Generic.xaml.
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PortTextBlock), new FrameworkPropertyMetadata(typeof(PortTextBlock)));
+        }
+
         #region Fields
         private TextBlock _controllerName;
         private TextBlock _portName;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using NcConfig;
-using NcTools.Interface;
 using Obledex.Laser.NcConfig.Controls;
 using Obledex.Laser.NcConfig.Services;
 

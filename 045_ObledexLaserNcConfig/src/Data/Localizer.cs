@@ -1,4 +1,3 @@
-using Obledex.Laser.NcConfig.Data.Interop;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,8 +53,10 @@ namespace Obledex.Laser.NcConfig.Data
         internal static void LoadLanguageResx(CultureInfo cultureInfo)
         {
             Dictionary<string, string> d = new Dictionary<string, string>();
-            // This forces "." decimals and "," grouping whatever the region. A read-only culture
-            // throws here.
+            // This forces "." decimals and "," grouping whatever the region; a read-only culture
+            // (the thread's own) is copied first, as setting its separators would throw.
+            if (cultureInfo.IsReadOnly)
+                cultureInfo = (CultureInfo)cultureInfo.Clone();
             cultureInfo.NumberFormat.NumberDecimalSeparator = ".";
             cultureInfo.NumberFormat.NumberGroupSeparator = ",";
 
@@ -147,7 +148,7 @@ namespace Obledex.Laser.NcConfig.Data
             {
                 IsFirstLoad = false;
                 ////防止出现在错误区域------------
-                var currentCulture_SS = Thread.CurrentThread.CurrentUICulture;
+                var currentCulture_SS = (CultureInfo)Thread.CurrentThread.CurrentUICulture.Clone();
                 currentCulture_SS.NumberFormat.NumberDecimalSeparator = ".";
                 currentCulture_SS.NumberFormat.NumberGroupSeparator = ",";
                 // Threads created afterwards start with this culture and its "." separator.

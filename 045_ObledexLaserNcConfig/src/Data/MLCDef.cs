@@ -42,6 +42,11 @@ namespace Obledex.Laser.NcConfig.Data
         /// 反向随动
         /// </summary>
         RFollow = 4,
+
+        /// <summary>
+        /// No (or no readable) protection given: the same as None.
+        /// </summary>
+        Unknown = None,
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Obledex.Laser.NcConfig.Controls;
 using Obledex.Laser.NcConfig.Services;
-using Obledex.Laser.NcConfig.Views.Binding;
 
 namespace Obledex.Laser.NcConfig.Data;
 

@@ -33,5 +33,10 @@ namespace Obledex.Laser.NcConfig.Data
 
             return newPortAttachInfo;
         }
+
+        /// <summary>
+        /// A copy of this attach info.
+        /// </summary>
+        public PortAttachInfo DeepClone() => DeepClone(this);
     }
 }

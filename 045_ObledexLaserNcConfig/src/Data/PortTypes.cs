@@ -94,5 +94,27 @@ namespace Obledex.Laser.NcConfig.Data
 
         InputPWMPort = InputPort | PWMPort,
         OutputPWMPort = OutputPort | PWMPort,
+
+        /// <summary>
+        /// A type that could not be read: no flag, so it is neither input nor output.
+        /// </summary>
+        Unknown = Any,
+
+        /// <summary>
+        /// Names other versions of this library use for the same values: In/Out are the directions,
+        /// Raw marks a non-boolean (analog) value; DigitalInput ... AnalogOutput are the bit and
+        /// analog ports; InPort/OutPort/InArgument/OutArgument are the inner bit and analog ports.
+        /// </summary>
+        In = InputPort,
+        Out = OutputPort,
+        Raw = AnalogPort,
+        DigitalInput = InputBitPort,
+        DigitalOutput = OutputBitPort,
+        AnalogInput = InputAnalogPort,
+        AnalogOutput = OutputAnalogPort,
+        InPort = InnerInputBitPort,
+        OutPort = InnerOutputBitPort,
+        InArgument = InnerInputAnalogPort,
+        OutArgument = InnerOutputAnalogPort,
     }
 }

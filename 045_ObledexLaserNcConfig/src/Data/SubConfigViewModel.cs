@@ -1,4 +1,3 @@
-using NcTools.Interface;
 
 namespace Obledex.Laser.NcConfig.Data
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using NcTools.Interface;
 using Obledex.Laser.NcConfig.Data;
 
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using NcTools.Interface;
 using Obledex.Laser.NcConfig.Data;
 
 namespace Obledex.Laser.NcConfig.Services

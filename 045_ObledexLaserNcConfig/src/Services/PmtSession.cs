@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using ICSharpCode.Core;
 using NcConfig.ConfigHelper;
-using NcTools.Interface;
 using Obledex.Laser.NcConfig.Data;
 
 namespace Obledex.Laser.NcConfig.Services
@@ -408,7 +407,7 @@ namespace Obledex.Laser.NcConfig.Services
                 .Select(group =>
                 {
                     var dirPath = Path.GetDirectoryName(group.Key);
-                    var startIndex = dirPath.LastIndexOf("\\", StringComparison.Ordinal);
+                    var startIndex = dirPath.LastIndexOfAny(new[] { '\\', '/' });
                     return new PmtInfo()
                     {
                         FullPath = group.Key,

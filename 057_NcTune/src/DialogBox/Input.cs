@@ -47,3 +47,11 @@ namespace NcTune.DialogBox
         }
     }
 }
+
+namespace NcTune
+{
+    /// <summary>The popup the tuning tools' run-time cell templates use for a cell's validation message (058).</summary>
+    public class CommonPopup : System.Windows.Controls.Primitives.Popup
+    {
+    }
+}

@@ -110,7 +110,7 @@ namespace NcTune.FirmwareUpdate
                     {
                         System.Collections.Generic.Dictionary<string, string> addInData = PadDescriptor.Codon.AddIn.DataContext;
                         string errorCodeStart = "ErrorCode.";
-                        if (System.Linq.Enumerable.All(addInData, o => o.Key.StartsWith(errorCodeStart)))
+                        if (System.Linq.Enumerable.Any(addInData, o => o.Key.StartsWith(errorCodeStart)))
                         {
                             foreach (System.Collections.Generic.KeyValuePair<string, string> item in addInData)
                             {

@@ -51,6 +51,49 @@ namespace NcConfig.ConfigHelper.Toc
 
         public event EventHandler TocsLuaFileRefreshed;
 
+        readonly System.Collections.ObjectModel.ObservableCollection<string> usedGPathList = new System.Collections.ObjectModel.ObservableCollection<string>();
+
+        /// <summary>
+        /// The G-paths ("#Module.Member", each with its leading parts "#Module") that the script files (*.lua, *.toc,
+        /// *.target, *.ncprog) of the Tocs listed in Tocs.lua name, as "#Name" or "Phoenix.G.Name"; read by RefreshTocsLuaFile.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<string> UsedGPathList
+        {
+            get { return usedGPathList; }
+        }
+
+        static readonly System.Text.RegularExpressions.Regex gPathReference =
+            new System.Text.RegularExpressions.Regex(@"(?:#|\bPhoenix\.G\.)([A-Za-z_]\w*(?:\.[A-Za-z_]\w*)*)");
+
+        void RefreshUsedGPathList()
+        {
+            var used = new List<string>();
+            foreach (var toc in tocNames)
+            {
+                foreach (var dir in new[] { Path.Combine(OEMDir, toc), Path.Combine(BootDir, toc) }.Distinct().Where(Directory.Exists))
+                {
+                    foreach (var file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories)
+                        .Where(f => new[] { ".lua", ".toc", ".target", ".ncprog" }.Contains(Path.GetExtension(f).ToLowerInvariant())))
+                    {
+                        foreach (System.Text.RegularExpressions.Match match in gPathReference.Matches(File.ReadAllText(file)))
+                        {
+                            var parts = match.Groups[1].Value.Split('.');
+                            for (int i = 1; i <= parts.Length; i++)
+                            {
+                                var gPath = "#" + string.Join(".", parts, 0, i);
+                                if (!used.Contains(gPath))
+                                    used.Add(gPath);
+                            }
+                        }
+                    }
+                }
+            }
+            foreach (var gPath in usedGPathList.Except(used).ToList())
+                usedGPathList.Remove(gPath);
+            foreach (var gPath in used.Except(usedGPathList).ToList())
+                usedGPathList.Add(gPath);
+        }
+
         /// <summary>Reads Tocs.lua again (after a Toc was added, removed or copied) and tells the listeners.</summary>
         public void RefreshTocsLuaFile()
         {
@@ -77,6 +120,14 @@ namespace NcConfig.ConfigHelper.Toc
             catch (Exception ex)
             {
                 TaskService.BuildMessageViewCategory.AppendLine("Failed to read " + file + ": " + ex.Message);
+            }
+            try
+            {
+                RefreshUsedGPathList();
+            }
+            catch (Exception ex)
+            {
+                TaskService.BuildMessageViewCategory.AppendLine("Failed to read the G-paths of the Tocs: " + ex.Message);
             }
             TocsLuaFileRefreshed?.Invoke(this, EventArgs.Empty);
         }

@@ -1,0 +1,207 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using ICSharpCode.Core;
+using Machine;
+using NcConfig;
+using NcConfig.ConfigHelper.Toc;
+using Xunit;
+
+namespace Machine.Tests
+{
+    /// <summary>
+    /// A machine configuration tree (Bin\Bootstrapper.cfg, Default/OEM/Active config folders, CNC.lua, Tocs.lua,
+    /// Connection.cfg and the controller bus types), shared by the tests: Phoenix, CNC and AxesManagerEx are
+    /// process-wide singletons, as in the program.
+    /// MachineComponentsViewModel's constructor, its ReadParam/WriteParam/SaveTocFun and BasicAddin's constructor
+    /// (through MachineComponentsViewModel.Instance) name WPF types (MessageBox), which Mono cannot compile, so the
+    /// components page, the component plug-ins and AxisEnableSevice/PanelLink (which go through it) do not run here.
+    /// </summary>
+    public class ConfigTree : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "machine-047-" + Guid.NewGuid().ToString("N"));
+
+        public string Bin => Dir("Bin");
+        public string Default => Dir("DefaultConfig");
+        public string Oem => Dir("OEMConfig");
+        public string Active => Dir("ActiveConfig");
+
+        public string Dir(params string[] parts)
+        {
+            return Path.Combine(new[] { Root }.Concat(parts).ToArray()) + Path.DirectorySeparatorChar;
+        }
+
+        public void Write(string path, string text)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        public ConfigTree()
+        {
+            foreach (var d in new[] { Bin, Active + "Pmts", Active + "Machine", Oem + "Pmts", Default + "Pmts", Default + "Machine" })
+                Directory.CreateDirectory(d);
+            Write(Bin + "Bootstrapper.cfg", new XElement("Bootstrapper",
+                new XElement("ActiveConfigDir", Active), new XElement("OEMConfigDir", Oem),
+                new XElement("DefaultConfigDir", Default), new XElement("TocsDir", Dir("Tocs")), new XElement("AppName", "NcStudio")).ToString());
+            // CNC.lua in the machine program's Lua dialect: list constructors count from 0.
+            Write(Default + "CNC.lua", @"
+CNC = {
+    InitAxesCount = 3;
+    AxesCount = 6;
+    ActualAxesCount = 6;
+    IsMulitZ = false;
+    NumZ = 1;
+    IsLD3S = false;
+    SlaveIndex = -1;
+    Axes = {
+        { Name = 'X', Id = 0, Type = 0, AxisNameType = 0, IsAxisEnable = true, IsParallel = false };
+        { Name = 'Y', Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false };
+        { Name = 'Z', Id = 2, Type = 0, AxisNameType = 2, IsAxisEnable = true, IsParallel = false };
+        { Name = 'A', Id = 3, Type = 1, AxisNameType = 3, IsAxisEnable = true, IsParallel = false };
+        { Name = 'B', Id = 4, Type = 1, AxisNameType = 4, IsAxisEnable = false, IsParallel = false };
+        { Name = 'S', Id = 5, Type = 2, AxisNameType = -1, IsAxisEnable = true, IsParallel = false };
+    };
+    ServoAxis = { IsEnableServo = false, ServoIndex = -1 };
+    DblAxis = { IsEnableDbl = false, Master = 1 };
+    ServoSpindle = { IsServoSpindle = true, Index = { 5 } };
+}
+-- Rotary axis names saved by NcConfig in CNC_Append.lua win.
+for id, name in pairs(CNC_User and CNC_User.RotaryAxisName or {}) do
+    for i = 0, getlength(CNC.Axes) - 1 do
+        if CNC.Axes[i].Id == id then CNC.Axes[i].Name = name end
+    end
+end
+");
+            Write(Default + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5S\" /></Bus></Connection>");
+            Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5S\" Type=\"Bus\" /></Controllers>");
+            PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
+            ConfigManager.BaseDirectory = Bin;
+            Phoenix.Reload();
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Root, true); } catch (IOException) { }
+        }
+    }
+
+    public class MachineTests : IClassFixture<ConfigTree>
+    {
+        readonly ConfigTree tree;
+
+        public MachineTests(ConfigTree tree)
+        {
+            this.tree = tree;
+        }
+
+        static XElement Pmt(string file)
+        {
+            return XElement.Load(file);
+        }
+
+        [Fact]
+        public void CncReadsTheAxesRotaryAxesAndServoSpindlesFromCncLua()
+        {
+            var cnc = CNC.Instance;
+
+            Assert.Equal(new[] { "X", "Y", "Z", "A", "B", "S" }, cnc.AxisList.Select(a => a.Name));
+            Assert.Equal(3, cnc.DefaultAxesCount);
+            Assert.Equal(AxisType.Rotary, cnc.AxisList[3].AxisType);
+            Assert.Equal(AxisNameType.Z, cnc.AxisList[2].AxisNameType);
+            Assert.False(cnc.AxisList[4].IsAxisEnable);
+            Assert.Equal(new[] { "Rotary1", "Rotary2" }, cnc.RotaryAxisDic.Keys);
+            Assert.Equal(new[] { "A", "B" }, cnc.RotaryAxisList.Select(a => a.Name));
+            Assert.Equal(new[] { 5 }, cnc.ServoSpindleIndexList);
+            Assert.True(cnc.IsEnableServoSpindle);
+            Assert.Equal(MachineType.Normal, cnc.MachineType);
+            Assert.False(cnc.DivideAxis.HasDivideAxis);
+            // The snapshot is a copy: editing the axis leaves it until SavePreAxisList.
+            cnc.AxisList[4].Name = "C";
+            Assert.Equal("B", cnc.PreAxisList[4].Name);
+            cnc.SavePreAxisList();
+            Assert.Equal("C", cnc.PreAxisList[4].Name);
+            cnc.AxisList[4].Name = cnc.PreAxisList[4].Name = "B";
+        }
+
+        [Fact]
+        public void EnablingAndDisablingAxesWritesTheirPmtxAndTheServoManagerOnABusController()
+        {
+            File.WriteAllText(tree.Default + "Pmts/A.pmtx", "<?xml version=\"1.0\"?><Pmt Name=\"A\"><Speed>100</Speed><Activated>False</Activated></Pmt>");
+
+            AxesManagerEx.Instance.SetAxisEnable(new[] { 5, 3 }, true);
+
+            var servo = Pmt(tree.Active + "Pmts/ServoManager.pmtx");
+            Assert.Equal(new[] { "0", "0", "0", "4", "0", "15" }, servo.Element("ServoIDBases").Elements("Value").Select(v => v.Value));
+            Assert.Equal("True", Pmt(tree.Active + "Pmts/A.pmtx").Element("Activated").Value);
+            Assert.Equal("100", Pmt(tree.Active + "Pmts/A.pmtx").Element("Speed").Value);
+            Assert.Equal("S", (string)Pmt(tree.Active + "Pmts/S.pmtx").Attribute("Name"));
+
+            AxesManagerEx.Instance.SetAxisEnable(new[] { 3 }, false);
+
+            servo = Pmt(tree.Active + "Pmts/ServoManager.pmtx");
+            Assert.Equal(new[] { "0", "0", "0", "0", "0", "15" }, servo.Element("ServoIDBases").Elements("Value").Select(v => v.Value));
+            var a = Pmt(tree.Active + "Pmts/A.pmtx");
+            Assert.Equal("False", a.Element("Activated").Value);
+            Assert.Equal("False", a.Element("IsCheckLimit").Value);
+            Assert.Equal("False", Pmt(tree.Default + "Pmts/A.pmtx").Element("Activated").Value);
+            Assert.Equal(BusType.Bus, AxesManagerEx.Instance.GetBusType());
+        }
+
+        [Fact]
+        public void RenamingARotaryAxisMovesItsMergedPmtxFilesToTheNewName()
+        {
+            File.WriteAllText(tree.Default + "Pmts/U.pmtx", "<Pmt Name=\"U\"><Speed>1</Speed><Acc>2</Acc><Jerk>3</Jerk></Pmt>");
+            File.WriteAllText(tree.Oem + "Pmts/U.pmtx", "<Pmt Name=\"U\"><Speed>5</Speed></Pmt>");
+            File.WriteAllText(tree.Active + "Pmts/U.pmtx", "<Pmt Name=\"U\"><Acc>7</Acc></Pmt>");
+            File.WriteAllText(tree.Default + "Machine/U.pmtx", "<Pmt Name=\"U\"><Gear>9</Gear></Pmt>");
+
+            AxesManagerEx.Instance.ChangeAxisPmtxFileName(new System.Collections.Generic.Dictionary<string, string> { { "U", "V" } });
+
+            var v = Pmt(tree.Active + "Pmts/V.pmtx");
+            Assert.Equal("V", (string)v.Attribute("Name"));
+            Assert.Equal(new[] { "5", "7", "3" }, new[] { "Speed", "Acc", "Jerk" }.Select(n => v.Element(n).Value));
+            Assert.False(File.Exists(tree.Active + "Pmts/U.pmtx"));
+            Assert.False(File.Exists(tree.Active + "Pmts/V.pmtx.bak"));
+            Assert.Equal("9", Pmt(tree.Active + "Machine/V.pmtx").Element("Gear").Value);
+        }
+
+        [Fact]
+        public void TheComponentsPageLuaEditsTheOemTocsLuaInTheMachineDialect()
+        {
+            // Tocs.lua as the machine program writes it: '#Setting.X' names Phoenix.G.Setting.X, lists count from 0.
+            tree.Write(tree.Default + "Tocs.lua", @"local tocsDir = Phoenix.G.Setting.TocsDir
+local binDir = Phoenix.G.Setting.BootDir
+local oemDir = #Setting.OEMConfigDir
+local defaultDir = #Setting.DefaultConfigDir
+
+Tocs = { }
+Tocs.__TocFiles = {
+	{""Base"", binDir};
+	{""Drill"", tocsDir .. ""Drill/""};
+	{""Saw"", tocsDir .. ""Saw/""};
+	{""CNCPort"", tocsDir .. ""CNCPort/""};
+	{""UI"", tocsDir .. ""UI/""};
+	{""Last"", defaultDir .. ""Tocs/"" .. ""Last/""};
+}");
+            var oemTocs = tree.Oem + "Tocs.lua";
+            File.Copy(tree.Default + "Tocs.lua", oemTocs);
+            // What MachineComponentsViewModel.SaveTocFun runs (its body names a WPF MessageBox, so it is followed
+            // here through its Lua): the helper code, the file, then Edit with the components to add or remove.
+            var code = (string)typeof(MachineComponentsViewModel).GetField("FUNCTIONCODE", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
+            Phoenix.Instance.DoString(code);
+            Phoenix.Instance.DoFile(oemTocs);
+            Phoenix.Instance.DoString("Edit({{'Saw', false}, {'Grab', true}, {'Drill', true}, }, '" + oemTocs.Replace("\\", "/") + "')");
+
+            TocService.Instance.RefreshTocsLuaFile();
+            Assert.Equal(new[] { "Base", "Drill", "Grab", "CNCPort", "UI", "Last" }, TocService.Instance.TocNames);
+            var text = File.ReadAllText(oemTocs);
+            Assert.Contains("local oemDir = #Setting.OEMConfigDir", text);
+            Assert.Contains("\t{\"Base\", binDir};", text);
+            Assert.Contains("\t{\"Grab\", tocsDir .. \"Grab/\"};", text);
+            Assert.Contains("\t{\"Last\", defaultDir .. \"Tocs/\" .. \"Last/\"};", text);
+        }
+    }
+}
