@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using Obledex.Phoenix.MotionControl.Core;
 using Device;
-using Obledex.Phoenix.ConfigService;
 
 namespace ControllerApp
 {

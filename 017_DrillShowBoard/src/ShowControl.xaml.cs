@@ -1,8 +1,7 @@
-using Obledex.Phoenix.Application;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

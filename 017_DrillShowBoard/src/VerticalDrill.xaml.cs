@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Framework.SindenTranslate;
 
 namespace DrillShowBoard
 {

@@ -1,9 +1,6 @@
-using GameMap.Features;
 using netDxf;
 using netDxf.Entities;
 using netMap;
-using PluginCore;
-using PluginCore.Helper;
 using System.Collections.Generic;
 using System.Drawing;
 

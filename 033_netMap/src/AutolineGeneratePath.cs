@@ -1,17 +1,12 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using netCore.Common;
-using netCore.Extensions;
 using netDxf.Entities;
-using netCore.Common.MathTool;
 using netDxf;
 using netDxf.Blocks;
 using System.Security.Cryptography;
 using System.Drawing.Imaging;
-using netCore.Applications;
 using netCore;
 using netDxf.Tables;
-using static netDxf.Entities.HatchBoundaryPath;
 
 namespace netMap
 {

@@ -6,15 +6,11 @@ using netDxf.Units;
 using System.Collections.Generic;
 using netCore.Model;
 using netCore;
-using netTile;
 using netToolLib;
 using netModel;
 using Obledex.Phoenix.Log;
 using netHole;
-using netHole.MHole;
 using netModel.netHole;
-using netModel.assist;
-using netModel.netMachine;
 using netModel.netHole.BasePanelHoleSlot;
 
 namespace netMap

@@ -1,10 +1,6 @@
 using netDxf;
 using netDxf.Entities;
 using netCore;
-using netCore.BaseObj;
-using netCore.Common;
-using netCore.Common.MathUtil;
-using netCore.DelHoleMethod;
 using netCore.Model;
 using netHole;
 using netHoleModel;
@@ -12,7 +8,6 @@ using netModel;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netToolLib;
-using ShapeRiskEngine;
 using System;
 using System.Collections.Generic;
 using Obledex.Phoenix.Localization;
@@ -37,7 +32,7 @@ namespace netMap
         /// The three flags in the result are unnamed, and this overload always returns null, so
         /// callers must null-check before reading any of them.
         /// </summary>
-        public static System.Tuple<bool, bool, bool> EditPlane(IxneNia map, netHole.CBasePanel plane, netHole.CPlaneParam planeParam)
+        public static System.Tuple<bool, bool, bool> EditPlane(IxneNia map, netHole.CBasePanel plane, netModel.netHole.CPlaneParam planeParam)
         {
             return null;
         }
@@ -79,7 +74,7 @@ namespace netMap
         /// The result is null rather than an empty list, so a caller that iterates it must guard
         /// against null first.
         /// </summary>
-        private List<netHole.CBaseHole> GetSideHoleFeaturedFromParam(IxneNia map, netHole.CSideHoleParam sideHoleParam,
+        private List<netModel.netHole.CBaseHole> GetSideHoleFeaturedFromParam(IxneNia map, netModel.netHole.CSideHoleParam sideHoleParam,
             List<Vector3> refPtVs)
         {
             return null;
@@ -89,10 +84,10 @@ namespace netMap
         /// This takes no action on the hole as written, so a side hole passed here keeps its
         /// position.
         /// </summary>
-        private void MoveFrontBackHole(netHole.CBasePanel panel, netHole.CBaseHole sideHole)
+        private void MoveFrontBackHole(netHole.CBasePanel panel, netModel.netHole.CBaseHole sideHole)
         {
         }
-        private void MoveLeftRightHole(netHole.CBasePanel panel, netHole.CBaseHole sideHole)
+        private void MoveLeftRightHole(netHole.CBasePanel panel, netModel.netHole.CBaseHole sideHole)
         {
         }
 
@@ -103,7 +98,7 @@ namespace netMap
         /// <summary>
         /// 修改侧孔
         /// </summary>
-        internal void UpdateSideHole(IxneNia map, netHole.CBaseHole curHole)
+        internal void UpdateSideHole(IxneNia map, netModel.netHole.CBaseHole curHole)
         {
         }
 
@@ -111,12 +106,12 @@ namespace netMap
         /// Returns null even when the current hole is valid; callers that draw the preview must
         /// treat null as nothing to draw.
         /// </summary>
-        private List<netHole.CBaseHole> GetEditSideHolesFeatureFromParam(netHole.CBasePanel panel, netHole.CBaseHole curHole)
+        private List<netModel.netHole.CBaseHole> GetEditSideHolesFeatureFromParam(netHole.CBasePanel panel, netModel.netHole.CBaseHole curHole)
         {
             return null;
         }
 
-        internal void DrawEditSideHolesRealTime(IxneNia map, netHole.CBaseHole curHole)
+        internal void DrawEditSideHolesRealTime(IxneNia map, netModel.netHole.CBaseHole curHole)
         {
 
         }
@@ -144,13 +139,13 @@ namespace netMap
         /// Like the side-hole builder, this yields null instead of an empty list for any parameter
         /// set.
         /// </summary>
-        private List<netHole.CBaseHole> GetVerHoleFeaturesFromParam(IxneNia map, netHole.CVerticalHoleParam verHoleParam,
+        private List<netModel.netHole.CBaseHole> GetVerHoleFeaturesFromParam(IxneNia map, netModel.netHole.CVerticalHoleParam verHoleParam,
             List<Vector3> refPtVs)
         {
             return null;
         }
 
-        internal void UpdateVerticalHole(IxneNia map, netHole.CBaseHole curHole)
+        internal void UpdateVerticalHole(IxneNia map, netModel.netHole.CBaseHole curHole)
         {
         }
 
@@ -161,12 +156,12 @@ namespace netMap
         /// <summary>
         /// Returns null for every panel and hole, so the edit preview must handle a null list.
         /// </summary>
-        private List<netHole.CBaseHole> GetEditVerHolesFeatureFromParam(netHole.CBasePanel panel, netHole.CBaseHole curHole)
+        private List<netModel.netHole.CBaseHole> GetEditVerHolesFeatureFromParam(netHole.CBasePanel panel, netModel.netHole.CBaseHole curHole)
         {
             return null;
         }
 
-        internal void DrawEditVerHolesRealTime(IxneNia map, netHole.CBaseHole curHole)
+        internal void DrawEditVerHolesRealTime(IxneNia map, netModel.netHole.CBaseHole curHole)
         {
         }
 
@@ -251,7 +246,7 @@ namespace netMap
         /// Returns null instead of a vertex list, so code that inserts R corners or reorders
         /// vertices must check for null before use.
         /// </summary>
-        private List<LwPolylineVertex> GetLCornerNewVertexesFromParam(IxneNia map, netHole.CLRCornerParam lrCornerParam,
+        private List<LwPolylineVertex> GetLCornerNewVertexesFromParam(IxneNia map, netModel.netHole.CLRCornerParam lrCornerParam,
             Vector3 refPtV)
         {
             return null;
@@ -278,7 +273,7 @@ namespace netMap
         }
         // 创建R角槽
         public static netHole.CBaseMilling GetRCornerMillingFromParam(
-            IxneNia map, netHole.CBasePanel panel, netHole.CLRCornerParam millingParam)
+            IxneNia map, netHole.CBasePanel panel, netModel.netHole.CLRCornerParam millingParam)
         {
             // Like the side variant, this gives null for every input, so the caller decides what
             // to do when no milling comes back.
@@ -294,7 +289,7 @@ namespace netMap
         /// Being static, this can be reached without an editor instance, and it still returns null
         /// for any input.
         /// </summary>
-        private static List<LwPolylineVertex> GetRCornerNewVertexesFromParam(IxneNia map, netHole.CLRCornerParam lrCornerParam,
+        private static List<LwPolylineVertex> GetRCornerNewVertexesFromParam(IxneNia map, netModel.netHole.CLRCornerParam lrCornerParam,
             Vector3 refPtV)
         {
             return null;
@@ -424,7 +419,7 @@ namespace netMap
         /// <summary>
         /// The feature list is not read, and null is returned even when it holds holes.
         /// </summary>
-        internal List<netHole.CBaseHole> GetHoles(IList<CFeature> features)
+        internal List<netModel.netHole.CBaseHole> GetHoles(IList<CFeature> features)
         {
             return null;
         }

@@ -14,18 +14,15 @@ using netDxf.Objects;
 using netDxf.Tables;
 
 using netCore;
-using netCore.Algoritm;
 using netCore.Model;
-using netCore.Properties;
 using netDxf;
 using netHole;
 using netHoleModel;
 using netMapModel;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
-using netLocal = Obledex.Phoenix.Localization.LanguageHelper;
-using NceCrc = NceCrcHelper.NceCrcHelpers;
 using netToolLib;
+using netModel.netBmp;
 
 namespace netMap
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
-using netCore.Helpers;
-using netCore.MathH;
 using netHole;
 using netMapModel;
 using netDxf;

@@ -16,10 +16,8 @@ using NceCrcHelper;
 
 using Obledex;
 using Obledex.Phoenix.Log;
-
 using Clipper2Lib;
-using netHoleModel.MapReader;
-using netHoleModel.Strategy;
+
 
 namespace netMap
 {

@@ -10,7 +10,6 @@ using netDxf.Tables;
 
 using netHole;
 using netHoleModel;
-using netHoleModel.MapReader;
 
 using NceCrcHelper;
 

@@ -29,6 +29,19 @@ namespace netMap
             set { _Value = value; }
         }
 
+        // -- the display-settings entries (frmAttributesSetting reads them from the settings XML) --
+        public string AttributeID { get; set; }
+        public string AttributeColor { get; set; }
+        public string AttributeNumber { get; set; }
+        public string AttributeName { get; set; }
+        public string AttributeEnable { get; set; }
+        public string BackGround { get; set; }
+        public string SimulationPath { get; set; }
+        public string SimulationSpeed { get; set; }
+        public double Transparency { get; set; }
+        public int DrawNetGrid { get; set; }
+        public int ViewXY { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CMapAttribute()
         {

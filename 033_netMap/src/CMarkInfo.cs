@@ -1,7 +1,5 @@
 using netDxf;
 using netModel.netHole;
-using netHole.MHole;
-using netModel.assist;
 using netCore.Model;
 using netHole;
 using netToolLib;

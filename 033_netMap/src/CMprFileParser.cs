@@ -1,13 +1,12 @@
 using netCore;
-using netCore.Config;
 using netCore.Model;
-using netCore.XmlUtility;
 using netDxf;
 using netDxf.Entities;
 using netHole;
 using netModel;
 using netToolLib;
 using System.Collections.Generic;
+using netModel.netBmp;
 
 namespace netMap
 {

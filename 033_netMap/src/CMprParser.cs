@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using netCore;
-using netCore.Config;
-using netCore.IO;
 using netCore.Model;
 using netHole;
 

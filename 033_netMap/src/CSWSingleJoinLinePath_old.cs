@@ -1,5 +1,4 @@
 using netDxf;
-using netHelper;
 using netMapModel;
 using System;
 using System.Collections.Generic;

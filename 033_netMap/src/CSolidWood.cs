@@ -6,15 +6,14 @@ using netDxf;
 using System.Linq;
 using netDxf.Entities;
 using System.Windows.Forms;
-using WHC.NCE;
 using netHole;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
-using Clipper2Lib;
-using WHC.Pager.WinControl;
 using System.Linq.Expressions;
 using System.Drawing;
+using Clipper2Lib;
 using WHC.Localize;
+using Obledex.Phoenix.Framework;
 
 namespace netMap
 {

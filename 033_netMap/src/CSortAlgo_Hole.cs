@@ -3,6 +3,7 @@ using netHole;
 using netHoleModel;
 using netToolLib;
 using System.Collections.Generic;
+using netModel.netHole;
 
 namespace netMap
 {

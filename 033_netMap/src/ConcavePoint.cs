@@ -2,7 +2,6 @@ using netDxf;
 using netDxf.Tables;
 using netDxf.Blocks;
 using netDxf.Entities;
-using netCore.Extensions;
 
 namespace netMap
 {

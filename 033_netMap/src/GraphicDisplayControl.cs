@@ -11,9 +11,6 @@ using netMapModel;
 using netCore;
 using netDxf.Units;
 using netModel;
-using netCore.Model.Entity;
-using netCore.Extensions;
-using netCore.Applications;
 
 namespace netMap
 {

@@ -11,29 +11,19 @@ using System.Windows.Forms;
 using Obledex.Phoenix.Log;
 using netDxf;
 using netDxf.Entities;
-using Clipper2Lib;
 using netDxf.Collections;
 using Obledex.Phoenix.Framework;
 using netDxf.Tables;
 using Layer = netDxf.Tables.Layer;
 using System.Runtime.Serialization.Formatters.Binary;
 using netMapModel;
-using netMapControl.UI.Dialog;
-using netMapControl.UI.Form;
-using netMapControl.Util;
-using netDxfExport;
-using HoleInterfaceUtil;
 using System.Collections.Concurrent;
 using Obledex.Phoenix.Localization;
-using obledex.netModel.netNfx;
 using netHoleModel;
-using netDxfExport.File.Dxf;
-using netDxfExport.File.Mark;
-using netDxfExport.Cam350;
-using netCore.Communicate;
-using netCore.Device;
 using netCore.Model;
 using netModel.netHole.BasePanelHoleSlot;
+using Clipper2Lib;
+using netHole;
 
 namespace netMap
 {

@@ -6,13 +6,15 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using netDxf;
 using netDxf.Entities;
-using Clipper2Lib;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Core;
 
 using netModel;
 using netMapModel;
 using netHoleModel;
+using Clipper2Lib;
+using Obledex.Phoenix.Core;
+using System.Collections.Generic;
+using netHole;
 
 namespace netMap
 {
@@ -736,6 +738,23 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IxneNia()
         {
+            // the map's feature/layer store and parameter bag (IxneNia.Store.cs)
+            InitStore();
+            ScalpelLines = new List<CScalpelLine>();
+            CutterCompensationLines = new List<CCutterCompensationLine>();
+            DecelerationPoints = new List<CDecelerationPoint>();
+            MapAttributes = new List<CMapAttribute>();
+            InputPanels = new List<PanelShowData>();
+            ScanCacheFilePath = new List<string>();
+            ScanCacheForderPath = new List<string>();
+            SWTrackPts = new List<Vector3>();
+            ViewModeDefaultVector = new Dictionary<ViewModeFlags, netDxf.Vector3>();
+            undoManager = new CUndoManager();
+            drawHelper = new CDrawHelper(this);
+            geoOperate = new CGeoOperate(this);
+            mapBackColor = System.Drawing.Color.Black;
+            if (gPelviToCtrl == null)
+                gPelviToCtrl = this;
         }
         #endregion
 

@@ -7,13 +7,12 @@ using netDxf.Blocks;
 using netDxf.Header;
 using netDxf.Tables;
 using netDxf.Objects;
-using Clipper2Lib;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Core;
-using netHent;
 
 using netModel;
 using netMapModel;
+using Clipper2Lib;
+using Obledex.Phoenix.Core;
 
 namespace netMap
 {

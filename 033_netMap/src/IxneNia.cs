@@ -4,26 +4,17 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using netHoleModel;
-using netCore.Logic;
-using netCore.DrawCore;
 using netDxf.Blocks;
 using netDxf.Entities;
 using netDxf;
 using netDxf.Tables;
 using netModel;
-using netMapModel.Features;
-using netMapModel.Layers;
 using netMapModel;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.ExceptionHandling;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Log;
-using netMapModel.Model;
 using netCore;
-using netMap.Util;
-using netMap.OperateTool;
 using netHole;
-using netMap.GeoInputUtil;
 namespace netMap
 {
     /// <summary>
@@ -202,13 +193,13 @@ namespace netMap
         /// not receive as a parameter. That value has to come from the control's own state when the
         /// event is raised.
         /// </summary>
-        public event Action<netHole.CBaseHole, netHole.CBasePanel, netCore.Model.GlobalProcessParamUtil> EditSideHole;
+        public event Action<netModel.netHole.CBaseHole, netHole.CBasePanel, netCore.Model.GlobalProcessParamUtil> EditSideHole;
 
         /// <summary>
         /// Both the hole and the panel it belongs to are passed, so the host can edit the hole in
         /// the context of its panel.
         /// </summary>
-        internal void OnEditSideHole(netHole.CBaseHole hole, netHole.CBasePanel panel)
+        internal void OnEditSideHole(netModel.netHole.CBaseHole hole, netHole.CBasePanel panel)
         {
         }
 
@@ -620,7 +611,7 @@ namespace netMap
         /// under that key. A key that is missing throws on the indexer, so use TryGetValue where
         /// absence is possible.
         /// </summary>
-        public Dictionary<string, object> ProcessParams;
+        public Dictionary<string, dynamic> ProcessParams;
 
         /// <summary>
         /// This is the upper bound on how many entries the scan cache lists below may hold.

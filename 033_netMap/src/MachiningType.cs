@@ -13,6 +13,16 @@ namespace netMap
         /// <summary>
         /// 单冒口切割
         /// </summary>
-        SingleCountertop = 1
+        SingleCountertop = 1,
+
+        /// <summary>
+        /// 单冒口切割 (the name the matrix control uses)
+        /// </summary>
+        Countertop = SingleCountertop,
+
+        /// <summary>
+        /// 实木分段切割: the general way (the name the matrix control uses)
+        /// </summary>
+        SolidWoodSeg = General
     }
 }

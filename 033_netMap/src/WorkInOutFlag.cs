@@ -19,5 +19,20 @@ namespace netMap
         /// 切出段
         /// </summary>
         WorkOut = 2,
+
+        /// <summary>
+        /// 切入段 (the older join-line path's name)
+        /// </summary>
+        In = WorkIn,
+
+        /// <summary>
+        /// 切出段 (the older join-line path's name)
+        /// </summary>
+        Out = WorkOut,
+
+        /// <summary>
+        /// 贯穿段: 既切入又切出
+        /// </summary>
+        Through = 3,
     }
 }

@@ -1,7 +1,4 @@
 using netCore;
-using netCore.Config;
-using netCore.IO;
-using netCore.Log;
 using netCore.Model;
 using netDxf;
 using netDxf.Entities;

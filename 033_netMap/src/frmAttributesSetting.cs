@@ -1,5 +1,4 @@
 using netCore;
-using netHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -46,6 +46,15 @@ namespace Obledex.Phoenix.SharpVariable
         [Attr("Tag", "Manufacturer,SharpVariable")]
         public string KeyName
         {
+            // The key lives in the native table, where the setter writes it; null when the variable has none.
+            get
+            {
+                unsafe
+                {
+                    var si = new SharpInfo();
+                    return NativeMethods.GetSharpInfoIndex(path, index, (IntPtr)(&si)) ? Marshal.PtrToStringAnsi((IntPtr)si.pszKey) : null;
+                }
+            }
             set
             {
                 // The unmanaged copy is freed on both the reject path and the success path.
@@ -69,6 +78,15 @@ namespace Obledex.Phoenix.SharpVariable
         [Attr("Tag", "Manufacturer,SharpVariable")]
         public int AttrTypeNo
         {
+            // The attribute lives in the native table, where the setter writes it; 0 when the table has no entry.
+            get
+            {
+                unsafe
+                {
+                    var si = new SharpInfo();
+                    return NativeMethods.GetSharpInfoIndex(path, index, (IntPtr)(&si)) ? (int)si.nAttribute : 0;
+                }
+            }
             set
             {
                 // Only 1 to 3 map to AttrType; the range is checked before the native call.

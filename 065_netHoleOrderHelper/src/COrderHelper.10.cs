@@ -4,10 +4,7 @@ using System.Xml;
 using netToolLib;
 using netModel;
 using netModel.netHole.CreatingEditingParam;
-using netHole.Common;
-using netModel.GlobalSettings;
 using System.Xml.XPath;
-using netModel.TransformProcessingParam;
 using netModel.Enum;
 
 namespace netHole.OrderHelper

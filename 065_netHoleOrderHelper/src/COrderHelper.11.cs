@@ -10,7 +10,7 @@ namespace netHole.OrderHelper {
   /// <summary>
   /// COrderHelper功能说明：封装排序等方法，如封装通用排序算法、特殊暗铰位置排序等
   /// </summary>
-  public class COrderHelper {
+  public partial class COrderHelper {
     #region 获取【暗铰刀孔参数】的相关Xml节点
     /// <summary>
     ///  根据参数对象【暗铰刀孔参数】，获取XmlElement对象
@@ -31,7 +31,7 @@ namespace netHole.OrderHelper {
       nodeTenonJointKnife.SetAttribute("ToolNo", tenonJointKnifeParam.ToolNo.ToString());
       nodeTenonJointKnife.SetAttribute("IsProcess", tenonJointKnifeParam.IsProcess.ToString());
       nodeTenonJointKnife.SetAttribute("SingleFeedRate", tenonJointKnifeParam.SingleFeedRate.ToString());
-      nodeTenonJointKnife.SetAttribute("ProcessingMethod", tenonJointKnifeParam.ProcessingMethod.ToString());
+      nodeTenonJointKnife.SetAttribute("ProcessingMethod", ((int)tenonJointKnifeParam.ProcessingMethod).ToString());
       nodeTenonJointKnife.SetAttribute("BrokenSkinThickness", tenonJointKnifeParam.BrokenSkinThickness.ToString());
       nodeTenonJointKnife.SetAttribute("BrokenSkinSpeed", tenonJointKnifeParam.BrokenSkinSpeed.ToString());
       nodeTenonJointKnife.SetAttribute("MachiningSpeed", tenonJointKnifeParam.MachiningSpeed.ToString());
@@ -96,7 +96,7 @@ namespace netHole.OrderHelper {
       }
       // 加工方式
       if (int.TryParse(element.GetAttribute("ProcessingMethod"), out int processingMethod)) {
-        tenonJointKnifeParam.ProcessingMethod = processingMethod;
+        tenonJointKnifeParam.ProcessingMethod = (TenonJointKnifeProcessingMethodEnum)processingMethod;
       }
       // 破边厚度
       if (double.TryParse(element.GetAttribute("BrokenSkinThickness"), out double brokenSkinThickness)) {

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using netModel.netHole.EnumFlags;
-using netModel.netPaths;
 using netToolLib;
 
 namespace netHole.OrderHelper

@@ -6,10 +6,11 @@ using netDxf.Entities;
 using netDxf.Tables;
 using System;
 using netHoleModel;
+using netModel.netBmp;
 
 namespace netHole.OrderHelper
 {
-    public class COrderHelper
+    public partial class COrderHelper
     {
         public static List<CPanel> GetPanelsFromAerFaJiaXml(XmlDocument xml)
         {

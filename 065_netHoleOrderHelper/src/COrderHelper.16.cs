@@ -1,4 +1,3 @@
-using netHole.Helper;
 using netModel;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,7 @@ using netDxf.Entities;
 using netDxf;
 using netCore.Model;
 using netCore;
-using netCore.Helper;
+using netModel.netBmp;
 
 namespace netHole.OrderHelper
 {

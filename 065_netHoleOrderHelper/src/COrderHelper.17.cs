@@ -9,6 +9,7 @@ using netCore.Model;
 using netCore;
 using Obledex.Phoenix.Log;
 using netDxf;
+using netModel.netBmp;
 
 namespace netHole.OrderHelper
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
+using netModel.netBmp;
 
 namespace netHole.OrderHelper
 {

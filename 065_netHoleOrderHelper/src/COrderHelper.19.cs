@@ -3,11 +3,12 @@ using netDxf;
 using netDxf.Entities;
 using netHole.OrderHelper;
 using netHoleModel;
-using netHoleModel.Tools;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Linq;
+using netModel.netBmp;
+using netModel.netHole;
 
 namespace netHole.OrderHelper
 {

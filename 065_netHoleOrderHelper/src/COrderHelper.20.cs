@@ -10,6 +10,8 @@ using System.Xml;
 using Obledex.Phoenix.Localization;
 using netCore;
 using Obledex.Phoenix.Log;
+using netModel.netBmp;
+using netModel.netHole;
 
 
 namespace netHole.OrderHelper

@@ -3,10 +3,8 @@ using netCore.Model;
 using netCore.ParamHelper;
 using netDxf;
 using netDxf.Entities;
-using netHole.MachiningHelper;
 using netHoleModel;
 using netModel;
-using netModel.Entiy;
 using netModel.Enum;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
@@ -18,6 +16,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using netModel.netBmp;
+using netModel.netUiData;
 
 namespace netHole.OrderHelper
 {

@@ -1,27 +1,16 @@
 using netCore;
-using netCore.Config;
-using netCore.CustomizeHighLevel;
-using netCore.HighLevelConfigBusiness;
-using netCore.HighLevelConfigBusiness.CustomizeObj;
-using netCore.HighLevelConfigBusiness.CustomizeObj.FixCabinetFoot.TopBoxFoot;
-using netCore.HighLevelConfigBusiness.CustomizeObj.FixCabinetFoot.XRailForTop;
 using netCore.Model;
 using netCore.ParamHelper;
-using netCore.ParamHelper.CraftManager;
-using netCore.ParamHelper.CraftManager.Craft;
 using netCore.RotatePanel;
-using netCore.SortMachining;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Header;
 using netDxf.Tables;
-using netHole.UIComponentHelper;
 using netHoleModel;
 using netModel.netG;
 using netModel.netHole;
 using netModel.netHole.BasePanelHoleSlot;
 using netToolLib;
-using netToolLib.NLPlace;
 using NceCrcHelper;
 using System;
 using System.Collections.Generic;
@@ -80,7 +69,9 @@ namespace netHole.OrderHelper
 					xmlElement5.SetAttribute("Width", Math.Abs(panel.Width).ToString("0.00"));
 					xmlElement5.SetAttribute("Length", Math.Abs(panel.Length).ToString("0.00"));
 					xmlElement5.SetAttribute("Thickness", Math.Abs(panel.Thickness).ToString("0.00"));
-					xmlElement5.SetAttribute("Grain", panel.Grain.ToString());
+					// GrainTypeFlags has several names for one value, so H and V are written by the
+					// names the ObleDex reader compares with.
+					xmlElement5.SetAttribute("Grain", panel.Grain == GrainTypeFlags.H ? "H" : panel.Grain == GrainTypeFlags.V ? "V" : panel.Grain.ToString());
 					xmlElement5.SetAttribute("HasSetSort", panel.HasSetSort.ToString());
 					xmlElement5.SetAttribute("DxfPanel3D", panel.DxfPanel3D.ToString());
 					// Vertex data for 3D panels is written only when the flag, the info and its

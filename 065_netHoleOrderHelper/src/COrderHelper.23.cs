@@ -3,24 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using netCore.Model;
-using netCore.Model.Hole;
 using netDxf.Entities;
 using netHoleModel;
-using Obledex.Phoenix.CommDefine;
 using Obledex.Phoenix.LogService;
-using XH.Model;
 using netCore;
-using Obledex.Phoenix.CncStandardModel;
-using netHole.PZQ;
-using netCoreModel;
 using netToolLib;
-using HLib;
-using netHole.NormalXml;
-using WHorderLib;
+using netModel.netBmp;
+using netModel.netHole;
 
 namespace netHole.OrderHelper
 {
-    public class COrderHelper
+    public partial class COrderHelper
     {
         /// <summary>
         /// This writes the face code to the "Face" attribute. Values outside the listed ones leave

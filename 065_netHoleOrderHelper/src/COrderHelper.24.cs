@@ -9,6 +9,8 @@ using netToolLib;
 using System.Windows;
 using System.Xml;
 using netDxf.Entities;
+using netModel.netBmp;
+using netModel.netHole;
 
 namespace netHole.OrderHelper
 {
@@ -556,9 +558,9 @@ namespace netHole.OrderHelper
                     // points within the plate does not matter.
                     for (int i = 0; i < panel.Points.Count; i++)
                     {
-                        double x = panel.Points[i].X;
+                        double px = panel.Points[i].X;
                         double y = panel.Points[i].Y;
-                        panel.Vertexes.Add(new LwPolylineVertex(x, y));
+                        panel.Vertexes.Add(new LwPolylineVertex(px, y));
                         // A radius on point i-1 describes the arc from point i-1 to point i. The
                         // bulge therefore goes on the vertex before the one just added.
                         if (i > 0 && Math.Abs(panel.Points[i - 1].Radius) > 0)

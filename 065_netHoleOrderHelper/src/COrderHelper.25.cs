@@ -1,17 +1,14 @@
 using netDxf;
 using netDxf.Entities;
 using netCore;
-using netHole.BasePanelHoleSlot;
 using netModel;
 using netModel.netHole.CreatingEditingParam;
-using netModel.netHole.Entity;
-using netModel.netHole.Entity.DrillCamEntity;
-using netModel.netHole.Template;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.JScript;
 using System.Xml;
+using netModel.netBmp;
 namespace netHole.OrderHelper
 {
     public partial class COrderHelper

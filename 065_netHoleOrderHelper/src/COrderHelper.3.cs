@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using netModel;
 using netModel.Model;
-using netModel.Util;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Tables;
@@ -14,10 +13,9 @@ using Microsoft.JScript;
 using NceCrcHelper;
 using static NceCrcHelper.NceCrcApi;
 using netToolLib;
-using netHole.Entity;
 using netCore;
 using netCore.netMap;
-using netCore.IO;
+using netModel.netBmp;
 
 namespace netHole.OrderHelper
 {
@@ -135,9 +133,22 @@ namespace netHole.OrderHelper
                 // JScript evaluator; anything else left after substitution throws.
                 if (!IsArithmeticExpression(sExpression))
                     throw new Exception("objVal is Error");
-                VsaEngine vsaEngine = VsaEngine.CreateEngine();
-                return double.TryParse(Eval.JScriptEvaluate(sExpression, vsaEngine).ToString(), out value) ? value : throw new Exception("objVal is Error");
+                // Microsoft.JScript is a .NET Framework assembly that Mono does not have; there
+                // netCore's StringCalculator works out the same arithmetic.
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    double calculated = StringCalculator.Calculation(sExpression);
+                    return double.IsNaN(calculated) ? throw new Exception("objVal is Error") : calculated;
+                }
+                return EvalByJScript(sExpression);
             }
+        }
+
+        private static double EvalByJScript(string sExpression)
+        {
+            double value;
+            VsaEngine vsaEngine = VsaEngine.CreateEngine();
+            return double.TryParse(Eval.JScriptEvaluate(sExpression, vsaEngine).ToString(), out value) ? value : throw new Exception("objVal is Error");
         }
 
         /// <summary>

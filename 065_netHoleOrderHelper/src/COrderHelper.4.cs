@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using netHole.CONST;
-using netModel.CEnum;
 using netModel.Enum;
-using netModel.Interface;
 using netModel.netHole;
 using netModel.Param;
-using netModel.ParamterEnum;
-using netModel.vecview;
 using netCore.ParamHelper;
 using Obledex.Phoenix.LogService;
 using netToolLib;
 using netModel.netHole.EnumFlags;
 using Obledex.Phoenix.Localization;
+using netModel.netUiData;
 
 namespace netHole.OrderHelper
 {

@@ -1,21 +1,15 @@
 using netCore;
-using netCore.Helper;
 using netCore.ParamHelper;
 using netDxf;
-using netHole.GlobalHome;
 using netModel;
-using netModel.dxf;
-using netModel.Entity;
 using netModel.Enum;
-using netModel.Global;
-using netHole.Helper;
 using netModel.netHole;
 using netModel.netHole.EnumFlags;
-using netModel.OptionParams;
 using netToolLib;
 using System;
 using System.IO;
 using System.Xml;
+using netModel.netUiData;
 
 namespace netHole.OrderHelper
 {

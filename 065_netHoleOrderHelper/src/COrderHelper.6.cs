@@ -1,18 +1,12 @@
 using netCore;
-using netCore.Dxf;
-using netCore.Model.Panel;
 using netDxf;
 using netHole;
 using netHoleModel;
 using netModel;
-using netModel.bank;
 using netModel.Enum;
 using netModel.netHole;
 using netModel.Param;
-using netTool;
 using netToolLib;
-using netToolLib.Enum;
-using NceCrcModel.Enum.Auto;
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -25,7 +19,7 @@ namespace netHole.OrderHelper
     /// readers parse them back with the same culture-dependent Parse, so a file written under one
     /// decimal separator may not reload under another.
     /// </summary>
-    public class COrderHelper
+    public partial class COrderHelper
     {
         /// <summary>
         /// 复制xml中的param数据

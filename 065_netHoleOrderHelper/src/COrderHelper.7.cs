@@ -5,14 +5,13 @@ using netModel.Enum;
 using netCore;
 using netDxf;
 using netModel;
-using netHole.HoleAttachment;
 using netToolLib;
 using Obledex.Phoenix.Localization;
 using netModel.netHole.EnumFlags;
-using JsInvoke;
 using System;
 using System.Collections.Generic;
-using netModel.Enum.DatabaseItems;
+using netModel.netUiData;
+using netModel.netHole;
 
 
 

@@ -2,18 +2,10 @@ using netDxf;
 using netModel;
 using netModel.Attachment;
 using netModel.Enum;
-using netModel.File;
-using netModel.HoleDrill;
-using netModel.Order;
-using netModel.ProductCabinet;
-using netModel.Routing;
-using netTool;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using NceCrcHelper;
-using netCore.Helper;
-using netToolLib = netTool.Operate;
 
 namespace netHole.OrderHelper
 {

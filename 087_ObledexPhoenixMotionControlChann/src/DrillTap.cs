@@ -17,6 +17,9 @@ using Obledex.Phoenix.LogService;
 
 namespace Obledex.Phoenix.MotionControl.Channel
 {
+    using Auto = Obledex.Phoenix.MotionControl.Channel.Motions.Auto;
+    using Axis = Obledex.Phoenix.MotionControl.Core.Axis;
+
     /// <summary>
     /// 攻丝器
     /// </summary>
@@ -386,7 +389,7 @@ namespace Obledex.Phoenix.MotionControl.Channel
                             new XAttribute("R", R),
                             new XAttribute("IsTapping", IsTapping));
 
-                        var element = doc.Element("Controllers");
+                        var element = doc.Element("DrillTap");
                         element.Add(item);
                     }
 
@@ -464,7 +467,7 @@ namespace Obledex.Phoenix.MotionControl.Channel
             }
             catch (Exception)
             {
-                Log.Inner("Warning", "攻牙信息恢复失败！");
+                Log.Inner("攻牙信息恢复失败！", "Warning");
             }
         }
         private void ResetDrillTapInfo()

@@ -1,11 +1,12 @@
 using System;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Core;
-using Obledex.Phoenix.Plc;
 using Obledex.Phoenix.Localization;
 
 namespace Obledex.Phoenix.MotionControl.Channel
 {
+    using Axis = Obledex.Phoenix.MotionControl.Core.Axis;
+
     /// <summary>
     /// Adds drilling and tapping parameters and control-logic ports to a spindle axis, and converts
     /// requested speeds into drive commands.

@@ -277,9 +277,7 @@ namespace Obledex.PhoenixWood.MultiZManager
             // or Axes are not usable.
             if (device == null)
             {
-                System.Windows.MessageBox.Show(Obledex.Phoenix.Localization.Localizer.LS("MultiAxesManager.DeviceManagerIsNull", "MultiAxesManager初始化失败!"),
-                    "NcStudio", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None,
-                    System.Windows.MessageBoxResult.OK, System.Windows.MessageBoxOptions.ServiceNotification);
+                ShowDeviceManagerIsNull();
                 return;
             }
             this.device = device;
@@ -293,6 +291,14 @@ namespace Obledex.PhoenixWood.MultiZManager
             Load = true;
             // Attached last so only parameter changes made after loading recompute the limits.
             AntiParaChanged += new EventHandler(ParaChangedUpdateLimit);
+        }
+
+        // The WPF message box is in a method of its own, so the constructor runs where WPF is absent (Mono).
+        private static void ShowDeviceManagerIsNull()
+        {
+                System.Windows.MessageBox.Show(Obledex.Phoenix.Localization.Localizer.LS("MultiAxesManager.DeviceManagerIsNull", "MultiAxesManager初始化失败!"),
+                    "NcStudio", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None,
+                    System.Windows.MessageBoxResult.OK, System.Windows.MessageBoxOptions.ServiceNotification);
         }
 
         /// <summary>
@@ -480,22 +486,23 @@ namespace Obledex.PhoenixWood.MultiZManager
         {
             get
             {
-                if (AxesGroup.Count < 2 || AxesGroup[(int)AxisGroupType.GroupZ].Count != 2)
+                List<MultiAxes> groupZ, groupX, groupY;
+                if (AxesGroup.Count < 2 || !AxesGroup.TryGetValue((int)AxisGroupType.GroupZ, out groupZ) || groupZ.Count != 2)
                 {
                     return false;
                 }
 
-                if (AxesGroup[(int)AxisGroupType.GroupZ].Where(x => x.Activated).Count() != 2)
+                if (groupZ.Where(x => x.Activated).Count() != 2)
                 {
                     return false;
                 }
 
-                if (AxesGroup[(int)AxisGroupType.GroupX].Count == 2 && AxesGroup[(int)AxisGroupType.GroupX].Where(x=>x.Activated).Count() == 2)
+                if (AxesGroup.TryGetValue((int)AxisGroupType.GroupX, out groupX) && groupX.Count == 2 && groupX.Where(x=>x.Activated).Count() == 2)
                 {
                     return true;
                 }
 
-                return AxesGroup[(int)AxisGroupType.GroupY].Count == 2 && AxesGroup[(int)AxisGroupType.GroupY].Where(x => x.Activated).Count() == 2;
+                return AxesGroup.TryGetValue((int)AxisGroupType.GroupY, out groupY) && groupY.Count == 2 && groupY.Where(x => x.Activated).Count() == 2;
             }
         }
 
@@ -584,9 +591,8 @@ namespace Obledex.PhoenixWood.MultiZManager
 
         private void GetGroupAxisLimit(AxisGroupType groupIndex, double safeSpace, ref List<double> lowerLimits, ref List<double> upperLimits, int useCommonDeamDir, bool isGroupContolMod)
         {
-            // Returns when there are fewer groups than the group number, so a machine without a Y
-            // group skips the Y pass.
-            if ((int)groupIndex >= AxesGroup.Count)
+            // Returns when the group is absent, so a machine without a Y group skips the Y pass.
+            if (!AxesGroup.ContainsKey((int)groupIndex))
             {
                 return;
             }

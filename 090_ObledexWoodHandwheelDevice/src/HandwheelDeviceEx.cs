@@ -115,24 +115,24 @@ namespace Obledex.Wood.HandwheelDevice
         /// <summary>
         /// 轴序号地址(实际地址)
         /// </summary>
-        public override int AxisNoAddress
+        public override long AxisNoAddress
         {
             get
             {
-                // The controller receives the raw native address as an int and reads the value
-                // from it.
-                return ((IntPtr)axisNoAddress).ToInt32();
+                // The controller receives the raw native address and reads the value from it (64
+                // bits wide, so it holds an address of a 64-bit process).
+                return ((IntPtr)axisNoAddress).ToInt64();
             }
         }
 
         /// <summary>
         /// 倍率地址(实际地址)
         /// </summary>
-        public override int RatioAddress
+        public override long RatioAddress
         {
             get
             {
-                return ((IntPtr)ratioAddress).ToInt32();
+                return ((IntPtr)ratioAddress).ToInt64();
             }
         }
 

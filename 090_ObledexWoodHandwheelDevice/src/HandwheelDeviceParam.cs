@@ -1,4 +1,5 @@
 using Obledex.Phoenix.Framework;
+using AttrAttribute = Obledex.Phoenix.Framework.Attr;
 
 namespace Obledex.Wood.HandwheelDevice
 {

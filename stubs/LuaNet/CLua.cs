@@ -93,6 +93,20 @@ namespace LuaNet
             return ok;
         }
 
+        /// <summary>Reads field <paramref name="key"/> of the table on top of the stack; false when it is not a number.</summary>
+        public bool Read(ref int item, string key)
+        {
+            var s = lua.State;
+            if (!s.IsTable(-1))
+                return false;
+            s.GetField(-1, key);
+            bool ok = s.IsNumber(-1);
+            if (ok)
+                item = (int)s.ToNumber(-1);
+            s.Pop(1);
+            return ok;
+        }
+
         /// <summary>Calls the global function <paramref name="name"/>; returns at most <paramref name="resultCount"/> results.</summary>
         public object[] CallLuaFunction(string name, object[] args, int resultCount)
         {

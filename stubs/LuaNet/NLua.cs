@@ -124,8 +124,9 @@ namespace LuaNet
             lock (sync)
             {
                 var dict = new Dictionary<object, object>();
-                foreach (KeyValuePair<object, object> kv in lua.GetTableDict(t))
-                    dict[kv.Key] = kv.Value;
+                // through the table itself: it may belong to another Lua state than this one
+                foreach (var key in t.Keys)
+                    dict[key] = t[key];
                 return dict;
             }
         }

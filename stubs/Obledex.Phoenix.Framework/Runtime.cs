@@ -81,7 +81,7 @@ namespace Obledex.Phoenix.Framework
         public string Assembly { get; set; }
         public string Type { get; set; }
         public string Contract { get; set; }
-        /// <summary>Constructor arguments (Args="40,EngTools"), converted to the parameter types of the constructor with as many parameters.</summary>
+        /// <summary>Constructor arguments (Args="40,EngTools"), converted to the parameter types of the constructor that takes them.</summary>
         public string Args { get; set; }
         public object Instance { get; set; }
     }
@@ -333,10 +333,11 @@ namespace Obledex.Phoenix.Framework
             if (mod.Args != null)
             {
                 var args = mod.Args.Split(',');
-                var ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == args.Length);
+                // the constructor taking that many arguments (parameters left out take their defaults)
+                var ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length >= args.Length && c.GetParameters().Count(p => !p.IsOptional) <= args.Length);
                 if (ctor == null)
                     throw new MissingMethodException(string.Format("plug-in {0}: {1} has no constructor for Args=\"{2}\"", mod.Name, type.FullName, mod.Args));
-                return ctor.Invoke(ctor.GetParameters().Select((p, i) => Phoenix.ConvertTo(args[i].Trim(), p.ParameterType)).ToArray());
+                return ctor.Invoke(ctor.GetParameters().Select((p, i) => i < args.Length ? Phoenix.ConvertTo(args[i].Trim(), p.ParameterType) : p.DefaultValue).ToArray());
             }
             // A plug-in takes its name when it has a constructor for it, else the parameterless one; a
             // singleton without public constructors is reached through its static Instance.

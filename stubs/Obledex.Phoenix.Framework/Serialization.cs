@@ -543,6 +543,9 @@ namespace Obledex.Phoenix.Framework
             var alt = GetAltPath(path);
             using (var fs = new FileStream(alt, FileMode.Create, FileAccess.Write))
             {
+                // the whole content: callers hand over the stream they have just written (positioned at its end)
+                if (content.CanSeek)
+                    content.Position = 0;
                 content.CopyTo(fs);
                 fs.Flush(true);
             }

@@ -22,6 +22,12 @@ namespace netDxf
             this.x = x; this.y = y; this.z = z;
         }
 
+        /// <summary>A point in the XY plane (Z = 0).</summary>
+        public Vector3(double x, double y)
+        {
+            this.x = x; this.y = y; this.z = 0;
+        }
+
         /// <summary>X, Y and Z from the first three elements of the array.</summary>
         public Vector3(double[] array)
         {

@@ -1,22 +1,16 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.CompilerServices;
-using Clipper2Lib;
-using Obledex.Phoenix.Framework.Assist.TextUtilities;
 
 using netCore.Util;
 using netCore;
-using netCore.Infrastructure.IO;
 using netCore.Model;
 using netHole;
 using netMap;
-using Polyline = netHole.CMillingPhenxPath;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Header;
-using Obledex.Phoenix.Log.Logger;
-using netMap.Models.Enum;
-using netHole.Pattern;
+using Clipper2Lib;
 using Point = netDxf.Vector3;
 
 namespace netMap.Ban

@@ -7,13 +7,11 @@ using netDxf.Entities;
 using netDxf.Tables;
 using netCore.Util;
 using netCore;
-using netCore.Infrastructure.IO;
 using netCore.Model;
 using netHole;
-using Polyline = netHole.CMillingPhenxPath;
+using netModel.netBmp;
 using Line = netDxf.Entities.Line;
 using Vector3 = netDxf.Vector3;
-using netMap.Models.Machining;
 
 namespace netMap.Cix
 {

@@ -182,6 +182,7 @@ namespace netMapModel
     public enum OperationModeFlags
     {
         omPointer,      //指针平移方式
+        Normal = omPointer, // name the netMap callers use for the plain pointer mode
         omPan,          //地图平移方式
         omZoomIn,       //视图放大方式
         omZoomOut,      //视图缩小方式
@@ -335,6 +336,10 @@ namespace netMapModel
         vmNorthWest,//西北等轴侧
         vmNorthEast,//东北等轴侧
         vmSouthWest//西南等轴侧
+        ,
+        // -- views the netMap callers use: the 2D model view and the 2D coordinate view (values of their own) --
+        Model2D = 10,
+        Coord2D = 11
     }
 
     /// <summary>

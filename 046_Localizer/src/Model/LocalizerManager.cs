@@ -211,14 +211,14 @@ namespace Localizer.Model
 
         /// <summary>
         /// Writes every local language to the OEM folder as
-        /// "&lt;ResourceName&gt;.&lt;tag&gt;.Resx", overwriting files of the same name.
+        /// "&lt;ResourceName&gt;.&lt;tag&gt;.resx", overwriting files of the same name.
         /// </summary>
         public void SaveLocalCorpus()
         {
             var filepath = System.IO.Path.Combine(OEMResourceFolderLazy.Value, this.ResourceName);
             foreach (var pair in LocalCorpus.ResourceCollections)
             {
-                var fileName = filepath + "." + pair.Key + ".Resx";
+                var fileName = filepath + "." + pair.Key + ".resx";
                 var dict = new Dictionary<string, ResourceCollection>() { { pair.Key, pair.Value } };
                 ResxIOServiceImpl.Instance.Export(dict, fileName);
             }
@@ -232,7 +232,7 @@ namespace Localizer.Model
             var filepath = System.IO.Path.Combine((LocalizerManager.Instance.ResourceFolder), LocalizerManager.RESOURCE_FILE_NAME);
             foreach (var pair in LocalizerManager.Instance.LocalCorpus.ResourceCollections)
             {
-                var fileName = filepath + "." + pair.Key + ".Resx";
+                var fileName = filepath + "." + pair.Key + ".resx";
                 var dict = new Dictionary<string, ResourceCollection>() { { pair.Key, pair.Value } };
                 ResxIOServiceImpl.Instance.Export(dict, fileName);
             }

@@ -82,7 +82,7 @@ namespace Localizer.Model
                 throw new System.IO.FileNotFoundException(filePath);
             }
             var reg = Regex.Match(fi.Name, @"\.([^\.]*)\.[^\.]+\z");
-            if (reg == null || reg.Groups?.Count <= 1)
+            if (!reg.Success)
             {
                 throw new Exception(ResourceService.GetString("NcConfig.Localzier.LackLanguageTagInName"));
             }

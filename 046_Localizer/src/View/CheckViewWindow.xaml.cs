@@ -45,7 +45,7 @@ namespace Localizer.View
             // Integer division truncates to whole units of one hundredth of the usable width. For
             // example, a width of 850 gives 846 / 100 = 8, so the key column is 176 and each
             // language column is 320.
-            Int32 columnWidth = ((int)this.myGrid.Width - 4) / 100;
+            Int32 columnWidth = ((int)this.myGrid.ActualWidth - 4) / 100;
 
             List<DataGridColumn> columns = new List<DataGridColumn>();
 

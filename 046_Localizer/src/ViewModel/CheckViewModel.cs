@@ -423,7 +423,7 @@ namespace Localizer.ViewModel
                 return;
             }
 
-            if (targetLanguage == null)
+            if (targetCollect == null)
             {
                 return;
             }

@@ -13,6 +13,7 @@ using System.Xml.Linq;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Localization;
+using netModel.netHole;
 
 
 namespace netHole

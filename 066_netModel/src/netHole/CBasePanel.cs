@@ -338,6 +338,23 @@ namespace netHole
             get { return Vertexes.Max(v => v.Position.Y); }
         }
 
+        // -- members the netMap readers use --
+        /// <summary>
+        /// 板件文件解析版本 (readers pass it to the file parser)
+        /// </summary>
+        public static int PanelParseVersion = 1;
+
+        /// <summary>
+        /// 按轮廓顶点刷新板件尺寸: Length 为 X 方向跨度, Width 为 Y 方向跨度 (无轮廓时不变)
+        /// </summary>
+        public void RefreshPanelSize()
+        {
+            if (Vertexes == null || Vertexes.Count == 0)
+                return;
+            Length = MaxX - MinX;
+            Width = MaxY - MinY;
+        }
+
         /// <summary>
         /// 加工对象集合
         /// </summary>

@@ -91,6 +91,11 @@ public class CDoorGemelParam
     public double DistanceXUp { get; set; } = 80;
 
     /// <summary>
+    /// 位置: where the hinge slot sits along the arrow face (reads DistanceXUp)
+    /// </summary>
+    public double Position => DistanceXUp;
+
+    /// <summary>
     /// 与箭头面的距离下排孔
     /// </summary>
     public double DistanceXDown { get; set; } = 80;

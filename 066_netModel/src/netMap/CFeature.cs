@@ -20,5 +20,36 @@ namespace netMap
         public MapEnum.ProcessTypeEnum ProcessType = MapEnum.ProcessTypeEnum.AreaClear;
 
         public bool IsMarkLine { get; set; }
+
+        // -- members the netMap control uses --
+        /// <summary>The DXF entity this feature was read from (null for features drawn on the map).</summary>
+        [NonSerialized]
+        public netDxf.Entities.EntityObject DxfEntity;
+
+        /// <summary>The geometries the feature is drawn from; the first is the feature's own shape.</summary>
+        public System.Collections.Generic.List<IGeometry> PrimitiveItems = new System.Collections.Generic.List<IGeometry>();
+
+        /// <summary>Processing order number (the shape's SortedId).</summary>
+        public int SortedId
+        {
+            get { return Shape == null ? 0 : Shape.SortedId; }
+            set { if (Shape != null) Shape.SortedId = value; }
+        }
+
+        /// <summary>Index of the plate slot the feature is cached under.</summary>
+        public int Sorted { get; set; }
+
+        /// <summary>Feature kind (the shape's geometry type as a number).</summary>
+        public int Type
+        {
+            get { return Shape == null ? (int)GeometryTypeFlags.gtUnKnown : (int)Shape.GeoType; }
+        }
+
+        /// <summary>0 ordinary; 1 and 2 mark auxiliary features (lead lines, cut-off lines).</summary>
+        public int FeatureFlag { get; set; }
+
+        public double? Material { get; set; } = 0;
+
+        public double? FillType { get; set; } = 0;
     }
 }

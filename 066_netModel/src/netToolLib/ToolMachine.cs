@@ -66,6 +66,10 @@ namespace netToolLib
         向前 = Front,
         窄边前面 = Front,
         B = Back,
+        // -- names the netMap callers use (A is among the netHoleOrderHelper names below) --
+        C = Left,
+        X = Right,
+        Y = Back,
         BACK = Back,
         BACKFACE = Back,
         BackDirected = Back,

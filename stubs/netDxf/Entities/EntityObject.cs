@@ -16,6 +16,12 @@ namespace netDxf.Entities
 
         public Layer Layer { get; set; }
 
+        /// <summary>The kind of entity, from the entity's class.</summary>
+        public EntityType Type
+        {
+            get { return EntityTypes.Of(this); }
+        }
+
         /// <summary>Extrusion direction of the entity (DXF groups 210/220/230), a unit vector.</summary>
         public Vector3 Normal
         {

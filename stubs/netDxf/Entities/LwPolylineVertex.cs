@@ -33,6 +33,13 @@ namespace netDxf.Entities
         }
 
         public Vector2 Position { get; set; }
+
+        /// <summary>The vertex location (the same value as Position).</summary>
+        public Vector2 Location
+        {
+            get { return Position; }
+            set { Position = value; }
+        }
         public double StartWidth { get; set; }
         public double EndWidth { get; set; }
         public double Bulge { get; set; }

@@ -25,6 +25,12 @@ namespace netCore
             return Path.GetDirectoryName(filePath);
         }
 
+        /// <summary>The extension of a file path, with its dot (".anc"); "" when it has none.</summary>
+        public static string GetExtensionByPath(string filePath)
+        {
+            return Path.GetExtension(filePath);
+        }
+
         public static void CopyFile(string fromPath, string toPath)
         {
             CreateDirectory(GetFileDirByPath(toPath));

@@ -598,6 +598,15 @@ namespace netCore.ParamHelper
             return doorHingeHoles;
         }
         /// <summary>
+        /// One hinge from one stored hinge parameter (the ObleDex reader keeps one parameter per
+        /// hinge, its position already in DistanceXUp); the parent key is BaseMachineId when set.
+        /// </summary>
+        public static CBaseDoorHinge GetDoorHingeFromParam(CBasePanel panel, CDoorHingeParam hingeParam)
+        {
+            return GetDoorHingeFromParamSub(hingeParam, panel, Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>
         /// 铰孔底层生成方法类
         /// </summary>
         /// <param name="hingeParamSource">generate的铰参数</param>

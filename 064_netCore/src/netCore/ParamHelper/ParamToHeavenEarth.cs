@@ -68,6 +68,12 @@ namespace netCore.ParamHelper
             return true;
         }
 
+        /// <summary>A new side heaven-earth feature from its parameter (no earlier feature to keep keys from).</summary>
+        public static CBaseHeavenEarthSide GetHeavenEarthSideFromParam(CBasePanel mapPlane, CHeavenEarthSideParam heavenEarthSide)
+        {
+            return GetHeavenEarthSideFromParam(mapPlane, heavenEarthSide, null);
+        }
+
         /// <summary>
         /// Builds a side slot pair on the panel edge named by Direction. When oldSide is given, the
         /// identifiers of the parent and both slots are kept so an edit replaces the same features.
@@ -271,6 +277,12 @@ namespace netCore.ParamHelper
             heavenEarthSideCam.OperatePlane = heavenEarthSideParam.Direction;
             heavenEarthSideCam.ToolNo = heavenEarthSideParam.ToolNum;
             return heavenEarthSideCam;
+        }
+
+        /// <summary>A new top heaven-earth feature from its parameter (no earlier feature to keep keys from).</summary>
+        public static CBaseHeavenEarthUp GetHeavenEarthUpFromParam(CBasePanel mapPlane, CHeavenEarthUpParam heavenEarthUp)
+        {
+            return GetHeavenEarthUpFromParam(mapPlane, heavenEarthUp, null);
         }
 
         /// <summary>

@@ -20,6 +20,33 @@ namespace netModel.netBmp
 	public class CMachining : IEquatable<CMachining>
 	{
         /// <summary>
+        /// Machining type numbers as the order readers store them in Type (the ObleDex XML
+        /// "Type" codes): 1 side drilling, 2 face drilling, 3 milling, 4 slot, 1002 saw line.
+        /// </summary>
+        public enum EMachType : ushort
+        {
+            STOP_DOWNWARD = 1,
+            ARC = 2,
+            CIRCULAR_SLOT = 3,
+            SLOT = 4,
+            LINEWAY = 1002,
+        }
+
+        /// <summary>
+        /// Face numbers as the order readers store them in Face (the OperatePlaneFlags values):
+        /// the side-drilling quadrants 1 to 4 give TOP_BOTTOM, BOTTOM_TOP, LEFT_RIGHT, RIGHT_LEFT.
+        /// </summary>
+        public enum EMachFace : ushort
+        {
+            FRONT = OperatePlaneFlags.Front,
+            BACK = OperatePlaneFlags.Back,
+            TOP_BOTTOM = OperatePlaneFlags.Left,
+            BOTTOM_TOP = OperatePlaneFlags.Right,
+            LEFT_RIGHT = OperatePlaneFlags.Up,
+            RIGHT_LEFT = OperatePlaneFlags.Down,
+        }
+
+        /// <summary>
         /// ID
         /// </summary>
         public string ID = string.Empty;

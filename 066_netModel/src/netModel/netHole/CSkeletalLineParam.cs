@@ -26,7 +26,8 @@ namespace netModel.netHole
         /// <summary>箭头方向</summary>
         public OperatePlaneFlags ArrowFace { get; set; } = OperatePlaneFlags.None;
         /// <summary>是否加工</summary>
-        public bool IsProcess { get; set; } = true;
+        // a field: the order reader parses into it with bool.TryParse(.., out param.IsProcess)
+        public bool IsProcess = true;
         public double Depth { get; set; }
         public double Width { get; set; }
         /// <summary>骨架线宽度 / 长度 / 间距 and the first line's offset from the edge.</summary>
@@ -58,8 +59,12 @@ namespace netModel.netHole
         public double SlowSpeed { get; set; }
         public double ClearEdgeSpeed { get; set; }
         public double ClearEdgeThickness { get; set; }
+        /// <summary>切割加长 (length added to each cut)</summary>
+        public double CutAddLen { get; set; }
         public string ToolNo { get; set; } = "";
         public string MachineId { get; set; }
+        /// <summary>计算方式是否通过; only checked styles are saved with the hole parameters</summary>
+        public bool PassChecked = true;
         /// <summary>Guid of each feature built from the parameters, by its machining style.</summary>
         public Dictionary<MachineStyleEnum, string> MachineIdDic { get; set; } = new Dictionary<MachineStyleEnum, string>();
     }

@@ -11,7 +11,8 @@ namespace netModel.netHole.CreatingEditingParam
     [Serializable]
     public class CustomPosition
     {
-        public int ID { get; set; }
+        /// <summary>The point's number as the custom-diagram XML stores it (attribute ID).</summary>
+        public string ID { get; set; }
         public double X { get; set; }
         public double Y { get; set; }
 
@@ -30,6 +31,8 @@ namespace netModel.netHole.CreatingEditingParam
     [Serializable]
     public class CustomRectangle
     {
+        /// <summary>The rectangle's number as the custom-diagram XML stores it (attribute ID).</summary>
+        public string ID { get; set; }
         public double CenterPointX { get; set; }
         public double CenterPointY { get; set; }
         public double XLength { get; set; }
@@ -54,6 +57,8 @@ namespace netModel.netHole.CreatingEditingParam
     [Serializable]
     public class CustomHole
     {
+        /// <summary>The hole's number as the custom-diagram XML stores it (attribute ID).</summary>
+        public string ID { get; set; }
         public double CenterPointX { get; set; }
         public double CenterPointY { get; set; }
         public double Diameter { get; set; }

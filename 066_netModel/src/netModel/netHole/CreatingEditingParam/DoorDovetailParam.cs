@@ -38,6 +38,8 @@ namespace netModel.netHole.CreatingEditingParam
         public double MachiningSpeed { get; set; }
         public string ToolNo { get; set; } = "";
         public string ToolNoObliqueSlot { get; set; } = "";
+        /// <summary>竖直刀 (the tool of the vertical cut)</summary>
+        public string ToolNoVertical { get; set; } = "";
         public string MachineId { get; set; }
     }
 }

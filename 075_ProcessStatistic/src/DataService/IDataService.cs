@@ -1,0 +1,7 @@
+namespace ProcessStatistic.DataService
+{
+    public interface IDataService
+    {
+        void Insert(ProcessPara processPara);
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Text;
+using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Channel;
+using Obledex.Phoenix.MotionControl.Channel.Motions;
+using Obledex.Wood.EngTool;
+using Xunit;
+
+namespace EngTool.Tests
+{
+    /// <summary>The ENG tool list joined to the runtime stand-in through Bootstrapper.cfg and initialised on channel 0's Auto, as the host does.</summary>
+    public class EngToolsTests : IDisposable
+    {
+        readonly string boot;
+        Runtime runtime;
+        EngTools tools;
+        Auto auto;
+
+        public EngToolsTests()
+        {
+            boot = Path.Combine(Path.GetTempPath(), "021tests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(boot);
+            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexWoodEngTool.dll");
+            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
+                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
+                "<Mod Name=\"EngTools\" Assembly=\"" + dll + "\" Type=\"Obledex.Wood.EngTool.EngTools\" Args=\"8\" />" +
+                "</Mods></Bootstrapper>");
+            Start();
+        }
+
+        void Start()
+        {
+            runtime = Runtime.Reset(boot);
+            var ch0 = new Channel("Ch0", 0);
+            G.AddObject("Channels", new Channels { ch0 });
+            runtime.Create();
+            runtime.Initialize();
+            tools = (EngTools)Phoenix.GetObject("Phoenix.G.EngTools");
+            auto = (Auto)ch0["Auto"];
+            tools.Initialize(auto);
+        }
+
+        public void Dispose()
+        {
+            runtime.Terminate();
+            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
+            try { Directory.Delete(boot, true); } catch (IOException) { }
+        }
+
+        /// <summary>An ENG file: signature "ENG" and version, the tool header, then the tool records (84 bytes each) at byte 10.</summary>
+        string WriteEng(ushort version, params string[] names)
+        {
+            var path = Path.Combine(boot, "part.eng");
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(Encoding.ASCII.GetBytes("ENG\0"));
+                w.Write(version);
+                w.Write((ushort)names.Length);
+                w.Write((ushort)10);
+                foreach (var n in names)
+                {
+                    var name = new byte[60];
+                    Encoding.ASCII.GetBytes(n).CopyTo(name, 0);
+                    w.Write(name);
+                    w.Write(new byte[24]);
+                }
+                w.Write(Encoding.ASCII.GetBytes("T1\nL 0 0 0\n"));
+            }
+            return path;
+        }
+
+        /// <summary>The parse engine's analysis: tools 3, 5, 3 on lines 10-40, 41-90, 91-120.</summary>
+        void Analyse()
+        {
+            var info = auto.TaskInfo;
+            info.ToolCount = 3;
+            info.ToolsInfo.Add(new TaskToolInfo { ToolNo = 3, BeginLineNo = 10, EndLineNo = 40 });
+            info.ToolsInfo.Add(new TaskToolInfo { ToolNo = 5, BeginLineNo = 41, EndLineNo = 90 });
+            info.ToolsInfo.Add(new TaskToolInfo { ToolNo = 3, BeginLineNo = 91, EndLineNo = 120 });
+            info.ToolsName.Add(new ToolName { ToolNo = 3, TName = "Mill6" });
+            info.ToolsName.Add(new ToolName { ToolNo = 5, TName = "Drill5" });
+            auto.RaiseAnalysised();
+        }
+
+        [Fact]
+        public void LoadingAnEngFileReadsItsHeader()
+        {
+            tools.IsUseToolModify = true;
+            tools.IsAutoToolModify = true;
+            auto.LoadFile = WriteEng(0x0550, "Mill6", "Drill5");
+            Assert.Equal("5.50", tools.Version);
+            Assert.Equal(2, tools.ToolsNum);
+            Assert.Equal(new uint[] { 1, 2 }, new[] { tools.Tools[0].ToolNo, tools.Tools[1].ToolNo });
+            Assert.Equal("Drill5", tools.Tools[1].ToolName);
+            Assert.Equal(2u, tools.Tools[1].ModifyToolNo);
+        }
+
+        [Fact]
+        public void AnalysisFillsToolsAndLineRanges()
+        {
+            auto.LoadFile = Path.Combine(boot, "part.nc");
+            Analyse();
+            Assert.Equal(3, tools.ToolsNum);
+            Assert.True(tools.HasAnalysisTools);
+            Assert.Equal(5u, tools.Tools[1].ToolNo);
+            Assert.Equal(41, tools.Tools[1].BeginLineNo);
+            Assert.Equal(90, tools.Tools[1].EndLineNo);
+            Assert.Equal("Mill6", tools.Tools[2].ToolName);
+        }
+
+        [Fact]
+        public void SelectionStringCountsRepeatedToolsUnlessSimple()
+        {
+            auto.LoadFile = Path.Combine(boot, "part.nc");
+            Analyse();
+            tools.Tools[0].IsCheck = true;
+            tools.Tools[2].IsCheck = true;
+            Assert.Equal("T3-1,T3-2", tools.ToolSelecltNo);
+
+            tools.SimpleMode = true;
+            Assert.Equal("", tools.ToolSelecltNo);
+            tools.Tools[0].IsCheck = true;
+            tools.Tools[1].IsCheck = true;
+            tools.Tools[2].IsCheck = true;
+            Assert.Equal("T3,T5", tools.ToolSelecltNo);
+        }
+
+        [Fact]
+        public void RealRunRestoresWorkingLineRangesSimulationKeepsThem()
+        {
+            auto.LoadFile = WriteEng(0x0550, "Mill6", "Drill5");
+            Analyse();
+            Assert.Equal(12, tools.Tools[0].BeginLineNo);
+            tools.Tools[0].BeginLineNo = 30;
+
+            auto.IsSimulation = true;
+            auto.StartOrContinue = true;
+            Assert.Equal(30, tools.Tools[0].BeginLineNo);
+            auto.Abort = true;
+
+            auto.IsSimulation = false;
+            auto.StartOrContinue = true;
+            Assert.Equal(12, tools.Tools[0].BeginLineNo);
+        }
+
+        [Fact]
+        public void ParametersAreKeptAcrossRestarts()
+        {
+            tools.IsUseToolSel = true;
+            tools.IsAutoToolModify = true;
+            runtime.Terminate();
+            Assert.True(File.Exists(Path.Combine(boot, "ActiveConfig", "Pmts", "EngTools.pmtx")));
+            Start();
+            Assert.True(tools.IsUseToolSel);
+            Assert.True(tools.IsAutoToolModify);
+            Assert.False(tools.IsUseToolModify);
+        }
+    }
+}

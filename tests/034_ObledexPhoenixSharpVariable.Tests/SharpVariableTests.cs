@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.LogService;
+using Obledex.Phoenix.MotionControl.Channel;
+using Obledex.Phoenix.SharpVariable;
+using Xunit;
+
+namespace SharpVariable.Tests
+{
+    /// <summary>The # variable plug-ins joined to the runtime stand-in through Bootstrapper.cfg (channel 0's set
+    /// registered in the channel), over the native SharpInfoManager stand-in.</summary>
+    public class SharpVariableTests : IDisposable
+    {
+        readonly string boot;
+        Runtime runtime;
+
+        public SharpVariableTests()
+        {
+            boot = Path.Combine(Path.GetTempPath(), "034tests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(boot);
+            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexPhoenixSharpVariable.dll");
+            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
+                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
+                "<Mod Name=\"SharpInfoManager\" Assembly=\"" + dll + "\" Type=\"Obledex.Phoenix.SharpVariable.SharpInfoManager\" />" +
+                "<Mod Name=\"SharpVar\" Assembly=\"" + dll + "\" Type=\"Obledex.Phoenix.SharpVariable.SharpVariableManager\" />" +
+                "<Mod Name=\"Channels[0].SharpVar\" Assembly=\"" + dll + "\" Type=\"Obledex.Phoenix.SharpVariable.SharpVariable\" Args=\"Ch0SharpVar,0\" />" +
+                "</Mods></Bootstrapper>");
+            runtime = Start();
+        }
+
+        Runtime Start()
+        {
+            var r = Runtime.Reset(boot);
+            G.AddObject("Channels", new Channels { new Channel("Ch0", 0) });
+            r.Create();
+            r.Initialize();
+            return r;
+        }
+
+        public void Dispose()
+        {
+            runtime.Terminate();
+            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
+            try { Directory.Delete(boot, true); } catch (IOException) { }
+        }
+
+        static SharpInfoManager Manager
+        {
+            get { return (SharpInfoManager)Phoenix.GetObject("Phoenix.G.SharpInfoManager"); }
+        }
+
+        static double Ch0(int n)
+        {
+            return (double)Phoenix.GetObject("Phoenix.G.Channels[0].SharpVar.Vars[" + n + "].Value");
+        }
+
+        [Fact]
+        public void ChannelVariableTakesValuesUntilMadeReadOnly()
+        {
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[150].Value", 1.5);
+            Assert.Equal(1.5, Ch0(150));
+
+            Assert.True(Manager.ChangeAttr(0, 150, (int)AttrType.READ));
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[150].Value", 2.5);
+            Assert.Equal(1.5, Ch0(150));
+            Assert.Throws<ArgumentOutOfRangeException>(() => Manager.ChangeAttr(0, 150, 4));
+            Assert.True(Manager.ChangeAttr(0, 150, (int)AttrType.READWRITE));
+        }
+
+        [Fact]
+        public void MachineWideSetIsApartFromTheChannels()
+        {
+            Phoenix.SetObject("Phoenix.G.SharpVar.Vars[500].Value", 7.0);
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[500].Value", 3.0);
+            Assert.Equal(7.0, (double)Phoenix.GetObject("Phoenix.G.SharpVar.Vars[500].Value"));
+            Assert.Equal(3.0, Ch0(500));
+        }
+
+        [Fact]
+        public void RenamedVariableIsSavedThroughTheQueueAndLoadedAgain()
+        {
+            Assert.False(Manager.ChangeName(0, 120, "1bad"));
+            Assert.Contains(Log.RecentItems, i => i.Text.Contains("1bad"));
+            Assert.True(Manager.ChangeName(0, 120, "ToolLen"));
+            Assert.Equal("ToolLen", Phoenix.GetObject("Phoenix.G.Channels[0].SharpVar.Vars[120].KeyName"));
+
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[120].Value", 42.0);
+            Manager.CollectionSave = "Phoenix.G.Channels[0].SharpVar.Save";
+            Manager.SaveSharp = true;
+            var file = Path.Combine(boot, "ActiveConfig", "Pmts", "Ch0SharpVar.pmtx");
+            Assert.Contains("ToolLen", File.ReadAllText(file));
+
+            runtime.Terminate();
+            runtime = Start();
+            Assert.Equal(42.0, Ch0(120));
+            Assert.Equal("ToolLen", Phoenix.GetObject("Phoenix.G.Channels[0].SharpVar.Vars[120].KeyName"));
+        }
+
+        [Fact]
+        public void ClearValueZeroesAllButReadOnlyVariables()
+        {
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[101].Value", 5.0);
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[102].Value", 6.0);
+            Manager.ChangeAttr(0, 102, (int)AttrType.READ);
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.ClearValue", true);
+            Assert.Equal(0.0, Ch0(101));
+            Assert.Equal(6.0, Ch0(102));
+            Manager.ChangeAttr(0, 102, (int)AttrType.READWRITE);
+        }
+    }
+}

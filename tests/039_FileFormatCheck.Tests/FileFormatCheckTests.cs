@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Diagnosis;
+using ICSharpCode.Core;
+using NcConfig;
+using Xunit;
+
+namespace FileFormatCheck.Tests
+{
+    // The scanners read the configuration folders once per process (CheckService's static constructor), so one test
+    // lays out the whole tree and runs both scanners through the health analysis' scanner list (FileFormatCheck.addin).
+    public class FileFormatCheckTests
+    {
+        [Fact]
+        public void TheScannerListReportsTheBrokenXmlTheLuaGrammarErrorAndTheNonAnsiScript()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "fileformat-039-" + Guid.NewGuid().ToString("N"));
+            var oem = Path.Combine(root, "OEMConfig");
+            Directory.CreateDirectory(Path.Combine(root, "Bin"));
+            Directory.CreateDirectory(Path.Combine(oem, "Tocs", "A"));
+            File.WriteAllText(Path.Combine(oem, "Good.cfg"), "<Config><Item Name=\"a\" /></Config>");
+            File.WriteAllText(Path.Combine(oem, "Broken.xml"), "<Config><Item></Config>");
+            File.WriteAllText(Path.Combine(oem, "Tocs", "A", "A.toc"), "#A = {1, 2}\nfunction #A.Run(x) return x + 1 end\n", Encoding.ASCII);
+            File.WriteAllText(Path.Combine(oem, "Tocs", "A", "Broken.lua"), "local x = \nfunction f( end\n", Encoding.ASCII);
+            File.WriteAllText(Path.Combine(oem, "Tocs", "A", "Text.lua"), "Title = \"轴\"\n", new UTF8Encoding(false));
+            ConfigManager.BaseDirectory = Path.Combine(root, "Bin");
+            Phoenix.Reload();
+            ResourceService.RegisterStrings(new Dictionary<string, string>
+            {
+                { "NcConfig.HealthAnalyze.CheckXmlFormat", "XML files" },
+                { "NcConfig.HealthAnalyze.XmlFile", "XML file {0}" },
+                { "NcConfig.HealthAnalyze.XmlFileTextError", "not well-formed" },
+                { "NcConfig.HealthAnalyze.CheckLuaFormat", "Script files" },
+                { "NcConfig.HealthAnalyze.LuaFile", "Script {0}" },
+                { "NcConfig.HealthAnalyze.LuaFileEncodingError", "not ANSI" },
+                { "NcConfig.HealthAnalyze.LuaFileTextError", "grammar error" },
+                { "NcConfig.HealthAnalyze.ThrowException", "unreadable" },
+            });
+            if (!AddInTree.AssemblyDirectories.Contains(AppDomain.CurrentDomain.BaseDirectory))
+                AddInTree.AssemblyDirectories.Add(AppDomain.CurrentDomain.BaseDirectory);
+            AddInTree.Load(new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FileFormatCheck.addin") });
+            try
+            {
+                var results = HealthAnalyzeService.ScanAll();
+
+                Assert.Equal(new[] { "XML files", "Script files" }, results.Select(r => r.Title).ToArray());
+                var xml = results[0].Details.Single();
+                Assert.Equal("XML file " + Path.Combine(oem, "Broken.xml"), xml.Item);
+                Assert.Equal("not well-formed", xml.Supplementary);
+                var scripts = results[1].Details.ToDictionary(d => d.Item);
+                Assert.Equal(new[] { "Script Broken.lua", "Script Text.lua" }, scripts.Keys.OrderBy(k => k).ToArray());
+                Assert.Equal("grammar error", scripts["Script Broken.lua"].Supplementary);
+                Assert.Contains("Broken.lua:2:", scripts["Script Broken.lua"].Detail);
+                Assert.Equal("not ANSI", scripts["Script Text.lua"].Supplementary);
+                Assert.Contains("include character:轴", scripts["Script Text.lua"].Detail);
+            }
+            finally
+            {
+                Phoenix.Reload();
+                ConfigManager.BaseDirectory = null;
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using ICSharpCode.Core;
+using Localizer.Model;
+using NcConfig;
+using Xunit;
+
+namespace Localizer.Tests
+{
+    /// <summary>One configuration tree for the class: LocalizerManager is a singleton whose folders are fixed at first use.</summary>
+    public class LocalizerTree : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "localizer-046-" + Guid.NewGuid().ToString("N"));
+
+        public LocalizerTree()
+        {
+            Directory.CreateDirectory(Path.Combine(Root, "Bin", "Resources"));
+            Directory.CreateDirectory(Path.Combine(Root, "ActiveConfig"));
+            ConfigManager.BaseDirectory = Path.Combine(Root, "Bin");
+            Phoenix.Reload();
+            ResourceService.RegisterStrings(new Dictionary<string, string> { { "NcConfig.Localizer.FileNotExist", "File not found" } });
+        }
+
+        public string Resources
+        {
+            get { return Path.Combine(Root, "Bin", "Resources"); }
+        }
+
+        public void Dispose()
+        {
+            Phoenix.Reload();
+            ConfigManager.BaseDirectory = null;
+            Directory.Delete(Root, true);
+        }
+    }
+
+    // CheckViewModel (the placeholder check) holds a System.Windows.Visibility field and MatchReport.GenerateReport names
+    // MessageBox: Mono, without PresentationCore/PresentationFramework, can load neither, so those two run only on Windows.
+    public class LocalizerTests : IClassFixture<LocalizerTree>
+    {
+        readonly LocalizerTree tree;
+
+        public LocalizerTests(LocalizerTree tree)
+        {
+            this.tree = tree;
+        }
+
+        static void WriteResx(string file, params string[] pairs)
+        {
+            using (var writer = new ResXResourceWriter(file))
+            {
+                for (int i = 0; i < pairs.Length; i += 2)
+                    writer.AddResource(pairs[i], pairs[i + 1]);
+            }
+        }
+
+        static BackgroundWorker Worker()
+        {
+            return new BackgroundWorker { WorkerReportsProgress = true };
+        }
+
+        void LoadLocal()
+        {
+            WriteResx(Path.Combine(tree.Resources, "StringResources.en-US.resx"), "Ok", "OK", "Axis", "Axis {0}", "Save", "Save");
+            WriteResx(Path.Combine(tree.Resources, "StringResources.zh-CN.resx"), "Ok", "确定", "Axis", "轴 {0}");
+            LocalizerManager.Instance.LoadLocalCorpus(Worker());
+        }
+
+        [Fact]
+        public void TheLocalLanguagesConvertToOneWorkbookAndBackToResxUnchanged()
+        {
+            LoadLocal();
+            var local = LocalizerManager.Instance.LocalCorpus;
+            Assert.Equal(new[] { "en-US", "zh-CN" }, local.LanguageTags.OrderBy(t => t).ToArray());
+
+            var outDir = Path.Combine(tree.Root, "Export");
+            Directory.CreateDirectory(outDir);
+            LocalizerManager.Instance.SaveLocalCorpusAs(outDir, "Book", FormatType.Excel);
+            var fromBook = new Corpus(Path.Combine(outDir, "Book.xlsx"));
+            Assert.Equal("轴 {0}", fromBook.ResourceCollections["zh-CN"].Resources["Axis"]);
+            Assert.Null(fromBook.ResourceCollections["zh-CN"].Resources["Save"]);
+
+            var back = Path.Combine(outDir, "Back.zh-CN.resx");
+            ResxIOServiceImpl.Instance.Export(new Dictionary<string, ResourceCollection> { { "zh-CN", fromBook.ResourceCollections["zh-CN"] } }, back);
+            var reread = Corpus.Load(back)["zh-CN"].Resources;
+            var original = Corpus.Load(Path.Combine(tree.Resources, "StringResources.zh-CN.resx"))["zh-CN"].Resources;
+            Assert.Equal(original.OrderBy(p => p.Key), reread.OrderBy(p => p.Key));
+        }
+
+        [Fact]
+        public void MatchingWithAReferenceCorpusFlagsEachKeyAndMergeBringsInTheReferenceTexts()
+        {
+            LoadLocal();
+            var reference = Path.Combine(tree.Root, "Reference");
+            Directory.CreateDirectory(reference);
+            WriteResx(Path.Combine(reference, "StringResources.en-US.resx"), "Ok", "OK", "Axis", "Axis {0}", "Save", "Save", "Exit", "Exit");
+            WriteResx(Path.Combine(reference, "StringResources.zh-CN.resx"), "Ok", "好", "Axis", "轴 {0}", "Save", "保存", "Exit", "退出");
+            var manager = LocalizerManager.Instance;
+            manager.LoadOriginCorpus(manager.SearchResourceFile(reference), Worker(), 100);
+
+            manager.MatchLocalCorpusWithOriginCorpus(manager.OriginCorpus, Worker(), 0, 50);
+            var record = manager.Report.MatchRecord;
+            Assert.Equal(MatchResult.Match, record["Axis"]);
+            Assert.Equal(MatchResult.ValueMismatch, record["Ok"]);
+            Assert.Equal(MatchResult.LostValueInLocal, record["Save"]);
+            // A key only the reference has is not flagged (MatchResInCorpus looks it up in the corpus that has it).
+            Assert.False(record.ContainsKey("Exit"));
+            Assert.True(manager.Report.NeedHandle);
+
+            // Merge first imports the reference (its values win for shared keys, its extra keys are added).
+            manager.HandleReport(manager.OriginCorpus, HandleStrategy.Merge, false);
+            var zh = manager.LocalCorpus.ResourceCollections["zh-CN"].Resources;
+            Assert.Equal("好", zh["Ok"]);
+            Assert.Equal("保存", zh["Save"]);
+            Assert.Equal("退出", zh["Exit"]);
+        }
+
+        [Fact]
+        public void AnAddedLanguageIsSavedAsResxAndDeletingItRemovesItsFiles()
+        {
+            LoadLocal();
+            var manager = LocalizerManager.Instance;
+            manager.AddLocalResourceCollection("de-DE", new ResourceCollection { LanguageTag = "de-DE", Resources = { { "Ok", "OK" } } });
+            manager.SaveBootLocalCorpus();
+            manager.SaveLocalCorpus();
+            var bootFile = Path.Combine(tree.Resources, "StringResources.de-DE.resx");
+            var oemFile = Path.Combine(tree.Root, "OEMConfig", "Resources", "StringResources.de-DE.resx");
+            Assert.True(File.Exists(bootFile));
+            Assert.True(File.Exists(oemFile));
+
+            manager.DeleteLanguage("de-DE");
+            Assert.False(File.Exists(bootFile));
+            Assert.False(File.Exists(oemFile));
+            Assert.False(manager.LocalCorpus.ResourceCollections.ContainsKey("de-DE"));
+        }
+    }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Web.Script.Serialization;
+using netCore.Model;
+using netDxf;
+using netDxf.Entities;
+using netHole;
+using netHole.OrderHelper;
+using netHoleModel;
+using netModel.netBmp;
+using netModel.netHole;
+using netToolLib;
+using Xunit;
+
+namespace NetHoleOrderHelperTests
+{
+    public partial class OrderFileTests
+    {
+        static GlobalProcessParamUtil Station()
+        {
+            return new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+        }
+
+        static string TempFile(string ext)
+        {
+            return Path.Combine(Path.GetTempPath(), "order-" + Guid.NewGuid().ToString("N") + ext);
+        }
+
+        // Jobs 3 and 1: a panel written by WriteObledexXml reads back through the ObleDex reader
+        // with the same holes and slot (type, face, position, size).
+        [Fact]
+        public void WriteObledexXml_ReadsBackWithSameHolesAndSlot()
+        {
+            var panel = new CBasePanel { PID = "P01", Name = "Side", Length = 600, Width = 400, Thickness = 18, Grain = GrainTypeFlags.H };
+            panel.Vertexes.Add(new LwPolylineVertex(0, 0));
+            panel.Vertexes.Add(new LwPolylineVertex(600, 0));
+            panel.Vertexes.Add(new LwPolylineVertex(600, 400));
+            panel.Vertexes.Add(new LwPolylineVertex(0, 400));
+            panel.Holes.Add(new CBaseHole { CenterPoint = new Vector3(50, 60, 18), Diameter = 5, Depth = 12, OperatePlane = OperatePlaneFlags.Up });
+            panel.Holes.Add(new CBaseHole { CenterPoint = new Vector3(0, 100, 9), Diameter = 8, Depth = 30, OperatePlane = OperatePlaneFlags.Left });
+            panel.Slots.Add(new CBaseSlot { StartPoint = new Vector3(20, 380, 18), EndPoint = new Vector3(580, 380, 18), Width = 6, Depth = 8, OperatePlane = OperatePlaneFlags.Up });
+
+            string file = TempFile(".xml");
+            Assert.True(COrderHelper.WriteObledexXml(file, new List<CBasePanel> { panel }, Station()));
+            var xml = new XmlDocument();
+            xml.Load(file);
+            File.Delete(file);
+
+            List<CPanel> panels = COrderHelper.GetPanelsFromObleDexXml(xml, Station());
+            CPanel read = Assert.Single(panels);
+            Assert.Equal("P01", read.PID);
+            Assert.Equal(600, read.Length);
+            Assert.Equal(400, read.Width);
+            Assert.Equal(18, read.Thickness);
+            Assert.Equal(GrainTypeFlags.H, read.Grain);
+            Assert.Equal(3, read.Machines.Count);
+
+            CMachining top = read.Machines.Single(m => m.Diameter == 5);
+            Assert.Equal((ushort)OperatePlaneFlags.Up, top.Face);
+            Assert.Equal(50, top.X); Assert.Equal(60, top.Y); Assert.Equal(12, top.Depth);
+            CMachining side = read.Machines.Single(m => m.Diameter == 8);
+            Assert.Equal((ushort)OperatePlaneFlags.Left, side.Face);
+            Assert.Equal(0, side.X); Assert.Equal(100, side.Y); Assert.Equal(9, side.Z); Assert.Equal(30, side.Depth);
+            CMachining slot = read.Machines.Single(m => m.Type == 4);
+            Assert.Equal((ushort)OperatePlaneFlags.Up, slot.Face);
+            Assert.Equal(new[] { 20d, 380, 580, 380, 6, 8 }, new[] { slot.X, slot.Y, slot.EndX, slot.EndY, slot.Width, slot.Depth });
+        }
+    
+        // Job 1 (a vendor format): a WeiLun order file gives panels with outline, edge banding and
+        // machinings; a drilling without Z on face 5 takes the panel thickness.
+        [Fact]
+        public void GetPanelsFromWeiLunXml_ReadsOutlineEdgesAndMachinings()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<Root><Project><Panels><Panel ID=\"W1\" Name=\"Door\" Width=\"400\" Length=\"700\" Thickness=\"18\" Material=\"MDF\">" +
+                "<Outline><Point X=\"0\" Y=\"0\"/><Point X=\"700\" Y=\"0\"/><Point X=\"700\" Y=\"400\"/><Point X=\"0\" Y=\"400\"/></Outline>" +
+                "<EdgeGroup><Edge Face=\"1\" Thickness=\"1\"/><Edge Face=\"2\" Thickness=\"2\"/><Edge Face=\"3\" Thickness=\"0.5\"/><Edge Face=\"4\" Thickness=\"0.8\"/></EdgeGroup>" +
+                "<Machines><Machining ID=\"h1\" Type=\"2\" IsGenCode=\"2\" Face=\"5\" X=\"35\" Y=\"100\" Depth=\"12\" Diameter=\"35\"/>" +
+                "<Machining ID=\"s1\" Type=\"1\" IsGenCode=\"0\" Face=\"3\" X=\"0\" Y=\"200\" Z=\"9\" Depth=\"30\" Diameter=\"8\"/></Machines>" +
+                "</Panel></Panels></Project></Root>");
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object> { { "ToolMatchInfoes", null } });
+
+            CPanel panel = Assert.Single(COrderHelper.GetPanelsFromWeiLunXml(xml, station));
+            Assert.Equal("W1", panel.PID);
+            Assert.Equal(new[] { 700d, 400, 18 }, new[] { panel.Length, panel.Width, panel.Thickness });
+            Assert.Equal(5, panel.Vertexes.Count);
+            Assert.Equal("1,2,0.5,0.8", panel.EdgeFBLR);
+            Assert.Equal(2, panel.Machines.Count);
+            CMachining hinge = panel.Machines[0];
+            Assert.True(hinge.IsEnable);
+            Assert.Equal(18, hinge.Z);
+            Assert.Equal(new[] { 35d, 100, 12, 35 }, new[] { hinge.X, hinge.Y, hinge.Depth, hinge.Diameter });
+            CMachining side = panel.Machines[1];
+            Assert.False(side.IsEnable);
+            Assert.Equal(9, side.Z);
+        }
+
+        // Job 1 (EVLADOR, formerly KDT): panel parameters stand in the coordinates as expressions,
+        // and the "B" panel drills its type-1 holes from the back.
+        [Fact]
+        public void GetPanelFromEVLADORXml_EvaluatesParameterExpressions()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<EVLADORPanelFormat><PANEL><PanelLength>800</PanelLength><PanelWidth>500</PanelWidth><PanelThickness>18</PanelThickness>" +
+                "<PanelName>Shelf</PanelName><Params><Param Key=\"L\" Value=\"800\"/><Param Key=\"W\" Value=\"500\"/></Params>" +
+                "<PanelOutline><Vertex><X1>0</X1><Y1>0</Y1></Vertex><Vertex><X1>L</X1><Y1>0</Y1></Vertex><Vertex><X1>L</X1><Y1>W</Y1></Vertex><Vertex><X1>0</X1><Y1>W</Y1></Vertex></PanelOutline>" +
+                "</PANEL><CAD><TypeNo>1</TypeNo><X1>L-32</X1><Y1>W/2</Y1><Depth>13</Depth><Diameter>5</Diameter></CAD></EVLADORPanelFormat>");
+
+            CPanel panel = COrderHelper.GetPanelFromEVLADORXml(xml, "E1B");
+            Assert.Equal("Shelf", panel.Name);
+            Assert.Equal(800, panel.Vertexes[1].Position.X);
+            Assert.Equal(500, panel.Vertexes[2].Position.Y);
+            CMachining hole = Assert.Single(panel.Machines);
+            Assert.Equal(new[] { 768d, 250, 0, 13, 5 }, new[] { hole.X, hole.Y, hole.Z, hole.Depth, hole.Diameter });
+            Assert.Equal((ushort)CMachining.EMachFace.BACK, hole.Face);
+        }
+
+        // Job 2: ObvoVik cloud JSON (as JavaScriptSerializer gives it) becomes planks; hole
+        // positions are moved from the panel centre to its corner.
+        [Fact]
+        public void GetPanelsFromObvoVikJson_ReadsPlanksWithHoles()
+        {
+            string json = "{\"d\":{\"result\":[{\"code\":\"K1\",\"name\":\"Back\",\"texture\":\"竖纹\",\"finishedWidth\":600.0,\"finishedHeight\":300.0," +
+                "\"thickness\":18.0,\"cuttingWidth\":602.0,\"cuttingHeight\":302.0,\"edgeBanding\":[1,0.5,1,2]," +
+                "\"holes\":[{\"depth\":12.0,\"diameter\":5.0,\"plankFaceId\":\"0\",\"start\":{\"x\":-268.0,\"y\":-118.0,\"z\":9.0}}]}]}}";
+            var data = new JavaScriptSerializer().Deserialize<Dictionary<string, dynamic>>(json);
+
+            var plank = Assert.Single(COrderHelper.GetPanelsFromObvoVikJson(data));
+            Assert.Equal("K1", plank.PID);
+            Assert.Equal(GrainTypeFlags.V, plank.Grain);
+            Assert.Equal(new[] { 600d, 300, 18 }, new[] { plank.Length, plank.Width, plank.Thickness });
+            Assert.Equal("0.5,2,1,1", plank.EdgeFBLR);
+            CMachining hole = Assert.Single(plank.Machines);
+            Assert.Equal(5, hole.Face);
+            Assert.Equal(2, hole.Type);
+            Assert.Equal(new[] { 32d, 32, 18 }, new[] { hole.X, hole.Y, hole.Z });
+        }
+
+        // Job 6: a CYC file's cycles become label holes; points read in the third quadrant are
+        // moved into the first.
+        [Fact]
+        public void CycTranslateToHoleList_AddsHolesInDestinationQuadrant()
+        {
+            string file = TempFile(".cyc");
+            File.WriteAllText(file, "<Cycles><Cycle><Field Name=\"LabelName\" Value=\"L1\"/><Field Name=\"X\" Value=\"-500\"/><Field Name=\"Y\" Value=\"-300\"/><Field Name=\"R\" Value=\"90\"/></Cycle>" +
+                "<Cycle><Field Name=\"LabelName\" Value=\"L2\"/><Field Name=\"X\" Value=\"-100\"/><Field Name=\"Y\" Value=\"-50\"/></Cycle></Cycles>");
+            var panel = new CBasePanel { Length = 600, Width = 400, Thickness = 18 };
+            // the host's global App object (the controller runtime registers it at start)
+            Obledex.Phoenix.Framework.G.AddObject("App", new Obledex.Phoenix.Framework.GNode("Phoenix.G.App"));
+
+            Assert.True(CycReaderHelper.CycTranslateToHoleList(file, panel, Quadrant.First));
+            Assert.False(CycReaderHelper.CycTranslateToHoleList(file + ".missing", panel, Quadrant.First));
+            File.Delete(file);
+            Assert.Equal(2, panel.Holes.Count);
+            Assert.Equal("L1", panel.Holes[0].LabelName);
+            Assert.Equal(new[] { 100d, 100, 18, 90 }, new[] { panel.Holes[0].CenterPoint.X, panel.Holes[0].CenterPoint.Y, panel.Holes[0].CenterPoint.Z, panel.Holes[0].RAngle });
+            Assert.Equal(new[] { 500d, 350 }, new[] { panel.Holes[1].CenterPoint.X, panel.Holes[1].CenterPoint.Y });
+            Assert.Equal(2, panel.Holes[1].LabelIndex);
+        }
+    }
+}

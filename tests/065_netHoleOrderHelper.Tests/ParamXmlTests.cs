@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using netDxf;
+using netDxf.Entities;
+using netHole;
+using netHole.OrderHelper;
+using netModel.Attachment;
+using netModel.Enum;
+using netModel.netHole;
+using netModel.netHole.CreatingEditingParam;
+using netToolLib;
+using Xunit;
+
+namespace NetHoleOrderHelperTests
+{
+    // Same class as the order-file tests: both use the static CHoleVar and the host's global objects.
+    public partial class OrderFileTests
+    {
+        // Job 4: the global hole-parameter defaults are saved and loaded through WHCAM_XML, from the
+        // first section (side holes) to the last ones (tenon-joint knife); and the processing
+        // element priority file keeps its entries.
+        [Fact]
+        public void HoleParams_WriteThenRead_RestoresDefaults()
+        {
+            string file = TempFile(".xml");
+            CHoleVar.SideHoleParam.Depth = 27;
+            CHoleVar.SlotParam.Width = 7.5;
+            CHoleVar.TenonJointKnifeParam.ProcessingMethod = TenonJointKnifeProcessingMethodEnum.TWO_END_FEED;
+            Assert.True(new COrderHelper().WriteHoleParams(file));
+            CHoleVar.SideHoleParam.Depth = 1;
+            CHoleVar.SlotParam.Width = 1;
+            CHoleVar.TenonJointKnifeParam.ProcessingMethod = TenonJointKnifeProcessingMethodEnum.NOT_SET;
+
+            new COrderHelper().ReadHoleParams(file);
+            Assert.Equal(27, CHoleVar.SideHoleParam.Depth);
+            Assert.Equal(7.5, CHoleVar.SlotParam.Width);
+            Assert.Equal(TenonJointKnifeProcessingMethodEnum.TWO_END_FEED, CHoleVar.TenonJointKnifeParam.ProcessingMethod);
+
+            CHoleVar.ProcessElementOrderesPriority.Clear();
+            CHoleVar.ProcessElementOrderesPriority.Add(new ProcessingElementSelectionFeature { CamObjTypeIndex = "2", FaceType = 5, Width = 8, Depth = 10, IsEnable = false });
+            Assert.True(CProcessElementOrderHelper.WriteHoleParams(file));
+            CHoleVar.ProcessElementOrderesPriority.Clear();
+            CProcessElementOrderHelper.ReadHoleParams(file);
+            File.Delete(file);
+            var item = Assert.Single(CHoleVar.ProcessElementOrderesPriority);
+            Assert.Equal("2", item.CamObjTypeIndex);
+            Assert.Equal(new[] { 5d, 8, 10 }, new[] { item.FaceType, item.Width, item.Depth });
+            Assert.False(item.IsEnable);
+        }
+
+        // Job 5: one machining's parameters (a slot) go to its XML element and come back.
+        [Fact]
+        public void SlotParam_XmlElementRoundTrip()
+        {
+            var doc = new XmlDocument();
+            var param = new CSlotParam { Face = OperatePlaneFlags.Left, CurFace = OperatePlaneFlags.Down, Direction = OperatePlaneFlags.Front, ArrowFace = OperatePlaneFlags.Right, Width = 6, Depth = 9 };
+            XmlElement element = COrderHelper.GetSlotParamXmlElementFromParam(doc, param);
+
+            CSlotParam read = COrderHelper.GetSlotParamFromXml(element, false);
+            Assert.Equal(OperatePlaneFlags.Left, read.Face);
+            Assert.Equal(OperatePlaneFlags.Down, read.CurFace);
+            Assert.Equal(OperatePlaneFlags.Front, read.Direction);
+            Assert.Equal(OperatePlaneFlags.Right, read.ArrowFace);
+            Assert.Equal(new[] { 6d, 9 }, new[] { read.Width, read.Depth });
+        }
+
+        // Job 7: a closed outline centred on the origin is moved into the first quadrant, and stays a rectangle.
+        [Fact]
+        public void UpdateToFirstQuadrantByOutline_MovesCentredOutline()
+        {
+            var vertexes = new List<LwPolylineVertex>
+            {
+                new LwPolylineVertex(-300, -200), new LwPolylineVertex(300, -200),
+                new LwPolylineVertex(300, 200), new LwPolylineVertex(-300, 200), new LwPolylineVertex(-300, -200),
+            };
+            Vector2 offset = COrderHelper.UpdateToFirstQuadrantByOutline(vertexes);
+            Assert.Equal(new Vector2(300, 200), offset);
+            Assert.Equal(new Vector2(0, 0), vertexes[0].Position);
+            Assert.Equal(new Vector2(600, 400), vertexes[2].Position);
+            Assert.True(COrderHelper.IsRectangleFromVertexes(vertexes));
+        }
+
+        // Job 8: advance settings and the ids of already machined objects are written and read back.
+        [Fact]
+        public void AdvanceSettingsAndMachinedIds_RoundTrip()
+        {
+            var doc = new XmlDocument();
+            var settings = new List<AdvanceSettingEntity>
+            {
+                new AdvanceSettingEntity { ShowName = "rough", MachineStyle = MachineStyleEnum.Slot, Sort = 1, ToolNo = "T3", SettingGuIdCode = "g1",
+                    FirstMachingDepth = 2, FeedSpeed = 3000, SpindleSpeed = 18000, SingleMaxMachingDepth = 5, MachingSpeed = 4000 },
+            };
+            List<AdvanceSettingEntity> read = COrderHelper.GetAdvanceSettingFromXml(COrderHelper.GetElementForAdvanceSetting(doc, settings));
+            var s = Assert.Single(read);
+            Assert.Equal("rough", s.ShowName);
+            Assert.Equal(MachineStyleEnum.Slot, s.MachineStyle);
+            Assert.Equal("T3", s.ToolNo);
+            Assert.Equal(new[] { 2d, 3000, 18000, 5, 4000 }, new[] { s.FirstMachingDepth, s.FeedSpeed, s.SpindleSpeed, s.SingleMaxMachingDepth, s.MachingSpeed });
+
+            var panel = new CBasePanel();
+            panel.HasMachinedObjectGuIds.AddRange(new[] { "a1", "b2" });
+            Assert.Equal(new[] { "a1", "b2" }, COrderHelper.GetMachinedObjIdList(COrderHelper.GetHasMachinedIdsXml(doc, panel)));
+        }
+    }
+}
