@@ -9,9 +9,8 @@ using ICSharpCode.SharpDevelop;
 using System.Collections.Generic;
 using Obledex.Phoenix.ExternalLibrary;
 using ICSharpCode.Core;
-using ConfigHelper;
 using System.Threading;
-using NcConfig.Machine;
+using Machine;
 using NLua.Exceptions;
 using System.Xml;
 using System.Xml.Linq;
@@ -929,7 +928,7 @@ namespace NcConfig
                             {                                
                                 flag = MargeIOMapCfg(file, temp);
                             }
-                            else if (File.Exists(temp) && temp.Contains("Bitport.cfg"))
+                            else if (File.Exists(temp) && temp.Contains("BitPort.cfg"))
                             {
                                 flag = MargeBitPortCfg(file, temp);
                             }

@@ -1,4 +1,3 @@
-using ConfigHelper;
 using System;
 using System.Text;
 

@@ -32,6 +32,58 @@ namespace ControllerApp
 
         public bool IsBusy { get; private set; }
 
+        readonly Dictionary<KeyValuePair<int, int>, Obledex.Phoenix.MotionControl.Core.MonitorOption> options =
+            new Dictionary<KeyValuePair<int, int>, Obledex.Phoenix.MotionControl.Core.MonitorOption>();
+        int[,] lastFrame;
+
+        /// <summary>The device manager whose controllers are monitored.</summary>
+        public Obledex.Phoenix.DeviceManager.DeviceManager Device { get; private set; }
+
+        /// <summary>Binds the monitor to the device manager; a missing one is an invalid controller.</summary>
+        public ErrorCode Initialization(Obledex.Phoenix.DeviceManager.DeviceManager deviceManager)
+        {
+            if (deviceManager == null)
+                return ErrorCode.InvalidController;
+            Device = deviceManager;
+            return ErrorCode.None;
+        }
+
+        /// <summary>Chooses what a slot of an axis records; refused while the monitor runs.</summary>
+        public ErrorCode SetOption(Obledex.Phoenix.MotionControl.Core.Axis axis, Obledex.Phoenix.MotionControl.Core.MonitorSlot slot, Obledex.Phoenix.MotionControl.Core.MonitorOption option)
+        {
+            if (axis == null)
+                return ErrorCode.InvalidArgument;
+            if ((int)slot < 0 || (int)slot > 3)
+                return ErrorCode.InvalidSlot;
+            if (option == Obledex.Phoenix.MotionControl.Core.MonitorOption.MON_INVALID)
+                return ErrorCode.InvalidOption;
+            lock (locker)
+            {
+                if (IsBusy)
+                    return ErrorCode.Busy;
+                options[new KeyValuePair<int, int>(axis.Index, (int)slot)] = option;
+            }
+            return ErrorCode.None;
+        }
+
+        /// <summary>The latest value of a slot of an axis (from the last frame dispatched; null before any).</summary>
+        public ErrorCode GetSnapshot(Obledex.Phoenix.MotionControl.Core.Axis axis, Obledex.Phoenix.MotionControl.Core.MonitorSlot slot, out int? value)
+        {
+            value = null;
+            if (axis == null)
+                return ErrorCode.InvalidArgument;
+            lock (locker)
+            {
+                if (!IsBusy)
+                    return ErrorCode.OperationFailed;
+                if (!options.ContainsKey(new KeyValuePair<int, int>(axis.Index, (int)slot)))
+                    return ErrorCode.NoOption;
+                if (lastFrame != null && axis.Index < lastFrame.GetLength(0))
+                    value = lastFrame[axis.Index, (int)slot];
+            }
+            return ErrorCode.None;
+        }
+
         public event EventHandler<DataDispatcherEventArg> DataDispatcher;
 
         public event Action<ErrorCode> Stopped;
@@ -77,6 +129,8 @@ namespace ControllerApp
                     return;
                 }
             }
+            lock (locker)
+                lastFrame = frames.Count > 0 ? frames[frames.Count - 1] : lastFrame;
             DataDispatcher?.Invoke(this, new DataDispatcherEventArg(frames));
         }
     }

@@ -29,6 +29,14 @@ namespace ControllerApp
     {
         None,
         DataError,
-        InvalidController
+        InvalidController,
+        // The monitor's answers to option and snapshot requests (072's data collection).
+        Success = None,
+        Busy = InvalidController + 1,
+        InvalidArgument,
+        InvalidOption,
+        InvalidSlot,
+        NoOption,
+        OperationFailed
     }
 }

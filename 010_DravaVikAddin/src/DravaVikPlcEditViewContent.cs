@@ -1,4 +1,3 @@
-using ICSharpCode.AvalonEdit.Folding;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Workbench;

@@ -58,7 +58,7 @@ namespace DravaVik.Addin
                     }
                     foreach (string direction in sDirs)
                     {
-                        GetFile(direction, extName);
+                        res.AddRange(GetFile(direction, extName) ?? new List<FileInfo>());
                     }
                 }
                 return res;

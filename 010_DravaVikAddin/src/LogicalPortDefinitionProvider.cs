@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Obledex.Laser.NcConfig.Data;
 using Obledex.Laser.NcConfig.Services;
 using ICSharpCode.Core;
+using NcConfig;
 
 namespace DravaVik.Addin
 {

@@ -150,12 +150,12 @@ namespace DravaVik.Addin
         {
             int ds = header.IndexOf("$") + 1;
             int de = header.IndexOf("@");
-            if (ds < 0 || de <= ds)
+            if (ds <= 0 || de <= ds)
             {
                 throw new FileFormatException(Localizer.LS("FlowEdit.Addin.VerificationFailed", "文件校验失败, 无法加载"));
             }
             var md5 = header.Substring(ds, de - ds);
-            if (isLowerVersion ? !Regex.IsMatch(md5, "[0]*") : !Regex.IsMatch(md5, "^0+$"))
+            if (isLowerVersion ? !Regex.IsMatch(md5, "^[0]*$") : !Regex.IsMatch(md5, "^0+$"))
             {
                 //若没有加密则为空。不存在无MD5码和有密码的情况，所以先判断md5码是否是空的，再判断密码MD5码是否是空的
                 if (md5 != content.GetMD5())

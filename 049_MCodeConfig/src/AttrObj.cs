@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
-using ICSharpCode.SharpDevelop.Project;
 
 namespace MCodeConfig
 {

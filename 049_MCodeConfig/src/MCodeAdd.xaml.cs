@@ -9,7 +9,6 @@ using ICSharpCode.AvalonEdit.AddIn;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.Core;
 using System.Text;
-using ICSharpCode.SharpDevelop.Project;
 namespace MCodeConfig
 {
     /// <summary>

@@ -577,7 +577,7 @@ namespace MCodeConfig
             // The pad is cleared first so that it shows only errors from this parse.
             ICSharpCode.SharpDevelop.TaskService.BuildMessageViewCategory.ClearText();
 
-            AntlrInputStream axm = CharStreams.fromstring(content);
+            ICharStream axm = CharStreams.fromstring(content);
             ZuaLexer lexer = new ZuaLexer(axm);
             CommonTokenStream token = new CommonTokenStream(lexer);
             ZuaParser par = new ZuaParser(token);

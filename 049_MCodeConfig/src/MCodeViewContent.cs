@@ -2,7 +2,6 @@ namespace MCodeConfig
 {
     using ICSharpCode.AvalonEdit.AddIn;
     using ICSharpCode.SharpDevelop;
-    using ICSharpCode.SharpDevelop.Refactoring;
     using ICSharpCode.SharpDevelop.Workbench;
     using System.Text;
 

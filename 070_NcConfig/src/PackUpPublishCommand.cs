@@ -17,7 +17,7 @@ namespace NcConfig
         private string BootDirPath = "";
         private string PackUpPath = "";
         private string PackUpArgs = "";
-        private readonly string LogFilePath = "D:\\Obledex\\NcStudio\\ActiveConfig\\packup.log";
+        private readonly string LogFilePath = Environment.GetEnvironmentVariable("NCSTUDIO_PACKUP_LOG") ?? "D:\\Obledex\\NcStudio\\ActiveConfig\\packup.log";
 
         public PublishCommand()
         {
@@ -139,8 +139,8 @@ namespace NcConfig
     /// </summary>
     public class MultiConfigPackUpCommand : AbstractMenuCommand
     {
-        private readonly string OEMPath = "D:/Obledex/NcStudio/OemConfig/";
-        private readonly string ActivePath = "D:/Obledex/NcStudio/ActiveConfig/";
+        private readonly string OEMPath = Environment.GetEnvironmentVariable("NCSTUDIO_OEMCONFIG_DIR") ?? "D:/Obledex/NcStudio/OemConfig/";
+        private readonly string ActivePath = Environment.GetEnvironmentVariable("NCSTUDIO_ACTIVECONFIG_DIR") ?? "D:/Obledex/NcStudio/ActiveConfig/";
         private string PackUpPath = "";
         private string PackUpArgs = "";
         private string BootDirPath = "";
@@ -252,7 +252,7 @@ namespace NcConfig
                         if (File.Exists(destPath) && destPath.Contains("IOMap.cfg")) {
                             bResult = MargeIOMapCfg(fileName, destPath);
                         }
-                        else if (File.Exists(destPath) && destPath.Contains("Bitport.cfg")){
+                        else if (File.Exists(destPath) && destPath.Contains("BitPort.cfg")){
                             bResult = MargeBitPortCfg(fileName, destPath);
                         }
                         else if (File.Exists(destPath) && IsNcConfigFiles(destPath)) {

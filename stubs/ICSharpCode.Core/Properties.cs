@@ -144,4 +144,33 @@ namespace ICSharpCode.Core
                 return "[Properties: " + string.Join(", ", dict.Select(p => p.Key + "=" + p.Value)) + "]";
         }
     }
+
+    /// <summary>A file's full path, as the workbench names files (usable as a string).</summary>
+    public sealed class FileName
+    {
+        readonly string normalizedFileName;
+
+        public FileName(string path)
+        {
+            if (path == null)
+                throw new ArgumentNullException(nameof(path));
+            normalizedFileName = System.IO.Path.GetFullPath(path);
+        }
+
+        /// <summary>The FileName of the path, or null for a null or empty path.</summary>
+        public static FileName Create(string fileName)
+        {
+            return string.IsNullOrEmpty(fileName) ? null : new FileName(fileName);
+        }
+
+        public static implicit operator string(FileName fileName)
+        {
+            return fileName == null ? null : fileName.normalizedFileName;
+        }
+
+        public override string ToString()
+        {
+            return normalizedFileName;
+        }
+    }
 }

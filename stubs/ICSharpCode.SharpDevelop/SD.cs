@@ -96,6 +96,8 @@ namespace ICSharpCode.SharpDevelop
         static SD()
         {
             WorkbenchDoozers.Register();
+            // The workbench's own services, handed out by GetService too.
+            services.AddService(typeof(IFileService), fileService);
         }
 
         public static SDServiceContainer Services { get { return services; } }

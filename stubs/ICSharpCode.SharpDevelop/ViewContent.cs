@@ -124,7 +124,15 @@ namespace ICSharpCode.SharpDevelop.Workbench
 
         public virtual string InfoTip
         {
-            get { return PrimaryFile != null ? PrimaryFile.FileName : TitleName; }
+            get { return infoTip ?? (PrimaryFile != null ? PrimaryFile.FileName : TitleName); }
+        }
+
+        string infoTip;
+
+        /// <summary>Sets the tab's tooltip from text with ${res:...} tags.</summary>
+        public void SetLocalizedInfoTip(string text)
+        {
+            infoTip = StringParser.Parse(text);
         }
 
         public IList<OpenedFile> Files
@@ -292,6 +300,19 @@ namespace ICSharpCode.SharpDevelop.Workbench
         public void UnregisterView(IViewContent view)
         {
             registeredViews.Remove(view);
+            if (registeredViews.Count == 0)
+                FileClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Raised when the last view showing the file is closed.</summary>
+        public event EventHandler FileClosed;
+
+        /// <summary>Registers the view and has it read the file now (an absent file gives an empty stream).</summary>
+        public void ForceInitializeView(IViewContent view)
+        {
+            RegisterView(view);
+            using (var stream = File.Exists(FileName) ? (Stream)File.OpenRead(FileName) : new MemoryStream())
+                view.Load(this, stream);
         }
 
         /// <summary>Has each view read the file (an absent file gives an empty stream).</summary>
@@ -324,8 +345,26 @@ namespace ICSharpCode.SharpDevelop.Workbench
         }
     }
 
+    /// <summary>Creates the view content that shows a kind of file (&lt;DisplayBinding class=""/&gt;, or named by the caller).</summary>
+    public interface IDisplayBinding
+    {
+        bool IsPreferredBindingForFile(FileName fileName);
+        bool CanCreateContentForFile(FileName fileName);
+        double AutoDetectFileContent(FileName fileName, Stream fileContent, string detectedMimeType);
+        IViewContent CreateContentForFile(OpenedFile file);
+    }
+
+    /// <summary>A view content that saves itself (Save / Save As) instead of having the workbench write its files.</summary>
+    public interface ICustomizedCommands
+    {
+        bool SaveCommand();
+        bool SaveAsCommand();
+    }
+
     public interface IFileService
     {
+        /// <summary>Opens the file in a view content made by the binding and shows it.</summary>
+        IViewContent OpenFileWith(FileName fileName, IDisplayBinding displayBinding, bool switchToOpenedView);
         OpenedFile GetOrCreateOpenedFile(string fileName);
         OpenedFile GetOpenedFile(string fileName);
         IReadOnlyList<OpenedFile> OpenedFiles { get; }
@@ -355,6 +394,19 @@ namespace ICSharpCode.SharpDevelop.Workbench
                 }
                 return file;
             }
+        }
+
+        public IViewContent OpenFileWith(FileName fileName, IDisplayBinding displayBinding, bool switchToOpenedView)
+        {
+            if (fileName == null)
+                throw new ArgumentNullException(nameof(fileName));
+            if (displayBinding == null)
+                throw new ArgumentNullException(nameof(displayBinding));
+            var file = GetOrCreateOpenedFile(fileName);
+            var content = displayBinding.CreateContentForFile(file);
+            if (content != null)
+                SD.Workbench.ShowView(content, switchToOpenedView);
+            return content;
         }
 
         public OpenedFile GetOpenedFile(string fileName)

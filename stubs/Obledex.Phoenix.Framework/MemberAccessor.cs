@@ -120,12 +120,14 @@ namespace Obledex.Phoenix.Framework
             }
         }
 
-        public void SetMemberValue(object value)
+        /// <summary>Writes the value; true once written (the UI's parameter contexts test it).</summary>
+        public bool SetMemberValue(object value)
         {
             if (setter == null)
                 throw new InvalidOperationException(PhoenixPath + " cannot be written");
             setter(Phoenix.ConvertTo(value, MemberType));
             Phoenix.RaiseValueChanged(this);
+            return true;
         }
 
         /// <summary>The parameter description of the member, made by ParseParameter() (NcTune's parameter editing).</summary>

@@ -189,6 +189,81 @@ namespace Obledex.Phoenix.Framework
         }
     }
 
+    /// <summary>A value that drives an output port (the port is memory here).</summary>
+    public class OutPortMapping<T>
+    {
+        T value;
+
+        public OutPortMapping(T initial)
+        {
+            value = initial;
+        }
+
+        public string Port { get; set; }
+
+        public T GetValue()
+        {
+            return value;
+        }
+
+        public void SetValue(T v)
+        {
+            value = v;
+        }
+    }
+
+    /// <summary>The unit system codes under the names the UI code compares UnitService.UnitSystem with.</summary>
+    public static class EnumUnitSystem
+    {
+        public const int Metric = UnitSystem.Metric;
+        public const int Inch = UnitSystem.Inch;
+    }
+
+    /// <summary>The unit system codes (another spelling of EnumUnitSystem).</summary>
+    public static class UnitSystemType
+    {
+        public const int Metric = UnitSystem.Metric;
+        public const int Inch = UnitSystem.Inch;
+    }
+
+    /// <summary>When a changed parameter takes effect (the EffectTime attribute).</summary>
+    public enum EffectTimes
+    {
+        Now,
+        Reloaded,
+        Restart,
+        RestartPower,
+        /// <summary>The application restart ("Restart").</summary>
+        RestartApp = Restart,
+    }
+
+    /// <summary>The [Attr] metadata of the member behind an accessor.</summary>
+    public static class AttrService
+    {
+        /// <summary>Every key/value pair of the member's [Attr] attributes (a later attribute wins on a repeated key).</summary>
+        public static Dictionary<string, object> GetAttrs(MemberAccessor accessor)
+        {
+            var attrs = new Dictionary<string, object>();
+            if (accessor == null)
+                return attrs;
+            foreach (var attr in accessor.Attributes.OfType<Attr>())
+                foreach (var kv in attr.Entries)
+                    attrs[kv.Key] = kv.Value;
+            return attrs;
+        }
+    }
+
+    /// <summary>The [Param] group of the member behind an accessor.</summary>
+    public static class ParamAttrService
+    {
+        /// <summary>The group ("Control", "Machine" ...), or null when the member is not a parameter.</summary>
+        public static string GetAttr(MemberAccessor accessor)
+        {
+            var param = accessor == null ? null : accessor.Attributes.OfType<ParamAttribute>().FirstOrDefault();
+            return param == null ? null : param.Group;
+        }
+    }
+
     /// <summary>The unit system codes that UnitService.UnitSystem holds (0 metric, 1 inch).</summary>
     public static class UnitSystem
     {

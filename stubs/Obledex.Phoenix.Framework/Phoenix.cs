@@ -21,6 +21,9 @@ namespace Obledex.Phoenix.Framework
 
         public static string Prefix_Sharp => "#";
 
+        /// <summary>The short form of Prefix_G ("G.Ch0.State").</summary>
+        public static string Brief_Prefix_G => "G.";
+
         /// <summary>Raised after a value was written through an accessor (SetMemberValue / SetObject).</summary>
         public static event EventHandler ValueChanged;
 
@@ -194,6 +197,13 @@ namespace Obledex.Phoenix.Framework
         public static MemberAccessor GetAccessor(string path)
         {
             return Phoenix.GetAccessor(path);
+        }
+
+        /// <summary>Every path of the object tree (without prefix): the entries under Phoenix.G and, below them,
+        /// the public properties of the registered objects ("Ch0", "Ch0.Spindle", "Ch0.Spindle.S" ...).</summary>
+        public static IEnumerable<string> GetGKeys()
+        {
+            return GCollection.WalkKeys();
         }
     }
 

@@ -116,7 +116,7 @@ namespace Obledex.Phoenix.Framework
         }
 
         /// <summary>Vets a new value before SetProperty stores it; the default takes every value.</summary>
-        public virtual bool CheckInputValue(object value, [CallerMemberName] string propertyName = null)
+        protected virtual bool CheckInputValue(object value, [CallerMemberName] string propertyName = null)
         {
             return true;
         }
@@ -147,7 +147,7 @@ namespace Obledex.Phoenix.Framework
             return true;
         }
 
-        public virtual bool CheckInputValue(object value, [CallerMemberName] string propertyName = null)
+        protected virtual bool CheckInputValue(object value, [CallerMemberName] string propertyName = null)
         {
             return true;
         }

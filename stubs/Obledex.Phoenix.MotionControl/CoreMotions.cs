@@ -82,6 +82,25 @@ namespace Obledex.Phoenix.MotionControl.Core
         MON_FEEDBACK,
         MON_VELOCITY,
         MON_FOLLOWING_ERROR,
+        // The monitor options as the UI's data collection names them (one per slot), and the flags
+        // the drill-tap page combines in one slot.
+        FEED = MON_FEEDBACK,
+        PERR = MON_FOLLOWING_ERROR,
+        SEND = 5,
+        TRQ = 6,
+        Position = 0x10,
+        Velocity = 0x20,
+        EchoPositionMinimum = 0x40,
+    }
+
+    /// <summary>The four monitor slots of an axis (S1 is Slot1).</summary>
+    public enum MonitorSlot
+    {
+        Slot0 = 0,
+        Slot1 = 1,
+        Slot2 = 2,
+        Slot3 = 3,
+        S1 = Slot1,
     }
 
     /// <summary>A spindle axis: switched on and off and run in position or velocity mode.</summary>

@@ -31,6 +31,7 @@ namespace NetCoreTests
         public FakeWorkCoor WorkCoor { get; set; }
     }
 
+    [Collection("Phoenix.G")]
     public class ControllerQueryTests
     {
         // Job: the drill-row and beam travel limits are the controller's axis limits of the current

@@ -6,7 +6,7 @@ using DravaVik.Addin.View;
 using DravaVik.Addin.ViewModel;
 using ICSharpCode.Core;
 using NcConfig;
-using Obledex.Laser.NcConfig.Data.LaserNc;
+using static Obledex.Laser.NcConfig.Data.LaserNc;
 using Obledex.Laser.NcConfig.SharpDevelop;
 
 namespace DravaVik.Addin.DravaVikMod

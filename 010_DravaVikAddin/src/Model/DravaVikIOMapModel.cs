@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using Obledex.Laser.DravaVik.Addin.Configuration;
 using Obledex.Laser.NcConfig;
 using Obledex.Laser.NcConfig.Data;
 using Application = System.Windows.Application;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Obledex.Laser.NcConfig;
-using Obledex.Laser.NcConfig.Configuration;
 
 namespace DravaVik.Addin.Model
 {

@@ -1,6 +1,5 @@
 using DravaVik.Addin.Command;
 using DravaVik.Addin.Model;
-using DravaVik.Addin.Properties;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Workbench;
 using System;

@@ -1,7 +1,5 @@
 using DravaVik.Addin.Model;
-using DravaVik.Addin.Properties;
 using DravaVik.Addin.View;
-using ICSharpCode.SharpDevelop.Project;
 using ICSharpCode.SharpDevelop.Workbench;
 using System.CodeDom;
 using System.IO;

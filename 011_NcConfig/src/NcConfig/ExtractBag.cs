@@ -1,7 +1,5 @@
-using ConfigHelper;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
-using ICSharpCode.SharpDevelop.Util;
 using ICSharpCode.SharpZipLib.Zip;
 using System;
 using System.Diagnostics;

@@ -173,7 +173,120 @@ namespace netMapModel
         /// 业务需要自定以 斜边方向
         /// </summary>
         netDxf.Vector2 HypotenuseVector { get; set; }
+
+        // -- names the older netMap code (netMap's join-line path and solid-wood code) reads on any geometry --
+        /// <summary>Internal number (the same as GenID).</summary>
+        int ID { get; }
+        /// <summary>The geometry's role in the older feature model: the layer it lies on.</summary>
+        int Type { get; }
+        /// <summary>First point of the geometry's outline (GeoPoints.Of).</summary>
+        netDxf.Vector3 StartPoint { get; }
+        /// <summary>Last point of the geometry's outline.</summary>
+        netDxf.Vector3 EndPoint { get; }
+        /// <summary>Outline point with the smallest X (the lowest of those on a tie).</summary>
+        netDxf.Vector3 LeftMost { get; }
+        /// <summary>Outline point with the largest X (the lowest of those on a tie).</summary>
+        netDxf.Vector3 RightMost { get; }
         #endregion
+    }
+
+    /// <summary>
+    /// The outline points of any map geometry, in drawing order: polylines by their vertices, arcs, circles and
+    /// ellipses as chords (one per 5 degrees), rectangles as a closed loop, points by their position.
+    /// </summary>
+    /// <summary>
+    /// 几何常量
+    /// </summary>
+    public static class CGeoVar
+    {
+        /// <summary>最大输入坐标值: coordinates beyond it are taken as broken input</summary>
+        public const double MaxInputCoorValue = 1.0E6;
+    }
+
+    public static class GeoPoints
+    {
+        public static System.Collections.Generic.List<netDxf.Vector3> Of(IGeometry geo)
+        {
+            var pts = new System.Collections.Generic.List<netDxf.Vector3>();
+            if (geo is netMap.CPolyline pl)
+                pts.AddRange(pl.Points);
+            else if (geo is netMap.CLwPolyLine lw)
+            {
+                if (lw.Points != null && lw.Points.Count > 0)
+                    pts.AddRange(lw.Points);
+                else
+                    foreach (var v in lw.LwVertex)
+                        pts.Add(new netDxf.Vector3(v.Position.X, v.Position.Y, lw.Elevation));
+                if (lw.IsClosed && pts.Count > 1 && !pts[0].Equals(pts[pts.Count - 1]))
+                    pts.Add(pts[0]);
+            }
+            else if (geo is netMap.CArc arc)
+            {
+                double end = arc.EndAngle;
+                while (end <= arc.StartAngle)
+                    end += 360;
+                AddArc(pts, arc.Center, arc.Radius, arc.Radius, 0, arc.StartAngle, end);
+            }
+            else if (geo is netMap.CCircle c)
+                AddArc(pts, c.Center, c.Radius, c.Radius, 0, 0, 360);
+            else if (geo is netMap.CEllipse e)
+            {
+                double start = e.IsFullEllips ? 0 : e.StartAngle, end = e.IsFullEllips ? 360 : e.EndAngle;
+                while (end <= start)
+                    end += 360;
+                AddArc(pts, e.Center, e.MajorAxis / 2, e.MinorAxis / 2, e.Rotation, start, end);
+            }
+            else if (geo is CRectangle r)
+                pts.AddRange(new[] { r.LowLeft, r.LowRight, r.UpRight, r.UpLeft, r.LowLeft });
+            else if (geo is netMap.CPoint p)
+                pts.Add(p.Position);
+            else if (geo is netMap.CAnnonation a)
+                pts.Add(a.Position);
+            else if (geo != null)
+            {
+                var ext = geo.Extent;
+                if (ext != null)
+                    pts.AddRange(new[] { ext.LowLeft, ext.LowRight, ext.UpRight, ext.UpLeft, ext.LowLeft });
+            }
+            return pts;
+        }
+
+        private static void AddArc(System.Collections.Generic.List<netDxf.Vector3> pts, netDxf.Vector3 center, double rx, double ry, double rotation, double startDeg, double endDeg)
+        {
+            int n = System.Math.Max(1, (int)System.Math.Ceiling((endDeg - startDeg) / 5.0));
+            double rot = rotation * System.Math.PI / 180;
+            for (int i = 0; i <= n; i++)
+            {
+                double t = (startDeg + (endDeg - startDeg) * i / n) * System.Math.PI / 180;
+                double x = rx * System.Math.Cos(t), y = ry * System.Math.Sin(t);
+                pts.Add(new netDxf.Vector3(center.X + x * System.Math.Cos(rot) - y * System.Math.Sin(rot),
+                    center.Y + x * System.Math.Sin(rot) + y * System.Math.Cos(rot), center.Z));
+            }
+        }
+
+        public static netDxf.Vector3 Start(IGeometry geo)
+        {
+            var pts = Of(geo);
+            return pts.Count == 0 ? netDxf.Vector3.NaN : pts[0];
+        }
+
+        public static netDxf.Vector3 End(IGeometry geo)
+        {
+            var pts = Of(geo);
+            return pts.Count == 0 ? netDxf.Vector3.NaN : pts[pts.Count - 1];
+        }
+
+        public static netDxf.Vector3 Extreme(IGeometry geo, bool right)
+        {
+            var pts = Of(geo);
+            if (pts.Count == 0)
+                return netDxf.Vector3.NaN;
+            var best = pts[0];
+            foreach (var p in pts)
+                if ((right ? p.X > best.X : p.X < best.X) || (p.X == best.X && p.Y < best.Y))
+                    best = p;
+            return best;
+        }
     }
 
     /// <summary>

@@ -27,7 +27,88 @@ namespace NcConfig
 
         ToolMagazineViewModel(string name) : base(name)
         {
+            OnLoadData();
         }
+
+        #region 气缸刀库 (Pmts\ToolCylinders.pmtx: CylType, Count; the tool magazine page's radios and cylCount, 083)
+        public const string CylindersMod = "ToolCylinders";
+
+        int cylType;
+        /// <summary>The frequency mode (CylType): 0 single frequency, 1 multi-frequency, 2 four cylinders double frequency.</summary>
+        public int CylType
+        {
+            get { return cylType; }
+            set
+            {
+                if (value == cylType) return;
+                cylType = value;
+                IsModified = true;
+                RaisePropertyChanged("CylType");
+                RaisePropertyChanged("IsSingleFrequency");
+                RaisePropertyChanged("IsMultiFrequency");
+                RaisePropertyChanged("IsFourCylinderDoubleFrequency");
+            }
+        }
+
+        // The radios of the page: only checking one switches the mode.
+        public bool IsSingleFrequency
+        {
+            get { return CylType == 0; }
+            set { if (value) CylType = 0; }
+        }
+
+        public bool IsMultiFrequency
+        {
+            get { return CylType == 1; }
+            set { if (value) CylType = 1; }
+        }
+
+        public bool IsFourCylinderDoubleFrequency
+        {
+            get { return CylType == 2; }
+            set { if (value) CylType = 2; }
+        }
+
+        int cylCount;
+        /// <summary>The cylinder count (Count).</summary>
+        public int CylCount
+        {
+            get { return cylCount; }
+            set
+            {
+                if (value == cylCount) return;
+                cylCount = value;
+                IsModified = true;
+                RaisePropertyChanged("CylCount");
+            }
+        }
+
+        /// <summary>Reads CylType and Count (Active, else OEM, else Default Pmts); a value that can't be read stays as it was.</summary>
+        public override void OnLoadData()
+        {
+            double value = 0;
+            if (MachineComponentsViewModel.Instance.ReadParam(CylindersMod, "CylType", ref value))
+                cylType = (int)value;
+            if (MachineComponentsViewModel.Instance.ReadParam(CylindersMod, "Count", ref value))
+                cylCount = (int)value;
+            RaisePropertyChanged("CylType");
+            RaisePropertyChanged("CylCount");
+            IsModified = false;
+        }
+
+        /// <summary>Merges the ports (BasicAddin.Save) and, when changed, writes CylType and Count to the active Pmts.</summary>
+        public override bool Save()
+        {
+            var result = base.Save();
+            if (IsModified)
+            {
+                MachineComponentsViewModel.Instance.WriteParam(CylindersMod, "CylType", (double)CylType);
+                MachineComponentsViewModel.Instance.WriteParam(CylindersMod, "Count", (double)CylCount);
+            }
+            IsModified = false;
+            return result;
+        }
+        #endregion
 
         protected override string AssemblyLocation
         {

@@ -1102,4 +1102,52 @@ namespace netCore
 			return true;
 		}
 	}
+
+	/// <summary>
+	/// 平面几何: point-in-rectangle and the minimum-area bounding rectangle of a point set.
+	/// </summary>
+	public class MathBase
+	{
+		public static readonly MathBase Instance = new MathBase();
+
+		/// <summary>
+		/// (x, y) lies inside or on the rectangle given by its left, bottom, right and top.
+		/// </summary>
+		public static bool PointInRectangle(double x, double y, double left, double bottom, double right, double top)
+		{
+			return x >= Math.Min(left, right) && x <= Math.Max(left, right) && y >= Math.Min(bottom, top) && y <= Math.Max(bottom, top);
+		}
+
+		/// <summary>
+		/// The smallest-area rectangle around the points ({x, y} pairs), turned in steps of stepAngle degrees
+		/// over a quarter turn.
+		/// </summary>
+		public CRectangle MinimumBoundingBox(double[][] points, double stepAngle)
+		{
+			if (points == null || points.Length == 0)
+				return null;
+			double bestArea = double.MaxValue, bestAngle = 0, bMinX = 0, bMaxX = 0, bMinY = 0, bMaxY = 0;
+			if (stepAngle <= 0)
+				stepAngle = 1;
+			for (double a = 0; a < 90; a += stepAngle)
+			{
+				double r = a * Math.PI / 180, c = Math.Cos(r), s = Math.Sin(r);
+				double minX = double.MaxValue, maxX = double.MinValue, minY = double.MaxValue, maxY = double.MinValue;
+				foreach (var p in points)
+				{
+					double x = p[0] * c + p[1] * s, y = -p[0] * s + p[1] * c;
+					minX = Math.Min(minX, x); maxX = Math.Max(maxX, x);
+					minY = Math.Min(minY, y); maxY = Math.Max(maxY, y);
+				}
+				double area = (maxX - minX) * (maxY - minY);
+				if (area < bestArea - 1e-9)
+				{
+					bestArea = area; bestAngle = r; bMinX = minX; bMaxX = maxX; bMinY = minY; bMaxY = maxY;
+				}
+			}
+			double cb = Math.Cos(bestAngle), sb = Math.Sin(bestAngle);
+			Func<double, double, Vector3> back = (x, y) => new Vector3(x * cb - y * sb, x * sb + y * cb, 0);
+			return new CRectangle(back(bMinX, bMaxY), back(bMaxX, bMaxY), back(bMinX, bMinY), back(bMaxX, bMinY));
+		}
+	}
 }

@@ -585,45 +585,44 @@ namespace netHole
                         // The hole is reflected about the reference coordinate: new = 2*ref - old.
                         // For example, with ref 100, a hole at 30 moves to 170.
                         hole.CenterPoint.X = refPtV.X * 2 - hole.CenterPoint.X;
-                        // Under the X mirror the Y face pair swaps, in line with the naming in
-                        // GetRotateAxis, where the X axis pairs with the Y flags. Faces of the
-                        // other pairs are kept.
-                        if (hole.OperatePlane == OperatePlaneFlags.YNEG)
-                        {
-                            hole.OperatePlane = OperatePlaneFlags.YPOS;
-                        }
-                        else if (hole.OperatePlane == OperatePlaneFlags.YPOS)
-                        {
-                            hole.OperatePlane = OperatePlaneFlags.YNEG;
-                        }
-                        if (hole.AnchorFace == OperatePlaneFlags.YNEG)
-                        {
-                            hole.AnchorFace = OperatePlaneFlags.YPOS;
-                        }
-                        else if (hole.AnchorFace == OperatePlaneFlags.YPOS)
-                        {
-                            hole.AnchorFace = OperatePlaneFlags.YNEG;
-                        }
-                        break;
-                    case MirrorPlane.YMirror:
-                        // Under the Y mirror the Y coordinate is reflected, and the X face pair
-                        // swaps for both the working face and the anchor face.
-                        hole.CenterPoint.Y = refPtV.Y * 2 - hole.CenterPoint.Y;
-                        if (hole.OperatePlane == OperatePlaneFlags.XPOS)
-                        {
-                            hole.OperatePlane = OperatePlaneFlags.XNEG;
-                        }
-                        else if (hole.OperatePlane == OperatePlaneFlags.XNEG)
+                        // Under the X mirror the X face pair swaps (a hole drilled into the left
+                        // edge now enters from the right). Faces of the other pairs are kept.
+                        if (hole.OperatePlane == OperatePlaneFlags.XNEG)
                         {
                             hole.OperatePlane = OperatePlaneFlags.XPOS;
                         }
-                        if (hole.AnchorFace == OperatePlaneFlags.XPOS)
+                        else if (hole.OperatePlane == OperatePlaneFlags.XPOS)
+                        {
+                            hole.OperatePlane = OperatePlaneFlags.XNEG;
+                        }
+                        if (hole.AnchorFace == OperatePlaneFlags.XNEG)
+                        {
+                            hole.AnchorFace = OperatePlaneFlags.XPOS;
+                        }
+                        else if (hole.AnchorFace == OperatePlaneFlags.XPOS)
                         {
                             hole.AnchorFace = OperatePlaneFlags.XNEG;
                         }
-                        else if (hole.AnchorFace == OperatePlaneFlags.XNEG)
+                        break;
+                    case MirrorPlane.YMirror:
+                        // Under the Y mirror the Y coordinate is reflected, and the Y face pair
+                        // swaps for both the working face and the anchor face.
+                        hole.CenterPoint.Y = refPtV.Y * 2 - hole.CenterPoint.Y;
+                        if (hole.OperatePlane == OperatePlaneFlags.YPOS)
                         {
-                            hole.AnchorFace = OperatePlaneFlags.XPOS;
+                            hole.OperatePlane = OperatePlaneFlags.YNEG;
+                        }
+                        else if (hole.OperatePlane == OperatePlaneFlags.YNEG)
+                        {
+                            hole.OperatePlane = OperatePlaneFlags.YPOS;
+                        }
+                        if (hole.AnchorFace == OperatePlaneFlags.YPOS)
+                        {
+                            hole.AnchorFace = OperatePlaneFlags.YNEG;
+                        }
+                        else if (hole.AnchorFace == OperatePlaneFlags.YNEG)
+                        {
+                            hole.AnchorFace = OperatePlaneFlags.YPOS;
                         }
                         break;
                     case MirrorPlane.ZMirror:

@@ -12,6 +12,14 @@ namespace netMap
     [Serializable]
     public class CArc : IGeometry
 	{
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
 		public Vector3 Center = Vector3.NaN;
 		public double Radius { get; set; }
 		public double StartAngle { get; set; }

@@ -57,6 +57,19 @@ namespace netMap
         {
 
         }
+
+        /// <summary>A line drawn in the given colour.</summary>
+        public CCutterCompensationLine(Color color)
+        {
+            this.lineColor = color;
+        }
+
+        /// <summary>The path as a DXF polyline (the older callers' name for Points).</summary>
+        public netDxf.Entities.Polyline Geo
+        {
+            get { return new netDxf.Entities.Polyline(this.points); }
+            set { this.points = value == null ? new List<Vector3>() : value.Vertexes.ConvertAll(v => v.Position); }
+        }
     }
 
 }

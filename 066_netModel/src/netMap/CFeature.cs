@@ -48,6 +48,12 @@ namespace netMap
         /// <summary>0 ordinary; 1 and 2 mark auxiliary features (lead lines, cut-off lines).</summary>
         public int FeatureFlag { get; set; }
 
+        /// <summary>The feature's number (its shape's GenID; 0 without a shape).</summary>
+        public int ID
+        {
+            get { return Shape == null ? 0 : Shape.GenID; }
+        }
+
         public double? Material { get; set; } = 0;
 
         public double? FillType { get; set; } = 0;

@@ -15,6 +15,14 @@ namespace netMap
     [Serializable]
 	public class CLamelloGeo : IGeometry
     {
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
         private Vector3 center=Vector3.Zero;
         public Vector3 Center
         {

@@ -16,6 +16,14 @@ namespace netMap
     [Serializable]
     public class CLwPolyLine : IGeometry
     {
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
         //顶点
         public List<Vector3> Points;
         public List<Vector3> GeoTrackerExtentPoints;

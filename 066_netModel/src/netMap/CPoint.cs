@@ -11,6 +11,14 @@ namespace netMap
     [Serializable]
     public class CPoint : IGeometry
     {
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
         public Vector3 Position = Vector3.NaN;
         //点样式
         //0 圆形 1方形 2 x字形 3 叉形 4 短线  5圆圈 6圆叉 7 方框 8 方框叉 9 方框点 10三角形 11 倒三角形 12 钻石形

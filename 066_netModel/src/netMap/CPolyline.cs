@@ -13,6 +13,14 @@ namespace netMap
     [Serializable]
     public class CPolyline : IGeometry
     {
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
         /// <summary>
         /// Each instance gets a new 32-character hex id without dashes, so copies made by
         /// construction never share an id.
@@ -34,6 +42,23 @@ namespace netMap
         public bool BindParentCamObj { get; set; }
         public int LayerIndex { get; set; }
         public List<Vector3> Points = new List<Vector3>();
+
+        public CPolyline()
+        {
+        }
+
+        /// <summary>A polyline through the vertices of a DXF polyline.</summary>
+        public CPolyline(netDxf.Entities.Polyline geo)
+        {
+            Geo = geo;
+        }
+
+        /// <summary>The outline as a DXF polyline (the older callers' name for Points).</summary>
+        public netDxf.Entities.Polyline Geo
+        {
+            get { return new netDxf.Entities.Polyline(this.Points); }
+            set { this.Points = value == null ? new List<Vector3>() : value.Vertexes.ConvertAll(v => v.Position); }
+        }
         /// <summary>
         /// Converts to float for System.Drawing, so coordinates lose precision beyond about seven
         /// significant digits; Z is dropped.

@@ -10,10 +10,28 @@ namespace netMapModel
     [Serializable]
     public class CRectangle : IGeometry
     {
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
         public Vector3 LowLeft;
         public Vector3 LowRight;
         public Vector3 UpLeft;
         public Vector3 UpRight;
+
+        // -- names the netMap callers use for the bounds and corners --
+        public double Left => System.Math.Min(System.Math.Min(LowLeft.X, UpLeft.X), System.Math.Min(LowRight.X, UpRight.X));
+        public double Right => System.Math.Max(System.Math.Max(LowLeft.X, UpLeft.X), System.Math.Max(LowRight.X, UpRight.X));
+        public double Bottom => System.Math.Min(System.Math.Min(LowLeft.Y, UpLeft.Y), System.Math.Min(LowRight.Y, UpRight.Y));
+        public double Top => System.Math.Max(System.Math.Max(LowLeft.Y, UpLeft.Y), System.Math.Max(LowRight.Y, UpRight.Y));
+        public Vector3 TopLeft => UpLeft;
+        public Vector3 TopRight => UpRight;
+        public Vector3 BottomLeft => LowLeft;
+        public Vector3 BottomRight => LowRight;
 
         public CRectangle()
         {

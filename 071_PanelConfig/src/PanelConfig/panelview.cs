@@ -2,7 +2,6 @@ using ICSharpCode.SharpDevelop.Workbench;
 using Machine;
 using System.Windows;
 using System.Windows.Controls;
-using ICSharpCode.SharpDevelop.Project;
 using ICSharpCode.Core;
 using NcConfig;
 using NcConfig.Controls;

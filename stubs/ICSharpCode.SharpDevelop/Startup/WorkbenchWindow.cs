@@ -133,7 +133,10 @@ namespace ICSharpCode.SharpDevelop.Startup
             {
                 var view = workbench.ActiveViewContent;
                 var withoutFile = view as AbstractViewContentWithoutFile;
-                if (withoutFile != null)
+                var customized = view as ICustomizedCommands;
+                if (customized != null)
+                    customized.SaveCommand();
+                else if (withoutFile != null)
                     withoutFile.Save();
                 else if (view != null)
                     foreach (var file in view.Files)

@@ -32,6 +32,13 @@ namespace netDxf.Entities
             IsClosed = isClosed;
         }
 
+        /// <summary>An open polyline through the given points.</summary>
+        public Polyline(IEnumerable<Vector3> vertexes) : this(new List<PolylineVertex>(), false)
+        {
+            foreach (var v in vertexes)
+                Vertexes.Add(new PolylineVertex(v));
+        }
+
         public List<PolylineVertex> Vertexes { get; }
         public bool IsClosed { get; set; }
     }

@@ -2,7 +2,6 @@ namespace NcConfig.ViewModel
 {
     using NcConfig.Controls;
     using NcConfig.Controls.Wizard;
-    using NcConfig.FactoryFile;
     using NcConfig.Model;
     using System;
     using System.IO;

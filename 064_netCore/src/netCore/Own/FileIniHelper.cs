@@ -13,6 +13,26 @@ namespace netCore
             return !string.IsNullOrEmpty(filePath) && File.Exists(filePath);
         }
 
+        public static bool IsExistDirectory(string directoryPath)
+        {
+            return !string.IsNullOrEmpty(directoryPath) && Directory.Exists(directoryPath);
+        }
+
+        /// <summary>The file name of a path without its folder and extension.</summary>
+        public static string GetFileNameNoExtension(string filePath)
+        {
+            return Path.GetFileNameWithoutExtension(filePath);
+        }
+
+        /// <summary>Creates the file (and its folder) when it does not exist; an existing file is left as it is.</summary>
+        public static void CreateFile(string filePath)
+        {
+            if (string.IsNullOrEmpty(filePath) || File.Exists(filePath))
+                return;
+            CreateDirectory(Path.GetDirectoryName(filePath));
+            File.Create(filePath).Dispose();
+        }
+
         public static void CreateDirectory(string dir)
         {
             if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))

@@ -51,8 +51,8 @@ namespace netCore.RTCP
             Double[] BoxLimtDown = limitInfos.Item2;
             Boolean[] NotSoftLimt = limitInfos.Item3;
             bool AdjustScopeXY = true;
-            // swivelRtcp is assigned before Initialize; if Initialize fails the instance stays
-            // set, so later calls skip creation and still use it.
+            // swivelRtcp is assigned before Initialize; if Initialize fails it is dropped again,
+            // so a later call can set it up anew.
             swivelRtcp = new RtcpNet(RtcpStructureType.TwoAxis);
             if (null == swivelRtcp)
             {
@@ -61,7 +61,10 @@ namespace netCore.RTCP
             }
 
             if (!swivelRtcp.Initialize(swivelCutterHeadStrc, BoxLimtDown, BoxLimtUp, NotSoftLimt, AdjustScopeXY))
+            {
                 Log.Warning("Initialize Swivel Rtcp Error", null);
+                swivelRtcp = null;
+            }
         }
 
         //根枪号更改RTCP的位置。

@@ -94,6 +94,30 @@ namespace NcConfig.ConfigHelper.Toc
                 usedGPathList.Add(gPath);
         }
 
+        /// <summary>
+        /// Brings the open Toc editors in line with the files on disk (after a file was saved under another
+        /// name or removed): a view whose file is gone is closed, a view without unsaved changes reads its file again.
+        /// </summary>
+        public void CheckViewContent()
+        {
+            foreach (var view in SD.Workbench.ViewContentCollection.ToArray())
+            {
+                if (view.Files.Count == 0)
+                    continue;
+                if (view.Files.Any(f => !File.Exists(f.FileName)))
+                {
+                    if (view.WorkbenchWindow != null)
+                        view.WorkbenchWindow.CloseWindow(true);
+                    continue;
+                }
+                if (!view.IsDirty)
+                {
+                    foreach (var file in view.Files)
+                        file.LoadViews();
+                }
+            }
+        }
+
         /// <summary>Reads Tocs.lua again (after a Toc was added, removed or copied) and tells the listeners.</summary>
         public void RefreshTocsLuaFile()
         {

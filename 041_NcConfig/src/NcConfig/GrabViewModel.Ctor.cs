@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Machine;
+
+namespace NcConfig
+{
+    public partial class GrabViewModel
+    {
+        /// <summary>
+        /// The gripper component ("Grab" Toc). Its Grab.nccfg holds the shared ports directly under IO and each area's
+        /// own ports in IO/NormalGrab and IO/DoubleAreaGrab, the names PanelButton.xml uses for the panel buttons of the
+        /// two modes. The gripper count starts at GrabDefaultCount until Pmts\Grab.pmtx GrabCount is read.
+        /// </summary>
+        private GrabViewModel(string name) : base(name)
+        {
+            basicIO = "IO";
+            normalGrabIO = "NormalGrab";
+            doubleGrabIO = "DoubleAreaGrab";
+            GrabPortList = new Dictionary<string, ObservableCollection<MappingPort>>();
+            DicAllCommands = new Dictionary<string, Command>();
+            NormalGrabPortMappings = new List<MappingPort>();
+            DoubleAreaGrabPortMappings = new List<MappingPort>();
+            grabCount = GrabDefaultCount;
+            OnLoadData();
+        }
+    }
+}
