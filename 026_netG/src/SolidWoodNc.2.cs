@@ -14,7 +14,7 @@ namespace netG
     /// <summary>
     /// NC文件生成器
     /// </summary>
-    public class SolidWoodNc
+    public partial class SolidWoodNc
     {
         /// <summary>
         /// 生成抛光nc

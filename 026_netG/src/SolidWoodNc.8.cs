@@ -15,7 +15,7 @@ namespace netG
     /// <summary>
     /// 线段生成类
     /// </summary>
-    public class SolidWoodNc
+    public partial class SolidWoodNc
     {
 
         #region Polyline开槽代码生成（输入实际物理坐标点生成） 

@@ -12,7 +12,7 @@ using Obledex.Phoenix.Localization;
 
 namespace netG
 {
-    public class SolidWoodNc
+    public partial class SolidWoodNc
     {
         /// <summary>
         /// 根据连接后前后顺次连接线段列表生成NC代码文件
@@ -200,7 +200,8 @@ namespace netG
             sb.AppendLine($"N{order++} M30");
             // The result and message come from the file writer. Nothing is written when an earlier
             // check fails.
-            bSuccess = NcFileHelper.WriteNcFile(ncPath, sb, out msg);
+            msg = string.Empty;
+            bSuccess = NcFileHelper.WriteNcFile(ncPath, sb, ref msg);
             return bSuccess;
         }
     }

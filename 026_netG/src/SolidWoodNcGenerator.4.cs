@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using netMap;
 using netDxf;
 using netModel;
 using netDxf.Entities;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Localization;
-using netCore.Controls;
 using NceCrcHelper;
 using netCore;
 using netMap.SolidWood;

@@ -1,5 +1,4 @@
 using netDxf;
-using netG.Static;
 using netMap;
 using System;
 using System.Collections.Generic;

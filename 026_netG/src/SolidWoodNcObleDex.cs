@@ -1,6 +1,5 @@
 using netDxf.Entities;
 using netModel;
-using netModel.Objects;
 using System;
 using System.Collections.Generic;
 using Obledex.Phoenix.Framework;

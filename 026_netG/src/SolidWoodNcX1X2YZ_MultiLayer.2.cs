@@ -10,7 +10,7 @@ using Obledex.Phoenix.Log;
 
 namespace netG
 {
-    public class SolidWoodNcX1X2YZ_MultiLayer : SolidWoodNcGenerator
+    public partial class SolidWoodNcX1X2YZ_MultiLayer : SolidWoodNcGenerator
     {
         protected override void Initialization(IxneNia map)
         {

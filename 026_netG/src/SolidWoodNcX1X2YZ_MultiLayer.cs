@@ -7,7 +7,7 @@ namespace netG
     /// <summary>
     /// Adds no members; all generation behaviour comes from SolidWoodNcGenerator.
     /// </summary>
-    public class SolidWoodNcX1X2YZ_MultiLayer : SolidWoodNcGenerator
+    public partial class SolidWoodNcX1X2YZ_MultiLayer : SolidWoodNcGenerator
     {
 
         /// <summary>

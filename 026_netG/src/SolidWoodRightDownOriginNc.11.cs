@@ -7,7 +7,7 @@ namespace netG
     /// Static helper that appends numbered NC lines for one Y move and keeps a running line number
     /// and Y position through its ref arguments.
     /// </summary>
-    public class SolidWoodRightDownOriginNc
+    public partial class SolidWoodRightDownOriginNc
     {
         #region 将Y值(相对坐标系)转化为NC代码Y值(绝对坐标系)
         /// <summary>

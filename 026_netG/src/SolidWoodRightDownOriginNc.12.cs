@@ -9,10 +9,8 @@ namespace netG
     /// Emits numbered G-code lines for straight XY moves. Y is written only at or below the active
     /// upper limit; above it, only the second axis (if named) carries the Y value.
     /// </summary>
-    public class SolidWoodRightDownOriginNc
+    public partial class SolidWoodRightDownOriginNc
     {
-        public string AxisNameX;
-        public string AxisNameV;
 
         /// <summary>
         /// 在xy上的直线插补，当跨越活动上限线时，处理方式。

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using netCore;
 using System.Security.Cryptography;
-using netModel.Singleton;
-using netModel.SysCfg.Ent;
 using NceCrcHelper;
 using netDxf.Entities;
 using netModel;

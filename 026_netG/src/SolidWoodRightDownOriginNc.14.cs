@@ -1,20 +1,12 @@
 using System.Collections.Generic;
 using System.Text;
-using netMap.Entity;
 using netDxf;
 using netDxf.Entities;
 using NceCrcHelper;
-using netCore.IO;
-using netG.NcPostO;
-using netG.NcAndCuttingPathGenerator;
-using netG.CustomCode;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Log;
 using netModel.Model;
-using netG.AcrylicNc;
-using netG.MDFNc;
 using netDxf.Tables;
-using netCore.Extension;
 using Obledex.Phoenix.Localization;
 
 namespace netG

@@ -3,14 +3,7 @@ using System.Text;
 using netDxf.Entities;
 using netDxf;
 using netModel.Model;
-using Obledex.Dto;
-using netModel.Model.MachiningData;
 using netDxf.Tables;
-using System.Windows.Shapes;
-using Path = System.Windows.Shapes.Path;
-using ObledexMath;
-using System.Windows.Forms;
-using iCADGL;
 namespace netG
 {
     /// <summary>

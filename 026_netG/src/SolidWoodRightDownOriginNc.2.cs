@@ -7,10 +7,6 @@ using netDxf.Header;
 using netDxf.Tables;
 using netDxf.Entities;
 using netMap;
-using Phoenix.Framework;
-using Phoenix.Localization.Language;
-using netCore.Log;
-using netMap.Common;
 
 namespace netG
 {

@@ -177,7 +177,7 @@ namespace netG
                         }
                         else
                         {
-                            this.EndFlatFromPlateRight(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
+                            EndFlatFromPlateRight(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
                         }
                     }
                     else if (i == downLines.Count - 1 && processParams["IsEnableEndFlat"] && upLines.Count != downLines.Count)
@@ -186,7 +186,7 @@ namespace netG
                         dMaxX = upLine.Max(v => v.Y);
                         if (processParams["LeftCutDirection"])
                         {
-                            this.EndFlatFromPlateRight(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
+                            EndFlatFromPlateRight(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
                         }
                         else
                         {
@@ -213,7 +213,7 @@ namespace netG
                         // PushAction advances dU and dStart, and every later move and path in this
                         // method subtracts dStart. Later passes therefore depend on the pushes
                         // made before them.
-                        this.PushAction(processParams["IsUseU"], dMaxX, dOffsetY, ref dU, ref dStart, ref stringBuilder, ref iNo);
+                        PushAction(processParams["IsUseU"], dMaxX, dOffsetY, ref dU, ref dStart, ref stringBuilder, ref iNo);
                     }
                 }
                 else

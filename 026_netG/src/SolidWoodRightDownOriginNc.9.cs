@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using netCore;
-using netCore.Extensions;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Header;

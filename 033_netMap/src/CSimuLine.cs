@@ -10,6 +10,14 @@ namespace netMap
 	/// </summary>
 	public class CSimuLine : IGeometry
 	{
+        // -- IGeometry names the older netMap code reads (see GeoPoints) --
+        int netMapModel.IGeometry.ID => GenID;
+        int netMapModel.IGeometry.Type => LayerIndex;
+        netDxf.Vector3 netMapModel.IGeometry.StartPoint => netMapModel.GeoPoints.Start(this);
+        netDxf.Vector3 netMapModel.IGeometry.EndPoint => netMapModel.GeoPoints.End(this);
+        netDxf.Vector3 netMapModel.IGeometry.LeftMost => netMapModel.GeoPoints.Extreme(this, false);
+        netDxf.Vector3 netMapModel.IGeometry.RightMost => netMapModel.GeoPoints.Extreme(this, true);
+
 		/// <summary>
 		/// Vector3 is a struct, so reading these public fields gives a copy, and changing that copy
 		/// leaves the segment unchanged.

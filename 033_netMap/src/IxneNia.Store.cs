@@ -22,6 +22,8 @@ namespace netMap
             selectedFeatures = new LinkedList<CFeature>();
             ProcessParams = new Dictionary<string, dynamic>();
             SolidWoodParam = new Dictionary<string, object>();
+            SolidWoodList = new List<CSolidWoodPanel>();
+            SolidWoodBoundingBox = new List<CRectangle>();
         }
 
         /// <summary>
@@ -46,6 +48,7 @@ namespace netMap
         public LinkedList<CFeature> SelectedFeatures
         {
             get { return selectedFeatures; }
+            set { selectedFeatures = value ?? new LinkedList<CFeature>(); }
         }
 
         /// <summary>
@@ -163,5 +166,91 @@ namespace netMap
             foreach (var kv in newParams)
                 ProcessParams[kv.Key] = kv.Value;
         }
-    }
+    
+        /// <summary>
+        /// 实木板 (insertion point and far corner of each panel)
+        /// </summary>
+        public List<CSolidWoodPanel> SolidWoodList { get; private set; }
+
+        /// <summary>
+        /// 实木板外框, in step with SolidWoodList (CalculateBoundingBox fills it)
+        /// </summary>
+        public List<CRectangle> SolidWoodBoundingBox { get; private set; }
+
+        /// <summary>
+        /// 地图范围 (CalculateBoundingBox fills it; null while the map is empty)
+        /// </summary>
+        public CRectangle MapBoundingBox { get; private set; }
+
+        /// <summary>
+        /// 按编号取要素, in the order of the numbers given
+        /// </summary>
+        public LinkedList<CFeature> getFeatureByID(params int[] ids)
+        {
+            var list = new LinkedList<CFeature>();
+            foreach (var id in ids)
+            {
+                var f = features.FirstOrDefault(p => p.ID == id);
+                if (f != null)
+                    list.AddLast(f);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 图层上的要素; FeatureLayer.PERSON (-1) gives every feature
+        /// </summary>
+        public IEnumerable<CFeature> getFeatureByLayer(int layerIndex)
+        {
+            return layerIndex < 0 ? features.Where(f => f.Shape != null) : GetLayerValueFeatures(layerIndex);
+        }
+
+        /// <summary>
+        /// 读入实木路径文件: records of feature type (the layer), in/out flag, point count, then that many "X Y Z"
+        /// lines; each record becomes a polyline feature on that layer.
+        /// </summary>
+        public void LoadSolidWoodFile(string path)
+        {
+            var lines = System.IO.File.ReadAllLines(path).Where(l => !string.IsNullOrWhiteSpace(l)).ToList();
+            int i = 0;
+            int genId = features.Count == 0 ? 0 : features.Max(f => f.ID) + 1;
+            while (i + 2 < lines.Count)
+            {
+                int layer = int.Parse(lines[i].Trim());
+                int count = int.Parse(lines[i + 2].Trim());
+                var pl = new CPolyline { LayerIndex = layer, GenID = genId++ };
+                for (int k = 0; k < count; k++)
+                {
+                    var xyz = lines[i + 3 + k].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                    pl.Points.Add(new netDxf.Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0));
+                }
+                AddFeature(new CFeature { Shape = pl });
+                i += 3 + count;
+            }
+        }
+
+        /// <summary>
+        /// 计算地图范围与各实木板外框
+        /// </summary>
+        public void CalculateBoundingBox()
+        {
+            var pts = features.Where(f => f.Shape != null).SelectMany(f => GeoPoints.Of(f.Shape)).Where(p => !double.IsNaN(p.X)).ToList();
+            MapBoundingBox = pts.Count == 0 ? null : new CRectangle(pts.Max(p => p.X), pts.Min(p => p.X), pts.Max(p => p.Y), pts.Min(p => p.Y));
+            SolidWoodBoundingBox.Clear();
+            foreach (var panel in SolidWoodList)
+            {
+                var far = panel.InsPt + panel.EndPt;
+                SolidWoodBoundingBox.Add(new CRectangle(Math.Max(panel.InsPt.X, far.X), Math.Min(panel.InsPt.X, far.X), Math.Max(panel.InsPt.Y, far.Y), Math.Min(panel.InsPt.Y, far.Y)));
+            }
+        }
+
+        /// <summary>
+        /// 全图显示
+        /// </summary>
+        public void ViewAll()
+        {
+            Zoom2Fullext();
+        }
+}
 }

@@ -34,5 +34,16 @@ namespace netMap
         /// 贯穿段: 既切入又切出
         /// </summary>
         Through = 3,
+
+        // -- the names the NC writers (netG) use for the same flags --
+        /// <summary>切入段: cutter compensation switches on here</summary>
+        InOff = WorkIn,
+        /// <summary>切出段: cutter compensation switches off here</summary>
+        OutOff = WorkOut,
+        toIn = WorkIn,
+        toOut = WorkOut,
+        notSet = None,
+        NoWorkInOut = None,
+        NullValue = None,
     }
 }

@@ -82,6 +82,8 @@ namespace UISource
 	}
 }
 
+// 072_UISource holds the built LuaInputMain_300; this older copy stays out of the build.
+#if PHOENIXWOOD_038_LUAINPUTMAIN_300
 namespace UISource
 {
 	public sealed class LuaInputMain_300 : InputWindowBase, IComponentConnector
@@ -127,6 +129,8 @@ namespace UISource
 		}
 	}
 }
+
+#endif
 
 namespace UISource
 {

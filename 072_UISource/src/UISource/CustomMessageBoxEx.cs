@@ -4,7 +4,7 @@ using System.Linq;
 using System.Timers;
 using System.Windows;
 using System.Windows.Input;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 
 namespace UISource
 {

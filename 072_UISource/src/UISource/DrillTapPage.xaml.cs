@@ -1,4 +1,6 @@
 using ControllerApp;
+using Auto = Obledex.Phoenix.MotionControl.Channel.Motions.Auto;
+using DrillTap = Obledex.Phoenix.MotionControl.Channel.DrillTap;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
@@ -19,7 +21,6 @@ using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Wood.UI.Controls;
-using NLua;
 using Spindle=Obledex.Phoenix.MotionControl.Core.Spindle;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Channel.Motions;

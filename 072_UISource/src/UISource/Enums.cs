@@ -19,6 +19,8 @@ namespace UISource
     {
         Smooth = 0,
         Linear = 1,
+        /// <summary>The curve fit (the dialog's name for Smooth).</summary>
+        Curve = Smooth,
     }
 
     public enum KeyBoardType
@@ -63,5 +65,7 @@ namespace UISource
     {
         Unworn = 0,
         Wear = 1,
+        /// <summary>Not worn (the tool model's name for Unworn).</summary>
+        Normal = Unworn,
     }
 }

@@ -3,10 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using DataStruct;
-using HLCiNet;
 using UtilityLib;
-using DataStruct.Stainless.RoundPipe.Common;
 using Obledex.Phoenix.Localization;
 
 namespace UISource

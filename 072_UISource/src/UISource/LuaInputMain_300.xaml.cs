@@ -4,8 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Obledex.Phoenix.Wood.UI.Controls;
+using InputWindowBase = Obledex.Phoenix.Wood.UI.Controls.InputWindowBase;
+using InputDataContext = Obledex.Phoenix.Wood.UI.Controls.InputDataContext;
+using IInputPanel = Obledex.Phoenix.Wood.UI.Controls.IInputPanel;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.Wood.Services;
 using System.Windows.Interop;
 using Obledex.Phoenix.Localization;
 using System.Windows.Shapes;
@@ -13,9 +15,7 @@ using Obledex.Phoenix.UI.Controls;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.UI.Controls.BusServo;
 using System.Windows.Media.Effects;
-using Obledex.Phoenix.Plc.Services;
 using Obledex.Phoenix.Log;
-using Obledex.Phoenix.Wood.UI.Controls.Input;
 
 namespace UISource
 {

@@ -5,11 +5,8 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using Obledex.Phoenix.Wood.UI.Controls;
-using Obledex.Phoenix.UI.Controls.UserControls;
-using Obledex.Phoenix.Plc.Services;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.Utility;
 
 namespace UISource
 {

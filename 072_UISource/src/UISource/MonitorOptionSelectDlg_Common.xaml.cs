@@ -3,11 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Obledex.Phoenix.Wood.UI.Controls;
-using Obledex.Phoenix.UI.Controls.UserControls;
-using Obledex.Phoenix.Plc.Services;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.Utility;
 
 namespace UISource
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ControllerApp;
-using PhoenixWood.ToolLifeManagementCore;
 using Obledex.Phoenix.MotionControl.Core;
 using System.ComponentModel;
-using Obledex.Phoenix.Local.GlobalData.BaseParameters;
 namespace UISource
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.UI.Interactions.Scripts;
-using Obledex.Phoenix.Wood.MultiTask;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 using Obledex.Phoenix.UI.Interactions;
 using System;
 using System.Windows;

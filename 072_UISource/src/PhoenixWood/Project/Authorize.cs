@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using Obledex.Phoenix.DeviceManager;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Framework.Interface;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.MotionControl.Channel;

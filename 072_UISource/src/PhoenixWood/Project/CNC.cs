@@ -5,13 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using Obledex.Phoenix.Framework.Portable;
 using Obledex.Phoenix.Framework;
-using Obledex.Wood.UI;
-using Obledex.Phoenix.Application;
-using Obledex.Phoenix.Framework.MotionControl;
 using System.Resources;
-using Obledex.Phoenix.Framework.Security;
 
 #endregion // Using Directives
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Controls;
-using Obledex.Phoenix.Framework.Common;
 using System.IO;
 using Obledex.Phoenix.LogService;
 using System.Diagnostics;

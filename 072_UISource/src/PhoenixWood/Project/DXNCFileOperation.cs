@@ -9,7 +9,6 @@ using Obledex.Phoenix.Framework;
 using GalaSoft.MvvmLight.Messaging;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
 using Obledex.Phoenix.Localization;
-using PhoenixWood.Messages;
 using System.Runtime.InteropServices;
 using System.Linq;
 using static Obledex.Phoenix.Localization.Localizer;

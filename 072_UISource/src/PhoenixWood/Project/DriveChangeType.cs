@@ -1,18 +1,11 @@
 using Obledex.Phoenix.UI.Interactions;
-using Obledex.Phoenix.UI.Interactions.Scripts;
-using Obledex.Phoenix.Core;
-using Obledex.Phoenix.Core.Contracts;
 using Obledex.Phoenix.DeviceManager;
-using Obledex.Phoenix.Device.APP.Debug;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.Plc;
 using Obledex.Phoenix.Wood.UI;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Core;
-using Obledex.Phoenix.MotionControl.DrillTap;
-using Obledex.Phoenix.MotionControl.Management;
 using Obledex.Phoenix.MotionControl.ParseEngine;
 using Obledex.Phoenix.UI.Controls.BusServo;
 

@@ -6,19 +6,10 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using Obledex.Phoenix.Core.Contracts;
-using Obledex.Phoenix.Core.UIInteractor;
 using Obledex.Phoenix.DeviceManager;
-using Obledex.Phoenix.Drill;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Job;
-using Obledex.Phoenix.Json.Converter;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.MotionControl.Management;
-using Obledex.Phoenix.RS274_NGC;
-using Obledex.Phoenix.RS274_NGC2;
-using Obledex.Phoenix.RS274_NGC2.Interpreter;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 using Obledex.Phoenix.Wood.UI;
 
 namespace PhoenixWood.Project

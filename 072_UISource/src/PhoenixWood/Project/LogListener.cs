@@ -6,7 +6,6 @@ using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Log;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
-using Obledex.Phoenix.MotionControl.Model;
 
 namespace PhoenixWood.Project
 {

@@ -12,10 +12,8 @@ using UISource;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Log;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
-using Obledex.Phoenix.MotionControl.Model;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 using Obledex.Phoenix.Wood.UI.Controls;
-using ControllerApp;
 
 namespace PhoenixWood.Project
 {
@@ -229,7 +227,7 @@ namespace PhoenixWood.Project
                 return new CustomizeInputWindow(c);
             }
 
-            return new LuaInputMain(c);
+            return new Obledex.Phoenix.Wood.UI.Controls.LuaInputMain(c);
         }
 
         private static Window GetWindowSetting(Obledex.Phoenix.UI.Controls.InputDataContext c)

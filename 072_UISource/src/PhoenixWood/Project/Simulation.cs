@@ -1,5 +1,5 @@
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Framework.DataManager;
+using static Obledex.Phoenix.Framework.DataManager;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
 using Phoenix = Obledex.Phoenix.Framework.Phoenix;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Timers;
-using Obledex.Phoenix.Plc;
 using Obledex.Phoenix.MotionControl.Core;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Core.Spindle;

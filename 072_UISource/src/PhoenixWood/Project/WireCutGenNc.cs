@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Obledex.Phoenix.Core.Contracts;
 using Obledex.Phoenix.DeviceManager;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;

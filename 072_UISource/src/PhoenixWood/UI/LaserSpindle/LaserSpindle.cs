@@ -1,6 +1,5 @@
 using System;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Plc;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.LogService;
 
