@@ -30,6 +30,9 @@ namespace netMap
     {
         public List<Vector3> SplitPoints;
 
+        /// <summary>The cut path of the entry (its lead lines are InLines and OutLines).</summary>
+        public CFeature Polyline;
+
         public List<Vector3> RawPoints;
         public List<Vector3> InLines;
         public List<Vector3> OutLines;

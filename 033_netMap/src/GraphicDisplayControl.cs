@@ -302,31 +302,31 @@ namespace netMap
         {
 
             // 绘制实体对象
-            if (feature is CCircle)
+            if (feature.Shape is CCircle)
             {
                 DrawCircle(graph, this, feature); //画圆
             }
-            else if (feature is CArc)
+            else if (feature.Shape is CArc)
             {
                 DrawArc(graph, this, feature); //画弓形
             }
-            else if (feature is CPolyLine)
+            else if (feature.Shape is CPolyLine)
             {
                 DrawPolyLine(graph, this, feature); //画多边形
             }
-            else if (feature is CLwPolyLine)
+            else if (feature.Shape is CLwPolyLine)
             {
                 DrawLwPolylineSplit(graph, this, feature); //画轻多边形
             }
-            else if (feature is CRectangle)
+            else if (feature.Shape is CRectangle)
             {
                 DrawRectangle(graph, this, feature); //画矩形
             }
-            else if (feature is CPoint)
+            else if (feature.Shape is CPoint)
             {
                 DrawPoint(graph, this, feature); //画点
             }
-            else if (feature is CText)
+            else if (feature.Shape is CText)
             {
                 DrawText(graph, this, feature); //画文字
             }
@@ -342,7 +342,7 @@ namespace netMap
                                     CFeature feature)
         {
             int lineWidth = 1;
-            CCircle circle = feature as CCircle;
+            CCircle circle = feature.Shape as CCircle;
 
             // 画图对象
             Color lineColor = Color.Orange; //画笔颜色
@@ -430,7 +430,7 @@ namespace netMap
                                   CFeature feature)
         {
             int lineWidth = 1;
-            CArc arc = feature as CArc;
+            CArc arc = feature.Shape as CArc;
 
             // 画图对象
             Color lineColor = Color.FromArgb(arc.LineColor.A,
@@ -613,7 +613,7 @@ namespace netMap
                                        CFeature feature)
         {
             int lineWidth = 1;
-            CPolyLine polyLine = feature as CPolyLine;
+            CPolyLine polyLine = feature.Shape as CPolyLine;
 
             // 画图对象
             Color lineColor = Color.Red; //画笔颜色
@@ -672,7 +672,7 @@ namespace netMap
                                               CFeature feature)
         {
             int lineWidth = 1;
-            CLwPolyLine lwPolyLine = feature as CLwPolyLine;
+            CLwPolyLine lwPolyLine = feature.Shape as CLwPolyLine;
             if (lwPolyLine == null)
             {
                 return;
@@ -752,7 +752,7 @@ namespace netMap
                                         CFeature feature)
         {
             int lineWidth = 1;
-            CRectangle rect = feature as CRectangle;
+            CRectangle rect = feature.Shape as CRectangle;
 
             // 画图对象
             Pen pen = new Pen(Color.FromArgb(rect.LineColor.A,
@@ -817,7 +817,7 @@ namespace netMap
 
         public static void DrawPoint(Graphics g, GraphicDisplayControl map, CFeature feature)
         {
-            CCircle circle = feature as CCircle;
+            CCircle circle = feature.Shape as CCircle;
 
             // 画图对象
             Color fillColor = Color.FromArgb(circle.FillColor.A,
@@ -869,7 +869,7 @@ namespace netMap
         private void DrawText(Graphics g, GraphicDisplayControl map,
                                    CFeature feature)
         {
-            CText textly = feature as CText;
+            CText textly = feature.Shape as CText;
 
             Color color = Color.FromArgb(textly.TxtColor.A,
                 textly.TxtColor.R,
