@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using ControllerApp;
 using ICSharpCode.Core;
 using NcTune;
@@ -38,6 +39,11 @@ namespace NcTune.Tests
                 { "NcTune.Base.Parameter.TypeError", "type error" },
                 { "NcTune.Base.Parameter.InputRange", "range {0}..{1} {2}" },
                 { "NcTune.Base.QEC.CreateObjectFailed", "QEC native objects not created" },
+                { "NcTune.Base.QEC.FailToPlotErrorGraph", "too few points to plot" },
+                { "NcTune.Base.QEC.CalcInitParam", "finding the error areas" },
+                { "NcTune.Base.QEC.QECStudyInfo", "learning r={0} v={1}: {2}%" },
+                { "NcTune.Base.QEC.QECStudyComplete", "learning complete" },
+                { "NcTune.Base.QEC.QECStudyFailed", "learning failed" },
             });
         }
 
@@ -99,10 +105,161 @@ namespace NcTune.Tests
 
         static QEC_V3 NewQec(string configDir, string channelName)
         {
+            Auto auto;
+            Monitor monitor;
+            return NewQec(configDir, channelName, out auto, out monitor);
+        }
+
+        static QEC_V3 NewQec(string configDir, string channelName, out Auto auto, out Monitor monitor)
+        {
             Runtime.Reset(configDir);
             Directory.CreateDirectory(Runtime.Instance.Setting.ConfigDir);
             var channel = new Channel(channelName, 0, new Axis("X", 0), new Axis("Y", 1), new Axis("Z", 2));
-            return new QEC_V3(channel, new Auto(channel), new Monitor());
+            auto = new Auto(channel);
+            monitor = new Monitor();
+            return new QEC_V3(channel, auto, monitor);
+        }
+
+        /// <summary>
+        /// The machine running the circle program just started (X horizontal, Y vertical): the monitor samples
+        /// every 1 ms the clockwise path from the centre (lead-in half circle, 1.5 turns, lead-out half circle),
+        /// where the axes lag after each reversal k (0: X at its minimum, 1: X at its maximum, 2: Y at its
+        /// minimum, 3: Y at its maximum) by an outward bump of bump(k) mm over the next 22.5 degrees; then the
+        /// program ends.
+        /// </summary>
+        static void RunCircleProgram(Auto auto, Monitor monitor, double cx, double cy, double r, double speed, Func<int, double> bump)
+        {
+            var pos = auto.Channel.WorkCoor.Current.WorkCoor;
+            double step = speed / 60 * 0.001;
+            Action<double, double, double, double, double, bool> arc = (ox, oy, radius, from, to, main) =>
+            {
+                for (double a = from; a >= to; a -= step / radius)
+                {
+                    double rr = radius;
+                    if (main)
+                    {
+                        double travel = -a;
+                        int c = (int)Math.Floor(travel / (Math.PI / 2));
+                        double past = travel - c * Math.PI / 2;
+                        int k = new[] { 1, 2, 0, 3 }[c % 4];
+                        if (past < Math.PI / 8)
+                            rr += bump(k) * Math.Sin(past * 8);
+                    }
+                    pos[0] = ox + rr * Math.Cos(a);
+                    pos[1] = oy + rr * Math.Sin(a);
+                    monitor.Sample();
+                }
+            };
+            arc(cx + r / 2, cy, r / 2, Math.PI, 0, false);
+            arc(cx, cy, r, 0, -3 * Math.PI, true);
+            arc(cx - r / 2, cy, r / 2, Math.PI, 0, false);
+            auto.Stop = true;
+        }
+
+        [Fact]
+        public void CircleTestRecordsTheFeedAndMeasuresQuadrantErrorsAndRoundness()
+        {
+            Auto auto;
+            Monitor monitor;
+            var qec = NewQec(NewDir(), "Ch3", out auto, out monitor);
+            var param = new QECAdjustParam { HorizontalIndex = 0, VerticalIndex = 1, Abscissa = 100, Ordinate = 50, TestRadius = 5, TestSpeed = 3000, QuadrantError = new double[4] };
+            qec.Adjust.StartTest(param, false);
+            Assert.True(qec.Adjust.IsTesting);
+            Assert.StartsWith("%%Parser.PlaneSelect{[0]= 0, [1]=1, [2] = 2};", auto.StartedCodes.Single());
+
+            RunCircleProgram(auto, monitor, 100, 50, 5, 3000, k => 0.002 * (k + 1));
+            qec.Adjust.StopTest();
+            Assert.True(File.Exists(Path.Combine(Runtime.Instance.Setting.ConfigDir, "qecs.whadr")));
+
+            double roundness = 0;
+            var lap = qec.Adjust.GetCircleData(ref param, ref roundness, true);
+            // Per reversal area: the bump over the true circle; roundness is the largest of them, in µm.
+            for (int k = 0; k < 4; k++)
+                Assert.InRange(param.QuadrantError[k], 0.002 * (k + 1) - 0.0002, 0.002 * (k + 1) + 0.0002);
+            Assert.InRange(roundness, 7.8, 8.2);
+            Assert.True(lap.Length > 100);
+            Assert.All(lap, p => Assert.InRange(Math.Sqrt(Math.Pow(p.LeftPos - 100, 2) + Math.Pow(p.RightPos - 50, 2)), 4.999, 5.009));
+        }
+
+        [Fact]
+        public void BacklashFrameRunsTheSquareRoundTheGivenCentre()
+        {
+            Auto auto;
+            Monitor monitor;
+            var qec = NewQec(NewDir(), "Ch5", out auto, out monitor);
+            Assert.True(qec.Study.RunFrame(2, 1000, new Point2D { Abscissa = 100, Ordinate = 50 }));
+            var lines = auto.StartedCodes.Single().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(new[] { "G90G17", "G00X100.0000Y50.0000", "G01X102.0000Y52.0000F1000.0", "G01Y48.0000", "G01X98.0000",
+                "G01Y52.0000", "G01X102.0000", "G01X100.0000Y50.0000" }, lines);
+            Assert.Equal(ChannelState.Running, auto.Channel.State);
+        }
+
+        /// <summary>An application whose idle ticks the test raises.</summary>
+        class ManualApplication : IApplication
+        {
+            public class Timer : AbstractMajorTimer
+            {
+                public void Fire() { RaiseIdleTick(); }
+                public override void Start() { }
+                public override void Stop() { }
+            }
+
+            public readonly Timer IdleTimer = new Timer();
+            public void PostMajor(System.Threading.SendOrPostCallback d, object state) { d(state); }
+            public void SendMajor(System.Threading.SendOrPostCallback d, object state) { d(state); }
+            public AbstractMajorTimer MajorTimer { get { return IdleTimer; } }
+        }
+
+        [Fact]
+        public void SelfLearningRaisesTheCompensationUntilTheSpikesMeetTheTarget()
+        {
+            Auto auto;
+            Monitor monitor;
+            var qec = NewQec(NewDir(), "Ch4", out auto, out monitor);
+            var app = new ManualApplication();
+            RuntimeAdapter.Instance.Build(s => RuntimeAdapter.AddInstance(s, typeof(IApplication), app));
+            qec.Study.SetRecordFilePath(qec.QecDataPath);
+            qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath);
+            bool finished = false;
+            qec.Study.QECStudyFinished += () => finished = true;
+
+            // The machine: each reversal's bump shrinks with the compensation sent for it.
+            Func<int, double> comp = k => k % 2 == 0 ? qec[k / 2].NCompValue : qec[k / 2].PCompValue;
+            Func<int, double> bump = k => (0.008 + 0.001 * k) * Math.Max(0, 1 - comp(k));
+
+            var circle = new RunCircle { Radius = 5, Speed = 3000 };
+            var condition = new StudyCondition();
+            condition.FixedCircleGroup.Count = 1;
+            condition.FixedCircleGroup.RunCircles = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RunCircle)));
+            Marshal.StructureToPtr(circle, condition.FixedCircleGroup.RunCircles, false);
+            Assert.True(qec.Study.StartStudy(condition, new Point2D { Abscissa = 100, Ordinate = 50 }, StudyMode.FixedCycle));
+            for (int tick = 0; tick < 100 && !finished; tick++)
+            {
+                app.IdleTimer.Fire();
+                if (qec.Study.IsRunning && auto.Channel.State == ChannelState.Running)
+                    RunCircleProgram(auto, monitor, 100, 50, 5, 3000, bump);
+            }
+            Marshal.FreeHGlobal(condition.FixedCircleGroup.RunCircles);
+
+            Assert.True(finished);
+            Assert.True(qec.Enabled);
+            Assert.Equal(1.0, qec.Study.GetStudyRatio());
+            // The area run, four runs that raise the compensation, and the run within the target.
+            Assert.Equal(6, auto.StartedCodes.Count);
+            Assert.StartsWith(Environment.NewLine + "G90G17", auto.StartedCodes[0]);
+            Assert.Contains("QEC={StudyFileDataEnabled=false,", auto.StartedCodes.Last());
+            var learnt = new QECParamGroup[4];
+            Assert.Equal(QECDATAINFO.NoError, qec.Study.GetParamGroup(5, 3000, learnt));
+            for (int k = 0; k < 4; k++)
+            {
+                Assert.Equal(comp(k), learnt[k].CompValue);
+                Assert.True(bump(k) <= qec.QecTargetSharpError);
+            }
+            var errors = new List<ArcQuadrantsError>();
+            int count = 0;
+            qec.Study.GetQuandrantsErrorGroups(ref errors, ref count);
+            Assert.Equal(1, count);
+            Assert.All(errors[0].ErrorValues, e => Assert.InRange(e, 0, qec.QecTargetSharpError + 0.0002));
         }
 
         static QECParamGroup[] Groups(double compValue, int delay)

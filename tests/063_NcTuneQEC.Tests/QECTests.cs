@@ -1,0 +1,35 @@
+using ICSharpCode.Core;
+using NcTune.QEC;
+using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Core;
+using Xunit;
+
+namespace NcTune.QEC.Tests
+{
+    /// <summary>
+    /// The QEC plug-in's headless part. Its two view models (InnerQECStudyViewModel, InnerQECDebugViewModel) hold
+    /// fields of WPF types (Visibility, the advanced-calculation windows), so Mono cannot load them; their
+    /// learning, import/export and advanced-calculation commands are covered in 057's tests as far as they
+    /// reach NcTune.Base.
+    /// </summary>
+    public class QECTests
+    {
+        [Fact]
+        public void PadsAreThereOnlyWhenThePathValueIsNonZero()
+        {
+            // The controller mod registers the MCC object; the .addin's condition reads #MCC.ControllerType.
+            G.AddObject("MCC", MCC.Instance);
+            var props = new Properties();
+            var condition = new Condition("PadEnable", props);
+            var pad = new PadEnable();
+            Assert.False(pad.IsValid(null, condition));
+
+            props["path"] = "#MCC.ControllerType";
+            MCC.Instance.ControllerType = MccType.Physical;
+            Assert.True(pad.IsValid(null, condition));
+            MCC.Instance.ControllerType = MccType.Simumlaion;
+            Assert.False(pad.IsValid(null, condition));
+            MCC.Instance.ControllerType = MccType.Physical;
+        }
+    }
+}
