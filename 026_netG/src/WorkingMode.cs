@@ -25,7 +25,11 @@ namespace netG
         /// <summary>
         /// 单块地
         /// </summary>
-        SinglePiece
+        SinglePiece,
+        /// <summary>
+        /// 双工位重型整板机肩铰孔加工: the name the MatrixControl callers use for the single-piece mode
+        /// </summary>
+        双工位重型整板机肩铰孔加工 = SinglePiece
     }
 
 }

@@ -1,26 +1,11 @@
-using CustomerSpecific.EmbededResource;
-using DxfLayoutPlugin;
-using Machine.Operations;
-using Machine.Operations.Base;
-using Matrix.Xml;
-using MatrixControl.Config;
-using MatrixControl.Managements;
-using MatrixControl.PartRules;
-using Obledex.Phoenix.Framework.Windows;
 using netDxf;
 using netDxf.Collections;
 using netDxf.Entities;
 using netDxf.Tables;
 using System.Windows;
 using Obledex.Phoenix.MotionControl;
-using Obledex.Phoenix.Rule;
-using MatrixControl.Managements.Machine;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.Log;
-using Convex = netG.Convex;
-using MatrixControl.Localization;
-using Vec2 = netG.Vec2;
-using MatrixControl.Helper;
 using Obledex.Phoenix.Framework;
 
 namespace MatrixControl

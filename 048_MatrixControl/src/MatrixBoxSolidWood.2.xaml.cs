@@ -9,10 +9,6 @@ using netModel.Model;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using netHoleModel;
-using MatrixControl.Printer;
-using MatrixControl.CNCCode;
-using netG.Interface;
-using netG.Impl;
 using netG;
 using netDxf;
 

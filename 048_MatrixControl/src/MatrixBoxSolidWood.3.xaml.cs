@@ -13,7 +13,6 @@ using Obledex.Phoenix.Framework;
 using System.Text;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.Log;
-using nsMcClient;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using netMap;
@@ -22,10 +21,6 @@ using netG;
 using netDxf.Entities;
 using netCore;
 using System.Windows.Automation.Peers;
-using XmlFlow;
-using nsHardwareBase;
-using nsCommunicationBaseNpoi;
-using NhApi;
 
 namespace MatrixControl
 {
@@ -122,7 +117,7 @@ namespace MatrixControl
                             CRectangle rect;
                             // Each pass collects the features whose sort number text equals the
                             // loop index and builds one group from them.
-                            for (int i = 0; i < MaxLineSortNo; i++)
+                            for (int i = 0; i <= MaxLineSortNo; i++)
                             {
                           
                                 var curFeatures = new List<CFeature>();
@@ -181,7 +176,7 @@ namespace MatrixControl
                                     item.Polyline = curPolylineList[1];
                                     // Split points come from the cut path points with the argument
                                     // 10 and are written into the entry through the ref field.
-                                    CSolidWood.GetSpilitPoint((curPolylineList[1].Shape as CPolyline).Points, 10, ref item.SplitPoints);
+                                    CSolidWood.GetSpilitPoint((curPolylineList[1].Shape as CPolyline).Points, 10, out item.SplitPoints);
                                     item.InLines = (curPolylineList[0].Shape as CPolyline).Points.ToList();
                                     item.OutLines = null;
                                     // With only two polylines left there is no lead-out, so
@@ -261,11 +256,11 @@ namespace MatrixControl
                             if (pelviToCtrl.ProcessParams["GenNcAlgoType"] == 1)
                             {
                                 pelviToCtrl.ProcessParams["SolidWoodRightX"] = pelviToCtrl.ProcessParams["SolidWoodWidth"];//定义退刀X坐标值
-                                result = CSolidWood.TransferGeoAuto(pelviToCtrl, ref saveNcMsg);
+                                result = CSolidWood.TransferGeoAuto(pelviToCtrl, out saveNcMsg);
                             }
                             else
                             {
-                                result = CSolidWood.TransferGeo(pelviToCtrl, ref saveNcMsg);
+                                result = CSolidWood.TransferGeo(pelviToCtrl, out saveNcMsg);
                             }
                             break;
                         case SolidWoodCustomerTypeFlags.WelleTia:
@@ -275,12 +270,12 @@ namespace MatrixControl
                             if (routs.WorkingMode == 4)                                               
                             {
  
-                                    result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, ref saveNcMsg);
+                                    result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, out saveNcMsg);
                                 
                             }
                             else
                             {
-                                result = CSWJoinLineClosedGeo.TransferGeo(pelviToCtrl, ref saveNcMsg);
+                                result = CSWJoinLineClosedGeo.TransferGeo(pelviToCtrl, out saveNcMsg);
                             }
                             if (result)
                             {
@@ -301,11 +296,11 @@ namespace MatrixControl
                                 var slotLayerNames = Phoenix.G.MatrixLayer.SlotTechnicLayerNames;
                                 if (routs.WorkingMode == 4)
                                 {
-                                    result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, cutLayerNames), ref saveNcMsg);
+                                    result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, cutLayerNames), out saveNcMsg);
                                 }
                                 else
                                 {
-                                    result = CSWJoinLineClosedGeo.TransferGeo(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, cutLayerNames), ref saveNcMsg);
+                                    result = CSWJoinLineClosedGeo.TransferGeo(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, cutLayerNames), out saveNcMsg);
                                 }
 
                                 // Drill, sink-slot and slot geometry is collected only after the
@@ -332,12 +327,12 @@ namespace MatrixControl
                             { 
                                 // These variants find their layers by localized name, with the
                                 // Chinese text as the fallback.
-                                result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, Localizer.LS("SolidWood.CutLayer", "开料")), ref saveNcMsg);
+                                result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, Localizer.LS("SolidWood.CutLayer", "开料")), out saveNcMsg);
                                 
                             }
                             else
                             {
-                                result = CSWJoinLineClosedGeo.TransferGeo(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, Localizer.LS("SolidWood.CutLayer", "开料")), ref saveNcMsg);
+                                result = CSWJoinLineClosedGeo.TransferGeo(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, Localizer.LS("SolidWood.CutLayer", "开料")), out saveNcMsg);
                             }                          
                            
                             if (result)
@@ -358,7 +353,7 @@ namespace MatrixControl
                             break;
                         case SolidWoodCustomerTypeFlags.RenteRel:
                         default:
-                            result = CSolidWood.TransferGeo(pelviToCtrl, ref saveNcMsg);
+                            result = CSolidWood.TransferGeo(pelviToCtrl, out saveNcMsg);
                             break;
                     }
                     // The success flag is cleared before any result is known, so a failed

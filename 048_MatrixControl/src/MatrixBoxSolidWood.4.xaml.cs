@@ -1,4 +1,3 @@
-using netCore.Controls.WPF;
 using netDxf;
 using netMap;
 using netMapModel;

@@ -1,4 +1,3 @@
-using MatrixControl.UserCtrl;
 using netDxf;
 using netG;
 using netMap;

@@ -5,7 +5,6 @@ using netDxf.Header;
 using netDxf.Objects;
 using netDxf.Tables;
 using netDxf.Units;
-using Phoenix.Window.Dxf;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -18,20 +17,16 @@ using System.Windows.Shapes;
 
 using WinForms = System.Windows.Forms;
 
-using Obledex.Phoenix.MC;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.Framework;
 using System.Windows.Forms;
 using netG;
-using Obledex.Phoenix.G.Tool;
 using netMap;
 using netMapModel;
 using netModel;
-using Phoenix.Machine.Loading;
 using System.Drawing.Imaging;
 using Obledex.Phoenix.MotionControl.Channel;
 using System.Windows.Controls.Primitives;
-using Phoenix.Machine.PointsManager;
 using System.Drawing.Drawing2D;
 using Obledex.Phoenix.Log;
 

@@ -1,4 +1,3 @@
-using MatrixBase;
 using netCore;
 using netDxf;
 using netMap;
@@ -208,6 +207,10 @@ namespace MatrixControl
 				{
 					movedFeatures.Add(cGeoEdit.GetFeatureMoveToPt(pelviToCtrl, current, cRectangle.LowRight, new Vector3(0.0), ref vector));
 				}
+				break;
+			default:
+				// Other quadrants keep the drawing where it is (the list below replaces the features).
+				movedFeatures.AddRange(pelviToCtrl.Features);
 				break;
 			}
 			// The moved features are new objects collected in a separate list, so the old list is

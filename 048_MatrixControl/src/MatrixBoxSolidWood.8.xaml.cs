@@ -33,7 +33,7 @@ namespace MatrixControl
             else if (pelviToCtrl.ProcessParams["GenNcAlgoType"] == 0)
                 return solidWoodNc.GenPolylinePointsNc(pelviToCtrl,
                                                        pelviToCtrl.ProcessParams["LeftToRigth"], pelviToCtrl.ProcessParams["RightToLeft"],
-                                                       pelviToCtrl.CurFileName, ref msg);
+                                                       pelviToCtrl.CurFileName, out msg);
             else
                 return false;
 

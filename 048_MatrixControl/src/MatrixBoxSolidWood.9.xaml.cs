@@ -12,26 +12,13 @@ using System;
 using System.Diagnostics;
 using System.Windows.Controls;
 using System.Windows;
-using GeoGraphLib;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using System.Windows.Forms;
-using netModel.Table;
-using OperationLogLib;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.Framework.Core.Event;
-using MatrixUILib;
-using MatrixUILib.DlgView;
-using HardwareFunctionLib;
-using Obledex.Phoenix.MotionControl.HardwareChannel.MC_MultiAxMotion.Models;
-using Obledex.Phoenix.MotionControl.Channel.Service;
-using MatrixControl.DlgView;
-using PhoenixUI.Services.DialogService;
-using PhoenixUI.Services;
-using LogWriter;
 using Obledex.Phoenix.Localization;
+using SolidWoodNcX1X2YZ = netG.SolidWoodNcGenerator;
 using Obledex.Phoenix.LogService;
-using MatrixControl.ViewModels;
 
 namespace MatrixControl
 

@@ -12,18 +12,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using Obledex.Phoenix.MotionControl.ChannelCollector;
 using netModel;
-using Obledex.Phoenix.Framework.Command;
 using System.Windows.Forms.Integration;
 using System.Windows.Threading;
-using netLineCommon;
-using NcFileCommon;
 using netG;
-using netBoolG;
-using netHoleG;
 using Obledex.Phoenix.Localization;
-using Obledex.Phoenix.Common.Extend;
 namespace MatrixControl
 {
     /// <summary>
@@ -223,8 +216,9 @@ namespace MatrixControl
         {
             base.OnRender(drawingContext);
             // Every render pass zooms back to the full extent, so a redraw of this control resets
-            // any pan or zoom the user made.
-            pelviToCtrl.Zoom2Fullext();
+            // any pan or zoom the user made. In the designer, or after a failed creation, there is no map.
+            if (pelviToCtrl != null)
+                pelviToCtrl.Zoom2Fullext();
         }
         void MatrixCtrlInitial()
         {
@@ -319,20 +313,20 @@ namespace MatrixControl
             pelviToCtrl.ShowSWTraceFunc = true;
             #region
 
-            pelviToCtrl.SelectedFeatureChanged += () =>
+            pelviToCtrl.SelectedFeatureChanged += (sender, e) =>
             {
             };
-            pelviToCtrl.OriginChanged += () =>
+            pelviToCtrl.OriginChanged += (sender, e) =>
             {
             };
-            pelviToCtrl.CurXYZChanged += () =>
+            pelviToCtrl.CurXYZChanged += (sender, e) =>
             {
                 // The status labels show the raw CurX and CurY values, with no formatting applied.
                 lblWCSX.Content = pelviToCtrl.CurX;
                 lblWCSY.Content = pelviToCtrl.CurY;
             };
                     
-            pelviToCtrl.GeoEditInputHintChanged += () =>
+            pelviToCtrl.GeoEditInputHintChanged += (sender, e) =>
             {
                 lblGeoEditInputHint.Content = pelviToCtrl.GeoEditInputHint;
                 // The input box is enabled only while the map shows a non-empty hint, which means
@@ -346,7 +340,7 @@ namespace MatrixControl
                     txtGeoEditInputString.IsEnabled = false;
                 }
             };
-            pelviToCtrl.GeoEditModeChanged += () =>
+            pelviToCtrl.GeoEditModeChanged += (sender, e) =>
             {
                 // The map can change modes itself, for example through its F1–F4 keys. This
                 // handler keeps the buttons and menu checks in step with those changes.
@@ -364,7 +358,7 @@ namespace MatrixControl
                 menuItemClosestPoint.IsChecked = pelviToCtrl.IsSnapClosestPoint;
                 menuItemGravityPoint.IsChecked = pelviToCtrl.IsSnapGravityPoint;
             };
-            pelviToCtrl.GeoEditModeEnableInputChanged += () =>
+            pelviToCtrl.GeoEditModeEnableInputChanged += (sender, e) =>
             {
                 // Copies the map's pending input into the box and puts the caret at its end, so
                 // typing continues rather than overwriting the text.
@@ -375,7 +369,7 @@ namespace MatrixControl
                     
                     
 
-            pelviToCtrl.ShowCustomSWConversionDialog += () =>
+            pelviToCtrl.ShowCustomSWConversionDialog += (sender, e) =>
             {
                 // The map asks for the conversion dialog through this event, and the request is
                 // passed on through ShowGraphicsConversion.

@@ -9,7 +9,7 @@ using System.Windows.Input;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.UI.Interactions;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 using Obledex.Phoenix.UI.Interactions.Controls;
 using Obledex.Phoenix.Framework;
 

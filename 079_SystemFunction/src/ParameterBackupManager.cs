@@ -6,7 +6,8 @@ using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.UI.Controls;
-using Obledex.Phoenix.UI.Interactions.Scripts;
+using PhoenixWood.Project;
+using static Obledex.Phoenix.UI.Interactions.Scripts;
 using System.IO;
 
 
@@ -46,7 +47,7 @@ namespace SystemFunction
             parameterBackupContext = new ParameterBackupContext();
             // Clears earlier entries so a repeated Initialize rebuilds the path list from the
             // files only.
-            parameterBackupContext.ClearContexts();
+            ParameterBackupContext.ClearContexts();
             foreach (var file in paramViewFilePath)
             {
                 SetContext(file);
@@ -111,7 +112,7 @@ namespace SystemFunction
             {
                 if (item.Value != null)
                 {
-                    parameterBackupContext.Create(item.Value.ToString());
+                    ParameterBackupContext.Create(item.Value.ToString());
                 }
             }
         }
@@ -144,7 +145,7 @@ namespace SystemFunction
                     var p = element.Attribute("Path");
                     if (p != null)
                     {
-                        parameterBackupContext.Create(p.Value.ToString());
+                        ParameterBackupContext.Create(p.Value.ToString());
                     }
                 }
                 else
@@ -178,7 +179,7 @@ namespace SystemFunction
                 rootEle.SetAttribute("AppName", s);
                 rootEle.SetAttribute("Time", DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss"));
                 xmlDoc.AppendChild(rootEle);
-                foreach (var paramBackup in parameterBackupContext.GetContexts())
+                foreach (var paramBackup in ParameterBackupContext.GetContexts())
                 {
                     var element = xmlDoc.CreateElement("Item");
                     element.SetAttribute("Path", paramBackup.Key);
@@ -297,7 +298,7 @@ namespace SystemFunction
                 errorMsg = findFallInfo + path + ";";
                 return null;
             }
-            var allPaths = parameterBackupContext.GetContexts();
+            var allPaths = ParameterBackupContext.GetContexts();
             var paths = allPaths.Select(p => p.Key).ToList().FindAll(p => GetVariableName(p) == variable);
             if (!paths.Any())
             {
@@ -339,7 +340,7 @@ namespace SystemFunction
         private bool RecoverPath(string path, object value, out string errorMsg)
         {
             errorMsg = string.Empty;
-            var parameterBackupContext2 = parameterBackupContext.GetContexts()[path];
+            var parameterBackupContext2 = ParameterBackupContext.GetContexts()[path];
             var setErrorInfo = string.Empty;
             if (!parameterBackupContext2.SetValue(value, ref setErrorInfo))
             {
@@ -384,7 +385,7 @@ namespace SystemFunction
             // Both outputs are reset so stale values from a previous run are never reported.
             RestartAftRecover = false;
             Result = false;
-            var paraBackupContext = parameterBackupContext.GetContexts();
+            var paraBackupContext = ParameterBackupContext.GetContexts();
             if (!paraBackupContext.Any())
             {
                 return;

@@ -55,8 +55,8 @@ namespace SystemFunction
                 int slotValue = ((dynamic)Phoenix.G).MonitorinDiagnosisAddress[this.index].MonoitorSlot2;
                 // Isolates one bit: with slotValue 0x30000 and bit 16, masking gives 0x10000 and
                 // shifting gives 1, so the input reads true. For bit 31 the arithmetic shift of a
-                // negative int yields -1, not 1, so that bit always reads false.
-                if (((slotValue & (1 << dI1BitID)) >> dI1BitID) != 1)
+                // negative int yields -1, which is not 0 either, so that bit reads true as well.
+                if (((slotValue & (1 << dI1BitID)) >> dI1BitID) == 0)
                 { return false; }
                 else
                 { return true; }
@@ -84,7 +84,7 @@ namespace SystemFunction
             get
             {
                 int slotValue = ((dynamic)Phoenix.G).MonitorinDiagnosisAddress[this.index].MonoitorSlot2;
-                if (((slotValue & (1 << dI2BitID)) >> dI2BitID) != 1)
+                if (((slotValue & (1 << dI2BitID)) >> dI2BitID) == 0)
                 { return false; }
                 else
                 { return true; }
@@ -112,7 +112,7 @@ namespace SystemFunction
             get
             {
                 int slotValue = ((dynamic)Phoenix.G).MonitorinDiagnosisAddress[this.index].MonoitorSlot2;
-                if (((slotValue & (1 << dI3BitID)) >> dI3BitID) != 1)
+                if (((slotValue & (1 << dI3BitID)) >> dI3BitID) == 0)
                 { return false; }
                 else
                 { return true; }
@@ -140,7 +140,7 @@ namespace SystemFunction
             get
             {
                 int slotValue = ((dynamic)Phoenix.G).MonitorinDiagnosisAddress[this.index].MonoitorSlot2;
-                if (((slotValue & (1 << dI4BitID)) >> dI4BitID) != 1)
+                if (((slotValue & (1 << dI4BitID)) >> dI4BitID) == 0)
                 { return false; }
                 else
                 { return true; }

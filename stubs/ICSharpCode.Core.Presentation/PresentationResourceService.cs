@@ -62,7 +62,9 @@ namespace ICSharpCode.Core.Presentation
             image.CacheOption = BitmapCacheOption.OnLoad;
             image.UriSource = new Uri(file, UriKind.Absolute);
             image.EndInit();
-            image.Freeze();
+            // Frozen where the runtime can freeze (WPF always can for a loaded image; Mono's Freezable cannot).
+            if (image.CanFreeze)
+                image.Freeze();
             lock (cache) cache[name] = image;
             return image;
         }

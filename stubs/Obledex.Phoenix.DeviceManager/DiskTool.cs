@@ -136,5 +136,21 @@ namespace Obledex.Phoenix.DeviceManager
 
         /// <summary>The controllers that drive the machine's axes (the host fills it when it opens the device).</summary>
         public System.Collections.Generic.List<Obledex.MotionControl.Controller> AxesCtrls { get; } = new System.Collections.Generic.List<Obledex.MotionControl.Controller>();
+
+        /// <summary>The opened controller device and its description text (both empty until the host opens a device).</summary>
+        public Device Device { get; } = new Device();
+        public string DeviceInfo { get; set; } = string.Empty;
+    }
+
+    /// <summary>A controller device: its registration information.</summary>
+    public class Device
+    {
+        public RegInfo RegInfo { get; } = new RegInfo();
+    }
+
+    /// <summary>The registration of a controller device: its device number (empty when none was read).</summary>
+    public class RegInfo
+    {
+        public string DeviceNo { get; set; } = string.Empty;
     }
 }

@@ -437,4 +437,29 @@ namespace Obledex.Phoenix.Framework
                 owner.Save = true;
         }
     }
+
+    /// <summary>The accessor of an array element (its index).</summary>
+    public class ArrayAccessor : MemberAccessor
+    {
+        public int Index { get; protected set; }
+    }
+
+    /// <summary>The accessor of an indexer or dictionary entry (its key).</summary>
+    public class IndexAccessor : MemberAccessor
+    {
+        public object IndexKey { get; protected set; }
+    }
+}
+
+namespace Obledex.Phoenix.Library
+{
+    /// <summary>The runtime's math helpers.</summary>
+    public static class Math
+    {
+        /// <summary>Rounds to the given number of decimals (half away from zero).</summary>
+        public static double Round(double value, int decimals)
+        {
+            return System.Math.Round(value, decimals, MidpointRounding.AwayFromZero);
+        }
+    }
 }

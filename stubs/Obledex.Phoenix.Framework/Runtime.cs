@@ -32,7 +32,8 @@ namespace Obledex.Phoenix.Framework
 
         public RuntimeSetting(string bootDir)
         {
-            BootDir = bootDir;
+            // Callers append names to it directly (BootDir + "Resources"): it ends with a separator.
+            BootDir = bootDir.EndsWith(Path.DirectorySeparatorChar.ToString()) ? bootDir : bootDir + Path.DirectorySeparatorChar;
             var file = Path.Combine(bootDir, FileName);
             Root = File.Exists(file) ? XElement.Load(file) : new XElement("Bootstrapper");
             ActiveConfigDir = Dir("ActiveConfigDir", "ActiveConfig");

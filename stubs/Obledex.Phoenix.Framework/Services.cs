@@ -145,6 +145,42 @@ namespace Obledex.Phoenix.Framework
     }
 
     /// <summary>Expands ${LS:key,default} to the localised text and ${G:path} to the tree value.</summary>
+    /// <summary>
+    /// Expands the ${KIND:body} tags of a text: ${LS:..} and ${G:..} as the string parser service does, and the
+    /// tags that plug-ins register (RegisterStringTagProvider), which are given the accessor of the member whose
+    /// text is parsed (null when there is none).
+    /// </summary>
+    public static class StringParser
+    {
+        static readonly Dictionary<string, Func<MemberAccessor, string>> providers = new Dictionary<string, Func<MemberAccessor, string>>();
+        static readonly Regex Tag = new Regex(@"\$\{(?<kind>[A-Za-z_][A-Za-z0-9_]*)(:(?<body>[^}]*))?\}");
+
+        public static void RegisterStringTagProvider(string tag, Func<MemberAccessor, string> provider)
+        {
+            lock (providers) providers[tag] = provider;
+        }
+
+        public static string Parse(string text)
+        {
+            return Parse(text, null);
+        }
+
+        public static string Parse(string text, MemberAccessor accessor)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            text = Tag.Replace(text, m =>
+            {
+                Func<MemberAccessor, string> provider;
+                lock (providers)
+                    if (!providers.TryGetValue(m.Groups["kind"].Value, out provider))
+                        return m.Value;
+                return provider(accessor) ?? string.Empty;
+            });
+            return new StringParserService().Parse(text);
+        }
+    }
+
     [Exposed(typeof(IStringParserService))]
     internal class StringParserService : IStringParserService
     {

@@ -57,7 +57,17 @@ namespace Obledex.Phoenix.MotionControl.Channel
             components["Jog"] = new Motions.Jog();
             components["Handwheel"] = new Motions.Handwheel();
             components["Increase"] = new Motions.Increase();
+            // the cutting coordinates under RTCP, the simulation track and the handwheel gear
+            components["CutCoor"] = new Motions.CutCoor(axes.Length);
+            components["Track"] = new Motions.Track();
+            components["Gear"] = new HandwheelGear();
             Interlock = new Interlock();
+        }
+
+        /// <summary>The channel's components (work coordinates, motions ...).</summary>
+        public IEnumerable<object> Components
+        {
+            get { return components.Values; }
         }
 
         /// <summary>The channel's safety locks: while one is set, the channel must not move.</summary>

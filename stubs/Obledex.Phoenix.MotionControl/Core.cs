@@ -9,6 +9,10 @@ namespace Obledex.Phoenix.MotionControl.Axis
     {
         Intp,
         Rotary,
+        /// <summary>The rotary axis under the name the UI code uses.</summary>
+        Rotate = Rotary,
+        /// <summary>A spindle that is also positioned by angle.</summary>
+        AngleSpindle,
         Spindle,
         Follow
     }
@@ -60,6 +64,12 @@ namespace Obledex.Phoenix.MotionControl.Core
         public Direction EncoderDirection { get; set; } = Direction.Positive;
         public Direction AxisDirection { get; set; } = Direction.Positive;
         public bool CanCorrectPos { get; set; } = true;
+        /// <summary>The axis is in use on this machine.</summary>
+        public bool Activated { get; set; } = true;
+        /// <summary>The commanded (nominal) position, the simulated position and the feedback position.</summary>
+        public double NominalPosition { get; set; }
+        public double SimuPosition { get; set; }
+        public double Feedback { get; set; }
         public bool EnableFeedBack { get; set; }
         public bool IsReferenced { get; private set; }
 
@@ -90,6 +100,29 @@ namespace Obledex.Phoenix.MotionControl.Core
         public WorkCoor(int axesCount)
         {
             Current = new CoorValue(axesCount);
+            Current.Owner = this;
+            PublicOffsetEx = new ArrayData<double>(axesCount);
+            foreach (var name in new[] { "G54", "G55", "G56", "G57", "G58", "G59" })
+                Coors[name] = new Coor(axesCount);
+        }
+
+        /// <summary>The work offsets by name (G54..G59), the offset common to all of them and the active one's name.</summary>
+        public System.Collections.Generic.Dictionary<string, Coor> Coors { get; } = new System.Collections.Generic.Dictionary<string, Coor>();
+        public ArrayData<double> PublicOffsetEx { get; private set; }
+        public string CurrentCoorName { get; set; } = "G54";
+
+        /// <summary>Counts the saves asked for (the runtime writes the offsets to its settings then).</summary>
+        public int SaveCount { get; private set; }
+        public bool Save { set { if (value) SaveCount++; } }
+
+        public class Coor
+        {
+            public Coor(int axesCount)
+            {
+                OffsetEx = new ArrayData<double>(axesCount);
+            }
+
+            public ArrayData<double> OffsetEx { get; private set; }
         }
 
         /// <summary>The current position.</summary>
@@ -100,6 +133,16 @@ namespace Obledex.Phoenix.MotionControl.Core
             public CoorValue(int axesCount)
             {
                 WorkCoor = new ArrayData<double>(axesCount);
+            }
+
+            internal WorkCoor Owner;
+
+            /// <summary>A machine coordinate of axis i in the active work coordinate system (less the active and the common offset).</summary>
+            public double MachCoorToWorkCoor(double machCoor, int i)
+            {
+                WorkCoor.Coor coor;
+                double offset = Owner.Coors.TryGetValue(Owner.CurrentCoorName, out coor) ? coor.OffsetEx[i] : 0;
+                return machCoor - offset - Owner.PublicOffsetEx[i];
             }
 
             /// <summary>Work coordinates per channel axis.</summary>

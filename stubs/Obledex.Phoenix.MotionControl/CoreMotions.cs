@@ -72,6 +72,8 @@ namespace Obledex.Phoenix.MotionControl.Core
         Position = Pos,
         Vel = 1,
         Speed = Vel,
+        /// <summary>Moved by the channel's motion task (interpolated like an axis).</summary>
+        MotionTask = 2,
     }
 
     /// <summary>What a monitor slot records for an axis.</summary>
@@ -127,6 +129,9 @@ namespace Obledex.Phoenix.MotionControl.Core.Spindle
         public ServoSpindle(string name, int index) : base(name, index)
         {
         }
+
+        /// <summary>Result of the last positioning as the drive reports it (0: none yet).</summary>
+        public int PosingResult { get; set; }
 
         public MotionMode MotionMode { get; set; }
     }
@@ -236,6 +241,35 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
         public TaskInfo TaskInfo { get; private set; }
 
         EngineTask MainTask { get; set; }
+
+        /// <summary>The recently loaded files, newest first.</summary>
+        public List<LoadedFileRecord> LoadedFileRecordList { get; } = new List<LoadedFileRecord>();
+
+        /// <summary>The run statistics (sized for 16 channel axes).</summary>
+        public Statistics Statistics { get; } = new Statistics(16);
+
+        /// <summary>The state of the main task.</summary>
+        public TaskState State { get { return MainTask.State; } }
+
+        /// <summary>Lines of the loaded program, and whether the engine has pre-analysed it.</summary>
+        public uint TotalLineCount { get; set; }
+        public bool HasPreAnalysis { get; set; }
+
+        /// <summary>The simulation speed threshold (segments per step).</summary>
+        public int Threshold { get; set; }
+
+        /// <summary>The raw program run begins and ends (after start-up and before the end codes).</summary>
+        public event EventHandler RawBegin;
+        public event EventHandler RawEnd;
+        public void RaiseRawBegin() { RawBegin?.Invoke(this, EventArgs.Empty); }
+        public void RaiseRawEnd() { RawEnd?.Invoke(this, EventArgs.Empty); }
+
+        /// <summary>A run ended, with how it ran.</summary>
+        public event Action<AutoType> TaskEndedEx;
+
+        /// <summary>The engine hands a command of the program to the UI (see NcCmdDispatchEventArgs).</summary>
+        public event EventHandler<NcCmdDispatchEventArgs> NcCmdDispatch;
+        public void RaiseNcCmdDispatch(NcCmdDispatchEventArgs e) { NcCmdDispatch?.Invoke(this, e); }
 
         /// <summary>Every code started, in order.</summary>
         public List<string> StartedCodes { get; } = new List<string>();
@@ -352,6 +386,7 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
             IsStoppedNormal = normal;
             MainTask.State = TaskState.Idle;
             TaskEnded?.Invoke(IsSimulation);
+            TaskEndedEx?.Invoke(IsSimulation ? AutoType.Simulation : AutoType.Normal);
         }
     }
 
@@ -375,5 +410,352 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
         public int AxisNo { get; set; }
 
         public int Ratio { get; set; }
+    }
+}
+
+namespace Obledex.Phoenix.MotionControl.Core.Spindle
+{
+    /// <summary>
+    /// A servo spindle of the runtime with its switch, port and positioning settings (values are memory). Each
+    /// signal has its port mapping: the flag and its mapping hold the same value. Save/Load write and read the
+    /// [Param] settings to and from the spindle's settings file.
+    /// </summary>
+#pragma warning disable 618
+    public class GenericServoSpindle : ServoSpindle, Obledex.Phoenix.Framework.ISerializableObject
+#pragma warning restore 618
+    {
+        public GenericServoSpindle(string name, int index) : base(name, index)
+        {
+        }
+
+        string Obledex.Phoenix.Framework.ISerializableObject.Name { get { return Name; } }
+
+        public bool Load
+        {
+            set
+            {
+                if (!value) return;
+                Obledex.Phoenix.Framework.SerializationContext.GetContext(this).Deserialize(Obledex.Phoenix.Framework.PresistenceService.Load(this));
+            }
+        }
+
+        public bool Save
+        {
+            set
+            {
+                if (!value) return;
+                Obledex.Phoenix.Framework.PresistenceService.Save(this, Obledex.Phoenix.Framework.SerializationContext.GetContext(this).Serialize());
+            }
+        }
+
+        // Outputs: each flag drives its output mapping.
+        public Obledex.Phoenix.Framework.OutPortMapping<bool> On_PortMapping { get; } = new Obledex.Phoenix.Framework.OutPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.OutPortMapping<bool> CoolOn_PortMapping { get; } = new Obledex.Phoenix.Framework.OutPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.OutPortMapping<bool> UnclampOn_PortMapping { get; } = new Obledex.Phoenix.Framework.OutPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.OutPortMapping<bool> P_PortMapping { get; } = new Obledex.Phoenix.Framework.OutPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.OutPortMapping<bool> N_PortMapping { get; } = new Obledex.Phoenix.Framework.OutPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.OutPortMapping<double> AVC_PortMapping { get; } = new Obledex.Phoenix.Framework.OutPortMapping<double>(0);
+        // Inputs: each flag reads its input mapping.
+        public Obledex.Phoenix.Framework.InPortMapping<bool> ClampDetectOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> UnclampDetectOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> AccurateOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> AlarmOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> PosModeOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> PosingOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> PosingReadyOn_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> OnReady_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+        public Obledex.Phoenix.Framework.InPortMapping<bool> OffReady_PortMapping { get; } = new Obledex.Phoenix.Framework.InPortMapping<bool>(false);
+
+        /// <summary>Clockwise run: the spindle's on output follows it; CW and CCW exclude each other.</summary>
+        public bool CWOn { get { return On_PortMapping.GetValue() && !ccw; } set { if (value) ccw = false; On_PortMapping.SetValue(value); } }
+        bool ccw;
+        public bool CCWOn { get { return ccw && On_PortMapping.GetValue(); } set { ccw = value; On_PortMapping.SetValue(value); } }
+        /// <summary>Stops (and aborts) the spindle: both directions off, speed 0.</summary>
+        public bool Stop { set { if (value) { CWOn = false; CCWOn = false; Velocity = 0; } } }
+        public bool Abort { set { Stop = value; } }
+
+        public bool CoolOn { get { return CoolOn_PortMapping.GetValue(); } set { CoolOn_PortMapping.SetValue(value); } }
+        public bool UnclampOn { get { return UnclampOn_PortMapping.GetValue(); } set { UnclampOn_PortMapping.SetValue(value); } }
+        public bool P { get { return P_PortMapping.GetValue(); } set { P_PortMapping.SetValue(value); } }
+        public bool N { get { return N_PortMapping.GetValue(); } set { N_PortMapping.SetValue(value); } }
+        public double AVC { get { return AVC_PortMapping.GetValue(); } set { AVC_PortMapping.SetValue(value); } }
+        public bool ClampDetectOn { get { return ClampDetectOn_PortMapping.GetValue(); } set { ClampDetectOn_PortMapping.SetValue(value); } }
+        public bool UnclampDetectOn { get { return UnclampDetectOn_PortMapping.GetValue(); } set { UnclampDetectOn_PortMapping.SetValue(value); } }
+        public bool AccurateOn { get { return AccurateOn_PortMapping.GetValue(); } set { AccurateOn_PortMapping.SetValue(value); } }
+        public bool AlarmOn { get { return AlarmOn_PortMapping.GetValue(); } set { AlarmOn_PortMapping.SetValue(value); } }
+        public bool PosModeOn { get { return PosModeOn_PortMapping.GetValue(); } set { PosModeOn_PortMapping.SetValue(value); } }
+        public bool PosingOn { get { return PosingOn_PortMapping.GetValue(); } set { PosingOn_PortMapping.SetValue(value); } }
+        public bool PosingReadyOn { get { return PosingReadyOn_PortMapping.GetValue(); } set { PosingReadyOn_PortMapping.SetValue(value); } }
+        public bool OnReady { get { return OnReady_PortMapping.GetValue(); } set { OnReady_PortMapping.SetValue(value); } }
+        public bool OffReady { get { return OffReady_PortMapping.GetValue(); } set { OffReady_PortMapping.SetValue(value); } }
+
+        /// <summary>Spindle rate (override, percent), auxiliary rate and the speed feedback (r/min) as the drive reports it.</summary>
+        public int SR { get; set; } = 100;
+        public int SA { get; set; } = 100;
+        public int FeedbackRev { get; set; }
+        /// <summary>Speed-reached and zero-speed flags as the drive reports them.</summary>
+        public bool SpeedReached { get; set; }
+        public bool ZeroSpeedReached { get; set; }
+
+        /// <summary>Speed now and feedback position as the drive reports them.</summary>
+        public double Velocity { get; set; }
+        public double Feedback { get; set; }
+        public bool IsHomed { get; set; }
+        public bool IsCenter { get; set; }
+        public int LastS { get; set; }
+
+        /// <summary>The commanded speed, capped at SMax; LastS keeps the one before.</summary>
+        public int S { get { return s; } set { LastS = s; s = SMax > 0 ? System.Math.Min(value, SMax) : value; } }
+        int s;
+
+        [Obledex.Phoenix.Framework.Param] public int SMax { get; set; } = 24000;
+        [Obledex.Phoenix.Framework.Param] public int CenterS { get; set; }
+        [Obledex.Phoenix.Framework.Param] public double CoolDelay { get; set; }
+        [Obledex.Phoenix.Framework.Param] public double Delay { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int VelocityMode { get; set; } = 1;
+        [Obledex.Phoenix.Framework.Param] public double MaxAcc { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int SMaxReachThreshhold { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int ZeroReachThreshhold { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int SpeedReachGetMethod { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int EnableDelayTime { get; set; }
+        [Obledex.Phoenix.Framework.Param] public double GainAdjust { get; set; } = 1;
+        [Obledex.Phoenix.Framework.Param] public double BiasVoltage { get; set; }
+        [Obledex.Phoenix.Framework.Param] public bool IsSpindexValid { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int MaxDriverRPM { get; set; } = 24000;
+        [Obledex.Phoenix.Framework.Param] public int PosingVelocity { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int SUnit { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int PosingAngle { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int PosingAcc { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int PosingDec { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int PosingAccTime { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int PosingDecTime { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int ZeroPosPosingType { get; set; }
+        [Obledex.Phoenix.Framework.Param] public int PosingToZeroPosSpeed { get; set; }
+
+        /// <summary>The drive's pulse count at the positioning base; SetPosingBasePosition takes it from a position in degrees.</summary>
+        public long PosingBasePulse { get; set; }
+        public double SetPosingBasePosition { set { PosingBasePulse = (long)System.Math.Round(value / FeedBackPerPulse); } }
+    }
+}
+
+namespace Obledex.Phoenix.MotionControl.Channel
+{
+    /// <summary>A channel's handwheel gear: the feed rates of G00 and other moves while the gear is entered.</summary>
+    public class HandwheelGear
+    {
+        public bool IsEntered { get; set; }
+        public double HWGearG00Frp { get; set; } = 1;
+        public double HWGearGXXFrp { get; set; } = 1;
+    }
+}
+
+namespace Obledex.Phoenix.MotionControl.Channel.Motions
+{
+    /// <summary>How an automatic task ran (the kind reported when it ends).</summary>
+    public enum AutoType
+    {
+        Normal,
+        Simulation,
+        Test,
+    }
+
+    /// <summary>A command of the running program that the engine hands on: its name (such as "F") and its value.</summary>
+    public class NcCmdDispatchEventArgs : EventArgs
+    {
+        public NcCmdDispatchEventArgs(string cmd, double value)
+        {
+            Cmd = cmd;
+            Value = value;
+        }
+
+        public string Cmd { get; private set; }
+        public double Value { get; private set; }
+    }
+
+    /// <summary>An entry of the recently loaded files: path, size text (KB) and load time text.</summary>
+    public class LoadedFileRecord
+    {
+        public string Path { get; set; }
+        public string FileLength { get; set; }
+        public string LoadTime { get; set; }
+    }
+
+    /// <summary>The simulation track of a channel; Stop ends the drawing.</summary>
+    public class Track
+    {
+        public bool IsTracking { get; set; }
+
+        public bool Stop { set { if (value) IsTracking = false; } }
+    }
+
+    /// <summary>
+    /// The run statistics of a channel's Auto task (per channel axis): extremes of all moves and of cutting
+    /// moves with their ranges, the machine line reached, the percent, elapsed time, modal state texts, the end
+    /// point of the current move and the simulation's machine-coordinate offset. The runtime reports positions
+    /// through Record; each changed extreme raises its event.
+    /// </summary>
+    public class Statistics
+    {
+        public Statistics(int axesCount)
+        {
+            MotionMax = new double[axesCount];
+            MotionMin = new double[axesCount];
+            MotionScope = new double[axesCount];
+            CuttingMax = new double[axesCount];
+            CuttingMin = new double[axesCount];
+            CuttingScope = new double[axesCount];
+            TerminalPoint = new double[axesCount];
+            SimulationMachineCoorOffset = new double[axesCount];
+            StateInfo = new string[16];
+            Reset();
+        }
+
+        public double[] MotionMax { get; }
+        public double[] MotionMin { get; }
+        public double[] MotionScope { get; }
+        public double[] CuttingMax { get; }
+        public double[] CuttingMin { get; }
+        public double[] CuttingScope { get; }
+        public double[] TerminalPoint { get; }
+        public double[] SimulationMachineCoorOffset { get; }
+        public string[] StateInfo { get; }
+        public uint MachineLineNo { get; set; }
+        public int Percent { get; set; }
+        public TimeSpan ElapsedTime { get; set; }
+
+        public event EventHandler MotionMaxChanged;
+        public event EventHandler MotionMinChanged;
+        public event EventHandler CuttingMaxChanged;
+        public event EventHandler CuttingMinChanged;
+
+        /// <summary>Clears the extremes (a new run).</summary>
+        public void Reset()
+        {
+            for (int i = 0; i < MotionMax.Length; i++)
+            {
+                MotionMax[i] = CuttingMax[i] = double.MinValue;
+                MotionMin[i] = CuttingMin[i] = double.MaxValue;
+                MotionScope[i] = CuttingScope[i] = 0;
+            }
+        }
+
+        /// <summary>The runtime reports a machine position reached on a move (cutting or not).</summary>
+        public void Record(double[] position, bool cutting)
+        {
+            bool max = false, min = false, cmax = false, cmin = false;
+            for (int i = 0; i < position.Length && i < MotionMax.Length; i++)
+            {
+                if (position[i] > MotionMax[i]) { MotionMax[i] = position[i]; max = true; }
+                if (position[i] < MotionMin[i]) { MotionMin[i] = position[i]; min = true; }
+                MotionScope[i] = MotionMax[i] - MotionMin[i];
+                if (!cutting) continue;
+                if (position[i] > CuttingMax[i]) { CuttingMax[i] = position[i]; cmax = true; }
+                if (position[i] < CuttingMin[i]) { CuttingMin[i] = position[i]; cmin = true; }
+                CuttingScope[i] = CuttingMax[i] - CuttingMin[i];
+            }
+            if (max) MotionMaxChanged?.Invoke(this, EventArgs.Empty);
+            if (min) MotionMinChanged?.Invoke(this, EventArgs.Empty);
+            if (cmax) CuttingMaxChanged?.Invoke(this, EventArgs.Empty);
+            if (cmin) CuttingMinChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>The cutting coordinates of a channel while RTCP is on (per channel axis).</summary>
+    public class CutCoor
+    {
+        public CutCoor(int axesCount)
+        {
+            WorkCoor = new double[axesCount];
+        }
+
+        public bool Enable { get; set; }
+        public bool RtcpOn { get; set; }
+        public double[] WorkCoor { get; }
+    }
+}
+
+namespace Obledex.Phoenix.MotionControl.ParseEngine
+{
+    /// <summary>An axis limit passed by the estimate: the axis, the program line and sub-line, and the type (1: upper, else lower).</summary>
+    public class OverLimitEventArgs : EventArgs
+    {
+        public int OverLimitAxisIndex { get; set; }
+        public long OverLimitLineNo { get; set; }
+        public long OverLimitSubNo { get; set; }
+        public int OverLimitType { get; set; }
+    }
+
+    /// <summary>The engine that runs a program ahead to estimate it; it reports limits passed on the way.</summary>
+    public class EstimateEngine
+    {
+        public enum EstimateState
+        {
+            Idle,
+            Running,
+        }
+
+        public enum EstimatedEndReason
+        {
+            Finished,
+            Stopped,
+            Error,
+        }
+
+        public event EventHandler<OverLimitEventArgs> OverLimit;
+
+        /// <summary>The engine passed an axis limit while estimating.</summary>
+        public void RaiseOverLimit(OverLimitEventArgs e)
+        {
+            OverLimit?.Invoke(this, e);
+        }
+    }
+
+    /// <summary>
+    /// The process-time estimate of a program file: Start begins it (EstimateBegin), the engine's end (Finish)
+    /// or Stop ends it (EstimateEnd with the reason); ProcessTime is the estimated time in seconds.
+    /// </summary>
+    public class Estimate
+    {
+        public EstimateEngine Engine { get; } = new EstimateEngine();
+        public string FilePath { get; set; }
+        public double ProcessTime { get; private set; }
+        public EstimateEngine.EstimateState Status { get; private set; }
+
+        public event EventHandler EstimateBegin;
+        public event Action<EstimateEngine.EstimatedEndReason> EstimateEnd;
+
+        public bool Start
+        {
+            set
+            {
+                if (!value || Status == EstimateEngine.EstimateState.Running) return;
+                ProcessTime = 0;
+                Status = EstimateEngine.EstimateState.Running;
+                EstimateBegin?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public bool Stop
+        {
+            set
+            {
+                if (value && Status == EstimateEngine.EstimateState.Running)
+                    End(EstimateEngine.EstimatedEndReason.Stopped, ProcessTime);
+            }
+        }
+
+        /// <summary>The engine reached the end of the program: the estimate is the given time.</summary>
+        public void Finish(double processTime)
+        {
+            if (Status == EstimateEngine.EstimateState.Running)
+                End(EstimateEngine.EstimatedEndReason.Finished, processTime);
+        }
+
+        void End(EstimateEngine.EstimatedEndReason reason, double processTime)
+        {
+            ProcessTime = processTime;
+            Status = EstimateEngine.EstimateState.Idle;
+            EstimateEnd?.Invoke(reason);
+        }
     }
 }

@@ -155,8 +155,9 @@ namespace Obledex.Phoenix.UI.Controls
         }
 
         /// <summary>Checks a value against the parameter's check attribute; false with the reason.</summary>
-        public bool DoCheck(object value, ref string errorMsg)
+        public bool DoCheck(object value, out string errorMsg)
         {
+            errorMsg = string.Empty;
             if (accessor == null)
                 return true;
             accessor.ParseParameter();

@@ -27,5 +27,23 @@ namespace NetCoreTests
             Assert.Equal(new[] { 50d, 282.5, 515d }, hinges.Select(h => h.ParamObj.DistanceXUp).ToArray());
             Assert.Single(hinges.Select(h => h.ParentGuIdCode).Distinct());
         }
+
+        // Job: four hinge cups (35 mm) along a 2000 mm door, 100 from each end: the run
+        // 2000 - 200 splits into 600 steps (100, 700, 1300, 1900), 22.5 in from the edge; each
+        // cup has two 3 mm screw holes 24 to either side and 9.5 nearer the edge (y 13).
+        [Fact]
+        public void DoorGemels_CupsWithScrewHoles()
+        {
+            var gemels = ParamToDoorGemel.GetDoorGemelsFromParam(HoleFamilyTests.Panel(2000, 500, 18), new CDoorGemelParam
+            {
+                CurFace = OperatePlaneFlags.Up, ArrowFace = OperatePlaneFlags.Left, Direction = OperatePlaneFlags.Top, CreateType = 1, HolesAmount = 4,
+                DistanceXUp = 100, DistanceXDown = 100, DistanceY = 22.5, Diameter = 35, Depth = 12, IsProcess = true,
+                CreateScrewHoles = true, DistanceScrewX1 = 24, DistanceScrewX2 = 24, DistanceScrewY = 9.5, ScrewDiameter = 3, DepthScrew = 10,
+            });
+
+            Assert.Equal(new[] { 100d, 700d, 1300d, 1900d }, gemels.Select(g => g.GemelHole.CenterPoint.X).ToArray());
+            Assert.All(gemels, g => Assert.Equal(22.5, g.GemelHole.CenterPoint.Y));
+            Assert.Equal(new[] { new netDxf.Vector3(76, 13, 0), new netDxf.Vector3(124, 13, 0) }, gemels[0].ScrewHoleList.Select(h => h.CenterPoint).ToArray());
+        }
     }
 }

@@ -158,6 +158,90 @@ namespace Startup.Tests
             Assert.Equal("9", (string)XElement.Load(Path.Combine(pmts, "Counter.pmtx")).Element("Count"));
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
         }
+
+        /// <summary>NcStudio.exe's folder as the build lays it out (078_Startup/bin/Debug), with the plug-ins beside it.</summary>
+        static string ProgramDirectory
+        {
+            get
+            {
+                // CodeBase: the test runner may run a shadow copy of this assembly.
+                var testDir = Path.GetDirectoryName(new Uri(typeof(StartupTests).Assembly.CodeBase).LocalPath);
+                return Path.GetFullPath(Path.Combine(testDir, "..", "..", "..", "..", "078_Startup", "bin", Path.GetFileName(testDir)));
+            }
+        }
+
+        [Fact]
+        public void Runtime_MakesAndRegistersEveryPluginOfTheShippedBootstrapperCfg()
+        {
+            var dir = ProgramDirectory;
+            Assert.True(File.Exists(Path.Combine(dir, "NcStudio.exe")), "NcStudio.exe not built in " + dir);
+            var configured = XElement.Load(Path.Combine(dir, RuntimeSetting.FileName)).Element("Mods").Elements("Mod").ToList();
+            Assert.NotEmpty(configured);
+            foreach (var e in configured)
+                Assert.True(File.Exists(Path.Combine(dir, (string)e.Attribute("Assembly"))), (string)e.Attribute("Assembly") + " is not laid out in " + dir);
+
+            // The services the Bootstrapper registers; the WPF dispatcher application and splash screen are
+            // replaced by the runtime's headless application (WPF does not run here).
+            RuntimeAdapter.Instance.Reset();
+            RuntimeAdapter.Instance.Build(services =>
+            {
+                RuntimeAdapter.AddFileType(services, "Obledex.Phoenix.Extensions.dll");
+                RuntimeAdapter.AddFileType(services, "Obledex.Phoenix.Framework.dll");
+                RuntimeAdapter.AddInstance(services, typeof(IApplication), new ThreadApplication());
+            });
+            // The machine's default configuration that PhoenixWood.UI's CNC reads (a machine ships it beside Bin).
+            var machineConfig = Path.Combine(dir, "..", "DefaultConfig");
+            Directory.CreateDirectory(machineConfig);
+            File.WriteAllText(Path.Combine(machineConfig, "CNC.lua"), "CNC = { Axes = { [0] = { AxisNameType = 0 }, [1] = { AxisNameType = 1 }, [2] = { AxisNameType = 2 } } }\n");
+            File.WriteAllText(Path.Combine(machineConfig, "CNC_Append.lua"), "CNC_Append = { Version = 1 }\n");
+            var runtime = Runtime.Reset(dir);
+            // The motion-control core's channel set (the runtime stand-in makes no channels): channel 0 is
+            // reached both as Channels[0] and as Ch0.
+            var ch0 = new Obledex.Phoenix.MotionControl.Channel.Channel("Ch0", 0);
+            G.AddObject("Channels", new Obledex.Phoenix.MotionControl.Channel.Channels { ch0 });
+            G.AddObject("Ch0", ch0);
+            try
+            {
+                string wpfOnly = null;
+                try
+                {
+                    runtime.Create();
+                }
+                catch (TypeLoadException ex)
+                {
+                    // Under Mono a plug-in holding WPF-typed fields is found but can't be made; the runtime
+                    // stops at it, so the configuration keeps such a plug-in (Diagnosis) last.
+                    Assert.Equal(configured.Count - 1, runtime.Mods.Count);
+                    var mod = configured.Last();
+                    wpfOnly = (string)mod.Attribute("Name");
+                    var asm = System.Reflection.Assembly.LoadFrom(Path.Combine(dir, (string)mod.Attribute("Assembly")));
+                    Assert.Contains(asm.GetReferencedAssemblies(), a => a.Name == "PresentationFramework");
+                    Assert.Contains(asm.GetName().Name + ".", ex.Message);
+                }
+                runtime.Initialize();
+
+                foreach (var e in configured)
+                {
+                    var name = (string)e.Attribute("Name");
+                    if (name == wpfOnly)
+                        continue;
+                    var made = runtime.Mods.Single(m => m.Name == name).Instance;
+                    Assert.Same(made, Phoenix.GetObject("Phoenix.G." + name));
+                    var type = (string)e.Attribute("Type");
+                    if (type != null)
+                        Assert.Equal(type, made.GetType().FullName);
+                }
+                // channel 0's plug-ins are sited in the channel, so its other name reaches them too
+                Assert.Same(Phoenix.GetObject("Phoenix.G.Channels[0].DrillTap"), Phoenix.GetObject("Phoenix.G.Ch0.DrillTap"));
+            }
+            finally
+            {
+                G.RemoveObject("Ch0");
+                G.RemoveObject("Channels");
+                RuntimeAdapter.Instance.Reset();
+                Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
+            }
+        }
     }
 
     /// <summary>A plug-in as the runtime loads them: built by name, [Param] members kept in its settings file.</summary>

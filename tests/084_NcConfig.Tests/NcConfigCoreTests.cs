@@ -7,9 +7,9 @@ using Xunit;
 
 namespace NcConfig.Tests
 {
-    // DeviceConfigViewModel, MappingPort, PortProtectionViewModelEx and the views name WPF types (MessageBox,
-    // ListCollectionView, TreeViewItem) in their constructors and methods, so Mono cannot JIT them here; what runs
-    // headless is the core they stand on: the configuration directories and the atomic file access.
+    // The core that the device topology, port mapping and protection (Topology.cs, Ports.cs) stand on: the
+    // configuration directories and the atomic file access. Same collection: Phoenix is process-wide.
+    [Collection("DeviceTree")]
     public class NcConfigCoreTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "ncconfig-084-" + Guid.NewGuid().ToString("N"));

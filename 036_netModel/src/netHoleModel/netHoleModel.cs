@@ -296,6 +296,10 @@ namespace netHoleModel
         FourthQuadrant = Fourth,
         NoQuadrant = 20,
         // -- end of netHoleOrderHelper names --
+        // -- names the MatrixControl DXF import uses: the X origin direction 0 puts the drawing's lower-left
+        //    corner on the origin (SecondQuadrant in FindZeroPointAuto), 1 its lower-right corner (FourthQuadrant) --
+        Quad0 = Second,
+        Quad1 = Fourth,
     }
 
 

@@ -16,6 +16,7 @@ namespace netMapModel
         CenterStartEnd,	//圆心起点终点画圆弧
         CenterStartAngle,	//圆心起点角度画圆弧
         CenterStartChordLen,	//圆心起点弦长画圆弧
+        点击二点一半径_逆时针_劣弧 = StartEndRadius, // name the MatrixControl callers use
     }
 
     /// <summary>
@@ -29,7 +30,8 @@ namespace netMapModel
         TwoPoints,	//两点画圆
         ThreePoints,	//三点画圆
         TwoTangencyRadius,	//两点半径相切画圆
-        ThreeTangency        //3相切画圆
+        ThreeTangency,        //3相切画圆
+        按圆心半径画圆 = CenterRadius, // name the MatrixControl callers use
     }
 
     /// <summary>
@@ -40,7 +42,8 @@ namespace netMapModel
         UnKnown,
         RectangleOval,	//矩形外切椭圆
         CenterEndAxis,	//圆心和轴端点画椭圆
-        StartEndAxis	//起始点轴端点画椭圆
+        StartEndAxis,	//起始点轴端点画椭圆
+        指定椭圆的中心点和端点与最短半轴边的距离 = CenterEndAxis, // name the MatrixControl callers use
     }
 
     /// <summary>
@@ -201,6 +204,9 @@ namespace netMapModel
     {
         /// <summary>最大输入坐标值: coordinates beyond it are taken as broken input</summary>
         public const double MaxInputCoorValue = 1.0E6;
+
+        /// <summary>The file name a new, unsaved map gets.</summary>
+        public const string DefaultMapName = "NewMap.dxf";
     }
 
     public static class GeoPoints
@@ -331,6 +337,13 @@ namespace netMapModel
         /// Unknown is last, so its value moves whenever a mode is added above it.
         /// </summary>
         omUnKnown,      //未知操作方式
+        // -- names the MatrixControl callers use (aliases of the values above) --
+        Unknown = omUnKnown,
+        状态不支持 = omUnKnown,
+        EditMode = omPointer,
+        检测排版实体设备做到的最大坐标 = omPointer,
+        ArbitraryPointSolidWoodOrigin = omOrigin,
+        ArbitraryPointSolidWoodSelectPath = omSolidWoodCutting,
     }
 
     /// <summary>
@@ -362,6 +375,7 @@ namespace netMapModel
         UnKnown,
         TwoPoints,		//两点绘制矩形
         LenWidth,		//指定长度和宽度绘制矩形
+        不带圆角的矩形 = TwoPoints, // name the MatrixControl callers use
     }
 
     /// <summary>
@@ -432,6 +446,10 @@ namespace netMapModel
         SelectPath,     //择取轮廓凹凸山边
         AdjustInPoint,  //调整内轮廓点
         AdjustOutPoint, //调整外轮廓点
+        // -- names the MatrixControl callers use --
+        InPoint = AdjustInPoint,
+        OutPoint = AdjustOutPoint,
+        Exit,           //退出
     }
 
     /// <summary>
@@ -452,7 +470,8 @@ namespace netMapModel
         ,
         // -- views the netMap callers use: the 2D model view and the 2D coordinate view (values of their own) --
         Model2D = 10,
-        Coord2D = 11
+        Coord2D = 11,
+        顶视图 = vmTOP, // name the MatrixControl callers use
     }
 
     /// <summary>

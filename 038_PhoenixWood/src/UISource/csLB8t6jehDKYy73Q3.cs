@@ -77,7 +77,14 @@ namespace UISource
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, System.Type destinationType)
 		{
-			return null;
+			// An enum member shows as its [Description] text (a "${LS:key, text}" is localised), else its name.
+			if (destinationType == typeof(string) && value is System.Enum)
+			{
+				var field = value.GetType().GetField(value.ToString());
+				var description = field == null ? null : (DescriptionAttribute)System.Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
+				return description == null ? value.ToString() : Obledex.Phoenix.Framework.StringParser.Parse(description.Description);
+			}
+			return base.ConvertTo(context, culture, value, destinationType);
 		}
 	}
 }

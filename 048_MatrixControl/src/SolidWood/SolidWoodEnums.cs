@@ -1,8 +1,3 @@
-using CustomerSpecific.EmbededResource;
-using Machine.Operations.Base;
-using MatrixControl.Helper;
-using MatrixControl.Localization;
-using Obledex.Phoenix.Framework.Windows;
 using System.ComponentModel;
 using Obledex.Phoenix.Localization;
 

@@ -57,5 +57,42 @@ namespace netMap
         public double? Material { get; set; } = 0;
 
         public double? FillType { get; set; } = 0;
+
+        // -- members the MatrixControl callers use --
+        /// <summary>The outline points of the shape in drawing order (empty without a shape).</summary>
+        public System.Collections.Generic.List<netDxf.Vector3> Points
+        {
+            get { return Shape == null ? new System.Collections.Generic.List<netDxf.Vector3>() : GeoPoints.Of(Shape); }
+        }
+
+        /// <summary>The lead-line sort number of the shape (polylines only; null otherwise).</summary>
+        public string LineSortNo
+        {
+            get
+            {
+                if (Shape is CLwPolyLine)
+                    return ((CLwPolyLine)Shape).LineSortNo;
+                if (Shape is CPolyline)
+                    return ((CPolyline)Shape).LineSortNo;
+                return null;
+            }
+        }
+
+        /// <summary>The index of the shape in the drawing (its GenID), kept when the shape is converted.</summary>
+        public int ShapeIndex
+        {
+            get { return Shape == null ? 0 : Shape.GenID; }
+        }
+
+        /// <summary>Cutter compensation side of the feature's path.</summary>
+        public CutCompLeftRight CutComp { get; set; } = CutCompLeftRight.Off;
+    }
+
+    /// <summary>Cutter compensation side of a path: none, left (G41) or right (G42).</summary>
+    public enum CutCompLeftRight
+    {
+        Off,
+        Left,
+        Right
     }
 }

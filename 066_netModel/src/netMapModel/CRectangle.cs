@@ -56,6 +56,7 @@ namespace netMapModel
         }
 
         public Vector3 Normal { get; set; }
+        public double Thickness { get; set; }
         public int LayerIndex { get; set; }
         public int GenID { get; set; } = 0;
         public int SortedId { get; set; }

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Windows;
 using Obledex.Phoenix.UI.Interactions.Controls;
-using Localization = Obledex.Phoenix.Localization;
+using Localizer = Obledex.Phoenix.Localization.Localizer;
 
 namespace UISource
 {
@@ -92,12 +92,12 @@ namespace UISource
             if (((System.Windows.Controls.TabControl)sender).SelectedIndex == 0)
             {
                 CurSampleData = FpSampleData;
-                BtnCopy.Content = Localization.Localizer.LS("SpeedAdjust.CopyToFF", "复制到频率");
+                BtnCopy.Content = Localizer.LS("SpeedAdjust.CopyToFF", "复制到频率");
             }
             else
             {
                 CurSampleData = FfSampleData;
-                BtnCopy.Content = Localization.Localizer.LS("SpeedAdjust.CopyToFP", "复制到功率");
+                BtnCopy.Content = Localizer.LS("SpeedAdjust.CopyToFP", "复制到功率");
             }
 
             if (CurSampleData != null)
@@ -119,7 +119,7 @@ namespace UISource
         {
             if (tab.SelectedIndex == 0)
             {
-                if (Input.Lua_ShowYesNo(Localization.Localizer.LS("SpeedAdjust.IsCopyToFF", "是否复制到频率？"), "Ncstudio", Localization.Localizer.LS("UI.Controls.Yes", "是"), Localization.Localizer.LS("UI.Controls.No", "否"), "Question") == "Yes")
+                if (Input.Lua_ShowYesNo(Localizer.LS("SpeedAdjust.IsCopyToFF", "是否复制到频率？"), "Ncstudio", Localizer.LS("UI.Controls.Yes", "是"), Localizer.LS("UI.Controls.No", "否"), "Question") == "Yes")
                 {
                     FfSampleData.PointList.Clear();
                     // ToList takes a snapshot so the source is not enumerated while points are
@@ -130,7 +130,7 @@ namespace UISource
             }
             else
             {
-                if (Input.Lua_ShowYesNo(Localization.Localizer.LS("SpeedAdjust.IsCopyToFP", "是否复制到功率？"), "Ncstudio", Localization.Localizer.LS("UI.Controls.Yes", "是"), Localization.Localizer.LS("UI.Controls.No", "否"), "Question") == "Yes")
+                if (Input.Lua_ShowYesNo(Localizer.LS("SpeedAdjust.IsCopyToFP", "是否复制到功率？"), "Ncstudio", Localizer.LS("UI.Controls.Yes", "是"), Localizer.LS("UI.Controls.No", "否"), "Question") == "Yes")
                 {
                     FpSampleData.PointList.Clear();
                     FfSampleData.PointList.ToList().ForEach(t => FpSampleData.PointList.Add(t));

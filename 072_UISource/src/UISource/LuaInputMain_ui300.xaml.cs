@@ -104,7 +104,7 @@ namespace UISource
               
 
                 // On rejection the dialog stays open, reselects the entry and shows the reason.
-                if (!Apply(newValue, out reason))
+                if (!Apply(newValue, ref reason))
                 {
                     if (inputPanel != null)
                     {

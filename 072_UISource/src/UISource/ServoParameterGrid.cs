@@ -8,7 +8,6 @@ using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.UI.Controls.BusServo.ServoParameter;
 using Obledex.Phoenix.MotionControl.Core;
 
-using wmhelper = Obledex.Phoenix.MotionControl.ParseEngine.GCodeHelper;
 using Obledex.Phoenix.UI.Interactions;
 
 namespace UISource

@@ -4,6 +4,14 @@ using System.Collections.Generic;
 
 namespace netDxf.Entities
 {
+    /// <summary>The newer name of the light-weight polyline (the same LWPOLYLINE entity).</summary>
+    [Serializable]
+    public class Polyline2D : LwPolyline
+    {
+        public Polyline2D() : base() { }
+        public Polyline2D(List<LwPolylineVertex> vertexes, bool isClosed) : base(vertexes, isClosed) { }
+    }
+
     [Serializable]
     public class LwPolyline : EntityObject
     {

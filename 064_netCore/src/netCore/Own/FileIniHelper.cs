@@ -45,6 +45,24 @@ namespace netCore
             return Path.GetDirectoryName(filePath);
         }
 
+        /// <summary>The file name of a path with its extension, without its folder.</summary>
+        public static string GetFileName(string filePath)
+        {
+            return Path.GetFileName(filePath);
+        }
+
+        /// <summary>Every line of a text file.</summary>
+        public static string[] GetAllLines(string filePath)
+        {
+            return File.ReadAllLines(filePath);
+        }
+
+        /// <summary>The parent folder of the application's base folder (without a trailing separator).</summary>
+        public static string CurBaseParentPath()
+        {
+            return Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
+        }
+
         /// <summary>The extension of a file path, with its dot (".anc"); "" when it has none.</summary>
         public static string GetExtensionByPath(string filePath)
         {

@@ -118,10 +118,13 @@ namespace netCore.netMap
             return vector - n * (2 * Vector2.DotProduct(vector, n));
         }
 
-        /// <summary>Direction angle of the line from start to end, degrees in [0, 360).</summary>
+        /// <summary>
+        /// Direction angle of the line from start to end, degrees in [0, 360), measured clockwise
+        /// from +X like CMathHelper.GetTheta (callers take 360 minus it for the counter-clockwise angle).
+        /// </summary>
         public static double GetTheta(Vector2 start, Vector2 end)
         {
-            double theta = Math.Atan2(end.Y - start.Y, end.X - start.X) * MathHelper.RadToDeg;
+            double theta = -Math.Atan2(end.Y - start.Y, end.X - start.X) * MathHelper.RadToDeg;
             if (theta < 0) theta += 360;
             if (theta >= 360) theta -= 360;
             return theta;

@@ -1,6 +1,7 @@
 using System;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
+using Obledex.Phoenix.MotionControl.Core;
 
 namespace PhoenixWood.Project
 {

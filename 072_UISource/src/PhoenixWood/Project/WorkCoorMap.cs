@@ -4,6 +4,7 @@ using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
 using Obledex.Phoenix.MotionControl.Core;
 using Obledex.Phoenix.MotionControl.Core.Spindle;
+using Obledex.Phoenix.MotionControl.Axis;
 
 namespace PhoenixWood.Project
 {
@@ -28,7 +29,7 @@ namespace PhoenixWood.Project
         private readonly WorkCoor woorCoor;
         private readonly Axes axes;
         private readonly Auto auto;
-        private readonly Statistics stats;
+        private readonly Obledex.Phoenix.MotionControl.Channel.Motions.Statistics stats;
         private readonly Channel channel;
         private readonly CutCoor cutCoor;
         public WorkCoorMap(WorkCoor workCoor, Axes axes, DataType type, Auto auto = null)
@@ -39,7 +40,7 @@ namespace PhoenixWood.Project
             this.auto = auto;
             // These objects are looked up once per instance from channel 0; if a lookup fails the
             // field stays null and later reads throw.
-            this.stats = Phoenix.GetObject("#Ch0.Auto.Statistics") as Statistics;
+            this.stats = Phoenix.GetObject("#Ch0.Auto.Statistics") as Obledex.Phoenix.MotionControl.Channel.Motions.Statistics;
             this.channel = Phoenix.GetObject("#Ch0") as Channel;
             this.cutCoor = Phoenix.GetObject("#Ch0.CutCoor") as CutCoor;
         }

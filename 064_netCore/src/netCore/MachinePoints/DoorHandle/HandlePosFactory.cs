@@ -28,12 +28,16 @@ namespace netCore.MachinePoints.DoorHandle
                     return new OxHornSingleCirclePos();
                 case DoorHandlesType.SmallMoon:          // 11   smallMoon
                     return new SmallMoonPos();
+                // The model numbers these five by the codes in the comments (TriAngle = 17 ...);
+                // the names beside them are the ones this factory was written with.
+                case DoorHandlesType.TriAngle:
                 case DoorHandlesType.Triangle:         // 17  triangle
                     return new TriAnglePos();
                 case DoorHandlesType.SemiCircleMoon:  //  4    semiCircleMoon
                     return new SemiCircleMoonPos();
                 case DoorHandlesType.OxHornCircle:       // 9   ox_horn_circle
                     return new OxHornCirclePos();
+                case DoorHandlesType.ThroughOut:
                 case DoorHandlesType.Throughout:       // 7   throughout
                     return new ThroughOutPos();
                 case DoorHandlesType.InnerBuckle:   //  3            innerBuckle
@@ -46,14 +50,17 @@ namespace netCore.MachinePoints.DoorHandle
                     return new OxHornTwoPos();
                 case DoorHandlesType.OxHornThree:   // 15  oxHornThree
                     return new OxHornThreePos();
+                case DoorHandlesType.OxHornThree2:
                 case DoorHandlesType.OxHornThreeTwo: // 20    oxHornThreeTwo
                     return new OxHornThreeTwoPos();
+                case DoorHandlesType.OxHornSmallThree2:
                 case DoorHandlesType.OxHornSmallThreeTwo:  // 21   oxHornSmallThreeTwo
                     return new OxHornSmallThreeTwoPos();
                 case DoorHandlesType.OxHornSmallThree:  // 16    oxHornSmallThree
                     return new OxHornSmallThreePos();
                 // The enum member Horizontal maps to the inner horizontal calculator, as the
                 // trailing name shows.
+                case DoorHandlesType.HorizontalInner:
                 case DoorHandlesType.Horizontal:      //  19    horizontalInner
                     return new HorizontalInnerPos();
                 case DoorHandlesType.SquareMoon:       //  6      squareMoon

@@ -1,0 +1,284 @@
+// Stand-in for WPF's PresentationFramework at test time under Mono: element and item controls without a screen (properties, items, handlers; nothing is drawn).
+using System.Collections;
+using System.Windows.Data;
+using System.Windows.Input;
+
+namespace System.Windows
+{
+    public class FrameworkElement : UIElement
+    {
+        object dataContext;
+
+        public static readonly RoutedEvent LoadedEvent = EventManager.RegisterRoutedEvent("Loaded", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(FrameworkElement));
+
+        public string Name { get; set; }
+
+        public object Tag { get; set; }
+
+        /// <summary>The element's own DataContext, else its logical parent's (inherited, as in WPF).</summary>
+        public object DataContext
+        {
+            get
+            {
+                if (dataContext != null)
+                    return dataContext;
+                var parent = Parent as FrameworkElement;
+                return parent == null ? null : parent.DataContext;
+            }
+            set { dataContext = value; }
+        }
+
+        /// <summary>The logical parent: the content control or items control that holds this element.</summary>
+        public DependencyObject Parent { get; internal set; }
+
+        /// <summary>Raised when the element is laid out on a screen: never, here.</summary>
+        public event RoutedEventHandler Loaded
+        {
+            add { AddHandler(LoadedEvent, value); }
+            remove { RemoveHandler(LoadedEvent, value); }
+        }
+
+        internal static void Adopt(object child, DependencyObject parent)
+        {
+            var element = child as FrameworkElement;
+            if (element != null)
+                element.Parent = parent;
+        }
+
+        internal static void Release(object child, DependencyObject parent)
+        {
+            var element = child as FrameworkElement;
+            if (element != null && ReferenceEquals(element.Parent, parent))
+                element.Parent = null;
+        }
+    }
+}
+
+namespace System.Windows.Controls
+{
+    public class Control : FrameworkElement
+    {
+        public static readonly RoutedEvent MouseDoubleClickEvent = EventManager.RegisterRoutedEvent("MouseDoubleClick", RoutingStrategy.Direct, typeof(MouseButtonEventHandler), typeof(Control));
+        public static readonly RoutedEvent PreviewMouseDoubleClickEvent = EventManager.RegisterRoutedEvent("PreviewMouseDoubleClick", RoutingStrategy.Direct, typeof(MouseButtonEventHandler), typeof(Control));
+
+        public event MouseButtonEventHandler MouseDoubleClick
+        {
+            add { AddHandler(MouseDoubleClickEvent, value); }
+            remove { RemoveHandler(MouseDoubleClickEvent, value); }
+        }
+
+        public event MouseButtonEventHandler PreviewMouseDoubleClick
+        {
+            add { AddHandler(PreviewMouseDoubleClickEvent, value); }
+            remove { RemoveHandler(PreviewMouseDoubleClickEvent, value); }
+        }
+    }
+
+    public class ContentControl : Control
+    {
+        object content;
+
+        public object Content
+        {
+            get { return content; }
+            set
+            {
+                FrameworkElement.Release(content, this);
+                content = value;
+                FrameworkElement.Adopt(content, this);
+            }
+        }
+    }
+
+    public class UserControl : ContentControl
+    {
+    }
+
+    public class ItemsControl : Control
+    {
+        readonly ItemCollection items;
+
+        public ItemsControl()
+        {
+            items = new ItemCollection(this);
+        }
+
+        public ItemCollection Items
+        {
+            get { return items; }
+        }
+
+        /// <summary>When set, Items shows this collection and can no longer be changed directly.</summary>
+        public IEnumerable ItemsSource
+        {
+            get { return items.ItemsSource; }
+            set { items.SetItemsSource(value); }
+        }
+    }
+
+    public class HeaderedItemsControl : ItemsControl
+    {
+        public object Header { get; set; }
+    }
+
+    public class TreeViewItem : HeaderedItemsControl
+    {
+        bool isSelected;
+
+        public bool IsExpanded { get; set; }
+
+        /// <summary>Selecting an item unselects the item selected before it in the same tree.</summary>
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                if (isSelected == value)
+                    return;
+                isSelected = value;
+                var tree = ParentTreeView;
+                if (tree != null)
+                    tree.OnItemSelectionChanged(this, value);
+            }
+        }
+
+        TreeView ParentTreeView
+        {
+            get
+            {
+                DependencyObject node = Parent;
+                while (node != null && !(node is TreeView))
+                    node = (node as FrameworkElement)?.Parent;
+                return node as TreeView;
+            }
+        }
+    }
+
+    public class TreeView : ItemsControl
+    {
+        TreeViewItem selected;
+
+        public object SelectedItem
+        {
+            get { return selected; }
+        }
+
+        internal void OnItemSelectionChanged(TreeViewItem item, bool isSelected)
+        {
+            if (isSelected)
+            {
+                var old = selected;
+                selected = item;
+                if (old != null && !ReferenceEquals(old, item))
+                    old.IsSelected = false;
+            }
+            else if (ReferenceEquals(selected, item))
+            {
+                selected = null;
+            }
+        }
+    }
+
+    /// <summary>The items of an ItemsControl: its own list, or a view of its ItemsSource.</summary>
+    public sealed class ItemCollection : CollectionView, IList
+    {
+        readonly ItemsControl owner;
+        readonly ArrayList list;
+
+        internal ItemCollection(ItemsControl owner) : this(owner, new ArrayList())
+        {
+        }
+
+        ItemCollection(ItemsControl owner, ArrayList list) : base(list)
+        {
+            this.owner = owner;
+            this.list = list;
+        }
+
+        internal IEnumerable ItemsSource { get; private set; }
+
+        internal void SetItemsSource(IEnumerable source)
+        {
+            if (source != null && list.Count > 0)
+                throw new InvalidOperationException("Items collection must be empty before using ItemsSource.");
+            ItemsSource = source;
+            SetSource(source ?? list);
+        }
+
+        void CheckWritable()
+        {
+            if (ItemsSource != null)
+                throw new InvalidOperationException("Operation is not valid while ItemsSource is in use. Access and modify elements with ItemsControl.ItemsSource instead.");
+        }
+
+        public int Add(object newItem)
+        {
+            CheckWritable();
+            var index = list.Add(newItem);
+            FrameworkElement.Adopt(newItem, owner);
+            Refresh();
+            return index;
+        }
+
+        public void Clear()
+        {
+            CheckWritable();
+            foreach (var item in list)
+                FrameworkElement.Release(item, owner);
+            list.Clear();
+            Refresh();
+        }
+
+        public void Insert(int insertIndex, object insertItem)
+        {
+            CheckWritable();
+            list.Insert(insertIndex, insertItem);
+            FrameworkElement.Adopt(insertItem, owner);
+            Refresh();
+        }
+
+        public void Remove(object removeItem)
+        {
+            CheckWritable();
+            var index = IndexOf(list, removeItem);
+            if (index < 0)
+                return;
+            list.RemoveAt(index);
+            FrameworkElement.Release(removeItem, owner);
+            Refresh();
+        }
+
+        public void RemoveAt(int removeIndex)
+        {
+            CheckWritable();
+            var item = list[removeIndex];
+            list.RemoveAt(removeIndex);
+            FrameworkElement.Release(item, owner);
+            Refresh();
+        }
+
+        public object this[int index]
+        {
+            get { return GetItemAt(index); }
+            set
+            {
+                CheckWritable();
+                FrameworkElement.Release(list[index], owner);
+                list[index] = value;
+                FrameworkElement.Adopt(value, owner);
+                Refresh();
+            }
+        }
+
+        bool IList.IsFixedSize { get { return ItemsSource != null; } }
+        bool IList.IsReadOnly { get { return ItemsSource != null; } }
+        bool ICollection.IsSynchronized { get { return false; } }
+        object ICollection.SyncRoot { get { return list; } }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            foreach (var item in this)
+                array.SetValue(item, index++);
+        }
+    }
+}

@@ -1,0 +1,150 @@
+// Stand-in for WPF's PresentationFramework at test time under Mono: control types that the parts' classes hold in fields or derive from, so that those classes load; no member of these is called on a headless path.
+using System.Windows.Controls.Primitives;
+
+namespace System.Windows
+{
+    public abstract class FrameworkTemplate : DependencyObject
+    {
+    }
+
+    public class DataTemplate : FrameworkTemplate
+    {
+    }
+}
+
+namespace System.Windows.Markup
+{
+    public interface IStyleConnector
+    {
+        void Connect(int connectionId, object target);
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public abstract class Selector : ItemsControl
+    {
+    }
+
+    public abstract class MultiSelector : Selector
+    {
+    }
+
+    public abstract class ButtonBase : ContentControl
+    {
+    }
+
+    public class ToggleButton : ButtonBase
+    {
+    }
+
+    public abstract class TextBoxBase : Control
+    {
+    }
+
+    public class Popup : FrameworkElement
+    {
+    }
+}
+
+namespace System.Windows.Controls
+{
+    public class Button : ButtonBase
+    {
+    }
+
+    public class RadioButton : ToggleButton
+    {
+    }
+
+    public class ComboBox : Selector
+    {
+    }
+
+    public class ListBox : Selector
+    {
+    }
+
+    public class TabControl : Selector
+    {
+    }
+
+    public class TabItem : ContentControl
+    {
+    }
+
+    public class DataGrid : MultiSelector
+    {
+    }
+
+    public abstract class DataGridColumn : DependencyObject
+    {
+    }
+
+    public class DataGridTemplateColumn : DataGridColumn
+    {
+    }
+
+    public abstract class Panel : FrameworkElement
+    {
+    }
+
+    public class Grid : Panel
+    {
+    }
+
+    public class GridSplitter : Control
+    {
+    }
+
+    public class Image : FrameworkElement
+    {
+    }
+
+    public class TextBox : TextBoxBase
+    {
+    }
+
+    public class TextBlock : FrameworkElement
+    {
+    }
+
+    public sealed class PasswordBox : Control
+    {
+    }
+
+    public class ContentPresenter : FrameworkElement
+    {
+    }
+
+    public class DataTemplateSelector
+    {
+    }
+
+    public abstract class ValidationRule
+    {
+    }
+
+    public class TextChangedEventArgs : RoutedEventArgs
+    {
+    }
+
+    public class ValidationErrorEventArgs : RoutedEventArgs
+    {
+    }
+}
+
+namespace System.Windows.Data
+{
+    public abstract class BindingExpressionBase
+    {
+    }
+
+    public abstract class DataSourceProvider
+    {
+    }
+
+    public class ObjectDataProvider : DataSourceProvider
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using System.Linq;
+using netCore.ParamHelper;
+using netDxf;
+using netModel.netHole;
+using netModel.netHole.EnumFlags;
+using netToolLib;
+using Xunit;
+
+namespace NetCoreTests
+{
+    public class DoorHandleTests
+    {
+        static Vector2[] Outline(CDoorHandleParam param) =>
+            ParamToDoorHandle.GetDoorHandleFromParam(HoleFamilyTests.Panel(600, 400, 18), param).Vertexes.Select(v => v.Position).ToArray();
+
+        // Job: a moon handle of radius 20, 100 from the left edge and 50 in from the far edge,
+        // seen from the back side: the square 80..120 x 330..370 gets its four corners rounded
+        // by quarter arcs (bulge tan 22.5°), which leaves the circle through its four edge
+        // midpoints. (Before GetTheta measured clockwise, the fillet ends fell outside the square.)
+        [Fact]
+        public void CircleMoon_IsACircleOfTheRadius()
+        {
+            var outline = ParamToDoorHandle.GetDoorHandleFromParam(HoleFamilyTests.Panel(600, 400, 18), new CDoorHandleParam(DoorHandlesType.CircleMoon)
+            {
+                CurFace = OperatePlaneFlags.Up, Direction = OperatePlaneFlags.铣刀平面底面, ArrowFace = OperatePlaneFlags.LEFT, DistanceX = 100, DistanceY = 50, Radius = 20, Depth = 10,
+            }).Vertexes;
+
+            Assert.Equal(new[] { new Vector2(100, 330), new Vector2(120, 350), new Vector2(100, 370), new Vector2(80, 350), new Vector2(100, 330) },
+                outline.Select(v => v.Position).ToArray());
+            Assert.All(outline.Take(4), v => Assert.Equal(System.Math.Tan(System.Math.PI / 8), v.Bulge, 9));
+        }
+
+        // Job: a triangle handle (code 17) 100 long, 100 from the left, with a 10 mm short side
+        // and both slopes at 45°: the apex lies (100 - 10)·1·1/2 + 10 = 55 deep, 55 in from the
+        // far end, so the outline runs (200,400) → (145,345) → (100,390) → (100,400).
+        [Fact]
+        public void TriAngle_ReachesItsPositionClass()
+        {
+            var outline = Outline(new CDoorHandleParam(DoorHandlesType.TriAngle)
+            {
+                CurFace = OperatePlaneFlags.Up, Direction = OperatePlaneFlags.铣刀平面底面, ArrowFace = OperatePlaneFlags.FacePosY,
+                DistanceX = 100, DistanceY = 10, Length = 100, SideAngle = 45, SideDownAngle = 45, Depth = 10,
+            });
+
+            Assert.Equal(new[] { new Vector2(200, 400), new Vector2(145, 345), new Vector2(100, 390), new Vector2(100, 400) },
+                outline.Select(p => new Vector2(System.Math.Round(p.X, 6), System.Math.Round(p.Y, 6))).ToArray());
+        }
+    }
+}

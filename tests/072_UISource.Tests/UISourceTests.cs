@@ -1,0 +1,268 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Channel;
+using Obledex.Phoenix.MotionControl.Channel.Motions;
+using Obledex.Phoenix.MotionControl.Core;
+using PhoenixWood.Project;
+using Xunit;
+
+namespace UISource.Tests
+{
+    /// <summary>
+    /// One boot folder for the process: CNC reads CNC.lua / CNC_Append.lua once (its Lua state and its value
+    /// cache are static), as the controller does for its run.
+    /// </summary>
+    static class Boot
+    {
+        public static readonly string Dir = Path.Combine(Path.GetTempPath(), "072tests_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        public static readonly string Dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhoenixWood.UI.dll");
+
+        const string CncLua =
+            "CNC = {\n" +
+            "  ENGDisabled = true,\n" +
+            "  FileSize = 1,\n" +
+            "  MaxVelocityXYZ = 6000,\n" +
+            "  Axes = { [0] = { AxisNameType = 0, IsParallel = false }, [1] = { AxisNameType = 1, IsParallel = true }, [2] = { AxisNameType = 2 }, [3] = { AxisNameType = 5 } },\n" +
+            "  DblAxis = { IsEnableDbl = true, Master = 1, Slave = 3 },\n" +
+            "}\n";
+
+        static Boot()
+        {
+            var config = Path.Combine(Dir, "DefaultConfig");
+            Directory.CreateDirectory(config);
+            // The interface languages beside the program (the boot folder ends with its separator, as the program's does).
+            Directory.CreateDirectory(Path.Combine(Dir, "Resources"));
+            File.WriteAllText(Path.Combine(Dir, "Resources", "StringResources.en-US.resx"), "");
+            File.WriteAllText(Path.Combine(config, "CNC.lua"), CncLua);
+            File.WriteAllText(Path.Combine(config, CNC.CNC_AppendFile), "CNC_Append = { Version = 1 }\n");
+            // The speed -> power (FP) and speed -> frequency (FF) maps of the default configuration.
+            Directory.CreateDirectory(Path.Combine(config, "SpeedFreAdjust"));
+            File.WriteAllText(Path.Combine(config, "SpeedFreAdjust", "SpeedFreAdjust.json"),
+                "[{\"AdjustDatas\":[\"0,10\",\"50,60\",\"100,100\"],\"Enabled\":true,\"SmoothType\":0,\"MaxSpeed\":3000}," +
+                " {\"AdjustDatas\":[\"0,0\",\"100,100\"],\"Enabled\":false,\"SmoothType\":1,\"MaxSpeed\":6000}]");
+            File.WriteAllText(Path.Combine(Dir, RuntimeSetting.FileName),
+                "<Bootstrapper><Mods>" +
+                "<Mod Name=\"Project\" Assembly=\"" + Dll + "\" Contract=\"Project\" />" +
+                "</Mods></Bootstrapper>");
+        }
+
+        /// <summary>A runtime on the boot folder with channel 0 (four axes) and the configuration scripts in its main Lua.</summary>
+        public static Runtime Start(out Channel ch0)
+        {
+            var r = Runtime.Reset(Dir);
+            Axes.Instance.Clear();
+            var axes = Enumerable.Range(0, 4).Select(i => new Axis("Axis" + i, i) { MaxVelocity = 500 }).ToArray();
+            foreach (var a in axes) Axes.Instance.Add(a);
+            ch0 = new Channel("Ch0", 0, axes);
+            G.AddObject("Ch0", ch0);
+            r.MainLua.DoFile(Path.Combine(Dir, "DefaultConfig", CNC.CNC_AppendFile));
+            r.MainLua.DoFile(Path.Combine(Dir, "DefaultConfig", "CNC.lua"));
+            return r;
+        }
+    }
+
+    public class UISourceTests : IDisposable
+    {
+        readonly Runtime runtime;
+        readonly Channel ch0;
+        readonly string work = Path.Combine(Boot.Dir, "work_" + Guid.NewGuid().ToString("N"));
+
+        public UISourceTests()
+        {
+            runtime = Boot.Start(out ch0);
+            Directory.CreateDirectory(work);
+        }
+
+        public void Dispose()
+        {
+            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        [Fact]
+        public void RuntimeComposesTheProjectAndItsLoadRulesFilterFiles()
+        {
+            runtime.Create();
+            var project = Phoenix.GetObject("Phoenix.G.Project") as Project;
+            Assert.NotNull(project);
+            var auto = (Auto)ch0["Auto"];
+
+            var eng = Path.Combine(work, "part.eng");
+            File.WriteAllText(eng, "G0 X0\n");
+            project.LoadFile = eng;                       // ENG is disabled in CNC.lua
+            Assert.Null(auto.FilePath);
+
+            var big = Path.Combine(work, "big.nc");
+            File.WriteAllText(big, new string('G', 1024 * 1024 + 1));
+            project.LoadFile = big;                       // over FileSize = 1 MB
+            Assert.Null(auto.FilePath);
+
+            var nc = Path.Combine(work, "part.nc");
+            File.WriteAllText(nc, "G0 X0\n");
+            project.LoadFile = nc;
+            Assert.Equal(nc, auto.FilePath);
+        }
+
+        [Fact]
+        public void CncSettingsAreReadFromTheConfigurationScripts()
+        {
+            Assert.True(CNC.GetTableValue<bool>("CNC.ENGDisabled"));
+            Assert.Equal(1, CNC.GetTableValue<int>("CNC.Axes[1].AxisNameType"));
+            Assert.Equal(0, CNC.GetTableValue<int>("CNC.NoSuchValue"));       // a missing value reads as the default
+            Assert.Equal(3, CNC.Slaveindex);                                  // the dual drive's slave
+            Assert.Equal(CNC.CNCSysType.Normal, CNC.SysType);
+        }
+
+        [Fact]
+        public void MirrorCopyWritesTheOriginalAndAMirroredShiftedCopy()
+        {
+            var input = Path.Combine(work, "in.nc");
+            var output = Path.Combine(work, "out.nc");
+            File.WriteAllText(input, "G0 X1 Y1\nG1 X5;M30\nM30\n");
+            var gen = AdvProcessGenerator.Instance;
+            gen.ArrayParam.Type = 0;
+            gen.TransFormParam.Type = 1;              // mirror about X
+            gen.TransFormParam.IsMirrorCopy = true;
+            gen.TransFormParam.MirrorGap = 10;
+            using (var done = new ManualResetEventSlim())
+            {
+                EventHandler onDone = (s, e) => done.Set();
+                gen.Generated += onDone;
+                gen.Generate(input, output);
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
+                gen.Generated -= onDone;
+            }
+            Assert.Equal(new[]
+            {
+                "", "%%Parser.MoveToSafeHeight()", "G0 X1 Y1", "G1 X5", "G926", "", "%%Parser.CancelTransform()", "",
+                "%%Parser.MirrorOn{X=0} Parser.ShiftOn{X=-10,Y=0,Z=0} ", "%%Parser.MoveToSafeHeight()", "G0 X1 Y1", "G1 X5",
+                "%%Parser.ShiftOff() Parser.MirrorOff() ", "%%Parser.CancelTransform()", "",
+            }, File.ReadAllLines(output));
+            Assert.Equal(100, gen.ProgressValue);
+        }
+
+        [Fact]
+        public void WireCutProgramCutsEachSliceAndStepsByWidthPlusWire()
+        {
+            var cut = new WireCutGenNc("WireCutGenNc");
+            cut.CutPieces = 2;
+            cut.XLen = 100;
+            cut.YLen = 20;
+            cut.SilkDiameter = 0.5;
+            cut.OverCutLen = 5;
+            cut.XBDelay = 1.5;
+            cut.PartGuideDir = 1;                     // +X, -Y
+            var nc = Path.Combine(work, "wirecut.nc");
+            cut.PartGuideGenNc = nc;
+            Assert.True(cut.IsGenerateSuccess);
+            var lines = File.ReadAllLines(nc);
+            Assert.Equal("G90 G00 X0 Y0", lines[0]);
+            Assert.Equal("G90 G01 X100 F5", lines[1]);
+            Assert.Equal("G04 P1500", lines[2]);
+            Assert.Equal("G90 G01 X105 F5", lines[4]);
+            Assert.Equal("G90 G01 Y-20.5 F5", lines[8]);
+            Assert.Equal(17, lines.Length);                 // the start, 7 lines for the first cut and 9 for the next
+        }
+
+        [Fact]
+        public void LuaWritesAnEllipseDxfThatReadsBack()
+        {
+            runtime.Create();
+            // What the runtime's Launched event does for the project. (Launch itself starts the major timer, whose
+            // ticks run the hardware check: that method shows a WPF MessageBox, which Mono can't compile.)
+            ((Project)Phoenix.GetObject("Phoenix.G.Project")).RegisterFunction();
+            var dxf = Path.Combine(work, "ellipse.dxf");
+            var ok = Obledex.Phoenix.UI.Interactions.Scripts.Lua.DoString(
+                "return CLR.CreateEllipseDXF('" + dxf.Replace("\\", "\\\\") + "', 10, 20, 30, 50)");
+            Assert.Equal(true, ok[0]);
+            var e = netDxf.DxfDocument.Load(dxf).Entities.OfType<netDxf.Entities.Ellipse>().Single();
+            Assert.Equal(10, e.Center.X, 6);
+            Assert.Equal(20, e.Center.Y, 6);
+            Assert.Equal(90, e.Rotation, 6);          // the longer axis lies on Y
+        }
+
+        [Fact]
+        public void CoordinateBackupSavesAndLoadsOffsetsAndClears()
+        {
+            var backup = new CoordinateBackup("CoorBackup");
+            backup.Initialization(3, 2);
+            backup.Time = "2026-01-02 03:04";
+            backup.PublicOffset[1] = 1.5;
+            backup.Coors["G55"].CoorOffset[0] = -12.25;
+            backup.Coors["G54P2"].CoorOffset[2] = 7;
+            backup.Save = true;
+
+            var again = new CoordinateBackup("CoorBackup");
+            again.Initialization(3, 2);
+            Assert.True(again.IsValid);
+            Assert.Equal(1.5, again.PublicOffset[1]);
+            Assert.Equal(-12.25, again.Coors["G55"].CoorOffset[0]);
+            Assert.Equal(7, again.Coors["G54P2"].CoorOffset[2]);
+
+            again.Clear = true;
+            Assert.False(again.IsValid);
+            Assert.Equal(0, again.Coors["G55"].CoorOffset[0]);
+        }
+
+        [Fact]
+        public void StatisticsFollowARunAndItsEstimate()
+        {
+            var auto = (Auto)ch0["Auto"];
+            var estimate = new Obledex.Phoenix.MotionControl.ParseEngine.Estimate();
+            var stats = new PhoenixWood.Project.Statistics(ch0, auto, estimate) { EnableEstimate = true };
+            var nc = Path.Combine(work, "job.nc");
+            File.WriteAllText(nc, "G0 X0\n");
+            auto.LoadFile = nc;
+            auto.TotalLineCount = 1000;
+            auto.StartOrContinue = true;
+            auto.RaiseRawBegin();
+            Assert.True(stats.IsEstimateRunning);
+            Assert.Equal(nc, estimate.FilePath);
+            estimate.Finish(360);
+            Assert.Equal(360, stats.EstimatedTime);
+
+            auto.Statistics.MachineLineNo = 250;
+            Assert.Equal(25, stats.Percent);
+            auto.Statistics.ElapsedTime = TimeSpan.FromSeconds(90);
+            Assert.Equal(270, stats.RemainTime);
+            Assert.Equal("00:04:30", stats.RemainTimeString);
+
+            auto.ProgramEnd();                        // a normal end completes the job
+            Assert.Equal(100, stats.Percent);
+        }
+
+        [Fact]
+        public void SpeedMappingCurveIsReadFittedAndSaved()
+        {
+            var vm = SpeedAdjustViewModel.Instance;
+            Assert.Equal(6000, vm.MaxSpeed);                      // the page's speed comes from FF
+            Assert.Equal(3, vm.FpSampleData.PointList.Count);
+
+            var spline = new NurbsSpline();
+            spline.Initialize(vm.FPMap.AdjustDatas, vm.FPMap.AdjustDatas.Count, 2);
+            double power = -1;
+            Assert.True(spline.GetValue(0, ref power));
+            Assert.Equal(10, power, 6);                           // the curve starts and ends at the samples
+            Assert.True(spline.GetValue(50, ref power));
+            Assert.InRange(power, 10, 100);
+            Assert.Equal("{{0,10},{50,60},{100,100}}", vm.FPMap.Adjust_Str);
+
+            vm.MaxSpeed = 4000;
+            vm.SaveDatasCommand.Execute(null);
+            var saved = File.ReadAllText(Path.Combine(runtime.Setting.ActiveConfigDir, "SpeedFreAdjust", "SpeedFreAdjust.json"));
+            var maps = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<SpeedAdjustModel>>(saved);
+            Assert.Equal(new[] { 4000.0, 4000.0 }, maps.Select(m => m.MaxSpeed));
+            Assert.Equal(vm.FPMap.AdjustDatas, maps[0].AdjustDatas);
+        }
+
+        [Fact]
+        public void EnumsShowTheirLocalisedDescriptions()
+        {
+            var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(LeadLineType));
+            Assert.Equal("圆弧", converter.ConvertToString(LeadLineType.Arc).Trim());
+            Assert.Equal("阳切", System.ComponentModel.TypeDescriptor.GetConverter(typeof(FillUnfill)).ConvertToString(FillUnfill.Fill).Trim());
+        }
+    }
+}

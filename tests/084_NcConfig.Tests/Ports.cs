@@ -1,0 +1,85 @@
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using NcConfig;
+using Xunit;
+
+namespace NcConfig.Tests
+{
+    /// <summary>The port model over the device tree's LD5E (inputs IN1 IN2 Estop, outputs OUT1 OUT2 Brake1).</summary>
+    [Collection("DeviceTree")]
+    public class PortTests
+    {
+        readonly DeviceTree tree;
+
+        public PortTests(DeviceTree tree)
+        {
+            this.tree = tree;
+            tree.Use();
+        }
+
+        static int Usage(string controller, string port)
+        {
+            return PortMappingManager.Instance.PortsStatus[controller][port].UsageCounter;
+        }
+
+        [Fact]
+        public void AMappingWithABadAddressIsInvalidAndBlocksTheSaveAGoodOneIsTrackedAndSaved()
+        {
+            var vm = PortMappingViewModel.Instance;
+            Assert.Contains(vm.PortMappings, m => m.LogicAddress == "#G.X_Home" && m.OwnnerController == "LD5E" && m.PhysicalPortName == "IN1");
+            var ioMap = tree.Active + "IOMap.cfg";
+            var before = File.ReadAllText(ioMap);
+
+            // A port name with a trailing part, and a logic address without a prefix.
+            var badPort = new MappingPort("#G.Y_Home", "#LD5E.IN2.x", PortType.Input);
+            var badLogic = new MappingPort("Y_Home", "#LD5E.IN2", PortType.Input);
+            Assert.True(badPort.IsPhysicalAddressInvalid);
+            Assert.True(badPort.IsInvalid);
+            Assert.True(badLogic.IsLogicAddressInValid);
+            vm.AddPortMapping(badPort);
+            Assert.False(vm.CanSave);
+            Assert.False(vm.Save());
+            Assert.Equal(before, File.ReadAllText(ioMap));
+            Assert.True(vm.RemovePortMapping(badPort));
+            badLogic.Dispose();
+
+            var usedBefore = Usage("LD5E", "IN2");
+            var good = new MappingPort("#G.Y_Home", "#LD5E.IN2", PortType.Input);
+            Assert.False(good.IsInvalid);
+            Assert.Equal(usedBefore + 1, Usage("LD5E", "IN2"));
+            vm.AddPortMapping(good);
+            Assert.True(vm.Save());
+
+            var saved = XElement.Load(ioMap).Elements("I").ToDictionary(e => (string)e.Attribute("L"), e => (string)e.Attribute("P"));
+            Assert.Equal("#LD5E.IN2", saved["#G.Y_Home"]);
+            Assert.Equal("#LD5E.IN1", saved["#G.X_Home"]);
+        }
+
+        [Fact]
+        public void PortProtectionLoadsTheOemFileFollowsAddedAndRemovedOutputMappingsAndSavesTheEnabledOnes()
+        {
+            var protection = PortProtectionViewModelEx.Instance;
+            var spindle = protection.ProtectablePorts.Single(p => p.Path == "#G.Spindle");
+            Assert.True(spindle.IsEnable);
+            Assert.Equal(ProtectionType.Close, spindle.Type);
+
+            var mappings = PortMappingViewModel.Instance;
+            var coolant = new MappingPort("#G.Coolant", "#LD5E.OUT2", PortType.Output);
+            mappings.AddPortMapping(coolant);
+            var entity = protection.ProtectablePorts.Single(p => p.Path == "#G.Coolant");
+            Assert.False(entity.IsEnable);
+            Assert.True(protection.IsModified);
+
+            mappings.RemovePortMapping(mappings.PortMappings.Single(m => m.LogicAddress == "#G.Spindle"));
+            Assert.DoesNotContain(protection.ProtectablePorts, p => p.Path == "#G.Spindle");
+
+            entity.IsEnable = true;
+            entity.Type = ProtectionType.Hold;
+            Assert.True(protection.Save());
+            var items = XElement.Load(tree.Oem + "PortProtection.xml").Elements("Item").ToList();
+            Assert.Equal(new[] { "#G.Coolant" }, items.Select(i => (string)i.Attribute("Out")));
+            Assert.Equal("Hold", (string)items[0].Attribute("Type"));
+        }
+    }
+}
