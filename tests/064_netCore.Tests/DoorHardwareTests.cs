@@ -45,5 +45,25 @@ namespace NetCoreTests
             Assert.All(gemels, g => Assert.Equal(22.5, g.GemelHole.CenterPoint.Y));
             Assert.Equal(new[] { new netDxf.Vector3(76, 13, 0), new netDxf.Vector3(124, 13, 0) }, gemels[0].ScrewHoleList.Select(h => h.CenterPoint).ToArray());
         }
+
+        // Job: a heaven-earth pivot plate in the far right corner (0, 0 from the edges): a 3 mm
+        // L-shaped pocket 60 x 20 along the far edge and 25 x 50 down the right edge, and an
+        // 8 mm pocket 40 x 10 / 12 x 30 inside it, both starting at the corner (600, 400).
+        [Fact]
+        public void HeavenEarthUp_CornerPockets()
+        {
+            var pivot = ParamToHeavenEarth.GetHeavenEarthUpFromParam(HoleFamilyTests.Panel(600, 400, 18), new netModel.netHole.CreatingEditingParam.CHeavenEarthUpParam
+            {
+                CurFace = OperatePlaneFlags.Up, Direction = OperatePlaneFlags.CPlaneY2, ArrowFace = OperatePlaneFlags.CPlaneX1, IsProcess = true, ToolNum = "5",
+                YShallowLength = 60, YShallowWidth = 20, XShallowLength = 50, XShallowWidth = 25, ShallowDepth = 3,
+                YDeepLength = 40, YDeepWidth = 10, XDeepLength = 30, XDeepWidth = 12, DeepDepth = 8,
+            });
+
+            Assert.Equal(new[] { (600d, 400d), (540d, 400d), (540d, 380d), (575d, 380d), (575d, 350d), (600d, 350d), (600d, 400d) },
+                pivot.VerOutMiling.Vertexes.Select(v => (v.Position.X, v.Position.Y)).ToArray());
+            Assert.Equal(new[] { (600d, 400d), (560d, 400d), (560d, 390d), (588d, 390d), (588d, 370d), (600d, 370d), (600d, 400d) },
+                pivot.VerInMiling.Vertexes.Select(v => (v.Position.X, v.Position.Y)).ToArray());
+            Assert.Equal((3d, 8d), (pivot.VerOutMiling.Depth, pivot.VerInMiling.Depth));
+        }
     }
 }

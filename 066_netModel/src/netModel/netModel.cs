@@ -443,7 +443,9 @@ namespace netModel.Enum
         SpecialSlotDoorEllipse = DoorEllipse,
         FURNITURE_RUNG = 8,
         FURNITURE_DOWN = 9,
-        LOCK_LABEL_HOLE = 10,
+        // The lock's label hole is the ellipse slot: its one position class (SpecialSlotDoorEllipsePos)
+        // takes the lock parameters and draws LabelHoleLength x LabelHoleWidth.
+        LOCK_LABEL_HOLE = DoorEllipse,
         SpecialSlotNormal = 11,
         ForDoorHingeNoDivide4 = 12,
         ForDoorHingeNoDivide3 = 13,
