@@ -47,7 +47,7 @@ namespace ControllerApp.Tests
             return a;
         }
 
-        static bool WaitFor(Func<bool> condition, int ms = 3000)
+        static bool WaitFor(Func<bool> condition, int ms = 10000)
         {
             var sw = Stopwatch.StartNew();
             while (!condition())

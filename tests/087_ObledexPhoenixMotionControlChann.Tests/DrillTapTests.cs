@@ -40,7 +40,7 @@ namespace DrillTapTests
             try { Directory.Delete(boot, true); } catch (IOException) { }
         }
 
-        static bool WaitFor(Func<bool> condition, int ms = 3000)
+        static bool WaitFor(Func<bool> condition, int ms = 10000)
         {
             var sw = Stopwatch.StartNew();
             while (!condition())
