@@ -288,7 +288,9 @@ namespace Obledex.Phoenix.Framework
                 result = Count;
                 return true;
             }
-            return false;
+            // An object the runtime does not hold reads as null (callers test `null != G.ToolMagazine`).
+            result = null;
+            return true;
         }
 
         public override bool TrySetMember(SetMemberBinder binder, object value)
