@@ -213,9 +213,8 @@ namespace NcConfig
                 }
                 else if (portMappings.Where(p => p.LogicAddress == mappingPort.LogicAddress).FirstOrDefault() != null)
                 {
-                    // Removes from the collection it is iterating over; this depends on how
-                    // PortMappingViewModel stores its mappings.
-                    foreach (var portM in portMappings.Where(p => p.LogicAddress == mappingPort.LogicAddress))
+                    // Removes from the shared collection, so the matches are copied first.
+                    foreach (var portM in portMappings.Where(p => p.LogicAddress == mappingPort.LogicAddress).ToList())
                     {
                         PortMappingViewModel.Instance.RemovePortMapping(portM);
                     }
