@@ -16,6 +16,7 @@ namespace DravaVik.Addin.Tests
     public static class ConfigTree
     {
         static readonly object Sync = new object();
+        const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
         static string root;
 
         public static string Root
@@ -49,7 +50,7 @@ namespace DravaVik.Addin.Tests
             var bin = Path.Combine(dir, "Bin");
             Write(Path.Combine(bin, "Bootstrapper.cfg"),
                 "<Bootstrapper><ActiveConfigDir>../ActiveConfig</ActiveConfigDir><OEMConfigDir>../OEMConfig</OEMConfigDir>" +
-                "<DefaultConfigDir>../DefaultConfig</DefaultConfigDir><AppName>NcStudioDravaVikTest</AppName></Bootstrapper>");
+                "<DefaultConfigDir>../DefaultConfig</DefaultConfigDir><UIDir>../UI</UIDir><AppName>NcStudioDravaVikTest</AppName></Bootstrapper>");
             // The default DravaVik Toc (Bin/Tocs/DravaVik) and the default parameter view.
             Write(Path.Combine(bin, "Tocs", "DravaVik", "DravaVik.toc"), "-- DravaVik\n");
             Write(Path.Combine(bin, "Tocs", "DravaVik", "DravaVik.plc"), "// plc\n");
@@ -57,7 +58,27 @@ namespace DravaVik.Addin.Tests
             Write(Path.Combine(dir, "DefaultConfig", "ParamView.xml"), "<ParameterView><Category /></ParameterView>");
 
             var here = AppDomain.CurrentDomain.BaseDirectory;
-            AddInTree.Load(new[] { Path.Combine(here, "Obledex.Laser.NcConfig.addin"), Path.Combine(here, "DravaVik.Addin.addin") });
+            Directory.CreateDirectory(Path.Combine(bin, "DriverCH365"));
+            foreach (var device in Directory.GetFiles(Path.Combine(here, "DriverCH365")))
+                File.Copy(device, Path.Combine(bin, "DriverCH365", Path.GetFileName(device)));
+            // The topology and the port mappings (Default layer): one bus controller.
+            Write(Path.Combine(dir, "DefaultConfig", "Connection.cfg"), "<Connection><Bus><Controller Type=\"LD5E\" /></Bus></Connection>");
+            Write(Path.Combine(dir, "DefaultConfig", "IOMap.cfg"), "<IO><O L=\"#G.Spindle\" P=\"#LD5E.OUT1\" /></IO>");
+            // The machine that the components page (port mappings of the IO map page) reads: two axes, no components.
+            Write(Path.Combine(dir, "DefaultConfig", "CNC.lua"),
+                "CNC = {\n    InitAxesCount = 2;\n    AxesCount = 2;\n    ActualAxesCount = 2;\n    IsMulitZ = false;\n    NumZ = 1;\n    IsLD3S = false;\n    SlaveIndex = -1;\n" +
+                "    Axes = {\n        { Name = 'X', Id = 0, Type = 0, AxisNameType = 0, IsAxisEnable = true, IsParallel = false };\n" +
+                "        { Name = 'Y', Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false };\n    };\n" +
+                "    ServoAxis = { IsEnableServo = false, ServoIndex = -1 };\n    DblAxis = { IsEnableDbl = false, Master = 1 };\n    ServoSpindle = { IsServoSpindle = false, Index = { } };\n}\n");
+            Write(Path.Combine(dir, "DefaultConfig", "Tocs.lua"), "local binDir = Phoenix.G.Setting.BootDir\nTocs = { }\nTocs.__TocFiles = {\n\t{\"Base\", binDir};\n}");
+            // The device tree's images (the program looks them up by name in its Resources\Bitmaps): 1x1 placeholders.
+            var bitmaps = Path.Combine(dir, "Bitmaps");
+            Directory.CreateDirectory(bitmaps);
+            foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
+                File.WriteAllBytes(Path.Combine(bitmaps, image + ".png"), Convert.FromBase64String(OnePixelPng));
+            ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(bitmaps + Path.DirectorySeparatorChar);
+            PropertyService.InitializeService(Path.Combine(dir, "config"), Path.Combine(dir, "data"), "NcConfig");
+            AddInTree.Load(new[] { Path.Combine(here, "Obledex.Laser.NcConfig.addin"), Path.Combine(here, "DravaVik.Addin.addin"), Path.Combine(here, "NcConfig.Device.addin") });
 
             ConfigManager.BaseDirectory = bin;
             Phoenix.Reload();

@@ -1333,6 +1333,8 @@ namespace DravaVik.Addin.ViewModel
 				{
 					laserIoMapItem.PhysicalGPath = item.PortMapping.PhysicalAddress;
 					laserIoMapItem.PortType = item.PortType;
+					// Edited on this page, so saved into the edited layer (the IO map service writes only that layer).
+					laserIoMapItem.ItemLevel = ItemLevel.Current;
 				}
 				return;
 			}
@@ -1343,7 +1345,8 @@ namespace DravaVik.Addin.ViewModel
 				{
 					LogicalGPath = item.GPath.Format("#"),
 					PhysicalGPath = item.PortMapping.PhysicalAddress,
-					PortType = item.PortType
+					PortType = item.PortType,
+					ItemLevel = ItemLevel.Current
 				};
 				ioMapCollection.Add(laserIo);
 			}
