@@ -388,11 +388,13 @@ namespace Machine
 								{
 									AxisPort.Add(lAddr);
 								}
-								// With no owner axis, OwnerAxes[0] throws and the catch leaves the
-								// list empty; with axes 2 and 5 only 2 is substituted, so
-								// "X{Axis}" becomes "X2".
-								lAddr = Regex.Replace(lAddr, @"{ *Axis *}", OwnerAxes[0].ToString());
-								desc = Regex.Replace(desc, @"{ *Axis *}", OwnerAxes[0].ToString());
+								// A component without owner axes keeps its addresses as written; with
+								// axes 2 and 5 only 2 is substituted, so "X{Axis}" becomes "X2".
+								if (OwnerAxes.Count > 0)
+								{
+									lAddr = Regex.Replace(lAddr, @"{ *Axis *}", OwnerAxes[0].ToString());
+									desc = Regex.Replace(desc, @"{ *Axis *}", OwnerAxes[0].ToString());
+								}
 								ComponentMappingPort port = null;
 								if (reservedMap.ContainsKey(lAddr))
 								{

@@ -13,10 +13,9 @@ namespace NcConfig.Tests
 {
     /// <summary>
     /// A machine program folder (Bin, OEMConfig, ActiveConfig, DefaultConfig, Data\Parameter, Assets\OEMConfigs with two sets).
-    /// ConfigManagementViewModel's constructor lists the sets through methods that show WPF boxes, and
-    /// MachineComponentsViewModel's constructor names WPF types; Mono compiles neither. The view model is therefore made
-    /// without its constructor and given the machine paths and the list that the constructor would set up; the switch and
-    /// the copy run as in the program.
+    /// ConfigManagementViewModel's constructor takes the process-wide MachineComponentsViewModel (the whole machine tree) and
+    /// lists the sets (GetConfigInfo). The view model is made without its constructor and given the machine paths; the
+    /// listing, the switch and the copy run as in the program, WPF at run time being the stand-in.
     /// </summary>
     public class ConfigManagementTests
     {
@@ -127,6 +126,35 @@ namespace NcConfig.Tests
             Write(D("sets") + "OEMConfig_1/Config.cfg", Cfg("", "zh:钻孔|en:Drill"));
             Assert.Equal(new[] { "钻孔", "Drill" }, ConfigManagementViewModel.GetConfigName(D("sets") + "OEMConfig_1"));
 
+        }
+
+        [Fact]
+        public void TheSetListNamesEachSetWithItsSummaryAndMarksTheLiveOne()
+        {
+            // A machine of its own under root/list (AssetsDir is <OEMPath>\..\Assets\OEMConfigs).
+            MachineComponentsViewModel machine;
+            var vm = NewViewModel(out machine);
+            string list = D("list");
+            foreach (var name in new[] { "ActiveConfig", "OEMConfig", "DefaultConfig" })
+                typeof(MachineComponentsViewModel).GetProperty(name == "ActiveConfig" ? "ActivePath" : name == "OEMConfig" ? "OEMPath" : "DefaultPath").SetValue(machine, list + name + "/");
+            Write(list + "OEMConfig/Config.cfg", Cfg("Router", "zh:雕刻机|en:Router"));
+            Write(list + "OEMConfig/Tocs.lua", "Tocs = {}\nTocs.__TocFiles = { {\"Saw\", \"Tocs/Saw/\"}, {\"Tasks\", \"Tocs/Tasks/\"} }");
+            string sets = list + "Assets/OEMConfigs/";
+            Write(sets + "OEMConfig_0/Config.cfg", Cfg("Router", "zh:雕刻机|en:Router"));
+            Write(sets + "OEMConfig_1/Config.cfg", Cfg("Drill", "zh:钻孔|en:Drill"));
+            Write(sets + "OEMConfig_1/Tocs.lua", "Tocs = {}\nTocs.__TocFiles = { {\"Drill\", \"Tocs/Drill/\"} }");
+
+            typeof(ConfigManagementViewModel).GetMethod("GetConfigInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, null);
+
+            var entries = vm.ConfigCollection.OrderBy(c => c.ConfigPath).ToList();
+            Assert.Equal(new[] { "Router", "Drill" }, entries.Select(c => c.EnglishName));
+            Assert.Equal(new[] { true, false }, entries.Select(c => c.IsActive));
+            Assert.Same(entries[0], vm.CurrentConfig);
+            // The live set's summary comes from the OEM Tocs.lua, the other's from its own.
+            Assert.Equal("Saw", entries[0].ComponentContent);
+            Assert.Equal("Multi-task", entries[0].OtherContent);
+            Assert.Equal("Drill", entries[1].ComponentContent);
+            Assert.Equal("No tool magazine", entries[1].ToolMagezineContent);
         }
     }
 }

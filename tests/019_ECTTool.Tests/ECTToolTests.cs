@@ -18,9 +18,8 @@ using Xunit;
 
 namespace ECTTool.Tests
 {
-    // ECTToolViewModel's FilePath setter, LoadEsi, CheckChoosenPDOCount, CreateDict (so Finish/ExportMultDevice) and
-    // CancelButtonContent name WPF types (MessageBox, Application, Wizard), which Mono cannot JIT; the tests drive the
-    // view model's list and PDO logic with the reader set as LoadEsi sets it, and the export chain those methods call.
+    // WPF at run time is the stand-in (stubs/PresentationFramework): the FilePath setter (LoadEsi) and the export
+    // (ExportMultDevice, CreateDict) run through the view model; Finish's page change (Wizard) is a view.
     public class ECTToolTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "ecttool-019-" + Guid.NewGuid().ToString("N"));
@@ -161,33 +160,50 @@ namespace ECTTool.Tests
         [Fact]
         public void ExportWritesTheDictAndCsvOfTheChosenObjectsAndRegistersTheDeviceOnceInTheIni()
         {
-            var reader = new EsiReader();
-            reader.LoadEsi(Path.Combine(root, "servo.xml"));
-            var device = reader.GetDeviceInfoArr()[0];
+            // The wizard's path: the file picked (FilePath -> LoadEsi, its warning box titled by the main window),
+            // the device and its PDOs chosen, then Finish's export (ExportMultDevice -> CreateDict per checked device).
+            WpfTestSupport.WpfStandIn.StartApplication("ECT tool");
+            WpfTestSupport.WpfStandIn.ClearMessages();
+            ResourceService.RegisterStrings(new Dictionary<string, string>
+            {
+                { "NcConfig.ECTTool.LoadingWarning", "{0}: {1}" }, { "NcConfig.ECTTool.ExistedCover", "{0} exists; overwrite?" },
+                { "NcConfig.ECTTool.AlreadyGenerateDict", "{0} written" }, { "NcConfig.ECTTool.AlreadyRegisterIni", "registered" },
+                { "NcConfig.ECTTool.AlreadyGenerateCSV", "{0} csv written" },
+            });
+            // The open wizard on its file page (its view isn't built here: the instance and its current page are set).
+            var wizard = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(NcConfig.Controls.Wizard.Wizard));
+            typeof(NcConfig.Controls.Wizard.Wizard).GetProperty("Instance").SetValue(null, wizard);
+            var page = new NcConfig.Controls.Wizard.WizardPage { CanSelectNextPage = false };
+            typeof(NcConfig.Controls.Wizard.Wizard).GetField("currentPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(wizard, page);
             var vm = new ECTToolViewModel();
-            var folder = Path.Combine(Phoenix.Instance.OEMConfigDir, "BusServoConfig");
-            var ini = Path.Combine(folder, "BusServoConfig.ini");
-            using (var seed = new MemoryStream(Encoding.Default.GetBytes("<configs></configs>")))
-                AtomicFileService.AtomicWriteEx(ini, seed);
+            vm.FilePath = Path.Combine(root, "servo.xml");
+            Assert.Single(WpfTestSupport.WpfStandIn.MessageTexts());
+            Assert.Equal(2, vm.DeviceInfos.Count);
+            Assert.True(page.CanSelectNextPage);
+            vm.DeviceInfos[0].IsChecked = true;
+            vm.DevCmbBoxItem = "SV-A2";
+            Assert.Equal(new[] { "SV-A2" }, vm.DevCmbBoxItems.ToArray());
+            foreach (var pdo in vm.PDORxItems.Where(p => p.Item.Index == 0x6040 || p.Item.Index == 0x607A))
+                pdo.IsChecked = true;
+            foreach (var pdo in vm.PDOTxItems.Where(p => p.Item.Index == 0x6041 || p.Item.Index == 0x6064))
+                pdo.IsChecked = true;
+            var export = typeof(ECTToolViewModel).GetMethod("ExportMultDevice", BindingFlags.Instance | BindingFlags.NonPublic);
+            export.Invoke(vm, new object[] { new StringBuilder() });
 
-            var rx = LambdaDefaultSupportedPdo.Rx.Where(i => i.Index == 0x6040 || i.Index == 0x607A || i.Index == 0x6071).ToList();
-            var tx = LambdaDefaultSupportedPdo.Tx.Where(i => i.Index == 0x6041 || i.Index == 0x6064).ToList();
-            var creator = new P5xDictCreator(UnifiedDataAdapter.BuildByEsiDeviceInfo(device, tx, rx));
-            creator.SetOutputFolder(folder);
-            creator.OutputToDict(false, out string dictPath);
-            creator.OutputToCsv(dictPath);
-            for (int i = 0; i < 2; i++)
-                BusservoConfigIni.RegisterToIniWithFullPath(ini, creator.UnifiedDataSet.DeviceName, creator.UnifiedDataSet.VenderId, creator.UnifiedDataSet.ProductCode);
-
-            Assert.Equal(vm.GetDictFullPath("SV-A2", 0xA1B, 0x1001), dictPath);
+            var dictPath = vm.GetDictFullPath("SV-A2", 0xA1B, 0x1001);
             Assert.Equal("SV-A2_00000A1B_00001001.dict", Path.GetFileName(dictPath));
             var dict = File.ReadAllLines(dictPath);
             Assert.Contains("ProductCode=0x00001001", dict);
             Assert.Contains("Entry1=0x607A,0x00,32,DINT,Target position", dict);
             Assert.Equal(2, dict.Count(l => l == "Count=2"));
-            Assert.Contains("0x6071", creator.LastWarning);
             var csv = File.ReadAllLines(Path.ChangeExtension(dictPath, ".csv"));
             Assert.Equal("Tx,0x1A00,0x6064,0x00,32,DINT,Position actual value", csv.Last());
+
+            // A second export over the existing dict asks first; answered yes, the device is registered once.
+            WpfTestSupport.WpfStandIn.Answer("Yes");
+            export.Invoke(vm, new object[] { new StringBuilder() });
+            Assert.Equal(dictPath + " exists; overwrite?", WpfTestSupport.WpfStandIn.MessageTexts().Last());
+            var ini = Path.Combine(Phoenix.Instance.OEMConfigDir, "BusServoConfig", "BusServoConfig.ini");
             var config = XElement.Load(ini).Elements("config").Single();
             Assert.Equal("SV-A2_00000A1B_00001001.dict", (string)config.Attribute("Dict"));
         }

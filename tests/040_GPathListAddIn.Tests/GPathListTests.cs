@@ -9,8 +9,8 @@ using Xunit;
 
 namespace GPathList.AddIn.Tests
 {
-    // The search (SearchKey's worker) and SelectNext/SelectPrevious name System.Windows.Visibility (PresentationCore),
-    // which Mono lacks; the list and its used/all switch run headless.
+    // The search (SearchKey's worker) and SelectNext/SelectPrevious name System.Windows.Visibility: WPF at run time is
+    // the stand-in (stubs/PresentationFramework, PresentationCore).
     public class GPathListTests
     {
         [Fact]
@@ -44,6 +44,20 @@ namespace GPathList.AddIn.Tests
                 vm.IsShowAll = true;
                 Assert.Equal(new[] { "#A.Speed", "#A.Unused", "#B.Port", "#B.Other" }, vm.GPathList.Select(g => g.Path).ToArray());
                 Assert.Equal(new[] { true, false, true, false }, vm.GPathList.Select(g => g.IsUsed).ToArray());
+
+                // Incremental search ("t": the letters in order, any case) and the keyboard's next/previous over the shown rows.
+                listChanged.Reset();
+                vm.SearchKey = "t";
+                Assert.True(listChanged.Wait(10000));
+                Assert.Equal(new[] { "#B.Port", "#B.Other" }, vm.GPathList.Where(g => g.IsShow == System.Windows.Visibility.Visible).Select(g => g.Path).ToArray());
+                Assert.Equal("#B.Port", vm.SelectedItem.Path);
+                vm.SelectNext();
+                vm.SelectNext();
+                Assert.Equal("#B.Other", vm.SelectedItem.Path);
+                vm.SelectPrevious();
+                vm.SelectPrevious();
+                Assert.Equal("#B.Port", vm.SelectedItem.Path);
+                Assert.True(vm.SelectedItem.IsShowToolTip);
             }
             finally
             {

@@ -38,8 +38,7 @@ namespace Localizer.Tests
         }
     }
 
-    // CheckViewModel (the placeholder check) holds a System.Windows.Visibility field and MatchReport.GenerateReport names
-    // MessageBox: Mono, without PresentationCore/PresentationFramework, can load neither, so those two run only on Windows.
+    // MatchReport.GenerateReport names MessageBox: WPF at run time is the stand-in (stubs/PresentationFramework).
     public class LocalizerTests : IClassFixture<LocalizerTree>
     {
         readonly LocalizerTree tree;
@@ -117,6 +116,16 @@ namespace Localizer.Tests
             Assert.Equal("好", zh["Ok"]);
             Assert.Equal("保存", zh["Save"]);
             Assert.Equal("退出", zh["Exit"]);
+
+            // The comparison report (after the handling, which collects the mismatched keys): the mismatched strings and the key -> result workbook, in the cache folder.
+            foreach (var old in Directory.GetFiles(manager.LocalizerCacheFolder, "*.xlsx"))
+                File.Delete(old);
+            manager.GenerateReport();
+            var report = new Corpus(Directory.GetFiles(manager.LocalizerCacheFolder, "Report_*.xlsx").Single()).ResourceCollections["Type"].Resources;
+            Assert.Equal("ValueMismatch", report["Ok"]);
+            Assert.Equal("LostValueInLocal", report["Save"]);
+            var mismatch = new Corpus(Directory.GetFiles(manager.LocalizerCacheFolder, manager.ResourceName + "_*.xlsx").Single());
+            Assert.Equal("好", mismatch.ResourceCollections["zh-CN"].Resources["Ok"]);
         }
 
         [Fact]

@@ -11,84 +11,8 @@ using Xunit;
 
 namespace Machine.Tests
 {
-    /// <summary>
-    /// A machine configuration tree (Bin\Bootstrapper.cfg, Default/OEM/Active config folders, CNC.lua, Tocs.lua,
-    /// Connection.cfg and the controller bus types), shared by the tests: Phoenix, CNC and AxesManagerEx are
-    /// process-wide singletons, as in the program.
-    /// MachineComponentsViewModel's constructor, its ReadParam/WriteParam/SaveTocFun and BasicAddin's constructor
-    /// (through MachineComponentsViewModel.Instance) name WPF types (MessageBox), which Mono cannot compile, so the
-    /// components page, the component plug-ins and AxisEnableSevice/PanelLink (which go through it) do not run here.
-    /// </summary>
-    public class ConfigTree : IDisposable
-    {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "machine-047-" + Guid.NewGuid().ToString("N"));
-
-        public string Bin => Dir("Bin");
-        public string Default => Dir("DefaultConfig");
-        public string Oem => Dir("OEMConfig");
-        public string Active => Dir("ActiveConfig");
-
-        public string Dir(params string[] parts)
-        {
-            return Path.Combine(new[] { Root }.Concat(parts).ToArray()) + Path.DirectorySeparatorChar;
-        }
-
-        public void Write(string path, string text)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, text);
-        }
-
-        public ConfigTree()
-        {
-            foreach (var d in new[] { Bin, Active + "Pmts", Active + "Machine", Oem + "Pmts", Default + "Pmts", Default + "Machine" })
-                Directory.CreateDirectory(d);
-            Write(Bin + "Bootstrapper.cfg", new XElement("Bootstrapper",
-                new XElement("ActiveConfigDir", Active), new XElement("OEMConfigDir", Oem),
-                new XElement("DefaultConfigDir", Default), new XElement("TocsDir", Dir("Tocs")), new XElement("AppName", "NcStudio")).ToString());
-            // CNC.lua in the machine program's Lua dialect: list constructors count from 0.
-            Write(Default + "CNC.lua", @"
-CNC = {
-    InitAxesCount = 3;
-    AxesCount = 6;
-    ActualAxesCount = 6;
-    IsMulitZ = false;
-    NumZ = 1;
-    IsLD3S = false;
-    SlaveIndex = -1;
-    Axes = {
-        { Name = 'X', Id = 0, Type = 0, AxisNameType = 0, IsAxisEnable = true, IsParallel = false };
-        { Name = 'Y', Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false };
-        { Name = 'Z', Id = 2, Type = 0, AxisNameType = 2, IsAxisEnable = true, IsParallel = false };
-        { Name = 'A', Id = 3, Type = 1, AxisNameType = 3, IsAxisEnable = true, IsParallel = false };
-        { Name = 'B', Id = 4, Type = 1, AxisNameType = 4, IsAxisEnable = false, IsParallel = false };
-        { Name = 'S', Id = 5, Type = 2, AxisNameType = -1, IsAxisEnable = true, IsParallel = false };
-    };
-    ServoAxis = { IsEnableServo = false, ServoIndex = -1 };
-    DblAxis = { IsEnableDbl = false, Master = 1 };
-    ServoSpindle = { IsServoSpindle = true, Index = { 5 } };
-}
--- Rotary axis names saved by NcConfig in CNC_Append.lua win.
-for id, name in pairs(CNC_User and CNC_User.RotaryAxisName or {}) do
-    for i = 0, getlength(CNC.Axes) - 1 do
-        if CNC.Axes[i].Id == id then CNC.Axes[i].Name = name end
-    end
-end
-");
-            Write(Default + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5S\" /></Bus></Connection>");
-            Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5S\" Type=\"Bus\" /></Controllers>");
-            PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
-            ConfigManager.BaseDirectory = Bin;
-            Phoenix.Reload();
-        }
-
-        public void Dispose()
-        {
-            try { Directory.Delete(Root, true); } catch (IOException) { }
-        }
-    }
-
-    public class MachineTests : IClassFixture<ConfigTree>
+    [Collection("MachineTree")]
+    public class MachineTests
     {
         readonly ConfigTree tree;
 
@@ -171,23 +95,9 @@ end
         [Fact]
         public void TheComponentsPageLuaEditsTheOemTocsLuaInTheMachineDialect()
         {
-            // Tocs.lua as the machine program writes it: '#Setting.X' names Phoenix.G.Setting.X, lists count from 0.
-            tree.Write(tree.Default + "Tocs.lua", @"local tocsDir = Phoenix.G.Setting.TocsDir
-local binDir = Phoenix.G.Setting.BootDir
-local oemDir = #Setting.OEMConfigDir
-local defaultDir = #Setting.DefaultConfigDir
-
-Tocs = { }
-Tocs.__TocFiles = {
-	{""Base"", binDir};
-	{""Drill"", tocsDir .. ""Drill/""};
-	{""Saw"", tocsDir .. ""Saw/""};
-	{""CNCPort"", tocsDir .. ""CNCPort/""};
-	{""UI"", tocsDir .. ""UI/""};
-	{""Last"", defaultDir .. ""Tocs/"" .. ""Last/""};
-}");
+            // Tocs.lua (the tree's) as the machine program writes it: '#Setting.X' names Phoenix.G.Setting.X, lists count from 0.
             var oemTocs = tree.Oem + "Tocs.lua";
-            File.Copy(tree.Default + "Tocs.lua", oemTocs);
+            File.Copy(tree.Default + "Tocs.lua", oemTocs, true);
             // What MachineComponentsViewModel.SaveTocFun runs (its body names a WPF MessageBox, so it is followed
             // here through its Lua): the helper code, the file, then Edit with the components to add or remove.
             var code = (string)typeof(MachineComponentsViewModel).GetField("FUNCTIONCODE", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();

@@ -12,10 +12,8 @@ using Xunit;
 namespace PanelConfig.Tests
 {
     /// <summary>
-    /// PanelViewModel's constructor goes through MachineComponentsViewModel and DeviceConfigViewModel, and LoadData shows
-    /// WPF boxes; Mono compiles none of them. The view model is therefore made without its constructor and given what
-    /// LoadData sets up (the keys with its change handler, the command list, the active StubCommands.zua); the key
-    /// rules and Save then run as in the program.
+    /// The key rules and Save on a view model made without its constructor and given what LoadData sets up (the keys
+    /// with its change handler, the command list, the active StubCommands.zua); LoadData itself runs in LoadDataTests.
     /// </summary>
     public class PanelConfigTests
     {

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using ICSharpCode.Core;
+using Xunit;
+
+namespace NcConfig.Tests
+{
+    /// <summary>
+    /// The two menu commands' Run on a machine program folder made here (Bin, DefaultConfig_A, OEM and active config).
+    /// PackUp.exe is a stand-in script that records its arguments and what DefaultConfig_A holds while it runs. The folders the add-in gives are set on the commands as their constructors set them.
+    /// </summary>
+    public class PackUpRunTests : IDisposable
+    {
+        readonly string root = Path.Combine(Path.GetTempPath(), "packup-run-070-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+        }
+
+        void Write(string path, string text)
+        {
+            path = Path.Combine(root, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        string Read(string path)
+        {
+            return File.ReadAllText(Path.Combine(root, path));
+        }
+
+        void Point(object command)
+        {
+            Write("Bin/PackUp.exe", "#!/bin/sh\n{ echo \"$@\"; ls \"" + root + "/DefaultConfig_A\"; } > \"" + root + "/packup.log\"\nsleep 1\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(root, "Bin/PackUp.exe") + "\"").WaitForExit();
+            Write("DefaultConfig_A/Config.cfg", "<Config><Name>A</Name></Config>");
+            foreach (var field in new[] { "BootDirPath", "PackUpPath", "PackUpArgs" })
+            {
+                var value = field == "BootDirPath" ? root : field == "PackUpPath" ? Path.Combine(root, "Bin/PackUp.exe") : Path.Combine(root, "Bin/PackUp.cfg") + (command is MultiConfigPackUpCommand ? " --publish" : "");
+                command.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(command, value);
+            }
+        }
+
+        static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        [Fact]
+        public void PublishHidesTheSetSummariesWhilePackUpRuns()
+        {
+            ResourceService.RegisterStrings(new System.Collections.Generic.Dictionary<string, string> { { "NcConfigAddins.PackUpPublish.CustomerPackUp", "Pack up the customer sets?" } });
+            WpfTestSupport.WpfStandIn.Answer("Yes");
+            // Where the constructor logs when the add-in gives no folder (before the add-in is loaded).
+            Directory.CreateDirectory(root);
+            Environment.SetEnvironmentVariable("NCSTUDIO_PACKUP_LOG", Path.Combine(root, "ncconfig-packup.log"));
+            var command = new PublishCommand();
+            Point(command);
+
+            command.Run();
+
+            Assert.True(WaitFor(() => File.Exists(Path.Combine(root, "packup.log")) && Read("packup.log").Contains("Config.cfg")));
+            var log = Read("packup.log");
+            Assert.StartsWith(Path.Combine(root, "Bin/PackUp.cfg") + "\n", log);
+            // While PackUp ran the set's summary was hidden. (Its renaming back is left to the command's watcher thread,
+            // which scans the process list; not checked here, see the report.)
+            Assert.Contains("Config.cfg.org", log);
+            // The folder stays until the watcher has had time to rename the summary back.
+            for (int i = 0; i < 30 && !File.Exists(Path.Combine(root, "DefaultConfig_A/Config.cfg")); i++)
+                Thread.Sleep(100);
+        }
+
+        [Fact]
+        public void MultiConfigPackMergesIntoDefaultConfigAndStartsPackUpToPublish()
+        {
+            Write("OemConfig/Oem.cfg", "oem");
+            Write("ActiveConfig/Pmts/Home.pmtx", "<Pmt />");
+            Environment.SetEnvironmentVariable("NCSTUDIO_OEMCONFIG_DIR", Path.Combine(root, "OemConfig/"));
+            Environment.SetEnvironmentVariable("NCSTUDIO_ACTIVECONFIG_DIR", Path.Combine(root, "ActiveConfig/"));
+            var command = new MultiConfigPackUpCommand();
+            Point(command);
+
+            command.Run();
+
+            Assert.Equal("oem", Read("DefaultConfig/Oem.cfg"));
+            Assert.Equal("<Pmt />", Read("DefaultConfig/Pmts/Home.pmtx"));
+            Assert.True(WaitFor(() => File.Exists(Path.Combine(root, "packup.log")) && Read("packup.log").Contains("\n")));
+            Assert.StartsWith(Path.Combine(root, "Bin/PackUp.cfg") + " --publish\n", Read("packup.log"));
+        }
+    }
+}
