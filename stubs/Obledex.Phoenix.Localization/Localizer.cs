@@ -29,13 +29,6 @@ namespace Obledex.Phoenix.Localization
             }
         }
 
-        /// <summary>Directories holding StringResources.&lt;lang&gt;.resx, in rising priority.
-        /// Empty means &lt;AppBase&gt;/Resources.</summary>
-        public static IList<string> ResourceDirs
-        {
-            get { return resourceDirs; }
-        }
-
         /// <summary>Adds a directory holding language resources (later ones override earlier ones).</summary>
         public static void AddResourceDir(string dir)
         {
@@ -45,12 +38,6 @@ namespace Obledex.Phoenix.Localization
                     resourceDirs.Add(dir);
                 strings = null;
             }
-        }
-
-        /// <summary>Drops the loaded strings; they are read again at the next lookup.</summary>
-        public static void Reload()
-        {
-            lock (sync) strings = null;
         }
 
         /// <summary>Returns the string of <paramref name="key"/> in the current language, else <paramref name="defaultValue"/>.</summary>
