@@ -29,6 +29,22 @@ namespace System.Windows
         }
 
         public Window MainWindow { get; set; }
+
+        /// <summary>A view's InitializeComponent: with no screen its XAML builds nothing (the named elements stay null).</summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+            if (component == null)
+                throw new ArgumentNullException(nameof(component));
+            if (resourceLocator == null)
+                throw new ArgumentNullException(nameof(resourceLocator));
+        }
+    }
+
+    public enum WindowStartupLocation
+    {
+        Manual = 0,
+        CenterScreen = 1,
+        CenterOwner = 2,
     }
 
     public class Window : ContentControl
@@ -36,5 +52,19 @@ namespace System.Windows
         public string Title { get; set; }
 
         public Window Owner { get; set; }
+
+        public WindowStartupLocation WindowStartupLocation { get; set; }
+
+        /// <summary>No screen and no user: the dialog is closed as soon as it is shown, as by its close button (false).</summary>
+        public bool? ShowDialog()
+        {
+            Close();
+            return false;
+        }
+
+        /// <summary>Nothing is open on a screen to close.</summary>
+        public void Close()
+        {
+        }
     }
 }

@@ -24,6 +24,8 @@ namespace System.Windows.Controls.Primitives
 {
     public abstract class Selector : ItemsControl
     {
+        /// <summary>The index of the selected item; -1 when none is selected.</summary>
+        public int SelectedIndex { get; set; } = -1;
     }
 
     public abstract class MultiSelector : Selector
@@ -85,11 +87,31 @@ namespace System.Windows.Controls
     {
     }
 
+    public class DataGridTextColumn : DataGridColumn
+    {
+    }
+
     public abstract class Panel : FrameworkElement
     {
     }
 
     public class Grid : Panel
+    {
+    }
+
+    public class StackPanel : Panel
+    {
+    }
+
+    public class Border : FrameworkElement
+    {
+    }
+
+    public class Label : ContentControl
+    {
+    }
+
+    public class MenuItem : HeaderedItemsControl
     {
     }
 
@@ -123,6 +145,23 @@ namespace System.Windows.Controls
 
     public abstract class ValidationRule
     {
+        public abstract ValidationResult Validate(object value, Globalization.CultureInfo cultureInfo);
+    }
+
+    /// <summary>The answer of a ValidationRule: valid, or not with the error shown to the user.</summary>
+    public class ValidationResult
+    {
+        public ValidationResult(bool isValid, object errorContent)
+        {
+            IsValid = isValid;
+            ErrorContent = errorContent;
+        }
+
+        public bool IsValid { get; private set; }
+
+        public object ErrorContent { get; private set; }
+
+        public static ValidationResult ValidResult { get; } = new ValidationResult(true, null);
     }
 
     public class TextChangedEventArgs : RoutedEventArgs

@@ -6,12 +6,7 @@ using Xunit;
 
 namespace NcTune.QEC.Tests
 {
-    /// <summary>
-    /// The QEC plug-in's headless part. Its two view models (InnerQECStudyViewModel, InnerQECDebugViewModel) hold
-    /// fields of WPF types (Visibility, the advanced-calculation windows), so Mono cannot load them; their
-    /// learning, import/export and advanced-calculation commands are covered in 057's tests as far as they
-    /// reach NcTune.Base.
-    /// </summary>
+    /// <summary>The pads' condition; the pads' view models are run in QECPadTests (with the WPF stand-in).</summary>
     public class QECTests
     {
         [Fact]
