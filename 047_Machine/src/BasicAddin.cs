@@ -1022,9 +1022,8 @@ namespace Machine
 			List<MFunction> func = new List<MFunction>();
 			try
 			{
-				// Only Action elements are selected, so the Port branch below is never reached.
 				if (xElement == null) return null;
-				foreach (var v in xElement.Elements("Action"))
+				foreach (var v in xElement.Elements())
 				{
 					string path = v.Attribute("Path")?.Value;
 					if (!string.IsNullOrEmpty(path))

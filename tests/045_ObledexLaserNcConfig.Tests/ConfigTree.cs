@@ -47,6 +47,12 @@ namespace Obledex.Laser.NcConfig.Tests
         static string Create()
         {
             var dir = Path.Combine(Path.GetTempPath(), "laserncconfig-" + Guid.NewGuid().ToString("N"));
+            EventHandler cleanUp = (s, e) =>
+            {
+                try { Directory.Delete(dir, true); } catch (IOException) { }
+            };
+            AppDomain.CurrentDomain.DomainUnload += cleanUp;
+            AppDomain.CurrentDomain.ProcessExit += cleanUp;
             var bin = Path.Combine(dir, "Bin");
             Write(Path.Combine(bin, "Bootstrapper.cfg"),
                 "<Bootstrapper><ActiveConfigDir>../ActiveConfig</ActiveConfigDir><OEMConfigDir>../OEMConfig</OEMConfigDir>" +

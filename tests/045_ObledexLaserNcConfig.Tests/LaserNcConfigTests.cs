@@ -145,6 +145,26 @@ namespace Obledex.Laser.NcConfig.Tests
             Assert.Equal(Path.Combine(ConfigTree.Root, "NcConfig"), PathHelper.NcConfig);
         }
 
+        [Fact]
+        public void TheValidationRulesCheckRequiredTextPatternsAndPlainNumbers()
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.True(new NotEmptyValidationRule().Validate("", culture).IsValid);
+            var empty = new NotEmptyValidationRule { IsRequired = true }.Validate("", culture);
+            Assert.Equal((false, "不可为空"), (empty.IsValid, empty.ErrorContent));
+            Assert.True(new NotEmptyValidationRule { IsRequired = true }.Validate(" ", culture).IsValid);
+
+            var pattern = new PatternValidationRule { Pattern = "^[A-Z]\\d$", PatternDescription = "A letter and a digit" };
+            Assert.True(pattern.Validate("X1", culture).IsValid);
+            Assert.Equal("A letter and a digit", pattern.Validate("x12", culture).ErrorContent);
+
+            // Without a range any plain decimal passes; leading zeros, bare points and exponents do not.
+            var range = new RangeValidationRule();
+            Assert.Equal(new[] { true, true, false, false, false, false },
+                new[] { "-0.5", "+12", "01", ".5", "1e3", "" }.Select(v => range.Validate(v, culture).IsValid));
+            Assert.Equal("不是有效数值", range.Validate("1.", culture).ErrorContent);
+        }
+
         sealed class RecordingNavigationService : INavigationService
         {
             public INavigationTarget Target;

@@ -10,7 +10,20 @@ using Xunit;
 
 namespace Obledex.Laser.NcConfig.Tests
 {
-    /// <summary>The file jobs of 045 on the made config tree: the layered .pmtx store, mod files, the IO map, and Localizer.</summary>
+    /// <summary>A laser config page: a cutting parameter (named by its property), a height shown in micrometres and stored in millimetres, a blow port.</summary>
+    public class CuttingConfig : ConfigViewModel
+    {
+        [PhoenixParam("#Cutting.{}")]
+        public double Speed { get; set; } = 7;
+
+        [PhoenixParam("#Cutting.Height", Multiple = "1000")]
+        public double HeightUm { get; set; }
+
+        [PhoenixPort("#Laser.Blow", PortTypes.OutputBitPort)]
+        public string BlowPort { get; set; }
+    }
+
+    /// <summary>The file jobs of 045 on the made config tree: the layered .pmtx store, mod files, the IO map, the config page base, and Localizer.</summary>
     public class LayersAndFilesTests
     {
         public LayersAndFilesTests()
@@ -110,9 +123,14 @@ namespace Obledex.Laser.NcConfig.Tests
             ConfigTree.Write(Path.Combine(resources, "StringResources.en-US.resx"), Resx(("Laser.Power", "Power"), ("Laser.Gas", "Gas")));
             ConfigTree.Write(Path.Combine(resources, "StringResources.AddIn.en-US.resx"), Resx(("Laser.Gas", "Assist gas")));
             var culture = Thread.CurrentThread.CurrentUICulture;
+            var language = ICSharpCode.Core.ResourceService.Language;
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
             try
             {
+                // The first lookup loads the UI language; later ones follow the workbench's language changes.
+                Localizer.LS("", "");
+                ICSharpCode.Core.ResourceService.Language = "zh-CN";
+                ICSharpCode.Core.ResourceService.Language = "en-US";
                 Assert.Equal("Power", Localizer.LS("Laser.Power", "功率"));
                 Assert.Equal("Assist gas", Localizer.LSFromExpression("${LS:Laser.Gas,气体}"));
                 Assert.Equal("缺省", Localizer.LS("Laser.Missing", "缺省"));
@@ -121,6 +139,50 @@ namespace Obledex.Laser.NcConfig.Tests
             finally
             {
                 Thread.CurrentThread.CurrentUICulture = culture;
+                ICSharpCode.Core.ResourceService.Language = language;
+            }
+        }
+
+        [Fact]
+        public void AConfigPageLoadsItsParametersAndPortAndSavesThemToActiveUnlessThePortIsUnknown()
+        {
+            ConfigTree.Write(Path.Combine(ConfigTree.DefaultConfig, "Pmts", "Cutting.pmtx"), "<Pmt Name=\"Cutting\"><Height>0.5</Height></Pmt>");
+            ConfigTree.Write(Path.Combine(ConfigTree.DefaultConfig, "DravaVikIOMap.cfg"), "<IO><OutputBitPort L=\"#Laser.Blow\" P=\"#LD5E.OUT1\" /></IO>");
+            LaserNc.GetService<ConnectionNode>().Children = LaserNc.GetService<IDeviceInfoService>().GetAllControllers(null).Cast<ITopologyNode>().ToList();
+            var activePmt = Path.Combine(ConfigTree.ActiveConfig, "Pmts", "Cutting.pmtx");
+            var activeMap = Path.Combine(ConfigTree.ActiveConfig, "DravaVikIOMap.cfg");
+            var ioMap = LaserNc.GetService<ILaserIOMapInfoService>();
+            ioMap.Load(true);
+            try
+            {
+                var page = new CuttingConfig();
+                page.Load();
+                Assert.Equal((7.0, 500.0, "#LD5E.OUT1", false), (page.Speed, page.HeightUm, page.BlowPort, page.IsModified));
+
+                page.HeightUm = 750;
+                page.BlowPort = "#LD5E.OUT2";
+                page.IsModified = true;
+                page.Save();
+
+                var pmt = XElement.Load(activePmt);
+                Assert.Equal(("7", "0.75"), (pmt.Element("Speed").Value, pmt.Element("Height").Value));
+                Assert.Equal("#LD5E.OUT2", (string)XElement.Load(activeMap).Elements().Single(e => (string)e.Attribute("L") == "#Laser.Blow").Attribute("P"));
+                Assert.False(page.IsModified);
+
+                // A port that no controller has stops the save with a message.
+                page.BlowPort = "#LD5E.OUT9";
+                page.IsModified = true;
+                page.Save();
+                Assert.True(page.IsModified);
+                Assert.Equal(new[] { "无效端口:#LD5E.OUT9" }, WpfStandIn.MessageTexts());
+                Assert.Contains("#LD5E.OUT2", File.ReadAllText(activeMap));
+            }
+            finally
+            {
+                // The IO map service keeps what it loaded: it is emptied, so the next load reads the files again.
+                ioMap.Save(new System.Collections.Generic.List<LaserIOMapItem>());
+                File.Delete(activePmt);
+                File.Delete(activeMap);
             }
         }
 

@@ -4,14 +4,18 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
+using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Startup;
 using NcConfig;
+using NcConfig.Controls.ConfigTree;
 using WpfTestSupport;
 using Xunit;
 
 namespace Machine.Tests
 {
     /// <summary>
-    /// The Machine menu's commands as the workbench runs them. CustomIconCommand is not here: its Run opens a file dialog first.
+    /// The Machine menu's commands as the workbench runs them. CustomIconCommand is not here: its Run opens a WinForms
+    /// file dialog first and has no seam taking the chosen file.
     /// </summary>
     [Collection("MachineTree")]
     public class CommandsTests
@@ -53,6 +57,25 @@ namespace Machine.Tests
             var close = bat.IndexOf("taskkill /IM LambdaSimulator.exe");
             var start = bat.IndexOf("start \"Lambda\" \"%~dp0\\DriverCH365\\LambdaSimulator.exe\" \"LD5E\"");
             Assert.True(close > 0 && start > close, bat);
+        }
+
+        [Fact]
+        public void TheAutostartCommandBindsTheMachinePartNodeToTheComponentsPageAndTheOlderOneRebindsIt()
+        {
+            var node = ConfigTreeService.FindTreeItem("MachinePart");
+
+            SDBootstrapper.RunAutostart();
+            Assert.IsType<MachineComponentsViewCommand>(node.Command);
+            node.Command.Execute(node);
+            node.Command.Execute(node);
+            var page = Assert.Single(SD.Workbench.ViewContentCollection.OfType<MachineComponentsContent>());
+
+            new MachineComponentsAutoCommand().Run();
+            Assert.IsType<MachineComponentsCommand>(node.Command);
+            node.Command.Execute(node);
+            var older = Assert.Single(SD.Workbench.ViewContentCollection.OfType<MachineComponentsView>());
+            SD.Workbench.CloseView(page, true);
+            SD.Workbench.CloseView(older, true);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
@@ -11,14 +13,26 @@ namespace Machine.Tests
     /// <summary>A component plug-in as the workbench's component parts build them: its ports and parameters sit beside it.</summary>
     public class FolderAddin : BasicAddin
     {
-        readonly string folder;
+        // The base constructor already reads the files beside the plug-in (Port.xml), so the folder is known by name first.
+        static readonly Dictionary<string, string> Folders = new Dictionary<string, string>();
 
-        public FolderAddin(string name, string folder) : base(name)
+        public FolderAddin(string name, string folder) : base(Remember(name, folder))
         {
-            this.folder = folder;
         }
 
-        protected override string AssemblyLocation { get { return folder; } }
+        static string Remember(string name, string folder)
+        {
+            Folders[name] = folder;
+            return name;
+        }
+
+        protected override string AssemblyLocation { get { return Folders[Name]; } }
+
+        /// <summary>What a component plug-in's constructor calls to read its Tocs\&lt;name&gt;\&lt;name&gt;.nccfg.</summary>
+        public void LoadNccfg()
+        {
+            Loadnccfg(Name);
+        }
 
         protected override void MachinePropertyChangedHandler(object sender, PropertyChangedEventArgs e)
         {
@@ -36,7 +50,7 @@ namespace Machine.Tests
         }
 
         [Fact]
-        public void SavingTheComponentsPageWritesTocsPortsParamViewStubsAxesAndTheDoubleAreaFlag()
+        public void SavingTheComponentsPageWritesTocsPortsParamViewStubsAxesRotaryNamesAndTheDoubleAreaFlag()
         {
             var vm = MachineComponentsViewModel.Instance;
             var drillDir = tree.Dir("Components", "Drill");
@@ -51,7 +65,15 @@ namespace Machine.Tests
 
             drill.IsEnabled = false;
             vm.IsDoubleAreaEnabled = true;
+            // The rotary axis B (4) renamed W: its name goes to CNC_Append.lua, its pmtx moves.
+            File.WriteAllText(tree.Default + "CNC_Append.lua", "CNC_User = { }");
+            File.WriteAllText(tree.Active + "Pmts/B.pmtx", "<Pmt Name=\"B\"><Speed>4</Speed></Pmt>");
+            CNC.Instance.AxisList[4].Name = "W";
             Assert.True(vm.Save());
+
+            Assert.Contains("[4] = \"W\"", File.ReadAllText(tree.Oem + "CNC_Append.lua"));
+            Assert.Equal("4", XElement.Load(tree.Active + "Pmts/W.pmtx").Element("Speed").Value);
+            Assert.False(File.Exists(tree.Active + "Pmts/B.pmtx"));
 
             var tocs = File.ReadAllText(tree.Oem + "Tocs.lua");
             Assert.DoesNotContain("\"Drill\"", tocs);
@@ -63,9 +85,10 @@ namespace Machine.Tests
             bool doubleArea = false;
             Assert.True(vm.ReadParam("DoubleArea", "IsEnable", ref doubleArea));
             Assert.True(doubleArea);
-            // Ports: the shared map goes to Active\IOMap.cfg; parameter view and stubs lose the disabled drill.
+            // Ports: the shared map goes to Active\IOMap.cfg, where the disabled drill's port (its Port.xml) loses its
+            // physical address; parameter view and stubs lose the drill too.
             var iomap = XElement.Load(tree.Active + "IOMap.cfg");
-            Assert.Equal("#LD5E.OUT1", (string)iomap.Elements("O").Single(o => (string)o.Attribute("L") == "#G.Drill.Down").Attribute("P"));
+            Assert.Equal("", (string)iomap.Elements("O").Single(o => (string)o.Attribute("L") == "#G.Drill.Down").Attribute("P"));
             var cates = XElement.Load(tree.Oem + "ParamView.xml").Descendants("Cate").ToDictionary(c => (string)c.Attribute("MainNo"), c => c.Elements().Count());
             Assert.Equal(1, cates["Base"]);
             Assert.Equal(0, cates["Drill"]);
@@ -75,6 +98,72 @@ namespace Machine.Tests
             Assert.Equal("False", XElement.Load(tree.Active + "Pmts/A.pmtx").Element("Activated").Value);
             iomap = XElement.Load(tree.Active + "IOMap.cfg");
             Assert.Equal("", (string)iomap.Elements("O").Single(o => (string)o.Attribute("L") == "#G.Axis3.Enable").Attribute("P"));
+            // Named back (the other tests' CNC.lua names).
+            CNC.Instance.AxisList[4].Name = "B";
+            Assert.True(vm.Save());
+            Assert.Contains("[4] = \"B\"", File.ReadAllText(tree.Oem + "CNC_Append.lua"));
+            Assert.True(File.Exists(tree.Active + "Pmts/B.pmtx"));
+        }
+
+        [Fact]
+        public void AComponentReadsItsAxesParametersFunctionsAndPortsFromItsNccfg()
+        {
+            // The program looks in Tocs\<name> two folders above its own.
+            var tocs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "Tocs", "Probe047"));
+            tree.Write(Path.Combine(tocs, "Probe047.nccfg"), "<Component Category=\"Tool\" Name=\"Probe047\" Group=\"Measure\">" +
+                "<OwnerAxes><Axis PYIndex=\"3\" /></OwnerAxes>" +
+                "<ParamView MainNo=\"2.1\"><Item Path=\"#Phoenix.G.Probe.Speed\" ID=\"5\" /><Axes><Item Path=\"Axis{0}.Home\" StartID=\"100\" IdStep=\"2\" /></Axes></ParamView>" +
+                "<Functions><Action Path=\"Probe.Touch\" ShowAsPort=\"True\" /><Action Path=\"Probe.Lift\" /><Port Path=\"Probe.Clamp\" /></Functions>" +
+                "<IO><O L=\"#G.Axis{Axis}.Brake\" P=\"#{LD}.OUT9\" D=\"Brake\" /></IO></Component>");
+            // Its folder gets the port texts missing from the resources (Probe047.zh.resx).
+            var probe = new FolderAddin("Probe047", Directory.CreateDirectory(tree.Dir("Components", "Probe047")).FullName);
+            try
+            {
+                probe.LoadNccfg();
+            }
+            finally
+            {
+                Directory.Delete(tocs, true);
+            }
+
+            Assert.Equal(("Tool", "Measure", "3"), (probe.Category, probe.GroupName, string.Join(",", probe.OwnerAxes)));
+            Assert.Equal(new[] { "#Phoenix.G.Probe.Speed 2.1 5", "Axis0.Home 2.1 100", "Axis1.Home 2.1 102", "Axis2.Home 2.1 104" },
+                probe.ParamView.Select(p => p.Path + " " + p.MainNo + " " + p.Number));
+            // An action shown as a port, an action, and a port (opened and closed).
+            Assert.Equal(new[] { (true, false), (false, true), (true, false), (true, false) }, probe.Functions.Select(f => (f.IsPort, f.IsAction)));
+            var brake = probe.PrivatePortMappings.Single();
+            Assert.Equal(("#G.Axis3.Brake", "#LD5E.OUT9", PortType.PortOutput), (brake.LogicAddress, brake.PhysicalAddress, brake.PortType));
+            Assert.True(File.Exists(Path.Combine(tree.Dir("Components", "Probe047"), "Probe047.zh.resx")));
+        }
+
+        [Fact]
+        public void PanelLinkPutsTheConnectedPanelIntoTocsAndItsParameterIntoParamView()
+        {
+            var vm = MachineComponentsViewModel.Instance;
+            File.WriteAllText(tree.Oem + "ParamView.xml", "<ParamView><Category><CategoryOne><Cate MainNo=\"1.1\" /></CategoryOne></Category></ParamView>");
+            var link = DeviceConfigViewModel.BusLinks[BusLink.控制器];
+            var panel = new Controller(link, "WH108C", new ControllerInfo("WH108C", "Panel", "", ControllerCategory.PANEL), new List<BitPort>());
+            link.Controllers.Add(panel);
+            try
+            {
+                PanelLink.Instance.SavePanelLink();
+            }
+            finally
+            {
+                link.Controllers.Remove(panel);
+            }
+
+            Assert.Equal(PanelLinkType.WH108C, PanelLink.Instance.CurrentLink);
+            Assert.Contains("{\"WH108C\", tocsDir .. \"WH108C/\"};", File.ReadAllText(tree.Oem + "Tocs.lua"));
+            var item = XElement.Load(tree.Oem + "ParamView.xml").Descendants("Item").Single();
+            Assert.Equal(("11046", "Phoenix.G.AutoOption.IsGxxFrpAffectsG00Frp"), ((string)item.Attribute("ID"), (string)item.Attribute("Path")));
+
+            // The panel gone: no link, the panel's toc and its parameter are taken out again.
+            PanelLink.Instance.SavePanelLink();
+            Assert.Equal(PanelLinkType.NONE, PanelLink.Instance.CurrentLink);
+            Assert.DoesNotContain("WH108C", File.ReadAllText(tree.Oem + "Tocs.lua"));
+            Assert.Empty(XElement.Load(tree.Oem + "ParamView.xml").Descendants("Item"));
+            File.Delete(tree.Oem + "ParamView.xml");
         }
     }
 }

@@ -13,7 +13,8 @@ namespace Machine.Tests
     /// Connection.cfg and the controller bus types), shared by the tests: Phoenix, CNC and AxesManagerEx are
     /// process-wide singletons, as in the program.
     /// The components page (MachineComponentsViewModel) and the component plug-ins run on the WPF run-time stand-in;
-    /// DeviceConfigViewModel needs 084's .addin in the add-in tree and the board driver stand-in in Bin\DriverCH365.
+    /// DeviceConfigViewModel needs 084's .addin in the add-in tree and the board driver stand-in in Bin\DriverCH365;
+    /// Machine.addin adds the MachinePart config-tree node and its Autostart command.
     /// </summary>
     public class ConfigTree : IDisposable
     {
@@ -106,7 +107,7 @@ Tocs.__TocFiles = {
             foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
                 File.WriteAllBytes(Dir("Bitmaps") + image + ".png", Convert.FromBase64String(OnePixelPng));
             ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(Dir("Bitmaps"));
-            AddInTree.Load(new[] { Path.Combine(output, "NcConfig.Device.addin") });
+            AddInTree.Load(new[] { Path.Combine(output, "NcConfig.Device.addin"), Path.Combine(output, "Machine.addin") });
             ConfigManager.BaseDirectory = Bin;
             Phoenix.Reload();
         }

@@ -113,5 +113,28 @@ namespace Machine.Tests
             Assert.Contains("\t{\"Grab\", tocsDir .. \"Grab/\"};", text);
             Assert.Contains("\t{\"Last\", defaultDir .. \"Tocs/\" .. \"Last/\"};", text);
         }
+
+        [Fact]
+        public void ReadParamTakesTheFirstLayerHoldingTheModuleAndWriteParamWritesActiveOverOem()
+        {
+            var vm = MachineComponentsViewModel.Instance;
+            File.WriteAllText(tree.Default + "Pmts/Spindle.pmtx", "<Pmt Name=\"Spindle\"><Speed>100</Speed></Pmt>");
+            double speed = 0;
+            Assert.True(vm.ReadParam("Spindle", "Speed", ref speed));
+            Assert.Equal(100, speed);
+            File.WriteAllText(tree.Oem + "Pmts/Spindle.pmtx", "<Pmt Name=\"Spindle\"><Speed>200</Speed><Acc>5</Acc></Pmt>");
+            Assert.True(vm.ReadParam("Spindle", "Speed", ref speed));
+            Assert.Equal(200, speed);
+
+            vm.WriteParam("Spindle", "Speed", 300.0);
+
+            var active = Pmt(tree.Active + "Pmts/Spindle.pmtx");
+            Assert.Equal(("300", "5"), (active.Element("Speed").Value, active.Element("Acc").Value));
+            Assert.Equal("200", Pmt(tree.Oem + "Pmts/Spindle.pmtx").Element("Speed").Value);
+            string acc = null;
+            Assert.True(vm.ReadParam("Spindle", "Acc", ref acc));
+            Assert.Equal("5", acc);
+            Assert.False(vm.ReadParam("Spindle", "Jerk", ref acc));
+        }
     }
 }
