@@ -26,7 +26,7 @@ namespace netMap
     /// All list fields start null and the Vector3 fields start at default(Vector3), so they must be
     /// assigned before they are read. State starts at 0.
     /// </summary>
-    public class AutoLineFeatrue
+    public partial class AutoLineFeatrue
     {
         public List<Vector3> SplitPoints;
 

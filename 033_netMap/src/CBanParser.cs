@@ -29,8 +29,6 @@ namespace netMap
             List<string> fileNames=new List<string>();
             fileNames.Add(fileNameFront);
             fileNames.Add(fileNameBack);
-            // GetBans reads result[0] without checking it, so the null check here cannot catch an
-            // empty list, because GetBans would already have thrown.
             var openFileResult = GetBans(fileNames, map);
             if (openFileResult != null && openFileResult.Count > 0)
             {
@@ -56,14 +54,12 @@ namespace netMap
             foreach (var filePath in filePaths)
             {
                 // Panels are added in the same order as the paths, so index 0 always comes from
-                // the first path. When filePaths is empty, result[0] below throws.
+                // the first path.
                 result.Add(FreeCadHelper.Open(filePath, CBasePanel.PanelParseVersion));
             }
 
-            CBasePanel panelFront = result[0];
-            // Only the first panel has its size refreshed. Any later panel is returned as
-            // FreeCadHelper.Open left it.
-            panelFront.RefreshPanelSize();
+            foreach (CBasePanel panelFront in result)
+                panelFront.RefreshPanelSize();
             return result;
         }
 

@@ -78,6 +78,25 @@ namespace netMap
       GlobalProcessParamUtil sixSideDrillParamUtil,
       CBasePanel panel)
     {
+      // 文件读出的机加 (CPanel.Machines) 变为孔对象: Type 1 侧孔, Type 2 面孔
+      var plane = panel as CPanel;
+      if (plane == null || panel.HasTranslateMachingToCamObject)
+        return;
+      foreach (var m in plane.Machines)
+      {
+        if (!m.IsEnable || m.Diameter <= 0 || (m.Type != 1 && m.Type != 2))
+          continue;
+        panel.Holes.Add(new CBaseHole
+        {
+          CenterPoint = new Vector3(m.X, m.Y, m.Z),
+          Diameter = m.Diameter,
+          Depth = m.Depth,
+          OperatePlane = CMachining.UshortConvertToOperatePlane(m.Face),
+          ToolNo = m.ToolNumber ?? string.Empty,
+          GuIdCode = string.IsNullOrEmpty(m.GuIdCode) ? Guid.NewGuid().ToString("N") : m.GuIdCode
+        });
+      }
+      panel.HasTranslateMachingToCamObject = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -192,7 +211,27 @@ namespace netMap
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddCircleFromHole(List<CBaseHole> holes, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return null;
+      // 平面图 (顶视图与二维视图) 上的孔: 面孔为圆, 侧孔为 深 x 直径 的矩形
+      var cfeatureList = new List<CFeature>();
+      if (curViewMode != ViewModeFlags.vmTOP && curViewMode != ViewModeFlags.Model2D && curViewMode != ViewModeFlags.Coord2D)
+        return cfeatureList;
+      foreach (var hole in holes)
+      {
+        Vector3 normal;
+        switch (hole.OperatePlane)
+        {
+          case OperatePlaneFlags.Down: normal = new Vector3(0, 0, -1); break;
+          case OperatePlaneFlags.Left: normal = new Vector3(-1, 0, 0); break;
+          case OperatePlaneFlags.Right: normal = new Vector3(1, 0, 0); break;
+          case OperatePlaneFlags.Front: normal = new Vector3(0, -1, 0); break;
+          case OperatePlaneFlags.Back: normal = new Vector3(0, 1, 0); break;
+          default: normal = new Vector3(0, 0, 1); break;
+        }
+        var feature = AddCircleFromSingleHole(hole.OperatePlane, hole.Diameter, normal, hole.CenterPoint, hole.Depth, hole.GuIdCode, hole.ParentGuIdCode, hole.BindParentCamObj, hole.ProcessStatus, hole.IsImportWoodenPin);
+        if (feature != null)
+          cfeatureList.Add(feature);
+      }
+      return cfeatureList;
     }
 
     /// <summary>
@@ -214,7 +253,20 @@ namespace netMap
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static CFeature AddCircleFromSingleHole(OperatePlaneFlags holeOperatePlane, double holeDiameter, Vector3 circleNormal, Vector3 holeCenterPoint, double holeDepth, string holeGuIdCode, string holeParentGuIdCode, bool holeBindParentCamObj, ProcessFlags holeProcessStatus, bool hasWoodenPin, bool hasmachined = false, bool hasmaching = false)
     {
-      return (CFeature)null;
+      double r = holeDiameter / 2;
+      if (holeOperatePlane == OperatePlaneFlags.Up || holeOperatePlane == OperatePlaneFlags.Down)
+      {
+        var circle = new CCircle { Center = holeCenterPoint, Radius = r, Thickness = holeDepth, Normal = circleNormal, GuIdCode = holeGuIdCode, ParentGuIdCode = holeParentGuIdCode, BindParentCamObj = holeBindParentCamObj };
+        return new CFeature { Shape = circle };
+      }
+      // 侧孔: 从孔口沿钻入方向 (-normal) 深 holeDepth, 宽为直径
+      Vector3 end = holeCenterPoint - circleNormal * holeDepth;
+      double x0 = Math.Min(holeCenterPoint.X, end.X), x1 = Math.Max(holeCenterPoint.X, end.X);
+      double y0 = Math.Min(holeCenterPoint.Y, end.Y), y1 = Math.Max(holeCenterPoint.Y, end.Y);
+      if (circleNormal.X == 0) { x0 -= r; x1 += r; } else { y0 -= r; y1 += r; }
+      var rect = new CLwPolyLine { IsClosed = true, Thickness = holeDiameter, Elevation = holeCenterPoint.Z, Normal = circleNormal, GuIdCode = holeGuIdCode, ParentGuIdCode = holeParentGuIdCode, BindParentCamObj = holeBindParentCamObj };
+      rect.LwVertex.AddRange(new[] { new LwPolylineVertex(x0, y0), new LwPolylineVertex(x1, y0), new LwPolylineVertex(x1, y1), new LwPolylineVertex(x0, y1) });
+      return new CFeature { Shape = rect };
     }
 
         //添加锁边机孔
@@ -737,8 +789,7 @@ namespace netMap
     {
       // A new CFeature is made on every call, so a returned feature is never shared between
       // callers.
-      CFeature cFeature = new CFeature();
-      return cFeature;
+      return AddLwPolylineFromPlane(plane, map, 0, 0);
     }
 
         //添加选中孔板件外形
@@ -748,6 +799,10 @@ namespace netMap
       // A new CFeature is made on every call, so a returned feature is never shared between
       // callers.
       CFeature cFeature = new CFeature();
+      var outline = new CLwPolyLine { IsClosed = true, Thickness = plane.Thickness, Normal = new Vector3(0, 0, 1), GuIdCode = plane.GuIdCode };
+      foreach (var v in plane.Vertexes)
+        outline.LwVertex.Add(new LwPolylineVertex(v.Position.X + baseX, v.Position.Y + baseY, v.Bulge));
+      cFeature.Shape = outline;
       return cFeature;
     }
 

@@ -57,6 +57,7 @@ namespace netMap
                     // The delta is the drag vector, end minus start. Dragging from (1,1) to (4,5)
                     // gives (3,4).
                     deltaPtV = moveToPtV - startPtV;
+                    map.DeltaV = deltaPtV;
                     CCommandMoveFeatures cmdMoveFeatures = new CCommandMoveFeatures(map);
                     map.CommandList.Do(cmdMoveFeatures);
 
@@ -74,6 +75,7 @@ namespace netMap
                 case HoleSlice.CONST_PATH:
                     // Every listed shape type uses the same plain drag delta as a line.
                     deltaPtV = moveToPtV - startPtV;
+                    map.DeltaV = deltaPtV;
                     CCommandMoveFeatures cmdMoveShapes = new CCommandMoveFeatures(map);
                     map.CommandList.Do(cmdMoveShapes);
 
@@ -106,6 +108,7 @@ namespace netMap
                         // Each punch with the cutter symbol gets its own delta, and deltaV ends up
                         // holding the last one.
                         deltaV = moveToPt - new Vector3(v.X, v.Y, 0);
+                        map.DeltaV = deltaV;
                         CCommandMoveFeatures cmdMoveFeatures = new CCommandMoveFeatures(map);
                         map.CommandList.Do(cmdMoveFeatures);
                     }
@@ -121,6 +124,7 @@ namespace netMap
                 {
                     //移动逻辑修改：先移动图形到目标点位置，然后根据目标点与要移动点的增量进行移动，这样体现出移动之后每个坐标点始终连续，没有断点
                     deltaV = moveToPt - new Vector3(v.Points[0].X, v.Points[0].Y, 0);
+                    map.DeltaV = deltaV;
                     CCommandMoveFeatures cmdMoveFeatures = new CCommandMoveFeatures(map);
                     map.CommandList.Do(cmdMoveFeatures);
                     // Each moved feature is put back into the selection. AddFirst leaves them in
@@ -157,6 +161,7 @@ namespace netMap
             {
                 //移动逻辑修改：先移动图形到目标点位置，然后根据目标点与要移动点的增量进行移动，这样体现出移动之后每个坐标点始终连续，没有断点
                 deltaV = moveToPtV - new Vector3(v.Points[0].X, v.Points[0].Y, 0);
+                map.DeltaV = deltaV;
                 CCommandMoveFeatures cmdMoveFeatures = new CCommandMoveFeatures(map);
                 map.CommandList.Do(cmdMoveFeatures);
             }

@@ -47,6 +47,26 @@ namespace netMap
         /// </summary>
         public Vector3 CenterPoint = new Vector3();
 
+        /// <summary>
+        /// 所标对象自身的中心 (CenterPoint 可为标注而移开)
+        /// </summary>
+        public Vector3 Center { set; get; }
+
+        /// <summary>
+        /// 所标对象的宽 (孔径, 槽宽)
+        /// </summary>
+        public double Diameter { set; get; }
+
+        /// <summary>
+        /// 所标对象相对于板中心的位置
+        /// </summary>
+        public CMarkOperate Operate { set; get; } = new CMarkOperate();
+
+        /// <summary>
+        /// 是否为标志孔 (内开 TRT23/TRT25 猫眼槽)
+        /// </summary>
+        public bool IsSignMarkHoles { set; get; }
+
         #region 备用
 
         public CMarkInfo()
@@ -64,13 +84,23 @@ namespace netMap
         #region 实例化方法
 
         /// <summary>
-        /// This always returns null, so a caller that dereferences the result will throw.
+        /// 复制 (CenterPoint 与 Center 为值类型, Operate 另建)
         /// </summary>
         public CMarkInfo DeepCopy()
         {
-            return null;
+            var copy = (CMarkInfo)MemberwiseClone();
+            copy.Operate = new CMarkOperate { Index = Operate == null ? 0 : Operate.Index };
+            return copy;
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// 所标对象相对于板中心的位置: 2 右上, 3 左下, 4 左上, 5 右下
+    /// </summary>
+    public class CMarkOperate
+    {
+        public int Index { set; get; }
     }
 }

@@ -17,7 +17,7 @@ namespace netMap
         /// <returns></returns>
         public static double TwoPointDist(CMPoint pt1, CMPoint pt2)
         {
-            return 0;
+            return Math.Sqrt((pt1.x - pt2.x) * (pt1.x - pt2.x) + (pt1.y - pt2.y) * (pt1.y - pt2.y));
         }
         /// <summary>
         /// 判断两点是否相等
@@ -27,7 +27,7 @@ namespace netMap
         /// <returns></returns>
         public static bool EqualPoint(CMPoint pt1, CMPoint pt2)
         {
-            return true;
+            return Math.Abs(pt1.x - pt2.x) < 1e-6 && Math.Abs(pt1.y - pt2.y) < 1e-6;
         }
         /// <summary>
         /// 求点与线段两端的叉乘
@@ -38,7 +38,7 @@ namespace netMap
         /// <returns></returns>
         public static double CrossProduct(CMPoint spt, CMPoint ept, CMPoint opt)
         {
-            return 0;
+            return (spt.x - opt.x) * (ept.y - opt.y) - (ept.x - opt.x) * (spt.y - opt.y);
         }
         /// <summary>
         /// 求点与线段两端的点积
@@ -49,7 +49,7 @@ namespace netMap
         /// <returns></returns>
         public static double DotProduct(CMPoint spt, CMPoint ept, CMPoint opt)
         {
-            return 0;
+            return (spt.x - opt.x) * (ept.x - opt.x) + (spt.y - opt.y) * (ept.y - opt.y);
         }
         /// <summary>
         /// 判断指定点是否为线段端点
@@ -59,7 +59,10 @@ namespace netMap
         /// <returns></returns>
         public static bool PointOnLine(CMLine line, CMPoint pt)
         {
-            return true;
+            // On the segment: no turn from the start to the point and the end, and the point not
+            // beyond either end.
+            return Math.Abs(CrossProduct(line.StartPoint, line.EndPoint, pt)) < 1e-6
+                && DotProduct(line.StartPoint, line.EndPoint, pt) <= 1e-6;
         }
         /// <summary>
         /// 点pt 以 opt为中心，旋转 alpha 角度后的坐标
@@ -216,7 +219,7 @@ namespace netMap
         /// <param name="pt1"></param>
         /// <param name="pt2"></param>
         /// <returns></returns>
-        public static CLine MakeLine(CMPoint pt1, CMPoint pt2)
+        public static netMapModel.CLine MakeLine(CMPoint pt1, CMPoint pt2)
         {
             return null;
         }
@@ -225,7 +228,7 @@ namespace netMap
         /// </summary>
         /// <param name="line"></param>
         /// <returns></returns>
-        public static double GetLineSlope(CLine line)
+        public static double GetLineSlope(netMapModel.CLine line)
         {
 
             return 0;
@@ -235,7 +238,7 @@ namespace netMap
         /// Takes a CLine, like GetLineSlope and MakeLine, not a CMLine. The two line types are
         /// separate, and each helper accepts only the one in its signature.
         /// </summary>
-        public static double GetLineAlpha(CLine line)
+        public static double GetLineAlpha(netMapModel.CLine line)
         {
             return 0;
         }
@@ -246,7 +249,7 @@ namespace netMap
         /// <param name="line"></param>
         /// <param name="pt"></param>
         /// <returns></returns>
-        public static CMPoint GetLineSymmetryPoint(CLine line, CMPoint pt)
+        public static CMPoint GetLineSymmetryPoint(netMapModel.CLine line, CMPoint pt)
         {
             return null;
         }
@@ -258,7 +261,7 @@ namespace netMap
         /// <param name="line2"></param>
         /// <param name="pt"></param>
         /// <returns></returns>
-        public static bool LineIntersect(CLine line1, CLine line2, ref CMPoint pt)
+        public static bool LineIntersect(netMapModel.CLine line1, netMapModel.CLine line2, ref CMPoint pt)
         {
             return true;
         }
@@ -535,7 +538,7 @@ namespace netMap
         /// <param name="p2"></param>
         /// <param name="line"></param>
         /// <returns></returns>
-        public static bool SameLineSide(CMPoint p1, CMPoint p2, CLine line)
+        public static bool SameLineSide(CMPoint p1, CMPoint p2, netMapModel.CLine line)
         {
             return true;
         }

@@ -51,6 +51,9 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Initialize(GlobalProcessParamUtil sixSideDrillParamUtil)
         {
+            mprEdgeSource = sixSideDrillParamUtil.MPREdgeSource;
+            IsUseToolNumberInMprID105 = sixSideDrillParamUtil.IsUseToolNumberInMprID105;
+            MprIDsForToolMatch = sixSideDrillParamUtil.MprIDsForToolMatch;
         }
 
         #region 读取MPR
@@ -62,6 +65,56 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void ReadMpr(string fileName, ref CPanel panel)
         {
+            // 文件结构: [H 文件头, [001 变量段 (名字="值"), ]n 轮廓段, <ID \名字\ 块及其 项="值", ! 结束
+            var mprElements = new List<MPRElement>();
+            var valuePairs = new Dictionary<string, string>();
+            using (var reader = new CMprCodeValueReader(fileName))
+            {
+                MPRElement element = null;
+                bool inVariables = false;
+                for (reader.Next(); reader.Code != null && reader.Code != "!"; reader.Next())
+                {
+                    string code = reader.Code;
+                    if (code.StartsWith("<"))
+                    {
+                        int id;
+                        int.TryParse(code.Substring(1), out id);
+                        element = new MPRElement((BlockFlag)id, code.Substring(1));
+                        mprElements.Add(element);
+                        inVariables = false;
+                    }
+                    else if (code.StartsWith("[") || code.StartsWith("]"))
+                    {
+                        inVariables = code == "[001";
+                        element = null;
+                    }
+                    else if (inVariables)
+                        valuePairs[code] = reader.Value;
+                    else if (element != null)
+                        element.AddItemAndValue(code, reader.Value);
+                }
+            }
+
+            // 没有板件块(103)的文件读不出板件
+            var panelElement = mprElements.Find(e => e.BlockID == BlockFlag.ID103);
+            if (panelElement == null)
+            {
+                panel = null;
+                return;
+            }
+            if (panel == null)
+                panel = new CPanel();
+            panel.FilePath = fileName;
+            panel.Name = System.IO.Path.GetFileNameWithoutExtension(fileName);
+            SetPanelLenWidthHeight(panelElement, valuePairs, panel);
+            foreach (var mprElement in mprElements)
+            {
+                if (mprElement == panelElement)
+                    continue;
+                var machinings = GetMachining(mprElement, valuePairs, null, panel, null, null);
+                if (machinings != null)
+                    panel.Machines.AddRange(machinings);
+            }
         }
 
         /// <summary>
@@ -103,6 +156,16 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SetPanelLenWidthHeight(MPRElement mprElement, Dictionary<string, string> valuePairs, CPanel panel)
         {
+            // LA 长, BR 宽, DI 厚; 坐标基于板件左下角
+            var vars = GetVariables(mprElement, valuePairs);
+            panel.Length = GetMprVal(vars, "LA");
+            panel.Width = GetMprVal(vars, "BR");
+            panel.Thickness = GetMprVal(vars, "DI");
+            panel.Vertexes.Clear();
+            panel.Vertexes.Add(new LwPolylineVertex(0, 0));
+            panel.Vertexes.Add(new LwPolylineVertex(panel.Length, 0));
+            panel.Vertexes.Add(new LwPolylineVertex(panel.Length, panel.Width));
+            panel.Vertexes.Add(new LwPolylineVertex(0, panel.Width));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -140,7 +203,15 @@ namespace netMap
         {
             // Returns a list because one block can give several machinings, as the 102/103 handler
             // notes (for example an extra construction or blanking block).
-            return null;
+            var machining = new CMachining { ID = mprElement.Number, GuIdCode = System.Guid.NewGuid().ToString("N") };
+            var vars = GetVariables(mprElement, valuePairs);
+            switch (mprElement.BlockID)
+            {
+                case BlockFlag.ID102:
+                    return UpdateMachiningFor102And103(machining, mprElement, vars, panel);
+                default:
+                    return new List<CMachining>();
+            }
         }
 
         /// <summary>
@@ -152,7 +223,14 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Dictionary<string, string> GetVariables(MPRElement mprElement, Dictionary<string, string> valuePairs)
         {
-            return null;
+            // 块中的值可以是[001段的变量名, 换成变量的值
+            var vars = new Dictionary<string, string>();
+            foreach (var item in mprElement.ItemAndValues)
+            {
+                string value;
+                vars[item.Key] = valuePairs.TryGetValue(item.Value, out value) ? value : item.Value;
+            }
+            return vars;
         }
 
         /// <summary>
@@ -186,7 +264,34 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private List<CMachining> UpdateMachiningFor102And103(CMachining machining, MPRElement mprElement, Dictionary<string, string> valuePairs, CPanel panel)
         {
-            return null;
+            // XA/YA/ZA 位置, TI 深, DU 直径; 孔位在板边上的为侧孔 (按所在的边定面, 高 ZA), 其余为上面的孔
+            machining.X = GetMprVal(valuePairs, "XA");
+            machining.Y = GetMprVal(valuePairs, "YA");
+            machining.Depth = GetMprVal(valuePairs, "TI");
+            machining.Diameter = GetMprVal(valuePairs, "DU");
+            string tool;
+            if (valuePairs.TryGetValue("TNO", out tool))
+                machining.ToolNumber = tool;
+            if (!IsInPanelEdgeForSide(panel, new Vector2(machining.X, machining.Y)))
+            {
+                machining.Type = 2;
+                machining.Face = (ushort)OperatePlaneFlags.Up;
+                machining.Z = panel.Thickness;
+            }
+            else
+            {
+                machining.Type = 1;
+                machining.Z = GetMprVal(valuePairs, "ZA");
+                if (System.Math.Abs(machining.X) < 0.001)
+                    machining.Face = (ushort)OperatePlaneFlags.Left;
+                else if (System.Math.Abs(machining.X - panel.Length) < 0.001)
+                    machining.Face = (ushort)OperatePlaneFlags.Right;
+                else if (System.Math.Abs(machining.Y) < 0.001)
+                    machining.Face = (ushort)OperatePlaneFlags.Front;
+                else
+                    machining.Face = (ushort)OperatePlaneFlags.Back;
+            }
+            return new List<CMachining> { machining };
         }
 
         /// <summary>
@@ -258,7 +363,11 @@ namespace netMap
         {
             // The point uses the file's panel coordinates, whose origin is the lower-left corner
             // of the panel.
-            return true;
+            const double tolerance = 0.001;
+            bool inX = point.X > -tolerance && point.X < panel.Length + tolerance;
+            bool inY = point.Y > -tolerance && point.Y < panel.Width + tolerance;
+            return (inY && (System.Math.Abs(point.X) < tolerance || System.Math.Abs(point.X - panel.Length) < tolerance))
+                || (inX && (System.Math.Abs(point.Y) < tolerance || System.Math.Abs(point.Y - panel.Width) < tolerance));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -296,6 +405,10 @@ namespace netMap
         {
             // 0 is a possible result, so callers cannot tell a missing chunk apart from a real
             // zero value.
+            string value;
+            double result;
+            if (valuePairs.TryGetValue(chunk, out value) && double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
+                return result;
             return 0;
         }
 

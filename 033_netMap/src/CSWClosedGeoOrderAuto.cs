@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using WHC.Localize;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using netMap.Properties;
@@ -14,16 +17,31 @@ namespace netMap
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TransferGeoAuto(IxneNia map, out string msg)
 		{
-			// On this path msg is always null and the result is always true.
-			msg = null;
-			return true;
+			// The closed contours of the tool path layers, in the order of the overload below.
+			var tmpList = CSolidWood.ReadToolPathAndSWCuttingLineCheckExistLayer(map) ?? new List<CFeature>();
+			return TransferGeoAuto(map, tmpList, out msg);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TransferGeoAuto(IxneNia map, List<CFeature> tmpList, out string msg)
 		{
-			// On this path msg is always null and the result is always true.
-			msg = null;
+			msg = string.Empty;
+			var newList = new List<CPolyline>();
+			if (!FindClosedGeo(tmpList, map.ProcessParams, ref newList, ref msg))
+			{
+				return false;
+			}
+			// Each closed contour, bottom row first and left to right, becomes a cut path with its
+			// lead-in and lead-out on the region layer; earlier generated paths are replaced.
+			map.RemoveFeatures(map.EnsureLayer(map.RegionLayerIndex), f => f.Name.ContainsLan(CADLayerName.PathGeneration));
+			foreach (var pl in newList)
+			{
+				var source = tmpList.First(f => ReferenceEquals(f.Shape, pl) || (f.ID == pl.GenID && f.Points.Count == pl.Points.Count));
+				var path = FeatureTrafficLineCutter.Generator(source);
+				path.Shape.LayerIndex = map.RegionLayerIndex;
+				path.Name = source.Name + CADLayerName.PathGeneration;
+				map.AddFeature(path);
+			}
 			return true;
 		}
 
@@ -39,7 +57,16 @@ namespace netMap
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static bool FindClosedGeo(List<CFeature> tmpOldList, Dictionary<string, object> processParams, ref List<CPolyline> newList, ref string msg)
 		{
-			// Currently returns true without changing newList or msg.
+			// Closed contours only, ordered bottom row first (rows by the lowest Y to 0.001) and
+			// left to right in a row.
+			var closed = tmpOldList.Where(f => SolidWoodGeo.IsClosed(f.Shape))
+				.OrderBy(f => Math.Round(f.GetMinY(), 3)).ThenBy(f => f.GetMinX()).ToList();
+			if (closed.Count == 0)
+			{
+				msg = LocalizeHelper.GetLanguageValue("GeoTransferCuttingAlgorithm_GeoTransferCuttingAuto_Notice_00000003");
+				return false;
+			}
+			newList.AddRange(closed.Select(f => f.Shape as CPolyline ?? new CPolyline { Points = f.Points, LayerIndex = f.Shape.LayerIndex, GenID = f.ID }));
 			return true;
 		}
 

@@ -42,7 +42,7 @@ namespace netMap
             // Replaces the map's current selection as a side effect; everything below reads
             // map.SelectedFeatures.
             map.SelectedFeatures = map.getFeatureByID((from p in map.getFeatureByLayer(FeatureLayer.PERSON)
-                                                       where p.Type == FeatureType.SOLIDWOOD_PANEL || p.Type == FeatureType.CUTTERPATH
+                                                       where p.getGeometry().Type == FeatureType.SOLIDWOOD_PANEL || p.getGeometry().Type == FeatureType.CUTTERPATH
                                                        select p.ID).ToArray());
 
             var tmpList = new List<IGeometry>();

@@ -119,7 +119,7 @@ namespace netMap
             {
                 var plane = tmpList[i];
                 var planeP = plane.GetVirtualPlanePoints(false);
-                Vector3 nextPoint = null;
+                Vector3 nextPoint = Vector3.NaN;
 
                 // 2-3-1 判断当前点是否与面完全重合
                 // 是的话：当前点为下一层的起始点
@@ -677,15 +677,15 @@ namespace netMap
                 switch (feat.Type)
                 {
                     case CFeatureType.Circle:
-                        var cCircle = (CCircle)feat;
-                        remveList.Add(cCircle);
+                        var cCircle = (CCircle)feat.Shape;
+                        remveList.Add(feat);
                         // Segment count comes from radius, angle span and tolerance, so a larger
                         // radius or smaller tolerance gives more segments.
                         toolFeats.AddRange(cCircle.Polyline(PublicMath.GetCircleSegCount(cCircle.Radius, cCircle.Angles, tolerance)).SubFeatures);
                         break;
                     case CFeatureType.Ellipse:
-                        var cEllipse = (CEllipse)feat;
-                        remveList.Add(cEllipse);
+                        var cEllipse = (CEllipse)feat.Shape;
+                        remveList.Add(feat);
                         toolFeats.AddRange(cEllipse.EllipsePolyline(tolerance).SubFeatures);
                         break;
                     default:
@@ -707,7 +707,7 @@ namespace netMap
         }
 
         private static List<CFeature> FeatureToPolyline(IReadOnlyList<CFeature> features,
-            Collection<CLayer> Layers)
+            IList<CLayer> Layers)
         {
             var toolFeats = new List<CFeature>();
 
@@ -718,15 +718,15 @@ namespace netMap
                 {
                     case CFeatureType.Circle:
                         // 把图线先移到原点
-                        HandleEllip((CCircle)feat, Layers, out List<Vector3> newPoints);
+                        HandleEllip((CCircle)feat.Shape, Layers, out List<Vector3> newPoints);
                         // Circles are split into a fixed 100 segments here, unlike the
                         // tolerance-based count above.
-                        toolFeats.Add(((CCircle)feat).Polyline(100));
+                        toolFeats.Add(((CCircle)feat.Shape).Polyline(100));
                         break;
                     // Operations are cleared before the ellipse is converted.
                     case CFeatureType.Ellipse: feat.RemoveAllOper();
-                        HandleEllip((CEllipse)feat, Layers, out List<Vector3> newPoints1);
-                        var fells = ((CEllipse)feat).EllipsePolyline(0.02).SubFeatures;
+                        HandleEllip((CEllipse)feat.Shape, Layers, out List<Vector3> newPoints1);
+                        var fells = ((CEllipse)feat.Shape).EllipsePolyline(0.02).SubFeatures;
                         toolFeats.AddRange(fells.Select(c =>
                         {
                             // Each ellipse segment gets a fresh tool path with direction 0.
@@ -747,7 +747,7 @@ namespace netMap
             return toolFeats;
         }
 
-        private static void HandleEllip(IGeometry feat, Collection<CLayer> Layers, out List<Vector3> newPoints)
+        private static void HandleEllip(IGeometry feat, IList<CLayer> Layers, out List<Vector3> newPoints)
         {
             // 获取坐标轴原点顶点
             var p = GetNewOriginPoint(Layers);
@@ -774,7 +774,7 @@ namespace netMap
                 switch (feat.Type)
                 {
                     case CFeatureType.Circle:
-                        var cCircle = ((CCircle)feat);
+                        var cCircle = ((CCircle)feat.Shape);
                         newFeats.AddRange(cCircle.FindIntersection());
                         // 删除图形
                         features.Remove(feat);
@@ -932,7 +932,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> FindClosedGeo(List<CFeature> oldList)
         {
-            return oldList;
+            return oldList.FindAll(f => SolidWoodGeo.IsClosed(f.Shape));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1363,8 +1363,8 @@ namespace netMap
         private static CRectangle FindInRegion(List<CFeature> feats, List<CFeature> outFrames)
         {
             // 获取 轨迹图型的范围
-            var n22 = ExsitLockMark(outFrames) ??
-                outFrames.MaxBy(p => p.GetOutLineRectangle().GetMaxsMinyParts()).First();
+            var n22 = (ExsitLockMark(outFrames) ??
+                outFrames.MaxBy(p => p.GetOutLineRectangle().GetMaxsMinyParts()).First()).GetOutLineRectangle();
 
             // 计算出所有几何的大小矩形
             var rectangles = FindRootRegions(feats).ToList();
@@ -1437,7 +1437,8 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool IsInSideRectangle(CRectangle rectangleA, CRectangle rectangleB)
         {
-            return true;
+            return rectangleB != null && rectangleA.Left >= rectangleB.Left - 1E-6 && rectangleA.Right <= rectangleB.Right + 1E-6
+                && rectangleA.Bottom >= rectangleB.Bottom - 1E-6 && rectangleA.Top <= rectangleB.Top + 1E-6;
         }
         #endregion
 
@@ -1494,7 +1495,7 @@ namespace netMap
 
             #endregion
 
-            feedLine = new CPolyline() { cLine };
+            feedLine = new CPolyline().Add(cLine);
             // 画退刀线轨迹
             #region 求退刀轨迹
             var yyED13 = CSWRouter.GenerateLine(cLine.EndPoint,
@@ -1504,7 +1505,7 @@ namespace netMap
                 yyED13.EndPoint.StartCArcLineUTurn(),
                 RomLoc.First).Polyline();
 
-            retreatLine = new CPolyline { yyED13, pLine };
+            retreatLine = new CPolyline().Add(yyED13).Add(pLine);
             #endregion
         }
 
@@ -1537,7 +1538,7 @@ namespace netMap
 
             #endregion
 
-            feedLine = new CPolyline() { cLine };
+            feedLine = new CPolyline().Add(cLine);
             // 画退刀线轨迹
             #region 求退刀轨迹
             var yyED13 = CSWRouter.GenerateLine(cLine.EndPoint,
@@ -1547,7 +1548,7 @@ namespace netMap
                 yyED13.EndPoint.StartCArcLineUTurn(),
                 RomLoc.First).Polyline();
 
-            retreatLine = new CPolyline { yyED13, pLine };
+            retreatLine = new CPolyline().Add(yyED13).Add(pLine);
 
             #endregion
         }
@@ -1563,17 +1564,11 @@ namespace netMap
             // center.
             Action<CPolyline> seialedCPoly = p =>
             {
-                p.ForEach(poly =>
-                {
-                    poly.StartPoint.Z = 0;
-                    poly.EndPoint.Z = 0;
-                });
+                p.Points = p.Points.Select(v => new Vector3(v.X, v.Y, 0)).ToList();
             };
             Action<CArc> seialedCArc = p =>
             {
                 p.Center.Z = 0;
-                p.StartPoint.Z = 0;
-                p.EndPoint.Z = 0;
             };
 
             cPolyline.AliveSignalLoop((t) =>
@@ -1674,7 +1669,7 @@ namespace netMap
                 WrongPoint, StartLocation.OpenInterval);
             var findPoint = col1.Where(p => xRLine.Polyline().FindColliesionPoint(p.Polyline()))
                 .MaxOrDefault(p => p.GetMaxX(),
-                  (f) => !PublicMath.AlmostEquals(WrongPoint.X, prPPDCutRegionToArea.PrPPDHead.maxX) && f.GenId != cFeature.GenId, p => p);
+                  (f) => !PublicMath.AlmostEquals(WrongPoint.X, prPPDCutRegionToArea.PrPPDHead.maxX) && f.GenId != cFeature.GenId, p => (Vector3?)p.GetLeftRightSplitPosition(WrongPoint.X, RomLoc.First).FirstOrDefault());
 
             if (findPoint == null)
             {
@@ -1700,7 +1695,7 @@ namespace netMap
             {
                 // 修正到本层的左端点
                 prPPDCutRegionToArea.PrPPDHead.isOnPoint = true;
-                WrongPoint = findPoint;
+                WrongPoint = findPoint.Value;
             }
             // The head always moves to the final left point and the feature joins the current
             // layer's list, even when nothing was found.
@@ -1870,6 +1865,26 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void HandleCutoffLines(List<AutoLineFeatrue> layerFeatures, List<AutoLineFeatrue> allfeatures)
         {
+            // The layer is cut bottom up: its features are put in order of their lowest point.
+            var ordered = layerFeatures.OrderBy(p => Math.Round(p.YPosition, 3)).ThenBy(p => p.featurePoints.First().X).ToList();
+            layerFeatures.Clear();
+            layerFeatures.AddRange(ordered);
+            // Each feature's cut-off area (its bounding box, at its lowest Y) goes on the matching
+            // feature of all operation layers.
+            foreach (var item in layerFeatures)
+            {
+                var target = allfeatures.FirstOrDefault(p => p.feature == item.feature);
+                if (target == null || target.cutofflines.Any(c => c.feature == item.feature))
+                {
+                    continue;
+                }
+                target.cutofflines.Add(new AutoLineFeatrue()
+                {
+                    feature = item.feature,
+                    YPosition = item.YPosition,
+                    specotorPoints = item.GetRegionPolyogonFromFeatureBaseonLRWidth(0, 0).Take(4).ToList()
+                });
+            }
         }
 
         /// <summary>
@@ -1897,8 +1912,9 @@ namespace netMap
             }
             if (inline != null)
             {
-                var cutOffFeaturesInpline = cutOffFeatures.Where(forbidenFeature => forbidenFeature.feature.checkHasContectAndLineAtPosition(inline.First())
-                    && forbidenFeature.feature.checkHasContectAndLineAtPosition(inline.Last()));
+                var inlineCopy = inline;
+                var cutOffFeaturesInpline = cutOffFeatures.Where(forbidenFeature => forbidenFeature.feature.checkHasContectAndLineAtPosition(inlineCopy.First())
+                    && forbidenFeature.feature.checkHasContectAndLineAtPosition(inlineCopy.Last()));
                 // When a cut-off feature touches both ends of the line, the line cannot be used.
                 if (cutOffFeaturesInpline.Count() != 0)
                 {
@@ -2027,7 +2043,7 @@ namespace netMap
                     return false;
                 }
             }
-            return true;
+            return autoLineFeatrues.Any(p => p.status != FeatureStatus.Cutoff);
         }
 
         /// <summary>
@@ -2475,7 +2491,7 @@ namespace netMap
                             {
                                 // The start moves to the revised X and a point at X = 0 at the
                                 // same height closes the lead line.
-                                l.specotorPoints[0].X = p.X;
+                                l.specotorPoints[0] = new Vector3(p.X, l.specotorPoints[0].Y, l.specotorPoints[0].Z);
 
                                 l.specotorPoints.Add(new Vector3(0, p.Y));
                                 l.leftfarsplits.Insert(0, l.specotorPoints[0]);
@@ -2502,7 +2518,7 @@ namespace netMap
                     }
                     if (GetReviseInLinePoint(l, out var tempInLine))
                     {
-                        l.specotorPoints[0].X = 0;
+                        l.specotorPoints[0] = new Vector3(0, l.specotorPoints[0].Y, l.specotorPoints[0].Z);
                     }
                     if (GetInLine(autoLineFeatrues, layerFeatures.First(), l, out var inl, out var featur))
                     {
@@ -2657,7 +2673,8 @@ namespace netMap
             // the Y range between A and B.
             if (inline.Count != 0 && PublicMath.AlmostEquals(inline.First().X, inline.Last().X) == false)
             {
-                var temp = autoLineFeatrues.Where(p => p.leftfarsplits.First().X < inline.First().X);
+                var inlineFirst = inline.First();
+                var temp = autoLineFeatrues.Where(p => p.leftfarsplits.First().X < inlineFirst.X);
                 if (temp.Any(p => p.specotorPoints != null && PublicMath.IsDoubleRange(p.specotorPoints[1].Y, featrueB.YPosition - featrueA.YPosition, featrueB.YPosition)))
                 {
                     var tempDistGroup1 = temp.ToLookup(p => p.specotorPoints == null? float.MaxValue:Math.Abs(p.specotorPoints[1].Y - featrueA.YPosition));
@@ -2805,9 +2822,10 @@ namespace netMap
         private static AutoLineFeatrue GetFirstFeature(List<AutoLineFeatrue> featuresInRange, in List<AutoLineFeatrue> excludeFeatures)
         {
             AutoLineFeatrue temp = null;
+            var excludes = excludeFeatures;
             // Features are taken by Y, then layer, and only those whose lead point matches every
             // excluded feature's lead point pass.
-            temp = featuresInRange.OrderBy(p => p.YPosition).ThenBy(p => p.operationLayer.Layer).Where(p => excludeFeatures.Where(e => e.specotorPoints == null || p.specotorPoints == null ? false: !e.specotorPoints[1].Equals(p.specotorPoints[1])).Count() == 0).FirstOrDefault();
+            temp = featuresInRange.OrderBy(p => p.YPosition).ThenBy(p => p.operationLayer.Layer).Where(p => excludes.Where(e => e.specotorPoints == null || p.specotorPoints == null ? false: !e.specotorPoints[1].Equals(p.specotorPoints[1])).Count() == 0).FirstOrDefault();
             return temp;
         }
 
@@ -2816,7 +2834,7 @@ namespace netMap
         {
             if (autoLineFeatrue.leftsplits[0].X != autoLineFeatrue.leftsplits[0].X)
             {
-                point = null;
+                point = Vector3.NaN;
                 if (introPoints == null)
                 {
                     return false;
@@ -3033,12 +3051,49 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ReadDefaultLayer(IxneNia map)
         {
+            // Layers 21 (edit) and 22 (region) are made when missing; indexes already set stay.
+            map.EnsureLayer(22);
+            if (map.DefaultEditLayerIndex == 0)
+            {
+                map.DefaultEditLayerIndex = 21;
+            }
+            if (map.RegionLayerIndex == 0)
+            {
+                map.RegionLayerIndex = 22;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Translate2Circle(IxneNia map, List<CFeature> cFeatures,
             double ToleranceRatio = 0.1, double TransError = 0.1)
         {
+            // A closed polyline of at least 8 vertices whose vertices all lie within TransError of
+            // the circle around their centroid, and whose longest edge is at most ToleranceRatio of
+            // that circle's circumference, becomes the circle.
+            foreach (var feat in cFeatures)
+            {
+                if (feat.Shape is CCircle || !SolidWoodGeo.IsClosed(feat.Shape))
+                {
+                    continue;
+                }
+                var pts = feat.Points.ToList();
+                pts.RemoveAt(pts.Count - 1);
+                if (pts.Count < 8)
+                {
+                    continue;
+                }
+                var center = new Vector3(pts.Average(p => p.X), pts.Average(p => p.Y), 0);
+                var radius = pts.Average(p => Vector3.DistanceXY(p, center));
+                var maxEdge = pts.Select((p, i) => Vector3.DistanceXY(p, pts[(i + 1) % pts.Count])).Max();
+                if (pts.Any(p => Math.Abs(Vector3.DistanceXY(p, center) - radius) > TransError)
+                    || maxEdge > ToleranceRatio * 2 * Math.PI * radius)
+                {
+                    continue;
+                }
+                var name = feat.Name;
+                feat.Shape = new CCircle() { Center = center, Radius = radius, LayerIndex = feat.Shape.LayerIndex, GenID = feat.Shape.GenID };
+                feat.Name = name;
+            }
         }
         #endregion
 

@@ -96,12 +96,21 @@ namespace netMap
 
 
         /// <summary>
-        /// This method has an empty body, so the proximity mode leaves all four face lists as they
-        /// were.
+        /// 就近标注: 孔按所在的面分到各面 (同定角设置, 只在 Model2D 与 Coord2D 视图), 每个孔的尺寸标在离它近的一侧:
+        /// X 向的尺寸在板中心 centerPanel 之下的孔标在下方, Y 向的在板中心左边的孔标在左方.
         /// </summary>
         public static void AssignMarkHolesForProximity(ViewModeFlags curViewMode, Vector3 centerPanel, List<CMarkInfo> holes,
             ref List<CMarkInfo> holeListA, ref List<CMarkInfo> holeListB, ref List<CMarkInfo> holeListC, ref List<CMarkInfo> holeListD)
         {
+            if (curViewMode != ViewModeFlags.Model2D && curViewMode != ViewModeFlags.Coord2D)
+                return;
+            foreach (var hole in holes)
+            {
+                hole.IsCreateDownPos = hole.Direction == OperatePlaneFlags.Y
+                    ? hole.CenterPoint.X < centerPanel.X
+                    : hole.CenterPoint.Y < centerPanel.Y;
+            }
+            AssignMarkHolesForFixedCorner(null, curViewMode, centerPanel, holes, ref holeListA, ref holeListB, ref holeListC, ref holeListD);
         }
 
 

@@ -280,6 +280,10 @@ namespace netMap
             g.Clear(Color.Black);
 
             g.SetClip(new Rectangle(0, 0, canvasWidth, canvasHeight));
+            // The map origin sits at the canvas centre, m_fScale map units to a pixel; this undoes the
+            // draw methods' half-extent shift, and their negated Y keeps larger map Y higher up.
+            g.TranslateTransform(centerX - m_fMapWidth * 0.5f / m_fScale, centerY + m_fMapHeight * 0.5f / m_fScale);
+            g.ScaleTransform(1 / m_fScale, 1 / m_fScale);
 
             // Assigned before drawing so that each Refresh below shows the features drawn so far;
             // the PictureBox holds this same bitmap.
@@ -413,10 +417,7 @@ namespace netMap
             // 单位为弧度
             g.DrawEllipse(pen, new Rectangle((int)startX, (int)-(startY + p[3]), (int)p[2] * 2, (int)p[3] * 2));
             // 恢复
-            matrix.Reset();
-            // Reset plus a zero rotation leaves the identity transform, so any transform the
-            // Graphics carried before this call is dropped rather than restored.
-            matrix.RotateAt(0, rotaPoint);
+            matrix.RotateAt(-(float)circle.Angle, rotaPoint);
             g.Transform = matrix;
         }
 
@@ -602,10 +603,7 @@ namespace netMap
             }
 
             // 恢复
-            matrix.Reset();
-            // As in DrawCircle, the Graphics ends with the identity transform, not the one it had
-            // on entry.
-            matrix.RotateAt(0, rotaPoint);
+            matrix.RotateAt((float)arc.Angle, rotaPoint);
             g.Transform = matrix;
         }
 

@@ -24,6 +24,8 @@ using netCore.Model;
 using netModel.netHole.BasePanelHoleSlot;
 using Clipper2Lib;
 using netHole;
+using Point = System.Drawing.Point;
+using CBaseFeature = netMap.CFeature;
 
 namespace netMap
 {
@@ -40,7 +42,7 @@ namespace netMap
             // request is silently ignored.
             if (CreateCustomDiagram != null)
             {
-                CreateCustomDiagram(isEdit, customDiagram, panel);
+                CreateCustomDiagram(isEdit, customDiagram, panel, panel.ParamUtil);
             }
         }
 
@@ -127,7 +129,7 @@ namespace netMap
         /// </summary>
         public float MapHeight { get; set; }
 
-        public float MapScale { get; }
+        public float MapScale => Zoom;
 
         public int CurLayerIndex
         {
@@ -163,7 +165,7 @@ namespace netMap
         }
 
 
-        public FeaturePresentationTyleFlags CurPresentationMode { get; set; } = FeaturePresentationTyleFlags.CAD;
+        public FeaturePresentationTyleFlags CurPresentationMode { get { return curPresentationMode; } set { curPresentationMode = value; } }
 
         /// <summary>
         /// 需要和厂家的截屏功能兼容
@@ -271,7 +273,7 @@ namespace netMap
         /// <summary>
         /// 是否显示工具栏
         /// </summary>
-        public bool ShowToolBar { get; set; }
+        public bool ShowToolBar { get { return showToolBar; } set { showToolBar = value; } }
 
         /// <summary>
         /// 标尺高度
@@ -286,54 +288,54 @@ namespace netMap
         /// <summary>
         /// 背景颜色
         /// </summary>
-        public Color MapBackColor { get; set; }
+        public Color MapBackColor { get { return mapBackColor; } set { mapBackColor = value; } }
 
         /// <summary>
         /// 网格颜色
         /// </summary>
-        public Color NetGridColor { get; set; }
+        public Color NetGridColor { get { return netGridColor; } set { netGridColor = value; } }
 
         /// <summary>
         /// 原始坐标轴颜色
         /// </summary>
-        public Color OriginAxiesColor { get; set; }
+        public Color OriginAxiesColor { get { return originAxiesColor; } set { originAxiesColor = value; } }
 
         /// <summary>
         /// View坐标轴颜色
         /// </summary>
-        public Color ViewAxiesColor { get; set; }
+        public Color ViewAxiesColor { get { return viewAxiesColor; } set { viewAxiesColor = value; } }
 
-        public Color SimuG00Color { get; set; }
+        public Color SimuG00Color { get { return simuG00Color; } set { simuG00Color = value; } }
 
-        public Color SimuG01Color { get; set; }
+        public Color SimuG01Color { get { return simuG01Color; } set { simuG01Color = value; } }
 
-        public Color SimuG02Color { get; set; }
+        public Color SimuG02Color { get { return simuG02Color; } set { simuG02Color = value; } }
 
-        public Color SimuG03Color { get; set; }
+        public Color SimuG03Color { get { return simuG03Color; } set { simuG03Color = value; } }
 
         /// <summary>
         /// 加工顺序颜色
         /// </summary>
-        public Color ProcessOrderColor { get; set; }
+        public Color ProcessOrderColor { get { return processOrderColor; } set { processOrderColor = value; } }
 
         /// <summary>
         /// 加工方向颜色
         /// </summary>
-        public Color ProcessDirColor { get; set; }
+        public Color ProcessDirColor { get { return processDirColor; } set { processDirColor = value; } }
 
-        public Color GeoAnnotationColor { get; set; }
+        public Color GeoAnnotationColor { get { return geoAnnotationColor; } set { geoAnnotationColor = value; } }
 
         /// <summary>
         /// 标尺背景颜色
         /// </summary>
-        public Color RulerBackColor { get; set; }
+        public Color RulerBackColor { get { return rulerBackColor; } set { rulerBackColor = value; } }
 
         /// <summary>
         /// 标尺刻度颜色
         /// </summary>
-        public Color RulerScaleColor { get; set; }
+        public Color RulerScaleColor { get { return rulerScaleColor; } set { rulerScaleColor = value; } }
 
-        public Color ScalpelLineColor { get; set; }
+        public Color ScalpelLineColor { get { return scalpelLineColor; } set { scalpelLineColor = value; } }
 
         #endregion
 
@@ -348,52 +350,52 @@ namespace netMap
         /// <summary>
         /// 是否显示View坐标轴
         /// </summary>
-        public bool ShowViewAxies { get; set; } = false;
+        public bool ShowViewAxies { get { return showViewAxies; } set { showViewAxies = value; } }
 
         /// <summary>
         /// 是否显示原始坐标轴
         /// </summary>
-        public bool ShowOriginAxies { get; set; } = false;
+        public bool ShowOriginAxies { get { return showOriginAxies; } set { showOriginAxies = value; } }
 
         /// <summary>
         /// 是否显示标尺
         /// </summary>
-        public bool ShowRuler { get; set; } = true;
+        public bool ShowRuler { get { return showRuler; } set { showRuler = value; } }
 
         /// <summary>
         /// 是否显示视图导航
         /// </summary>
-        public bool ShowViewNav { get; set; } = true;
+        public bool ShowViewNav { get { return showViewNav; } set { showViewNav = value; } }
 
         /// <summary>
         /// 是否显示压板
         /// </summary>
-        public bool ShowDoorPress { get; set; } = true;
+        public bool ShowDoorPress { get { return showDoorPress; } set { showDoorPress = value; } }
 
         /// <summary>
         /// 是否在线显示小人
         /// </summary>
-        public bool ShowPawInMap { get; set; } = true;
+        public bool ShowPawInMap { get { return showPawInMap; } set { showPawInMap = value; } }
 
         /// <summary>
         /// 是否显示旋转方式
         /// </summary>
-        public bool ShowRotateType { get; set; } = true;
+        public bool ShowRotateType { get { return showRotateType; } set { showRotateType = value; } }
 
         /// <summary>
         /// 是否显示网格
         /// </summary>
-        public bool ShowNetGrid { get; set; } = true;
+        public bool ShowNetGrid { get { return showNetGrid; } set { showNetGrid = value; } }
 
         /// <summary>
         /// 是否可以删除
         /// </summary>
-        public bool CanDelete { get; set; } = true;
+        public bool CanDelete { get { return canDelete; } set { canDelete = value; } }
 
         /// <summary>
         /// 是否显示文字符号
         /// </summary>
-        public bool ShowText { get; set; } = true;
+        public bool ShowText { get { return showText; } set { showText = value; } }
 
         #endregion
 
@@ -414,9 +416,9 @@ namespace netMap
             set { _GeoColor = value; }
         }
 
-        public bool IsShowOldLayerDialog { get; set; }
+        public bool IsShowOldLayerDialog { get { return isShowOldLayerDialog; } set { isShowOldLayerDialog = value; } }
 
-        public bool IsShowOldAttributeDialog { get; set; }
+        public bool IsShowOldAttributeDialog { get { return isShowOldAttributeDialog; } set { isShowOldAttributeDialog = value; } }
 
         #endregion
 
@@ -472,7 +474,7 @@ namespace netMap
             sortDlg.Show();
         }
 
-        public bool IsShowLayerAddDeleteFunc { get; set; } = true;
+        public bool IsShowLayerAddDeleteFunc { get { return isShowLayerAddDeleteFunc; } set { isShowLayerAddDeleteFunc = value; } }
 
         #endregion
 

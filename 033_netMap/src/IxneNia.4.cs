@@ -14,6 +14,7 @@ using netHoleModel;
 using Clipper2Lib;
 using Obledex.Phoenix.Core;
 using System.Collections.Generic;
+using System.Linq;
 using netHole;
 
 namespace netMap
@@ -23,8 +24,7 @@ namespace netMap
         #region properties
         #region view
         /// <summary>
-        /// The getter always reports true, and the setter discards its value. A caller that writes
-        /// false and reads back will still see true.
+        /// Whether the older feature attribute view is used; kept in isShowOldFeatureAttr.
         /// </summary>
         public bool IsShowOldFeatureAttr
         {
@@ -33,11 +33,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isShowOldFeatureAttr;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isShowOldFeatureAttr = value;
             }
         }
 
@@ -53,38 +54,38 @@ namespace netMap
 
         #region tools
         /// <summary>
-        /// Ortho mode always reads as true here, whatever was last assigned. Code that toggles it
-        /// and checks the result will not see the change.
+        /// Ortho mode, kept in isOrthoMode.
         /// </summary>
         public bool IsOrthoMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isOrthoMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isOrthoMode = value;
             }
         }
 
         #region snap
         /// <summary>
-        /// The master snap switch and every individual snap kind below follow the same rule: the
-        /// getter returns true and the setter stores nothing. All snap kinds therefore report as
-        /// enabled at once.
+        /// The master snap switch and every individual snap kind below each keep their value in the
+        /// field of the same name (isSnapMode, isSnapEndPoint ...).
         /// </summary>
         public bool IsSnapMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapMode = value;
             }
         }
 
@@ -93,11 +94,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapEndPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapEndPoint = value;
             }
         }
 
@@ -106,11 +108,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapMidPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapMidPoint = value;
             }
         }
 
@@ -119,11 +122,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapCentrePoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapCentrePoint = value;
             }
         }
 
@@ -132,11 +136,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapQuadrantPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapQuadrantPoint = value;
             }
         }
 
@@ -145,11 +150,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapClosestPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapClosestPoint = value;
             }
         }
 
@@ -158,11 +164,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapGravityPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapGravityPoint = value;
             }
         }
 
@@ -171,11 +178,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapFootPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapFootPoint = value;
             }
         }
 
@@ -184,11 +192,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapIntersectPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapIntersectPoint = value;
             }
         }
 
@@ -197,94 +206,99 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isSnapCutOffPoint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isSnapCutOffPoint = value;
             }
         }
 
         /// <summary>
-        /// Auto-track reads as always on, in the same way as the snap flags.
+        /// Auto-track, kept in isAutoTrackMode.
         /// </summary>
         public bool IsAutoTrackMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isAutoTrackMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isAutoTrackMode = value;
             }
         }
 
         /// <summary>
-        /// Dynamic assist reads as always on, in the same way as the snap flags.
+        /// Dynamic assist, kept in isDynamicAssistMode.
         /// </summary>
         public bool IsDynamicAssistMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return isDynamicAssistMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isDynamicAssistMode = value;
             }
         }
         #endregion
 
         /// <summary>
-        /// This returns default(ArcDrawTypeFlags), which is the enum's zero value, whether or not a
-        /// named member has that value. Assigned modes are not kept.
+        /// The arc drawing method, kept in arcDrawMode.
         /// </summary>
         public ArcDrawTypeFlags ArcDrawMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(ArcDrawTypeFlags);
+                return arcDrawMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                arcDrawMode = value;
             }
         }
 
         /// <summary>
-        /// The zero value of CircleDrawTypeFlags is returned regardless of what was set.
+        /// The circle drawing method, kept in circleDrawMode.
         /// </summary>
         public CircleDrawTypeFlags CircleDrawMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(CircleDrawTypeFlags);
+                return circleDrawMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                circleDrawMode = value;
             }
         }
 
         /// <summary>
-        /// Ellipse and elliptical-arc modes share the EllipseDrawTypeFlags type. Both read back as
-        /// its zero value.
+        /// Ellipse and elliptical-arc modes share the EllipseDrawTypeFlags type; each keeps its own
+        /// field.
         /// </summary>
         public EllipseDrawTypeFlags EllipseDrawMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(EllipseDrawTypeFlags);
+                return ellipseDrawMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                ellipseDrawMode = value;
             }
         }
 
@@ -293,27 +307,29 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(EllipseDrawTypeFlags);
+                return ellipseArcDrawMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                ellipseArcDrawMode = value;
             }
         }
 
         /// <summary>
-        /// The zero value of RectangleDrawTypeFlags is returned regardless of what was set.
+        /// The rectangle drawing method, kept in rectangleDrawMode.
         /// </summary>
         public RectangleDrawTypeFlags RectangleDrawMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(RectangleDrawTypeFlags);
+                return rectangleDrawMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                rectangleDrawMode = value;
             }
         }
 
@@ -335,35 +351,37 @@ namespace netMap
         }
 
         /// <summary>
-        /// Only code in this assembly can set the hint, while anyone can read it. The read value is
-        /// null.
+        /// Only code in this assembly can set the hint, while anyone can read it; kept in
+        /// geoEditInputHint.
         /// </summary>
         public string GeoEditInputHint
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return geoEditInputHint;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal set
             {
+                geoEditInputHint = value;
             }
         }
 
         /// <summary>
-        /// The zero value of SixSideDrillEditTypeFlags is returned regardless of what was set.
+        /// The six-side drill edit mode, kept in sixSideDrillMode.
         /// </summary>
         public SixSideDrillEditTypeFlags SixSideDrillMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(SixSideDrillEditTypeFlags);
+                return sixSideDrillMode;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                sixSideDrillMode = value;
             }
         }
         #endregion
@@ -384,10 +402,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                simuValueChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                simuValueChangedHandler -= value;
             }
         }
         /// <summary>
@@ -397,11 +417,12 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnSimuValueEvent(CSimuChangedEventArgs e)
         {
+            simuValueChangedHandler?.Invoke(this, e);
         }
 
         public delegate void SimuStateChangedHandler(object sender, EventArgs e);
         /// <summary>
-        /// This uses custom accessors with no stored handler list in this code, like
+        /// This uses custom accessors that keep the handlers in simuStateChangedHandler, like
         /// SimuValueChanged.
         /// </summary>
         public event SimuStateChangedHandler SimuStateChanged
@@ -409,15 +430,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                simuStateChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                simuStateChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnSimuStateEvent()
         {
+            simuStateChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void ViewModeChangedHandler(object sender, EventArgs e);
@@ -426,15 +450,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                viewModeChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                viewModeChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnViewModeChanged()
         {
+            viewModeChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void OperateModeChangedHandler(object sender, EventArgs e);
@@ -443,15 +470,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                operateModeChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                operateModeChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnOperateModeChanged()
         {
+            operateModeChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void MapChangedHandler(object sender, EventArgs e);
@@ -460,15 +490,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                mapChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                mapChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnMapChanged()
         {
+            mapChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void MapAttributeChangedHandler(object sender, EventArgs e);
@@ -477,10 +510,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                mapAttributeChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                mapAttributeChangedHandler -= value;
             }
         }
         /// <summary>
@@ -490,6 +525,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnMapAttributeChanged()
         {
+            mapAttributeChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void ShowCustomAttributeDialogHandler(object sender, EventArgs e);
@@ -498,15 +534,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                showCustomAttributeDialogHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                showCustomAttributeDialogHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnShowCustomAttributeDialog()
         {
+            showCustomAttributeDialogHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void ShowCustomLayerDialogHandler(object sender, EventArgs e);
@@ -515,15 +554,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                showCustomLayerDialogHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                showCustomLayerDialogHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnShowCustomLayerDialog()
         {
+            showCustomLayerDialogHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void ShowFeatureAttrHandler(object sender, EventArgs e);
@@ -532,15 +574,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                showFeatureAttrHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                showFeatureAttrHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnShowFeatureAttrModule()
         {
+            showFeatureAttrHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void SelectedFeatureChangedHandler(object sender, EventArgs e);
@@ -549,10 +594,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                selectedFeatureChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                selectedFeatureChangedHandler -= value;
             }
         }
         /// <summary>
@@ -562,6 +609,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnSelectedFeatureChanged()
         {
+            selectedFeatureChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void DeletePreCheckHandler(object sender, EventArgs e);
@@ -574,15 +622,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                deletePreCheckHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                deletePreCheckHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool OnDeletePreCheck()
         {
+            deletePreCheckHandler?.Invoke(this, EventArgs.Empty);
             return true;
         }
 
@@ -592,10 +643,12 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                selectedViewNavFeatureChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                selectedViewNavFeatureChangedHandler -= value;
             }
         }
         /// <summary>
@@ -604,6 +657,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnSelectedViewNavFeatureChanged()
         {
+            selectedViewNavFeatureChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void OriginChangedHandler(object sender, EventArgs e);
@@ -612,15 +666,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                originChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                originChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnOriginChanged()
         {
+            originChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void ProcessOrderChangedHandler(object sender, EventArgs e);
@@ -629,15 +686,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                processOrderChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                processOrderChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnProcessOrderChanged()
         {
+            processOrderChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -650,15 +710,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                curXYZChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                curXYZChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnCurXYZChanged()
         {
+            curXYZChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void GeoEditInputHintChangedHandler(object sender, EventArgs e);
@@ -667,15 +730,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                geoEditInputHintChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                geoEditInputHintChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnGeoEditInputHintChanged()
         {
+            geoEditInputHintChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void GeoEditModeChangedHandler(object sender, EventArgs e);
@@ -684,15 +750,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                geoEditModeChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                geoEditModeChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnGeoEditModeChanged()
         {
+            geoEditModeChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void GeoEditModeEnableInputChangedHandler(object sender, EventArgs e);
@@ -701,15 +770,18 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                geoEditModeEnableInputChangedHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                geoEditModeEnableInputChangedHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnGeoEditModeEnableInputChanged()
         {
+            geoEditModeEnableInputChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         public delegate void ShowCustomSWConversionDialogHandler(object sender, EventArgs e);
@@ -718,22 +790,25 @@ namespace netMap
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                showCustomSWConversionDialogHandler += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                showCustomSWConversionDialogHandler -= value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnShowCustomSWConversionDialog()
         {
+            showCustomSWConversionDialogHandler?.Invoke(this, EventArgs.Empty);
         }
         #endregion
 
         #region constructor
         /// <summary>
-        /// The constructor body does no setup here, so defaults come from field initialisers and
-        /// designer code in other parts of the partial class.
+        /// Sets up the feature/layer store, the helpers, the default colours and display switches,
+        /// then builds the canvas, rulers and status bar.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IxneNia()
@@ -753,6 +828,24 @@ namespace netMap
             drawHelper = new CDrawHelper(this);
             geoOperate = new CGeoOperate(this);
             mapBackColor = System.Drawing.Color.Black;
+            netGridColor = System.Drawing.Color.FromArgb(40, 40, 40);
+            originAxiesColor = System.Drawing.Color.Red;
+            rulerBackColor = System.Drawing.SystemColors.Control;
+            rulerScaleColor = System.Drawing.Color.Black;
+            showRuler = true;
+            showViewNav = true;
+            showDoorPress = true;
+            showPawInMap = true;
+            showRotateType = true;
+            showNetGrid = true;
+            canDelete = true;
+            showText = true;
+            isShowLayerAddDeleteFunc = true;
+            curPresentationMode = FeaturePresentationTyleFlags.CAD;
+            curViewMode = ViewModeFlags.vmTOP;
+            curOperationMode = OperationModeFlags.omPointer;
+            Zoom = 1f;
+            InitializeComponent();
             if (gPelviToCtrl == null)
                 gPelviToCtrl = this;
         }
@@ -762,21 +855,38 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void VirtualBmp_Paint()
         {
+            // 把地图画进画布背景 (VirtualBmp), 画布大小变了就换一张
+            var size = CanvasSize;
+            if (size.Width <= 0 || size.Height <= 0)
+                return;
+            if (VirtualBmp == null || VirtualBmp.Width != size.Width || VirtualBmp.Height != size.Height)
+                VirtualBmp = new Bitmap(size.Width, size.Height);
+            using (var g = Graphics.FromImage(VirtualBmp))
+                drawHelper.DrawMap(g, size.Width, size.Height);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Zoom2Fullext()
         {
+            var ext = ViewExtent(VisibleFeatures());
+            if (ext.HasValue)
+                FitView(ext.Value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Zoom2AsssitFullext()
         {
+            // 辅助要素 (引线, 切断线: FeatureFlag 不为 0) 的范围
+            var ext = ViewExtent(VisibleFeatures().Where(f => f.FeatureFlag != 0));
+            if (ext.HasValue)
+                FitView(ext.Value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomIn()
         {
+            Zoom /= 2;
+            RefreshMap();
         }
 
         /// <summary>
@@ -786,21 +896,52 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomInWindow(PointF pt1, PointF pt2)
         {
+            var a = ScreenToView(pt1);
+            var b = ScreenToView(pt2);
+            // 窗口太小 (点击) 时按一级放大, 以点击处为中心
+            if (Math.Abs(pt1.X - pt2.X) < 3 || Math.Abs(pt1.Y - pt2.Y) < 3)
+            {
+                CenterX = b.X;
+                CenterY = b.Y;
+                ZoomIn();
+                return;
+            }
+            FitView(RectangleF.FromLTRB(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Max(a.X, b.X), Math.Max(a.Y, b.Y)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomOut()
         {
+            Zoom *= 2;
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomOutWindow(PointF pt1, PointF pt2)
         {
+            var size = CanvasSize;
+            var b = ScreenToView(pt2);
+            float w = Math.Abs(pt1.X - pt2.X), h = Math.Abs(pt1.Y - pt2.Y);
+            CenterX = b.X;
+            CenterY = b.Y;
+            // 画布缩进窗口: 缩放比为画布与窗口之比; 窗口太小 (点击) 时按一级缩小
+            if (w < 3 || h < 3)
+                ZoomOut();
+            else
+            {
+                Zoom *= Math.Max(size.Width / w, size.Height / h);
+                RefreshMap();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Zoom2Feature(CFeature feat)
         {
+            if (feat == null)
+                return;
+            var ext = ViewExtent(new[] { feat });
+            if (ext.HasValue)
+                FitView(ext.Value);
         }
 
         /// <summary>
@@ -810,6 +951,11 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Pan2FeatureWithFixedZoom(Vector3 dest, float zoom)
         {
+            var p = Project(dest);
+            CenterX = p.X;
+            CenterY = p.Y;
+            Zoom = zoom;
+            RefreshMap();
         }
 
         /// <summary>
@@ -819,31 +965,65 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Pan(PointF pt1, PointF pt2)
         {
+            CenterX -= (pt2.X - pt1.X) * Zoom;
+            CenterY += (pt2.Y - pt1.Y) * Zoom;
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Pointer(PointF pt1, PointF pt2)
         {
+            // 点选 (两点几乎重合) 取最近的要素; 框选取外框落在窗口内的要素. 锁定图层上的要素不选.
+            UnselectAll();
+            if (Math.Abs(pt1.X - pt2.X) < 3 && Math.Abs(pt1.Y - pt2.Y) < 3)
+            {
+                var hit = HitTest(pt2, 4f);
+                if (hit != null && !IsLayerLocked(hit))
+                    SelectFeature(hit);
+            }
+            else
+            {
+                var a = ScreenToView(pt1);
+                var b = ScreenToView(pt2);
+                var window = RectangleF.FromLTRB(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Max(a.X, b.X), Math.Max(a.Y, b.Y));
+                foreach (var f in VisibleFeatures().Where(p => !IsLayerLocked(p)).ToList())
+                {
+                    var ext = ViewExtent(new[] { f });
+                    if (ext.HasValue && window.Left <= ext.Value.Left && ext.Value.Right <= window.Right
+                        && window.Top <= ext.Value.Top && ext.Value.Bottom <= window.Bottom)
+                        SelectFeature(f);
+                }
+            }
+            OnSelectedFeatureChanged();
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveUp()
         {
+            CenterY += CanvasSize.Height * Zoom / 10;
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveDown()
         {
+            CenterY -= CanvasSize.Height * Zoom / 10;
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveLeft()
         {
+            CenterX -= CanvasSize.Width * Zoom / 10;
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveRight()
         {
+            CenterX += CanvasSize.Width * Zoom / 10;
+            RefreshMap();
         }
         #endregion
 
@@ -851,11 +1031,16 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetOperationMode(OperationModeFlags operationMode)
         {
+            CurOperationMode = operationMode;
+            OnOperateModeChanged();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetViewMode(ViewModeFlags viewMode)
         {
+            CurViewMode = viewMode;
+            Zoom2Fullext();
+            OnViewModeChanged();
         }
         #endregion
 
@@ -885,6 +1070,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveAllFeatures(Vector3 deltaPtV)
         {
+            Transform(features.ToList(), p => p + deltaPtV, p => p - deltaPtV, false);
         }
 
         /// <summary>
@@ -894,38 +1080,57 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RotateAllFeatures(Vector3 normal, double rAngle, Vector3 deltaPtV)
         {
+            // 绕 Z 轴 (normal 的 Z 为负时反向) 转 rAngle 度, 再平移 deltaPtV
+            double a = (normal.Z < 0 ? -rAngle : rAngle) * Math.PI / 180;
+            double cos = Math.Cos(a), sin = Math.Sin(a);
+            Transform(features.ToList(),
+                p => new Vector3(p.X * cos - p.Y * sin, p.X * sin + p.Y * cos, p.Z) + deltaPtV,
+                p => { var q = p - deltaPtV; return new Vector3(q.X * cos + q.Y * sin, -q.X * sin + q.Y * cos, q.Z); },
+                false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MirrorFeatures(MirrorPlane mirrorPlane)
         {
+            // 选中的要素 (没有选中时为全部要素) 按其外框中心镜像
+            var list = selectedFeatures.Count > 0 ? selectedFeatures.ToList() : features.ToList();
+            var pts = list.Where(f => f.Shape != null).SelectMany(f => GeoPoints.Of(f.Shape)).Where(p => !double.IsNaN(p.X)).ToList();
+            if (pts.Count == 0)
+                return;
+            var c = new Vector3((pts.Min(p => p.X) + pts.Max(p => p.X)) / 2, (pts.Min(p => p.Y) + pts.Max(p => p.Y)) / 2, (pts.Min(p => p.Z) + pts.Max(p => p.Z)) / 2);
+            Func<Vector3, Vector3> mirror;
+            switch (mirrorPlane)
+            {
+                case MirrorPlane.ZOY: mirror = p => new Vector3(2 * c.X - p.X, p.Y, p.Z); break;
+                case MirrorPlane.ZOX: mirror = p => new Vector3(p.X, 2 * c.Y - p.Y, p.Z); break;
+                default: mirror = p => new Vector3(p.X, p.Y, 2 * c.Z - p.Z); break;
+            }
+            Transform(list, mirror, mirror, mirrorPlane == MirrorPlane.ZOY || mirrorPlane == MirrorPlane.ZOX);
         }
         #endregion
 
         #region command
         /// <summary>
-        /// This always reports true, even with an empty history. Undo must tolerate having nothing
-        /// to undo.
+        /// True when the history holds a command to undo.
         /// </summary>
         public bool CanUndo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return undoManager.CanUndo;
             }
         }
 
         /// <summary>
-        /// This always reports true, so Redo is offered even after a new command has cleared the
-        /// redo path.
+        /// True when an undone command can be done again; a new command clears the redo path.
         /// </summary>
         public bool CanRedo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return true;
+                return undoManager.CanRedo;
             }
         }
 
@@ -936,25 +1141,38 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddCommandToHistory(CCommand command)
         {
+            undoManager.AddCommandToHistory(command);
         }
 
         /// <summary>
-        /// Clearing drops history while CanUndo and CanRedo still read true, so menus stay enabled
-        /// afterwards.
+        /// Clearing drops the history, so CanUndo and CanRedo read false afterwards.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearHistory()
         {
+            undoManager.ClearHistory();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Undo()
         {
+            if (!undoManager.CanUndo)
+                return;
+            undoManager.Undo(this);
+            isDrawingModified = true;
+            OnMapChanged();
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Redo()
         {
+            if (!undoManager.CanRedo)
+                return;
+            undoManager.Redo(this);
+            isDrawingModified = true;
+            OnMapChanged();
+            RefreshMap();
         }
         #endregion
 
@@ -967,21 +1185,45 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SelectAll()
         {
+            foreach (var f in VisibleFeatures().Where(p => !IsLayerLocked(p)).ToList())
+                SelectFeature(f);
+            OnSelectedFeatureChanged();
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnselectAll()
         {
+            foreach (var f in selectedFeatures)
+                f.IsSelected = false;
+            selectedFeatures.Clear();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteSelection()
         {
+            if (!CanDelete || selectedFeatures.Count == 0 || !OnDeletePreCheck())
+                return;
+            var command = new CCommandDeleteFeatures(selectedFeatures.ToList());
+            command.Redo(this);
+            AddCommandToHistory(command);
+            isDrawingModified = true;
+            OnSelectedFeatureChanged();
+            OnMapChanged();
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteAll()
         {
+            if (!CanDelete || features.Count == 0 || !OnDeletePreCheck())
+                return;
+            var command = new CCommandDeleteFeatures(features.ToList());
+            command.Redo(this);
+            AddCommandToHistory(command);
+            isDrawingModified = true;
+            OnMapChanged();
+            RefreshMap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1001,6 +1243,8 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowMapInfo(float x, float y)
         {
+            if (label_MapInfo != null)
+                label_MapInfo.Text = string.Format("X: {0:0.###}  Y: {1:0.###}  {2}", x, y, curFileName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1082,7 +1326,9 @@ namespace netMap
         #region event handler
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void IxneNia_Load(object sender, EventArgs e)
-        { }
+        {
+            Zoom2Fullext();
+        }
 
         /// <summary>
         /// This wheel handler is private and wired by event, so it runs only if it was subscribed
@@ -1090,12 +1336,18 @@ namespace netMap
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void IxneNia_MouseWheel(object sender, MouseEventArgs e)
-        {            
+        {
+            if (e.Delta > 0)
+                ZoomIn();
+            else if (e.Delta < 0)
+                ZoomOut();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStripButton_ZoomIn_Click(object sender, EventArgs e)
-        { }
+        {
+            SetOperationMode(OperationModeFlags.omZoomIn);
+        }
         #endregion
     }
 }

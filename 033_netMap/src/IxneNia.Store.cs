@@ -32,6 +32,7 @@ namespace netMap
         public List<CFeature> Features
         {
             get { return features; }
+            set { features = value ?? new List<CFeature>(); }
         }
 
         /// <summary>

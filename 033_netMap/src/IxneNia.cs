@@ -158,24 +158,28 @@ namespace netMap
 
         internal void OnShowPlaneForm()
         {
+            ShowPlaneForm?.Invoke();
         }
 
         public event Action ShowPlaneFromDXF;
 
         internal void OnShowPlaneFromDXF()
         {
+            ShowPlaneFromDXF?.Invoke();
         }
 
         public event Action EditPanel;
 
         public void OnEditPanel()
         {
+            EditPanel?.Invoke();
         }
 
         public event Action CopyPanel;
 
         public void OnCopyPanel()
         {
+            CopyPanel?.Invoke();
         }
 
 
@@ -186,6 +190,7 @@ namespace netMap
 
         internal void OnShowSideHoleForm()
         {
+            ShowSideHoleForm?.Invoke();
         }
 
         /// <summary>
@@ -201,6 +206,7 @@ namespace netMap
         /// </summary>
         internal void OnEditSideHole(netModel.netHole.CBaseHole hole, netHole.CBasePanel panel)
         {
+            EditSideHole?.Invoke(hole, panel, panel.ParamUtil);
         }
 
         /// <summary>
@@ -210,6 +216,7 @@ namespace netMap
 
         internal void OnShowVerticalHoleForm()
         {
+            ShowVerticalHoleForm?.Invoke();
         }
         #region
         /// <summary>

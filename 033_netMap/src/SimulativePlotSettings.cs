@@ -39,26 +39,62 @@ namespace netMap
         private static readonly string[] plotKeys = { "_00Color", "_01Color", "_02Color", "_scanXColor", "_Backgroud", "_GridlineColor", "_00Size", "_00Axies", "_IsDrawXY", "_delta_xy", "_HideFOVArea", "_LaserSpeed", "_MachineSpeed" };
 
         /// <summary>
-        /// 保存到配置文件 (the other elements of the file are kept)
+        /// The settings dialog's swatch names (the keys of layersColorCollection) and the element/attribute
+        /// of the settings file that holds each colour.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> layerColorPlaces = new Dictionary<string, string[]>
+        {
+            { "pictureBox_SimuG01", new[] { "ProcessOrder", "ColorKey" } },
+            { "pictureBox_SimuG02", new[] { "DirectionalItem", "MarkArrowowColor" } },
+            { "pictureBox_ScalpelLineColor", new[] { "ParentLayers", "ColorKey" } },
+        };
+
+        /// <summary>
+        /// 保存到配置文件 (the other elements of the file are kept). Every element made here carries a Key,
+        /// as the dialog reads a Key off each element; the map attribute entry "00ColorKey" is written last.
         /// </summary>
         public void SaveXMLValue()
         {
             var root = ReadSettings.LoadConfig();
-            var plot = root.Element("SimulativePlot");
-            if (plot == null)
-                root.Add(plot = new XElement("SimulativePlot"));
+            var plot = Element(root, "SimulativePlot");
             foreach (var key in plotKeys)
                 plot.SetAttributeValue(key, Convert.ToString(GetType().GetField(key).GetValue(this)));
             foreach (var kv in layersColorCollection)
-                plot.SetAttributeValue("Layer_" + kv.Key, ColorTranslator.ToHtml(kv.Value));
-            var ruler = root.Element("RulerConfig");
-            if (ruler == null)
-                root.Add(ruler = new XElement("RulerConfig"));
+            {
+                string[] place;
+                if (layerColorPlaces.TryGetValue(kv.Key, out place))
+                    Element(root, place[0]).SetAttributeValue(place[1], ColorTranslator.ToHtml(kv.Value));
+                else
+                    plot.SetAttributeValue("Layer_" + kv.Key, ColorTranslator.ToHtml(kv.Value));
+            }
+            var ruler = Element(root, "RulerConfig");
             ruler.SetAttributeValue("RulerTransparency", _RulerTransparency);
             ruler.SetAttributeValue("RulerBackColor", _RulerBackColor);
             ruler.SetAttributeValue("RulerScaleColor", _RulerScaleColor);
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(ConfigPath)));
             root.Save(ConfigPath);
+
+            var attribute = new CMapAttribute("00ColorKey", null)
+            {
+                AttributeID = _LaserSpeed,
+                AttributeNumber = _HideFOVArea.ToString(),
+                AttributeEnable = _MachineSpeed,
+                BackGround = _Backgroud,
+                SimulationPath = _GridlineColor,
+                SimulationSpeed = _00Size,
+                Transparency = _00Axies,
+                DrawNetGrid = int.Parse(_IsDrawXY),
+                ViewXY = _delta_xy
+            };
+            new CMapAttributeXmlHelper().WriteMapAttributeXML(ConfigPath, new List<CMapAttribute> { attribute });
+        }
+
+        private static XElement Element(XElement root, string name)
+        {
+            var e = root.Descendants(name).FirstOrDefault();
+            if (e == null)
+                root.Add(e = new XElement(name, new XAttribute("Key", name)));
+            return e;
         }
 
         internal void Load(XElement root)

@@ -29,6 +29,7 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal CMprCodeValueReader(string fileName)
         {
+            reader = new StreamReader(fileName, System.Text.Encoding.Default, true);
         }
         #endregion
 
@@ -42,12 +43,13 @@ namespace netMap
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return code;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
             {
+                code = value;
             }
         }
 
@@ -56,12 +58,13 @@ namespace netMap
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return value;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
             {
+                this.value = value;
             }
         }
         #endregion
@@ -74,12 +77,43 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void Next()
         {
+            // 下一个非空行: KEY="value" 给出 KEY 与 value; 块头 <102 \BohrVert\ 给出 <102 与 \BohrVert\;
+            // 段头 [001 / ]1 / ! 只有代码. 文件结束时 Code 为 null.
+            string line;
+            do
+            {
+                line = reader.ReadLine();
+            } while (line != null && line.Trim().Length == 0);
+            if (line == null)
+            {
+                Code = null;
+                Value = null;
+                return;
+            }
+            line = line.Trim();
+            int eq = line.IndexOf('=');
+            int sp = line.IndexOf(' ');
+            if (eq > 0 && line[0] != '<')
+            {
+                Code = line.Substring(0, eq).Trim();
+                Value = line.Substring(eq + 1).Trim().Trim('"');
+            }
+            else if (sp > 0)
+            {
+                Code = line.Substring(0, sp);
+                Value = line.Substring(sp + 1).Trim();
+            }
+            else
+            {
+                Code = line;
+                Value = string.Empty;
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            return null;
+            return Code + "=" + Value;
         
         }
 
@@ -87,6 +121,9 @@ namespace netMap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (reader != null)
+                reader.Dispose();
+            reader = null;
         }
         #endregion
     }
@@ -111,11 +148,12 @@ namespace netMap
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return default(BlockFlag);
+                return blockID;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
             {
+                blockID = value;
             }
         }
 
@@ -127,11 +165,12 @@ namespace netMap
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return itemAndValues;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
             {
+                itemAndValues = value;
             }
         }
 
@@ -140,28 +179,33 @@ namespace netMap
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return number;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
             {
+                number = value;
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal MPRElement(BlockFlag blockID, string number)
         {
+            BlockID = blockID;
+            Number = number;
+            ItemAndValues = new Dictionary<string, string>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void AddItemAndValue(string item, string value)
         {
+            itemAndValues[item] = value;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            return null;
+            return "<" + Number + " " + BlockID + " (" + itemAndValues.Count + ")";
         }
     }    
 }

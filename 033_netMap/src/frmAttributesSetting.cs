@@ -245,16 +245,16 @@ namespace netMap
                 //保存图层參数到JOBSettings.cs里面
                 JOBSettings.layersColorCollection = new Dictionary<string, Color>();
                 Color colorGeoTemp;
-                string layersColorCollectionKey = pictureBox_SimuG01.GetType().Name;
+                string layersColorCollectionKey = pictureBox_SimuG01.Name;
                 colorGeoTemp = pictureBox_SimuG01.BackColor;
                 JOBSettings.layersColorCollection[layersColorCollectionKey] = colorGeoTemp;
 
-                layersColorCollectionKey = pictureBox_SimuG02.GetType().Name;
+                layersColorCollectionKey = pictureBox_SimuG02.Name;
                 colorGeoTemp = pictureBox_SimuG02.BackColor;
                 JOBSettings.layersColorCollection[layersColorCollectionKey] = colorGeoTemp;
 
 
-                layersColorCollectionKey = pictureBox_ScalpelLineColor.GetType().Name;
+                layersColorCollectionKey = pictureBox_ScalpelLineColor.Name;
                 colorGeoTemp = pictureBox_ScalpelLineColor.BackColor;
                 JOBSettings.layersColorCollection[layersColorCollectionKey] = colorGeoTemp;
 

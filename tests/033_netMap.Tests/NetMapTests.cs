@@ -2,7 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using netDxf;
 using netDxf.Entities;
+using netCore.Model;
+using netHole;
 using netMap;
+using netMapModel;
+using netModel.netHole;
 using Xunit;
 
 namespace NetMapTests
@@ -54,6 +58,34 @@ namespace NetMapTests
             Assert.Equal(new Vector2(25, 8), lw.Vertexes[1].Position);
             Assert.Equal(new Vector3(6, 0, 0), line.StartPoint);
             Assert.Equal(new Vector3(9, 3, 0), line.EndPoint);
+        }
+
+        // Job 7: dimension marks for a door panel with two holes (face A, measured along Y from the bottom edge).
+        [Fact]
+        public void DoorPanelHolesGetDimensionMarksBesideFaceA()
+        {
+            var panel = new CBasePanel { Length = 2000, Width = 800 };
+            var holes = new List<CBaseHole>
+            {
+                new CBaseHole { CenterPoint = new Vector3(300, 100, 0), Diameter = 8 },
+                new CBaseHole { CenterPoint = new Vector3(1500, 700, 0), Diameter = 8 },
+            };
+            var marks = new List<CMarkInfo>();
+            DrillDimension.GetMarkHolesFromHoles(holes, ref marks);
+            Assert.Equal(new Vector3(1500, 700, 0), marks[1].CenterPoint);
+
+            var ps = new GlobalProcessParamUtil(1, new Dictionary<string, object>()) { PanelWidth = 800, PanelHigh = 2000, DoorPlateThickness = 40, MarkPosA = 30, XMinMovePosA = 100 };
+            var features = DrillDimension.ConvertMarkHolesToCFeatures(ps, panel, ViewModeFlags.Model2D, marks, false);
+
+            // outline, then per hole: extension line, dimension line, value
+            Assert.Equal(7, features.Count);
+            Assert.Equal(new[] { new Vector3(100, 0, 0), new Vector3(2100, 0, 0), new Vector3(2100, 800, 0), new Vector3(100, 800, 0), new Vector3(100, 0, 0) }, ((CPolyline)features[0].Shape).Points);
+            // the holes lie right of the panel centre's X, so both dimensions stand right of the face
+            Assert.Equal(new[] { new Vector3(2130, 0, 0), new Vector3(2130, 100, 0) }, ((CPolyline)features[2].Shape).Points);
+            Assert.Equal("100", ((CAnnonation)features[3].Shape).Text);
+            Assert.Equal(new[] { new Vector3(1600, 700, 0), new Vector3(2130, 700, 0) }, ((CPolyline)features[4].Shape).Points);
+            Assert.Equal("700", ((CAnnonation)features[6].Shape).Text);
+            Assert.True(features[5].IsMarkLine);
         }
     }
 }

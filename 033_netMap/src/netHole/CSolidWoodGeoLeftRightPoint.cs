@@ -7,7 +7,7 @@ namespace netHole
     /// 实木门那么左右中间坐标点
     /// </summary>
     [Serializable]
-    public class CSolidWoodGeoLeftRightPoint
+    public partial class CSolidWoodGeoLeftRightPoint
     {
         /// <summary>
         /// 对应实木门的Id

@@ -10,7 +10,7 @@ namespace netHole
     /// changes.
     /// </summary>
     [Serializable]
-    public class CBaseObliqueHole : BaseCamObject
+    public partial class CBaseObliqueHole : BaseCamObject
     {
         public double Angle = 45.0;
         /// <summary>

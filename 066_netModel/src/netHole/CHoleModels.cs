@@ -19,7 +19,7 @@ namespace netHole
     /// status.
     /// </summary>
     [Serializable]
-    public class BaseCamObject
+    public partial class BaseCamObject
     {
         public string GuIdCode { get; set; } = Guid.NewGuid().ToString("N");
 

@@ -14,7 +14,7 @@ namespace netModel.netHole
     /// Door hole object whose bounds are stored directly in fields, not computed from its points.
     /// </summary>
     [Serializable]
-    public class CBaseDoorHole : BaseCamObject
+    public partial class CBaseDoorHole : BaseCamObject
     {
         /// <summary>
         /// ToString casts this to CDoorHoleParam, so a DoorHole object must hold that parameter
