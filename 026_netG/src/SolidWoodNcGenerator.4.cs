@@ -223,11 +223,11 @@ namespace netG
             foreach (var cFeature in cFeatures)
             {
                 SlotInfo cFeatureInfo = new SlotInfo() { CFeature = cFeature, Layers = new List<SlotInfo.MLayer>() };
-                cFeatureInfo.Crc = (NceCrcApi.crc_t)0;//NCE_CRC_COMP_NO; 
+                cFeatureInfo.Crc = (NceCrcApi.crc_t)0;//crc_left: inside the contour 
                 if (!IsSinkSlot)
                 {
-                    if (SlotCrcMode == 0) cFeatureInfo.Crc = (NceCrcApi.crc_t)0;//NCE_CRC_COMP_NO;
-                    else if (SlotCrcMode == 1) cFeatureInfo.Crc = (NceCrcApi.crc_t)1;  //NCE_CRC_COMP_LEFT;
+                    if (SlotCrcMode == 0) cFeatureInfo.Crc = (NceCrcApi.crc_t)0;//crc_left: inside
+                    else if (SlotCrcMode == 1) cFeatureInfo.Crc = (NceCrcApi.crc_t)1;  //crc_right: outside
                     else if (SlotCrcMode == 2 || SlotCrcMode == 3)
                     {
                         var curpoly = cFeature.Shape as CPolyline;

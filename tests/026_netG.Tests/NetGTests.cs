@@ -10,7 +10,7 @@ using Xunit;
 
 namespace NetGTests
 {
-    public class NetGTests : IDisposable
+    public partial class NetGTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "netg-" + Guid.NewGuid().ToString("N"));
 
