@@ -368,6 +368,7 @@ namespace Obledex.Phoenix.Framework
         void RegisterBaseObjects()
         {
             G.AddObject("Setting", Setting);
+            G.AddObject("Manufacturer", Authentication.Instance["Manufacturer"]);
             G.AddObject("Localizer", new LocalizerObject());
             G.AddObject("Tocs", new TocsSite(Setting.TocsDir, Path.Combine(Setting.OEMConfigDir, "Tocs")));
             if (!Phoenix.Root.Contains("App"))

@@ -25,6 +25,12 @@ namespace Obledex.Phoenix.Framework
 
         public bool IsLogin { get; private set; }
 
+        /// <summary>The user's state as the object tree shows it (Phoenix.G.Manufacturer.State): logged in.</summary>
+        public bool State
+        {
+            get { return IsLogin; }
+        }
+
         /// <summary>The user store can't be checked here: every password is refused.</summary>
         public bool LogIn(string password)
         {

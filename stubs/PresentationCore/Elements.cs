@@ -67,6 +67,9 @@ namespace System.Windows
 
         public bool IsEnabled { get; set; } = true;
 
+        /// <summary>Raised when the element is shown on or taken off a screen: never, here.</summary>
+        public event DependencyPropertyChangedEventHandler IsVisibleChanged;
+
         public void AddHandler(RoutedEvent routedEvent, Delegate handler)
         {
             if (routedEvent == null)
@@ -132,6 +135,11 @@ namespace System.Windows.Media
 {
     /// <summary>An element of the visual tree; with no screen there is nothing to draw.</summary>
     public abstract class Visual : DependencyObject
+    {
+    }
+
+    /// <summary>What an element's OnRender draws into; with no screen nothing is drawn.</summary>
+    public abstract class DrawingContext
     {
     }
 }

@@ -30,13 +30,18 @@ namespace System.Windows
 
         public Window MainWindow { get; set; }
 
-        /// <summary>A view's InitializeComponent: with no screen its XAML builds nothing (the named elements stay null).</summary>
+        /// <summary>Set by a test to build what a view's XAML holds, as the XAML reader would: its content, and its
+        /// named elements and handlers through the view's IComponentConnector. Null: nothing is built.</summary>
+        public static Action<object, Uri> ComponentLoader;
+
+        /// <summary>A view's InitializeComponent: with no screen its XAML builds nothing (the named elements stay null), unless a test's ComponentLoader builds it.</summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
             if (component == null)
                 throw new ArgumentNullException(nameof(component));
             if (resourceLocator == null)
                 throw new ArgumentNullException(nameof(resourceLocator));
+            ComponentLoader?.Invoke(component, resourceLocator);
         }
     }
 

@@ -52,10 +52,107 @@ namespace System.Windows
                 element.Parent = null;
         }
     }
+
+    public static class LogicalTreeHelper
+    {
+        /// <summary>The logical children: a content control's content, a panel's children, an items control's items.</summary>
+        public static IEnumerable GetChildren(FrameworkElement current)
+        {
+            if (current == null)
+                throw new ArgumentNullException(nameof(current));
+            var content = current as Controls.ContentControl;
+            if (content != null)
+                return content.Content == null ? new object[0] : new[] { content.Content };
+            var panel = current as Controls.Panel;
+            if (panel != null)
+                return panel.Children;
+            var items = current as Controls.ItemsControl;
+            return items != null ? (IEnumerable)items.Items : new object[0];
+        }
+    }
 }
 
 namespace System.Windows.Controls
 {
+    /// <summary>IEquatable: Mono's DependencyObject.Equals throws (not implemented); WPF's is reference equality, which
+    /// lists of canvases (List.IndexOf) reach through this.</summary>
+    public class Canvas : Panel, IEquatable<Canvas>
+    {
+        bool IEquatable<Canvas>.Equals(Canvas other)
+        {
+            return ReferenceEquals(this, other);
+        }
+
+        public static readonly DependencyProperty LeftProperty = DependencyProperty.RegisterAttached("Left", typeof(double), typeof(Canvas), new PropertyMetadata(double.NaN));
+        public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached("Top", typeof(double), typeof(Canvas), new PropertyMetadata(double.NaN));
+    }
+
+    /// <summary>A panel's children, each adopted by the panel as its logical parent.</summary>
+    public class UIElementCollection : IList
+    {
+        readonly ArrayList list = new ArrayList();
+        readonly FrameworkElement logicalParent;
+
+        public UIElementCollection(UIElement visualParent, FrameworkElement logicalParent)
+        {
+            this.logicalParent = logicalParent;
+        }
+
+        public virtual int Count
+        {
+            get { return list.Count; }
+        }
+
+        public virtual UIElement this[int index]
+        {
+            get { return (UIElement)list[index]; }
+            set
+            {
+                FrameworkElement.Release(list[index], logicalParent);
+                list[index] = value;
+                FrameworkElement.Adopt(value, logicalParent);
+            }
+        }
+
+        public virtual int Add(UIElement element)
+        {
+            if (element == null)
+                throw new ArgumentNullException(nameof(element));
+            FrameworkElement.Adopt(element, logicalParent);
+            return list.Add(element);
+        }
+
+        public virtual void Clear()
+        {
+            foreach (var child in list)
+                FrameworkElement.Release(child, logicalParent);
+            list.Clear();
+        }
+
+        public virtual IEnumerator GetEnumerator()
+        {
+            return list.GetEnumerator();
+        }
+
+        object IList.this[int index]
+        {
+            get { return this[index]; }
+            set { this[index] = (UIElement)value; }
+        }
+
+        int IList.Add(object value) { return Add((UIElement)value); }
+        bool IList.Contains(object value) { return CollectionView.IndexOf(list, value) >= 0; }
+        int IList.IndexOf(object value) { return CollectionView.IndexOf(list, value); }
+        void IList.Insert(int index, object value) { list.Insert(index, value); FrameworkElement.Adopt(value, logicalParent); }
+        void IList.Remove(object value) { var i = CollectionView.IndexOf(list, value); if (i >= 0) ((IList)this).RemoveAt(i); }
+        void IList.RemoveAt(int index) { FrameworkElement.Release(list[index], logicalParent); list.RemoveAt(index); }
+        bool IList.IsFixedSize { get { return false; } }
+        bool IList.IsReadOnly { get { return false; } }
+        bool ICollection.IsSynchronized { get { return false; } }
+        object ICollection.SyncRoot { get { return list; } }
+        void ICollection.CopyTo(Array array, int index) { list.CopyTo(array, index); }
+    }
+
     public class Control : FrameworkElement
     {
         public static readonly RoutedEvent MouseDoubleClickEvent = EventManager.RegisterRoutedEvent("MouseDoubleClick", RoutingStrategy.Direct, typeof(MouseButtonEventHandler), typeof(Control));

@@ -1,4 +1,4 @@
-// Stand-in for WPF's PresentationFramework at test time under Mono: control types that the parts' classes hold in fields or derive from, so that those classes load; no member of these is called on a headless path.
+// Stand-in for WPF's PresentationFramework at test time under Mono: control types that the parts' classes hold in fields or derive from, so that those classes load; no member of these is called on a headless path. Except: Panel.Children, ButtonBase.Click, ToggleButton.IsChecked (a drill board's panels, DrillShowBoard).
 using System.Windows.Controls.Primitives;
 
 namespace System.Windows
@@ -34,10 +34,19 @@ namespace System.Windows.Controls.Primitives
 
     public abstract class ButtonBase : ContentControl
     {
+        public static readonly RoutedEvent ClickEvent = EventManager.RegisterRoutedEvent("Click", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ButtonBase));
+
+        /// <summary>Raised by RaiseEvent(ClickEvent): there is no mouse here.</summary>
+        public event RoutedEventHandler Click
+        {
+            add { AddHandler(ClickEvent, value); }
+            remove { RemoveHandler(ClickEvent, value); }
+        }
     }
 
     public class ToggleButton : ButtonBase
     {
+        public bool? IsChecked { get; set; } = false;
     }
 
     public abstract class TextBoxBase : Control
@@ -93,6 +102,12 @@ namespace System.Windows.Controls
 
     public abstract class Panel : FrameworkElement
     {
+        UIElementCollection children;
+
+        public UIElementCollection Children
+        {
+            get { return children ?? (children = new UIElementCollection(this, this)); }
+        }
     }
 
     public class Grid : Panel
@@ -113,6 +128,7 @@ namespace System.Windows.Controls
 
     public class MenuItem : HeaderedItemsControl
     {
+        public bool IsChecked { get; set; }
     }
 
     public class GridSplitter : Control

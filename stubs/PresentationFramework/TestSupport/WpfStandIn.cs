@@ -58,6 +58,12 @@ namespace WpfTestSupport
             }
         }
 
+        /// <summary>Builds each view's XAML from now on with this loader (component, resource locator); null: builds nothing.</summary>
+        public static void LoadComponentsWith(Action<object, Uri> loader)
+        {
+            FrameworkType("System.Windows.Application").GetField("ComponentLoader", BindingFlags.Public | BindingFlags.Static).SetValue(null, loader);
+        }
+
         /// <summary>Application.Current (made on first call, as the host would) with a main window of this title.</summary>
         public static object StartApplication(string mainWindowTitle)
         {
