@@ -846,6 +846,7 @@ namespace netMap
             curOperationMode = OperationModeFlags.omPointer;
             Zoom = 1f;
             InitializeComponent();
+            SolidWoodExtensions.RegisterMap(this);
             if (gPelviToCtrl == null)
                 gPelviToCtrl = this;
         }

@@ -131,7 +131,7 @@ namespace MatrixControl
                     {
                         Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
                         saveFileDialog.Filter = "DXF |*.dxf";
-                        string text = "D:\\NcFiles";
+                        string text = Environment.GetEnvironmentVariable("MATRIX_NCFILES_DIR") ?? "D:\\NcFiles";
                         FileHelper.CreateDirectory(text);
                         saveFileDialog.InitialDirectory = text;
                         saveFileDialog.FileName = DateTime.Now.ToString("yyyyMMddHHmmss") + ".dxf";
@@ -159,7 +159,8 @@ namespace MatrixControl
                 if (value)
                 {
                     IxneNiaUtils.NewMap(this.pelviToCtrl);
-                    this.pelviToCtrl.CurFileName = "D:\\\\NcFiles\\\\" + CGeoVar.DefaultMapName;
+                    string ncFilesDir = Environment.GetEnvironmentVariable("MATRIX_NCFILES_DIR");
+                    this.pelviToCtrl.CurFileName = (ncFilesDir != null ? ncFilesDir + "\\" : "D:\\\\NcFiles\\\\") + CGeoVar.DefaultMapName;
                     // A new map clears the same sort keys as an import does, so old layout data
                     // cannot carry over.
                     this.pelviToCtrl.ProcessParams.Remove("MachingSortFeature");

@@ -1,20 +1,43 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using MatrixControl;
+using netDxf;
+using netDxf.Entities;
+using netHoleModel;
+using netMap;
+using Obledex.Phoenix.Framework;
 using Xunit;
 
 namespace MatrixControlTests
 {
-    // The control itself (MatrixBoxSolidWood) is a WPF UserControl and can't be made under Mono; these tests run
-    // the headless helpers the control calls, as it calls them.
+    // The control (MatrixBoxSolidWood) is a WPF UserControl: its constructor builds the WPF tree, which can't be made under
+    // Mono. The tests make it without the constructor, give it what the constructor and OnInitialized give (the map, the
+    // field initialisers' values), and then set its properties as the host does; WPF types load from the run-time stand-in.
     public class MatrixControlTests : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "matrix-" + Guid.NewGuid().ToString("N"));
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "matrix-" + Guid.NewGuid().ToString("N")) + "/";
 
         public MatrixControlTests()
         {
             Directory.CreateDirectory(dir);
+            var solidW = new Dictionary<string, object>
+            {
+                ["MachiningType"] = MachiningType.SolidWoodSeg, ["WorkingMode"] = 0, ["SWGenNcAlgoType"] = 0,
+                ["OriginalXPosDir"] = 0, ["Polyline2Circle"] = false, ["PlateCurUPos"] = 0.0, ["PlateSignUPos"] = 0.0,
+                ["CutToolNo"] = 2, ["LeftCutDirection"] = true, ["IsUseW"] = false, ["IsUseU"] = false, ["ToolRadius"] = 2.0,
+                ["LeftSaftyDis"] = 5.0, ["RightSaftyDis"] = 6.0, ["G01Speed"] = 3000.0, ["PlateApproachingSpeed"] = 800.0,
+                ["PlateApproachingXSpeed"] = 5000.0, ["PlateApproachingYSpeed"] = 4000.0, ["SlowLayerSpeed"] = 500.0,
+                ["IsEnableSlowLayer"] = false, ["IsEnableEndFlat"] = false, ["ActiveUpperLimitY"] = 1000.0,
+                ["SolidWoodLeftX"] = 0.0, ["SolidWoodRightX"] = 1000.0,
+            };
+            foreach (var kv in solidW)
+                Phoenix.SetObject("SolidW." + kv.Key, kv.Value);
+            Phoenix.SetObject("LineNoDropDown.LineNoStres", null);
         }
 
         public void Dispose()
@@ -22,17 +45,218 @@ namespace MatrixControlTests
             Directory.Delete(dir, true);
         }
 
-        // Job 8: SaveTsk writes the current drawing's name into Default.tsk; InitailTsk reads it back.
-        [Fact]
-        public void TaskFileKeepsTheLastImportedDrawing()
+        private static MatrixBoxSolidWood NewControl(string filesPath, string customer)
         {
-            var tsk = Path.Combine(dir, "Default.tsk");
-            string msg = "";
-            Assert.True(new CSWTaskHelper().WriteTsk(tsk, @"D:\NcFiles\WH0001.dxf", ref msg), msg);
+            var control = (MatrixBoxSolidWood)FormatterServices.GetUninitializedObject(typeof(MatrixBoxSolidWood));
+            Set(control, "pelviToCtrl", new IxneNia());
+            Set(control, "defaultTskName", "Default.tsk");
+            Set(control, "saveNcMsg", string.Empty);
+            Set(control, "HistoryUPos", new List<double>());
+            control.FilesPath = filesPath;
+            control.CustomerName = customer;
+            return control;
+        }
 
-            string name = "";
-            Assert.True(new CSWTaskHelper().ReadTsk(tsk, ref name, ref msg), msg);
-            Assert.Equal(@"D:\NcFiles\WH0001.dxf", name);
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static T Get<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        // A 300 x 100 board drawn 40 right of and 20 above the origin, as a closed light-weight polyline on layer 0.
+        private string WriteBoardDxf()
+        {
+            var doc = new DxfDocument();
+            doc.Entities.Add(new LwPolyline(new List<LwPolylineVertex>
+            {
+                new LwPolylineVertex(40, 20), new LwPolylineVertex(340, 20), new LwPolylineVertex(340, 120), new LwPolylineVertex(40, 120)
+            }, true));
+            string path = dir + "board.dxf";
+            Assert.True(doc.Save(path));
+            return path;
+        }
+
+        // Jobs 2, 3 and 8: the DXF imported through the control is the drawing SaveNc turns into an NC program (a lower pass
+        // from the left end to the right end, the return pass over the top), and its name is kept in the task file.
+        [Fact]
+        public void ImportedDxfBecomesNcProgram()
+        {
+            var control = NewControl(dir, "WelleTia");
+            string dxf = WriteBoardDxf();
+            control.ImportDxfFullFileName = dxf;
+
+            var map = Get<IxneNia>(control, "pelviToCtrl");
+            Assert.Single(map.Features);
+            Assert.Equal(100.0, (double)map.ProcessParams["PlateLength"], 6);
+            Assert.Equal(300.0, (double)map.ProcessParams["PlateWidth"], 6);
+            string tsk = "", msg = "";
+            Assert.True(new CSWTaskHelper().ReadTsk(dir + "Default.tsk", ref tsk, ref msg), msg);
+            Assert.Equal(dxf, tsk);
+
+            control.SaveNc = true;
+            Assert.True(control.SaveNcSuccess, control.SaveNcMsg);
+            Assert.Equal(dir + "board.nc", control.SaveNcFileName);
+            var lines = File.ReadAllLines(control.SaveNcFileName);
+            Assert.Equal(new[] { "1_1", "1_2" }, (List<string>)map.ProcessParams["LineNoes"]);
+            // the lower pass: to the left safe position (5 left of the board), M201, in at the approach speed, along the bottom
+            int pass1 = Array.IndexOf(lines, "// 1LineNo:1_1");
+            Assert.True(pass1 > 0, string.Join("\n", lines));
+            Assert.EndsWith(" G01 X35.0000 F5000.0000", lines[pass1 + 2]);
+            Assert.EndsWith(" M201", lines[pass1 + 4]);
+            Assert.EndsWith(" G01 X40 Y20 F800", lines[pass1 + 5]);
+            Assert.EndsWith(" G01 X340 Y20 F3000", lines[pass1 + 6]);
+            // the return pass from the right end over the top back to the start, then the end of the program
+            int pass2 = Array.IndexOf(lines, "// 1LineNo:1_2");
+            Assert.Equal(new[] { "M201", "G01 X340 Y20 F800", "G01 X340 Y120 F3000", "G01 X40 Y120", "G01 X40 Y20" },
+                lines.Skip(pass2 + 1).Take(5).Select(l => l.Substring(l.IndexOf(' ') + 1)));
+            Assert.EndsWith(" M202", lines[lines.Length - 3]);
+            Assert.EndsWith(" M30", lines[lines.Length - 1]);
+        }
+
+        // Job 2: the drawing exports as DXF into a folder made for it, each outline with its vertices.
+        [Fact]
+        public void ExportWritesTheDrawing()
+        {
+            var control = NewControl(dir, "WelleTia");
+            control.ImportDxfFullFileName = WriteBoardDxf();
+            control.ExportDxfFullFileName = dir + "out/copy.dxf";
+
+            var outline = Assert.IsType<LwPolyline>(Assert.Single(DxfDocument.Load(dir + "out/copy.dxf").Entities));
+            Assert.True(outline.IsClosed);
+            Assert.Equal(new[] { "40,20", "340,20", "340,120", "40,120" }, outline.Vertexes.Select(v => v.Position.X + "," + v.Position.Y));
+        }
+
+        // Job 4: restarting from a line inside the return pass starts at that pass's line-number mark, at its X.
+        [Fact]
+        public void RestartFindsThePassOfTheLine()
+        {
+            var control = NewControl(dir, "WelleTia");
+            control.ImportDxfFullFileName = WriteBoardDxf();
+            control.SaveNc = true;
+            Assert.True(control.SaveNcSuccess, control.SaveNcMsg);
+            var lines = File.ReadAllLines(control.SaveNcFileName);
+            int pass2 = Array.IndexOf(lines, "// 1LineNo:1_2");
+
+            // the chosen line is the cut up the right end (N14 G01 X340 Y120)
+            control.OpenNcFileName = control.SaveNcFileName;
+            control.FindReStartNcNoByNcNo = pass2 + 3;
+            Assert.Equal(pass2 + 1, control.ReStartNcNo);
+            Assert.Equal(340.0, control.ReStartX);
+        }
+
+        // Jobs 1 and 8: Initial puts the files under the host's folder, reopens the drawing its task file names, takes the
+        // quadrant from the X origin direction and the lead-in/lead-out lengths from XML\SolidWoodParam.xml beside the host.
+        [Fact]
+        public void InitialSetsUpTheWorkspace()
+        {
+            Phoenix.SetObject("SolidW.OriginalXPosDir", 1);
+            Phoenix.SetObject("Ch0", new Obledex.Phoenix.MotionControl.Channel.Channel("Ch0", 0));
+            var control = NewControl("", "GenTwoAxes");
+            foreach (var field in new[] { "tgbOSnap", "tgbOrtho", "tgbAutoTrack", "tgbDynamicAssist" })
+                Set(control, field, new System.Windows.Controls.Primitives.ToggleButton());
+            foreach (var field in new[] { "EndPoint", "MidPoint", "CentrePoint", "QuadrantPoint", "IntersectPoint", "FootPoint", "CutOffPoint", "ClosestPoint", "GravityPoint" })
+                Set(control, "menuItem" + field, new System.Windows.Controls.MenuItem());
+            string files = netCore.FileHelper.CurBaseParentPath() + "\\MatrixControl\\SolidWood\\";
+            string filesRoot = Path.GetDirectoryName(Path.GetDirectoryName(files));
+            bool hadFiles = Directory.Exists(filesRoot);
+            // where Initial looks (under the test host on Mono the base folder has no trailing separator, so not always
+            // the file shipped beside the host)
+            string xml = AppDomain.CurrentDomain.BaseDirectory + @"XML\SolidWoodParam.xml";
+            string xmlDir = Path.GetDirectoryName(xml);
+            bool hadDir = Directory.Exists(xmlDir);
+            string shipped = File.Exists(xml) ? File.ReadAllText(xml) : null;
+            new CSolidWoodParamHelper().WriteSolidWoodParamXML(xml, new Dictionary<string, dynamic> { ["FeedingLen"] = 4f, ["RetreatingLen"] = 4f, ["MaxToolRadius"] = 6f });
+            try
+            {
+                // the drawing of the last session, named in the workspace's task file, comes back
+                string dxf = WriteBoardDxf(), msg = "";
+                Directory.CreateDirectory(files);
+                Assert.True(new CSWTaskHelper().WriteTsk(files + "Default.tsk", dxf, ref msg), msg);
+
+                control.Initial = true;
+                var map = Get<IxneNia>(control, "pelviToCtrl");
+                Assert.Equal(dxf, map.CurFileName);
+                Assert.Single(map.Features);
+                Assert.Equal(files, control.FilesPath);
+                Assert.True(Directory.Exists(files));
+                Assert.Equal(Quadrant.Second, map.CurQuadrant);
+                Assert.Equal(6f, (float)map.ProcessParams["MaxToolRadius"]);
+                Assert.Equal(1000.0, (double)map.ProcessParams["SolidWoodWidth"]);
+            }
+            finally
+            {
+                if (shipped != null)
+                    File.WriteAllText(xml, shipped);
+                else if (hadDir)
+                    File.Delete(xml);
+                else
+                    Directory.Delete(xmlDir, true);
+                Get<System.Windows.Threading.DispatcherTimer>(control, "timer")?.Stop();
+                Phoenix.SetObject("SolidW.OriginalXPosDir", 0);
+                if (!hadFiles && Directory.Exists(filesRoot))
+                    Directory.Delete(filesRoot, true);
+            }
+        }
+
+        // Job 5: each timer tick hands the channel's work position, the U coordinate and the U push to the map's track.
+        [Fact]
+        public void TimerTracksTheWorkPosition()
+        {
+            var ch0 = new Obledex.Phoenix.MotionControl.Channel.Channel("Ch0", 0,
+                new[] { "X", "Y", "Z", "U" }.Select((name, i) => new Obledex.Phoenix.MotionControl.Core.Axis(name, i)).ToArray()) { Mode = "Auto" };
+            double[] position = { 12.5, 30.0, -2.0, 7.0 };
+            for (int i = 0; i < position.Length; i++)
+                ch0.WorkCoor.Current.WorkCoor[i] = position[i];
+            Phoenix.SetObject("Ch0", ch0);
+            Phoenix.SetObject("SolidW.OnlyAutoTrace", true);
+            var control = NewControl(dir, "WelleTia");
+            control.ClearPushDis = true;
+            control.UPushDis = 3;
+
+            typeof(MatrixBoxSolidWood).GetMethod("Timer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null, EventArgs.Empty });
+            var map = Get<IxneNia>(control, "pelviToCtrl");
+            Assert.Equal(new Vector3(12.5, 30, -2), map.TrackCurPtV);
+            Assert.Equal(7.0, map.TrackCurU);
+            Assert.Equal(3.0, map.PushUDis);
+        }
+
+        // Job 7: "生成" in the double-Z dialog splits a 50 thick board in 5 layers between the two spindles, OK writes them.
+        [Fact]
+        public void DoubleZLayerDepths()
+        {
+            var dialog = (SWDoubleZSetting)FormatterServices.GetUninitializedObject(typeof(SWDoubleZSetting));
+            // the named elements that the XAML builds, then the constructor
+            Set(dialog, "stackPanelParam", new System.Windows.Controls.StackPanel());
+            Set(dialog, "dataGridDoubleZPosition", new System.Windows.Controls.DataGrid());
+            typeof(SWDoubleZSetting).GetConstructors()[0].Invoke(dialog, new object[] { 50.0, 5, "", "" });
+            bool changed = false;
+            dialog.SolidWoodDoubleZParamChanged += () => changed = true;
+
+            Click(dialog, "BtnGenerateParam_Click");
+            Assert.Equal(new[] { "40,-10", "30,-20", "15,-1" }, dialog.ZCoordinateDatas.Select(z => z.Z1Position + "," + z.Z2Position));
+            Click(dialog, "BtnOK_Click");
+            Assert.True(changed);
+            Assert.Equal("40,30,15", dialog.Z1CoordinatesString);
+            Assert.Equal("-10,-20,-1", dialog.Z2CoordinatesString);
+        }
+
+        private static void Click(object window, string handler)
+        {
+            window.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, null });
+        }
+
+        // Job 7: the layer count must be a single odd digit.
+        [Fact]
+        public void LayerCountMustBeOdd()
+        {
+            var rule = new ProcessLayerValidationRule();
+            Assert.True(rule.Validate("5", CultureInfo.InvariantCulture).IsValid);
+            Assert.False(rule.Validate("4", CultureInfo.InvariantCulture).IsValid);
+            Assert.False(rule.Validate("11", CultureInfo.InvariantCulture).IsValid);
         }
 
         // Job 8: a task file holding anything but a string is refused, and the name comes back empty.

@@ -17,13 +17,14 @@ namespace netMap
         private const float ClickTolerance = 4f;
 
         /// <summary>
-        /// 图面坐标 -> 画布像素: zoom 为每像素的图面长度, (centerX, centerY) 在画布中心, 像素 Y 向下
+        /// 图面坐标 -> 画布像素: zoom 为每像素的图面长度, 画布显示以 (centerX, centerY) 为中心、宽 mapWidth 高 mapHeight
+        /// 的图面范围 (图面单位), 像素 Y 向下
         /// </summary>
         public static PointF WCSToPCS(PointF pt, float zoom, float centerX, float centerY, float mapHeight, float mapWidth)
         {
             if (zoom <= 0)
                 zoom = 1f;
-            return new PointF((pt.X - centerX) / zoom + mapWidth / 2f, mapHeight / 2f - (pt.Y - centerY) / zoom);
+            return new PointF((pt.X - centerX + mapWidth / 2f) / zoom, (centerY + mapHeight / 2f - pt.Y) / zoom);
         }
 
         /// <summary>
