@@ -14,6 +14,17 @@ using DrillTap = Obledex.Phoenix.MotionControl.Channel.DrillTap;
 
 namespace DrillTapTests
 {
+    /// <summary>The host's application with the major thread's work run in the caller: a save posted by the tap is
+    /// written when the call that posted it returns, so the test never reads the state file while it is written
+    /// (a reader holding it open fails the save's copy). Ticks come from the runtime's thread timer.</summary>
+    class InlineApplication : IApplication
+    {
+        readonly AbstractMajorTimer timer = new ThreadApplication.ThreadMajorTimer(50, 150, 200);
+        public void PostMajor(SendOrPostCallback d, object state) { d(state); }
+        public void SendMajor(SendOrPostCallback d, object state) { d(state); }
+        public AbstractMajorTimer MajorTimer { get { return timer; } }
+    }
+
     /// <summary>The tapping cycle joined to the runtime stand-in as Bootstrapper.cfg configures it, sited in a channel
     /// (X, feed axis Z, servo spindle S) whose spindle-to-feed map comes from the runtime's Lua.</summary>
     public class DrillTapTests : IDisposable
@@ -29,12 +40,14 @@ namespace DrillTapTests
                 "<Mod Name=\"DrillTap\" Assembly=\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexPhoenixMotionControlChann.dll") + "\" Type=\"Obledex.Phoenix.MotionControl.Channel.DrillTap\" />" +
                 "</Mods></Bootstrapper>");
             runtime = Runtime.Reset(boot);
+            RuntimeAdapter.Instance.Build(c => RuntimeAdapter.AddInstance(c, typeof(IApplication), new InlineApplication()));
             Axes.Instance.Clear();
         }
 
         public void Dispose()
         {
             runtime.Terminate();
+            RuntimeAdapter.Instance.Reset();
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
             Axes.Instance.Clear();
             try { Directory.Delete(boot, true); } catch (IOException) { }
@@ -51,17 +64,10 @@ namespace DrillTapTests
             return true;
         }
 
-        /// <summary>IsTapping as the state file holds it (null while it is being written).</summary>
+        /// <summary>IsTapping as the state file holds it.</summary>
         static string IsTappingSaved(string path)
         {
-            try
-            {
-                return (string)XElement.Load(path).Element("Infos")?.Attribute("IsTapping");
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return (string)XElement.Load(path).Element("Infos")?.Attribute("IsTapping");
         }
 
         [Fact]
@@ -94,7 +100,7 @@ namespace DrillTapTests
             var sent = ControllerApp.DrillTap.Instance[0].Get();
             Assert.Equal(new[] { 1, 0, 2, 6144, 3125 }, new[] { sent.OnOffSign, sent.Sign, sent.Index, sent.FollowRatioNum, sent.FollowRatioDen });
             Assert.Equal(1.5 / 360, MCC.Instance.DrillTaps[2].Item2, 9);
-            Assert.True(WaitFor(() => IsTappingSaved(dtp) == "true"));
+            Assert.Equal("true", IsTappingSaved(dtp));
 
             // the feed axis goes below R: broken tool, the channel's interlock is set on the next tick
             z.Position = -6;
@@ -104,7 +110,7 @@ namespace DrillTapTests
             Assert.False(tap.IsTapping);
             Assert.False(MCC.Instance.DrillTaps.ContainsKey(2));
             Assert.True(WaitFor(() => !channel.Interlock["OnDrillTap"]));
-            Assert.True(WaitFor(() => IsTappingSaved(dtp) == "false"));
+            Assert.Equal("false", IsTappingSaved(dtp));
         }
 
         [Fact]
