@@ -378,7 +378,8 @@ namespace netMap
                             keyPt.AddRange(f.GetRange(f.Count - 4, 4));    //下料结束的时候，也需要增加进退刀线
 
                             //常规防过切，直接使用进退刀线
-                            f.AddRange(FindRetreatLine(sWParam, keyPt[1].Vecter, keyPt[2].Vecter).getPoints().Reverse().Select(p=>new SSWVector(p,WorkInOutFlag.Out)));
+                            // AsEnumerable: the array is reversed as a sequence (C# 14 would bind Reverse to the in-place span overload).
+                            f.AddRange(FindRetreatLine(sWParam, keyPt[1].Vecter, keyPt[2].Vecter).getPoints().AsEnumerable().Reverse().Select(p=>new SSWVector(p,WorkInOutFlag.Out)));
                             // The lead-out is appended first and the lead-in inserted after index
                             // 2, so the insert leaves the appended tail in place. Feed must be N,
                             // L or R here; any other code gives a null line, and getPoints on it
