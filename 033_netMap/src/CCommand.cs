@@ -164,16 +164,16 @@ namespace netMap
     using netDxf;
 
     /// <summary>
-    /// 平移要素: 做出时取地图选中的要素与地图的 DeltaV (拖动的增量)
+    /// 平移要素: 做出时取给定的要素 (没有给时取地图选中的要素) 与地图的 DeltaV (拖动的增量)
     /// </summary>
     public class CCommandMoveFeatures : CCommand
     {
         private readonly List<CFeature> features;
         private readonly Vector3 delta;
 
-        public CCommandMoveFeatures(IxneNia map)
+        public CCommandMoveFeatures(IxneNia map, CFeature feature = null)
         {
-            features = map.SelectedFeatures.ToList();
+            features = feature != null ? new List<CFeature> { feature } : map.SelectedFeatures.ToList();
             delta = map.DeltaV;
         }
 

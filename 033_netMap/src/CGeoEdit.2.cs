@@ -58,12 +58,13 @@ namespace netMap
                     // gives (3,4).
                     deltaPtV = moveToPtV - startPtV;
                     map.DeltaV = deltaPtV;
-                    CCommandMoveFeatures cmdMoveFeatures = new CCommandMoveFeatures(map);
+                    CCommandMoveFeatures cmdMoveFeatures = new CCommandMoveFeatures(map, feature);
                     map.CommandList.Do(cmdMoveFeatures);
 
                     break;
 
                 case HoleSlice.CONST_POLYLINE:
+                case CFeatureType.LwPolyline:
                 case HoleSlice.CONST_POLYGON:
                 case HoleSlice.CONST_RECT:
                 case HoleSlice.CONST_CIRCLE:
@@ -76,7 +77,7 @@ namespace netMap
                     // Every listed shape type uses the same plain drag delta as a line.
                     deltaPtV = moveToPtV - startPtV;
                     map.DeltaV = deltaPtV;
-                    CCommandMoveFeatures cmdMoveShapes = new CCommandMoveFeatures(map);
+                    CCommandMoveFeatures cmdMoveShapes = new CCommandMoveFeatures(map, feature);
                     map.CommandList.Do(cmdMoveShapes);
 
                     break;

@@ -673,7 +673,7 @@ namespace netMap
 
             foreach (var feat in features)
             {
-                // 过滤掉不是 CCircle 和 CEllipse 的图形
+                // 圆、椭圆和轻多段线转换为多段线, 其它图形过滤掉
                 switch (feat.Type)
                 {
                     case CFeatureType.Circle:
@@ -687,6 +687,11 @@ namespace netMap
                         var cEllipse = (CEllipse)feat.Shape;
                         remveList.Add(feat);
                         toolFeats.AddRange(cEllipse.EllipsePolyline(tolerance).SubFeatures);
+                        break;
+                    case CFeatureType.LwPolyline:
+                        // One polyline per lightweight polyline (bulge arcs split by tolerance), with
+                        // the same ShapeIndex; it is not removed from the map below.
+                        toolFeats.Add(((CLwPolyLine)feat.Shape).LwPolylinePolyline(tolerance));
                         break;
                     default:
                         break;

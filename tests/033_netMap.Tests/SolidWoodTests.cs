@@ -125,6 +125,13 @@ namespace NetMapTests
             Assert.Equal(7, pl.ShapeIndex);
             Assert.True(pl.Points.Count > 20);
             Assert.All(pl.Points, p => Assert.Equal(3, Vector3.Distance(p, new Vector3(5, 5, 0)), 6));
+            // a light-weight polyline comes back as one polyline with its index, its bulge (a half circle, counter-clockwise) split
+            var lw = new CFeature { Shape = new CLwPolyLine { GenID = 9, LwVertex = new List<netDxf.Entities.LwPolylineVertex> { new netDxf.Entities.LwPolylineVertex(0, 0, 1), new netDxf.Entities.LwPolylineVertex(10, 0) } } };
+            pl = Assert.Single(CSolidWood.FeatureToPolyline(new[] { lw }, 0.02));
+            Assert.Equal(9, pl.ShapeIndex);
+            Assert.True(pl.Points.Count > 15);
+            Assert.All(pl.Points, p => Assert.Equal(5, Vector3.Distance(p, new Vector3(5, 0, 0)), 6));
+            Assert.Equal(-5, pl.Points.Min(p => p.Y), 6);
 
             Assert.True(CSolidWood.GetSpilitPoint(new List<Vector3> { new Vector3(0, 1, 0), new Vector3(2, 1, 0) }, 0.5, out var split));
             AssertPoints(split, 0, 1, 0.5, 1, 1, 1, 1.5, 1);

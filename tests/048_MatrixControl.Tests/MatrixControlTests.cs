@@ -117,6 +117,36 @@ namespace MatrixControlTests
             Assert.EndsWith(" M30", lines[lines.Length - 1]);
         }
 
+        // Job 3: with a raw-features layer (99) in the drawing, the layer-0 lines that carry sort number 0 are grouped first
+        // (lead-in, board, lead-out in shape order make one entry, each turned into a polyline), then the program is written.
+        [Fact]
+        public void SortedLinesAreGroupedBeforeTheNcProgram()
+        {
+            var control = NewControl(dir, "WelleTia");
+            control.ImportDxfFullFileName = WriteBoardDxf();
+            var map = Get<IxneNia>(control, "pelviToCtrl");
+            var board = (CLwPolyLine)map.Features[0].Shape;
+            board.GenID = 2;
+            board.LineSortNo = "0";
+            map.AddFeature(Line(1, "0", 0, 0, 20, 40, 20));
+            map.AddFeature(Line(3, "0", 0, 340, 20, 380, 20));
+            map.AddFeature(Line(4, null, CSolidWood.RawFeaturesLayerIndex, 40, 20, 340, 20));
+
+            control.SaveNc = true;
+            Assert.True(control.SaveNcSuccess, control.SaveNcMsg);
+            Assert.True(File.Exists(control.SaveNcFileName));
+            var entry = Assert.Single(Assert.Single((List<List<AutoLineFeatrue>>)map.ProcessParams["MachingSortFeature"]));
+            Assert.Equal(2, entry.Polyline.ShapeIndex);
+            Assert.Equal(new Vector3(40, 20, 0), entry.InLines.Last());
+            Assert.Equal(new Vector3(380, 20, 0), entry.OutLines.Last());
+        }
+
+        private static CFeature Line(int id, string sortNo, int layer, double x0, double y0, double x1, double y1)
+        {
+            return new CFeature { Shape = new CLwPolyLine { GenID = id, LineSortNo = sortNo, LayerIndex = layer, Points = new List<Vector3> { new Vector3(x0, y0, 0), new Vector3(x1, y1, 0) },
+                LwVertex = new List<LwPolylineVertex> { new LwPolylineVertex(x0, y0), new LwPolylineVertex(x1, y1) } } };
+        }
+
         // Job 2: the drawing exports as DXF into a folder made for it, each outline with its vertices.
         [Fact]
         public void ExportWritesTheDrawing()
@@ -148,7 +178,7 @@ namespace MatrixControlTests
             Assert.Equal(340.0, control.ReStartX);
         }
 
-        // Jobs 1 and 8: Initial puts the files under the host's folder, reopens the drawing its task file names, takes the
+        // Jobs 1 and 8: Initial puts the files under the host's folder, reopens the drawing its task file names (zeroed), takes the
         // quadrant from the X origin direction and the lead-in/lead-out lengths from XML\SolidWoodParam.xml beside the host.
         [Fact]
         public void InitialSetsUpTheWorkspace()
@@ -181,6 +211,8 @@ namespace MatrixControlTests
                 var map = Get<IxneNia>(control, "pelviToCtrl");
                 Assert.Equal(dxf, map.CurFileName);
                 Assert.Single(map.Features);
+                // the import (X origin direction 1) moved the board so that its lower-right corner is on the origin
+                Assert.Equal(new[] { new Vector3(-300, 0, 0), new Vector3(0, 0, 0), new Vector3(0, 100, 0) }, map.Features[0].Points.Take(3));
                 Assert.Equal(files, control.FilesPath);
                 Assert.True(Directory.Exists(files));
                 Assert.Equal(Quadrant.Second, map.CurQuadrant);

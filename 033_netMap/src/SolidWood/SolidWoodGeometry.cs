@@ -547,6 +547,37 @@ namespace netMap
             }
         }
 
+        extension(CLwPolyLine lw)
+        {
+            /// <summary>轻多段线折线化: 凸度弧的弦高不超过 tolerance; 结果是一条多段线, 保留 GenID 与图层</summary>
+            public PolylineFeature LwPolylinePolyline(double tolerance)
+            {
+                var vs = lw.LwVertex;
+                if (vs == null || vs.All(v => v.Bulge == 0))
+                    return new PolylineFeature(GeoPoints.Of(lw), lw);
+                var pts = new List<Vector3>();
+                int segs = lw.IsClosed ? vs.Count : vs.Count - 1;
+                for (int i = 0; i < segs; i++)
+                {
+                    Vector2 p1 = vs[i].Position, p2 = vs[(i + 1) % vs.Count].Position;
+                    pts.Add(new Vector3(p1.X, p1.Y, lw.Elevation));
+                    double b = vs[i].Bulge;
+                    if (b == 0)
+                        continue;
+                    // 弧心在弦中点的法线上 (凸度 b = tan(圆心角 / 4))
+                    double f = (1 - b * b) / (4 * b), cx = (p1.X + p2.X) / 2 - (p2.Y - p1.Y) * f, cy = (p1.Y + p2.Y) / 2 + (p2.X - p1.X) * f;
+                    double r = Math.Sqrt((p1.X - cx) * (p1.X - cx) + (p1.Y - cy) * (p1.Y - cy));
+                    double sweep = 4 * Math.Atan(b), start = Math.Atan2(p1.Y - cy, p1.X - cx);
+                    int n = PublicMath.GetCircleSegCount(r, sweep * 180 / Math.PI, tolerance);
+                    for (int k = 1; k < n; k++)
+                        pts.Add(new Vector3(cx + r * Math.Cos(start + sweep * k / n), cy + r * Math.Sin(start + sweep * k / n), lw.Elevation));
+                }
+                var end = vs[lw.IsClosed ? 0 : vs.Count - 1].Position;
+                pts.Add(new Vector3(end.X, end.Y, lw.Elevation));
+                return new PolylineFeature(pts, lw);
+            }
+        }
+
         extension(Line line)
         {
             /// <summary>线段与折线 (或点) 的第一个交点; 没有时为 NaN</summary>
