@@ -160,6 +160,28 @@ namespace MatrixControlTests
             Assert.Equal(new[] { "40,20", "340,20", "340,120", "40,120" }, outline.Vertexes.Select(v => v.Position.X + "," + v.Position.Y));
         }
 
+        // Job 6: the control's map commands reach the map: a view by name (a bad name falls back to the top view), and undo
+        // and redo of a mirror made on the map.
+        [Fact]
+        public void MapCommandsReachTheMap()
+        {
+            var control = NewControl(dir, "WelleTia");
+            control.ImportDxfFullFileName = WriteBoardDxf();
+            var map = Get<IxneNia>(control, "pelviToCtrl");
+            control.CurViewMode = "vmFRONT";
+            Assert.Equal(netMapModel.ViewModeFlags.vmFRONT, map.CurViewMode);
+            control.CurViewMode = "nonsense";
+            Assert.Equal(netMapModel.ViewModeFlags.vmTOP, map.CurViewMode);
+
+            Func<double> firstY = () => map.Features[0].Shape.GetPoints().First().Y;
+            map.MirrorFeatures(MirrorPlane.ZOX);
+            Assert.Equal(120, firstY(), 6);
+            control.Undo = true;
+            Assert.Equal(20, firstY(), 6);
+            control.Redo = true;
+            Assert.Equal(120, firstY(), 6);
+        }
+
         // Job 4: restarting from a line inside the return pass starts at that pass's line-number mark, at its X.
         [Fact]
         public void RestartFindsThePassOfTheLine()
