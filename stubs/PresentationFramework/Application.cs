@@ -37,10 +37,6 @@ namespace System.Windows
         /// <summary>A view's InitializeComponent: with no screen its XAML builds nothing (the named elements stay null), unless a test's ComponentLoader builds it.</summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
-            if (component == null)
-                throw new ArgumentNullException(nameof(component));
-            if (resourceLocator == null)
-                throw new ArgumentNullException(nameof(resourceLocator));
             ComponentLoader?.Invoke(component, resourceLocator);
         }
     }

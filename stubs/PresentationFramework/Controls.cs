@@ -58,8 +58,6 @@ namespace System.Windows
         /// <summary>The logical children: a content control's content, a panel's children, an items control's items.</summary>
         public static IEnumerable GetChildren(FrameworkElement current)
         {
-            if (current == null)
-                throw new ArgumentNullException(nameof(current));
             var content = current as Controls.ContentControl;
             if (content != null)
                 return content.Content == null ? new object[0] : new[] { content.Content };
