@@ -1206,8 +1206,7 @@ namespace netMap
             if (!CanDelete || selectedFeatures.Count == 0 || !OnDeletePreCheck())
                 return;
             var command = new CCommandDeleteFeatures(selectedFeatures.ToList());
-            command.Redo(this);
-            AddCommandToHistory(command);
+            CommandList.Do(command);
             isDrawingModified = true;
             OnSelectedFeatureChanged();
             OnMapChanged();
@@ -1220,8 +1219,7 @@ namespace netMap
             if (!CanDelete || features.Count == 0 || !OnDeletePreCheck())
                 return;
             var command = new CCommandDeleteFeatures(features.ToList());
-            command.Redo(this);
-            AddCommandToHistory(command);
+            CommandList.Do(command);
             isDrawingModified = true;
             OnMapChanged();
             RefreshMap();

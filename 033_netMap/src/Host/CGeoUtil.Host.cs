@@ -57,13 +57,13 @@ namespace netMap
             return true;
         }
 
-        private static double Distance(PointF a, PointF b)
+        internal static double Distance(PointF a, PointF b)
         {
             double dx = a.X - b.X, dy = a.Y - b.Y;
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
-        private static double SegmentDistance(PointF p, PointF a, PointF b)
+        internal static double SegmentDistance(PointF p, PointF a, PointF b)
         {
             double dx = b.X - a.X, dy = b.Y - a.Y;
             double len2 = dx * dx + dy * dy;

@@ -26,9 +26,7 @@ namespace netMap
         public static bool OpenDxf(IxneNia map, string fileName)
         {
             DxfDocument doc = DxfDocument.Load(fileName);
-            ClearMap(map);
-            map.Layers.Clear();
-            map.EnsureLayer(0).Name = Layer.DefaultName;
+            NewMap(map);
             int genId = 0;
             foreach (EntityObject entity in doc.Entities)
             {
@@ -36,12 +34,7 @@ namespace netMap
                 if (shape == null)
                     continue;
                 string layerName = entity.Layer == null ? Layer.DefaultName : entity.Layer.Name;
-                int layerIndex = map.GetLayerIndex(layerName);
-                if (layerIndex < 0)
-                {
-                    layerIndex = map.Layers.Count;
-                    map.EnsureLayer(layerIndex).Name = layerName;
-                }
+                int layerIndex = LayerIndexOrAdd(map, layerName);
                 shape.LayerIndex = layerIndex;
                 shape.GenID = ++genId;
                 shape.SortedId = genId;
@@ -80,6 +73,20 @@ namespace netMap
             map.Layers.Clear();
             map.EnsureLayer(0).Name = Layer.DefaultName;
             map.CurFileName = CGeoVar.DefaultMapName;
+        }
+
+        /// <summary>
+        /// 名为 layerName 的图层的序号; 没有时在图层表末尾建立它
+        /// </summary>
+        internal static int LayerIndexOrAdd(IxneNia map, string layerName)
+        {
+            int index = map.GetLayerIndex(layerName);
+            if (index < 0)
+            {
+                index = map.Layers.Count;
+                map.EnsureLayer(index).Name = layerName;
+            }
+            return index;
         }
 
         /// <summary>

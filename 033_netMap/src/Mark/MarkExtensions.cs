@@ -53,17 +53,7 @@ namespace netMap
             }
         }
 
-        extension(CBaseSlot slot)
-        {
-            /// <summary>槽角的特修方式</summary>
-            public eDogEarType DogEarType
-            {
-                get => slots.GetOrCreateValue(slot).DogEarType;
-                set => slots.GetOrCreateValue(slot).DogEarType = value;
-            }
-        }
-
-        extension(CBaseObliqueSlot slot)
+        extension(BaseCamObject slot)
         {
             /// <summary>槽角的特修方式</summary>
             public eDogEarType DogEarType

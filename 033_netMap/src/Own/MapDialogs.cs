@@ -69,7 +69,6 @@ namespace netMap
     public class LayerDialog : Form
     {
         private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false };
-        private List<CLayer> layers;
 
         public LayerDialog(bool showAddDelete)
         {
@@ -90,7 +89,6 @@ namespace netMap
 
         public void setDatasource(List<CLayer> source)
         {
-            layers = source;
             grid.DataSource = new BindingSource { DataSource = source };
         }
 

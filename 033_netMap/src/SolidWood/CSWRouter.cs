@@ -141,16 +141,9 @@ namespace netMap
         public static (double feed, double retreat) LeadLengths(CFeature feature)
         {
             var map = feature.Layer?.ParentMap ?? IxneNia.gPelviToCtrl;
-            double feed = CSolidWoodKeys.DefaultLeadLength, retreat = CSolidWoodKeys.DefaultLeadLength;
-            if (map != null)
-            {
-                object v;
-                if (map.SolidWoodParam.TryGetValue(CSolidWoodKeys.FeedLengthKey, out v) && v != null)
-                    feed = Convert.ToDouble(v, System.Globalization.CultureInfo.InvariantCulture);
-                if (map.SolidWoodParam.TryGetValue(CSolidWoodKeys.RetreatLengthKey, out v) && v != null)
-                    retreat = Convert.ToDouble(v, System.Globalization.CultureInfo.InvariantCulture);
-            }
-            return (feed, retreat);
+            var param = map?.SolidWoodParam;
+            return (CSolidWoodVerticalRouterParam.Read(param, CSolidWoodKeys.FeedLengthKey, CSolidWoodKeys.DefaultLeadLength),
+                CSolidWoodVerticalRouterParam.Read(param, CSolidWoodKeys.RetreatLengthKey, CSolidWoodKeys.DefaultLeadLength));
         }
 
         /// <summary>
@@ -241,7 +234,7 @@ namespace netMap
             return p;
         }
 
-        private static double Read(IDictionary<string, object> cache, string key, double defaultValue)
+        internal static double Read(IDictionary<string, object> cache, string key, double defaultValue)
         {
             object v;
             if (cache != null && cache.TryGetValue(key, out v) && v != null)
@@ -319,13 +312,12 @@ namespace netMap
     }
 
     /// <summary>
-    /// 路径折线 (CPolyline) 的起止点与拼接
+    /// 路径折线 (CPolyline) 的终点与拼接
     /// </summary>
     public static class RouterPolylineExtensions
     {
         extension(CPolyline pl)
         {
-            public Vector3 StartPoint => pl.Points.Count == 0 ? Vector3.NaN : pl.Points[0];
             public Vector3 EndPoint => pl.Points.Count == 0 ? Vector3.NaN : pl.Points[pl.Points.Count - 1];
             public MapValue<int> GenId => pl.GenID;
 
@@ -344,13 +336,6 @@ namespace netMap
             public CPolyline Add(CPolyline other) => pl.Add(other.Points);
             public CPolyline Add(CFeature other) => pl.Add(other.Points);
             public CPolyline Add(Line line) => pl.Add(new[] { line.StartPoint, line.EndPoint });
-
-            /// <summary>对折线的每一段 (两点折线) 执行 action</summary>
-            public void ForEach(Action<CPolyline> action)
-            {
-                foreach (var (a, b) in SolidWoodGeo.Segments(pl.Points, false).ToList())
-                    action(new CPolyline { Points = new List<Vector3> { a, b } });
-            }
 
             /// <summary>对折线自身执行 action, 返回可继续的循环</summary>
             public SignalLoop AliveSignalLoop(Action<IGeometry> action)

@@ -201,13 +201,8 @@ namespace netMap
         public static List<CFeature> CurveLineFilter(IxneNia map, List<CFeature> feats, Vector3 point
             , StartLocation location = StartLocation.ClosedInterval, bool predict = true)
         {
-            var ret = feats.Where(f =>
-            {
-                double min = f.GetMinX(), max = f.GetMaxX();
-                return location == StartLocation.OpenInterval
-                    ? point.X > min + PublicMath.Epsilon && point.X < max - PublicMath.Epsilon
-                    : point.X >= min - PublicMath.Epsilon && point.X <= max + PublicMath.Epsilon;
-            });
+            var ret = feats.Where(f => PublicMath.IsDoubleRange(point.X, f.GetMinX(), f.GetMaxX(),
+                location == StartLocation.OpenInterval ? RomLoc.Int : RomLoc.First));
             if (predict)
                 ret = ret.OrderBy(f => Math.Abs(f.GetMinY() - point.Y));
             return ret.ToList();
@@ -273,10 +268,7 @@ namespace netMap
             return Vector3.Zero;
         }
 
-        private static void UnionPaths(PathsD paths, out PathsD result)
-        {
-            result = paths.Count == 0 ? new PathsD() : Clipper.Union(paths, FillRule.NonZero);
-        }
+        private static void UnionPaths(PathsD paths, out PathsD result) => paths.Union(out result);
 
         /// <summary>坐标保留三位小数</summary>
         private static PathsD RoundPaths(PathsD paths)

@@ -35,12 +35,7 @@ namespace netMap
         /// </summary>
         public void ImpdebuggerWriteMapLine(List<Feature> lines, string layerName)
         {
-            int index = GetLayerIndex(layerName);
-            if (index < 0)
-            {
-                index = Layers.Count;
-                EnsureLayer(index).Name = layerName;
-            }
+            int index = IxneNiaUtils.LayerIndexOrAdd(this, layerName);
             foreach (var l in lines)
             {
                 if (l?.Geometry == null)

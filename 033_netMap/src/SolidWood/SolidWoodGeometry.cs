@@ -98,9 +98,6 @@ namespace netMap
         {
             Shape = new CPolyline { Points = new List<Vector3> { start, end } };
         }
-
-        public Vector3 StartPoint => Points[0];
-        public Vector3 EndPoint => Points[Points.Count - 1];
     }
 
     /// <summary>
@@ -145,7 +142,7 @@ namespace netMap
                     }
                     continue;
                 }
-                if (x < Math.Min(a.X, b.X) - PublicMath.Epsilon || x > Math.Max(a.X, b.X) + PublicMath.Epsilon)
+                if (!PublicMath.IsDoubleRange(x, a.X, b.X))
                     continue;
                 double t = (x - a.X) / (b.X - a.X);
                 ret.Add(new Vector3(x, a.Y + t * (b.Y - a.Y), 0));
@@ -228,8 +225,6 @@ namespace netMap
             return ret;
         }
 
-        public static CRectangle Bounds(IEnumerable<Vector3> pts) => PublicMath.GetRectangle(pts);
-
         /// <summary>矩形面积</summary>
         public static double Area(CRectangle r) => r == null ? 0 : (r.Right - r.Left) * (r.Top - r.Bottom);
     }
@@ -243,7 +238,6 @@ namespace netMap
         {
             public CLayer Layer;
             public int ExecutiveLayerIndex;
-            public bool Selected;
             public FeatureProcessData ProcessData = new FeatureProcessData();
         }
 
@@ -585,15 +579,12 @@ namespace netMap
             {
                 var pts = polyline.ToList();
                 if (pts.Count == 1)
-                    return SolidWoodGeo.OnSegment(pts[0], line.StartPoint, line.EndPoint, 1E-4) ? pts[0] : Vector3.NaN;
+                    return line.FindCollisionPoints(pts[0]);
                 var ret = SolidWoodGeo.Intersections(new List<Vector3> { line.StartPoint, line.EndPoint }, pts);
                 return ret.Count == 0 ? Vector3.NaN : ret.OrderBy(p => Vector3.DistanceXY(p, line.StartPoint)).First();
             }
 
-            public Vector3 FindCollisionPoints(Vector3 point)
-            {
-                return SolidWoodGeo.OnSegment(point, line.StartPoint, line.EndPoint, 1E-4) ? point : Vector3.NaN;
-            }
+            public Vector3 FindCollisionPoints(Vector3 point) => line.IsOnLine(point) ? point : Vector3.NaN;
 
             public List<Vector3> Polyline() => new List<Vector3> { line.StartPoint, line.EndPoint };
 
@@ -647,8 +638,6 @@ namespace netMap
         public static bool PolylineIntersection(this IEnumerable<Vector3> a, IEnumerable<Vector3> b)
             => SolidWoodGeo.Intersections(a.ToList(), b.ToList()).Count != 0;
 
-        public static bool FindColliesionPoint(this IEnumerable<Vector3> a, IEnumerable<Vector3> b) => a.PolylineIntersection(b);
-
         public static bool FindColliesionPoint(this IEnumerable<Vector3> a, CFeature b) => a.PolylineIntersection(b.Points);
 
         /// <summary>从该点移到 target 的位移</summary>
@@ -672,23 +661,18 @@ namespace netMap
         }
 
         /// <summary>键最大的全部元素</summary>
-        public static IEnumerable<T> MaxBy<T, K>(this IEnumerable<T> source, Func<T, K> key)
-        {
-            var list = source.ToList();
-            if (list.Count == 0)
-                return list;
-            var max = list.Max(key);
-            return list.Where(p => Comparer<K>.Default.Compare(key(p), max) == 0).ToList();
-        }
+        public static IEnumerable<T> MaxBy<T, K>(this IEnumerable<T> source, Func<T, K> key) => ExtremeBy(source, key, true);
 
         /// <summary>键最小的全部元素</summary>
-        public static IEnumerable<T> MinBy<T, K>(this IEnumerable<T> source, Func<T, K> key)
+        public static IEnumerable<T> MinBy<T, K>(this IEnumerable<T> source, Func<T, K> key) => ExtremeBy(source, key, false);
+
+        private static IEnumerable<T> ExtremeBy<T, K>(IEnumerable<T> source, Func<T, K> key, bool max)
         {
             var list = source.ToList();
             if (list.Count == 0)
                 return list;
-            var min = list.Min(key);
-            return list.Where(p => Comparer<K>.Default.Compare(key(p), min) == 0).ToList();
+            var best = max ? list.Max(key) : list.Min(key);
+            return list.Where(p => Comparer<K>.Default.Compare(key(p), best) == 0).ToList();
         }
 
         /// <summary>满足 filter 的元素中键最大者的 result; 没有时为 default</summary>
@@ -799,10 +783,7 @@ namespace netMap
             return new Vector3(pts.Max(p => p.x) - pts.Min(p => p.x), pts.Max(p => p.y) - pts.Min(p => p.y), 0);
         }
 
-        public static void Union(this PathsD paths, out PathsD result)
-        {
-            result = Clipper.Union(paths, FillRule.NonZero);
-        }
+        public static void Union(this PathsD paths, out PathsD result) => result = paths.Union();
 
         public static PathsD Union(this PathsD paths) => Clipper.Union(paths, FillRule.NonZero);
     }

@@ -56,9 +56,7 @@ namespace netMap
     /// </summary>
     public enum FromPositionBufferStatus
     {
-        Intifialize = 0,
-        Left = 1,
-        Down = 2
+        Intifialize = 0
     }
 
     /// <summary>
@@ -94,8 +92,6 @@ namespace netMap
         public const int LwPolyline = (int)GeometryTypeFlags.gtLwPolyline;
         public const int Circle = (int)GeometryTypeFlags.gtCircle;
         public const int Ellipse = (int)GeometryTypeFlags.gtEllipse;
-        public const int Arc = (int)GeometryTypeFlags.gtArc;
-        public const int Rectangle = (int)GeometryTypeFlags.gtRectangle;
     }
 
     /// <summary>
