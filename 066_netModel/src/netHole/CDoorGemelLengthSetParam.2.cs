@@ -8,7 +8,7 @@ namespace netHole
     /// 拉直中，铰链长度控制参数
     /// </summary>
     [System.Serializable()]
-    public class CDoorGemelLengthSetParam : INotifyPropertyChanged
+    public partial class CDoorGemelLengthSetParam : INotifyPropertyChanged
     {
 
         /// <summary>

@@ -3,7 +3,7 @@ namespace netHole;
 /// <summary>
 /// One row of hinge length settings. Id is the key of the row.
 /// </summary>
-public class CDoorGemelLengthSetParam
+public partial class CDoorGemelLengthSetParam
 {
     public string Id { get; set; }//key
     public double MachingLengthHeight { get; set; }//机床长度

@@ -14,6 +14,7 @@ using Phoenix = Obledex.Phoenix.Framework.Phoenix;
 
 namespace PhoenixWood.Project
 {
+    using Runtime = Obledex.Phoenix.Framework.Runtime;
     public class Authorize
     {
         #region Field

@@ -3,6 +3,7 @@ using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.Framework;
 namespace PhoenixWood.Project
 {
+    using Runtime = Obledex.Phoenix.Framework.Runtime;
     public class DisableHandwheel
     {
         HandwheelGear handwheelGear;

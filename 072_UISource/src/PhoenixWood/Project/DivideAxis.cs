@@ -6,6 +6,7 @@ using Obledex.Phoenix.Localization;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
 namespace PhoenixWood.Project
 {
+    using Runtime = Obledex.Phoenix.Framework.Runtime;
 	public class DivideAxis
 	{
 

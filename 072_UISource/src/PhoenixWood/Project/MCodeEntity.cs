@@ -14,6 +14,7 @@ using Obledex.Phoenix.Wood.UI;
 
 namespace PhoenixWood.Project
 {
+    using Runtime = Obledex.Phoenix.Framework.Runtime;
     /// <summary>
     /// 用于Entity
     /// </summary>

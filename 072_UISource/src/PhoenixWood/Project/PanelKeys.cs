@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Obledex.Phoenix.Framework;
 
 namespace PhoenixWood.Project {
+    using Runtime = Obledex.Phoenix.Framework.Runtime;
     /// <summary>
     /// Singleton that polls panel button inputs every 20 ms and syncs their lamps every 100 ms, all
     /// on the WPF dispatcher.

@@ -6,6 +6,7 @@ using Obledex.Phoenix.LogService;
 
 namespace PhoenixWood.UI
 {
+    using Runtime = Obledex.Phoenix.Framework.Runtime;
     /// <summary>
     /// JSON settings files of the UI, named relative to the configuration: read from the active
     /// configuration, else the OEM one, else the default one; written to the active one.
