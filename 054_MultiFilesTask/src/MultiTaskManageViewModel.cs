@@ -591,7 +591,7 @@ namespace MultiFilesTask
         /// <summary>
         /// 初始打开目录
         /// </summary>
-        public string InitialDirectory { get; set; } = @"D:\Ncfiles\Task_2";
+        public string InitialDirectory { get; set; } = Environment.GetEnvironmentVariable("MULTITASK_DIR") ?? @"D:\Ncfiles\Task_2";
 
         /// <summary>
         /// 文件过滤器
@@ -652,13 +652,8 @@ namespace MultiFilesTask
             {
                 if (isSelect)
                 {
-                    OpenFileDialog fileDialog = new OpenFileDialog();
-                    fileDialog.Filter = "tsk Files(*.tsk)|*.tsk";
-                    if (fileDialog.ShowDialog() == true)
-                    {
-                        fileTotalPath = fileDialog.FileName;
-                    }
-                    else
+                    fileTotalPath = SelectTaskFile();
+                    if (fileTotalPath == null)
                     {
                         return;
                     }
@@ -700,6 +695,22 @@ namespace MultiFilesTask
                 fileStream?.Close();
                 UpdateParam(CurrentTask);
             }
+        }
+
+        /// <summary>
+        /// The .tsk file the user picks, null when cancelled. Kept apart so that only this method needs
+        /// PresentationFramework.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static string SelectTaskFile()
+        {
+            OpenFileDialog fileDialog = new OpenFileDialog();
+            fileDialog.Filter = "tsk Files(*.tsk)|*.tsk";
+            if (fileDialog.ShowDialog() == true)
+            {
+                return fileDialog.FileName;
+            }
+            return null;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Obledex.Phoenix.Framework application contracts (controller runtime, not available):
 // IApplication carries work to the main thread and owns the major timer (fast/normal/idle ticks).
 using System;
+using System.Collections.Concurrent;
 using System.Threading;
 
 namespace Obledex.Phoenix.Framework
@@ -65,20 +66,75 @@ namespace Obledex.Phoenix.Framework
         }
     }
 
-    /// <summary>The application used when the host registers none (headless): work runs on the calling
-    /// thread (Send) or the thread pool (Post), ticks come from thread-pool timers.</summary>
+    /// <summary>The application used when the host registers none (headless): work posted (Post) or sent (Send,
+    /// which waits for it) runs in order on one major thread, as on the host's UI thread; ticks come from
+    /// thread-pool timers.</summary>
     public class ThreadApplication : IApplication, IDisposable
     {
         readonly ThreadMajorTimer timer = new ThreadMajorTimer(50, 150, 200);
+        readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        Thread major;
 
         public void PostMajor(SendOrPostCallback d, object state)
         {
-            ThreadPool.QueueUserWorkItem(s => d(s), state);
+            Enqueue(() => d(state));
         }
 
         public void SendMajor(SendOrPostCallback d, object state)
         {
-            d(state);
+            if (Thread.CurrentThread == major)
+            {
+                d(state);
+                return;
+            }
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Action item = () =>
+                {
+                    try { d(state); }
+                    catch (Exception ex) { error = ex; }
+                    finally { done.Set(); }
+                };
+                // after the application has ended, the work runs on the caller
+                if (!Enqueue(item))
+                    item();
+                done.Wait();
+            }
+            if (error != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>Queues work for the major thread (started with the first); false once the application has ended.</summary>
+        bool Enqueue(Action item)
+        {
+            lock (work)
+            {
+                if (work.IsAddingCompleted)
+                    return false;
+                if (major == null)
+                {
+                    major = new Thread(RunMajor) { IsBackground = true, Name = "Major" };
+                    major.Start();
+                }
+                work.Add(item);
+                return true;
+            }
+        }
+
+        void RunMajor()
+        {
+            foreach (var item in work.GetConsumingEnumerable())
+            {
+                try
+                {
+                    item();
+                }
+                catch (Exception ex)
+                {
+                    GlobalExceptionHandler.HandleException(new ExceptionInfo(ex, "Major", false));
+                }
+            }
         }
 
         public AbstractMajorTimer MajorTimer
@@ -89,6 +145,8 @@ namespace Obledex.Phoenix.Framework
         public void Dispose()
         {
             timer.Dispose();
+            lock (work)
+                work.CompleteAdding();
         }
 
         public class ThreadMajorTimer : AbstractMajorTimer

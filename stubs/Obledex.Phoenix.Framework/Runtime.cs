@@ -1,7 +1,7 @@
 // Stand-in for Obledex.Phoenix.Framework.Runtime (the controller runtime, not available). Life cycle:
 // Create reads Bootstrapper.cfg (directories and the <Mods> to load), makes each plug-in and registers it in
-// Phoenix.G; Initialize loads the plug-ins' settings and initialises them; Launch starts the timers; Terminate
-// saves the settings and stops.
+// Phoenix.G; Initialize loads the plug-ins' settings and runs their start steps (Init="Method(args)", ILifeCycle);
+// Launch starts the timers; Terminate saves the settings and stops.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -82,8 +82,12 @@ namespace Obledex.Phoenix.Framework
         public string Assembly { get; set; }
         public string Type { get; set; }
         public string Contract { get; set; }
-        /// <summary>Constructor arguments (Args="40,EngTools"), converted to the parameter types of the constructor that takes them.</summary>
+        /// <summary>Constructor arguments (Args="40,EngTools"), converted to the parameter types of the constructor that
+        /// takes them; "#Ch0.Spindle" (a path of the object tree) is the object there, "MainLua" the runtime's main Lua state.</summary>
         public string Args { get; set; }
+        /// <summary>The start step the controller calls once the plug-in's settings are loaded (Init="Initialize(#Ch0.Auto)",
+        /// arguments as in Args).</summary>
+        public string Init { get; set; }
         public object Instance { get; set; }
     }
 
@@ -195,6 +199,7 @@ namespace Obledex.Phoenix.Framework
                     Type = (string)e.Attribute("Type"),
                     Contract = (string)e.Attribute("Contract"),
                     Args = (string)e.Attribute("Args"),
+                    Init = (string)e.Attribute("Init"),
                 };
                 Progress(string.Format(Localizer.LS("Framework.CreateMod", "创建模块{0}"), mod.Name), ++n * 50 / Math.Max(entries.Count, 1));
                 mod.Instance = CreateMod(mod);
@@ -223,6 +228,8 @@ namespace Obledex.Phoenix.Framework
 #pragma warning restore 618
                 if (so != null)
                     so.Load = true;
+                if (!string.IsNullOrEmpty(mod.Init))
+                    StartMod(mod);
                 var lc = mod.Instance as ILifeCycle;
                 if (lc != null)
                 {
@@ -325,8 +332,7 @@ namespace Obledex.Phoenix.Framework
             else if (asm != null)
             {
                 var contract = mod.Contract ?? mod.Name;
-                type = SafeTypes(asm).FirstOrDefault(t => t.GetCustomAttributes(typeof(ExportAttribute), false).Cast<ExportAttribute>()
-                    .Any(x => string.Equals(x.ContractName ?? t.FullName, contract, StringComparison.Ordinal) || (x.ContractName == null && t.Name == contract)));
+                type = SafeTypes(asm).FirstOrDefault(t => Exports(t).Any(x => string.Equals(x.ContractName ?? t.FullName, contract, StringComparison.Ordinal) || (x.ContractName == null && t.Name == contract)));
             }
             if (type == null)
                 throw new TypeLoadException(string.Format("plug-in {0}: type {1} not found in {2}", mod.Name, mod.Type ?? mod.Contract, mod.Assembly));
@@ -338,11 +344,11 @@ namespace Obledex.Phoenix.Framework
                 var ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length >= args.Length && c.GetParameters().Count(p => !p.IsOptional) <= args.Length);
                 if (ctor == null)
                     throw new MissingMethodException(string.Format("plug-in {0}: {1} has no constructor for Args=\"{2}\"", mod.Name, type.FullName, mod.Args));
-                return ctor.Invoke(ctor.GetParameters().Select((p, i) => i < args.Length ? Phoenix.ConvertTo(args[i].Trim(), p.ParameterType) : p.DefaultValue).ToArray());
+                return ctor.Invoke(ctor.GetParameters().Select((p, i) => i < args.Length ? Argument(args[i], p.ParameterType) : p.DefaultValue).ToArray());
             }
-            // A plug-in takes its name when it has a constructor for it, else the parameterless one; a
-            // singleton without public constructors is reached through its static Instance.
-            var byName = type.GetConstructor(new[] { typeof(string) });
+            // A plug-in takes its name when it has a constructor for it (an internal one too), else the parameterless
+            // one; a singleton without public constructors is reached through its static Instance.
+            var byName = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
             if (byName != null && !string.IsNullOrEmpty(mod.Name))
                 return byName.Invoke(new object[] { mod.Name });
             if (type.GetConstructor(Type.EmptyTypes) != null)
@@ -351,6 +357,53 @@ namespace Obledex.Phoenix.Framework
             if (inst != null)
                 return inst.GetValue(null, null);
             return Activator.CreateInstance(type, true);
+        }
+
+        /// <summary>A configured argument: "MainLua" is the runtime's main Lua state, a path of the object tree
+        /// ("#Ch0.Auto", "Phoenix.G.Ch0") the object there, other text is converted to the parameter's type.</summary>
+        object Argument(string text, Type type)
+        {
+            text = text.Trim();
+            if (text == "MainLua")
+                return MainLua;
+            if (text.StartsWith(Phoenix.Prefix_Sharp, StringComparison.Ordinal) || text.StartsWith(Phoenix.Prefix_G, StringComparison.Ordinal))
+                return Phoenix.ConvertTo(Phoenix.GetAccessor(text).GetMemberValue(), type);
+            return Phoenix.ConvertTo(text, type);
+        }
+
+        /// <summary>Calls the plug-in's start step Init="Method(arg, ...)".</summary>
+        void StartMod(ModInfo mod)
+        {
+            var open = mod.Init.IndexOf('(');
+            var name = (open < 0 ? mod.Init : mod.Init.Substring(0, open)).Trim();
+            var args = open < 0 ? new string[0] : mod.Init.Substring(open + 1, mod.Init.LastIndexOf(')') - open - 1).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            var method = mod.Instance.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+            if (method == null)
+                throw new MissingMethodException(string.Format("plug-in {0}: {1} has no start step {2}", mod.Name, mod.Instance.GetType().FullName, mod.Init));
+            object result;
+            try
+            {
+                result = method.Invoke(mod.Instance, method.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray());
+            }
+            catch (TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
+            }
+            Log.Inner("Runtime: started " + mod.Name + " (" + mod.Init + (result == null ? "" : " = " + result) + ")");
+        }
+
+        /// <summary>The [Export]s of a type; none where its attributes name a type that can't be loaded here.</summary>
+        static IEnumerable<ExportAttribute> Exports(Type type)
+        {
+            try
+            {
+                return type.GetCustomAttributes(typeof(ExportAttribute), false).Cast<ExportAttribute>();
+            }
+            catch (TypeLoadException)
+            {
+                return Enumerable.Empty<ExportAttribute>();
+            }
         }
 
         static IEnumerable<Type> SafeTypes(Assembly asm)

@@ -1,5 +1,6 @@
 // Stand-in for Obledex.Phoenix.MotionControl.Channel (motion-control runtime, not available): a channel holds its
-// axes, named components (WorkCoor, QEC_V3 ...), mode and state; Auto runs programs on it.
+// axes, named components (WorkCoor, Monitor, QEC_V3 ...), mode and state; Auto runs programs on it. Its components
+// are also reached by name through dynamic (Phoenix.G.Ch0.Auto, Phoenix.G.Ch0.Spindle).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -40,7 +41,7 @@ namespace Obledex.Phoenix.MotionControl.Channel
         public ChannelState NewValue { get; private set; }
     }
 
-    public class Channel : System.ComponentModel.IContainer
+    public class Channel : System.Dynamic.DynamicObject, System.ComponentModel.IContainer
     {
         readonly Dictionary<string, object> components = new Dictionary<string, object>();
         ChannelState state = ChannelState.Idle;
@@ -61,6 +62,8 @@ namespace Obledex.Phoenix.MotionControl.Channel
             components["CutCoor"] = new Motions.CutCoor(axes.Length);
             components["Track"] = new Motions.Track();
             components["Gear"] = new HandwheelGear();
+            // the monitor that records the channel's axis data
+            components["Monitor"] = new global::ControllerApp.Monitor();
             Interlock = new Interlock();
         }
 
@@ -175,6 +178,12 @@ namespace Obledex.Phoenix.MotionControl.Channel
                 else
                     components[name] = value;
             }
+        }
+
+        /// <summary>A component by name through dynamic, where the channel has no member of that name.</summary>
+        public override bool TryGetMember(System.Dynamic.GetMemberBinder binder, out object result)
+        {
+            return components.TryGetValue(binder.Name, out result);
         }
 
         public WorkCoor WorkCoor

@@ -170,77 +170,174 @@ namespace Startup.Tests
             }
         }
 
+        /// <summary>One start of the program in an AppDomain that executes this test program (as NcStudio.exe is
+        /// executed: Eng2Nc finds its PE folder beside the entry program); the failure, if any.</summary>
+        static string StartProgram(string dir, string step)
+        {
+            var domain = AppDomain.CreateDomain("NcStudio", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Assert.Equal(0, domain.ExecuteAssembly(typeof(EntryProgram).Assembly.Location, new[] { dir, step }));
+                return (string)domain.GetData("failure");
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
         [Fact]
-        public void Runtime_MakesAndRegistersEveryPluginOfTheShippedBootstrapperCfg()
+        public void ShippedBootstrapperCfg_EveryPluginIsMadeRegisteredLoadedStartedAndSaved()
         {
             var dir = ProgramDirectory;
             Assert.True(File.Exists(Path.Combine(dir, "NcStudio.exe")), "NcStudio.exe not built in " + dir);
-            var configured = XElement.Load(Path.Combine(dir, RuntimeSetting.FileName)).Element("Mods").Elements("Mod").ToList();
-            Assert.NotEmpty(configured);
-            foreach (var e in configured)
+            foreach (var e in XElement.Load(Path.Combine(dir, RuntimeSetting.FileName)).Element("Mods").Elements("Mod"))
                 Assert.True(File.Exists(Path.Combine(dir, (string)e.Attribute("Assembly"))), (string)e.Attribute("Assembly") + " is not laid out in " + dir);
+            // the settings of earlier runs go: the first start begins without any
+            var active = Path.Combine(dir, "..", "ActiveConfig");
+            if (Directory.Exists(active))
+                Directory.Delete(active, true);
 
-            // The services the Bootstrapper registers; the WPF dispatcher application and splash screen are
-            // replaced by the runtime's headless application (WPF does not run here).
-            RuntimeAdapter.Instance.Reset();
+            foreach (var step in new[] { "first", "again" })
+            {
+                var failure = StartProgram(dir, step);
+                Assert.True(failure == null, step + " start: " + failure);
+            }
+        }
+    }
+
+    /// <summary>The program that the start test executes: args = NcStudio's folder and the step ("first" sets values,
+    /// "again" finds them loaded). Failures are handed back as the domain's data "failure".</summary>
+    public static class EntryProgram
+    {
+        public static int Main(string[] args)
+        {
+            try
+            {
+                NcStudioStart.Run(args[0], args[1] == "again");
+            }
+            catch (Exception ex)
+            {
+                AppDomain.CurrentDomain.SetData("failure", ex.ToString());
+            }
+            return 0;
+        }
+    }
+
+    /// <summary>NcStudio's start as AppBootstrapper runs it (Create, Initialize, Launch, Terminate) over the shipped
+    /// Bootstrapper.cfg; the plug-ins are reached through the object tree, as scripts reach them.</summary>
+    public static class NcStudioStart
+    {
+        public static void Run(string dir, bool again)
+        {
+            var configured = XElement.Load(Path.Combine(dir, RuntimeSetting.FileName)).Element("Mods").Elements("Mod").ToList();
+            // The services the Bootstrapper registers, less its WPF dispatcher application and splash screen (WPF
+            // does not run here): the runtime's headless application stands in for them.
             RuntimeAdapter.Instance.Build(services =>
             {
                 RuntimeAdapter.AddFileType(services, "Obledex.Phoenix.Extensions.dll");
                 RuntimeAdapter.AddFileType(services, "Obledex.Phoenix.Framework.dll");
-                RuntimeAdapter.AddInstance(services, typeof(IApplication), new ThreadApplication());
             });
-            // The machine's default configuration that PhoenixWood.UI's CNC reads (a machine ships it beside Bin).
-            var machineConfig = Path.Combine(dir, "..", "DefaultConfig");
-            Directory.CreateDirectory(machineConfig);
-            File.WriteAllText(Path.Combine(machineConfig, "CNC.lua"), "CNC = { Axes = { [0] = { AxisNameType = 0 }, [1] = { AxisNameType = 1 }, [2] = { AxisNameType = 2 } } }\n");
-            File.WriteAllText(Path.Combine(machineConfig, "CNC_Append.lua"), "CNC_Append = { Version = 1 }\n");
             var runtime = Runtime.Reset(dir);
-            // The motion-control core's channel set (the runtime stand-in makes no channels): channel 0 is
-            // reached both as Channels[0] and as Ch0.
-            var ch0 = new Obledex.Phoenix.MotionControl.Channel.Channel("Ch0", 0);
-            G.AddObject("Channels", new Obledex.Phoenix.MotionControl.Channel.Channels { ch0 });
-            G.AddObject("Ch0", ch0);
+            runtime.Create();
+            runtime.Initialize();
             try
             {
-                string wpfOnly = null;
-                try
-                {
-                    runtime.Create();
-                }
-                catch (TypeLoadException ex)
-                {
-                    // Under Mono a plug-in holding WPF-typed fields is found but can't be made; the runtime
-                    // stops at it, so the configuration keeps such a plug-in (Diagnosis) last.
-                    Assert.Equal(configured.Count - 1, runtime.Mods.Count);
-                    var mod = configured.Last();
-                    wpfOnly = (string)mod.Attribute("Name");
-                    var asm = System.Reflection.Assembly.LoadFrom(Path.Combine(dir, (string)mod.Attribute("Assembly")));
-                    Assert.Contains(asm.GetReferencedAssemblies(), a => a.Name == "PresentationFramework");
-                    Assert.Contains(asm.GetName().Name + ".", ex.Message);
-                }
-                runtime.Initialize();
-
-                foreach (var e in configured)
-                {
-                    var name = (string)e.Attribute("Name");
-                    if (name == wpfOnly)
-                        continue;
-                    var made = runtime.Mods.Single(m => m.Name == name).Instance;
-                    Assert.Same(made, Phoenix.GetObject("Phoenix.G." + name));
-                    var type = (string)e.Attribute("Type");
-                    if (type != null)
-                        Assert.Equal(type, made.GetType().FullName);
-                }
-                // channel 0's plug-ins are sited in the channel, so its other name reaches them too
-                Assert.Same(Phoenix.GetObject("Phoenix.G.Channels[0].DrillTap"), Phoenix.GetObject("Phoenix.G.Ch0.DrillTap"));
+                runtime.Launch();
             }
-            finally
+            catch (MissingMethodException ex) when (ex.Message.Contains("System.Windows.Window"))
             {
-                G.RemoveObject("Ch0");
-                G.RemoveObject("Channels");
-                RuntimeAdapter.Instance.Reset();
-                Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
+                // Diagnosis, kept last, hooks the main window once the runtime has launched: WPF's window
+                // does not run here (the other plug-ins were launched before it).
+                Assert.Equal("Diagnosis", (string)configured.Last().Attribute("Name"));
             }
+
+            foreach (var e in configured)
+            {
+                var name = (string)e.Attribute("Name");
+                var made = runtime.Mods.Single(m => m.Name == name).Instance;
+                Assert.Same(made, Phoenix.GetObject("Phoenix.G." + name));
+                var type = (string)e.Attribute("Type");
+                if (type != null)
+                    Assert.Equal(type.Split('`')[0], made.GetType().FullName.Split('`')[0]);
+            }
+
+            // the motion core's machine (..\DefaultConfig\CNC.lua): channel 0 with X, Y, Z and the spindle
+            dynamic g = Phoenix.G;
+            Assert.Equal(1, (int)g.Channels.Count);
+            Assert.Same(g.Channels[0], g.Ch0);
+            Assert.Equal("X Y Z S", string.Join(" ", ((IEnumerable<object>)g.Ch0.Axes).Select(a => ((dynamic)a).Name)));
+            Assert.Same(g.Axes[3], g.Ch0.Spindle);
+            // channel 0's plug-ins are sited in the channel, so its other name reaches them too
+            Assert.Same(Phoenix.GetObject("Phoenix.G.Channels[0].DrillTap"), g.Ch0.DrillTap);
+
+            // the start steps ran: Jiggle moves an axis while machining, EngTools and DXNCFileOperation see a file
+            // loaded on Ch0's Auto, the tool changer found its device, the tap maps its spindle, Eng2Nc's script
+            // commands are there, the coordinate backup has its coordinates
+            dynamic ch0 = g.Ch0;
+            ch0.Mode = "Auto";
+            ch0.State = Enum.Parse(ch0.State.GetType(), "Running");
+            g.Ch0.Jiggle[0].P = true;
+            Assert.Equal(again ? 1.25 : 0.5, (double)g.Ch0.Axes[0].Position, 6);
+            ch0.State = Enum.Parse(ch0.State.GetType(), "Idle");
+            int dxncSeen = 0;
+            EventHandler seen = (sender, e) => dxncSeen++;
+            g.DXNCFileOperation.DXNCFileLoaded += seen;
+            g.Ch0.Auto.LoadFile = WriteEng(Path.Combine(dir, "..", "ActiveConfig", again ? "part2.eng" : "part.eng"));
+            Assert.Equal("5.50", (string)g.EngTools.Version);
+            Assert.Equal(1, dxncSeen);
+            Assert.False((bool)g.DiscalToolLibrary.Initialize(runtime.MainLua));
+            dynamic tap = g.Ch0.DrillTap;
+            tap.S = 1000; tap.F = 1500; tap.Dir = 1; tap.R = -5;
+            tap.Enable = true;
+            Assert.True((bool)tap.IsTapping, "DrillTap");
+            tap.Enable = false;
+            // (a file that is not .eng is refused)
+            Assert.Equal(false, runtime.MainLua.DoString("return Eng2Nc.StartTranslate('part.nc', '')")[0]);
+            Assert.True(((System.Collections.IDictionary)g.CoordinateBackup.Coors).Contains("G54"), "CoordinateBackup");
+
+            // settings: values set by the first start are loaded by the next (and Jiggle's step above is 1.25 then)
+            if (!again)
+            {
+                g.SystemTime.RecordDateTime = "2024-05-06 07:08:09";
+                g.Ch0.Jiggle.Distance = 1.25;
+                g.EngTools.IsUseToolSel = true;
+                g.MultiTask.TaskFileName = "Job.tsk";
+            }
+            else
+            {
+                Assert.Equal("2024-05-06 07:08:09", (string)g.SystemTime.RecordDateTime);
+                Assert.True((bool)g.EngTools.IsUseToolSel);
+                Assert.Equal("Job.tsk", (string)g.MultiTask.TaskFileName);
+            }
+            runtime.Terminate();
+
+            // each plug-in with settings saved them at exit
+            foreach (var mod in runtime.Mods)
+            {
+                var so = mod.Instance as ISerializableObject;
+                if (so != null)
+                    Assert.True(File.Exists(PresistenceService.GetFilePath(so)), mod.Name + " was not saved");
+            }
+            runtime.Dispose();
+        }
+
+        /// <summary>An ENG file of version 5.50 with one tool.</summary>
+        static string WriteEng(string path)
+        {
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(System.Text.Encoding.ASCII.GetBytes("ENG\0"));
+                w.Write((ushort)0x0550);
+                w.Write((ushort)1);
+                w.Write((ushort)10);
+                var name = new byte[60];
+                System.Text.Encoding.ASCII.GetBytes("Mill6").CopyTo(name, 0);
+                w.Write(name);
+                w.Write(new byte[24]);
+                w.Write(System.Text.Encoding.ASCII.GetBytes("T1\nL 0 0 0\n"));
+            }
+            return path;
         }
     }
 

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Threading;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
+using Obledex.Phoenix.MotionControl.Channel;
+using Obledex.Phoenix.MotionControl.Channel.Motions;
 using Xunit;
 
 namespace SystemTime.Tests
@@ -19,10 +21,13 @@ namespace SystemTime.Tests
         {
             boot = Path.Combine(Path.GetTempPath(), "080tests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(boot);
-            // The plug-in assembly as built beside the tests.
+            // The plug-in assembly as built beside the tests, after the motion-control core (its machine: X, Y, Z).
             var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemTime.dll");
+            Directory.CreateDirectory(Path.Combine(boot, "DefaultConfig"));
+            File.WriteAllText(Path.Combine(boot, "DefaultConfig", "CNC.lua"), "CNC = { Axes = { [0] = { Name = 'X' }, [1] = { Name = 'Y' }, [2] = { Name = 'Z' } } }");
             File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
                 "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
+                "<Mod Name=\"MotionControl\" Assembly=\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Obledex.Phoenix.MotionControl.dll") + "\" Type=\"Obledex.Phoenix.MotionControl.MotionCore\" />" +
                 "<Mod Name=\"SystemTime\" Assembly=\"" + dll + "\" Type=\"SystemTime.SystemTime\" />" +
                 "<Mod Name=\"NcstudioInterface\" Assembly=\"" + dll + "\" Type=\"SystemTime.NcstudioInterface\" />" +
                 "</Mods></Bootstrapper>");
@@ -89,34 +94,20 @@ namespace SystemTime.Tests
         [Fact]
         public void LoadAndStartRunsTheFileOnlyOnAnIdleChannel()
         {
-            var ch0 = new ChannelStandIn { State = 1 };
-            G.AddObject("Ch0", ch0);
+            // the runtime's own channel 0
+            var ch0 = (Channel)Phoenix.GetObject("Phoenix.G.Ch0");
+            var auto = (Auto)ch0["Auto"];
             Phoenix.SetObject("Phoenix.G.NcstudioInterface.LoadAndStart_Ch0", "/nc/part1.nc");
-            Assert.Equal(new[] { "Unload", "Load /nc/part1.nc", "Start" }, ch0.Auto.Calls.ToArray());
+            Assert.Equal("/nc/part1.nc", auto.FilePath);
             Assert.Equal("Auto", ch0.Mode);
+            Assert.Equal(TaskState.Running, auto.State);
 
-            var busy = new ChannelStandIn { State = 2 };
-            G.AddObject("Ch0", busy);
+            auto.Abort = true;
+            ch0.State = ChannelState.Running;
             Phoenix.SetObject("Phoenix.G.NcstudioInterface.LoadAndStart_Ch0", "/nc/part2.nc");
-            Assert.Empty(busy.Auto.Calls);
+            Assert.Equal("/nc/part1.nc", auto.FilePath);
+            Assert.Equal(TaskState.Idle, auto.State);
             Assert.Contains(Log.RecentItems, i => i.Text.Contains("当前为非空闲状态"));
-        }
-
-        /// <summary>Channel 0 of the controller: its state (1 = idle), mode and Auto motion.</summary>
-        public class ChannelStandIn
-        {
-            public int State { get; set; }
-            public string Mode { get; set; } = "Manual";
-            public AutoStandIn Auto { get; } = new AutoStandIn();
-        }
-
-        public class AutoStandIn
-        {
-            public System.Collections.Generic.List<string> Calls { get; } = new System.Collections.Generic.List<string>();
-            public string FilePath { get; private set; }
-            public bool Unload { set { Calls.Add("Unload"); FilePath = null; } }
-            public string LoadFile { set { Calls.Add("Load " + value); FilePath = value; } }
-            public bool StartOrContinue { set { Calls.Add("Start"); } }
         }
     }
 }

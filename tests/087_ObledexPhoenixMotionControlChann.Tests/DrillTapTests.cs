@@ -14,17 +14,6 @@ using DrillTap = Obledex.Phoenix.MotionControl.Channel.DrillTap;
 
 namespace DrillTapTests
 {
-    /// <summary>The host's application with the major thread's work run in the caller: a save posted by the tap is
-    /// written when the call that posted it returns, so the test never reads the state file while it is written
-    /// (a reader holding it open fails the save's copy). Ticks come from the runtime's thread timer.</summary>
-    class InlineApplication : IApplication
-    {
-        readonly AbstractMajorTimer timer = new ThreadApplication.ThreadMajorTimer(50, 150, 200);
-        public void PostMajor(SendOrPostCallback d, object state) { d(state); }
-        public void SendMajor(SendOrPostCallback d, object state) { d(state); }
-        public AbstractMajorTimer MajorTimer { get { return timer; } }
-    }
-
     /// <summary>The tapping cycle joined to the runtime stand-in as Bootstrapper.cfg configures it, sited in a channel
     /// (X, feed axis Z, servo spindle S) whose spindle-to-feed map comes from the runtime's Lua.</summary>
     public class DrillTapTests : IDisposable
@@ -40,14 +29,12 @@ namespace DrillTapTests
                 "<Mod Name=\"DrillTap\" Assembly=\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexPhoenixMotionControlChann.dll") + "\" Type=\"Obledex.Phoenix.MotionControl.Channel.DrillTap\" />" +
                 "</Mods></Bootstrapper>");
             runtime = Runtime.Reset(boot);
-            RuntimeAdapter.Instance.Build(c => RuntimeAdapter.AddInstance(c, typeof(IApplication), new InlineApplication()));
             Axes.Instance.Clear();
         }
 
         public void Dispose()
         {
             runtime.Terminate();
-            RuntimeAdapter.Instance.Reset();
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
             Axes.Instance.Clear();
             try { Directory.Delete(boot, true); } catch (IOException) { }
@@ -64,9 +51,10 @@ namespace DrillTapTests
             return true;
         }
 
-        /// <summary>IsTapping as the state file holds it.</summary>
-        static string IsTappingSaved(string path)
+        /// <summary>IsTapping as the state file holds it, once the saves posted to the major thread are written.</summary>
+        string IsTappingSaved(string path)
         {
+            runtime.Application.SendMajor(s => { }, null);
             return (string)XElement.Load(path).Element("Infos")?.Attribute("IsTapping");
         }
 
