@@ -155,9 +155,10 @@ end
                     UIPath = item.Value;
                 }
             }
-            // Only DefaultPath and UIPath are anchored to the base directory. ActivePath and
-            // OEMPath are used exactly as written. Path.Combine returns the second part unchanged
-            // when it is already rooted, so absolute entries pass through.
+            // The paths are anchored to the base directory. Path.Combine returns the second part
+            // unchanged when it is already rooted, so absolute entries pass through.
+            ActivePath = Path.Combine(ConfigManager.BaseDirectory, ActivePath);
+            OEMPath = Path.Combine(ConfigManager.BaseDirectory, OEMPath);
             DefaultPath = Path.Combine(ConfigManager.BaseDirectory, DefaultPath);
             UIPath = Path.Combine(ConfigManager.BaseDirectory, UIPath);
 

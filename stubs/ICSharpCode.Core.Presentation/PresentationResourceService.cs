@@ -9,11 +9,11 @@ namespace ICSharpCode.Core.Presentation
 {
     /// <summary>
     /// Looks an image name such as "ConfigTree.Lambda" up as &lt;name&gt;.png (or .ico/.bmp/.gif) in the
-    /// image directories; an unknown name throws ResourceNotFoundException.
+    /// image directories (first the program's own Resources/Bitmaps); an unknown name throws ResourceNotFoundException.
     /// </summary>
     public static class PresentationResourceService
     {
-        static readonly List<string> imageDirectories = new List<string>();
+        static readonly List<string> imageDirectories = new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "Bitmaps") };
         // Values are BitmapSource; typed as object so that the image directories can be set up without WPF (headless runs).
         static readonly Dictionary<string, object> cache = new Dictionary<string, object>();
         static readonly string[] extensions = { ".png", ".ico", ".bmp", ".gif", ".jpg" };

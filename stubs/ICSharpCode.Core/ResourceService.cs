@@ -16,16 +16,17 @@ namespace ICSharpCode.Core
     /// Looks strings up in the resource files of the resource directories: for each directory,
     /// StringResources.resx (neutral) and then StringResources.&lt;Language&gt;.resx (and the file of the
     /// parent culture, e.g. "zh" for "zh-CN") override it; later directories override earlier ones.
-    /// An unknown key throws ResourceNotFoundException.
+    /// The first directory is the program's own Resources folder. An unknown key throws ResourceNotFoundException.
     /// </summary>
     public static class ResourceService
     {
         public const string UILanguageProperty = "CoreProperties.UILanguage";
         const string ResourceFileName = "StringResources";
 
-        static readonly List<string> resourceDirectories = new List<string>();
+        static readonly List<string> resourceDirectories = new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources") };
         static readonly object lockObj = new object();
-        static Dictionary<string, string> strings = new Dictionary<string, string>();
+        // Read from the resource directories on first use.
+        static Dictionary<string, string> strings;
         static string language;
 
         public static event EventHandler LanguageChanged;
@@ -69,6 +70,8 @@ namespace ICSharpCode.Core
         {
             if (name == null)
                 throw new ArgumentNullException(nameof(name));
+            if (strings == null)
+                Reload();
             lock (lockObj)
             {
                 string value;
@@ -81,6 +84,8 @@ namespace ICSharpCode.Core
         /// <summary>Adds or replaces strings (an add-in's own table).</summary>
         public static void RegisterStrings(IDictionary<string, string> table)
         {
+            if (strings == null)
+                Reload();
             lock (lockObj)
             {
                 foreach (var pair in table)

@@ -29,9 +29,6 @@ namespace BoardConfig.Tests
             tree.Write(tree.Dir("Tocs", "Panel") + "Panel.nccfg",
                 "<Config Category=\"Component\" Name=\"Panel\"><IO><O L=\"Phoenix.G.Panel.Lamp\" P=\"\" D=\"Lamp\" /><O L=\"Phoenix.G.Panel.Buzzer\" P=\"\" D=\"Buzzer\" /></IO></Config>");
 
-            // The program's strings are not part of the tree given: the boxes the panel may show.
-            ICSharpCode.Core.ResourceService.RegisterStrings(new[] { "BoardInvalid", "Addin.PortInvalid", "Addin.ExistsSamePort", "Addin.PortUsed", "IOMapFileSaveFailed" }
-                .ToDictionary(k => "BoardConfig." + k, k => k));
             WpfTestSupport.WpfStandIn.ClearMessages();
 
             var vm = BoardConfigViewModel.Instance;
@@ -39,7 +36,7 @@ namespace BoardConfig.Tests
             vm.IsPanelShow = true;
 
             // Both pins still unmapped: the save inside enabling refuses them (one blank address twice), the Toc goes on.
-            Assert.Equal(new[] { "Addin.ExistsSamePort" }, WpfTestSupport.WpfStandIn.MessageTexts());
+            Assert.Equal(new[] { "BoardConfig.Addin.ExistsSamePort" }, WpfTestSupport.WpfStandIn.MessageTexts());
             Assert.True(File.Exists(tree.Oem + "Tocs/Panel/Panel.toc"));
             Assert.Contains("Panel", TocService.Instance.TocNames);
             Assert.Equal(new[] { "Phoenix.G.Panel.Lamp", "Phoenix.G.Panel.Buzzer" }, vm.PrivatePortMappings.Select(p => p.LogicAddress));

@@ -25,10 +25,8 @@ namespace NcConfig.Tests
             tree.Write(tree.Oem + "Tocs/CustomAlarm/CustomAlarm.mod", new XElement("Mod", new XElement("CustomAlm",
                 Enumerable.Range(1, 10).Select(i => new XElement("Item", new XAttribute("Name", "Alarm" + i),
                     new XElement("Attrs", new XElement("Desc", i == 1 ? "{ui:LS NcConfigAddins.CustomAlarm.Door,Door}" : "Alarm " + i)))))).ToString());
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcConfigAddins.CustomAlarm.Door", "Door open" }, { "NcConfigAddins.CustomAlarm.ExitAlarm", "Exit: " }
-            });
+            // The key the alarm's description names (the OEM's own, not in the program's table).
+            ResourceService.RegisterStrings(new Dictionary<string, string> { { "NcConfigAddins.CustomAlarm.Door", "Door open" } });
 
             // The workbench runs the /Workspace/Autostart command at start.
             new CustomAlarmCommand().Run();
@@ -45,7 +43,7 @@ namespace NcConfig.Tests
             var pmt = XElement.Load(tree.Active + "Pmts/CustomAlarm.pmtx");
             Assert.Equal("Low air", pmt.Element("AlarmInInfo2").Value);
             Assert.Equal("1", pmt.Element("AlarmType2").Value);
-            Assert.Equal("Exit: Low air", pmt.Element("AlarmOutInfo2").Value);
+            Assert.Equal("NcConfigAddins.CustomAlarm.ExitAlarmLow air", pmt.Element("AlarmOutInfo2").Value);
             Assert.Equal("Door open", pmt.Element("AlarmInInfo1").Value);
             var mod = XElement.Load(tree.Oem + "Tocs/CustomAlarm/CustomAlarm.mod");
             Assert.Equal("Low air", mod.Element("CustomAlm").Elements().Single(e => (string)e.Attribute("Name") == "Alarm2").Element("Attrs").Element("Desc").Value);

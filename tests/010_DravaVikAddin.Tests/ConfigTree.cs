@@ -11,12 +11,11 @@ namespace DravaVik.Addin.Tests
     /// <summary>
     /// A machine folder made for the tests, laid out as the program has it: Bin (Bootstrapper.cfg, the
     /// default DravaVik Toc in Bin/Tocs/DravaVik), the Default/OEM/Active configuration layers and the
-    /// NcConfig examples folder. The 045 and 010 .addin files are loaded into the add-in tree once.
+    /// NcConfig add-in folder with the shipped default parameter groups. The 045 and 010 .addin files are loaded into the add-in tree once.
     /// </summary>
     public static class ConfigTree
     {
         static readonly object Sync = new object();
-        const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
         static string root;
 
         public static string Root
@@ -71,12 +70,10 @@ namespace DravaVik.Addin.Tests
                 "        { Name = 'Y', Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false };\n    };\n" +
                 "    ServoAxis = { IsEnableServo = false, ServoIndex = -1 };\n    DblAxis = { IsEnableDbl = false, Master = 1 };\n    ServoSpindle = { IsServoSpindle = false, Index = { } };\n}\n");
             Write(Path.Combine(dir, "DefaultConfig", "Tocs.lua"), "local binDir = Phoenix.G.Setting.BootDir\nTocs = { }\nTocs.__TocFiles = {\n\t{\"Base\", binDir};\n}");
-            // The device tree's images (the program looks them up by name in its Resources\Bitmaps): 1x1 placeholders.
-            var bitmaps = Path.Combine(dir, "Bitmaps");
-            Directory.CreateDirectory(bitmaps);
-            foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
-                File.WriteAllBytes(Path.Combine(bitmaps, image + ".png"), Convert.FromBase64String(OnePixelPng));
-            ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(bitmaps + Path.DirectorySeparatorChar);
+            // The custom-parameter editor's default groups as 010 ships them (<Install>\NcConfig\AddIns\NcConfig\DravaVik).
+            var groups = Path.Combine(dir, "NcConfig", "AddIns", "NcConfig", "DravaVik");
+            Directory.CreateDirectory(groups);
+            File.Copy(Path.Combine(here, "DefaultParameterGroup.json"), Path.Combine(groups, "DefaultParameterGroup.json"));
             PropertyService.InitializeService(Path.Combine(dir, "config"), Path.Combine(dir, "data"), "NcConfig");
             AddInTree.Load(new[] { Path.Combine(here, "Obledex.Laser.NcConfig.addin"), Path.Combine(here, "DravaVik.Addin.addin"), Path.Combine(here, "NcConfig.Device.addin") });
 

@@ -29,8 +29,6 @@ namespace DravaVik.Addin.Tests
                 "<PrimaryGroup>LS(\"DravaVik.P1\", \"Basic\")</PrimaryGroup><SecondGroup>LS(\"DravaVik.S1\", \"General\")</SecondGroup><Check>{LE = 0,GE = 10}</Check></Attrs></Member>" +
                 "</DravaVik></Mods>");
             ConfigTree.Write(Path.Combine(oemToc, "CustomParamEx.view"), "CustomParamEx = {\n}\n");
-            ConfigTree.Write(Path.Combine(ConfigTree.Root, "NcConfig", "AddIns", "NcConfig", "DravaVik", "DefaultParameterGroup.json"),
-                "[{\"Name\":\"LS(\\\"DravaVik.P1\\\", \\\"Basic\\\")\",\"Nodes\":[{\"Name\":\"LS(\\\"DravaVik.S1\\\", \\\"General\\\")\"}]}]");
             var resx = ConfigTree.Write(Path.Combine(ConfigTree.Bin, "Resources", "StringResources.zh-CN.resx"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><root>" +
                 "<resheader name=\"resmimetype\"><value>text/microsoft-resx</value></resheader><resheader name=\"version\"><value>2.0</value></resheader>" +

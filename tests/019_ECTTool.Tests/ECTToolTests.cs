@@ -79,11 +79,6 @@ namespace ECTTool.Tests
             ConfigManager.BaseDirectory = Path.Combine(root, "Bin");
             Phoenix.Reload();
             File.WriteAllText(Path.Combine(root, "servo.xml"), Esi);
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcConfig.ECTTool.CheckPDO.LastSelectCount", "{0} more may be chosen" },
-                { "NcConfig.ECTTool.NoneSelectCount", "More than the device can take" },
-            });
         }
 
         public void Dispose()
@@ -149,12 +144,12 @@ namespace ECTTool.Tests
             foreach (var pdo in vm.PDORxItems.Where(p => p.IsEnabled).Take(3))
                 pdo.IsChecked = true;
             vm.PdoCheckCommand.Execute("RxTreeView");
-            Assert.Equal("1 more may be chosen", vm.RxPdoLastCount);
+            Assert.Equal("NcConfig.ECTTool.CheckPDO.LastSelectCount 1", vm.RxPdoLastCount);
             Assert.Null(vm.RxCBIsChecked);
 
             foreach (var pdo in vm.PDOTxItems.Where(p => p.IsEnabled).Take(4))
                 pdo.IsChecked = true;
-            Assert.Equal("More than the device can take", vm.TxPdoLastCount);
+            Assert.Equal("NcConfig.ECTTool.NoneSelectCount", vm.TxPdoLastCount);
         }
 
         [Fact]
@@ -164,12 +159,6 @@ namespace ECTTool.Tests
             // the device and its PDOs chosen, then Finish's export (ExportMultDevice -> CreateDict per checked device).
             WpfTestSupport.WpfStandIn.StartApplication("ECT tool");
             WpfTestSupport.WpfStandIn.ClearMessages();
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcConfig.ECTTool.LoadingWarning", "{0}: {1}" }, { "NcConfig.ECTTool.ExistedCover", "{0} exists; overwrite?" },
-                { "NcConfig.ECTTool.AlreadyGenerateDict", "{0} written" }, { "NcConfig.ECTTool.AlreadyRegisterIni", "registered" },
-                { "NcConfig.ECTTool.AlreadyGenerateCSV", "{0} csv written" },
-            });
             // The open wizard on its file page (its view isn't built here: the instance and its current page are set).
             var wizard = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(NcConfig.Controls.Wizard.Wizard));
             typeof(NcConfig.Controls.Wizard.Wizard).GetProperty("Instance").SetValue(null, wizard);
@@ -202,7 +191,7 @@ namespace ECTTool.Tests
             // A second export over the existing dict asks first; answered yes, the device is registered once.
             WpfTestSupport.WpfStandIn.Answer("Yes");
             export.Invoke(vm, new object[] { new StringBuilder() });
-            Assert.Equal(dictPath + " exists; overwrite?", WpfTestSupport.WpfStandIn.MessageTexts().Last());
+            Assert.Equal("NcConfig.ECTTool.ExistedCover " + dictPath, WpfTestSupport.WpfStandIn.MessageTexts().Last());
             var ini = Path.Combine(Phoenix.Instance.OEMConfigDir, "BusServoConfig", "BusServoConfig.ini");
             var config = XElement.Load(ini).Elements("config").Single();
             Assert.Equal("SV-A2_00000A1B_00001001.dict", (string)config.Attribute("Dict"));

@@ -28,17 +28,6 @@ namespace FileFormatCheck.Tests
             File.WriteAllText(Path.Combine(oem, "Tocs", "A", "Text.lua"), "Title = \"轴\"\n", new UTF8Encoding(false));
             ConfigManager.BaseDirectory = Path.Combine(root, "Bin");
             Phoenix.Reload();
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcConfig.HealthAnalyze.CheckXmlFormat", "XML files" },
-                { "NcConfig.HealthAnalyze.XmlFile", "XML file {0}" },
-                { "NcConfig.HealthAnalyze.XmlFileTextError", "not well-formed" },
-                { "NcConfig.HealthAnalyze.CheckLuaFormat", "Script files" },
-                { "NcConfig.HealthAnalyze.LuaFile", "Script {0}" },
-                { "NcConfig.HealthAnalyze.LuaFileEncodingError", "not ANSI" },
-                { "NcConfig.HealthAnalyze.LuaFileTextError", "grammar error" },
-                { "NcConfig.HealthAnalyze.ThrowException", "unreadable" },
-            });
             if (!AddInTree.AssemblyDirectories.Contains(AppDomain.CurrentDomain.BaseDirectory))
                 AddInTree.AssemblyDirectories.Add(AppDomain.CurrentDomain.BaseDirectory);
             AddInTree.Load(new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FileFormatCheck.addin") });
@@ -46,16 +35,16 @@ namespace FileFormatCheck.Tests
             {
                 var results = HealthAnalyzeService.ScanAll();
 
-                Assert.Equal(new[] { "XML files", "Script files" }, results.Select(r => r.Title).ToArray());
+                Assert.Equal(new[] { "NcConfig.HealthAnalyze.CheckXmlFormat", "NcConfig.HealthAnalyze.CheckLuaFormat" }, results.Select(r => r.Title).ToArray());
                 var xml = results[0].Details.Single();
-                Assert.Equal("XML file " + Path.Combine(oem, "Broken.xml"), xml.Item);
-                Assert.Equal("not well-formed", xml.Supplementary);
+                Assert.Equal("NcConfig.HealthAnalyze.XmlFile " + Path.Combine(oem, "Broken.xml"), xml.Item);
+                Assert.Equal("NcConfig.HealthAnalyze.XmlFileTextError", xml.Supplementary);
                 var scripts = results[1].Details.ToDictionary(d => d.Item);
-                Assert.Equal(new[] { "Script Broken.lua", "Script Text.lua" }, scripts.Keys.OrderBy(k => k).ToArray());
-                Assert.Equal("grammar error", scripts["Script Broken.lua"].Supplementary);
-                Assert.Contains("Broken.lua:2:", scripts["Script Broken.lua"].Detail);
-                Assert.Equal("not ANSI", scripts["Script Text.lua"].Supplementary);
-                Assert.Contains("include character:轴", scripts["Script Text.lua"].Detail);
+                Assert.Equal(new[] { "NcConfig.HealthAnalyze.LuaFile Broken.lua", "NcConfig.HealthAnalyze.LuaFile Text.lua" }, scripts.Keys.OrderBy(k => k).ToArray());
+                Assert.Equal("NcConfig.HealthAnalyze.LuaFileTextError", scripts["NcConfig.HealthAnalyze.LuaFile Broken.lua"].Supplementary);
+                Assert.Contains("Broken.lua:2:", scripts["NcConfig.HealthAnalyze.LuaFile Broken.lua"].Detail);
+                Assert.Equal("NcConfig.HealthAnalyze.LuaFileEncodingError", scripts["NcConfig.HealthAnalyze.LuaFile Text.lua"].Supplementary);
+                Assert.Contains("include character:轴", scripts["NcConfig.HealthAnalyze.LuaFile Text.lua"].Detail);
             }
             finally
             {

@@ -22,7 +22,6 @@ namespace Localizer.Tests
             Directory.CreateDirectory(Path.Combine(Root, "ActiveConfig"));
             ConfigManager.BaseDirectory = Path.Combine(Root, "Bin");
             Phoenix.Reload();
-            ResourceService.RegisterStrings(new Dictionary<string, string> { { "NcConfig.Localizer.FileNotExist", "File not found" } });
         }
 
         public string Resources

@@ -34,8 +34,6 @@ namespace Machine.Tests
             File.WriteAllText(tree.Oem + "ParamView.xml", old);
             // The view is regenerated from the components loaded: at least one (here Grab, not in Tocs.lua, so off).
             new FolderAddin("Grab", tree.Dir("Components", "Grab"));
-            // The program's strings are not part of the tree given: the box shown at the end.
-            ICSharpCode.Core.ResourceService.RegisterStrings(new Dictionary<string, string> { { "NcConfigAddins.Machine.UpdateSuccessed", "UpdateSuccessed" } });
             WpfStandIn.ClearMessages();
 
             new UpdateParameterCommand().Run();
@@ -43,7 +41,7 @@ namespace Machine.Tests
             Assert.Equal(old, File.ReadAllText(tree.Oem + "_ObsoleteFile/ParamView.xml"));
             var cates = XElement.Load(tree.Oem + "ParamView.xml").Element("Category").Descendants("Cate");
             Assert.Equal("#Phoenix.G.CNC.Speed", (string)cates.Single(c => (string)c.Attribute("MainNo") == "Base").Element("Item").Attribute("Path"));
-            Assert.Equal(new[] { "UpdateSuccessed" }, WpfStandIn.MessageTexts());
+            Assert.Equal(new[] { "NcConfigAddins.Machine.UpdateSuccessed" }, WpfStandIn.MessageTexts());
         }
 
         [Fact]

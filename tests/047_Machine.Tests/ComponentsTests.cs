@@ -77,7 +77,10 @@ namespace Machine.Tests
 
             var tocs = File.ReadAllText(tree.Oem + "Tocs.lua");
             Assert.DoesNotContain("\"Drill\"", tocs);
+            // Each toc keeps its own folder (Bin, the Tocs folder beside it, DefaultConfig).
             Assert.Contains("{\"Base\", binDir};", tocs);
+            Assert.Contains("{\"Saw\", tocsDir .. \"Saw/\"};", tocs);
+            Assert.Contains("{\"Last\", defaultDir .. \"Tocs/\" .. \"Last/\"};", tocs);
             Assert.DoesNotContain("Drill", vm.TocList);
             var multiTask = File.ReadAllText(tree.Bin + "MultiTaskManageConfig.lua");
             Assert.Contains("IsDoublePageEnabled = \"True\";", multiTask);

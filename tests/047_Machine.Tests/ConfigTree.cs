@@ -20,8 +20,6 @@ namespace Machine.Tests
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "machine-047-" + Guid.NewGuid().ToString("N"));
 
-        const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
-
         public string Bin => Dir("Bin");
         public string Default => Dir("DefaultConfig");
         public string Oem => Dir("OEMConfig");
@@ -46,9 +44,8 @@ namespace Machine.Tests
                 File.Copy(file, Path.Combine(Bin, "DriverCH365", Path.GetFileName(file)));
             foreach (var d in new[] { Bin, Active + "Pmts", Active + "Machine", Oem + "Pmts", Default + "Pmts", Default + "Machine" })
                 Directory.CreateDirectory(d);
-            Write(Bin + "Bootstrapper.cfg", new XElement("Bootstrapper",
-                new XElement("ActiveConfigDir", Active), new XElement("OEMConfigDir", Oem),
-                new XElement("DefaultConfigDir", Default), new XElement("TocsDir", Dir("Tocs")), new XElement("UIDir", Dir("UI")), new XElement("AppName", "NcStudio")).ToString());
+            // The program's own Bootstrapper.cfg (055): the config folders, UI and Tocs beside Bin.
+            File.Copy(Path.Combine(output, "Bootstrapper.cfg"), Bin + "Bootstrapper.cfg");
             // CNC.lua in the machine program's Lua dialect: list constructors count from 0.
             Write(Default + "CNC.lua", @"
 CNC = {
@@ -102,11 +99,6 @@ Tocs.__TocFiles = {
                 Write(dir + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5E\" /></Bus><Bus /></Connection>");
             Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5E\" Type=\"Bus\" /></Controllers>");
             PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
-            // The device tree's images (the program looks them up by name in its Resources\Bitmaps): 1x1 placeholders.
-            Directory.CreateDirectory(Dir("Bitmaps"));
-            foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
-                File.WriteAllBytes(Dir("Bitmaps") + image + ".png", Convert.FromBase64String(OnePixelPng));
-            ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(Dir("Bitmaps"));
             AddInTree.Load(new[] { Path.Combine(output, "NcConfig.Device.addin"), Path.Combine(output, "Machine.addin") });
             ConfigManager.BaseDirectory = Bin;
             Phoenix.Reload();

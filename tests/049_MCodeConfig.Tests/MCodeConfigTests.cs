@@ -64,16 +64,6 @@ namespace MCodeConfig.Tests
             foreach (var p in new[] { "ActivePath", "OEMPath", "DefaultPath" })
                 typeof(MachineComponentsViewModel).GetProperty(p).SetValue(machine, Dir(p == "ActivePath" ? "ActiveConfig" : p == "OEMPath" ? "OEMConfig" : "DefaultConfig"));
             typeof(MachineComponentsViewModel).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, machine);
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcConfig.ModEditor.MemberCheck.ValueInvalid", "{0} is not a {1}" },
-                { "NcConfig.ModEditor.MemberCheck.NameNotNull", "The name is empty" },
-                { "NcConfig.ModEditor.MemberCheck.NameInvalid", "{0} is no name" },
-                { "NcConfig.ModEditor.MemberCheck.NameRepeat", "{0} is taken" },
-                { "NcConfig.ModEditor.AttrCheck.AttrKeyNotNull", "The key is empty" },
-                { "NcConfig.ModEditor.AttrCheck.AttrKeyNotEffective", "The key is no XML name" },
-                { "NcConfig.ModEditor.AttrCheck.AttrKeyRepeat", "The key is taken" },
-            });
         }
     }
 
@@ -145,7 +135,7 @@ namespace MCodeConfig.Tests
             Assert.True(member.ValueIsValid);
             member.Value = "maybe";
             Assert.False(member.ValueIsValid);
-            Assert.Equal("maybe is not a Boolean", member.ValueInvalidMessage);
+            Assert.Equal("NcConfig.ModEditor.MemberCheck.ValueInvalid maybe Boolean", member.ValueInvalidMessage);
             var other = new ModMemberModel { Name = "D0", Parent = manager.ModView.Mods[0] };
             Assert.False(other.NameIsValid);
             other.Name = "1D";

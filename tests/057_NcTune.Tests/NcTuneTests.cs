@@ -29,24 +29,6 @@ namespace NcTune.Tests
 
     public class NcTuneTests
     {
-        static NcTuneTests()
-        {
-            // The NcTune.Base string table is not shipped; the keys these paths show are registered here.
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcTune.Base.Yes", "Yes" },
-                { "NcTune.Base.No", "No" },
-                { "NcTune.Base.Parameter.TypeError", "type error" },
-                { "NcTune.Base.Parameter.InputRange", "range {0}..{1} {2}" },
-                { "NcTune.Base.QEC.CreateObjectFailed", "QEC native objects not created" },
-                { "NcTune.Base.QEC.FailToPlotErrorGraph", "too few points to plot" },
-                { "NcTune.Base.QEC.CalcInitParam", "finding the error areas" },
-                { "NcTune.Base.QEC.QECStudyInfo", "learning r={0} v={1}: {2}%" },
-                { "NcTune.Base.QEC.QECStudyComplete", "learning complete" },
-                { "NcTune.Base.QEC.QECStudyFailed", "learning failed" },
-            });
-        }
-
         static string NewDir()
         {
             var dir = Path.Combine(Path.GetTempPath(), "nctune-" + Guid.NewGuid().ToString("N"));
@@ -71,9 +53,9 @@ namespace NcTune.Tests
 
             string msg = null;
             Assert.False(ctx.ApplyCheck("150", ref msg));
-            Assert.Equal("range 0..100 mm", msg);
+            Assert.Equal("NcTune.Base.Parameter.InputRange 0 100 mm", msg);
             Assert.False(ctx.ApplyCheck("abc", ref msg));
-            Assert.Equal("type error", msg);
+            Assert.Equal("NcTune.Base.Parameter.TypeError", msg);
             Assert.True(ctx.ApplyCheck("42.5", ref msg));
 
             ctx.InputDisplayValue = "42.5";

@@ -88,14 +88,6 @@ namespace FirmwareUpdate.Tests
 
         static void UpdateBoards(List<Controller> boards, List<SimController> sims)
         {
-            ResourceService.RegisterStrings(new Dictionary<string, string>
-            {
-                { "NcTune.FirmwareUpdate.WaitingForUpdate", "waiting" },
-                { "NcTune.FirmwareUpdate.NowIsUpdating", "updating" },
-                { "NcTune.FirmwareUpdate.UpdateSuccess", "{0} updated" },
-                { "NcTune.FirmwareUpdate.UnknownError", "unknown error" },
-                { "NcTune.FirmwareUpdate.ImagesNoError", "no image for the board" },
-            });
             var dir = Path.Combine(Path.GetTempPath(), "fwupdate-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             var good = Path.Combine(dir, "board.hexex");
@@ -124,9 +116,9 @@ namespace FirmwareUpdate.Tests
 
                 Assert.True(WaitFor(() => vm.UpdateCollection.All(e => e.State == UpdateState.Succeed || e.State == UpdateState.Failed)));
                 Assert.Equal(UpdateState.Succeed, vm.UpdateCollection[0].State);
-                Assert.Equal("Spruce updated", vm.UpdateCollection[0].TipStr);
+                Assert.Equal("NcTune.FirmwareUpdate.UpdateSuccess Spruce", vm.UpdateCollection[0].TipStr);
                 Assert.Equal(UpdateState.Failed, vm.UpdateCollection[1].State);
-                Assert.Equal("no image for the board", vm.UpdateCollection[1].TipStr);
+                Assert.Equal("NcTune.FirmwareUpdate.ImagesNoError", vm.UpdateCollection[1].TipStr);
 
                 // the first board got the image: [length][0x10][offset u32][data]
                 Assert.True(WaitFor(() => sims[0].SysPackages.Count > 0));

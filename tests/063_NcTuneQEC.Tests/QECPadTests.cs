@@ -65,14 +65,6 @@ namespace NcTune.QEC.Tests
                 Directory.Delete(dir, true);
         }
 
-        static QECPadTests()
-        {
-            // The NcTune.QEC string table is not shipped; the keys these paths show are registered here.
-            var keys = new[] { "NcTune.QEC.Dec", "NcTune.QEC.DelayDes", "NcTune.QEC.ParamFs", "NcTune.QEC.ParamM", "NcTune.QEC.ParamN",
-                "NcTune.QEC.InfoView.Channel", "NcTune.QEC.HVSameAxisInfo", "NcTune.QEC.HVSameAxisTitle", "NcTune.QEC.ClearFinished" };
-            ResourceService.RegisterStrings(keys.ToDictionary(k => k, k => k));
-        }
-
         /// <summary>A channel (X, Y, Z) with its QEC component and parameters, in a fresh runtime; idle ticks by hand.</summary>
         QEC_V3 NewChannel(string name, QecPmts pmts, out Auto auto, out Monitor monitor, out ManualApplication app)
         {

@@ -55,7 +55,6 @@ namespace NcConfig.Tests
         [Fact]
         public void PublishHidesTheSetSummariesWhilePackUpRuns()
         {
-            ResourceService.RegisterStrings(new System.Collections.Generic.Dictionary<string, string> { { "NcConfigAddins.PackUpPublish.CustomerPackUp", "Pack up the customer sets?" } });
             WpfTestSupport.WpfStandIn.Answer("Yes");
             // Where the constructor logs when the add-in gives no folder (before the add-in is loaded).
             Directory.CreateDirectory(root);

@@ -17,8 +17,6 @@ namespace PanelConfig.Tests
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "panel-071-load-" + Guid.NewGuid().ToString("N"));
 
-        const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
-
         string Dir(params string[] parts)
         {
             return Path.Combine(new[] { root }.Concat(parts).ToArray()) + Path.DirectorySeparatorChar;
@@ -56,11 +54,6 @@ namespace PanelConfig.Tests
             Write(oem + "Tocs/User/MCode.list", "M100,Clamp,UsersMCode.M100,User/M100.lua\n");
             Write(def + "StubCommands.zua", "StubCommandsBinding = {}\nMCodeCommandsBinding = {}\nStubCommandsBinding.K1 = \"UsersMCode.M100\"\n");
             Write(active + "StubCommands.zua", "StubCommandsBinding.K1 = nil\nStubCommandsBinding.K2 = \"UsersMCode.M100\"\nStubCommandsBinding.K3 = \"NoSuchCommand\"\n");
-            // The tree's images (looked up by name in the program's Resources\Bitmaps): 1x1 placeholders.
-            Directory.CreateDirectory(Dir("Bitmaps"));
-            foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
-                File.WriteAllBytes(Dir("Bitmaps") + image + ".png", Convert.FromBase64String(OnePixelPng));
-            ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(Dir("Bitmaps"));
             PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
             AddInTree.Load(new[] { Path.Combine(output, "NcConfig.Device.addin") });
             ConfigManager.BaseDirectory = bin;

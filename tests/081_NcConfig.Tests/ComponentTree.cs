@@ -19,8 +19,6 @@ namespace NcConfig.Tests
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "ncconfig-comp-" + Guid.NewGuid().ToString("N"));
 
-        const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
-
         public string Dir(params string[] parts)
         {
             return Path.Combine(new[] { Root }.Concat(parts).ToArray()) + Path.DirectorySeparatorChar;
@@ -86,14 +84,7 @@ CNC = {
             Write(Oem + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5E\" /></Bus><Bus /></Connection>");
             Write(Active + "IOMap.cfg", "<IO />");
             Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5E\" Type=\"Bus\" /></Controllers>");
-            // The tree's images (looked up by name in the program's Resources\Bitmaps): 1x1 placeholders.
-            Directory.CreateDirectory(Dir("Bitmaps"));
-            foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
-                File.WriteAllBytes(Dir("Bitmaps") + image + ".png", Convert.FromBase64String(OnePixelPng));
-            ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(Dir("Bitmaps"));
             Write(Oem + "PortProtection.xml", "<Config />");
-            ResourceService.RegisterStrings(new[] { "Hold", "Open", "Close", "Follow", "RFollow" }
-                .ToDictionary(t => "NcConfig.Topology.PortProtectionType." + t, t => t));
             PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
             // 084's entries and the part's own .addin (linked into the test output beside the part's assembly).
             AddInTree.Load(Directory.GetFiles(Output, "*.addin"));

@@ -23,8 +23,6 @@ namespace NcConfig.Tests
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "ncconfig-084-dev-" + Guid.NewGuid().ToString("N"));
 
-        const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
-
         /// <summary>Points the configuration at this tree again (other test classes of the assembly point it elsewhere).</summary>
         public void Use()
         {
@@ -58,15 +56,7 @@ namespace NcConfig.Tests
             // The port mappings (Active\IOMap.cfg) and protections (OEM\PortProtection.xml) that follow the controllers.
             File.WriteAllText(Active + "IOMap.cfg",
                 "<IO><I L=\"#G.X_Home\" P=\"#LD5E.IN1\" D=\"X home\" /><O L=\"#G.Spindle\" P=\"#LD5E.OUT1\" /></IO>");
-            // The tree's images (the program looks them up by name in its Resources\Bitmaps): 1x1 placeholders.
-            Directory.CreateDirectory(Dir("Bitmaps"));
-            foreach (var image in new[] { "ConfigTree.Lambda", "ConfigTree.EX", "ConfigTree.WH108", "Device.EXIO", "ConfigTree.Device" })
-                File.WriteAllBytes(Dir("Bitmaps") + image + ".png", Convert.FromBase64String(OnePixelPng));
-            ICSharpCode.Core.Presentation.PresentationResourceService.AddImageDirectory(Dir("Bitmaps"));
             File.WriteAllText(Oem + "PortProtection.xml", "<Config><Item Type=\"Close\" Out=\"#G.Spindle\" /></Config>");
-            // The program's strings are not part of the tree given; the names the protection types are shown under.
-            ResourceService.RegisterStrings(new[] { "Hold", "Open", "Close", "Follow", "RFollow" }
-                .ToDictionary(t => "NcConfig.Topology.PortProtectionType." + t, t => t));
             Directory.CreateDirectory(Dir("config"));
             PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
             AddInTree.Load(new[] { Path.Combine(output, "NcConfig.Device.addin") });
