@@ -1861,10 +1861,9 @@ namespace NcConfig {
                             }
                         }
                     }
-                    // Runs after the modified ports are merged, so it compares saved entries
-                    // against the current in-memory port values and drops those that no longer
-                    // differ. Controllers that no longer exist in the topology are removed
-                    // entirely.
+                    // Runs after the modified ports are merged: saved entries that equal the OEM
+                    // snapshot carry no override and are dropped. Controllers that no longer exist
+                    // in the topology are removed entirely.
                     DeletePortData(root);
                     using (MemoryStream ms = new MemoryStream())
                     {
@@ -1903,15 +1902,22 @@ namespace NcConfig {
 
                 if (ctrl != null)
                 {
+                    Oem_ControllerPorts.TryGetValue(ctrl.ControllerObjectName, out var oemPorts);
                     var ports = controller.Elements().ToList();                    
                     foreach (var item in ports)
                     {
                         var port = ctrl.Ports.Find(p => p.Name.Equals(item.Attribute("Name")?.Value, StringComparison.OrdinalIgnoreCase));
                         if (port != null)
                         {
-                            // A port entry is kept only if at least one saved attribute differs
-                            // from the current value. A missing attribute compares as null, which
-                            // is not false, so it never keeps the entry by itself.
+                            // A port entry is kept if there is no OEM snapshot of the port or at
+                            // least one saved attribute differs from it. A missing attribute
+                            // compares as null, which is not false, so it never keeps the entry by
+                            // itself.
+                            port = oemPorts?.Find(p => p.Name == port.Name);
+                            if (port == null)
+                            {
+                                continue;
+                            }
                             if (item.Attribute("Polarity")?.Value.Equals(string.Format("{0}", port.Polarity), StringComparison.OrdinalIgnoreCase) == false)
                             {
                                 continue;
@@ -1925,7 +1931,7 @@ namespace NcConfig {
                                 continue;
                             }
                         }
-                        // Reached when every present attribute matches the current port, or when
+                        // Reached when every present attribute matches the OEM snapshot, or when
                         // the file names a port the controller no longer has. Either way the entry
                         // carries no override and is removed.
                         item.Remove();

@@ -1,7 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using ICSharpCode.SharpDevelop;
 using NcConfig;
+using NcConfig.Controls.ConfigTree;
 using Xunit;
 
 namespace NcConfig.Tests
@@ -54,6 +57,32 @@ namespace NcConfig.Tests
             var saved = XElement.Load(ioMap).Elements("I").ToDictionary(e => (string)e.Attribute("L"), e => (string)e.Attribute("P"));
             Assert.Equal("#LD5E.IN2", saved["#G.Y_Home"]);
             Assert.Equal("#LD5E.IN1", saved["#G.X_Home"]);
+        }
+
+        [Fact]
+        public void TwoSavesOfTheBitPortPageKeepEveryPortTheUserSet()
+        {
+            // A double click on the controller's topology node opens its bit-port page.
+            Assert.NotNull(DeviceConfigViewModel.BusLinks);
+            typeof(DeviceConfigViewModel).GetMethod("OnTreeItem_PreviewMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { ConfigTreeService.FindTreeItem("LD5E"), null });
+            var page = SD.Workbench.ViewContentCollection.OfType<DeviceConfigViewContent>().Single();
+            var ports = PortConfigViewModel.Instance.CurrentController.Ports;
+
+            var in2 = ports.Single(p => p.Name == "IN2");
+            in2.Polarity = true;
+            in2.FilterInterval = 7;
+            Assert.True(page.IsDirty);
+            page.Save();
+            ports.Single(p => p.Name == "IN1").Polarity = true;
+            page.Save();
+
+            Assert.False(page.IsDirty);
+            var saved = XElement.Load(tree.Active + "BitPort.cfg").Elements("Controller").Single(c => (string)c.Attribute("Name") == "LD5E")
+                .Elements().ToDictionary(e => (string)e.Attribute("Name"), e => (string)e.Attribute("Polarity") + "," + (string)e.Attribute("SampleInterval"));
+            Assert.Equal("true,0", saved["IN1"]);
+            Assert.Equal("true,7", saved["IN2"]);
+            Assert.Equal(2, saved.Count);
         }
 
         [Fact]
