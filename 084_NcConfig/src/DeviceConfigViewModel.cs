@@ -255,6 +255,11 @@ namespace NcConfig {
             Load();
             CreateTreeItem();
             PortMappingViewModel.Instance.MappingChanged += OnMappingChanged;
+            // The port mapping follows an applied topology: the controllers and their ports, then the
+            // port use once the mappings have followed.
+            ControllerConfigChanged += PortMappingManager.Instance.UpdateController;
+            ControllerConfigChanged += PortMappingManager.Instance.UpdatePortsStatus;
+            ControllerConfigSaved += PortMappingManager.Instance.UpdatePortsStatus;
             PortProtectionViewModelEx.Instance.ProtectionChanged += OnProtectionChanged;
             SD.ResourceService.LanguageChanged += OnLanguageChanged;
             TopologyPanel.IsShowDescriptorChanged += OnIsShowDescriptorChanged;

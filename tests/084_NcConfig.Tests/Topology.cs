@@ -126,6 +126,18 @@ namespace NcConfig.Tests
             Assert.Equal(new[] { "LD5E", "WH108C" }, ld.Items.Cast<ConfigTreeItem>().Select(i => i.Id));
             Assert.Same(DeviceConfigViewModel.BusLinks[BusLink.Bus0].Controllers[1], ConfigTreeService.FindTreeItem("WH108C").Tag);
             Assert.Equal("EXIO", ConfigTreeService.FindTreeItem("LD5E").Items.Cast<ConfigTreeItem>().Single().Id);
+
+            // The port mapping knows the applied panel's ports: a mapping onto one is valid.
+            var lamp = new MappingPort("#G.Lamp", "#WH108C.Led1", PortType.Output);
+            Assert.False(lamp.IsInvalid);
+            PortMappingViewModel.Instance.AddPortMapping(lamp);
+            // Removed again: its ports are cleared and the mapping onto it loses its address.
+            vm = new DeviceConfigViewModel();
+            Call(vm, "RemoveController", DeviceConfigViewModel.TempBusLinks[BusLink.Bus0].Controllers.Single(c => c.ControllerName == "WH108C"));
+            vm.Apply();
+            Assert.False(PortMappingManager.Instance.PortsStatus.ContainsKey("WH108C"));
+            Assert.Equal("", lamp.PhysicalAddress);
+            Assert.True(PortMappingViewModel.Instance.RemovePortMapping(lamp));
         }
     }
 }
