@@ -5,7 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
+using System.Windows.Input;
 using System.Xml.Linq;
+using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop;
 using Machine;
 using Xunit;
 
@@ -155,6 +158,16 @@ namespace NcConfig.Tests
             Assert.Equal("Multi-task", entries[0].OtherContent);
             Assert.Equal("Drill", entries[1].ComponentContent);
             Assert.Equal("No tool magazine", entries[1].ToolMagezineContent);
+        }
+
+        [Fact]
+        public void TheMenuEntryOpensTheConfigurationSetsPageOnce()
+        {
+            AddInTree.Load(new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NcConfig.ConfigManagement.addin") });
+            var command = (ICommand)((MenuItemDescriptor)AddInTree.BuildItem("/NcConfig/MainMenu/ConfigManagement", null)).Command;
+            command.Execute(null);
+            command.Execute(null);
+            Assert.Same(SD.Workbench.ViewContentCollection.OfType<ConfigManagementViewContent>().Single(), SD.Workbench.ActiveViewContent);
         }
     }
 }

@@ -3,15 +3,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Input;
 using Diagnosis;
 using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop;
 using NcConfig;
 using Xunit;
 
 namespace FileFormatCheck.Tests
 {
     // The scanners read the configuration folders once per process (CheckService's static constructor), so one test
-    // lays out the whole tree and runs both scanners through the health analysis' scanner list (FileFormatCheck.addin).
+    // lays out the whole tree and runs both scanners through the health analysis' menu entry and scanner list (FileFormatCheck.addin).
     public class FileFormatCheckTests
     {
         [Fact]
@@ -44,7 +46,8 @@ namespace FileFormatCheck.Tests
             AddInTree.Load(new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FileFormatCheck.addin") });
             try
             {
-                var results = HealthAnalyzeService.ScanAll();
+                ((ICommand)((MenuItemDescriptor)AddInTree.BuildItem("/NcConfig/MainMenu/HealthAnalyze", null)).Command).Execute(null);
+                var results = SD.Workbench.ViewContentCollection.OfType<HealthAnalyzeViewContent>().Single().Results;
 
                 Assert.Equal(new[] { "XML files", "Script files" }, results.Select(r => r.Title).ToArray());
                 var xml = results[0].Details.Single();

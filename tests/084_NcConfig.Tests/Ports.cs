@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Input;
 using System.Xml.Linq;
+using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
 using NcConfig;
 using NcConfig.Controls.ConfigTree;
@@ -57,6 +59,16 @@ namespace NcConfig.Tests
             var saved = XElement.Load(ioMap).Elements("I").ToDictionary(e => (string)e.Attribute("L"), e => (string)e.Attribute("P"));
             Assert.Equal("#LD5E.IN2", saved["#G.Y_Home"]);
             Assert.Equal("#LD5E.IN1", saved["#G.X_Home"]);
+        }
+
+        [Fact]
+        public void TheMenuEntryOpensThePortMappingPageOnce()
+        {
+            var command = (ICommand)((MenuItemDescriptor)AddInTree.BuildItem("/NcConfig/MainMenu/PortMapping", null)).Command;
+            command.Execute(null);
+            command.Execute(null);
+            var page = SD.Workbench.ViewContentCollection.OfType<PortMappingViewContent>().Single();
+            Assert.Same(page, SD.Workbench.ActiveViewContent);
         }
 
         [Fact]
