@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Windows.Input;
 using System.Xml.Linq;
+using ICSharpCode.Core;
 using Machine;
 using NcConfig;
 using WpfTestSupport;
@@ -58,6 +62,17 @@ namespace NcConfig.Tests
             Assert.Equal(new[] { "Phoenix.G.GrabAllA", "Phoenix.G.GrabAllB", "Phoenix.G.Grab1A", "Phoenix.G.Grab2A", "Phoenix.G.Grab3A" },
                 grab.PrivatePortMappings.Select(p => p.LogicAddress));
             Assert.Equal(new[] { "GrabClampA", "GrabClampB" }, grab.Commands.Select(c => c.RealName));
+
+            // The Machine menu's UpdateParameter archives the old-format ParamView.xml and regenerates it from the program's
+            // template (Data\Parameter): the hub has the gripper write its entries.
+            tree.Write(tree.Dir("Data", "Parameter") + "ParamView.xml", "<ParameterView><Category><CategoryOne><Grab MainNo=\"3\" /></CategoryOne></Category></ParameterView>");
+            ResourceService.RegisterStrings(new Dictionary<string, string> { { "NcConfigAddins.Machine.UpdateSuccessed", "Parameters updated" } });
+            ((ICommand)((MenuItemDescriptor)AddInTree.BuildItem("/NcConfig/MainMenu/Machine/UpdateParameter", null)).Command).Execute(null);
+            Assert.True(File.Exists(tree.Oem + "_ObsoleteFile/ParamView.xml"));
+            items = XElement.Load(tree.Oem + "ParamView.xml").Descendants("Grab").Single().Elements("Item");
+            Assert.Equal(new[] { "Phoenix.G.Grab.Count", "Phoenix.G.Grab.ZLimit0", "Phoenix.G.Grab1.Pos0", "Phoenix.G.Grab1.Pos1",
+                "Phoenix.G.Grab2.Pos0", "Phoenix.G.Grab2.Pos1", "Phoenix.G.Grab3.Pos0", "Phoenix.G.Grab3.Pos1" },
+                items.Select(i => (string)i.Attribute("Path")));
         }
     }
 }
