@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using ICSharpCode.Core;
 using Xunit;
@@ -22,15 +21,47 @@ namespace NcConfig.Tests
         }
 
         [Fact]
-        public void TheCommandsTakePackUpAndItsArgumentsFromTheAddIn()
+        public void TheMultiConfigPackRunsPackUpWithTheConfigTheAddInNames()
         {
-            AddInTree.Load(new[] { Path.Combine(SourceDir(), "../../070_NcConfig/src/NcConfig.PackUpPublish.addin") });
-            var command = new MultiConfigPackUpCommand();
-            Func<string, string> field = name => (string)typeof(MultiConfigPackUpCommand).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
+            // The machine program's folder where the add-in puts it (BootDirPath "..": above the test output), with the
+            // real PackUp.exe in Bin and its configuration merging DefaultConfig into the set DefaultConfig_A.
+            string boot = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+            string bin = Path.Combine(boot, "Bin"), oem = Path.Combine(boot, "OemConfig"), set = Path.Combine(boot, "DefaultConfig_A");
+            var made = new[] { bin, oem, set, Path.Combine(boot, "DefaultConfig") };
+            try
+            {
+                Directory.CreateDirectory(bin);
+                foreach (var file in new[] { "PackUp.exe", "PackupLibrary.dll" })
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(bin, file), true);
+                Write(Path.Combine(bin, "PackUp.cfg"), "<PackUp><Merge Source=\"../DefaultConfig\" Target=\"../DefaultConfig_A\" /></PackUp>");
+                Write(Path.Combine(set, "Config.cfg"), "<Config />");
+                Write(Path.Combine(oem, "Oem.cfg"), "oem");
+                Environment.SetEnvironmentVariable("NCSTUDIO_OEMCONFIG_DIR", oem + "/");
+                Environment.SetEnvironmentVariable("NCSTUDIO_ACTIVECONFIG_DIR", Path.Combine(boot, "ActiveConfig") + "/");
+                // PackUp logs to PackUp.log in the temp folder.
+                string log = Path.Combine(Path.GetTempPath(), "PackUp.log");
+                long start = File.Exists(log) ? new FileInfo(log).Length : 0;
+                AddInTree.Load(new[] { Path.Combine(SourceDir(), "../../070_NcConfig/src/NcConfig.PackUpPublish.addin") });
 
-            string boot = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..");
-            Assert.Equal(Path.Combine(boot, "Bin/PackUp.exe"), field("PackUpPath"));
-            Assert.StartsWith(Path.Combine(boot, "Bin\\PackUp.cfg") + " --publish", field("PackUpArgs"));
+                new MultiConfigPackUpCommand().Run();
+
+                string merged = Path.Combine(set, "Oem.cfg");
+                for (int i = 0; i < 300 && !File.Exists(merged); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Equal("oem", File.ReadAllText(merged));
+                string text;
+                using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    stream.Position = start;
+                    text = new StreamReader(stream).ReadToEnd();
+                }
+                Assert.Contains(Path.Combine(bin, "../DefaultConfig_A"), text);
+            }
+            finally
+            {
+                foreach (var dir in made.Where(Directory.Exists))
+                    Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
