@@ -136,12 +136,15 @@ namespace MCodeConfig
         /// <summary>
         /// Seeds the OEM user directory only on first use. If the directory already exists, nothing
         /// is copied or patched.
+        /// Once seeded, the MOD variables are read from and saved to the OEM User.mod, the file the
+        /// next load prefers.
         /// </summary>
         public void CopyUserDefineToc()
         {
             if (!Directory.Exists(UsersDefineDestPath))
             {
                 CopyDir(UsersDefineSourcePath, UsersDefineDestPath);
+                ModView = new ModViewModel(UsersDefineModFile);
                 TocService.Instance.RefreshTocsLuaFile();
                 if (File.Exists(UsersDefineTocFile))
                 {

@@ -134,8 +134,8 @@ namespace MCodeConfig
 
         /// <summary>
         /// Removes every user M-code: its Lua file, its function description and its binding, then the OEM User
-        /// Toc folder (so that the next save seeds it again from the bundled one), and re-reads the Tocs list.
-        /// The bindings file is written by the next Save.
+        /// Toc folder (so that the next save seeds it again from the bundled one; till then the MOD variables are
+        /// the bundled User.mod's), and re-reads the Tocs list. The bindings file is written by the next Save.
         /// </summary>
         public void RecoverToFactorySetting()
         {
@@ -155,6 +155,7 @@ namespace MCodeConfig
             UserDefines.Clear();
             if (Directory.Exists(manager.UsersDefineDestPath))
                 Directory.Delete(manager.UsersDefineDestPath, true);
+            manager.ModView = new ModViewModel(Path.Combine(manager.UsersDefineSourcePath, "User.mod"));
             TocService.Instance.RefreshTocsLuaFile();
             IsModified = true;
         }

@@ -154,6 +154,31 @@ namespace MCodeConfig.Tests
         }
 
         [Fact]
+        public void AVariableEditedOnTheFirstSaveReadsBackFromTheOemUserMod()
+        {
+            // What the editor's Save does first (MCodeAdd.btn_Save_Click) while the OEM has no User Toc yet: the bundled
+            // User Toc is copied to OEM, then the variables are saved.
+            var manager = MCodeManager.Instance;
+            manager.LoadMod();
+            manager.MCodeMods.Single().Describe = "Clamp edited";
+            manager.CopyUserDefineToc();
+            manager.SaveMod();
+            manager.ModView.Save();
+            try
+            {
+                // The next load reads the OEM copy; the bundled User.mod stays as shipped.
+                var next = new MCodeManager();
+                next.LoadMod();
+                Assert.Equal("Clamp edited", next.MCodeMods.Single().Describe);
+                Assert.DoesNotContain("Clamp edited", File.ReadAllText(tree.Tocs + "User/User.mod"));
+            }
+            finally
+            {
+                MCodeViewModel.Instance.RecoverToFactorySetting();
+            }
+        }
+
+        [Fact]
         public void TheSyntaxCheckReportsZuaErrorsInTheBuildPad()
         {
             var manager = MCodeManager.Instance;
