@@ -65,6 +65,12 @@ namespace netMap
 
             Translate2Circle(map, operationLayers, ToleranceRatio, transError);
             var result = CSolidWood.TransferGeoAuto(map, out msg); // 返回线段
+            // 轨迹层的封闭几何分为左到右、右到左两段刀路, 连同左右交点交给 NC 生成
+            if (result && !CSWJoinLineClosedGeo.TransferGeoFeatures(map, operationLayers, out var splitMsg))
+            {
+                msg = splitMsg;
+                result = false;
+            }
 
             // The edit layer is cleared whether or not the automatic transfer succeeded, so its
             // contents last only for this call.

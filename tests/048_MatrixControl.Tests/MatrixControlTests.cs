@@ -33,7 +33,8 @@ namespace MatrixControlTests
                 ["LeftSaftyDis"] = 5.0, ["RightSaftyDis"] = 6.0, ["G01Speed"] = 3000.0, ["PlateApproachingSpeed"] = 800.0,
                 ["PlateApproachingXSpeed"] = 5000.0, ["PlateApproachingYSpeed"] = 4000.0, ["SlowLayerSpeed"] = 500.0,
                 ["IsEnableSlowLayer"] = false, ["IsEnableEndFlat"] = false, ["ActiveUpperLimitY"] = 1000.0,
-                ["SolidWoodLeftX"] = 0.0, ["SolidWoodRightX"] = 1000.0,
+                ["SolidWoodLeftX"] = 0.0, ["SolidWoodRightX"] = 1000.0, ["LeftRightSaftyDis"] = 5.0, ["AnchorPointU"] = 0.0,
+                ["Z1CoordinatesString"] = "40,30", ["Z2CoordinatesString"] = "-10,-20",
             };
             foreach (var kv in solidW)
                 Phoenix.SetObject("SolidW." + kv.Key, kv.Value);
@@ -139,6 +140,33 @@ namespace MatrixControlTests
             Assert.Equal(2, entry.Polyline.ShapeIndex);
             Assert.Equal(new Vector3(40, 20, 0), entry.InLines.Last());
             Assert.Equal(new Vector3(380, 20, 0), entry.OutLines.Last());
+        }
+
+        // Job 3 for the double-Z (RalriRex), default (RenteRel) and XY (GenTwoAxes) customers: a 500 x 80 board on a tool path
+        // layer with a cutting line across it goes through the solid-wood transfer, and each generator cuts the lower side left
+        // to right and comes back over the top (double Z: once for each Z1/Z2 pair).
+        [Theory]
+        [InlineData("RenteRel", "G42 D1|G01 X0.0000 Y0.0000 F800|G01 X500.0000 Y0.0000 F3000|G40|G01 X506.0000 Y0.0000|G42 D1|G01 X500.0000 Y0.0000 F800|G01 X500.0000 Y80.0000 F3000|G01 X0.0000 Y80.0000|G01 X0.0000 Y0.0000|G40")]
+        [InlineData("GenTwoAxes", "G42 D2|G01 X0.0000 Y0.0000 F800|G01 X500.0000 Y0.0000 F3000|G40|G01 X506.0000 Y0.0000|G42 D2|G01 X500.0000 Y0.0000 F800|G01 X500.0000 Y80.0000 F3000|G01 X0.0000 Y80.0000|G01 X0.0000 Y0.0000|G40")]
+        [InlineData("RalriRex", "G90 G01 Z1=40 Z2=-10|G90 G01 X-5 Y0|G01 X0 Y0|G01 X500 Y0|G01 X495 Y0|G01 X500 Y0|G01 X500 Y80|G01 X0 Y80|G01 X0 Y0|G01 X-5 Y0|G53 G90 G01 Z2=-20|G90 G01 Z1=30|G90 G01 X-5 Y0|G01 X0 Y0")]
+        public void TransferredBoardBecomesNcProgramForEveryCustomer(string customer, string cut)
+        {
+            var doc = new DxfDocument();
+            doc.Entities.Add(new LwPolyline(new List<LwPolylineVertex>
+            {
+                new LwPolylineVertex(0, 0), new LwPolylineVertex(500, 0), new LwPolylineVertex(500, 80), new LwPolylineVertex(0, 80)
+            }, true) { Layer = new netDxf.Tables.Layer("ToolPath&LeftToRight") });
+            doc.Entities.Add(new Line(new Vector3(-20, 40, 0), new Vector3(520, 40, 0)) { Layer = new netDxf.Tables.Layer("SWCuttingLine") });
+            Assert.True(doc.Save(dir + "board.dxf"));
+            var control = NewControl(dir, customer);
+            control.ImportDxfFullFileName = dir + "board.dxf";
+
+            control.SaveNc = true;
+            Assert.True(control.SaveNcSuccess, control.SaveNcMsg);
+            Assert.Equal(dir + "board.nc", control.SaveNcFileName);
+            var lines = File.ReadAllLines(control.SaveNcFileName).Select(l => l.Substring(l.IndexOf(' ') + 1)).ToList();
+            Assert.Contains(cut, string.Join("|", lines));
+            Assert.Equal("M30", lines.Last());
         }
 
         private static CFeature Line(int id, string sortNo, int layer, double x0, double y0, double x1, double y1)

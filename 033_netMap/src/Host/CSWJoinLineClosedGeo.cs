@@ -72,6 +72,24 @@ namespace netMap
             return true;
         }
 
+        /// <summary>
+        /// 同上, 刀路存为要素 (形状为 CPolyline), 另记各封闭几何的左交点 (ProcessParams["LeftIntersections"], 下刀路起点)
+        /// 与右交点 (ProcessParams["RightIntersections"], 下刀路终点): CSolidWood.TransferGeo 之后的 NC 生成
+        /// (SolidWoodNc, CSolidWoodDoubleZNc, SolidWoodNcXY) 读这种形式
+        /// </summary>
+        public static bool TransferGeoFeatures(IxneNia map, List<CFeature> tmpList, out string msg)
+        {
+            if (!TransferGeo(map, tmpList, out msg))
+                return false;
+            List<List<Vector3>> leftToRight = map.ProcessParams["LeftToRigth"];
+            List<List<Vector3>> rightToLeft = map.ProcessParams["RightToLeft"];
+            map.ProcessParams["LeftToRigth"] = leftToRight.Select(p => new CFeature { Shape = new CPolyline { Points = p } }).ToList();
+            map.ProcessParams["RightToLeft"] = rightToLeft.Select(p => new CFeature { Shape = new CPolyline { Points = p } }).ToList();
+            map.ProcessParams["LeftIntersections"] = leftToRight.Select(p => p.First()).ToList();
+            map.ProcessParams["RightIntersections"] = leftToRight.Select(p => p.Last()).ToList();
+            return true;
+        }
+
         private static List<Vector3> ToPoints(netMapModel.IGeometry shape)
         {
             if (shape is CPolyline polyline)
