@@ -76,11 +76,13 @@ namespace NetMapTests
             Assert.Single(map.Features);
         }
 
-        // Job 4: every closed contour of the tool path layer gets a lead-in and lead-out, bottom up.
+        // Job 4: every closed contour of the tool path layer gets a lead-in and lead-out of the lengths the map sets, bottom up.
         [Fact]
         public void AutoAddLeadLineToFeaturesCutsBottomUp()
         {
             var map = Map("0", "ToolPath&A");
+            map.SolidWoodParam["FeedLength"] = 8.0;
+            map.SolidWoodParam["RetreatLength"] = 6.0;
             var low = Rect(1, 1, 0, 0, 100, 50);
             var high = Rect(1, 2, 20, 100, 60, 140);
             map.AddFeature(high);
@@ -95,10 +97,10 @@ namespace NetMapTests
             var layer = Assert.Single(sorted);
             Assert.Equal(2, layer.Count);
             Assert.Same(low, layer[0].Polyline);
-            AssertPoints(layer[0].InLines, -10, 0, 0, 0);
-            AssertPoints(layer[0].OutLines, 0, 0, 0, -10);
+            AssertPoints(layer[0].InLines, -8, 0, 0, 0);
+            AssertPoints(layer[0].OutLines, 0, 0, 0, -6);
             Assert.Same(high, layer[1].Polyline);
-            AssertPoints(layer[1].InLines, 10, 100, 20, 100);
+            AssertPoints(layer[1].InLines, 12, 100, 20, 100);
             Assert.Equal(FeatureStatus.Cutoff, layer[1].status);
         }
 

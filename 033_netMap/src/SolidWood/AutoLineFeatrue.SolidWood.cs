@@ -11,9 +11,6 @@ namespace netMap
     /// </summary>
     public partial class AutoLineFeatrue
     {
-        /// <summary>引入/引出线的长度</summary>
-        public static double LeadLength = netMap.CSolidWoodKeys.DefaultLeadLength;
-
         /// <summary>图元对应的地图要素</summary>
         public CFeature feature;
         /// <summary>图元的折线 (顶点)</summary>
@@ -74,6 +71,11 @@ namespace netMap
             specotorPoints = other.specotorPoints?.ToList();
             UpdateSplits();
         }
+
+        /// <summary>引入线的长度: 图元所在地图的实木参数 FeedLength (同 TransferGeo)</summary>
+        public double FeedLength => FeatureTrafficLineCutter.LeadLengths(feature).feed;
+        /// <summary>引出线的长度: 图元所在地图的实木参数 RetreatLength</summary>
+        public double RetreatLength => FeatureTrafficLineCutter.LeadLengths(feature).retreat;
 
         public double maxY => featurePoints.Count == 0 ? 0 : featurePoints.Max(p => p.Y);
         public double maxSplitX => featurePoints.Count == 0 ? 0 : featurePoints.Max(p => p.X);
@@ -161,15 +163,15 @@ namespace netMap
             }
             else
             {
-                InLines = new List<Vector3> { new Vector3(start.X - LeadLength, start.Y, 0), start };
+                InLines = new List<Vector3> { new Vector3(start.X - FeedLength, start.Y, 0), start };
             }
-            OutLines = new List<Vector3> { start, new Vector3(start.X, start.Y - LeadLength, 0) };
+            OutLines = new List<Vector3> { start, new Vector3(start.X, start.Y - RetreatLength, 0) };
             specotorPoints = new List<Vector3> { InLines[0], start };
             if (Polyline == null)
                 Polyline = feature;
             RawPoints = featurePoints.ToList();
             var low = featurePoints.Count > 1 ? new List<Vector3> { featurePoints[0], featurePoints[1] } : null;
-            if (low == null || !CSolidWood.GetSpilitPoint(low, LeadLength, out SplitPoints))
+            if (low == null || !CSolidWood.GetSpilitPoint(low, CSolidWoodKeys.DefaultLeadLength, out SplitPoints))
                 SplitPoints = new List<Vector3>();
             LowestY = YPosition;
             status = FeatureStatus.Cutoff;

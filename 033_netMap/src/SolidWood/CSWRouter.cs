@@ -104,12 +104,12 @@ namespace netMap
                 }
                 else if (reverseOrderFirst)
                 {
-                    ret.Add(new Vector3(first.maxSplitX + AutoLineFeatrue.LeadLength, start.Y, 0));
+                    ret.Add(new Vector3(first.maxSplitX + first.FeedLength, start.Y, 0));
                     ret.Add(new Vector3(first.maxSplitX, start.Y, 0));
                 }
                 else
                 {
-                    ret.Add(new Vector3(start.X - AutoLineFeatrue.LeadLength, start.Y, 0));
+                    ret.Add(new Vector3(start.X - first.FeedLength, start.Y, 0));
                 }
                 if (ret.Count == 0 || Vector3.Distance(ret.Last(), start) > 1E-6)
                     ret.Add(start);
@@ -140,7 +140,7 @@ namespace netMap
         /// </summary>
         public static (double feed, double retreat) LeadLengths(CFeature feature)
         {
-            var map = feature.Layer?.ParentMap ?? IxneNia.gPelviToCtrl;
+            var map = feature?.Layer?.ParentMap ?? IxneNia.gPelviToCtrl;
             var param = map?.SolidWoodParam;
             return (CSolidWoodVerticalRouterParam.Read(param, CSolidWoodKeys.FeedLengthKey, CSolidWoodKeys.DefaultLeadLength),
                 CSolidWoodVerticalRouterParam.Read(param, CSolidWoodKeys.RetreatLengthKey, CSolidWoodKeys.DefaultLeadLength));

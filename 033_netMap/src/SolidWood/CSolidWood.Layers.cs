@@ -252,14 +252,14 @@ namespace netMap
         }
 
         /// <summary>
-        /// 引线点: 自轮廓起点 (最低点) 水平向左 LeadLength 处到起点
+        /// 引线点: 自轮廓起点 (最低点) 水平向左引入线长 (地图的实木参数 FeedLength) 处到起点
         /// </summary>
         private static IEnumerable<Vector3> GetPointsFromPolyline(List<Vector3> points)
         {
             if (points.Count == 0)
                 return new List<Vector3>();
             var start = points.GetLowest();
-            return new List<Vector3> { new Vector3(start.X - AutoLineFeatrue.LeadLength, start.Y, 0), start };
+            return new List<Vector3> { new Vector3(start.X - FeatureTrafficLineCutter.LeadLengths(null).feed, start.Y, 0), start };
         }
 
         /// <summary>坐标轴原点</summary>
