@@ -69,5 +69,41 @@ namespace NetCoreTests
                 Assert.InRange(p.Point.Y, 90 + 4 - 0.01, 110 - 4 + 0.01);
             }
         }
+
+        // Job: a straight slot running along Y (vertical, from (580,440) to (580,40), 12 wide) is widened across X, so its
+        // tool path with an 8 mm tool runs inside it: 578..582 across, 44..436 along.
+        [Fact]
+        public void StraightSlotAlongY_GivesToolPathAcrossItsWidth()
+        {
+            CBasePanel panel = Panel(600, 480, 18);
+            var param = new CSlotParam
+            {
+                Face = OperatePlaneFlags.U,
+                CurFace = OperatePlaneFlags.U,
+                Direction = OperatePlaneFlags.R,
+                ArrowFace = OperatePlaneFlags.F,
+                Offset = 20,
+                BuckleLenL = 40,
+                BuckleLenR = 40,
+                Width = 12,
+                Depth = 8,
+                IsVertical = true,
+            };
+            bool canCreate = false;
+            CBaseSlot slot = ParamToSlot.GetSlotFromParam(param, null, panel, ref canCreate);
+            Assert.Equal(new Vector3(580, 440, 18), slot.StartPoint);
+            Assert.Equal(new Vector3(580, 40, 18), slot.EndPoint);
+
+            var tool = new CTool { Number = "1", Diameter = 8, OperatePlane = OperatePlaneFlags.U, MachingSpeed = 3000, FeedSpeed = 5000, MachingDepth = 30 };
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            var cut = SlotPos.GetMachiningSpeedPoints(slot, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY,
+                station, panel.Thickness, tool, CamObjectMachineType.Default).Where(p => p.SpeedType != SpeedType.G00).Select(p => p.Point).ToList();
+
+            Assert.NotEmpty(cut);
+            Assert.Equal(578, cut.Min(p => p.X), 6);
+            Assert.Equal(582, cut.Max(p => p.X), 6);
+            Assert.Equal(44, cut.Min(p => p.Y), 6);
+            Assert.Equal(436, cut.Max(p => p.Y), 6);
+        }
     }
 }

@@ -324,7 +324,7 @@ namespace netHoleModel
         Square = 11,
         Round = 12,
         PCRSlot = 13,
-        XSlot = 14,
+        XSlot = VerticalSlot,     // CamObjectHelper widens a slot across X when it runs along Y (the vertical slot)
         // -- end of netCore names --
     }
 
