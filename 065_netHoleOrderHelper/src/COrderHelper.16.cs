@@ -555,19 +555,19 @@ namespace netHole.OrderHelper
                                     else if (drillDriection == "(1,0,0)")
                                     {
                                         slot.LockDirection = LockDirection.下.ToString();
+                                        // For (1,0,0), the end with the larger X gives the
+                                        // shallow depth, and X is moved from that end by
+                                        // NarrowLength.
                                         if (startX > endX)
                                         {
                                             slot.ShallowDepth = startZ;
-                                            slot.Y = startY - slot.NarrowLength;
+                                            slot.X = startX - slot.NarrowLength;
                                         }
                                         else
                                         {
                                             slot.ShallowDepth = endZ;
-                                            slot.Y = endY - slot.NarrowLength;
+                                            slot.X = endX - slot.NarrowLength;
                                         }
-                                        // In the (1,0,0) branch the Y chosen just above is
-                                        // overwritten by startY, so only ShallowDepth survives
-                                        // from that if/else. X is never assigned in this branch.
                                         slot.Y = startY;
                                     }
                                     else if (drillDriection == "(-1,0,0)")
@@ -588,14 +588,13 @@ namespace netHole.OrderHelper
                                         }
                                         slot.Y = startY;
                                     }
-                                    // The slot built in this section is never added to
-                                    // pnl.Machines.
                                     if (xeSlot.HasAttribute("isCuted"))
                                     {
                                         int tempValue;
                                         int.TryParse(xeSlot.GetAttribute("isCuted"), out tempValue);
                                         slot.IsEnable = tempValue == 0;
                                     }
+                                    pnl.Machines.Add(slot);
                                     break;
                             }
                         }

@@ -118,6 +118,30 @@ namespace NetHoleOrderHelperTests
             Assert.Equal((ushort)CMachining.EMachFace.BACK, hole.Face);
         }
 
+        // Job 1 (ObviRia): both YXJ slots of a plate are read. The file's Y is mirrored about the width (400); a slot drilled
+        // along +X is anchored aLength before its larger-X end, one drilled along -X aLength after its smaller-X end.
+        [Fact]
+        public void GetPanelFromObviRiaXml_ReadsYXJSlotsAtTheirAnchor()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<Plate barCode=\"R1\" depth=\"600\" width=\"400\" height=\"18\" plateNickName=\"Door\"><YXJSlottings>" +
+                "<YXJSlotting slottingStartX=\"100\" slottingStartY=\"50\" slottingStartZ=\"10\" slottingEndX=\"300\" slottingEndY=\"50\" slottingEndZ=\"5\"" +
+                " positionSide=\"1\" aLength=\"20\" aWidth=\"6\" bWidth=\"12\" slottingDepth=\"10\" drillDirection=\"(1,0,0)\"/>" +
+                "<YXJSlotting slottingStartX=\"500\" slottingStartY=\"120\" slottingStartZ=\"8\" slottingEndX=\"350\" slottingEndY=\"120\" slottingEndZ=\"4\"" +
+                " positionSide=\"0\" aLength=\"15\" aWidth=\"6\" bWidth=\"12\" slottingDepth=\"8\" drillDirection=\"(-1,0,0)\" isCuted=\"1\"/>" +
+                "</YXJSlottings></Plate>");
+
+            CPanel panel = COrderHelper.GetPanelFromObviRiaXml(xml, Station());
+            Assert.Equal(2, panel.Machines.Count);
+            CMachining plusX = panel.Machines[0], minusX = panel.Machines[1];
+            Assert.Equal(new[] { 280d, 350, 18, 5 }, new[] { plusX.X, plusX.Y, plusX.Z, plusX.ShallowDepth });
+            Assert.Equal(LockDirection.下.ToString(), plusX.LockDirection);
+            Assert.True(plusX.IsEnable);
+            Assert.Equal(new[] { 365d, 280, 0, 4 }, new[] { minusX.X, minusX.Y, minusX.Z, minusX.ShallowDepth });
+            Assert.Equal(LockDirection.上.ToString(), minusX.LockDirection);
+            Assert.False(minusX.IsEnable);
+        }
+
         // Job 2: ObvoVik cloud JSON (as JavaScriptSerializer gives it) becomes planks; hole
         // positions are moved from the panel centre to its corner.
         [Fact]
