@@ -8,8 +8,9 @@ using Xunit;
 
 namespace ModBus.Tests
 {
-    /// <summary>The ModBus plug-in joined to the runtime stand-in through Bootstrapper.cfg, with its inverter tables
-    /// in ModBusConfig and one stand-in drive (slave 3) on a serial link.</summary>
+    /// <summary>The ModBus plug-in and its settings (ModBusM) joined to the runtime stand-in through Bootstrapper.cfg, after
+    /// the motion core of the shipped machine (Ch0.Spindle), with its inverter tables in ModBusConfig and one stand-in
+    /// drive (slave 3) on a serial link.</summary>
     public class ModBusTests : IDisposable
     {
         static readonly string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModBusConfig");
@@ -45,9 +46,12 @@ namespace ModBus.Tests
 
             boot = Path.Combine(Path.GetTempPath(), "050tests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(boot);
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
             File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
-                "<Mod Name=\"ModBusParam\" Assembly=\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModBus.dll") + "\" Type=\"ModBus.DeviceManager\" />" +
+                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><DefaultConfigDir>" + Path.Combine(bin, "DefaultConfig") + "</DefaultConfigDir><Mods>" +
+                "<Mod Name=\"MotionControl\" Assembly=\"" + Path.Combine(bin, "Obledex.Phoenix.MotionControl.dll") + "\" Type=\"Obledex.Phoenix.MotionControl.MotionCore\" />" +
+                "<Mod Name=\"ModBusParam\" Assembly=\"" + Path.Combine(bin, "ModBus.dll") + "\" Type=\"ModBus.DeviceManager\" />" +
+                "<Mod Name=\"ModBusM\" Assembly=\"" + Path.Combine(bin, "ModBus.dll") + "\" Type=\"ModBus.ModBusM\" />" +
                 "</Mods></Bootstrapper>");
             Start();
         }
@@ -55,10 +59,13 @@ namespace ModBus.Tests
         void Start()
         {
             runtime = Runtime.Reset(boot);
-            G.AddObject("ModBusM", new ModBusMStandIn());
-            G.AddObject("Ch0.Spindle", new SpindleStandIn());
             runtime.Create();
             runtime.Initialize();
+            // The spindle as the user sets it: rate 1, at most 6000 rpm, 6000 rpm commanded.
+            var spindle = Phoenix.G.Ch0.Spindle;
+            spindle.SR = 1;
+            spindle.SMax = 6000;
+            spindle.S = 6000;
             // The drive's port on this machine: the link to the stand-in drive.
             foreach (var d in Manager.UsedDevices)
             {
@@ -112,9 +119,11 @@ namespace ModBus.Tests
             Assert.Contains("0,Drive,3," + drive.PortName + ",38400,8,None,1,True,1", File.ReadAllLines(Path.Combine(config, "DeviceSetting.ini")));
 
             Manager.RepeatTimes = 5;
+            Phoenix.G.ModBusM.PolePair = 2;
             runtime.Terminate();
             Start();
             Assert.Equal(5, Manager.RepeatTimes);
+            Assert.Equal(2, (int)Phoenix.G.ModBusM.PolePair);
             Assert.Equal(38400, Drive.DeviceSetting.BaudRate);
         }
 
@@ -138,14 +147,14 @@ namespace ModBus.Tests
         public void SpindleRequestsAreQueuedAndWrittenAsFrequency()
         {
             Drive.SpindleCwOn = true;
-            Drive.SpindleS = 3000;   // mode 0: 3000 / 60 × PolePair 2 × SR 1 = 100 Hz
+            Drive.SpindleS = 6000;   // mode 0: 6000 / 60 × PolePair 1 × SR 1 = 100 Hz
             Assert.Equal(2, Drive.WriteControls.Count);
             Manager.WriteMonitor();
             Manager.WriteMonitor();
             Assert.Empty(Drive.WriteControls);
             Assert.Equal(new[] { "2000=1", "2001=10000" }, drive.Writes.Select(w => w.Key.ToString("X4") + "=" + w.Value).ToArray());
 
-            ((ModBusMStandIn)Phoenix.GetObject("Phoenix.G.ModBusM")).FrequencyControlMode = 1;
+            Phoenix.G.ModBusM.FrequencyControlMode = 1;
             Drive.SpindleS = 1500;   // mode 1: 1500 / SMax 6000 × FrequencyRange 400 × SR 1 = 100 Hz
             Assert.Equal("100", Drive.WriteControls.Last().CurValue);
             Drive.SpindleOff = true;
@@ -160,32 +169,15 @@ namespace ModBus.Tests
             Assert.Contains("E01:Overcurrent", Drive.AlarmInfo);
             Assert.Contains(Drive.AlarmInfo, Log.ActiveStates.Keys);
             Assert.Equal(100, Drive.MonitorRunningFrequency);
-            Assert.Equal(3000, Drive.MonitorSpindleS);   // 100 Hz × 60 / PolePair 2
+            Assert.Equal(6000, Drive.MonitorSpindleS);   // 100 Hz × 60 / PolePair 1
             Assert.Equal(42, Drive.MonitorLoadRate);
             Assert.False(Drive.SpindleZeroSpeed);
-            Assert.True(Drive.SpindleReachSpeed);        // 3000 ≥ S 3000 × SR 1 × 90 %
+            Assert.True(Drive.SpindleReachSpeed);        // 6000 ≥ S 6000 × SR 1 × 90 %
 
             drive.Registers[0x8000] = 0x20;              // fault field cleared
             Manager.ReadMonitor();
             Assert.False(Drive.AlarmOn);
             Assert.Empty(Drive.ActiveAlarms);
-        }
-
-        /// <summary>The ModBus settings of the machine (Phoenix.G.ModBusM).</summary>
-        public class ModBusMStandIn
-        {
-            public int FrequencyControlMode { get; set; }
-            public double PolePair { get; set; } = 2;
-            public double FrequencyRange { get; set; } = 400;
-            public double ReachSpeedPer { get; set; } = 90;
-        }
-
-        /// <summary>Channel 0's spindle: commanded speed, ratio and maximum (Phoenix.G.Ch0.Spindle).</summary>
-        public class SpindleStandIn
-        {
-            public double S { get; set; } = 3000;
-            public double SR { get; set; } = 1;
-            public double SMax { get; set; } = 6000;
         }
     }
 }
