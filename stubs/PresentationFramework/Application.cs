@@ -1,4 +1,7 @@
 // Stand-in for WPF's PresentationFramework at test time under Mono: Application and Window without a screen.
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
@@ -30,6 +33,9 @@ namespace System.Windows
 
         public Window MainWindow { get; set; }
 
+        /// <summary>The windows made while the application runs: a window joins when it is made and leaves when it is closed.</summary>
+        public WindowCollection Windows { get; } = new WindowCollection();
+
         /// <summary>Set by a test to build what a view's XAML holds, as the XAML reader would: its content, and its
         /// named elements and handlers through the view's IComponentConnector. Null: nothing is built.</summary>
         public static Action<object, Uri> ComponentLoader;
@@ -48,9 +54,33 @@ namespace System.Windows
         CenterOwner = 2,
     }
 
+    /// <summary>The application's windows, in the order they were made.</summary>
+    public sealed class WindowCollection : IEnumerable
+    {
+        internal readonly List<Window> Items = new List<Window>();
+
+        public IEnumerator GetEnumerator()
+        {
+            lock (Items)
+                return Items.ToArray().GetEnumerator();
+        }
+    }
+
     public class Window : ContentControl
     {
+        public Window()
+        {
+            var windows = Application.Current?.Windows.Items;
+            if (windows != null)
+                lock (windows)
+                    windows.Add(this);
+        }
+
         public string Title { get; set; }
+
+        public event EventHandler Activated;
+        public event EventHandler Deactivated;
+        public event CancelEventHandler Closing;
 
         public Window Owner { get; set; }
 
@@ -63,9 +93,15 @@ namespace System.Windows
             return false;
         }
 
-        /// <summary>Nothing is open on a screen to close.</summary>
+        /// <summary>Nothing is open on a screen to close: Closing is raised and, unless a handler cancels, the window leaves the application's windows.</summary>
         public void Close()
         {
+            var e = new CancelEventArgs();
+            Closing?.Invoke(this, e);
+            var windows = Application.Current?.Windows.Items;
+            if (!e.Cancel && windows != null)
+                lock (windows)
+                    windows.Remove(this);
         }
     }
 }

@@ -238,19 +238,13 @@ namespace Startup.Tests
                 RuntimeAdapter.AddFileType(services, "Obledex.Phoenix.Extensions.dll");
                 RuntimeAdapter.AddFileType(services, "Obledex.Phoenix.Framework.dll");
             });
+            // The program's WPF App (its window is not shown here): Diagnosis looks for its main window once the
+            // runtime has launched.
+            new System.Windows.Application();
             var runtime = Runtime.Reset(dir);
             runtime.Create();
             runtime.Initialize();
-            try
-            {
-                runtime.Launch();
-            }
-            catch (MissingMethodException ex) when (ex.Message.Contains("System.Windows.Window"))
-            {
-                // Diagnosis, kept last, hooks the main window once the runtime has launched: WPF's window
-                // does not run here (the other plug-ins were launched before it).
-                Assert.Equal("Diagnosis", (string)configured.Last().Attribute("Name"));
-            }
+            runtime.Launch();
 
             foreach (var e in configured)
             {
