@@ -64,6 +64,8 @@ namespace Obledex.Phoenix.MotionControl.Channel
             components["Gear"] = new HandwheelGear();
             // the monitor that records the channel's axis data
             components["Monitor"] = new global::ControllerApp.Monitor();
+            // the controller's Auto of the channel, which runs program text on it (the QEC's circle and learning programs)
+            components["AutoApp"] = new global::ControllerApp.Auto(this);
             Interlock = new Interlock();
         }
 
@@ -195,6 +197,7 @@ namespace Obledex.Phoenix.MotionControl.Channel
         public dynamic QEC_V3
         {
             get { return this["QEC_V3"]; }
+            set { this["QEC_V3"] = value; }
         }
 
         /// <summary>The channel's axis map as Lua table entries: "{i0,i1,...};", the core axis index of each channel axis in order.</summary>

@@ -60,7 +60,7 @@ namespace Obledex.Phoenix.MotionControl
 
         /// <summary>
         /// Where a channel is made: ChN with its axes (its motions, work coordinates and monitor come with it; its
-        /// first spindle axis is its Spindle), put into Channels and registered as Phoenix.G.ChN.
+        /// first spindle axis is its Spindle; its QEC settings), put into Channels and registered as Phoenix.G.ChN.
         /// </summary>
         Channel.Channel CreateChannel(int index, Core.Axis[] axes)
         {
@@ -68,6 +68,10 @@ namespace Obledex.Phoenix.MotionControl
             var spindle = Array.Find(axes, a => a is GenericServoSpindle);
             if (spindle != null)
                 channel["Spindle"] = spindle;
+            // its quadrant error compensation settings, #ChN.QEC and #Pmts["QEC_ChN"] (Pmts/QEC_ChN.pmtx)
+            var qec = new QecParameters("QEC_" + channel.Name) { Load = true };
+            channel["QEC"] = qec;
+            G.AddObject("Pmts.QEC_" + channel.Name, qec);
             Channels.Add(channel);
             G.AddObject(channel.Name, channel);
             return channel;

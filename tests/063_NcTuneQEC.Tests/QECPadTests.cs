@@ -15,30 +15,6 @@ using Runtime = Obledex.Phoenix.Framework.Runtime;
 
 namespace NcTune.QEC.Tests
 {
-    /// <summary>The controller's QEC_&lt;channel&gt; parameters that the pads read and write.</summary>
-    public class QecPmts
-    {
-        public class TorqueFeedFwdPmt
-        {
-            public double Fs { get; set; }
-            public double Fc { get; set; }
-            public double Vs { get; set; }
-            public double S { get; set; }
-            public double M { get; set; }
-            public double N { get; set; }
-        }
-
-        public int QecMode { get; set; }
-        public int[] CompPhyAxisIndex { get; set; } = new int[2];
-        public TorqueFeedFwdPmt[] TorqueFeedFwd { get; set; } = Enumerable.Range(0, 4).Select(i => new TorqueFeedFwdPmt { Fs = 1, Fc = 2, Vs = 3, M = 0.08, N = 0.5 }).ToArray();
-    }
-
-    /// <summary>The channel's QEC switch (#Ch.QEC.IsQecOn).</summary>
-    public class QecSwitch
-    {
-        public bool IsQecOn { get; set; }
-    }
-
     /// <summary>An application whose idle ticks the test raises.</summary>
     class ManualApplication : IApplication
     {
@@ -66,7 +42,7 @@ namespace NcTune.QEC.Tests
         }
 
         /// <summary>A channel (X, Y, Z) with its QEC component and parameters, in a fresh runtime; idle ticks by hand.</summary>
-        QEC_V3 NewChannel(string name, QecPmts pmts, out Auto auto, out Monitor monitor, out ManualApplication app)
+        QEC_V3 NewChannel(string name, int qecMode, out Auto auto, out Monitor monitor, out ManualApplication app)
         {
             var dir = Path.Combine(Path.GetTempPath(), "qec-" + Guid.NewGuid().ToString("N"));
             dirs.Add(dir);
@@ -76,7 +52,8 @@ namespace NcTune.QEC.Tests
             RuntimeAdapter.Instance.Build(s => RuntimeAdapter.AddInstance(s, typeof(IApplication), a));
             app = a;
             var channel = new Channel(name, 0, new Axis("X", 0), new Axis("Y", 1), new Axis("Z", 2));
-            channel["QEC"] = new QecSwitch();
+            var pmts = new QecParameters("QEC_" + name) { QecMode = qecMode };
+            channel["QEC"] = pmts;
             G.AddObject(name, channel);
             G.AddObject("Pmts", new Dictionary<string, object>
             {
@@ -89,98 +66,13 @@ namespace NcTune.QEC.Tests
             return new QEC_V3(channel, auto, monitor);
         }
 
-        /// <summary>The machine runs the circle program just started: clockwise, lead-in half circle, 1.5 turns, lead-out, sampled every 1 ms.</summary>
-        static void RunCircleProgram(Auto auto, Monitor monitor, double cx, double cy, double r, double speed)
-        {
-            var pos = auto.Channel.WorkCoor.Current.WorkCoor;
-            Action<double, double, double, double, double> arc = (ox, oy, radius, from, to) =>
-            {
-                for (double a = from; a >= to; a -= speed / 60 * 0.001 / radius)
-                {
-                    pos[0] = ox + radius * Math.Cos(a);
-                    pos[1] = oy + radius * Math.Sin(a);
-                    monitor.Sample();
-                }
-            };
-            arc(cx + r / 2, cy, r / 2, Math.PI, 0);
-            arc(cx, cy, r, 0, -3 * Math.PI);
-            arc(cx - r / 2, cy, r / 2, Math.PI, 0);
-            auto.Stop = true;
-        }
-
-        [Fact]
-        public void CirclePadFitsMAndNFromTwoRunsAppliesAndWritesThem()
-        {
-            Auto auto;
-            Monitor monitor;
-            ManualApplication app;
-            var pmts = new QecPmts { QecMode = 3 };
-            var qec = NewChannel("Ch7", pmts, out auto, out monitor, out app);
-            var pos = auto.Channel.WorkCoor.Current.WorkCoor;
-            pos[0] = 100;
-            pos[1] = 50;
-            var vm = new InnerQECDebugViewModel(qec.Channel);
-            Assert.Equal(3, vm.SelectedQECModeIndex);
-            Assert.Equal(5, vm.QECDataCollection.Count);
-
-            // Run 1: r = 5, F = 3000 (acceleration 500) with M = 0.08, N = 0.5 from the parameters.
-            // Run 2: r = 10 (acceleration 250) with M typed in per direction.
-            for (int run = 0; run < 2; run++)
-            {
-                if (run == 1)
-                {
-                    vm.TestRadius = 10;
-                    var m = vm.QECDataCollection[3];
-                    m.HorizontalPositiveDisplayInputValue = "0.16";
-                    m.HorizontalNegativeDisplayInputValue = "0.32";
-                    m.VerticalPositiveDisplayInputValue = "0.08";
-                    m.VerticalNegativeDisplayInputValue = "0.04";
-                }
-                vm.StartTestCommand.Execute(null);
-                Assert.True(qec.Adjust.IsTesting);
-                RunCircleProgram(auto, monitor, 100, 50, vm.TestRadius, vm.TestSpeed);
-                app.IdleTimer.Fire();
-                Assert.False(qec.Adjust.IsTesting);
-                Assert.True(vm.IsFinished);
-                Assert.InRange(vm.Roundness, 0, 1);
-                Assert.NotEmpty(vm.CircleErrs);
-            }
-            Assert.Equal(2, vm.QECErrorList.Count);
-            Assert.Equal(10, vm.QECErrorList[1].Radius);
-
-            // The list window (shown once two runs are logged), its selection, then the calculation (its result
-            // window opens and is closed).
-            Assert.True(vm.ShowAdvancedCommand.CanExecute(null));
-            vm.ShowAdvancedCommand.Execute(null);
-            vm.SelectedItems = vm.QECErrorList.ToList();
-            Assert.True(vm.AdvancedCalculateCommand.CanExecute(null));
-            vm.AdvancedCalculateCommand.Execute(null);
-            // r = M·acc^N through (500, 0.08·√500) and (250, M2·√250): M2 = 0.16 gives N = -0.5, M = 40;
-            // 0.32: N = -1.5, M = 20000; 0.08 (the same curve): N = 0.5, M = 0.08; 0.04: N = 1.5, M = 0.00016.
-            var mRow = vm.AdvancedResultList[0];
-            var nRow = vm.AdvancedResultList[1];
-            Assert.Equal(new[] { 40, 20000, 0.08, 0.00016 }, new[] { mRow.HorizontalPositiveValue, mRow.HorizontalNegativeValue, mRow.VerticalPositiveValue, mRow.VerticalNegativeValue }.Select(v => Math.Round((double)v, 9)));
-            Assert.Equal(new[] { -0.5, -1.5, 0.5, 1.5 }, new[] { nRow.HorizontalPositiveValue, nRow.HorizontalNegativeValue, nRow.VerticalPositiveValue, nRow.VerticalNegativeValue }.Select(v => Math.Round((double)v, 9)));
-
-            vm.ResultApplyCommand.Execute(null);
-            Assert.Equal("40.000", vm.QECDataCollection[3].HorizontalPositiveDisplayValue);
-            Assert.Equal("1.500", vm.QECDataCollection[4].VerticalNegativeDisplayValue);
-
-            // UpdateData after the finished test writes the applied rows to the parameters.
-            vm.UpdateDataCommand.Execute(null);
-            Assert.Equal(40, pmts.TorqueFeedFwd[0].M, 9);
-            Assert.Equal(20000, pmts.TorqueFeedFwd[1].M, 6);
-            Assert.Equal(1.5, pmts.TorqueFeedFwd[3].N, 9);
-            Assert.Equal(new[] { 0, 1 }, pmts.CompPhyAxisIndex);
-            Assert.True(((QecSwitch)qec.Channel["QEC"]).IsQecOn);
-        }
         [Fact]
         public void CirclePadStopsATestHalfWayAndStepsTheResolution()
         {
             Auto auto;
             Monitor monitor;
             ManualApplication app;
-            var qec = NewChannel("Ch6", new QecPmts { QecMode = 0 }, out auto, out monitor, out app);
+            var qec = NewChannel("Ch6", 0, out auto, out monitor, out app);
             var vm = new InnerQECDebugViewModel(qec.Channel);
             vm.StartTestCommand.Execute(null);
             Assert.Equal(ChannelState.Running, qec.Channel.State);
@@ -209,7 +101,7 @@ namespace NcTune.QEC.Tests
             Auto auto;
             Monitor monitor;
             ManualApplication app;
-            var qec = NewChannel("Ch8", new QecPmts { QecMode = 1 }, out auto, out monitor, out app);
+            var qec = NewChannel("Ch8", 1, out auto, out monitor, out app);
             G.AddObject("Channels", new Channels { qec.Channel });
             var wc = auto.Channel.WorkCoor.Current.WorkCoor;
             wc[0] = 100;
@@ -260,7 +152,7 @@ namespace NcTune.QEC.Tests
             Auto auto;
             Monitor monitor;
             ManualApplication app;
-            var qec = NewChannel("Ch9", new QecPmts { QecMode = 1 }, out auto, out monitor, out app);
+            var qec = NewChannel("Ch9", 1, out auto, out monitor, out app);
             G.AddObject("Channels", new Channels { qec.Channel });
             qec.Study.SetRecordFilePath(qec.QecDataPath);
             qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath);

@@ -12,14 +12,14 @@ namespace NcTune.QEC.Tests
         [Fact]
         public void PadsAreThereOnlyWhenThePathValueIsNonZero()
         {
-            // The controller mod registers the MCC object; the .addin's condition reads #MCC.ControllerType.
-            G.AddObject("MCC", MCC.Instance);
+            // The motion core registers the MCC object as Mcc; the .addin's condition reads #Mcc.ControllerType.
+            G.AddObject("Mcc", MCC.Instance);
             var props = new Properties();
             var condition = new Condition("PadEnable", props);
             var pad = new PadEnable();
             Assert.False(pad.IsValid(null, condition));
 
-            props["path"] = "#MCC.ControllerType";
+            props["path"] = "#Mcc.ControllerType";
             MCC.Instance.ControllerType = MccType.Physical;
             Assert.True(pad.IsValid(null, condition));
             MCC.Instance.ControllerType = MccType.Simumlaion;
