@@ -47,16 +47,25 @@ namespace Obledex.MotionControl
         }
 
         /// <summary>
-        /// The board class registered for a type name: first among the loaded assemblies, then in
-        /// "&lt;typeName&gt;.dll" beside this assembly.
+        /// The board class registered for a type name: first among the loaded assemblies, then in the board
+        /// assemblies beside the program (the dlls there built on this one, such as the attribute's "Lambda.dll").
         /// </summary>
         internal static Type FindSubClass(string typeName)
         {
             if (string.IsNullOrEmpty(typeName)) return null;
             var found = AppDomain.CurrentDomain.GetAssemblies().Select(a => FindSubClass(a, typeName)).FirstOrDefault(t => t != null);
             if (found != null) return found;
-            var file = Path.Combine(Path.GetDirectoryName(typeof(PhoenixBus).Assembly.Location) ?? ".", typeName + ".dll");
-            return File.Exists(file) ? FindSubClass(Assembly.LoadFrom(file), typeName) : null;
+            var self = typeof(PhoenixBus).Assembly.GetName().Name;
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                Assembly assembly;
+                try { assembly = Assembly.LoadFrom(file); }
+                catch (Exception) { continue; }
+                if (assembly.GetReferencedAssemblies().Any(n => n.Name == self))
+                    found = FindSubClass(assembly, typeName);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         private static Type FindSubClass(Assembly assembly, string typeName)

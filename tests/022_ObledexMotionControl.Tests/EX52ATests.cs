@@ -7,8 +7,6 @@ namespace Obledex.MotionControl.Tests
     {
         static Bench NewBench()
         {
-            // the bus finds the board class by its ControllerSubClass registration
-            typeof(EX52A).Assembly.GetTypes();
             return new Bench("EX52A");
         }
 

@@ -24,12 +24,42 @@ namespace Obledex.MotionControl.Tests
         public FakeServo this[int i] { get { return Items[i]; } }
     }
 
+    /// <summary>A bus with an LD22E-04 and an EX52A started in a program whose board assemblies are not loaded yet.</summary>
+    public class FreshStart : MarshalByRefObject
+    {
+        public string[] Run()
+        {
+            var loaded = AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "Lambda");
+            using (var b = new Bench("LD22E-04", "EX52A"))
+            {
+                var holdTime = b.Bus.Controllers[0].GetApp("HoldTime") as HoldTime;
+                var sent = holdTime != null && holdTime.Set(new[] { new HoldTime.HoldConfig { Index = 1, HoldTimeValue = 0.5 } })
+                    && Bench.WaitFor(() => { lock (b.Sim(0).AppPackages) return b.Sim(0).AppPackages.Any(p => BitConverter.ToUInt16(p, 2) == (ushort)CMD_APPINFO.HOLD_TIME); });
+                return new[] { loaded.ToString(), b.Bus.Controllers[0].GetType().FullName, b.Bus.Controllers[1].GetType().FullName, sent.ToString() };
+            }
+        }
+    }
+
     public class LambdaTests
     {
         static Bench NewBench(string type, Action<Device> setup = null)
         {
-            typeof(LD21E_04).Assembly.GetTypes();
             return new Bench(false, "Device0.Adapter.Bus0", setup, type);
+        }
+
+        [Fact]
+        public void Bus_started_with_only_the_program_files_beside_it_gets_its_board_classes()
+        {
+            var domain = AppDomain.CreateDomain("NcStudio", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                var start = (FreshStart)domain.CreateInstanceAndUnwrap(typeof(FreshStart).Assembly.FullName, typeof(FreshStart).FullName);
+                Assert.Equal(new[] { "False", "Obledex.MotionControl.LD22E_04", "Obledex.MotionControl.EX52A", "True" }, start.Run());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
 
         [Fact]
