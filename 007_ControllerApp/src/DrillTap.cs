@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
+using Obledex.Phoenix.Framework;
 
 namespace ControllerApp
 {
@@ -47,7 +49,10 @@ namespace ControllerApp
             }
         }
 
-        /// <summary>The follow-tap function of one controller: Set hands the drive a parameter; Get reads the one it holds.</summary>
+        /// <summary>
+        /// The follow-tap function of one controller: Set hands the parameter to the controller's DrillTap app
+        /// (the controller of the device manager whose CtrlNo is ControlIndex); Get reads the one last set.
+        /// </summary>
         public class FollowTap
         {
             readonly object locker = new object();
@@ -62,13 +67,28 @@ namespace ControllerApp
 
             public int ControlIndex { get; private set; }
 
-            public bool Set(FollowTapParam followTapParam)
+            public unsafe bool Set(FollowTapParam followTapParam)
             {
                 lock (locker)
                 {
                     param = followTapParam;
-                    return true;
+                    var app = FindApp();
+                    if (app == null)
+                        return false;
+                    var bytes = new byte[sizeof(FollowTapParam)];
+                    fixed (byte* p = bytes)
+                        *(FollowTapParam*)p = followTapParam;
+                    return app.Set(bytes);
                 }
+            }
+
+            Obledex.MotionControl.DrillTap FindApp()
+            {
+                var manager = Phoenix.GetObject("Phoenix.G.DeviceManager") as Obledex.Phoenix.DeviceManager.DeviceManager;
+                if (manager == null)
+                    return null;
+                var ctrl = manager.AxesCtrls.FirstOrDefault(c => c.CtrlNo == ControlIndex);
+                return ctrl == null ? null : ctrl.GetApp("DrillTap") as Obledex.MotionControl.DrillTap;
             }
 
             public FollowTapParam Get()

@@ -26,6 +26,7 @@ namespace Obledex.MotionControl
         FLYCUT_DIAGNOSIS_CONFIG = 21,
         FLYCUT_DIAGNOSIS_START = 22,
         FLYCUT_DIAGNOSIS_STOP = 23,
+        DRILL_TAP = 24,
         SDO_READ = 32,
         DATALINK_START = 48,
         DATALINK_TRANSFER = 49,
@@ -316,8 +317,33 @@ namespace Obledex.MotionControl
         }
     }
 
+    /// <summary>Follow tapping: hands the drive of the feed axis its follow-tap parameter.</summary>
+    public class DrillTap : IControllerApp
+    {
+        public DrillTap(Controller owner)
+        {
+            Owner = owner;
+        }
+
+        public Controller Owner { get; private set; }
+
+        public string AppName { get { return "DrillTap"; } }
+
+        public void Update() { }
+
+        public bool Dispatch(byte[] package)
+        {
+            return false;
+        }
+
+        /// <summary>[length][DRILL_TAP][parameter as the drive takes it].</summary>
+        public bool Set(byte[] param)
+        {
+            return Owner.WriteAppInfo(AppPackage.Make((ushort)CMD_APPINFO.DRILL_TAP, param));
+        }
+    }
+
     // Function modules of the Lambda controllers that are held as fields only; no member of them is called.
-    public class DrillTap { }
     public class DemarcateCurve { }
     public class Follow { }
     public class LambdaPLC { }
