@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 
 namespace ControllerApp
 {
@@ -17,8 +19,8 @@ namespace ControllerApp
     }
 
     /// <summary>
-    /// 外围监视器: while started it hands each batch of monitor frames to the DataDispatcher subscribers;
-    /// Stopped tells why it stopped.
+    /// 外围监视器: while started it takes a frame of what the device's controllers report every control period
+    /// (MCC.T) and hands it to the DataDispatcher subscribers; Stopped tells why it stopped.
     /// </summary>
     public class MonitorEx
     {
@@ -34,7 +36,9 @@ namespace ControllerApp
 
         readonly Dictionary<KeyValuePair<int, int>, Obledex.Phoenix.MotionControl.Core.MonitorOption> options =
             new Dictionary<KeyValuePair<int, int>, Obledex.Phoenix.MotionControl.Core.MonitorOption>();
+        readonly Dictionary<int, Obledex.Phoenix.MotionControl.Core.Axis> axes = new Dictionary<int, Obledex.Phoenix.MotionControl.Core.Axis>();
         int[,] lastFrame;
+        Timer sampler;
 
         /// <summary>The device manager whose controllers are monitored.</summary>
         public Obledex.Phoenix.DeviceManager.DeviceManager Device { get; private set; }
@@ -62,6 +66,7 @@ namespace ControllerApp
                 if (IsBusy)
                     return ErrorCode.Busy;
                 options[new KeyValuePair<int, int>(axis.Index, (int)slot)] = option;
+                axes[axis.Index] = axis;
             }
             return ErrorCode.None;
         }
@@ -91,7 +96,14 @@ namespace ControllerApp
         public ErrorCode Start()
         {
             lock (locker)
+            {
+                if (!IsBusy)
+                {
+                    var period = Math.Max(1, (int)(Obledex.Phoenix.MotionControl.Core.MotionControlCore.MCC.T * 1000));
+                    sampler = new Timer(state => Sample(), null, period, period);
+                }
                 IsBusy = true;
+            }
             return ErrorCode.None;
         }
 
@@ -108,9 +120,42 @@ namespace ControllerApp
                 if (!IsBusy)
                     return ErrorCode.None;
                 IsBusy = false;
+                sampler.Dispose();
             }
             Stopped?.Invoke(reason);
             return ErrorCode.None;
+        }
+
+        /// <summary>
+        /// One frame: each set slot of an axis holds the last value that the ServoMonitor of the axis's controller
+        /// (the device's controller whose CtrlNo is the axis's ControlIndex) has for the axis's target and slot.
+        /// A monitored axis without its controller stops the monitor.
+        /// </summary>
+        void Sample()
+        {
+            var device = Device;
+            if (!IsBusy || device == null)
+                return;
+            int[,] frame;
+            lock (locker)
+            {
+                frame = new int[Math.Max(Obledex.Phoenix.MotionControl.Core.Axes.Instance.Length, axes.Keys.DefaultIfEmpty(-1).Max() + 1), 4];
+                foreach (var key in options.Keys)
+                {
+                    var axis = axes[key.Key];
+                    var ctrl = device.AxesCtrls.FirstOrDefault(c => c.CtrlNo == axis.ControlIndex);
+                    if (ctrl == null || ctrl.ServoMonitor == null)
+                    {
+                        frame = null;
+                        break;
+                    }
+                    frame[key.Key, key.Value] = ctrl.ServoMonitor.GetLastData(axis.TargetIndex, (Obledex.MotionControl.MONITOR_SLOT)key.Value);
+                }
+            }
+            if (frame == null)
+                Stop(ErrorCode.InvalidController);
+            else
+                Dispatch(new[] { frame });
         }
 
         /// <summary>

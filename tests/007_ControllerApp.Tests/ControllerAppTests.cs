@@ -65,25 +65,48 @@ namespace ControllerApp.Tests
         }
 
         [Fact]
-        public void FileCollectorWritesTheSetOptionsOfTheCollectedAxesAndStopsAfterCollectTime()
+        public void StartedMonitorHandsTheBoardsMonitorRecordsToTheFileCollector()
         {
             var oldT = MCC.Instance.T;
-            MCC.Instance.T = 0.5; // CollectTime 1 s = 2 samples
+            MCC.Instance.T = 0.2; // a frame every 200 ms; CollectTime 1 s = 5 frames
             try
             {
+                var x = NewAxis("X", 0, ctrl.CtrlNo, 3);
+                var y = NewAxis("Y", 1, ctrl.CtrlNo, 4);
+                // the board reports target 3 in slots 0 and 2, target 4 in slot 0
+                simBus.Controllers[0].PushMonitor(0, 3, 11);
+                simBus.Controllers[0].PushMonitor(2, 3, 12);
+                simBus.Controllers[0].PushMonitor(0, 4, 99);
+                Assert.True(WaitFor(() => ctrl.ServoMonitor.GetLastData(4, MONITOR_SLOT.SCAN) == 99));
+
+                var manager = new Obledex.Phoenix.DeviceManager.DeviceManager();
+                manager.AxesCtrls.Add(ctrl);
+                var monitor = MonitorEx.Instance;
+                Assert.Equal(ErrorCode.None, monitor.Initialization(manager));
+                monitor.SetOption(x, MonitorSlot.Slot0, MonitorOption.MON_POSITION);
+                monitor.SetOption(x, MonitorSlot.Slot2, MonitorOption.MON_FEEDBACK);
+                monitor.SetOption(y, MonitorSlot.Slot0, MonitorOption.MON_POSITION);
                 var axes = new[] { new AxisInfo { AllowCollect = true }, new AxisInfo() };
                 axes[0].MonitorOptions[0] = MonitorOption.MON_POSITION;
                 axes[0].MonitorOptions[2] = MonitorOption.MON_FEEDBACK;
                 axes[1].MonitorOptions[0] = MonitorOption.MON_POSITION;
                 var collector = new FileCollector { FileDir = dir, CollectTime = 1 };
-                MonitorEx.Instance.Start();
-                collector.Attach(MonitorEx.Instance);
+                collector.Attach(monitor);
                 Assert.True(collector.StartCollect(axes));
+                var stops = new List<ErrorCode>();
+                monitor.Stopped += stops.Add;
+                Assert.Equal(ErrorCode.None, monitor.Start());
 
-                MonitorEx.Instance.Dispatch(new[] { new[,] { { 11, 0, 12, 0 }, { 99, 0, 0, 0 } }, new[,] { { 21, 0, 22, 0 }, { 99, 0, 0, 0 } } });
-                MonitorEx.Instance.Dispatch(new[] { new[,] { { 31, 0, 32, 0 }, { 99, 0, 0, 0 } } });
-                Assert.Equal(1.0, collector.CollectProgress);
-                MonitorEx.Instance.Stop();
+                Assert.True(WaitFor(() => collector.CollectProgress == 1.0));
+                int? snapshot;
+                Assert.Equal(ErrorCode.None, monitor.GetSnapshot(y, MonitorSlot.Slot0, out snapshot));
+                Assert.Equal(99, snapshot);
+                // the controller leaves the device: the monitor stops
+                manager.AxesCtrls.Clear();
+                Assert.True(WaitFor(() => stops.Count > 0));
+                monitor.Stopped -= stops.Add;
+                Assert.Equal(ErrorCode.InvalidController, Assert.Single(stops));
+                Assert.False(monitor.IsBusy);
 
                 var file = Directory.GetFiles(dir).Single();
                 using (var r = new BinaryReader(File.OpenRead(file)))
@@ -92,7 +115,7 @@ namespace ControllerApp.Tests
                     Assert.Equal(new byte[] { 0, (byte)MonitorOption.MON_POSITION, 0, (byte)MonitorOption.MON_FEEDBACK }, r.ReadBytes(4));
                     var values = new List<int>();
                     while (r.BaseStream.Position < r.BaseStream.Length) values.Add(r.ReadInt32());
-                    Assert.Equal(new[] { 11, 12, 21, 22 }, values);
+                    Assert.Equal(Enumerable.Repeat(new[] { 11, 12 }, 5).SelectMany(v => v), values);
                 }
             }
             finally
