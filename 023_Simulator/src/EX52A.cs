@@ -7,7 +7,7 @@ namespace Simulator
 {
     public class EX52A : ControllerSimulator
     {
-        public bool[] InPorts = new bool[6];
+        public bool[] InPorts = new bool[28];
         public bool[] OutPorts = new bool[6];
         public UInt16[] AIns1 = new UInt16[4];
         public UInt16[] AIns2 = new UInt16[4];
@@ -90,8 +90,8 @@ namespace Simulator
                     pa2[i] = AIns2[i];
                 }
 
-                // The six input bits go into the low bits of the 32-bit word after the two analog
-                // banks. This relies on the freshly allocated array being zero, so only set bits
+                // The 28 input bits (X00..X27) go into the low bits of the 32-bit word after the two
+                // analog banks. This relies on the freshly allocated array being zero, so only set bits
                 // need OR-ing.
                 UInt32* ppin = (UInt32*)(p + 2 + 2 + 8 + 8);
                 for (int i = 0; i < InPorts.Length; i++)

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Simulator.Tests
@@ -46,6 +48,30 @@ namespace Simulator.Tests
                     Assert.Equal(2 + 18, dyn.Length);
                     Assert.True(BitConverter.ToInt64(dyn, 2) > 0);   // total time, us
                     Assert.Equal(1, BitConverter.ToUInt16(dyn, 18)); // error count
+                }
+            }
+            finally
+            {
+                ex.Stop();
+            }
+        }
+
+        [Fact]
+        public void EveryInputBoxOfTheWindowReachesTheLink()
+        {
+            var ex = Start(out var name);
+            typeof(FormEX52A).Assembly.GetType("Simulator.Program").GetField("EX52A").SetValue(null, ex);
+            try
+            {
+                using (var form = new FormEX52A())
+                using (var driver = new PipeDriver(name))
+                {
+                    // the boxes X00..X27, clicked
+                    for (var i = 0; i < 28; i++)
+                        ((CheckBox)form.Controls.Find(string.Format("X{0:d2}", i), true).Single()).Checked = true;
+                    Assert.True(PipeDriver.WaitFor(() => ex.UpPort.IsConnected));
+                    driver.Drain();
+                    Assert.Equal(0x0FFFFFFFu, BitConverter.ToUInt32(driver.Next(0x21), 20));
                 }
             }
             finally
