@@ -129,8 +129,9 @@ namespace Obledex.MotionControl
     /// image. The arguments after byteNum are: clip; the raw range (rawMin, rawMax) — a negative rawMin makes
     /// the channel signed, and a non-empty raw range with clip set bounds what is written; the scaled range
     /// (min, max) — when it is not empty, DoubleValue maps the raw range (or, when that is empty, the full range
-    /// of the width) onto it. RealFloatValue reads 4-byte channels as IEEE single and 8-byte channels as IEEE
-    /// double; narrower channels give their integer value.
+    /// of the width) onto it. RealFloatValue reads a channel whose full width is mapped onto a scaled range (raw
+    /// range empty: 073's counters) as that scaled value; otherwise 4-byte channels as IEEE single and 8-byte
+    /// channels as IEEE double (037's), narrower channels give their integer value.
     /// </summary>
     public abstract unsafe class AnalogPort
     {
@@ -198,6 +199,7 @@ namespace Obledex.MotionControl
         {
             get
             {
+                if (!(RawMax > RawMin) && Max > Min) return DoubleValue;
                 if (ByteNum == 4) return *(float*)Address;
                 if (ByteNum == 8) return *(double*)Address;
                 return Int64Value;

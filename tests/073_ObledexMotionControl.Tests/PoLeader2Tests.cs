@@ -12,10 +12,10 @@ namespace Obledex.MotionControl.Tests
             {
                 SimController sim;
                 var board = b.Board((bus, name, no) => new PoLeader2(bus, name, no), out sim);
-                sim.WriteInput(0, BitConverter.GetBytes(12.5f));
+                sim.WriteInput(0, BitConverter.GetBytes(1000u));
                 sim.WriteInput(20, new byte[] { 200 });
                 sim.WriteInput(37, new byte[] { 1 });
-                Assert.Equal(12.5f, board.In00);
+                Assert.Equal(1000f, board.In00);
                 Assert.Equal(200u, board.In05);
                 Assert.Equal(1u, board.In13);
                 board.Out02 = -300;
