@@ -22,6 +22,7 @@ namespace DrillTapTests
         readonly Runtime runtime;
         readonly Obledex.MotionControl.Device device = new Obledex.MotionControl.Device();
         Adapter adapter;
+        Obledex.Phoenix.DeviceManager.DeviceManager manager;
 
         public FollowTapTests()
         {
@@ -41,6 +42,8 @@ namespace DrillTapTests
             runtime.Terminate();
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
             Axes.Instance.Clear();
+            // the host closes the device: the object tree keeps the manager, not the closed controllers
+            manager?.AxesCtrls.Clear();
             adapter?.Dispose();
             device.Dispose();
             try { Directory.Delete(boot, true); } catch (IOException) { }
@@ -57,7 +60,7 @@ namespace DrillTapTests
             runtime.Create();
             var sim = device.AddBus("Device0.Adapter.Bus0", 0, "LD22E-04").Controllers[0];
             adapter = new Adapter(device);
-            var manager = (Obledex.Phoenix.DeviceManager.DeviceManager)Phoenix.GetObject("Phoenix.G.DeviceManager");
+            manager = (Obledex.Phoenix.DeviceManager.DeviceManager)Phoenix.GetObject("Phoenix.G.DeviceManager");
             manager.AxesCtrls.AddRange(new PhoenixBus(adapter, "Device0.Adapter.Bus0").Controllers);
             var tap = (DrillTap)Phoenix.GetObject("Phoenix.G.DrillTap");
             channel.Add(tap, "DrillTap");
