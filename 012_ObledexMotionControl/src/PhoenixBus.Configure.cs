@@ -76,8 +76,10 @@ namespace Obledex.MotionControl
             catch (Exception) { return null; }
             foreach (var t in types)
             {
-                if (!typeof(Controller).IsAssignableFrom(t)) continue;
-                var attr = t.GetCustomAttributes(typeof(ControllerSubClassAttribute), false).FirstOrDefault() as ControllerSubClassAttribute;
+                ControllerSubClassAttribute attr;
+                // a type whose base can't be loaded here (a WPF view under Mono) is not a board class
+                try { attr = typeof(Controller).IsAssignableFrom(t) ? t.GetCustomAttributes(typeof(ControllerSubClassAttribute), false).FirstOrDefault() as ControllerSubClassAttribute : null; }
+                catch (TypeLoadException) { continue; }
                 if (attr != null && attr.TypeName == typeName)
                     return t;
             }
