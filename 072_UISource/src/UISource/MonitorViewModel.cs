@@ -89,7 +89,9 @@ namespace UISource
                 SetSlot(MonitorSlot.Slot1, (int)MonitorOption.SEND);
                 SetSlot(MonitorSlot.Slot2, CurrentOption2);
                 SetSlot(MonitorSlot.Slot3, CurrentOption3);
-                var code = monitorEx.Start();
+                ErrorCode code = monitorEx.Initialization(Obledex.Phoenix.Framework.Phoenix.G.DeviceManager);
+                if (code == ErrorCode.None)
+                    code = monitorEx.Start();
                 if (code != ErrorCode.None)
                     Log.Warning(string.Format(Localizer.LS("Monitor.StartError", "数据采集开启失败: {0}"), code));
                 NotifyChanged(nameof(IsCollectActive));
