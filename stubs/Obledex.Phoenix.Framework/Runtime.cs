@@ -299,11 +299,24 @@ namespace Obledex.Phoenix.Framework
             Terminated?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Stops the timers, then releases the plug-ins it made (last made, first released) and its Lua state.</summary>
         public void Dispose()
         {
             MultimediaTimer.Dispose();
             fallbackApplication?.Dispose();
             fallbackApplication = null;
+            foreach (var mod in Enumerable.Reverse(mods))
+            {
+                try
+                {
+                    (mod.Instance as IDisposable)?.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error("Runtime: dispose " + mod.Name + ": " + ex.GetMessage(), ex);
+                }
+            }
+            mods.Clear();
             lock (sync)
             {
                 mainLua?.Dispose();

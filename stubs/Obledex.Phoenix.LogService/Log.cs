@@ -174,6 +174,10 @@ namespace Obledex.Phoenix.LogService
                 catch (UnauthorizedAccessException)
                 {
                 }
+                catch (ObjectDisposedException)
+                {
+                    // At process exit the file's stream may be finalized before a finalizer that logs.
+                }
             }
             var handlers = LogItemCallBack;
             if (handlers != null)

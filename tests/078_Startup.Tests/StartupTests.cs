@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
 using Obledex.Phoenix.Framework;
@@ -170,19 +172,24 @@ namespace Startup.Tests
             }
         }
 
-        /// <summary>One start of the program in an AppDomain that executes this test program (as NcStudio.exe is
-        /// executed: Eng2Nc finds its PE folder beside the entry program); the failure, if any.</summary>
-        static string StartProgram(string dir, string step)
+        /// <summary>One start and exit of the program in a process of its own that executes this test program (as
+        /// NcStudio.exe is executed: Eng2Nc finds its PE folder beside the entry program); its exit code and output.</summary>
+        static string StartProgram(string dir, string step, out int exitCode)
         {
-            var domain = AppDomain.CreateDomain("NcStudio", null, AppDomain.CurrentDomain.SetupInformation);
-            try
+            var self = Process.GetCurrentProcess().MainModule.FileName;
+            var info = new ProcessStartInfo(self, "\"" + typeof(EntryProgram).Assembly.Location + "\" \"" + dir + "\" " + step)
             {
-                Assert.Equal(0, domain.ExecuteAssembly(typeof(EntryProgram).Assembly.Location, new[] { dir, step }));
-                return (string)domain.GetData("failure");
-            }
-            finally
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using (var process = Process.Start(info))
             {
-                AppDomain.Unload(domain);
+                var error = process.StandardError.ReadToEndAsync();
+                var output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(120000), step + " start did not end");
+                exitCode = process.ExitCode;
+                return output + error.Result;
             }
         }
 
@@ -200,14 +207,15 @@ namespace Startup.Tests
 
             foreach (var step in new[] { "first", "again" })
             {
-                var failure = StartProgram(dir, step);
-                Assert.True(failure == null, step + " start: " + failure);
+                int exitCode;
+                var output = StartProgram(dir, step, out exitCode);
+                Assert.True(exitCode == 0, step + " start ended with " + exitCode + ": " + output);
             }
         }
     }
 
     /// <summary>The program that the start test executes: args = NcStudio's folder and the step ("first" sets values,
-    /// "again" finds them loaded). Failures are handed back as the domain's data "failure".</summary>
+    /// "again" finds them loaded). A failure is written out and ends it with 1.</summary>
     public static class EntryProgram
     {
         public static int Main(string[] args)
@@ -218,7 +226,8 @@ namespace Startup.Tests
             }
             catch (Exception ex)
             {
-                AppDomain.CurrentDomain.SetData("failure", ex.ToString());
+                Console.Error.WriteLine(ex);
+                return 1;
             }
             return 0;
         }
@@ -313,7 +322,14 @@ namespace Startup.Tests
                 if (so != null)
                     Assert.True(File.Exists(PresistenceService.GetFilePath(so)), mod.Name + " was not saved");
             }
+            // Eng2Nc's pipeline script, watched: its DeleteAnalyzerPE leaves a mark once it has deleted the pipeline
+            var deleted = Path.Combine(dir, "..", "ActiveConfig", "pipeline.deleted");
+            File.Delete(deleted);
+            var engine = typeof(Eng2Nc.Eng2Nc).GetField("translateEngine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g.Eng2Nc);
+            var pipelineLua = (LuaNet.CLua)engine.GetType().GetField("lua", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
+            pipelineLua.DoString("local delete = DeleteAnalyzerPE function DeleteAnalyzerPE() delete() io.open([[" + deleted + "]], 'w'):close() end");
             runtime.Dispose();
+            Assert.True(File.Exists(deleted), "Eng2Nc's pipeline was not deleted");
         }
 
         /// <summary>An ENG file of version 5.50 with one tool.</summary>
