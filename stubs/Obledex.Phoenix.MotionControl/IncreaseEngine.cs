@@ -201,10 +201,12 @@ namespace Obledex.Phoenix.MotionControl.Channel.Motions
 
         public string Name { get; private set; }
 
-        /// <summary>The channel the motion is sited in.</summary>
+        Obledex.Phoenix.MotionControl.Channel.Channel channel;
+
+        /// <summary>The channel the motion is sited in (still, once Dispose has taken it out of the channel).</summary>
         public Obledex.Phoenix.MotionControl.Channel.Channel Channel
         {
-            get { return Site == null ? null : Site.Container as Obledex.Phoenix.MotionControl.Channel.Channel; }
+            get { return Site == null ? channel : (channel = Site.Container as Obledex.Phoenix.MotionControl.Channel.Channel); }
         }
 
         public ParseEngineState State { get; private set; }
