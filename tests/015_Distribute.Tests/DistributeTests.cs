@@ -3,6 +3,7 @@ using LuaNet;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Core;
+using TestSupport;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -61,8 +62,9 @@ namespace Distribute.Tests
         [Fact]
         public void SpeedPower_MapsReachTheEngineAndResetWhenTheChannelReturns()
         {
-            var ch0 = new Channel("Ch0", 0);
-            G.AddObject("Ch0", ch0);
+            // the machine's channel 0
+            ProgramRuntime.Start(null);
+            var ch0 = (Channel)Phoenix.GetObject("#Ch0");
             Phoenix.SetObject("#LaserSpindle.Frequency_PortMapping.Target.Address", 0x80000010u);
             Phoenix.SetObject("#LaserSpindle.DutyCycle_PortMapping.Target.Address", 0x20u);
             using (var lua = new CLua())
