@@ -2,14 +2,14 @@ using System;
 using System.IO;
 using System.Text;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
 using Obledex.Wood.EngTool;
+using TestSupport;
 using Xunit;
 
 namespace EngTool.Tests
 {
-    /// <summary>The ENG tool list joined to the runtime stand-in through Bootstrapper.cfg and initialised on channel 0's Auto, as the host does.</summary>
+    /// <summary>The ENG tool list as NcStudio's runtime makes it from the shipped Bootstrapper.cfg, started on the machine's channel 0 Auto.</summary>
     public class EngToolsTests : IDisposable
     {
         readonly string boot;
@@ -19,33 +19,32 @@ namespace EngTool.Tests
 
         public EngToolsTests()
         {
-            boot = Path.Combine(Path.GetTempPath(), "021tests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(boot);
-            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexWoodEngTool.dll");
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
-                "<Mod Name=\"EngTools\" Assembly=\"" + dll + "\" Type=\"Obledex.Wood.EngTool.EngTools\" Args=\"8\" />" +
-                "</Mods></Bootstrapper>");
+            runtime = ProgramRuntime.Start(null, "EngTools");
+            boot = runtime.Setting.BootDir;
             Start();
         }
 
         void Start()
         {
+            tools = (EngTools)Phoenix.GetObject("Phoenix.G.EngTools");
+            auto = (Auto)Phoenix.GetObject("#Ch0.Auto");
+        }
+
+        /// <summary>NcStudio started again on the same install.</summary>
+        void Restart()
+        {
             runtime = Runtime.Reset(boot);
-            var ch0 = new Channel("Ch0", 0);
-            G.AddObject("Channels", new Channels { ch0 });
             runtime.Create();
             runtime.Initialize();
-            tools = (EngTools)Phoenix.GetObject("Phoenix.G.EngTools");
-            auto = (Auto)ch0["Auto"];
-            tools.Initialize(auto);
+            runtime.Launch();
+            Start();
         }
 
         public void Dispose()
         {
             runtime.Terminate();
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            try { Directory.Delete(boot, true); } catch (IOException) { }
+            try { Directory.Delete(Path.Combine(boot, ".."), true); } catch (IOException) { }
         }
 
         /// <summary>An ENG file: signature "ENG" and version, the tool header, then the tool records (84 bytes each) at byte 10.</summary>
@@ -150,8 +149,8 @@ namespace EngTool.Tests
             tools.IsUseToolSel = true;
             tools.IsAutoToolModify = true;
             runtime.Terminate();
-            Assert.True(File.Exists(Path.Combine(boot, "ActiveConfig", "Pmts", "EngTools.pmtx")));
-            Start();
+            Assert.True(File.Exists(Path.Combine(runtime.Setting.PmtDir, "EngTools.pmtx")));
+            Restart();
             Assert.True(tools.IsUseToolSel);
             Assert.True(tools.IsAutoToolModify);
             Assert.False(tools.IsUseToolModify);

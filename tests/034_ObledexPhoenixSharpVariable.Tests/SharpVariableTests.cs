@@ -2,14 +2,14 @@ using System;
 using System.IO;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.SharpVariable;
+using TestSupport;
 using Xunit;
 
 namespace SharpVariable.Tests
 {
-    /// <summary>The # variable plug-ins joined to the runtime stand-in through Bootstrapper.cfg (channel 0's set
-    /// registered in the channel), over the native SharpInfoManager stand-in.</summary>
+    /// <summary>The # variable plug-ins as NcStudio's runtime makes them from the shipped Bootstrapper.cfg (channel 0's set
+    /// in the machine's channel 0), over the native SharpInfoManager stand-in.</summary>
     public class SharpVariableTests : IDisposable
     {
         readonly string boot;
@@ -17,24 +17,17 @@ namespace SharpVariable.Tests
 
         public SharpVariableTests()
         {
-            boot = Path.Combine(Path.GetTempPath(), "034tests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(boot);
-            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexPhoenixSharpVariable.dll");
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
-                "<Mod Name=\"SharpInfoManager\" Assembly=\"" + dll + "\" Type=\"Obledex.Phoenix.SharpVariable.SharpInfoManager\" />" +
-                "<Mod Name=\"SharpVar\" Assembly=\"" + dll + "\" Type=\"Obledex.Phoenix.SharpVariable.SharpVariableManager\" />" +
-                "<Mod Name=\"Channels[0].SharpVar\" Assembly=\"" + dll + "\" Type=\"Obledex.Phoenix.SharpVariable.SharpVariable\" Args=\"Ch0SharpVar,0\" />" +
-                "</Mods></Bootstrapper>");
-            runtime = Start();
+            runtime = ProgramRuntime.Start(null, "SharpInfoManager", "SharpVar", "Channels[0].SharpVar");
+            boot = runtime.Setting.BootDir;
         }
 
+        /// <summary>NcStudio started again on the same install.</summary>
         Runtime Start()
         {
             var r = Runtime.Reset(boot);
-            G.AddObject("Channels", new Channels { new Channel("Ch0", 0) });
             r.Create();
             r.Initialize();
+            r.Launch();
             return r;
         }
 
@@ -42,7 +35,7 @@ namespace SharpVariable.Tests
         {
             runtime.Terminate();
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            try { Directory.Delete(boot, true); } catch (IOException) { }
+            try { Directory.Delete(Path.Combine(boot, ".."), true); } catch (IOException) { }
         }
 
         static SharpInfoManager Manager
@@ -88,7 +81,7 @@ namespace SharpVariable.Tests
             Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[120].Value", 42.0);
             Manager.CollectionSave = "Phoenix.G.Channels[0].SharpVar.Save";
             Manager.SaveSharp = true;
-            var file = Path.Combine(boot, "ActiveConfig", "Pmts", "Ch0SharpVar.pmtx");
+            var file = Path.Combine(runtime.Setting.PmtDir, "Ch0SharpVar.pmtx");
             Assert.Contains("ToolLen", File.ReadAllText(file));
 
             runtime.Terminate();

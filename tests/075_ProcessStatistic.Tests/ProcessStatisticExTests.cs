@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.MotionControl.Channel;
 using ProcessStatistic;
 using ProcessStatistic.DataService;
+using TestSupport;
 using Xunit;
 using Auto = Obledex.Phoenix.MotionControl.Channel.Motions.Auto;
 
@@ -14,6 +14,7 @@ namespace ProcessStatisticTests
     public class ProcessStatisticExTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "ProcessStatisticExTests_" + Guid.NewGuid().ToString("N"));
+        private Runtime runtime;
 
         public ProcessStatisticExTests()
         {
@@ -23,17 +24,16 @@ namespace ProcessStatisticTests
 
         public void Dispose()
         {
-            G.RemoveObject("Ch0");
+            runtime.Terminate();
+            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
             Directory.Delete(dir, true);
         }
 
         [Fact]
         public void RecordsTheRealRunsOfChannel0AndSkipsSimulations()
         {
-            var channel = new Channel("Ch0", 0);
-            G.AddObject("Ch0", channel);
-            new ProcessStatisticEx();
-            var auto = (Auto)channel["Auto"];
+            runtime = ProgramRuntime.Start(null, "ProcessStatistic");
+            var auto = (Auto)Phoenix.GetObject("#Ch0.Auto");
 
             auto.LoadFile = Path.Combine(dir, "Door_C.nc");
             auto.IsSimulation = true;

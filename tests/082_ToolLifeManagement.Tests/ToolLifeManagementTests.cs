@@ -4,12 +4,12 @@ using System.IO;
 using System.Linq;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
-using Obledex.Phoenix.MotionControl.Channel;
+using TestSupport;
 using Xunit;
 
 namespace ToolLifeManagement.Tests
 {
-    /// <summary>The channel's tool-life view model as the host makes it (GetInstance), on a controller tree of made values.</summary>
+    /// <summary>The channel's tool-life view model as the host makes it (GetInstance), on the machine NcStudio's runtime makes, with the tool values set on its tree.</summary>
     public class ToolLifeManagementTests : IDisposable
     {
         static readonly string dir = Path.Combine(Path.GetTempPath(), "082tests_" + Guid.NewGuid().ToString("N"));
@@ -24,8 +24,9 @@ namespace ToolLifeManagement.Tests
 
         public ToolLifeManagementTests()
         {
-            Runtime.Reset(dir);
-            G.AddObject("Channels", new Channels { new Channel("Ch0", 0) });
+            ProgramRuntime.Start(null);
+            // the channel's tool table (the motion core's channel holds none)
+            G.AddObject("Ch0.Tools", new GNode("Phoenix.G.Ch0.Tools"));
             G.AddObject("Ch0.Tools.Count", 12);
             G.AddObject("Ch0.Tools.Index", 2);
             G.AddObject("ToolMagazine.Size", 6);
