@@ -7,12 +7,13 @@ using System.Threading;
 using ControllerApp;
 using Obledex.MotionControl;
 using Obledex.Phoenix.MotionControl.Core;
+using TestSupport;
 using Xunit;
 using FlyCutDiagnosis = ControllerApp.FlyCutDiagnosis;
 
 namespace ControllerApp.Tests
 {
-    /// <summary>The controller apps on a stand-in board (one controller on one bus) and the runtime's axis table.</summary>
+    /// <summary>The controller apps on a stand-in board (one controller on one bus) and the axes of the runtime's machine.</summary>
     public unsafe class ControllerAppTests : IDisposable
     {
         readonly Obledex.MotionControl.Device device;
@@ -20,6 +21,7 @@ namespace ControllerApp.Tests
         readonly Adapter adapter;
         readonly PhoenixBus bus;
         readonly Controller ctrl;
+        readonly Obledex.Phoenix.DeviceManager.DeviceManager manager;
         readonly string dir = Path.Combine(Path.GetTempPath(), "007tests_" + Guid.NewGuid().ToString("N"));
 
         public ControllerAppTests()
@@ -29,21 +31,24 @@ namespace ControllerApp.Tests
             adapter = new Adapter(device);
             bus = new PhoenixBus(adapter, "Device0.Adapter.Bus0");
             ctrl = bus.Controllers.Single();
-            Axes.Instance.Clear();
+            // the shipped machine (X Y Z S) and its device manager, which the host fills with the opened boards
+            ProgramRuntime.Start(null, "DeviceManager");
+            manager = (Obledex.Phoenix.DeviceManager.DeviceManager)Obledex.Phoenix.Framework.Phoenix.GetObject("#DeviceManager");
         }
 
         public void Dispose()
         {
-            Axes.Instance.Clear();
             adapter.Dispose();
             device.Dispose();
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
-        static Axis NewAxis(string name, int index, int controlIndex, int targetIndex)
+        /// <summary>The machine's axis <paramref name="index"/>, wired to a board's target as its settings say.</summary>
+        static Axis MachineAxis(int index, int controlIndex, int targetIndex)
         {
-            var a = new Axis(name, index) { ControlIndex = controlIndex, TargetIndex = targetIndex };
-            Axes.Instance.Add(a);
+            var a = Axes.Instance[index];
+            a.ControlIndex = controlIndex;
+            a.TargetIndex = targetIndex;
             return a;
         }
 
@@ -71,15 +76,14 @@ namespace ControllerApp.Tests
             MCC.Instance.T = 0.2; // a frame every 200 ms; CollectTime 1 s = 5 frames
             try
             {
-                var x = NewAxis("X", 0, ctrl.CtrlNo, 3);
-                var y = NewAxis("Y", 1, ctrl.CtrlNo, 4);
+                var x = MachineAxis(0, ctrl.CtrlNo, 3);
+                var y = MachineAxis(1, ctrl.CtrlNo, 4);
                 // the board reports target 3 in slots 0 and 2, target 4 in slot 0
                 simBus.Controllers[0].PushMonitor(0, 3, 11);
                 simBus.Controllers[0].PushMonitor(2, 3, 12);
                 simBus.Controllers[0].PushMonitor(0, 4, 99);
                 Assert.True(WaitFor(() => ctrl.ServoMonitor.GetLastData(4, MONITOR_SLOT.SCAN) == 99));
 
-                var manager = new Obledex.Phoenix.DeviceManager.DeviceManager();
                 manager.AxesCtrls.Add(ctrl);
                 var monitor = MonitorEx.Instance;
                 Assert.Equal(ErrorCode.None, monitor.Initialization(manager));
@@ -128,9 +132,10 @@ namespace ControllerApp.Tests
         public void HoldTimeSendsTheEstopTimeOfThisControllersAxesNowAndOnChange()
         {
             ctrl.Add(new HoldTime(ctrl));
-            NewAxis("X", 0, ctrl.CtrlNo, 3);
-            NewAxis("Y", 1, ctrl.CtrlNo + 1, 4);
-            NewAxis("Z", 2, ctrl.CtrlNo, 5);
+            MachineAxis(0, ctrl.CtrlNo, 3);
+            MachineAxis(1, ctrl.CtrlNo + 1, 4);
+            MachineAxis(2, ctrl.CtrlNo, 5);
+            MachineAxis(3, ctrl.CtrlNo + 1, 6); // the spindle S on the other board
             MCC.Instance.EstopTime = 0.25;
             HoldTimeConfig.Instance.Initialization(ctrl);
             Assert.True(WaitFor(() => Packages(CMD_APPINFO.HOLD_TIME).Count == 1));
@@ -148,9 +153,8 @@ namespace ControllerApp.Tests
         {
             var app = new Obledex.MotionControl.FlyCutDiagnosis(ctrl);
             ctrl.Add(app);
-            NewAxis("X", 0, 0, 1);
-            NewAxis("Y", 1, 0, 2);
-            var manager = new Obledex.Phoenix.DeviceManager.DeviceManager();
+            MachineAxis(0, 0, 1);
+            MachineAxis(1, 0, 2);
             manager.AxesCtrls.Add(ctrl);
             var diag = FlyCutDiagnosis.Instance;
             diag.Launch(manager);
@@ -178,9 +182,9 @@ namespace ControllerApp.Tests
         [Fact]
         public void IncrementAdjustsTheCorrectableAxesAndSetsTheirReference()
         {
-            var x = NewAxis("X", 0, 0, 0);
+            var x = MachineAxis(0, 0, 0);
             x.FeedBackPulse = 10500; x.HomePosition = 5.0; x.FeedBackPerPulse = 0.001; x.BaseFeedbackPulse = 5000;
-            var y = NewAxis("Y", 1, 0, 1);
+            var y = MachineAxis(1, 0, 1);
             y.CanCorrectPos = false;
             Increment.Instance.Initialization(Axes.Instance);
             Increment.Instance.Adjust = "0,1";

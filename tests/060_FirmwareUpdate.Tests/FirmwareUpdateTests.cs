@@ -11,6 +11,7 @@ using ICSharpCode.Core;
 using NcTune.FirmwareUpdate;
 using Obledex.MotionControl;
 using Obledex.Phoenix.MotionControl.Channel;
+using TestSupport;
 using Xunit;
 
 namespace FirmwareUpdate.Tests
@@ -75,6 +76,7 @@ namespace FirmwareUpdate.Tests
                 boards.Add(new Controller(bus, name, n));
             }
             sims[0].SetFirmware(2, 10, 5);
+            ProgramRuntime.Start(null);
             try
             {
                 UpdateBoards(boards, sims);
@@ -104,7 +106,7 @@ namespace FirmwareUpdate.Tests
                 ManualFirmwareUpdate.Instance.Attach(boards);
                 // the pad's table from the add-in's DataContext: SendFrameError name -> message key
                 var errors = new Dictionary<string, string> { { "ImagesNoError", "NcTune.FirmwareUpdate.ImagesNoError" } };
-                var vm = new FirmwareUpdateViewModel(new Obledex.Phoenix.MotionControl.Channel.Channels(), ManualFirmwareUpdate.Instance, errors);
+                var vm = new FirmwareUpdateViewModel(NcTune.Delegate.ChannelManager.Channels, ManualFirmwareUpdate.Instance, errors);
 
                 Assert.Equal(new[] { "Spruce", "Spruce_1" }, vm.UpdateCollection.Select(e => e.CtrlName));
                 Assert.Equal("2.10.5", vm.UpdateCollection[0].CurVersion);
@@ -142,9 +144,17 @@ namespace FirmwareUpdate.Tests
 
         static void MenuEnabled()
         {
-            var ch0 = new Channel("Ch0", 0);
-            var ch1 = new Channel("Ch1", 1);
-            Obledex.Phoenix.Framework.G.AddObject("Channels", new Channels(new List<Channel> { ch0, ch1 }));
+            // a machine of two channels, each a head of X and Z
+            ProgramRuntime.Start(@"CNC = {
+    Axes = {
+        [0] = { Name = ""X1"", Id = 0, Type = 0, Channel = 0 },
+        [1] = { Name = ""Z1"", Id = 1, Type = 0, Channel = 0 },
+        [2] = { Name = ""X2"", Id = 2, Type = 0, Channel = 1 },
+        [3] = { Name = ""Z2"", Id = 3, Type = 0, Channel = 1 },
+    },
+}");
+            var ch0 = (Channel)Obledex.Phoenix.Framework.Phoenix.GetObject("#Ch0");
+            var ch1 = (Channel)Obledex.Phoenix.Framework.Phoenix.GetObject("#Ch1");
             ch0.State = ChannelState.AxsBrkChn;
             ch1.State = ChannelState.EmgcStopped;
             var menu = new FirmwareUpdateMenuItem();

@@ -1,44 +1,41 @@
-using System;
-using System.IO;
 using Obledex.Phoenix.DeviceManager;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.PhoenixWood.MultiZManager;
+using TestSupport;
 using Xunit;
 using Auto = Obledex.Phoenix.MotionControl.Channel.Motions.Auto;
 using Axis = Obledex.Phoenix.MotionControl.Core.Axis;
 
 namespace MultiZManagerTests
 {
-    /// <summary>The multi-head manager of a channel X1 X2 Z1 Z2 (X heads on one beam), its map a Lua table of the runtime.</summary>
-    public class MultiZManagerTests : IDisposable
+    /// <summary>The multi-head manager of the channel of a machine X1 X2 Z1 Z2 (X heads on one beam), its map a Lua table of the runtime.</summary>
+    public class MultiZManagerTests
     {
-        readonly string boot = Path.Combine(Path.GetTempPath(), "089tests_" + Guid.NewGuid().ToString("N"));
-        readonly Runtime runtime;
-        readonly Axis x1 = new Axis("X1", 0) { LowerLimit = 0, UpperLimit = 1000 };
-        readonly Axis x2 = new Axis("X2", 1) { LowerLimit = 0, UpperLimit = 1000 };
-        readonly Axis z1 = new Axis("Z1", 2);
-        readonly Axis z2 = new Axis("Z2", 3);
+        // the machine: two heads on one beam, each an X and a Z axis, in channel 0
+        const string Machine = @"CNC = {
+    Axes = {
+        [0] = { Name = ""X1"", Id = 0, Type = 0 },
+        [1] = { Name = ""X2"", Id = 1, Type = 0 },
+        [2] = { Name = ""Z1"", Id = 2, Type = 0 },
+        [3] = { Name = ""Z2"", Id = 3, Type = 0 },
+    },
+}";
+        readonly Axis x1, x2;
         readonly Channel channel;
         readonly MultiZManager manager;
 
         public MultiZManagerTests()
         {
-            Directory.CreateDirectory(boot);
-            runtime = Runtime.Reset(boot);
-            channel = new Channel("Ch0", 0, x1, x2, z1, z2);
-            G.AddObject("Ch0", channel);
+            var runtime = ProgramRuntime.Start(Machine, "DeviceManager");
+            channel = (Channel)Phoenix.GetObject("#Ch0");
+            x1 = channel.Axes[0];
+            x2 = channel.Axes[1];
+            x1.UpperLimit = x2.UpperLimit = 1000;
             var lua = runtime.MainLua;
-            lua["x1"] = x1; lua["x2"] = x2; lua["z1"] = z1; lua["z2"] = z2;
-            lua.DoString("MultiZ = { [0] = { AxesGroup = 0, Axes = x1 }, [1] = { AxesGroup = 0, Axes = x2 }, [2] = { AxesGroup = 2, Axes = z1 }, [3] = { AxesGroup = 2, Axes = z2 } }");
-            manager = new MultiZManager("MultiZManager", lua["MultiZ"], new DeviceManager());
+            lua.DoString("local a = Phoenix.GetObject('#Ch0.Axes') MultiZ = { [0] = { AxesGroup = 0, Axes = a[0] }, [1] = { AxesGroup = 0, Axes = a[1] }, [2] = { AxesGroup = 2, Axes = a[2] }, [3] = { AxesGroup = 2, Axes = a[3] } }");
+            manager = new MultiZManager("MultiZManager", lua["MultiZ"], (DeviceManager)Phoenix.GetObject("#DeviceManager"));
             manager.Initialization(channel);
-        }
-
-        public void Dispose()
-        {
-            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            try { Directory.Delete(boot, true); } catch (IOException) { }
         }
 
         [Fact]
