@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using System.Reflection;
 using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.LogService;
 using Obledex.Phoenix.MotionControl.Channel;
-using Obledex.Phoenix.MotionControl.Core;
 using Obledex.Phoenix.MotionControl.ParseEngine;
 using Obledex.Tocs;
+using TestSupport;
 using Xunit;
 
 namespace Tocs.Tests
 {
-    /// <summary>The small-step jog joined to the runtime stand-in through Bootstrapper.cfg as a motion of channel 0
-    /// (three axes X, Y, Z on core axes 0-2), initialised by the host.</summary>
+    /// <summary>The small-step jog as the runtime makes it from the shipped Bootstrapper.cfg: a motion of channel 0 of
+    /// the shipped machine (X, Y, Z and the spindle S on core axes 0-3), started by the runtime (Init).</summary>
     public class JiggleTests : IDisposable
     {
-        readonly string boot;
         Runtime runtime;
         Channel ch0;
         Jiggle jiggle;
@@ -23,38 +23,20 @@ namespace Tocs.Tests
 
         public JiggleTests()
         {
-            boot = Path.Combine(Path.GetTempPath(), "042tests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(boot);
-            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexTocs.dll");
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
-                "<Mod Name=\"Channels[0].Jiggle\" Assembly=\"" + dll + "\" Type=\"Obledex.Tocs.Jiggle\" Args=\"Jiggle\" />" +
-                "</Mods></Bootstrapper>");
-            Start(true);
+            Start(ProgramRuntime.Start(null, "Channels[0].Jiggle"));
         }
 
-        void Start(bool withAxes)
+        void Start(Runtime started)
         {
-            runtime = Runtime.Reset(boot);
-            var axes = new[] { new Axis("X", 0), new Axis("Y", 1), new Axis("Z", 2) };
-            Axes.Instance.Clear();
-            if (withAxes)
-                foreach (var a in axes)
-                    Axes.Instance.Add(a);
-            ch0 = new Channel("Ch0", 0, axes);
-            G.AddObject("Channels", new Channels { ch0 });
-            runtime.Create();
-            runtime.Initialize();
-            jiggle = (Jiggle)ch0["Jiggle"];
+            runtime = started;
+            ch0 = (Channel)Phoenix.GetObject("#Ch0");
+            jiggle = (Jiggle)Phoenix.GetObject("#Ch0.Jiggle");
             jiggle.CodeRead += (s, e) => codes.Add(e.Code);
         }
 
         public void Dispose()
         {
             runtime.Terminate();
-            Axes.Instance.Clear();
-            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            try { Directory.Delete(boot, true); } catch (IOException) { }
         }
 
         void Machining()
@@ -67,22 +49,25 @@ namespace Tocs.Tests
         public void InitialisesOnceFromTheChannelSettings()
         {
             Assert.Same(ch0, jiggle.Channel);
-            Assert.True(jiggle.Initialization());
+            // the runtime's start step has initialised it
             Assert.False(jiggle.Initialization());
         }
 
         [Fact]
         public void InitialisationFailsWhenTheChannelMapsAxesTheCoreLacks()
         {
+            // a machine whose Z is configured as core axis 5 of its three axes
+            const string cncLua = "CNC = { Axes = { [0] = { Name = \"X\", Id = 0, Type = 0 }, [1] = { Name = \"Y\", Id = 1, Type = 0 },\n" +
+                "    [2] = { Name = \"Z\", Id = 5, Type = 0 } } }";
             runtime.Terminate();
-            Start(false);
+            Start(ProgramRuntime.Start(cncLua, "Channels[0].Jiggle"));
+            Assert.Equal("Runtime: started Channels[0].Jiggle (Initialization() = False)", Log.RecentItems.Last(i => i.Text.StartsWith("Runtime: started Channels[0].Jiggle")).Text);
             Assert.False(jiggle.Initialization());
         }
 
         [Fact]
         public void StepMovesTheAxisOnlyWhileMachiningInAuto()
         {
-            jiggle.Initialization();
             jiggle[1].P = true;
             Assert.Equal(0, ch0.Axes[1].Position);
 
@@ -98,7 +83,6 @@ namespace Tocs.Tests
         [Fact]
         public void OffsetsAreZeroedWhenTheChannelGoesIdle()
         {
-            jiggle.Initialization();
             Machining();
             jiggle[0].P = true;
             ch0.State = ChannelState.MachiningIdle;
@@ -110,7 +94,6 @@ namespace Tocs.Tests
         [Fact]
         public void FeedOverrideAbortAndStopReachTheEngine()
         {
-            jiggle.Initialization();
             jiggle.Frp = 80;
             jiggle.Frp = 500;
             Assert.Equal(80, jiggle.Frp);
@@ -128,11 +111,16 @@ namespace Tocs.Tests
         {
             jiggle.Distance = 1.25;
             jiggle.Velocity = 60;
+            // NcStudio restarted in the same install
+            var boot = runtime.Setting.BootDir;
             runtime.Terminate();
-            Start(true);
+            var again = Runtime.Reset(boot);
+            again.Create();
+            again.Initialize();
+            again.Launch();
+            Start(again);
             Assert.Equal(1.25, jiggle.Distance);
             Assert.Equal(60, jiggle.Velocity);
-            jiggle.Initialization();
             Machining();
             jiggle[0].P = true;
             Assert.Equal(1.25, ch0.Axes[0].Position, 6);

@@ -7,37 +7,22 @@ using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Core;
 using Obledex.Phoenix.MotionControl.Core.Spindle;
+using TestSupport;
 using Xunit;
 using Auto = Obledex.Phoenix.MotionControl.Channel.Motions.Auto;
-using Axis = Obledex.Phoenix.MotionControl.Core.Axis;
 using DrillTap = Obledex.Phoenix.MotionControl.Channel.DrillTap;
 
 namespace DrillTapTests
 {
-    /// <summary>The tapping cycle joined to the runtime stand-in as Bootstrapper.cfg configures it, sited in a channel
-    /// (X, feed axis Z, servo spindle S) whose spindle-to-feed map comes from the runtime's Lua.</summary>
+    /// <summary>The tapping cycle as the runtime makes it from the shipped Bootstrapper.cfg, in channel 0 of the shipped
+    /// machine (X, Y, feed axis Z, servo spindle S), its spindle-to-feed map from the machine's CNC.lua.</summary>
     public class DrillTapTests : IDisposable
     {
-        readonly string boot = Path.Combine(Path.GetTempPath(), "087tests_" + Guid.NewGuid().ToString("N"));
-        readonly Runtime runtime;
-
-        public DrillTapTests()
-        {
-            Directory.CreateDirectory(Path.Combine(boot, "Machine"));
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><MachineDir>Machine</MachineDir><Mods>" +
-                "<Mod Name=\"DrillTap\" Assembly=\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObledexPhoenixMotionControlChann.dll") + "\" Type=\"Obledex.Phoenix.MotionControl.Channel.DrillTap\" />" +
-                "</Mods></Bootstrapper>");
-            runtime = Runtime.Reset(boot);
-            Axes.Instance.Clear();
-        }
+        Runtime runtime = ProgramRuntime.Start(null, "Channels[0].DrillTap");
 
         public void Dispose()
         {
             runtime.Terminate();
-            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            Axes.Instance.Clear();
-            try { Directory.Delete(boot, true); } catch (IOException) { }
         }
 
         static bool WaitFor(Func<bool> condition, int ms = 10000)
@@ -61,22 +46,17 @@ namespace DrillTapTests
         [Fact]
         public void FollowTapSendsTheRatioDetectsABrokenToolAndTapsBack()
         {
-            var x = new Axis("X", 0);
-            var z = new Axis("Z", 1) { ControlIndex = 0, TargetIndex = 2, EncodeDigit = 17, ThreadPitch = 10 };
-            var s = new ServoSpindle("S", 2) { ControlIndex = 0, TargetIndex = 3, EncoderPPR = 10000, CommandPPR = 10000 };
-            foreach (var a in new Axis[] { x, z, s }) Axes.Instance.Add(a);
-            var channel = new Channel("Ch0", 0, x, z, s);
+            var channel = (Channel)Phoenix.GetObject("#Ch0");
+            var tap = (DrillTap)Phoenix.GetObject("#Ch0.DrillTap");
+            // the feed axis and the spindle on controller 0, as the machine's axis settings give them
+            var z = channel.Axes[2];
+            var s = (ServoSpindle)channel.Axes[3];
+            z.ControlIndex = 0; z.TargetIndex = 2; z.EncodeDigit = 17; z.ThreadPitch = 10;
+            s.ControlIndex = 0; s.TargetIndex = 3; s.EncoderPPR = 10000; s.CommandPPR = 10000;
             // a state file without its Infos element yet
-            var dtp = Path.Combine(boot, "Machine", "DrillTap.dtp");
+            Directory.CreateDirectory(runtime.Setting.MachineDir);
+            var dtp = Path.Combine(runtime.Setting.MachineDir, "DrillTap.dtp");
             File.WriteAllText(dtp, "<DrillTap />");
-
-            runtime.Create();
-            var tap = (DrillTap)Phoenix.GetObject("Phoenix.G.DrillTap");
-            channel.Add(tap, "DrillTap");
-            runtime.MainLua.DoString("DrillTap = { Map = { [2] = 1 } }");
-            tap.Initialization(runtime.MainLua, "DrillTap");
-            runtime.Initialize();
-            runtime.Launch();
 
             tap.IsFollowTap = true;
             tap.PositionLoopDelay = 1;
@@ -87,7 +67,7 @@ namespace DrillTapTests
             // 1.5 mm per rev, 2^17 counts per 10 mm, 10000 spindle counts: 196608/100000 = 6144/3125
             var sent = ControllerApp.DrillTap.Instance[0].Get();
             Assert.Equal(new[] { 1, 0, 2, 6144, 3125 }, new[] { sent.OnOffSign, sent.Sign, sent.Index, sent.FollowRatioNum, sent.FollowRatioDen });
-            Assert.Equal(1.5 / 360, MCC.Instance.DrillTaps[2].Item2, 9);
+            Assert.Equal(1.5 / 360, MCC.Instance.DrillTaps[3].Item2, 9);
             Assert.Equal("true", IsTappingSaved(dtp));
 
             // the feed axis goes below R: broken tool, the channel's interlock is set on the next tick
@@ -96,7 +76,7 @@ namespace DrillTapTests
             tap.TapBack = true;
             Assert.Equal("%%DrillTap.SpindleDrillBack()", ((Auto)channel["Auto"]).StartedCodes[0]);
             Assert.False(tap.IsTapping);
-            Assert.False(MCC.Instance.DrillTaps.ContainsKey(2));
+            Assert.False(MCC.Instance.DrillTaps.ContainsKey(3));
             Assert.True(WaitFor(() => !channel.Interlock["OnDrillTap"]));
             Assert.Equal("false", IsTappingSaved(dtp));
         }
@@ -104,14 +84,18 @@ namespace DrillTapTests
         [Fact]
         public void ParametersAreSavedWithTheRuntimeAndLoadedBack()
         {
-            runtime.Create();
-            var tap = (DrillTap)Phoenix.GetObject("Phoenix.G.DrillTap");
+            var tap = (DrillTap)Phoenix.GetObject("#Ch0.DrillTap");
             tap.IsFollowTap = true;
             tap.MaxStopSpeed = 12.5;
+            // NcStudio restarted in the same install
+            var boot = runtime.Setting.BootDir;
             runtime.Terminate();
+            runtime = Runtime.Reset(boot);
+            runtime.Create();
+            runtime.Initialize();
+            runtime.Launch();
 
-            var again = new DrillTap("DrillTap");
-            again.Load = true;
+            var again = (DrillTap)Phoenix.GetObject("#Ch0.DrillTap");
             Assert.True(again.IsFollowTap);
             Assert.Equal(12.5, again.MaxStopSpeed);
         }

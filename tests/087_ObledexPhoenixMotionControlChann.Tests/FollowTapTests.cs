@@ -1,71 +1,49 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Obledex.MotionControl;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
-using Obledex.Phoenix.MotionControl.Core;
-using Obledex.Phoenix.MotionControl.Core.Spindle;
+using TestSupport;
 using Xunit;
-using Axis = Obledex.Phoenix.MotionControl.Core.Axis;
 using DrillTap = Obledex.Phoenix.MotionControl.Channel.DrillTap;
 
 namespace DrillTapTests
 {
-    /// <summary>The device manager and the tapping cycle made by the runtime as Bootstrapper.cfg configures them; the
-    /// device opened as the host opens it: an LD22E-04 on bus 0 of the board stand-in, its controller in AxesCtrls.</summary>
+    /// <summary>The device manager and the tapping cycle made by the runtime from the shipped Bootstrapper.cfg, on the
+    /// shipped machine; the device opened as the host opens it: an LD22E-04 on bus 0 of the board stand-in, its controller
+    /// in AxesCtrls.</summary>
     public class FollowTapTests : IDisposable
     {
-        readonly string boot = Path.Combine(Path.GetTempPath(), "087follow_" + Guid.NewGuid().ToString("N"));
-        readonly Runtime runtime;
+        readonly Runtime runtime = ProgramRuntime.Start(null, "DeviceManager", "Channels[0].DrillTap");
         readonly Obledex.MotionControl.Device device = new Obledex.MotionControl.Device();
         Adapter adapter;
         Obledex.Phoenix.DeviceManager.DeviceManager manager;
 
-        public FollowTapTests()
-        {
-            Directory.CreateDirectory(Path.Combine(boot, "Machine"));
-            var bin = AppDomain.CurrentDomain.BaseDirectory;
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><MachineDir>Machine</MachineDir><Mods>" +
-                "<Mod Name=\"DeviceManager\" Assembly=\"" + Path.Combine(bin, "Obledex.Phoenix.DeviceManager.dll") + "\" Type=\"Obledex.Phoenix.DeviceManager.DeviceManager\" />" +
-                "<Mod Name=\"DrillTap\" Assembly=\"" + Path.Combine(bin, "ObledexPhoenixMotionControlChann.dll") + "\" Type=\"Obledex.Phoenix.MotionControl.Channel.DrillTap\" />" +
-                "</Mods></Bootstrapper>");
-            runtime = Runtime.Reset(boot);
-            Axes.Instance.Clear();
-        }
-
         public void Dispose()
         {
             runtime.Terminate();
-            Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            Axes.Instance.Clear();
             // the host closes the device: the object tree keeps the manager, not the closed controllers
             manager?.AxesCtrls.Clear();
             adapter?.Dispose();
             device.Dispose();
-            try { Directory.Delete(boot, true); } catch (IOException) { }
         }
 
         [Fact]
         public void FollowTapParameterReachesTheBoardOfTheFeedAxis()
         {
-            var z = new Axis("Z", 0) { ControlIndex = 0, TargetIndex = 2, EncodeDigit = 17, ThreadPitch = 10 };
-            var s = new ServoSpindle("S", 1) { ControlIndex = 0, TargetIndex = 3, EncoderPPR = 4096, CommandPPR = 4096 };
-            Axes.Instance.Add(z);
-            Axes.Instance.Add(s);
-            var channel = new Channel("Ch0", 0, z, s);
-            runtime.Create();
+            // the feed axis Z and the spindle S on controller 0, as the machine's axis settings give them
+            var channel = (Channel)Phoenix.GetObject("#Ch0");
+            var z = channel.Axes[2];
+            var s = channel.Axes[3];
+            z.ControlIndex = 0; z.TargetIndex = 2; z.EncodeDigit = 17; z.ThreadPitch = 10;
+            s.ControlIndex = 0; s.TargetIndex = 3; s.EncoderPPR = 4096; s.CommandPPR = 4096;
             var sim = device.AddBus("Device0.Adapter.Bus0", 0, "LD22E-04").Controllers[0];
             adapter = new Adapter(device);
             manager = (Obledex.Phoenix.DeviceManager.DeviceManager)Phoenix.GetObject("Phoenix.G.DeviceManager");
             manager.AxesCtrls.AddRange(new PhoenixBus(adapter, "Device0.Adapter.Bus0").Controllers);
-            var tap = (DrillTap)Phoenix.GetObject("Phoenix.G.DrillTap");
-            channel.Add(tap, "DrillTap");
-            runtime.MainLua.DoString("DrillTap = { Map = { [1] = 0 } }");
-            tap.Initialization(runtime.MainLua, "DrillTap");
+            var tap = (DrillTap)Phoenix.GetObject("#Ch0.DrillTap");
 
             tap.IsFollowTap = true;
             tap.PositionLoopDelay = 1;
