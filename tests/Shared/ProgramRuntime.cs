@@ -23,7 +23,7 @@ namespace TestSupport
 
         /// <summary>
         /// Starts the controller runtime as NcStudio.exe does (Create, Initialize, Launch) in an install folder of its own:
-        /// Bin/Bootstrapper.cfg holds the shipped file's motion core and its Mods named here, as they stand there (their
+        /// Bin/Bootstrapper.cfg (and Resources) holds the shipped file's motion core and its Mods named here, as they stand there (their
         /// assemblies taken from beside the test), and DefaultConfig the shipped machine, or the machine of cncLua (a
         /// CNC.lua as a user writes one) in its place.
         /// </summary>
@@ -33,6 +33,10 @@ namespace TestSupport
             var install = Path.Combine(Path.GetTempPath(), "install_" + Guid.NewGuid().ToString("N"));
             var config = Path.Combine(install, "DefaultConfig");
             Directory.CreateDirectory(config);
+            // the install goes with the test's domain
+            EventHandler remove = (s, e) => { try { Directory.Delete(install, true); } catch (IOException) { } };
+            AppDomain.CurrentDomain.DomainUnload += remove;
+            AppDomain.CurrentDomain.ProcessExit += remove;
             foreach (var file in Directory.GetFiles(Path.Combine(startup, "DefaultConfig")))
                 File.Copy(file, Path.Combine(config, Path.GetFileName(file)));
             if (cncLua != null)
@@ -43,7 +47,9 @@ namespace TestSupport
                 mod.SetAttributeValue("Assembly", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)mod.Attribute("Assembly")));
             cfg.Element("Mods").ReplaceNodes(mods);
             var bin = Path.Combine(install, "Bin");
-            Directory.CreateDirectory(bin);
+            Directory.CreateDirectory(Path.Combine(bin, "Resources"));
+            foreach (var file in Directory.GetFiles(Path.Combine(startup, "Resources")))
+                File.Copy(file, Path.Combine(bin, "Resources", Path.GetFileName(file)));
             cfg.Save(Path.Combine(bin, RuntimeSetting.FileName));
             var runtime = Runtime.Reset(bin);
             runtime.Create();
