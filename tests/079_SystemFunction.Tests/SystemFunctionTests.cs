@@ -3,9 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Obledex.Phoenix.Framework;
-using Obledex.Phoenix.MotionControl.Channel;
-using Obledex.Phoenix.MotionControl.Core;
 using SystemFunction;
+using TestSupport;
 using Xunit;
 
 namespace SystemFunction.Tests
@@ -17,39 +16,29 @@ namespace SystemFunction.Tests
     }
 
     /// <summary>
-    /// The runtime on one boot folder for the process (CNC.Instance reads CNC.lua once when its type loads): axes
-    /// X1, Y1 and Y2 (Y2 the slave of the XY dual drive), channel 0, the application's name and SystemFunction's
-    /// plug-ins as Bootstrapper.cfg names them.
+    /// The controller runtime on an XY gantry table: axes X1, Y1 and Y2 (Y2 the slave of the dual drive), channel 0,
+    /// with SystemFunction's plug-ins as Bootstrapper.cfg names them. CNC.Instance reads the machine once when its type loads.
     /// </summary>
     public class SystemFunctionTests : IDisposable
     {
-        static readonly string boot = Path.Combine(Path.GetTempPath(), "079tests_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        static readonly string dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SystemFunction.dll");
-        readonly Runtime runtime;
+        const string CncLua =
+            "CNC = {\n" +
+            "    InitAxesCount = 3, AxesCount = 3, ActualAxesCount = 3,\n" +
+            "    Axes = {\n" +
+            "        [0] = { Name = \"X1\", Id = 0, Type = 0, AxisNameType = 0, IsAxisEnable = true, IsParallel = false },\n" +
+            "        [1] = { Name = \"Y1\", Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false },\n" +
+            "        [2] = { Name = \"Y2\", Id = 2, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false },\n" +
+            "    },\n" +
+            "    DblAxis = { IsEnableDbl = true, Master = 1, Slave = 2, ChStartIndex = 0 },\n" +
+            "}\n";
 
-        static SystemFunctionTests()
-        {
-            Directory.CreateDirectory(Path.Combine(boot, "DefaultConfig"));
-            File.WriteAllText(Path.Combine(boot, "DefaultConfig", "CNC.lua"),
-                "CNC = { AxesCount = 3, DblAxis = { IsEnableDbl = true, Master = 1, Slave = 2, ChStartIndex = 0 } }\n");
-            File.WriteAllText(Path.Combine(boot, "DefaultConfig", "CNC_Append.lua"), "CNC_User = {}\n");
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><Mods>" +
-                "<Mod Name=\"UserPorts\" Assembly=\"" + dll + "\" Type=\"SystemFunction.UserPorts\" />" +
-                "<Mod Name=\"CNC\" Assembly=\"" + dll + "\" Type=\"SystemFunction.CNC\" />" +
-                "</Mods></Bootstrapper>");
-        }
+        readonly Runtime runtime;
 
         public SystemFunctionTests()
         {
-            runtime = Runtime.Reset(boot);
-            Axes.Instance.Clear();
-            foreach (var name in new[] { "X1", "Y1", "Y2" })
-                Axes.Instance.Add(new Axis(name, Axes.Instance.Length));
-            G.AddObject("Axes", Axes.Instance);
-            G.AddObject("Channels", new Channels { new Channel("Ch0", 0, Axes.Instance[0], Axes.Instance[1], Axes.Instance[2]) });
-            G.AddObject("AppInfo.SetupName", "NcStudio");
-            runtime.Create();
+            // The application's details, as NcStudio's Bootstrapper registers them (from App.cfg) before the runtime.
+            G.AddObject("AppInfo", new Startup.ApplicationInfo());
+            runtime = ProgramRuntime.Start(CncLua, "UserPorts", "CNC");
         }
 
         public void Dispose()
@@ -60,11 +49,11 @@ namespace SystemFunction.Tests
         [Fact]
         public void BackedUpParametersAreRestoredAndAskForARestart()
         {
-            var view = Path.Combine(boot, "ParamView.xml");
+            var view = Path.Combine(runtime.Setting.BootDir, "ParamView.xml");
             File.WriteAllText(view, "<ParameterView><Group>" +
                 "<Item Path=\"Phoenix.G.UserPorts.DI1BitID\" /><Item Path=\"Phoenix.G.UserPorts.DI3BitID\" />" +
                 "</Group></ParameterView>");
-            var backup = Path.Combine(boot, "backup.xml");
+            var backup = Path.Combine(runtime.Setting.BootDir, "backup.xml");
             var manager = new ParameterBackupManager(view, "");
             manager.Backup = backup;
             Assert.True(manager.Result);
@@ -98,7 +87,7 @@ namespace SystemFunction.Tests
             Directory.CreateDirectory(pmts);
             File.WriteAllText(Path.Combine(pmts, "Y2.pmtx"), "<Pmt Name=\"Y2\"><MaxVelocity>100</MaxVelocity></Pmt>");
 
-            CNC.Instance.ChangeXYMasterByChIndex = 0;
+            ((CNC)Phoenix.GetObject("Phoenix.G.CNC")).ChangeXYMasterByChIndex = 0;
 
             var overlay = File.ReadAllText(Path.Combine(runtime.Setting.OEMConfigDir, CNC.CNC_User));
             Assert.Matches(@"DblAxis = \{\s*Master = 0,", overlay);      // X1 is the master now
