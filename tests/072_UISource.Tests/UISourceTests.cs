@@ -5,74 +5,42 @@ using System.Threading;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using Obledex.Phoenix.MotionControl.Channel.Motions;
-using Obledex.Phoenix.MotionControl.Core;
 using PhoenixWood.Project;
+using TestSupport;
 using Xunit;
 
 namespace UISource.Tests
 {
-    /// <summary>
-    /// One boot folder for the process: CNC reads CNC.lua / CNC_Append.lua once (its Lua state and its value
-    /// cache are static), as the controller does for its run.
-    /// </summary>
-    static class Boot
-    {
-        public static readonly string Dir = Path.Combine(Path.GetTempPath(), "072tests_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        public static readonly string Dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhoenixWood.UI.dll");
-
-        const string CncLua =
-            "CNC = {\n" +
-            "  ENGDisabled = true,\n" +
-            "  FileSize = 1,\n" +
-            "  MaxVelocityXYZ = 6000,\n" +
-            "  Axes = { [0] = { AxisNameType = 0, IsParallel = false }, [1] = { AxisNameType = 1, IsParallel = true }, [2] = { AxisNameType = 2 }, [3] = { AxisNameType = 5 } },\n" +
-            "  DblAxis = { IsEnableDbl = true, Master = 1, Slave = 3 },\n" +
-            "}\n";
-
-        static Boot()
-        {
-            var config = Path.Combine(Dir, "DefaultConfig");
-            Directory.CreateDirectory(config);
-            // The interface languages beside the program (the boot folder ends with its separator, as the program's does).
-            Directory.CreateDirectory(Path.Combine(Dir, "Resources"));
-            File.WriteAllText(Path.Combine(Dir, "Resources", "StringResources.en-US.resx"), "");
-            File.WriteAllText(Path.Combine(config, "CNC.lua"), CncLua);
-            File.WriteAllText(Path.Combine(config, CNC.CNC_AppendFile), "CNC_Append = { Version = 1 }\n");
-            // The speed -> power (FP) and speed -> frequency (FF) maps of the default configuration.
-            Directory.CreateDirectory(Path.Combine(config, "SpeedFreAdjust"));
-            File.WriteAllText(Path.Combine(config, "SpeedFreAdjust", "SpeedFreAdjust.json"),
-                "[{\"AdjustDatas\":[\"0,10\",\"50,60\",\"100,100\"],\"Enabled\":true,\"SmoothType\":0,\"MaxSpeed\":3000}," +
-                " {\"AdjustDatas\":[\"0,0\",\"100,100\"],\"Enabled\":false,\"SmoothType\":1,\"MaxSpeed\":6000}]");
-            File.WriteAllText(Path.Combine(Dir, RuntimeSetting.FileName),
-                "<Bootstrapper><Mods>" +
-                "<Mod Name=\"Project\" Assembly=\"" + Dll + "\" Contract=\"Project\" />" +
-                "</Mods></Bootstrapper>");
-        }
-
-        /// <summary>A runtime on the boot folder with channel 0 (four axes) and the configuration scripts in its main Lua.</summary>
-        public static Runtime Start(out Channel ch0)
-        {
-            var r = Runtime.Reset(Dir);
-            Axes.Instance.Clear();
-            var axes = Enumerable.Range(0, 4).Select(i => new Axis("Axis" + i, i) { MaxVelocity = 500 }).ToArray();
-            foreach (var a in axes) Axes.Instance.Add(a);
-            ch0 = new Channel("Ch0", 0, axes);
-            G.AddObject("Ch0", ch0);
-            r.MainLua.DoFile(Path.Combine(Dir, "DefaultConfig", CNC.CNC_AppendFile));
-            r.MainLua.DoFile(Path.Combine(Dir, "DefaultConfig", "CNC.lua"));
-            return r;
-        }
-    }
-
     public class UISourceTests : IDisposable
     {
+        /// <summary>
+        /// The machine of these tests: the shipped router with a second Y drive (Y2, the slave of the gantry), ENG
+        /// programs disabled and programs up to 1 MB. PhoenixWood.UI's CNC reads its scripts once for the process.
+        /// </summary>
+        const string CncLua =
+            "CNC = {\n" +
+            "    InitAxesCount = 3, AxesCount = 5, ActualAxesCount = 5,\n" +
+            "    ENGDisabled = true,\n" +
+            "    FileSize = 1,\n" +
+            "    Axes = {\n" +
+            "        [0] = { Name = \"X\", Id = 0, Type = 0, AxisNameType = 0, IsAxisEnable = true, IsParallel = false },\n" +
+            "        [1] = { Name = \"Y\", Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false },\n" +
+            "        [2] = { Name = \"Z\", Id = 2, Type = 0, AxisNameType = 2, IsAxisEnable = true, IsParallel = false },\n" +
+            "        [3] = { Name = \"Y2\", Id = 3, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false },\n" +
+            "        [4] = { Name = \"S\", Id = 4, Type = 2, AxisNameType = -1, IsAxisEnable = true, IsParallel = false },\n" +
+            "    },\n" +
+            "    DblAxis = { IsEnableDbl = true, Master = 1, Slave = 3 },\n" +
+            "}\n";
+
         readonly Runtime runtime;
         readonly Channel ch0;
-        readonly string work = Path.Combine(Boot.Dir, "work_" + Guid.NewGuid().ToString("N"));
+        readonly string work = Path.Combine(Path.GetTempPath(), "072tests_" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>The controller runtime on that machine, with the PhoenixWood.UI modules the tests use.</summary>
         public UISourceTests()
         {
-            runtime = Boot.Start(out ch0);
+            runtime = ProgramRuntime.Start(CncLua, "CoordinateBackup", "WireCutGenNc", "Project");
+            ch0 = (Channel)Phoenix.GetObject("#Ch0");
             Directory.CreateDirectory(work);
         }
 
@@ -84,7 +52,6 @@ namespace UISource.Tests
         [Fact]
         public void RuntimeComposesTheProjectAndItsLoadRulesFilterFiles()
         {
-            runtime.Create();
             var project = Phoenix.GetObject("Phoenix.G.Project") as Project;
             Assert.NotNull(project);
             var auto = (Auto)ch0["Auto"];
@@ -146,7 +113,7 @@ namespace UISource.Tests
         [Fact]
         public void WireCutProgramCutsEachSliceAndStepsByWidthPlusWire()
         {
-            var cut = new WireCutGenNc("WireCutGenNc");
+            var cut = (WireCutGenNc)Phoenix.GetObject("Phoenix.G.WireCutGenNc");
             cut.CutPieces = 2;
             cut.XLen = 100;
             cut.YLen = 20;
@@ -169,10 +136,6 @@ namespace UISource.Tests
         [Fact]
         public void LuaWritesAnEllipseDxfThatReadsBack()
         {
-            runtime.Create();
-            // What the runtime's Launched event does for the project. (Launch itself starts the major timer, whose
-            // ticks run the hardware check: that method shows a WPF MessageBox, which Mono can't compile.)
-            ((Project)Phoenix.GetObject("Phoenix.G.Project")).RegisterFunction();
             var dxf = Path.Combine(work, "ellipse.dxf");
             var ok = Obledex.Phoenix.UI.Interactions.Scripts.Lua.DoString(
                 "return CLR.CreateEllipseDXF('" + dxf.Replace("\\", "\\\\") + "', 10, 20, 30, 50)");
@@ -186,24 +149,22 @@ namespace UISource.Tests
         [Fact]
         public void CoordinateBackupSavesAndLoadsOffsetsAndClears()
         {
-            var backup = new CoordinateBackup("CoorBackup");
-            backup.Initialization(3, 2);
+            var backup = (CoordinateBackup)Phoenix.GetObject("Phoenix.G.CoordinateBackup");
             backup.Time = "2026-01-02 03:04";
             backup.PublicOffset[1] = 1.5;
             backup.Coors["G55"].CoorOffset[0] = -12.25;
-            backup.Coors["G54P2"].CoorOffset[2] = 7;
+            backup.Coors["G59"].CoorOffset[2] = 7;
             backup.Save = true;
 
-            var again = new CoordinateBackup("CoorBackup");
-            again.Initialization(3, 2);
-            Assert.True(again.IsValid);
-            Assert.Equal(1.5, again.PublicOffset[1]);
-            Assert.Equal(-12.25, again.Coors["G55"].CoorOffset[0]);
-            Assert.Equal(7, again.Coors["G54P2"].CoorOffset[2]);
+            backup.Clear = true;
+            Assert.False(backup.IsValid);
+            Assert.Equal(0, backup.Coors["G55"].CoorOffset[0]);
 
-            again.Clear = true;
-            Assert.False(again.IsValid);
-            Assert.Equal(0, again.Coors["G55"].CoorOffset[0]);
+            backup.Load = true;
+            Assert.True(backup.IsValid);
+            Assert.Equal(1.5, backup.PublicOffset[1]);
+            Assert.Equal(-12.25, backup.Coors["G55"].CoorOffset[0]);
+            Assert.Equal(7, backup.Coors["G59"].CoorOffset[2]);
         }
 
         [Fact]
@@ -236,6 +197,11 @@ namespace UISource.Tests
         [Fact]
         public void SpeedMappingCurveIsReadFittedAndSaved()
         {
+            // The speed -> power (FP) and speed -> frequency (FF) maps the user saved.
+            Directory.CreateDirectory(Path.Combine(runtime.Setting.ActiveConfigDir, "SpeedFreAdjust"));
+            File.WriteAllText(Path.Combine(runtime.Setting.ActiveConfigDir, "SpeedFreAdjust", "SpeedFreAdjust.json"),
+                "[{\"AdjustDatas\":[\"0,10\",\"50,60\",\"100,100\"],\"Enabled\":true,\"SmoothType\":0,\"MaxSpeed\":3000}," +
+                " {\"AdjustDatas\":[\"0,0\",\"100,100\"],\"Enabled\":false,\"SmoothType\":1,\"MaxSpeed\":6000}]");
             var vm = SpeedAdjustViewModel.Instance;
             Assert.Equal(6000, vm.MaxSpeed);                      // the page's speed comes from FF
             Assert.Equal(3, vm.FpSampleData.PointList.Count);
