@@ -9,19 +9,11 @@ using Diagnosis.Model;
 using Diagnosis.ViewModel;
 using LuaNet;
 using Obledex.Phoenix.Framework;
+using TestSupport;
 using Xunit;
 
 namespace Diagnosis.Tests
 {
-    /// <summary>A plain object a plug-in would register in the tree.</summary>
-    public class Spindle
-    {
-        public double S { get; set; }
-        public string Name { get; set; }
-        public int Max { get { return 24000; } }
-        public string Missing { get { return null; } }
-    }
-
     public class MonitorItem
     {
         public string Name { get; set; }
@@ -36,37 +28,23 @@ namespace Diagnosis.Tests
         public override void Stop() { }
     }
 
-    /// <summary>The diagnosis tools over the runtime stand-in, each from a fresh boot directory.</summary>
+    /// <summary>The diagnosis tools over the shipped machine as NcStudio's runtime starts it, each in a fresh install.</summary>
     public class DiagnosisTests : IDisposable
     {
-        readonly string root;
         readonly string boot;
         readonly Runtime runtime;
 
         public DiagnosisTests()
         {
-            // the layout of an installation: the program in Bin, the configuration folders beside it
-            root = Path.Combine(Path.GetTempPath(), "014tests_" + Guid.NewGuid().ToString("N"));
-            boot = Path.Combine(root, "Bin");
-            Directory.CreateDirectory(boot);
-            // The plug-in as the program configures it: by its MEF contract.
-            var dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Diagnosis.dll");
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>..\\ActiveConfig</ActiveConfigDir><OEMConfigDir>..\\OEMConfig</OEMConfigDir>" +
-                "<DefaultConfigDir>..\\DefaultConfig</DefaultConfigDir><UIDir>..\\UI</UIDir><Mods>" +
-                "<Mod Name=\"Diagnosis\" Assembly=\"" + dll + "\" Contract=\"Diagnosis\" />" +
-                "</Mods></Bootstrapper>");
-            runtime = Runtime.Reset(boot);
-            G.AddObject("Ch0", new GNode("Phoenix.G.Ch0"));
-            G.AddObject("Ch0.Spindle", new Spindle { S = 1000, Name = "S1" });
+            // the machine and the motion device that the shipped CNC.lua names (Phoenix.G.DeviceManager)
+            runtime = ProgramRuntime.Start(null, "DeviceManager");
+            boot = runtime.Setting.BootDir;
         }
 
         public void Dispose()
         {
-            G.RemoveObject("Ch0");
-            G.RemoveObject("Diagnosis");
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            try { Directory.Delete(root, true); } catch (IOException) { }
+            try { Directory.Delete(Path.Combine(boot, ".."), true); } catch (IOException) { }
         }
 
         static object CallInternal(Type type, string method, params object[] args)
@@ -83,7 +61,8 @@ namespace Diagnosis.Tests
         {
             try
             {
-                runtime.Create();
+                // the plug-in as the shipped Bootstrapper.cfg configures it: by its MEF contract
+                ProgramRuntime.Start(null, "Diagnosis");
                 // Where WPF loads, the plug-in is made and registered under its name.
                 Assert.IsType<XDiagnosis>(Phoenix.GetObject("#Diagnosis"));
             }
@@ -102,10 +81,10 @@ namespace Diagnosis.Tests
             File.WriteAllLines(Path.Combine(dir, "main.lua"), new[]
             {
                 "local s = Phoenix.G.Ch0.Spindle.S",
-                "Phoenix.G.Ch0.Spindle.Max = 3",
+                "Phoenix.G.Ch0.Spindle.IsReferenced = true",
                 "-- Phoenix.G.Ch0.Commented = 1",
                 "local x = Phoenix.GetObject(\"#Ch0.Spindle.Nowhere\")",
-                "local m = Phoenix.G.Ch0.Spindle.Missing",
+                "local m = Phoenix.G.Ch0.QEC_V3",
             });
             File.WriteAllText(Path.Combine(dir, "notes.txt"), "Phoenix.G.Ch0.Ignored");
 
@@ -118,19 +97,20 @@ namespace Diagnosis.Tests
             foreach (var g in list)
                 scan.Add(new GInfoProxy(g));
 
-            Assert.Equal(4, (int)args[1]);
-            Assert.Equal(new[] { "#Ch0.Spindle.Nowhere", "Phoenix.G.Ch0.Spindle.Max", "Phoenix.G.Ch0.Spindle.Missing", "Phoenix.G.Ch0.Spindle.S" }, scan.Select(g => g.Path));
-            Assert.Equal("Write", scan[1].Usage);
+            // the shipped CNC.lua's device path is found too
+            Assert.Equal(5, (int)args[1]);
+            Assert.Equal(new[] { "#Ch0.Spindle.Nowhere", "Phoenix.G.Ch0.QEC_V3", "Phoenix.G.Ch0.Spindle.IsReferenced", "Phoenix.G.Ch0.Spindle.S", "Phoenix.G.DeviceManager" }, scan.Select(g => g.Path));
+            Assert.Equal("Write", scan[2].Usage);
             Assert.Equal("Read", scan[3].Usage);
             Assert.Equal(1, scan[3].Line);
-            Assert.Equal(2, scan[1].Line);
+            Assert.Equal(2, scan[2].Line);
 
             var getErrorKeys = typeof(CNC).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == "GetErrorKeys");
             var errors = (List<string>)getErrorKeys.Invoke(null, new object[] { list });
             Assert.Equal(3, errors.Count);
             Assert.Contains(errors, e => e.StartsWith("无效寻址: #Ch0.Spindle.Nowhere @line: 4"));
-            Assert.Contains(errors, e => e.StartsWith("只读寻址无法赋值: Phoenix.G.Ch0.Spindle.Max @line: 2"));
-            Assert.Contains(errors, e => e.StartsWith("null: Phoenix.G.Ch0.Spindle.Missing @line: 5"));
+            Assert.Contains(errors, e => e.StartsWith("只读寻址无法赋值: Phoenix.G.Ch0.Spindle.IsReferenced @line: 2"));
+            Assert.Contains(errors, e => e.StartsWith("null: Phoenix.G.Ch0.QEC_V3 @line: 5"));
         }
 
         class GInfoProxy
@@ -151,25 +131,27 @@ namespace Diagnosis.Tests
         public void DynamicScanListsTheTreeAndReportsNullValues()
         {
             var keys = CNC.GetGKeys();
-            Assert.Contains("#Ch0.Spindle.S", keys);
+            Assert.Contains("#Ch0.WorkCoor.CurrentCoorName", keys);
             Assert.Contains("#Setting.BootDir", keys);
             Assert.Equal(keys.OrderBy(k => k).ToList(), keys);
 
             var errors = CNC.GetErrorKeys(keys.Where(k => k.StartsWith("#Ch0")).ToList());
-            Assert.Equal(new[] { "null: #Ch0.Spindle.Missing" }, errors);
+            // NcStudio's runtime makes no QEC_V3 component for its channel
+            Assert.Equal(new[] { "null: #Ch0.QEC_V3" }, errors);
         }
 
         [Fact]
         public void ConsoleLuaReadsAndWritesTheTreeAndPinsFollowIt()
         {
+            Phoenix.SetObject("#Ch0.Spindle.S", 1000);
             using (var lua = new NLua_D())
             {
                 Assert.Equal(1000.0, Convert.ToDouble(lua.DoString("return Phoenix.G.Ch0.Spindle.S")[0]));
                 var pin = new PinData("#Ch0.Spindle.S");
                 lua.DoString("Phoenix.G.Ch0.Spindle.S = 1500");
-                Assert.Equal(1500.0, ((Spindle)Phoenix.GetObject("#Ch0.Spindle")).S);
+                Assert.Equal(1500, Phoenix.GetObject("#Ch0.Spindle.S"));
                 pin.Update();
-                Assert.Equal(1500.0, pin.Value);
+                Assert.Equal(1500, pin.Value);
                 // an object comes back as a table naming its path, which print looks up
                 var table = lua.DoString("return Phoenix.G.Ch0.Spindle")[0];
                 Assert.Equal("Phoenix.G.Ch0.Spindle", lua.FindTable(table, "__p"));
@@ -261,22 +243,15 @@ namespace Diagnosis.Tests
         [Fact]
         public void HodographTurnsStepsIntoVelocities()
         {
-            Phoenix.SetObject("#Mcc.T", 0.001);
-            try
-            {
-                var step = Path.Combine(boot, "circle.stp");
-                File.WriteAllLines(step, new[] { "X Y", "0.003 0.004", "0 -0.001" });
-                var vm = new HodographViewModel();
-                vm.ParseStepData(step);
-                Assert.Equal(2, vm.Points.Count);
-                Assert.Equal(3.0, vm.Points[0].X, 6);
-                Assert.Equal(-1.0, vm.Points[1].Y, 6);
-                Assert.Equal(5.0, vm.MaxSpeed, 6);
-            }
-            finally
-            {
-                G.RemoveObject("Mcc");
-            }
+            // the machine's control cycle #Mcc.T is 1 ms
+            var step = Path.Combine(boot, "circle.stp");
+            File.WriteAllLines(step, new[] { "X Y", "0.003 0.004", "0 -0.001" });
+            var vm = new HodographViewModel();
+            vm.ParseStepData(step);
+            Assert.Equal(2, vm.Points.Count);
+            Assert.Equal(3.0, vm.Points[0].X, 6);
+            Assert.Equal(-1.0, vm.Points[1].Y, 6);
+            Assert.Equal(5.0, vm.MaxSpeed, 6);
         }
 
         [Fact]
@@ -306,11 +281,8 @@ namespace Diagnosis.Tests
         [Fact]
         public void MotionInfoHasOneRowPerPropertyWithAColumnPerAxis()
         {
-            var axes = Obledex.Phoenix.MotionControl.Core.Axes.Instance;
-            axes.Clear();
-            axes.Add(new Obledex.Phoenix.MotionControl.Core.Axis("X", 0) { Position = 12.5 });
-            axes.Add(new Obledex.Phoenix.MotionControl.Core.Axis("Y", 1) { Position = -3 });
-            G.AddObject("Axes", axes);
+            Phoenix.SetObject("#Axes[0].Position", 12.5);
+            Phoenix.SetObject("#Axes[1].Position", -3);
             var cwd = Environment.CurrentDirectory;
             try
             {
@@ -325,8 +297,6 @@ namespace Diagnosis.Tests
             finally
             {
                 Environment.CurrentDirectory = cwd;
-                G.RemoveObject("Axes");
-                axes.Clear();
             }
         }
     }

@@ -4,12 +4,13 @@ using System.IO;
 using System.Threading;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.ToolLibrary;
+using TestSupport;
 using Xunit;
 
 namespace ToolLibrary.Tests
 {
-    /// <summary>The disc tool changer plug-in joined to the runtime stand-in as Bootstrapper.cfg configures it,
-    /// driving a stand-in disc through the device manager's port checker.</summary>
+    /// <summary>The disc tool changer plug-in as NcStudio's runtime makes and starts it (shipped Bootstrapper.cfg and
+    /// CNC.lua), driving a stand-in disc through the device manager's port checker.</summary>
     public class DiscalToolLibraryTests : IDisposable
     {
         readonly string boot;
@@ -19,20 +20,14 @@ namespace ToolLibrary.Tests
 
         public DiscalToolLibraryTests()
         {
-            boot = Path.Combine(Path.GetTempPath(), "088tests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(boot);
-            var bin = AppDomain.CurrentDomain.BaseDirectory;
-            File.WriteAllText(Path.Combine(boot, RuntimeSetting.FileName),
-                "<Bootstrapper><ActiveConfigDir>ActiveConfig</ActiveConfigDir><Mods>" +
-                "<Mod Name=\"DeviceManager\" Assembly=\"" + Path.Combine(bin, "Obledex.Phoenix.DeviceManager.dll") + "\" Type=\"Obledex.Phoenix.DeviceManager.DeviceManager\" />" +
-                "<Mod Name=\"DiscalToolLibrary\" Assembly=\"" + Path.Combine(bin, "Obledex.Phoenix.ToolLibrary.dll") + "\" Type=\"Obledex.Phoenix.ToolLibrary.DiscalToolLibrary\" />" +
-                "</Mods></Bootstrapper>");
-            Start();
+            runtime = ProgramRuntime.Start(null, "DeviceManager", "DiscalToolLibrary");
+            boot = runtime.Setting.BootDir;
+            Wire();
         }
 
-        void Start()
+        /// <summary>The device, the PLC's changer ports and their IO mapping to the disc (not held by the runtime stand-in).</summary>
+        void Wire()
         {
-            runtime = Runtime.Reset(boot);
             disc = new DiscStandIn(8);
             G.AddObject("Device0", new Dictionary<string, object> { { "IsPhysicalDevice", true } });
             G.AddObject("Changer", disc);
@@ -43,11 +38,7 @@ namespace ToolLibrary.Tests
                 { "Phoenix.G.PLC.ToolCW", "#Changer.CW" },
                 { "Phoenix.G.PLC.ToolCCW", "#Changer.CCW" },
             });
-            runtime.Create();
-            runtime.Initialize();
             lib = (DiscalToolLibrary)Phoenix.GetObject("Phoenix.G.DiscalToolLibrary");
-            runtime.MainLua.DoString("DiscalToolLibrary = { DeviceAdapterPath = 'Phoenix.G.DeviceManager' }");
-            Assert.True(lib.Initialize(runtime.MainLua));
             lib.LogicCWPort = "Phoenix.G.PLC.ToolCW";
             lib.LogicCCWPort = "Phoenix.G.PLC.ToolCCW";
             lib.CountToolPort = "#Changer.Count";
@@ -58,9 +49,9 @@ namespace ToolLibrary.Tests
         public void Dispose()
         {
             disc.Dispose();
-            runtime.Terminate();
+            Runtime.Instance.Terminate();
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
-            try { Directory.Delete(boot, true); } catch (IOException) { }
+            try { Directory.Delete(Path.Combine(boot, ".."), true); } catch (IOException) { }
         }
 
         [Fact]
@@ -104,9 +95,8 @@ namespace ToolLibrary.Tests
         public void InitializeNeedsTheLuaTableAndRunsOnce()
         {
             Assert.False(lib.Initialize(runtime.MainLua));
-            var fresh = new DiscalToolLibrary(2);
-            using (var lua = new LuaNet.NLua())
-                Assert.Throws<Exception>(() => fresh.Initialize(lua));
+            // a machine configured without the changer's table: the plug-in's start step fails
+            Assert.Throws<Exception>(() => ProgramRuntime.Start("CNC = { Axes = { [0] = { Name = 'X', Id = 0, Type = 0 }, [1] = { Name = 'Y', Id = 1, Type = 0 }, [2] = { Name = 'Z', Id = 2, Type = 0 } } }", "DeviceManager", "DiscalToolLibrary"));
         }
 
         [Fact]
@@ -117,7 +107,12 @@ namespace ToolLibrary.Tests
             lib.ExpectedCountToolPortValue = false;
             runtime.Terminate();
             disc.Dispose();
-            Start();
+            // NcStudio started again in the same install
+            runtime = Runtime.Reset(boot);
+            runtime.Create();
+            runtime.Initialize();
+            runtime.Launch();
+            Wire();
             Assert.Equal(12, lib.Capacity);
             Assert.Equal(40, lib.CWDelay);
             Assert.False(lib.ExpectedCountToolPortValue);
