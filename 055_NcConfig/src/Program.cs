@@ -3,7 +3,6 @@ using System.Configuration;
 using System.Threading;
 using System.Windows;
 using ICSharpCode.SharpDevelop.Startup;
-using Obledex.Phoenix.Framework;
 
 
 namespace NcConfig
@@ -35,14 +34,7 @@ namespace NcConfig
                     }
                 }
             }
-            // The controller runtime of Bootstrapper.cfg beside the workbench: NcTune's add-ins reach the machine's
-            // channels through it.
-            var runtime = Runtime.Instance;
-            runtime.Create();
-            runtime.Initialize();
-            runtime.Launch();
             SDBootstrapper.Boot(args);
-            runtime.Terminate();
         }
     }
 }

@@ -67,6 +67,14 @@ namespace System.Windows
 
         public bool IsEnabled { get; set; } = true;
 
+        /// <summary>The key gestures bound to commands while the element has the keyboard: there is no keyboard here.</summary>
+        public Input.InputBindingCollection InputBindings { get; } = new Input.InputBindingCollection();
+
+        /// <summary>Raised on a key press or when the element gets the keyboard focus: never, here.</summary>
+        public event Input.KeyEventHandler PreviewKeyDown;
+
+        public event RoutedEventHandler GotFocus;
+
         /// <summary>Raised when the element is shown on or taken off a screen: never, here.</summary>
         public event DependencyPropertyChangedEventHandler IsVisibleChanged;
 

@@ -1,4 +1,4 @@
-// Stand-in for WPF's PresentationCore at test time under Mono: mouse event arguments and the CommandManager's RequerySuggested event.
+// Stand-in for WPF's PresentationCore at test time under Mono: mouse and key events, key bindings and the CommandManager's RequerySuggested event.
 using System.Collections.Generic;
 
 namespace System.Windows.Input
@@ -24,6 +24,45 @@ namespace System.Windows.Input
 
         public MouseButton ChangedButton { get; private set; }
         public int ClickCount { get; private set; }
+    }
+
+    public delegate void KeyEventHandler(object sender, KeyEventArgs e);
+
+    public class KeyEventArgs : RoutedEventArgs
+    {
+    }
+
+    public class InputBinding
+    {
+        public InputBinding(ICommand command)
+        {
+            Command = command;
+        }
+
+        public ICommand Command { get; private set; }
+    }
+
+    /// <summary>A key with modifiers (Ctrl+S) bound to a command.</summary>
+    public class KeyBinding : InputBinding
+    {
+        public KeyBinding(ICommand command, Key key, ModifierKeys modifiers) : base(command)
+        {
+            Key = key;
+            Modifiers = modifiers;
+        }
+
+        public Key Key { get; private set; }
+
+        public ModifierKeys Modifiers { get; private set; }
+    }
+
+    public sealed class InputBindingCollection : System.Collections.ObjectModel.Collection<InputBinding>
+    {
+        public new int Add(InputBinding inputBinding)
+        {
+            base.Add(inputBinding);
+            return Count - 1;
+        }
     }
 
     public static class CommandManager

@@ -2,6 +2,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
@@ -33,6 +34,8 @@ namespace System.Windows
 
         public Window MainWindow { get; set; }
 
+        public ShutdownMode ShutdownMode { get; set; }
+
         /// <summary>The windows made while the application runs: a window joins when it is made and leaves when it is closed.</summary>
         public WindowCollection Windows { get; } = new WindowCollection();
 
@@ -45,6 +48,25 @@ namespace System.Windows
         {
             ComponentLoader?.Invoke(component, resourceLocator);
         }
+
+        /// <summary>Set by a test to stand for the user while the application runs. Null: the user closes the main window at once.</summary>
+        public static Action User;
+
+        /// <summary>Runs until the main window is closed: by the user, who closes it when done if still open.</summary>
+        public int Run()
+        {
+            User?.Invoke();
+            if (Windows.Cast<Window>().Any(w => ReferenceEquals(w, MainWindow)))
+                MainWindow.Close();
+            return 0;
+        }
+    }
+
+    public enum ShutdownMode
+    {
+        OnLastWindowClose = 0,
+        OnMainWindowClose = 1,
+        OnExplicitShutdown = 2,
     }
 
     public enum WindowStartupLocation
@@ -86,6 +108,19 @@ namespace System.Windows
 
         public WindowStartupLocation WindowStartupLocation { get; set; }
 
+        /// <summary>No screen to draw it on: the window is only activated.</summary>
+        public void Show()
+        {
+            Activate();
+        }
+
+        /// <summary>No screen to bring it to the front of: Activated is raised, and the window is the active one (true).</summary>
+        public bool Activate()
+        {
+            Activated?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
         /// <summary>No screen and no user: the dialog is closed as soon as it is shown, as by its close button (false).</summary>
         public bool? ShowDialog()
         {
@@ -101,7 +136,7 @@ namespace System.Windows
             var windows = Application.Current?.Windows.Items;
             if (!e.Cancel && windows != null)
                 lock (windows)
-                    windows.Remove(this);
+                    windows.RemoveAll(w => ReferenceEquals(w, this));
         }
     }
 }

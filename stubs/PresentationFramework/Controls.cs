@@ -15,6 +15,13 @@ namespace System.Windows
 
         public object Tag { get; set; }
 
+        /// <summary>The size asked for (NaN: sized to the content) and the alignment in the parent; nothing is laid out here.</summary>
+        public double Width { get; set; } = double.NaN;
+
+        public double Height { get; set; } = double.NaN;
+
+        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
+
         /// <summary>The element's own DataContext, else its logical parent's (inherited, as in WPF).</summary>
         public object DataContext
         {
@@ -51,6 +58,32 @@ namespace System.Windows
             if (element != null && ReferenceEquals(element.Parent, parent))
                 element.Parent = null;
         }
+    }
+
+    public enum HorizontalAlignment
+    {
+        Left = 0,
+        Center = 1,
+        Right = 2,
+        Stretch = 3,
+    }
+
+    /// <summary>A column or row size: pixels, or Auto (sized to the content).</summary>
+    public struct GridLength
+    {
+        public GridLength(double pixels) : this()
+        {
+            Value = pixels;
+        }
+
+        public static GridLength Auto
+        {
+            get { return new GridLength(1.0) { IsAuto = true }; }
+        }
+
+        public double Value { get; private set; }
+
+        public bool IsAuto { get; private set; }
     }
 
     public static class LogicalTreeHelper

@@ -1,4 +1,4 @@
-// Stand-in for WPF's PresentationFramework at test time under Mono: control types that the parts' classes hold in fields or derive from, so that those classes load; no member of these is called on a headless path. Except: Panel.Children, ButtonBase.Click, ToggleButton.IsChecked (a drill board's panels, DrillShowBoard).
+// Stand-in for WPF's PresentationFramework at test time under Mono: control types that the parts' classes hold in fields or derive from, so that those classes load; no member of these is called on a headless path. Except: Panel.Children, ButtonBase.Click, ToggleButton.IsChecked (a drill board's panels, DrillShowBoard); the layout, tabs, menu items and selection events that the workbench window is made of (stubs/ICSharpCode.SharpDevelop WorkbenchWindow); DataGrid.SelectedCellsChanged (the drive parameter table).
 using System.Windows.Controls.Primitives;
 
 namespace System.Windows
@@ -26,6 +26,9 @@ namespace System.Windows.Controls.Primitives
     {
         /// <summary>The index of the selected item; -1 when none is selected.</summary>
         public int SelectedIndex { get; set; } = -1;
+
+        /// <summary>Raised when the user selects another item: never, here (no clicks).</summary>
+        public event SelectionChangedEventHandler SelectionChanged;
     }
 
     public abstract class MultiSelector : Selector
@@ -78,14 +81,72 @@ namespace System.Windows.Controls
 
     public class TabControl : Selector
     {
+        /// <summary>Where the tab headers are: above the items, unless set.</summary>
+        public Dock TabStripPlacement { get; set; } = Dock.Top;
     }
 
-    public class TabItem : ContentControl
+    public class HeaderedContentControl : ContentControl
+    {
+        public object Header { get; set; }
+    }
+
+    public class TabItem : HeaderedContentControl
+    {
+        public bool IsSelected { get; set; }
+    }
+
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public class SelectionChangedEventArgs : RoutedEventArgs
+    {
+    }
+
+    public delegate void SelectedCellsChangedEventHandler(object sender, SelectedCellsChangedEventArgs e);
+
+    public class SelectedCellsChangedEventArgs : EventArgs
+    {
+    }
+
+    public enum Dock
+    {
+        Left = 0,
+        Top = 1,
+        Right = 2,
+        Bottom = 3,
+    }
+
+    /// <summary>Lays its children along its edges (the attached Dock of each child).</summary>
+    public class DockPanel : Panel
+    {
+        public static readonly DependencyProperty DockProperty = DependencyProperty.RegisterAttached("Dock", typeof(Dock), typeof(DockPanel), new PropertyMetadata(Dock.Left));
+
+        public static void SetDock(UIElement element, Dock dock)
+        {
+            element.SetValue(DockProperty, dock);
+        }
+    }
+
+    public class Menu : ItemsControl
+    {
+    }
+
+    public class Separator : Control
+    {
+    }
+
+    public class ColumnDefinition
+    {
+        public GridLength Width { get; set; }
+    }
+
+    public sealed class ColumnDefinitionCollection : System.Collections.ObjectModel.Collection<ColumnDefinition>
     {
     }
 
     public class DataGrid : MultiSelector
     {
+        /// <summary>Raised when the user selects other cells: never, here (no clicks).</summary>
+        public event SelectedCellsChangedEventHandler SelectedCellsChanged;
     }
 
     public abstract class DataGridColumn : DependencyObject
@@ -112,6 +173,14 @@ namespace System.Windows.Controls
 
     public class Grid : Panel
     {
+        public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), new PropertyMetadata(0));
+
+        public ColumnDefinitionCollection ColumnDefinitions { get; } = new ColumnDefinitionCollection();
+
+        public static void SetColumn(UIElement element, int value)
+        {
+            element.SetValue(ColumnProperty, value);
+        }
     }
 
     public class StackPanel : Panel
@@ -129,6 +198,11 @@ namespace System.Windows.Controls
     public class MenuItem : HeaderedItemsControl
     {
         public bool IsChecked { get; set; }
+
+        /// <summary>The command a click runs, with its parameter: there are no clicks here.</summary>
+        public System.Windows.Input.ICommand Command { get; set; }
+
+        public object CommandParameter { get; set; }
     }
 
     public class GridSplitter : Control

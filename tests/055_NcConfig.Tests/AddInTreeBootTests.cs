@@ -21,7 +21,7 @@ namespace NcConfig.Tests
         }
 
         /// <summary>NcConfig.exe's folder as the build lays it out (055_NcConfig/bin/Debug), or NCCONFIG_PROGRAM_DIR.</summary>
-        internal static string ProgramDirectory
+        static string ProgramDirectory
         {
             get
             {

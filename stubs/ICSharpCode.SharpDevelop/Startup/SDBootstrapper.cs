@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Input;
 using ICSharpCode.Core;
 using ICSharpCode.Core.Presentation;
@@ -22,9 +23,10 @@ namespace ICSharpCode.SharpDevelop.Startup
         public const string PadsPath = "/SharpDevelop/Workbench/Pads";
         public const string MainMenuPath = "/NcConfig/MainMenu";
 
+        /// <summary>The folder of the program that boots the workbench (the entry program: NcConfig.exe, NcTune.exe).</summary>
         public static string ProgramDirectory
         {
-            get { return AppDomain.CurrentDomain.BaseDirectory; }
+            get { return Path.GetDirectoryName(Assembly.GetEntryAssembly().Location); }
         }
 
         public static void Boot(string[] args)

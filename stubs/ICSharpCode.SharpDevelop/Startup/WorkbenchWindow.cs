@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -12,8 +13,8 @@ using ICSharpCode.SharpDevelop.Workbench;
 namespace ICSharpCode.SharpDevelop.Startup
 {
     /// <summary>
-    /// The main window: the main menu built from /NcConfig/MainMenu, the pads on the left (tabs), the
-    /// opened view contents in the middle (tabs). Ctrl+S saves the active view.
+    /// The main window, titled with the program's name: the main menu built from /NcConfig/MainMenu, the pads on the
+    /// left (tabs), the opened view contents in the middle (tabs). Ctrl+S saves the active view.
     /// </summary>
     public class WorkbenchWindow : Window
     {
@@ -33,7 +34,7 @@ namespace ICSharpCode.SharpDevelop.Startup
         public WorkbenchWindow(Workbench.Workbench workbench)
         {
             this.workbench = workbench;
-            Title = StringParser.Parse(PropertyService.Get("NcConfig.Workbench.Title", "NcConfig"));
+            Title = Assembly.GetEntryAssembly().GetName().Name;
             Width = 1280;
             Height = 800;
             var dock = new DockPanel();

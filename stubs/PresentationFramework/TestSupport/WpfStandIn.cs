@@ -64,6 +64,12 @@ namespace WpfTestSupport
             FrameworkType("System.Windows.Application").GetField("ComponentLoader", BindingFlags.Public | BindingFlags.Static).SetValue(null, loader);
         }
 
+        /// <summary>Stands for the user with this action while an application runs (Application.Run) from now on; null: the user closes the main window at once.</summary>
+        public static void RunApplicationsWith(Action user)
+        {
+            FrameworkType("System.Windows.Application").GetField("User", BindingFlags.Public | BindingFlags.Static).SetValue(null, user);
+        }
+
         /// <summary>Application.Current (made on first call, as the host would) with a main window of this title.</summary>
         public static object StartApplication(string mainWindowTitle)
         {
