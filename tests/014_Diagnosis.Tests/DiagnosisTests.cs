@@ -136,7 +136,7 @@ namespace Diagnosis.Tests
             Assert.Equal(keys.OrderBy(k => k).ToList(), keys);
 
             var errors = CNC.GetErrorKeys(keys.Where(k => k.StartsWith("#Ch0")).ToList());
-            // NcStudio's runtime makes no QEC_V3 component for its channel
+            // started without the QEC Mod, channel 0 holds no QEC_V3 component
             Assert.Equal(new[] { "null: #Ch0.QEC_V3" }, errors);
         }
 
