@@ -60,7 +60,7 @@ namespace Obledex.Phoenix.MotionControl
 
         /// <summary>
         /// Where a channel is made: ChN with its axes (its motions, work coordinates and monitor come with it; its
-        /// first spindle axis is its Spindle; its QEC settings), put into Channels and registered as Phoenix.G.ChN.
+        /// first spindle axis is its Spindle; its QEC and speed settings), put into Channels and registered as Phoenix.G.ChN.
         /// </summary>
         Channel.Channel CreateChannel(int index, Core.Axis[] axes)
         {
@@ -72,6 +72,9 @@ namespace Obledex.Phoenix.MotionControl
             var qec = new QecParameters("QEC_" + channel.Name) { Load = true };
             channel["QEC"] = qec;
             G.AddObject("Pmts.QEC_" + channel.Name, qec);
+            // its speed settings, #Pmts["VelocityPlanning_ChN"] and #Pmts["Axis_ChN"]
+            G.AddObject("Pmts.VelocityPlanning_" + channel.Name, new VelocityPlanningParameters("VelocityPlanning_" + channel.Name) { Load = true });
+            G.AddObject("Pmts.Axis_" + channel.Name, new AxisParameters("Axis_" + channel.Name, axes.Length) { Load = true });
             Channels.Add(channel);
             G.AddObject(channel.Name, channel);
             return channel;
