@@ -8,8 +8,9 @@ namespace NcTune
     static class Program
     {
         /// <summary>The machine's controller runtime (Bootstrapper.cfg beside the program), then the workbench with
-        /// NcTune's add-ins; the runtime stops when the workbench window closes. The WPF application is made first, as
-        /// NcStudio's: the machine's plug-ins (Diagnosis) look for it once the runtime has launched.</summary>
+        /// NcTune's add-ins; the runtime stops when the workbench window closes and releases its plug-ins, as NcStudio's.
+        /// The WPF application is made first, as NcStudio's: the machine's plug-ins (Diagnosis) look for it once the
+        /// runtime has launched.</summary>
         [STAThread]
         static void Main(string[] args)
         {
@@ -20,6 +21,7 @@ namespace NcTune
             runtime.Launch();
             SDBootstrapper.Boot(args);
             runtime.Terminate();
+            runtime.Dispose();
         }
     }
 }
