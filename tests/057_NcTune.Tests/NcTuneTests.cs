@@ -8,7 +8,7 @@ using ICSharpCode.Core;
 using NcTune;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
-using Obledex.Phoenix.MotionControl.Core;
+using TestSupport;
 using Xunit;
 using Runtime = Obledex.Phoenix.Framework.Runtime;
 
@@ -85,21 +85,23 @@ namespace NcTune.Tests
             Assert.False(generator.GenrateCircleCode3(0, 2400, new Point2D(), ref code, logData));
         }
 
-        static QEC_V3 NewQec(string configDir, string channelName)
+        static QEC_V3 Ch0Qec()
         {
             Auto auto;
             Monitor monitor;
-            return NewQec(configDir, channelName, out auto, out monitor);
+            return Ch0Qec(out auto, out monitor);
         }
 
-        static QEC_V3 NewQec(string configDir, string channelName, out Auto auto, out Monitor monitor)
+        /// <summary>Channel 0 of the shipped machine with its QEC_V3, as the runtime makes it from the shipped cfg (on the channel's AutoApp and Monitor).</summary>
+        static QEC_V3 Ch0Qec(out Auto auto, out Monitor monitor)
         {
-            Runtime.Reset(configDir);
+            ProgramRuntime.Start(null, "Channels[0].QEC_V3");
+            // the install's active configuration folder, where the learnt tables are kept
             Directory.CreateDirectory(Runtime.Instance.Setting.ConfigDir);
-            var channel = new Channel(channelName, 0, new Axis("X", 0), new Axis("Y", 1), new Axis("Z", 2));
-            auto = new Auto(channel);
-            monitor = new Monitor();
-            return new QEC_V3(channel, auto, monitor);
+            var ch0 = (Channel)Phoenix.GetObject("#Ch0");
+            auto = (Auto)ch0["AutoApp"];
+            monitor = (Monitor)ch0["Monitor"];
+            return (QEC_V3)Phoenix.GetObject("#Ch0.QEC_V3");
         }
 
         /// <summary>
@@ -143,7 +145,7 @@ namespace NcTune.Tests
         {
             Auto auto;
             Monitor monitor;
-            var qec = NewQec(NewDir(), "Ch3", out auto, out monitor);
+            var qec = Ch0Qec(out auto, out monitor);
             var param = new QECAdjustParam { HorizontalIndex = 0, VerticalIndex = 1, Abscissa = 100, Ordinate = 50, TestRadius = 5, TestSpeed = 3000, QuadrantError = new double[4] };
             qec.Adjust.StartTest(param, false);
             Assert.True(qec.Adjust.IsTesting);
@@ -168,7 +170,7 @@ namespace NcTune.Tests
         {
             Auto auto;
             Monitor monitor;
-            var qec = NewQec(NewDir(), "Ch5", out auto, out monitor);
+            var qec = Ch0Qec(out auto, out monitor);
             Assert.True(qec.Study.RunFrame(2, 1000, new Point2D { Abscissa = 100, Ordinate = 50 }));
             var lines = auto.StartedCodes.Single().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(new[] { "G90G17", "G00X100.0000Y50.0000", "G01X102.0000Y52.0000F1000.0", "G01Y48.0000", "G01X98.0000",
@@ -197,9 +199,9 @@ namespace NcTune.Tests
         {
             Auto auto;
             Monitor monitor;
-            var qec = NewQec(NewDir(), "Ch4", out auto, out monitor);
             var app = new ManualApplication();
             RuntimeAdapter.Instance.Build(s => RuntimeAdapter.AddInstance(s, typeof(IApplication), app));
+            var qec = Ch0Qec(out auto, out monitor);
             qec.Study.SetRecordFilePath(qec.QecDataPath);
             qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath);
             bool finished = false;
@@ -252,8 +254,7 @@ namespace NcTune.Tests
         [Fact]
         public void LearntTablesRoundTripThroughTheChannelDatFiles()
         {
-            var dir = NewDir();
-            var qec = NewQec(dir, "Ch0");
+            var qec = Ch0Qec();
             Assert.True(qec.Study.SetRecordFilePath(qec.QecDataPath));
             Assert.True(qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath));
             Assert.Equal(QECDATAINFO.NoError, qec.Study.SaveCurParamGroup(10, 1000, Groups(0.5, 2), new[] { 0.001, 0.002, 0.003, 0.004 }));
@@ -281,8 +282,7 @@ namespace NcTune.Tests
         [Fact]
         public void ParamGroupIsInterpolatedBetweenLearntRadii()
         {
-            var dir = NewDir();
-            var qec = NewQec(dir, "Ch1");
+            var qec = Ch0Qec();
             qec.Study.SetRecordFilePath(qec.QecDataPath);
             qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath);
             var err = new double[4];
@@ -299,8 +299,13 @@ namespace NcTune.Tests
                 Assert.Equal(17 + q, mid[q].Delay);
             }
 
+            // Far beyond the largest learnt radius: defaults, no extrapolation.
+            var far = new QECParamGroup[4];
+            Assert.Equal(QECDATAINFO.NoError, qec.Study.GetParamGroup(50, 1000, far));
+            Assert.All(far, g => Assert.Equal(0.0, g.CompValue));
+
             // A larger compensation at the lower rate is kept as it is, not averaged down.
-            var other = NewQec(NewDir(), "Ch2");
+            var other = Ch0Qec();
             other.Study.SetRecordFilePath(other.QecDataPath);
             other.Study.SetRecordErrorFilePath(other.ErrorDataPath);
             other.Study.SaveCurParamGroup(10, 1000, Groups(1.0, 10), err);
@@ -308,11 +313,6 @@ namespace NcTune.Tests
             var kept = new QECParamGroup[4];
             other.Study.GetParamGroup(15, 1000, kept);
             Assert.Equal(3.0, kept[0].CompValue);
-
-            // Far beyond the largest learnt radius: defaults, no extrapolation.
-            var far = new QECParamGroup[4];
-            Assert.Equal(QECDATAINFO.NoError, qec.Study.GetParamGroup(50, 1000, far));
-            Assert.All(far, g => Assert.Equal(0.0, g.CompValue));
         }
     }
 }

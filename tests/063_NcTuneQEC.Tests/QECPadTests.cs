@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -8,10 +7,12 @@ using ControllerApp;
 using ICSharpCode.Core;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
-using Obledex.Phoenix.MotionControl.Core;
+using TestSupport;
 using WpfTestSupport;
 using Xunit;
 using Runtime = Obledex.Phoenix.Framework.Runtime;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace NcTune.QEC.Tests
 {
@@ -31,39 +32,26 @@ namespace NcTune.QEC.Tests
         public AbstractMajorTimer MajorTimer { get { return IdleTimer; } }
     }
 
-    public class QECPadTests : IDisposable
+    public class QECPadTests
     {
-        readonly List<string> dirs = new List<string>();
-
-        public void Dispose()
+        /// <summary>Channel 0 of the shipped machine (X, Y, Z, S) with its QEC_V3, as the runtime makes it from the shipped cfg, and
+        /// its QEC mode and speed limits as the user set them; idle ticks by hand.</summary>
+        static QEC_V3 Ch0Qec(int qecMode, out Auto auto, out Monitor monitor, out ManualApplication app)
         {
-            foreach (var dir in dirs)
-                Directory.Delete(dir, true);
-        }
-
-        /// <summary>A channel (X, Y, Z) with its QEC component and parameters, in a fresh runtime; idle ticks by hand.</summary>
-        QEC_V3 NewChannel(string name, int qecMode, out Auto auto, out Monitor monitor, out ManualApplication app)
-        {
-            var dir = Path.Combine(Path.GetTempPath(), "qec-" + Guid.NewGuid().ToString("N"));
-            dirs.Add(dir);
-            Runtime.Reset(dir);
-            Directory.CreateDirectory(Runtime.Instance.Setting.ConfigDir);
             var a = new ManualApplication();
             RuntimeAdapter.Instance.Build(s => RuntimeAdapter.AddInstance(s, typeof(IApplication), a));
             app = a;
-            var channel = new Channel(name, 0, new Axis("X", 0), new Axis("Y", 1), new Axis("Z", 2));
-            var pmts = new QecParameters("QEC_" + name) { QecMode = qecMode };
-            channel["QEC"] = pmts;
-            G.AddObject(name, channel);
-            G.AddObject("Pmts", new Dictionary<string, object>
-            {
-                { "QEC_" + name, pmts },
-                { "VelocityPlanning_" + name, new Dictionary<string, double> { { "RefMaxSpeed", 100 }, { "GxxSpeed", 200 } } },
-                { "Axis_" + name, new Dictionary<string, double[]> { { "AxisMaxGxxSpeed", new double[] { 200, 200, 200 } } } },
-            });
-            auto = new Auto(channel);
-            monitor = new Monitor();
-            return new QEC_V3(channel, auto, monitor);
+            ProgramRuntime.Start(null, "Channels[0].QEC_V3");
+            // the install's active configuration folder, where the learnt tables are kept
+            Directory.CreateDirectory(Runtime.Instance.Setting.ConfigDir);
+            Phoenix.SetObject("#Pmts[\"QEC_Ch0\"].QecMode", qecMode);
+            Phoenix.SetObject("#Pmts[\"VelocityPlanning_Ch0\"].RefMaxSpeed", 100.0);
+            Phoenix.SetObject("#Pmts[\"VelocityPlanning_Ch0\"].GxxSpeed", 200.0);
+            Phoenix.SetObject("#Pmts[\"Axis_Ch0\"].AxisMaxGxxSpeed", new double[] { 200, 200, 200, 200 });
+            var ch0 = (Channel)Phoenix.GetObject("#Ch0");
+            auto = (Auto)ch0["AutoApp"];
+            monitor = (Monitor)ch0["Monitor"];
+            return (QEC_V3)Phoenix.GetObject("#Ch0.QEC_V3");
         }
 
         [Fact]
@@ -72,7 +60,7 @@ namespace NcTune.QEC.Tests
             Auto auto;
             Monitor monitor;
             ManualApplication app;
-            var qec = NewChannel("Ch6", 0, out auto, out monitor, out app);
+            var qec = Ch0Qec(0, out auto, out monitor, out app);
             var vm = new InnerQECDebugViewModel(qec.Channel);
             vm.StartTestCommand.Execute(null);
             Assert.Equal(ChannelState.Running, qec.Channel.State);
@@ -101,8 +89,7 @@ namespace NcTune.QEC.Tests
             Auto auto;
             Monitor monitor;
             ManualApplication app;
-            var qec = NewChannel("Ch8", 1, out auto, out monitor, out app);
-            G.AddObject("Channels", new Channels { qec.Channel });
+            var qec = Ch0Qec(1, out auto, out monitor, out app);
             var wc = auto.Channel.WorkCoor.Current.WorkCoor;
             wc[0] = 100;
             wc[1] = 50;
@@ -118,7 +105,7 @@ namespace NcTune.QEC.Tests
                 combo.SelectedIndex = 2;
                 vm.VerticalAxisChangeCommand.Execute(combo);
                 Assert.Equal(2, vm.VerticalIndex);
-                Assert.Equal(new[] { true, true, false }, vm.HorizontalAxisList.Select(a => a.IsEnable));
+                Assert.Equal(new[] { true, true, false, true }, vm.HorizontalAxisList.Select(a => a.IsEnable));
 
                 // What the 50 ms poll copies.
                 vm.QecChannelState = qec.Channel.State;
@@ -152,8 +139,7 @@ namespace NcTune.QEC.Tests
             Auto auto;
             Monitor monitor;
             ManualApplication app;
-            var qec = NewChannel("Ch9", 1, out auto, out monitor, out app);
-            G.AddObject("Channels", new Channels { qec.Channel });
+            var qec = Ch0Qec(1, out auto, out monitor, out app);
             qec.Study.SetRecordFilePath(qec.QecDataPath);
             qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath);
             var groups = Enumerable.Range(0, 4).Select(i => new QECParamGroup { CompValue = 0.5, Delay = 2, RiseTime = 3, KeepTime = 4 }).ToArray();

@@ -2,6 +2,7 @@ using ICSharpCode.Core;
 using NcTune.QEC;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Core;
+using TestSupport;
 using Xunit;
 
 namespace NcTune.QEC.Tests
@@ -13,7 +14,7 @@ namespace NcTune.QEC.Tests
         public void PadsAreThereOnlyWhenThePathValueIsNonZero()
         {
             // The motion core registers the MCC object as Mcc; the .addin's condition reads #Mcc.ControllerType.
-            G.AddObject("Mcc", MCC.Instance);
+            ProgramRuntime.Start(null);
             var props = new Properties();
             var condition = new Condition("PadEnable", props);
             var pad = new PadEnable();
