@@ -33,6 +33,7 @@ namespace TestSupport
             var install = Path.Combine(Path.GetTempPath(), "install_" + Guid.NewGuid().ToString("N"));
             var config = Path.Combine(install, "DefaultConfig");
             Directory.CreateDirectory(config);
+            Directory.CreateDirectory(Path.Combine(install, "ActiveConfig"));
             // the install goes with the test's domain
             EventHandler remove = (s, e) => { try { Directory.Delete(install, true); } catch (IOException) { } };
             AppDomain.CurrentDomain.DomainUnload += remove;
