@@ -3,6 +3,7 @@ using Obledex.MotionControl;
 
 namespace Obledex.MotionControl
 {
+    [ControllerSubClass("BS06KECAT", "BS06KECAT.dll", "Obledex.MotionControl.BS06KECAT", ControllerType.CtrlUtility, "BS06KECAT", "BS06KECAT", false)]
     public partial class BS06KECAT : Controller
     {
 

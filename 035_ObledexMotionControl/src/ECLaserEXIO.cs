@@ -3,6 +3,7 @@ namespace Obledex.MotionControl
     /// <summary>
     /// 列出EC EtherCAT总线上的所有Laser EXIO IO点
     /// </summary>
+    [ControllerSubClass("ECLaserEXIO", "ECLaserEXIO.dll", "Obledex.MotionControl.ECLaserEXIO", ControllerType.CtrlUtility, "ECLaserEXIO", "ECLaserEXIO", false)]
     public class ECLaserEXIO : Controller
     {
         /// <summary>

@@ -3,6 +3,7 @@ namespace Obledex.MotionControl
 	/// <summary>
 	/// Exposes 23 input channels and two output channels as typed properties over the bus ports.
 	/// </summary>
+	[ControllerSubClass("WarriorEXIO", "WarriorEXIO.dll", "Obledex.MotionControl.WarriorEXIO", ControllerType.CtrlUtility, "WarriorEXIO", "WarriorEXIO", false)]
 	public class WarriorEXIO: Controller
 	{
 		/// <summary>

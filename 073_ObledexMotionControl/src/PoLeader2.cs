@@ -6,6 +6,7 @@ namespace Obledex.MotionControl
     /// Register map for one module: sixteen input ports read from the module's input image and nine
     /// output ports written to its output image, each placed by byte offset and width in bytes.
     /// </summary>
+    [ControllerSubClass("PoLeader2", "PoLeader2.dll", "Obledex.MotionControl.PoLeader2", ControllerType.CtrlUtility, "PoLeader2", "PoLeader2", false)]
     public class PoLeader2 : Controller
     {
         #region basic

@@ -1,5 +1,6 @@
 namespace Obledex.MotionControl
 {
+    [ControllerSubClass("Garrozo", "Garrozo.dll", "Obledex.MotionControl.Garrozo", ControllerType.CtrlUtility, "Garrozo", "Garrozo", false)]
     public class Garrozo : Controller
     {
         public Garrozo(PhoenixBus bus, string name, int CtrlNum): base(bus, name, CtrlNum, false)

@@ -5,6 +5,7 @@ using System;
 
 namespace Obledex.MotionControl
 {
+    [ControllerSubClass("QuickEXIO", "QuickEXIO.dll", "Obledex.MotionControl.QuickEXIO", ControllerType.CtrlUtility, "QuickEXIO", "QuickEXIO", false)]
     public class QuickEXIO : Controller
     {
         public QuickEXIO(PhoenixBus bus, String name, int CtrlNum)

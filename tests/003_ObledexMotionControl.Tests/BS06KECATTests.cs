@@ -8,10 +8,10 @@ namespace Obledex.MotionControl.Tests
         [Fact]
         public void Inputs_read_typed_from_port_memory_and_outputs_land_there()
         {
-            using (var b = new Bench())
+            using (var b = new Bench("BS06KECAT"))
             {
-                SimController sim;
-                var board = b.Board((bus, name, no) => new BS06KECAT(bus, name, no), out sim);
+                var board = Assert.IsType<BS06KECAT>(b.Bus.Controllers[0]);
+                var sim = b.Sim(0);
                 sim.WriteInput(0, BitConverter.GetBytes((ushort)65535));
                 sim.WriteInput(4, BitConverter.GetBytes(-5));
                 sim.WriteInput(8, BitConverter.GetBytes((short)-2));

@@ -8,10 +8,10 @@ namespace Obledex.MotionControl.Tests
         [Fact]
         public void Inputs_read_typed_from_port_memory_and_outputs_land_there()
         {
-            using (var b = new Bench())
+            using (var b = new Bench("ECLaserEXIO"))
             {
-                SimController sim;
-                var board = b.Board((bus, name, no) => new ECLaserEXIO(bus, name, no), out sim);
+                var board = Assert.IsType<ECLaserEXIO>(b.Bus.Controllers[0]);
+                var sim = b.Sim(0);
                 sim.WriteInput(76, BitConverter.GetBytes(4294967295u));
                 Assert.Equal(4294967295u, board.In19);
                 board.Out11 = 123456u;

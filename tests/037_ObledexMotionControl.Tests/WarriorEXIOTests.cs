@@ -8,10 +8,10 @@ namespace Obledex.MotionControl.Tests
         [Fact]
         public void Float_and_counter_channels_read_and_write_the_port_memory()
         {
-            using (var b = new Bench())
+            using (var b = new Bench("WarriorEXIO"))
             {
-                SimController sim;
-                var board = b.Board((bus, name, no) => new WarriorEXIO(bus, name, no), out sim);
+                var board = Assert.IsType<WarriorEXIO>(b.Bus.Controllers[0]);
+                var sim = b.Sim(0);
                 sim.WriteInput(0, BitConverter.GetBytes(1.5f));
                 sim.WriteInput(68, BitConverter.GetBytes(70000u));
                 Assert.Equal(1.5f, board.In00);

@@ -8,10 +8,10 @@ namespace Obledex.MotionControl.Tests
         [Fact]
         public void Inputs_read_typed_from_port_memory_and_outputs_land_there()
         {
-            using (var b = new Bench())
+            using (var b = new Bench("PoLeader2"))
             {
-                SimController sim;
-                var board = b.Board((bus, name, no) => new PoLeader2(bus, name, no), out sim);
+                var board = Assert.IsType<PoLeader2>(b.Bus.Controllers[0]);
+                var sim = b.Sim(0);
                 sim.WriteInput(0, BitConverter.GetBytes(1000u));
                 sim.WriteInput(20, new byte[] { 200 });
                 sim.WriteInput(37, new byte[] { 1 });

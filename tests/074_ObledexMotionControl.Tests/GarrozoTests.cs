@@ -8,10 +8,10 @@ namespace Obledex.MotionControl.Tests
         [Fact]
         public void Signed_and_unsigned_channels_of_1_2_and_4_bytes()
         {
-            using (var b = new Bench())
+            using (var b = new Bench("Garrozo"))
             {
-                SimController sim;
-                var board = b.Board((bus, name, no) => new Garrozo(bus, name, no), out sim);
+                var board = Assert.IsType<Garrozo>(b.Bus.Controllers[0]);
+                var sim = b.Sim(0);
                 sim.WriteInput(8, BitConverter.GetBytes((ushort)60000));
                 sim.WriteInput(11, new byte[] { 0xfd });
                 sim.WriteInput(15, new byte[] { 0xfd });

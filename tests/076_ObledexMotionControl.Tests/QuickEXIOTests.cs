@@ -8,10 +8,10 @@ namespace Obledex.MotionControl.Tests
         [Fact]
         public void Byte_and_float_inputs_read_typed_and_the_output_lands_in_port_memory()
         {
-            using (var b = new Bench())
+            using (var b = new Bench("QuickEXIO"))
             {
-                SimController sim;
-                var board = b.Board((bus, name, no) => new QuickEXIO(bus, name, no), out sim);
+                var board = Assert.IsType<QuickEXIO>(b.Bus.Controllers[0]);
+                var sim = b.Sim(0);
                 sim.WriteInput(1, new byte[] { 17 });
                 sim.WriteInput(30, BitConverter.GetBytes(-0.75f));
                 Assert.Equal(17u, board.In01);
