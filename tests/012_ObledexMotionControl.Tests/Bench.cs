@@ -26,14 +26,6 @@ namespace Obledex.MotionControl.Tests
 
         public SimController Sim(int i) { return SimBus.Controllers[i]; }
 
-        /// <summary>A board the host creates itself (not among the bus's active controllers).</summary>
-        public T Board<T>(Func<PhoenixBus, string, int, T> create, out SimController sim) where T : Controller
-        {
-            var name = SimBus.FnapName + ".Controller" + 9;
-            sim = Device.AddController(name, typeof(T).Name);
-            return create(Bus, name, 9);
-        }
-
         public static bool WaitFor(Func<bool> condition, int milliseconds = 3000)
         {
             var sw = Stopwatch.StartNew();
