@@ -13,7 +13,7 @@ namespace Obledex.Phoenix.SharpVariable
     /// Tracks shared-variable state for every channel and for the machine, queuing object paths
     /// that the save timer later persists through the framework.
     /// </summary>
-    public class SharpInfoManager : SerializableObjectBase
+    public class SharpInfoManager : SerializableObjectBase, IDisposable
     {
         private object lockobject = new object();
         private HashSet<string> sharpInfoFilePaths = new HashSet<string>();
@@ -109,6 +109,12 @@ namespace Obledex.Phoenix.SharpVariable
         public SharpInfoManager(string name) : base(name)
         {
             Load = true;
+            ConfigureTimer();
+        }
+
+        public void Dispose()
+        {
+            ReleaseTimer();
         }
 
         /// <summary>

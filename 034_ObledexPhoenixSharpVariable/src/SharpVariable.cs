@@ -50,6 +50,8 @@ namespace Obledex.Phoenix.SharpVariable
                     {
                         base.Load = value;
                         loaded = true;
+                        if (!SaveSharp100To199)
+                            Clear100To199();
                     }
                 }
             }

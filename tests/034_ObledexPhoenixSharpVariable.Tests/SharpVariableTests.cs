@@ -91,6 +91,30 @@ namespace SharpVariable.Tests
         }
 
         [Fact]
+        public void QueuedPathIsSavedByTheTimer()
+        {
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[130].Value", 13.25);
+            Manager.CollectionSave = "Phoenix.G.Channels[0].SharpVar.Save";
+            var file = Path.Combine(runtime.Setting.PmtDir, "Ch0SharpVar.pmtx");
+            var until = DateTime.Now.AddSeconds(10);
+            while (!(File.Exists(file) && File.ReadAllText(file).Contains("13.25")) && DateTime.Now < until)
+                System.Threading.Thread.Sleep(200);
+            Assert.Contains("13.25", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void Variables100To199AreClearedAtStartWhenNotKept()
+        {
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.SaveSharp100To199", false);
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[150].Value", 1.5);
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[250].Value", 2.5);
+            runtime.Terminate();
+            runtime = Start();
+            Assert.Equal(0.0, Ch0(150));
+            Assert.Equal(2.5, Ch0(250));
+        }
+
+        [Fact]
         public void ClearValueZeroesAllButReadOnlyVariables()
         {
             Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[101].Value", 5.0);
