@@ -97,10 +97,14 @@ namespace Localizer.Tests
             Directory.CreateDirectory(reference);
             WriteResx(Path.Combine(reference, "StringResources.en-US.resx"), "Ok", "OK", "Axis", "Axis {0}", "Save", "Save", "Exit", "Exit");
             WriteResx(Path.Combine(reference, "StringResources.zh-CN.resx"), "Ok", "好", "Axis", "轴 {0}", "Save", "保存", "Exit", "退出");
+            var book = Path.Combine(tree.Root, "Reference.xlsx");
+            ExcelIOServiceImpl.Instance.Export(new Corpus(LocalizerManager.Instance.SearchResourceFile(reference), Worker()).ResourceCollections, book);
             var manager = LocalizerManager.Instance;
-            manager.LoadOriginCorpus(manager.SearchResourceFile(reference), Worker(), 100);
+            foreach (var old in Directory.GetFiles(manager.LocalizerCacheFolder, "*.xlsx"))
+                File.Delete(old);
 
-            manager.MatchLocalCorpusWithOriginCorpus(manager.OriginCorpus, Worker(), 0, 50);
+            // The import window's OK: match by key, Merge (its values win for shared keys, its extra keys are added), report.
+            Localizer.ViewModel.ImportFileWindowViewModel.Instance.Import(book, HandleStrategy.Merge);
             var record = manager.Report.MatchRecord;
             Assert.Equal(MatchResult.Match, record["Axis"]);
             Assert.Equal(MatchResult.ValueMismatch, record["Ok"]);
@@ -109,22 +113,40 @@ namespace Localizer.Tests
             Assert.False(record.ContainsKey("Exit"));
             Assert.True(manager.Report.NeedHandle);
 
-            // Merge first imports the reference (its values win for shared keys, its extra keys are added).
-            manager.HandleReport(manager.OriginCorpus, HandleStrategy.Merge, false);
             var zh = manager.LocalCorpus.ResourceCollections["zh-CN"].Resources;
             Assert.Equal("好", zh["Ok"]);
             Assert.Equal("保存", zh["Save"]);
             Assert.Equal("退出", zh["Exit"]);
 
-            // The comparison report (after the handling, which collects the mismatched keys): the mismatched strings and the key -> result workbook, in the cache folder.
-            foreach (var old in Directory.GetFiles(manager.LocalizerCacheFolder, "*.xlsx"))
-                File.Delete(old);
-            manager.GenerateReport();
+            // The comparison report (written after the handling, which collects the mismatched keys): the mismatched strings and the key -> result workbook, in the cache folder.
             var report = new Corpus(Directory.GetFiles(manager.LocalizerCacheFolder, "Report_*.xlsx").Single()).ResourceCollections["Type"].Resources;
             Assert.Equal("ValueMismatch", report["Ok"]);
             Assert.Equal("LostValueInLocal", report["Save"]);
             var mismatch = new Corpus(Directory.GetFiles(manager.LocalizerCacheFolder, manager.ResourceName + "_*.xlsx").Single());
             Assert.Equal("好", mismatch.ResourceCollections["zh-CN"].Resources["Ok"]);
+        }
+
+        [Fact]
+        public void ASheetWithoutKeysIsMatchedByTheTextOfItsFirstLanguage()
+        {
+            LoadLocal();
+            var book = Path.Combine(tree.Root, "Keyless.xlsx");
+            using (var workbook = new ClosedXML.Excel.XLWorkbook())
+            {
+                var sheet = workbook.AddWorksheet("Sheet1");
+                sheet.Cell(1, 1).Value = "en-US";
+                sheet.Cell(1, 2).Value = "zh-CN";
+                sheet.Cell(2, 1).Value = "OK";
+                sheet.Cell(2, 2).Value = "好";
+                workbook.SaveAs(book);
+            }
+
+            Localizer.ViewModel.ImportFileWindowViewModel.Instance.Import(book, HandleStrategy.Override);
+            Assert.False(Localizer.ViewModel.ImportFileWindowViewModel.Instance.HaveKeyList);
+            Assert.Equal(MatchResult.ValueMismatch, LocalizerManager.Instance.Report.MatchRecord["OK"]);
+            var zh = LocalizerManager.Instance.LocalCorpus.ResourceCollections["zh-CN"].Resources;
+            Assert.Equal("好", zh["Ok"]);
+            Assert.False(zh.ContainsKey("0"));
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using Localizer.Model;
 
 namespace Localizer.View
 {
-    /// <summary>Reads a workbook or resx file and brings its languages into the local corpus (merged or overriding).</summary>
+    /// <summary>Reads a workbook or resx file and brings its languages into the local corpus (merged or overriding), through its view model.</summary>
     public partial class ImportFileWindow : Window
     {
         public ImportFileWindow()
@@ -23,11 +23,7 @@ namespace Localizer.View
         {
             try
             {
-                var corpus = new Corpus(FilePathBox.Text);
-                var manager = LocalizerManager.Instance;
-                manager.LocalCorpus.ImportCorpus(corpus, MergeButton.IsChecked == true ? HandleStrategy.Merge : HandleStrategy.Override);
-                LocalizerManager.LocalCorpusChanged?.Invoke(manager.LocalCorpus);
-                Localizer.ViewModel.LocalizerViewModel.Instance.IsDirty = true;
+                Localizer.ViewModel.ImportFileWindowViewModel.Instance.Import(FilePathBox.Text, MergeButton.IsChecked == true ? HandleStrategy.Merge : HandleStrategy.Override);
                 DialogResult = true;
             }
             catch (Exception ex)

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using GalaSoft.MvvmLight;
+using Localizer.Model;
 
 namespace Localizer.ViewModel
 {
@@ -57,7 +60,7 @@ namespace Localizer.ViewModel
         }
     }
 
-    /// <summary>The import dialog's state: whether the file read last had a key column.</summary>
+    /// <summary>The import dialog's state (whether the file read last had a key column) and its import.</summary>
     public class ImportFileWindowViewModel : ObservableObject
     {
         static ImportFileWindowViewModel instance;
@@ -72,6 +75,26 @@ namespace Localizer.ViewModel
         {
             get { return haveKeyList; }
             set { Set(ref haveKeyList, value); }
+        }
+
+        /// <summary>
+        /// Reads the file as the reference corpus, matches the local corpus with it (by key, or for a sheet without a
+        /// key column by the text of its first language the local corpus also has), brings it in by the strategy and
+        /// writes the report into the cache folder.
+        /// </summary>
+        public void Import(string filePath, HandleStrategy strategy)
+        {
+            var manager = LocalizerManager.Instance;
+            var worker = new BackgroundWorker { WorkerReportsProgress = true };
+            manager.LoadOriginCorpus(new List<string> { filePath }, worker, 50);
+            if (HaveKeyList)
+                manager.MatchLocalCorpusWithOriginCorpus(manager.OriginCorpus, worker, 50, 50);
+            else
+                manager.ContentMatchLocalCorpusWithOriginCorpus(manager.OriginCorpus, manager.OriginCorpus.ResourceCollections.Keys.First(manager.LocalCorpus.LanguageTags.Contains), worker, 50, 50);
+            manager.HandleReport(manager.OriginCorpus, strategy, !HaveKeyList);
+            manager.GenerateReport();
+            LocalizerManager.LocalCorpusChanged?.Invoke(manager.LocalCorpus);
+            LocalizerViewModel.Instance.IsDirty = true;
         }
     }
 }
