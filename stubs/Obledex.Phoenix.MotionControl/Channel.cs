@@ -66,6 +66,8 @@ namespace Obledex.Phoenix.MotionControl.Channel
             components["Monitor"] = new global::ControllerApp.Monitor();
             // the controller's Auto of the channel, which runs program text on it (the QEC's circle and learning programs)
             components["AutoApp"] = new global::ControllerApp.Auto(this);
+            // the parse engine's time estimate of the channel's program (#ChN.Estimate)
+            components["Estimate"] = new ParseEngine.Estimate();
             Interlock = new Interlock();
         }
 

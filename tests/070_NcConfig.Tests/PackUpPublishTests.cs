@@ -23,17 +23,16 @@ namespace NcConfig.Tests
         [Fact]
         public void TheMultiConfigPackRunsPackUpWithTheConfigTheAddInNames()
         {
-            // The machine program's folder where the add-in puts it (BootDirPath "..": above the test output), with the
-            // real PackUp.exe in Bin and its configuration merging DefaultConfig into the set DefaultConfig_A.
+            // The machine program's folder where the add-in puts it (BootDirPath "..": above the test output), its Bin as
+            // the build lays it out above NcConfig.exe (PackUp.exe, its library and the PackUp.cfg it ships with).
             string boot = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
             string bin = Path.Combine(boot, "Bin"), oem = Path.Combine(boot, "OemConfig"), set = Path.Combine(boot, "DefaultConfig_A");
             var made = new[] { bin, oem, set, Path.Combine(boot, "DefaultConfig") };
             try
             {
                 Directory.CreateDirectory(bin);
-                foreach (var file in new[] { "PackUp.exe", "PackupLibrary.dll" })
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(bin, file), true);
-                Write(Path.Combine(bin, "PackUp.cfg"), "<PackUp><Merge Source=\"../DefaultConfig\" Target=\"../DefaultConfig_A\" /></PackUp>");
+                foreach (var file in Directory.GetFiles(Path.Combine(SourceDir(), "../../055_NcConfig/bin/Bin")))
+                    File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
                 Write(Path.Combine(set, "Config.cfg"), "<Config />");
                 Write(Path.Combine(oem, "Oem.cfg"), "oem");
                 Environment.SetEnvironmentVariable("NCSTUDIO_OEMCONFIG_DIR", oem + "/");
@@ -45,17 +44,22 @@ namespace NcConfig.Tests
 
                 new MultiConfigPackUpCommand().Run();
 
-                string merged = Path.Combine(set, "Oem.cfg");
-                for (int i = 0; i < 300 && !File.Exists(merged); i++)
-                    System.Threading.Thread.Sleep(100);
-                Assert.Equal("oem", File.ReadAllText(merged));
-                string text;
-                using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                Assert.Equal("oem", File.ReadAllText(Path.Combine(boot, "DefaultConfig", "Oem.cfg")));
+                // PackUp read the configuration the add-in names and packs to publish
+                string expected = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."), "Bin/PackUp.cfg") + " --publish";
+                string text = "";
+                for (int i = 0; i < 300 && !text.Contains(expected); i++)
                 {
-                    stream.Position = start;
-                    text = new StreamReader(stream).ReadToEnd();
+                    System.Threading.Thread.Sleep(100);
+                    if (!File.Exists(log))
+                        continue;
+                    using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    {
+                        stream.Position = start;
+                        text = new StreamReader(stream).ReadToEnd();
+                    }
                 }
-                Assert.Contains(Path.Combine(bin, "../DefaultConfig_A"), text);
+                Assert.Contains(expected, text);
             }
             finally
             {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
@@ -39,7 +40,7 @@ namespace UISource.Tests
         /// <summary>The controller runtime on that machine, with the PhoenixWood.UI modules the tests use.</summary>
         public UISourceTests()
         {
-            runtime = ProgramRuntime.Start(CncLua, "CoordinateBackup", "WireCutGenNc", "Project");
+            runtime = ProgramRuntime.Start(CncLua, "CoordinateBackup", "WireCutGenNc", "Project", "Statistics", "LogListener");
             ch0 = (Channel)Phoenix.GetObject("#Ch0");
             Directory.CreateDirectory(work);
         }
@@ -47,6 +48,10 @@ namespace UISource.Tests
         public void Dispose()
         {
             Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
+            // each test is a start of its own: the singletons the start initialises go with its runtime
+            LogListener.Instance.Dispose();
+            foreach (var type in new[] { typeof(AdvProcessGenerator), typeof(LeadLineViewModel) })
+                type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]
@@ -97,7 +102,7 @@ namespace UISource.Tests
             {
                 EventHandler onDone = (s, e) => done.Set();
                 gen.Generated += onDone;
-                gen.Generate(input, output);
+                Obledex.Phoenix.UI.Interactions.Scripts.Lua.DoString(string.Format("AdvProcessGenerator.Generate([[{0}]], [[{1}]], false)", input, output));
                 Assert.True(done.Wait(TimeSpan.FromSeconds(20)));
                 gen.Generated -= onDone;
             }
@@ -171,8 +176,9 @@ namespace UISource.Tests
         public void StatisticsFollowARunAndItsEstimate()
         {
             var auto = (Auto)ch0["Auto"];
-            var estimate = new Obledex.Phoenix.MotionControl.ParseEngine.Estimate();
-            var stats = new PhoenixWood.Project.Statistics(ch0, auto, estimate) { EnableEstimate = true };
+            var estimate = (Obledex.Phoenix.MotionControl.ParseEngine.Estimate)ch0["Estimate"];
+            var stats = (PhoenixWood.Project.Statistics)Phoenix.GetObject("#Statistics");
+            stats.EnableEstimate = true;
             var nc = Path.Combine(work, "job.nc");
             File.WriteAllText(nc, "G0 X0\n");
             auto.LoadFile = nc;
@@ -192,6 +198,63 @@ namespace UISource.Tests
 
             auto.ProgramEnd();                        // a normal end completes the job
             Assert.Equal(100, stats.Percent);
+
+            // the estimate finds the program beyond X's upper limit: the warning holds until it is cleared
+            estimate.Engine.RaiseOverLimit(new Obledex.Phoenix.MotionControl.ParseEngine.OverLimitEventArgs { OverLimitAxisIndex = 0, OverLimitType = 1, OverLimitLineNo = 12, OverLimitSubNo = 1 });
+            var held = Obledex.Phoenix.LogService.Log.ActiveStates["HoldWarning0"];
+            Assert.Contains("X", held.Text);
+            Phoenix.SetObject("#LogListener.ClearStateInLog", true);
+            Assert.False(Obledex.Phoenix.LogService.Log.ActiveStates.ContainsKey("HoldWarning0"));
+        }
+
+        [Fact]
+        public void LuaReadsTheLeadLinePresets()
+        {
+            var text = (string)Obledex.Phoenix.UI.Interactions.Scripts.Lua.DoString("return LeadLine.GetLeadLineString(12)")[0];
+            Assert.StartsWith("T={LeadLine={LeadIn={Type=0,Length=100,Angle=30,", text);
+            Assert.IsType<LeadLineModel>(Phoenix.GetObject("#LeadLine_12"));
+        }
+
+        [Fact]
+        public void MultiConfigPackUpStartsPackUpOnItsConfigurationBesideTheProgram()
+        {
+            // a second configuration set beside the program's folder
+            var set = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "DefaultConfig_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(set);
+            var log = Path.Combine(Path.GetTempPath(), "PackUp.log");
+            long start = File.Exists(log) ? new FileInfo(log).Length : 0;
+            // NcStudio.exe's domain: its application folder ends with a separator (the test runner's does not)
+            var domain = AppDomain.CreateDomain("NcStudio", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar });
+            try
+            {
+                domain.DoCallBack(PackUpFromTheMenu);
+                var expected = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MultiConfigPackUp.cfg") + " --publish";
+                string text = "";
+                for (int i = 0; i < 300 && !text.Contains(expected); i++)
+                {
+                    Thread.Sleep(100);
+                    if (!File.Exists(log))
+                        continue;
+                    using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    {
+                        stream.Position = start;
+                        text = new StreamReader(stream).ReadToEnd();
+                    }
+                }
+                Assert.Contains(expected, text);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(set, true);
+            }
+        }
+
+        static void PackUpFromTheMenu()
+        {
+            ProgramRuntime.Start(CncLua, "ConfigPackUp");
+            Phoenix.SetObject("#ConfigPackUp.MultiPackUpMenuItem", true);
+            Runtime.Instance.Dispose();
         }
 
         [Fact]

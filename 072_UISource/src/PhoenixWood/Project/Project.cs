@@ -114,6 +114,9 @@ namespace PhoenixWood.Project
             // The method is looked up by name, so renaming CreateEllipseDXF breaks this
             // registration without a compile error. The null target matches a static method.
             Lua.RegisterFunction("CLR.CreateEllipseDXF", null, typeof(Project).GetMethod("CreateEllipseDXF"));
+            // the array/mirror generator's and the lead-line presets' Lua functions (AdvProcessGenerator.Generate, LeadLine.GetLeadLineString)
+            AdvProcessGenerator.Instance.Initialize();
+            LeadLineViewModel.Instance.Initialize();
 
             isRegisterFunction = true;
         }
