@@ -31,7 +31,8 @@ namespace NcConfig.Tests
             MachineComponentsViewModel.Instance.IsCamEnable = true;
 #pragma warning restore 612
             Assert.True(cam.IsEnabled);
-            Assert.True(cam.Save());
+            // The components page's save saves the component with it.
+            Assert.True(MachineComponentsViewModel.Instance.Save());
 
             Assert.Equal("1", XElement.Load(tree.Active + "Pmts/Cam.pmtx").Element("CanCAMEnable").Value);
             double flag = 0;
