@@ -19,18 +19,18 @@ namespace NcConfig.Tests
         [Fact]
         public void TheServoSpindleCommandExpandsThePortsAndParametersPerSpindleAxisAndTheMachineSaveWritesTheAxisAndCncAppend()
         {
-            // As the workbench's /Workspace/Autostart runs it; CNC.lua names axis 5 (S) the servo spindle.
+            // As the workbench's /Workspace/Autostart runs it; the shipped CNC.lua names axis 3 (S) the servo spindle.
             ComponentTree.Run("/Workspace/Autostart/ServoSpindle");
 
             var item = ServoSpindleViewModel.Instance.ServoSpindleItems.Single();
             Assert.Equal("ServoSpindle", item.Name);
             Assert.True(item.IsEnabled);
-            Assert.Equal(new[] { 5 }, item.OwnerAxes);
+            Assert.Equal(new[] { 3 }, item.OwnerAxes);
             var port = item.PrivatePortMappings.Single();
             Assert.Equal("Phoenix.G.SpindleOn0", port.LogicAddress);
             Assert.Equal("Servo spindle S1 on", ((ComponentMappingPort)port).Description);
-            Assert.Equal(new[] { "Phoenix.G.ServoSpindle0.Speed", "Phoenix.G.Axis5.Gear" }, item.ParamView.Select(p => p.Path));
-            Assert.Equal(new[] { 500, 515 }, item.ParamView.Select(p => p.Number));
+            Assert.Equal(new[] { "Phoenix.G.ServoSpindle0.Speed", "Phoenix.G.Axis3.Gear" }, item.ParamView.Select(p => p.Path));
+            Assert.Equal(new[] { 500, 513 }, item.ParamView.Select(p => p.Number));
 
             // The machine-wide save (the components page) runs the item's save of the spindle axis and CNC_Append.lua.
             var machine = MachineComponentsViewModel.Instance;

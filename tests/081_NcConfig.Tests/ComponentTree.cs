@@ -32,6 +32,15 @@ namespace NcConfig.Tests
         /// <summary>Where the plug-in assemblies lie (their AssemblyLocation): the test output.</summary>
         public readonly string Output = Path.GetDirectoryName(typeof(ComponentTree).Assembly.Location);
 
+        /// <summary>A file the program ships, by its path in the repository.</summary>
+        public static string Shipped(string path)
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Obledex.sln")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return Path.Combine(dir, path);
+        }
+
         public void Write(string path, string text)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -49,36 +58,15 @@ namespace NcConfig.Tests
             Write(Bin + "Bootstrapper.cfg", new XElement("Bootstrapper",
                 new XElement("ActiveConfigDir", Active), new XElement("OEMConfigDir", Oem),
                 new XElement("DefaultConfigDir", Default), new XElement("TocsDir", Tocs), new XElement("UIDir", Dir("UI")), new XElement("AppName", "NcStudio")).ToString());
-            // CNC.lua in the machine program's Lua dialect (lists count from 0): X Y Z, rotary A, servo spindle S (axis 5).
-            Write(Default + "CNC.lua", @"
-CNC = {
-    InitAxesCount = 3;
-    AxesCount = 6;
-    ActualAxesCount = 6;
-    IsMulitZ = false;
-    NumZ = 1;
-    IsLD3S = false;
-    SlaveIndex = -1;
-    Axes = {
-        { Name = 'X', Id = 0, Type = 0, AxisNameType = 0, IsAxisEnable = true, IsParallel = false };
-        { Name = 'Y', Id = 1, Type = 0, AxisNameType = 1, IsAxisEnable = true, IsParallel = false };
-        { Name = 'Z', Id = 2, Type = 0, AxisNameType = 2, IsAxisEnable = true, IsParallel = false };
-        { Name = 'A', Id = 3, Type = 1, AxisNameType = 3, IsAxisEnable = true, IsParallel = false };
-        { Name = 'B', Id = 4, Type = 1, AxisNameType = 4, IsAxisEnable = false, IsParallel = false };
-        { Name = 'S', Id = 5, Type = 2, AxisNameType = -1, IsAxisEnable = true, IsParallel = false };
-    };
-    ServoAxis = { IsEnableServo = false, ServoIndex = -1 };
-    DblAxis = { IsEnableDbl = false, Master = 1 };
-    ServoSpindle = { IsServoSpindle = true, Index = { 5 } };
-}
-");
+            // The shipped machine (078_Startup's DefaultConfig): X Y Z and the servo spindle S (axis 3).
+            File.Copy(Shipped("078_Startup/DefaultConfig/CNC.lua"), Default + "CNC.lua");
             // The user's additions to CNC.lua (the NcConfig pages save theirs to the OEM copy).
             Write(Default + "CNC_Append.lua", "CNC_User = { }\n");
             // The components the OEM switched on.
             Write(Oem + "Tocs.lua", "local tocsDir = Phoenix.G.Setting.TocsDir\nlocal binDir = Phoenix.G.Setting.BootDir\nTocs = { }\nTocs.__TocFiles = {\n" +
                 string.Concat(EnabledTocs.Select(t => "\t{\"" + t + "\", tocsDir .. \"" + t + "/\"};\n")) + "}");
             // The multi-task page settings that the components page's save rewrites for the double-area mode.
-            Write(Bin + "MultiTaskManageConfig.lua", "MultiTask = {\n\t\tWorkCoorColumnVisibility = \"True\";\n\t\tIsAreaNumberVisibility = \"False\";\n}\n");
+            File.Copy(Shipped("047_Machine/MultiTaskManageConfig.lua"), Bin + "MultiTaskManageConfig.lua");
             // The parameter pages (OEM ParamView.xml): one page per main number.
             Write(Oem + "ParamView.xml", "<ParamView><Category><CategoryOne><Spindle MainNo=\"5\" /><Grab MainNo=\"3\" /></CategoryOne></Category></ParamView>");
             Write(Oem + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5E\" /></Bus><Bus /></Connection>");
