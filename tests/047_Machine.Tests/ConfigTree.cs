@@ -30,6 +30,15 @@ namespace Machine.Tests
             return Path.Combine(new[] { Root }.Concat(parts).ToArray()) + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>A file the program ships, by its path in the repository.</summary>
+        public static string Shipped(string path)
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Obledex.sln")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return Path.Combine(dir, path);
+        }
+
         public void Write(string path, string text)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -92,7 +101,7 @@ Tocs.__TocFiles = {
 }");
             Write(Default + "Stub.ncprog", "Drill.Start = Main.Start\nSaw.Start = Main.Start\n");
             Write(Default + "Stub.target", "Drill.Target = Main.Target\n");
-            Write(Bin + "MultiTaskManageConfig.lua", "Config = {\n\tUI = {\n\t\tWorkCoorColumnVisibility = \"True\";\n\t\tIsAreaNumberVisibility = \"False\";\n\t\tIsDoublePageEnabled = \"False\";\n\t};\n}\n");
+            File.Copy(Shipped("047_Machine/MultiTaskManageConfig.lua"), Bin + "MultiTaskManageConfig.lua");
             Write(Dir("Data", "Parameter") + "ParamView.xml", "<ParamView><Category><CategoryOne><Cate MainNo=\"Base\"><Item Path=\"#Phoenix.G.CNC.Speed\" /></Cate><Cate MainNo=\"Drill\"><Item Path=\"#Phoenix.G.Drill.Speed\" /></Cate></CategoryOne></Category></ParamView>");
             Write(Default + "IOMap.cfg", "<IO><O L=\"#G.Drill.Down\" P=\"#LD5E.OUT1\" D=\"Drill down\" /><O L=\"#G.Axis3.Enable\" P=\"#LD5E.OUT2\" /></IO>");
             foreach (var dir in new[] { Default, Oem })
