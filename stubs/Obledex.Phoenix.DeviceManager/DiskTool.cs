@@ -134,7 +134,7 @@ namespace Obledex.Phoenix.DeviceManager
             get { return diskTool; }
         }
 
-        /// <summary>The controllers that drive the machine's axes (the host fills it when it opens the device).</summary>
+        /// <summary>The controllers that drive the machine's axes: those of the opened device's buses (DeviceManager.cs).</summary>
         public System.Collections.Generic.List<Obledex.MotionControl.Controller> AxesCtrls { get; } = new System.Collections.Generic.List<Obledex.MotionControl.Controller>();
 
         /// <summary>The opened controller device and its description text (both empty until the host opens a device).</summary>

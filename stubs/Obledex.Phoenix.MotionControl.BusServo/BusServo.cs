@@ -226,6 +226,9 @@ namespace Obledex.Phoenix.MotionControl.BusServo
         readonly List<ServoServices> services = new List<ServoServices>();
         readonly Dictionary<ServoServices, double> progress = new Dictionary<ServoServices, double>();
 
+        /// <summary>One manager: the runtime registers Instance as "Servos".</summary>
+        ServoManager() { }
+
         public static ServoManager Instance
         {
             get { return instance; }

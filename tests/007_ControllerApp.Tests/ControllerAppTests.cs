@@ -13,33 +13,27 @@ using FlyCutDiagnosis = ControllerApp.FlyCutDiagnosis;
 
 namespace ControllerApp.Tests
 {
-    /// <summary>The controller apps on a stand-in board (one controller on one bus) and the axes of the runtime's machine.</summary>
+    /// <summary>The controller apps on the board the program's device manager opens (the shipped Connection.cfg: an
+    /// LD22E-04 on bus 0 of the board stand-in) and the axes of the runtime's machine.</summary>
     public unsafe class ControllerAppTests : IDisposable
     {
-        readonly Obledex.MotionControl.Device device;
-        readonly SimBus simBus;
-        readonly Adapter adapter;
-        readonly PhoenixBus bus;
+        readonly SimController sim;
         readonly Controller ctrl;
         readonly Obledex.Phoenix.DeviceManager.DeviceManager manager;
         readonly string dir = Path.Combine(Path.GetTempPath(), "007tests_" + Guid.NewGuid().ToString("N"));
 
         public ControllerAppTests()
         {
-            device = new Obledex.MotionControl.Device(true);
-            simBus = device.AddBus("Device0.Adapter.Bus0", 0, "Unknown");
-            adapter = new Adapter(device);
-            bus = new PhoenixBus(adapter, "Device0.Adapter.Bus0");
-            ctrl = bus.Controllers.Single();
-            // the shipped machine (X Y Z S) and its device manager, which the host fills with the opened boards
+            // the shipped machine (X Y Z S) and its device manager, which opens the shipped board
             ProgramRuntime.Start(null, "DeviceManager");
             manager = (Obledex.Phoenix.DeviceManager.DeviceManager)Obledex.Phoenix.Framework.Phoenix.GetObject("#DeviceManager");
+            ctrl = manager.AxesCtrls.Single();
+            Assert.Equal("LD22E-04", ctrl.TypeName);
+            sim = ctrl.Owner.Owner.Owner.GetController(ctrl.FnapName);
         }
 
         public void Dispose()
         {
-            adapter.Dispose();
-            device.Dispose();
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
@@ -65,8 +59,8 @@ namespace ControllerApp.Tests
 
         List<byte[]> Packages(CMD_APPINFO cmd)
         {
-            lock (simBus.Controllers[0].AppPackages)
-                return simBus.Controllers[0].AppPackages.Where(p => p.Length >= 4 && BitConverter.ToUInt16(p, 2) == (ushort)cmd).ToList();
+            lock (sim.AppPackages)
+                return sim.AppPackages.Where(p => p.Length >= 4 && BitConverter.ToUInt16(p, 2) == (ushort)cmd).ToList();
         }
 
         [Fact]
@@ -79,12 +73,11 @@ namespace ControllerApp.Tests
                 var x = MachineAxis(0, ctrl.CtrlNo, 3);
                 var y = MachineAxis(1, ctrl.CtrlNo, 4);
                 // the board reports target 3 in slots 0 and 2, target 4 in slot 0
-                simBus.Controllers[0].PushMonitor(0, 3, 11);
-                simBus.Controllers[0].PushMonitor(2, 3, 12);
-                simBus.Controllers[0].PushMonitor(0, 4, 99);
+                sim.PushMonitor(0, 3, 11);
+                sim.PushMonitor(2, 3, 12);
+                sim.PushMonitor(0, 4, 99);
                 Assert.True(WaitFor(() => ctrl.ServoMonitor.GetLastData(4, MONITOR_SLOT.SCAN) == 99));
 
-                manager.AxesCtrls.Add(ctrl);
                 var monitor = MonitorEx.Instance;
                 Assert.Equal(ErrorCode.None, monitor.Initialization(manager));
                 monitor.SetOption(x, MonitorSlot.Slot0, MonitorOption.MON_POSITION);
@@ -131,7 +124,6 @@ namespace ControllerApp.Tests
         [Fact]
         public void HoldTimeSendsTheEstopTimeOfThisControllersAxesNowAndOnChange()
         {
-            ctrl.Add(new HoldTime(ctrl));
             MachineAxis(0, ctrl.CtrlNo, 3);
             MachineAxis(1, ctrl.CtrlNo + 1, 4);
             MachineAxis(2, ctrl.CtrlNo, 5);
@@ -151,11 +143,9 @@ namespace ControllerApp.Tests
         [Fact]
         public void FlyCutDiagnosisConfiguresTheAxesAndReadsTheDiagnosisFifo()
         {
-            var app = new Obledex.MotionControl.FlyCutDiagnosis(ctrl);
-            ctrl.Add(app);
+            var app = (Obledex.MotionControl.FlyCutDiagnosis)ctrl.GetApp("FlyCutDiagnosis");
             MachineAxis(0, 0, 1);
             MachineAxis(1, 0, 2);
-            manager.AxesCtrls.Add(ctrl);
             var diag = FlyCutDiagnosis.Instance;
             diag.Launch(manager);
 
