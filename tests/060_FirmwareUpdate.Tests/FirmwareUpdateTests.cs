@@ -59,36 +59,17 @@ namespace FirmwareUpdate.Tests
         }
 
         [Fact]
-        public void EachBoardGetsItsImageWrittenOrItsErrorMessage()
+        public void TheProgramsBoardRefusesAFileWithoutImageAndGetsItsImageWritten()
         {
-            // The host makes the two boards itself: 012's bus would look for board classes in every loaded assembly,
-            // and under Mono the plug-in's WPF types cannot be looked at.
-            var device = new Obledex.MotionControl.Device(false);
-            var simBus = device.AddBus("Device0.Adapter.Bus0", 0);
-            var adapter = new Adapter(device);
-            var bus = new PhoenixBus(adapter, "Device0.Adapter.Bus0");
-            var sims = new List<SimController>();
-            var boards = new List<Controller>();
-            for (int n = 8; n <= 9; n++)
-            {
-                var name = simBus.FnapName + ".Controller" + n;
-                sims.Add(device.AddController(name, "Spruce"));
-                boards.Add(new Controller(bus, name, n));
-            }
-            sims[0].SetFirmware(2, 10, 5);
-            ProgramRuntime.Start(null);
-            try
-            {
-                UpdateBoards(boards, sims);
-            }
-            finally
-            {
-                adapter.Dispose();
-                device.Dispose();
-            }
+            // the board the program's device manager opens (the shipped Connection.cfg: an LD22E-04 on bus 0) is the pad's
+            ProgramRuntime.Start(null, "DeviceManager");
+            var board = ((Obledex.Phoenix.DeviceManager.DeviceManager)Obledex.Phoenix.Framework.Phoenix.GetObject("#DeviceManager")).AxesCtrls.Single();
+            var sim = board.Owner.Owner.Owner.GetController(board.FnapName);
+            sim.SetFirmware(2, 10, 5);
+            UpdateBoard(sim);
         }
 
-        static void UpdateBoards(List<Controller> boards, List<SimController> sims)
+        static void UpdateBoard(SimController sim)
         {
             var dir = Path.Combine(Path.GetTempPath(), "fwupdate-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -103,32 +84,34 @@ namespace FirmwareUpdate.Tests
             SynchronizationContext.SetSynchronizationContext(context);
             try
             {
-                ManualFirmwareUpdate.Instance.Attach(boards);
                 // the pad's table from the add-in's DataContext: SendFrameError name -> message key
                 var errors = new Dictionary<string, string> { { "ImagesNoError", "NcTune.FirmwareUpdate.ImagesNoError" } };
                 var vm = new FirmwareUpdateViewModel(NcTune.Delegate.ChannelManager.Channels, ManualFirmwareUpdate.Instance, errors);
 
-                Assert.Equal(new[] { "Spruce", "Spruce_1" }, vm.UpdateCollection.Select(e => e.CtrlName));
-                Assert.Equal("2.10.5", vm.UpdateCollection[0].CurVersion);
+                var row = Assert.Single(vm.UpdateCollection);
+                Assert.Equal("LD22E-04", row.CtrlName);
+                Assert.Equal("2.10.5", row.CurVersion);
 
-                PickFile(vm.UpdateCollection[0], good);
-                PickFile(vm.UpdateCollection[1], bad);
-                foreach (var e in vm.UpdateCollection)
-                    e.UpdateCommand.Execute(null);
+                // a file without an image fails with its message and sends nothing
+                PickFile(row, bad);
+                row.UpdateCommand.Execute(null);
+                Assert.True(WaitFor(() => row.State == UpdateState.Failed));
+                Assert.Equal("NcTune.FirmwareUpdate.ImagesNoError", row.TipStr);
+                lock (sim.SysPackages) Assert.Empty(sim.SysPackages);
 
-                Assert.True(WaitFor(() => vm.UpdateCollection.All(e => e.State == UpdateState.Succeed || e.State == UpdateState.Failed)));
-                Assert.Equal(UpdateState.Succeed, vm.UpdateCollection[0].State);
-                Assert.Equal("NcTune.FirmwareUpdate.UpdateSuccess Spruce", vm.UpdateCollection[0].TipStr);
-                Assert.Equal(UpdateState.Failed, vm.UpdateCollection[1].State);
-                Assert.Equal("NcTune.FirmwareUpdate.ImagesNoError", vm.UpdateCollection[1].TipStr);
+                // the pad opened again: the image goes to the board
+                row = new FirmwareUpdateViewModel(NcTune.Delegate.ChannelManager.Channels, ManualFirmwareUpdate.Instance, errors).UpdateCollection.Single();
+                PickFile(row, good);
+                row.UpdateCommand.Execute(null);
+                Assert.True(WaitFor(() => row.State == UpdateState.Succeed));
+                Assert.Equal("NcTune.FirmwareUpdate.UpdateSuccess LD22E-04", row.TipStr);
 
-                // the first board got the image: [length][0x10][offset u32][data]
-                Assert.True(WaitFor(() => sims[0].SysPackages.Count > 0));
+                // the board got the image: [length][0x10][offset u32][data]
+                Assert.True(WaitFor(() => sim.SysPackages.Count > 0));
                 byte[] frame;
-                lock (sims[0].SysPackages) frame = sims[0].SysPackages.Last();
+                lock (sim.SysPackages) frame = sim.SysPackages.Last();
                 Assert.Equal(InnerFirmwareUpdate.CMD_FIRMWARE, BitConverter.ToUInt16(frame, 1));
                 Assert.Equal(Enumerable.Range(1, 16).Select(i => (byte)i), frame.Skip(7));
-                lock (sims[1].SysPackages) Assert.Empty(sims[1].SysPackages);
             }
             finally
             {
