@@ -5,6 +5,7 @@ using Obledex.IMotion.Data;
 using Obledex.IMotion.Lib;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.BusServo;
+using TestSupport;
 using Xunit;
 
 namespace NcTune.IMotion.Tests
@@ -27,11 +28,12 @@ namespace NcTune.IMotion.Tests
         [Fact]
         public void DriveListHoldsTheSupportedDrivesReadOverTheReversingSdoBridge()
         {
-            var manager = new ServoManager();
+            // the program's drives (#Servos), with three drive stand-ins on the bus
+            ProgramRuntime.Start(null, "Servos");
+            var manager = (ServoManager)Phoenix.GetObject("#Servos");
             var m3 = Drive(manager, 1001, "WSD_M3_EC", "WSDM30808BE", 0);
             Drive(manager, 1002, "OTHER_EC", "OTHER", 1);
             Drive(manager, 1003, "WSD_M2_EC", "WSDM20808BE", 2).IsServoLost = true;
-            G.AddObject("Servos", manager);
 
             var adapterType = typeof(IResult).Assembly.GetType("NcTune.IMotion.PhoenixAdapter");
             var adapter = (Adapter)adapterType.GetField("Instance").GetValue(null);
