@@ -77,7 +77,9 @@ namespace Obledex.MotionControl
             foreach (var t in types)
             {
                 ControllerSubClassAttribute attr;
-                // a type whose base can't be loaded here (a WPF view under Mono) is not a board class
+                // only a type that carries the attribute is set up (under Mono, setting up a type whose fields can't be
+                // loaded here, a WPF view, breaks it for good); a type whose base can't be loaded is not a board class
+                if (!t.GetCustomAttributesData().Any(a => a.AttributeType == typeof(ControllerSubClassAttribute))) continue;
                 try { attr = typeof(Controller).IsAssignableFrom(t) ? t.GetCustomAttributes(typeof(ControllerSubClassAttribute), false).FirstOrDefault() as ControllerSubClassAttribute : null; }
                 catch (TypeLoadException) { continue; }
                 if (attr != null && attr.TypeName == typeName)
