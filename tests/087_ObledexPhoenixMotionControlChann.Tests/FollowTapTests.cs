@@ -12,22 +12,15 @@ using DrillTap = Obledex.Phoenix.MotionControl.Channel.DrillTap;
 namespace DrillTapTests
 {
     /// <summary>The device manager and the tapping cycle made by the runtime from the shipped Bootstrapper.cfg, on the
-    /// shipped machine; the device opened as the host opens it: an LD22E-04 on bus 0 of the board stand-in, its controller
-    /// in AxesCtrls.</summary>
+    /// shipped machine; the device manager opened the board of the shipped Connection.cfg: an LD22E-04 on bus 0 of the
+    /// board stand-in, its controller in AxesCtrls.</summary>
     public class FollowTapTests : IDisposable
     {
         readonly Runtime runtime = ProgramRuntime.Start(null, "DeviceManager", "Channels[0].DrillTap");
-        readonly Obledex.MotionControl.Device device = new Obledex.MotionControl.Device();
-        Adapter adapter;
-        Obledex.Phoenix.DeviceManager.DeviceManager manager;
 
         public void Dispose()
         {
             runtime.Terminate();
-            // the host closes the device: the object tree keeps the manager, not the closed controllers
-            manager?.AxesCtrls.Clear();
-            adapter?.Dispose();
-            device.Dispose();
         }
 
         [Fact]
@@ -39,10 +32,8 @@ namespace DrillTapTests
             var s = channel.Axes[3];
             z.ControlIndex = 0; z.TargetIndex = 2; z.EncodeDigit = 17; z.ThreadPitch = 10;
             s.ControlIndex = 0; s.TargetIndex = 3; s.EncoderPPR = 4096; s.CommandPPR = 4096;
-            var sim = device.AddBus("Device0.Adapter.Bus0", 0, "LD22E-04").Controllers[0];
-            adapter = new Adapter(device);
-            manager = (Obledex.Phoenix.DeviceManager.DeviceManager)Phoenix.GetObject("Phoenix.G.DeviceManager");
-            manager.AxesCtrls.AddRange(new PhoenixBus(adapter, "Device0.Adapter.Bus0").Controllers);
+            var ctrl = ((Obledex.Phoenix.DeviceManager.DeviceManager)Phoenix.GetObject("Phoenix.G.DeviceManager")).AxesCtrls.Single();
+            var sim = ctrl.Owner.Owner.Owner.GetController(ctrl.FnapName);
             var tap = (DrillTap)Phoenix.GetObject("#Ch0.DrillTap");
 
             tap.IsFollowTap = true;
