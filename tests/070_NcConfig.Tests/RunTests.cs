@@ -5,11 +5,15 @@ using System.Threading;
 using ICSharpCode.Core;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace NcConfig.Tests
 {
     /// <summary>
     /// The two menu commands' Run on a machine program folder made here (Bin, DefaultConfig_A, OEM and active config).
-    /// PackUp.exe is a stand-in script that records its arguments and what DefaultConfig_A holds while it runs. The folders the add-in gives are set on the commands as their constructors set them.
+    /// PackUp.exe is a stand-in script that records its arguments and what DefaultConfig_A holds while it runs, then
+    /// becomes a sleep (the process stays, no longer named PackUp: the publish command's watcher, which scans the
+    /// process list, sees PackUp end without a process leaving the list under its scan). The folders the add-in gives are set on the commands as their constructors set them.
     /// </summary>
     public class PackUpRunTests : IDisposable
     {
@@ -35,7 +39,7 @@ namespace NcConfig.Tests
 
         void Point(object command)
         {
-            Write("Bin/PackUp.exe", "#!/bin/sh\n{ echo \"$@\"; ls \"" + root + "/DefaultConfig_A\"; } > \"" + root + "/packup.log\"\nsleep 1\n");
+            Write("Bin/PackUp.exe", "#!/bin/sh\n{ echo \"$@\"; ls \"" + root + "/DefaultConfig_A\"; } > \"" + root + "/packup.log\"\nexec sleep 1\n");
             System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(root, "Bin/PackUp.exe") + "\"").WaitForExit();
             Write("DefaultConfig_A/Config.cfg", "<Config><Name>A</Name></Config>");
             foreach (var field in new[] { "BootDirPath", "PackUpPath", "PackUpArgs" })
@@ -67,12 +71,12 @@ namespace NcConfig.Tests
             Assert.True(WaitFor(() => File.Exists(Path.Combine(root, "packup.log")) && Read("packup.log").Contains("Config.cfg")));
             var log = Read("packup.log");
             Assert.StartsWith(Path.Combine(root, "Bin/PackUp.cfg") + "\n", log);
-            // While PackUp ran the set's summary was hidden. (Its renaming back is left to the command's watcher thread,
-            // which scans the process list; not checked here, see the report.)
+            // While PackUp ran the set's summary was hidden; the command's watcher thread renames it back once no PackUp
+            // process is left (the folder must stay until then: the watcher reads it).
             Assert.Contains("Config.cfg.org", log);
-            // The folder stays until the watcher has had time to rename the summary back.
-            for (int i = 0; i < 30 && !File.Exists(Path.Combine(root, "DefaultConfig_A/Config.cfg")); i++)
+            for (int i = 0; i < 300 && !File.Exists(Path.Combine(root, "DefaultConfig_A/Config.cfg")); i++)
                 Thread.Sleep(100);
+            Assert.True(File.Exists(Path.Combine(root, "DefaultConfig_A/Config.cfg")));
         }
 
         [Fact]
