@@ -92,7 +92,18 @@ namespace NcConfig.Tests
                 }
                 if (!isCommandOrView)
                     continue;
-                var item = codon.AddIn.CreateObject(codon["class"]);
+                object item;
+                try
+                {
+                    item = codon.AddIn.CreateObject(codon["class"]);
+                }
+                catch (Exception ex) when (IsWpfLoadFailure(ex))
+                {
+                    // A constructor that builds a view model naming WPF types (Machine's RunSimulatorCommand).
+                    wpfOnly++;
+                    output.WriteLine("WPF (not creatable here): " + codon);
+                    continue;
+                }
                 Assert.IsAssignableFrom(type, item);
                 created++;
                 output.WriteLine("created " + type.FullName + " from " + Path.GetFileName(codon.AddIn.FileName));
