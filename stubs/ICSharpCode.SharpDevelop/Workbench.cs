@@ -45,7 +45,8 @@ namespace ICSharpCode.SharpDevelop.Workbench
         public ObservableCollection<IViewContent> Views { get { return views; } }
         public ObservableCollection<PadDescriptor> Pads { get { return pads; } }
 
-        public ICollection<IViewContent> ViewContentCollection { get { return views; } }
+        /// <summary>The views open when it is read: closing one while walking it does not break the walk.</summary>
+        public ICollection<IViewContent> ViewContentCollection { get { return views.ToList(); } }
         public IList<PadDescriptor> PadContentCollection { get { return pads; } }
 
         public IViewContent ActiveViewContent
