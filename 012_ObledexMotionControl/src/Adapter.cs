@@ -20,6 +20,7 @@ namespace Obledex.MotionControl
         public Adapter(Device owner)
         {
             Owner = owner;
+            owner.Adapter = this;
             appThread = new AppThread(this);
         }
 
@@ -27,6 +28,21 @@ namespace Obledex.MotionControl
         {
             get { lock (buses) return buses.ToArray(); }
         }
+
+        /// <summary>The buses as the diagnosis reads them (#Device0.Adapter.AddressBuses): the same as <see cref="Buses"/>.</summary>
+        public PhoenixBus[] AddressBuses
+        {
+            get { return Buses; }
+        }
+
+        /// <summary>The adapter's own bus: bus 0, whose first controller is the main board (null while it has none).</summary>
+        public PhoenixBus AddressAdapterBus
+        {
+            get { return Array.Find(Buses, b => b.BusNo == 0); }
+        }
+
+        /// <summary>The diagnosis's switch of the dynamic information view (#Device0.Adapter.DynInfoSwitch).</summary>
+        public bool DynInfoSwitch { get; set; }
 
         internal void Join(PhoenixBus bus)
         {

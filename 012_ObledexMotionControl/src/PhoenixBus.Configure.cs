@@ -78,9 +78,12 @@ namespace Obledex.MotionControl
             {
                 ControllerSubClassAttribute attr;
                 // only a type that carries the attribute is set up (under Mono, setting up a type whose fields can't be
-                // loaded here, a WPF view, breaks it for good); a type whose base can't be loaded is not a board class
-                if (!t.GetCustomAttributesData().Any(a => a.AttributeType == typeof(ControllerSubClassAttribute))) continue;
-                try { attr = typeof(Controller).IsAssignableFrom(t) ? t.GetCustomAttributes(typeof(ControllerSubClassAttribute), false).FirstOrDefault() as ControllerSubClassAttribute : null; }
+                // loaded here, a WPF view, breaks it for good); a type whose base or attributes can't be loaded is not a board class
+                try
+                {
+                    if (!t.GetCustomAttributesData().Any(a => a.AttributeType == typeof(ControllerSubClassAttribute))) continue;
+                    attr = typeof(Controller).IsAssignableFrom(t) ? t.GetCustomAttributes(typeof(ControllerSubClassAttribute), false).FirstOrDefault() as ControllerSubClassAttribute : null;
+                }
                 catch (TypeLoadException) { continue; }
                 if (attr != null && attr.TypeName == typeName)
                     return t;

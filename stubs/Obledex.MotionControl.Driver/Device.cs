@@ -324,6 +324,12 @@ namespace Obledex.MotionControl
 
         public bool IsPhysicalDevice { get; private set; }
 
+        /// <summary>The adapter made on this device (it owns the buses).</summary>
+        public Adapter Adapter { get; internal set; }
+
+        /// <summary>An emergency stop reported on the device: false until one is reported.</summary>
+        public bool Estop { get; set; }
+
         /// <summary>Shared counter of bus controllers, raised by each bus controller the host creates.</summary>
         public int* numOfBusController;
 

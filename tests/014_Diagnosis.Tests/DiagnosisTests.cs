@@ -8,6 +8,7 @@ using System.Threading;
 using Diagnosis.Model;
 using Diagnosis.ViewModel;
 using LuaNet;
+using Obledex.MotionControl;
 using Obledex.Phoenix.Framework;
 using TestSupport;
 using Xunit;
@@ -71,6 +72,23 @@ namespace Diagnosis.Tests
                 // Under Mono the export is found, but its window fields (WPF types) cannot be loaded.
                 Assert.Contains("Diagnosis.XDiagnosis:mainWindows", e.Message);
             }
+        }
+
+        [Fact]
+        public unsafe void DeviceDynInfoListsTheLinkAndTheBoardReadsTheirCountersAndKeepsTheSwitch()
+        {
+            // the shipped Connection.cfg: an LD22E-04 on bus 0
+            var vm = new DeviceDynInfoViewModel();
+            Assert.Equal(new[] { "LD22E-04-LINK0", "LD22E-04" }, vm.DynInfos.Select(d => d.Name));
+            // the bus's and the board's counters, as the board device writes them
+            ((PhoenixBus[])Phoenix.GetObject("#Device0.Adapter.AddressBuses"))[0].pPHOENIXBUS->nUpCost = 7;
+            ((Obledex.MotionControl.Device)Phoenix.GetObject("#Device0")).GetController("Device0.Adapter.Bus0.Controller0").Block->ControllerDynInfo.nErrorCount = 4;
+            foreach (var row in vm.DynInfos)
+                row.Update();
+            Assert.Equal(7, vm.DynInfos[0].UpCost);
+            Assert.Equal(4, vm.DynInfos[1].ErrorCount);
+            vm.CBIsChecked = true;
+            Assert.True(vm.CBIsChecked);
         }
 
         [Fact]

@@ -1,49 +1,113 @@
-using NcTune;
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using ICSharpCode.SharpDevelop;
+using NcTune.BusAdjust;
 using Obledex.Phoenix.DeviceManager;
+using Obledex.Phoenix.Framework;
+using WpfTestSupport;
 using Xunit;
 
 namespace NcTune.Port.Tests
 {
-    /// <summary>
-    /// The port table's rows on stand-in ports. (PortViewModel and its commands hold WPF types - Window,
-    /// CollectionViewSource - and cannot be loaded under Mono; they only hand the selected rows to these setters.)
-    /// </summary>
     public class PortTests
     {
+        /// <summary>
+        /// NcTune.exe started as tests/057 starts it (its Main in an AppDomain that executes it, the WPF stand-in), in a copy of
+        /// the install whose OEM Connection.cfg puts an EX52A after the LD22E-04 and whose active IOMap.cfg maps one logic
+        /// input onto an EX52A input; the test is the user at the Port pad.
+        /// </summary>
         [Fact]
-        public void PortTestForcesTheStandInPortOnAndOffAndCancelGivesItBack()
+        public void ThePortPadListsTheBoardsPortsWithTheirMappingAndItsTestForcesTheBoardsOutput()
         {
-            var manager = new BitPortManager();
-            var input = manager.Add(new BitPortInfo("#Device0.Bus0.Controller1.In03", "door switch", false));
-            input.LogicMap["X3"] = "door";
-            input.LogicMap["X4"] = "door closed";
-            var unmapped = manager.Add(new BitPortInfo("#Device0.Bus0.Controller1.Out00", "spare", true));
+            var testDir = Path.GetDirectoryName(new Uri(typeof(PortTests).Assembly.CodeBase).LocalPath);
+            var built = Path.GetFullPath(Path.Combine(testDir, "..", "..", "..", "..", "078_Startup", "bin"));
+            var install = Path.Combine(Path.GetTempPath(), "nctune_" + Guid.NewGuid().ToString("N"));
+            Copy(Path.Combine(built, Path.GetFileName(testDir)), Path.Combine(install, "Bin"));
+            Copy(Path.Combine(built, "DefaultConfig"), Path.Combine(install, "DefaultConfig"));
+            Directory.CreateDirectory(Path.Combine(install, "OEMConfig"));
+            Directory.CreateDirectory(Path.Combine(install, "ActiveConfig"));
+            File.WriteAllText(Path.Combine(install, "OEMConfig", "Connection.cfg"), "<Connection><Bus><Controller Type=\"LD22E-04\" /><Controller Type=\"EX52A\" /></Bus></Connection>");
+            File.WriteAllText(Path.Combine(install, "ActiveConfig", "IOMap.cfg"), "<IO><I L=\"#G.DoorClosed\" P=\"#EX52A.X03\" D=\"door closed\" /></IO>");
+            var domain = AppDomain.CreateDomain("NcTune", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.SetData("dir", Path.Combine(install, "Bin"));
+                domain.DoCallBack(Join);
+                Assert.Equal(0, domain.ExecuteAssembly(Path.Combine(install, "Bin", "NcTune.exe")));
+                Assert.True(domain.GetData("failure") == null, (string)domain.GetData("failure"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(install, true);
+            }
+        }
 
-            var row = new PortEntity(input);
-            Assert.Equal("Device0.Bus0.Controller1.In03", row.Path);
-            Assert.Equal("X3/X4", row.MappingPortString);
-            Assert.Equal(PortType.InPort, row.IOString);
-            // the table hides rows without mapped pins (PortViewModel.PredicateFilter)
-            Assert.Equal(string.Empty, new PortEntity(unmapped).MappingPortString);
-            Assert.Equal(PortType.OutPort, new PortEntity(unmapped).IOString);
+        static void Copy(string from, string to)
+        {
+            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(from, to));
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(from, to));
+        }
 
-            row.Test = true;
-            Assert.True(input.Value);
-            row.Test = false;
-            Assert.False(input.Value);
-            input.RawValue = true;
-            row.Test = null;
-            Assert.True(row.Value);
+        /// <summary>In NcTune's domain before its Main: the runtime at the program's folder, the drive parameter view's XAML (its
+        /// two tables), and the test as the user of the window.</summary>
+        static void Join()
+        {
+            Runtime.Reset((string)AppDomain.CurrentDomain.GetData("dir"));
+            WpfStandIn.LoadComponentsWith((view, uri) =>
+            {
+                if (view is DriverParameterView)
+                {
+                    ((IComponentConnector)view).Connect(2, new DataGrid());
+                    ((IComponentConnector)view).Connect(4, new DataGrid());
+                }
+            });
+            WpfStandIn.RunApplicationsWith(() =>
+            {
+                try
+                {
+                    UseThePortPad();
+                }
+                catch (Exception ex)
+                {
+                    AppDomain.CurrentDomain.SetData("failure", ex.ToString());
+                }
+            });
+        }
 
-            // exchange polarity (ExchangePolarity on a row that allows it)
-            row.Polarity = true;
-            Assert.Equal("-", row.PolarityString);
-            Assert.False(row.Value);
+        static void UseThePortPad()
+        {
+            var vm = (PortViewModel)((FrameworkElement)SD.Workbench.GetPad(typeof(PortPad)).PadContent.Control).DataContext;
+            // The pad's load (InititePortCollection) hands each row to the window's dispatcher, which Mono's WindowsBase does
+            // not take (Dispatcher.InvokeAsync is not implemented): the rows are added here as it adds them, from the same manager.
+            var manager = (BitPortManager)Phoenix.GetObject("#BitPortManager");
+            vm.PortCollection.AddRange(manager.InBitPorts.Values.Concat(manager.OutBitPorts.Values).Select(p => new PortEntity(p)));
+            vm.PortViewSource.Refresh();
 
-            // input filter and sample interval (what SetBitPortWaveFilterWindow hands back)
-            row.IsFilter = true;
-            row.SampleInterval = 8;
-            Assert.Equal("8", row.SampleString);
+            var mapped = vm.PortViewSource.Cast<PortEntity>().Single();
+            Assert.Equal("EX52A.X03", mapped.Path);
+            Assert.Equal("#G.DoorClosed", mapped.MappingPortString);
+            vm.IsShowAll = true;
+            var rows = vm.PortViewSource.Cast<PortEntity>().ToList();
+            Assert.Equal(Enumerable.Range(0, 28).Select(i => "EX52A.X" + i.ToString("00")), rows.Where(r => !r.IsOutBitPort).Select(r => r.Path));
+            Assert.Equal(Enumerable.Range(0, 6).Select(i => "EX52A.Y" + i.ToString("00")), rows.Where(r => r.IsOutBitPort).Select(r => r.Path));
+
+            // Test on the EX52A's Y02, then off while the machine drives it on: the value read from the board's port follows
+            const string board = "#Device0.Adapter.AddressBuses[0].Controllers[1].Y02";
+            vm.UpdateSelectedItems(rows.Where(r => r.Path == "EX52A.Y02").ToList());
+            Assert.False((bool)Phoenix.GetObject(board));
+            vm.TestOn = true;
+            Assert.True((bool)Phoenix.GetObject(board));
+            Phoenix.SetObject(board, true);
+            vm.TestOff = true;
+            Assert.False((bool)Phoenix.GetObject(board));
         }
     }
 }

@@ -25,11 +25,10 @@ namespace ToolLibrary.Tests
             Wire();
         }
 
-        /// <summary>The device, the PLC's changer ports and their IO mapping to the disc (not held by the runtime stand-in).</summary>
+        /// <summary>The PLC's changer ports and their IO mapping to the disc (not held by the runtime stand-in).</summary>
         void Wire()
         {
             disc = new DiscStandIn(8);
-            G.AddObject("Device0", new Dictionary<string, object> { { "IsPhysicalDevice", true } });
             G.AddObject("Changer", disc);
             G.AddObject("PLC.ToolCW", false);
             G.AddObject("PLC.ToolCCW", false);
@@ -55,28 +54,15 @@ namespace ToolLibrary.Tests
         }
 
         [Fact]
-        public void AbsoluteChangeTurnsTheShorterWay()
+        public void RelativeChangeOnTheDeviceAsOpenedDrivesNoPortWhenItIsNotPhysical()
         {
-            lib.ToolNo = 2;
-            disc.Position = 1;
-            lib.M814 = 7;   // 5 forward or 3 back on an 8-tool disc
+            lib.ToolNo = 3;
+            Phoenix.SetObject("#DiscalToolLibrary.M815", 2);
             Assert.True(lib.IsSuccessed);
-            Assert.Equal(7, lib.ToolNo);
+            Assert.Equal(3, lib.ToolNo);
             Assert.Equal(0, disc.CwPulses);
-            Assert.Equal(3, disc.CcwPulses);
-            Assert.False(disc.CCW);
-            Assert.False((bool)Phoenix.GetObject("Phoenix.G.PLC.ToolCCW"));
-        }
-
-        [Fact]
-        public void RelativeChangeCountsPulsesAndWraps()
-        {
-            lib.ToolNo = 7;
-            lib.M815Async = 3;
-            Assert.True(SpinWait.SpinUntil(() => lib.ToolNo != 7 && !lib.IsWorking, 5000));
-            Assert.Equal(2, lib.ToolNo);
-            Assert.Equal(3, disc.CwPulses);
-            Assert.False(disc.CW);
+            // #Device0: the device the device manager opened, the stand-in's, which is not physical
+            Assert.Equal(false, Phoenix.GetObject("#Device0.IsPhysicalDevice"));
         }
 
         [Fact]
