@@ -106,7 +106,7 @@ Tocs.__TocFiles = {
             Write(Default + "IOMap.cfg", "<IO><O L=\"#G.Drill.Down\" P=\"#LD5E.OUT1\" D=\"Drill down\" /><O L=\"#G.Axis3.Enable\" P=\"#LD5E.OUT2\" /></IO>");
             foreach (var dir in new[] { Default, Oem })
                 Write(dir + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5E\" /></Bus><Bus /></Connection>");
-            Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5E\" Type=\"Bus\" /></Controllers>");
+            Write(Dir("data", "NcConfig") + "ControllerType.cfg", File.ReadAllText(Shipped("055_NcConfig/data/NcConfig/ControllerType.cfg")));
             PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
             AddInTree.Load(new[] { Path.Combine(output, "NcConfig.Device.addin"), Path.Combine(output, "Machine.addin") });
             ConfigManager.BaseDirectory = Bin;

@@ -54,6 +54,8 @@ namespace Machine.Tests
         public void EnablingAndDisablingAxesWritesTheirPmtxAndTheServoManagerOnABusController()
         {
             File.WriteAllText(tree.Default + "Pmts/A.pmtx", "<?xml version=\"1.0\"?><Pmt Name=\"A\"><Speed>100</Speed><Activated>False</Activated></Pmt>");
+            // the shipped machine's bus board (LD22E-04), a bus controller in the shipped ControllerType.cfg, found first
+            File.Copy(ConfigTree.Shipped("078_Startup/DefaultConfig/Connection.cfg"), tree.Active + "Connection.cfg");
 
             AxesManagerEx.Instance.SetAxisEnable(new[] { 5, 3 }, true);
 
@@ -72,6 +74,7 @@ namespace Machine.Tests
             Assert.Equal("False", a.Element("IsCheckLimit").Value);
             Assert.Equal("False", Pmt(tree.Default + "Pmts/A.pmtx").Element("Activated").Value);
             Assert.Equal(BusType.Bus, AxesManagerEx.Instance.GetBusType());
+            File.Delete(tree.Active + "Connection.cfg");
         }
 
         [Fact]

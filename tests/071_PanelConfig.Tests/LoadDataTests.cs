@@ -50,7 +50,7 @@ namespace PanelConfig.Tests
             Write(oem + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5E\" /></Bus><Bus /></Connection>");
             Write(oem + "PortProtection.xml", "<Config />");
             Write(active + "IOMap.cfg", "<IO />");
-            Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5E\" Type=\"Bus\" /></Controllers>");
+            Write(Dir("data", "NcConfig") + "ControllerType.cfg", File.ReadAllText(Path.Combine(output, "../../../../055_NcConfig/data/NcConfig/ControllerType.cfg")));
             Write(oem + "Tocs/User/MCode.list", "M100,Clamp,UsersMCode.M100,User/M100.lua\n");
             Write(def + "StubCommands.zua", "StubCommandsBinding = {}\nMCodeCommandsBinding = {}\nStubCommandsBinding.K1 = \"UsersMCode.M100\"\n");
             Write(active + "StubCommands.zua", "StubCommandsBinding.K1 = nil\nStubCommandsBinding.K2 = \"UsersMCode.M100\"\nStubCommandsBinding.K3 = \"NoSuchCommand\"\n");

@@ -71,7 +71,7 @@ namespace NcConfig.Tests
             Write(Oem + "ParamView.xml", "<ParamView><Category><CategoryOne><Spindle MainNo=\"5\" /><Grab MainNo=\"3\" /></CategoryOne></Category></ParamView>");
             Write(Oem + "Connection.cfg", "<Connection><Bus><Controller Type=\"LD5E\" /></Bus><Bus /></Connection>");
             Write(Active + "IOMap.cfg", "<IO />");
-            Write(Dir("data", "NcConfig") + "ControllerType.cfg", "<Controllers><Controller Name=\"LD5E\" Type=\"Bus\" /></Controllers>");
+            Write(Dir("data", "NcConfig") + "ControllerType.cfg", File.ReadAllText(Shipped("055_NcConfig/data/NcConfig/ControllerType.cfg")));
             Write(Oem + "PortProtection.xml", "<Config />");
             PropertyService.InitializeService(Dir("config"), Dir("data"), "NcConfig");
             // 084's entries and the part's own .addin (linked into the test output beside the part's assembly).
