@@ -115,13 +115,13 @@ namespace Diagnosis.Tests
             foreach (var g in list)
                 scan.Add(new GInfoProxy(g));
 
-            // the shipped CNC.lua's device path is found too
-            Assert.Equal(5, (int)args[1]);
-            Assert.Equal(new[] { "#Ch0.Spindle.Nowhere", "Phoenix.G.Ch0.QEC_V3", "Phoenix.G.Ch0.Spindle.IsReferenced", "Phoenix.G.Ch0.Spindle.S", "Phoenix.G.DeviceManager" }, scan.Select(g => g.Path));
-            Assert.Equal("Write", scan[2].Usage);
-            Assert.Equal("Read", scan[3].Usage);
-            Assert.Equal(1, scan[3].Line);
-            Assert.Equal(2, scan[2].Line);
+            // the shipped CNC.lua's device path and the shipped Tocs.lua's folder settings are found too
+            Assert.Equal(9, (int)args[1]);
+            Assert.Equal(new[] { "#Ch0.Spindle.Nowhere", "#Setting.DefaultConfigDir", "#Setting.OEMConfigDir", "Phoenix.G.Ch0.QEC_V3", "Phoenix.G.Ch0.Spindle.IsReferenced", "Phoenix.G.Ch0.Spindle.S", "Phoenix.G.DeviceManager", "Phoenix.G.Setting.BootDir", "Phoenix.G.Setting.TocsDir" }, scan.Select(g => g.Path));
+            Assert.Equal("Write", scan[4].Usage);
+            Assert.Equal("Read", scan[5].Usage);
+            Assert.Equal(1, scan[5].Line);
+            Assert.Equal(2, scan[4].Line);
 
             var getErrorKeys = typeof(CNC).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == "GetErrorKeys");
             var errors = (List<string>)getErrorKeys.Invoke(null, new object[] { list });
