@@ -12,6 +12,7 @@ using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Workbench;
 using Machine;
 using NcConfig.Controls.ConfigTree;
+using PanelConfig;
 using WpfTestSupport;
 using Xunit;
 
@@ -108,6 +109,37 @@ namespace NcConfig.Tests
             Assert.Empty(WpfStandIn.MessageTexts());
             Assert.Equal("Door open", XElement.Load(Path.Combine(Bin, "ActiveConfig", "Pmts", "CustomAlarm.pmtx")).Element("AlarmInInfo1").Value);
             Assert.Equal("Door open", XElement.Load(Path.Combine(Bin, "Tocs", "CustomAlarm", "CustomAlarm.mod")).Descendants("Member").First().Element("Attrs").Element("Desc").Value);
+        }
+
+        /// <summary>The panel keys page from the config tree, on the DefaultConfig's StubCommands.zua: a key bound to the switched-on
+        /// gripper's clamp, saved, and found bound when NcConfig is started again.</summary>
+        [Fact]
+        public void ThePanelKeysPageOpensOnTheDefaultBindingsAndKeepsABoundKey()
+        {
+            var program = ShippedInstall.Copy();
+            ShippedInstall.Run(program, BindTheGripperClampToTheFirstKey);
+            ShippedInstall.Run(program, FindTheFirstKeyBound);
+        }
+
+        static void OpenThePanelKeysPageWithTheGripperOn()
+        {
+            MachineComponentsViewModel.Instance.Addins.Single(a => a.Name == "Grab").IsEnabled = true;
+            ClickTree("PanelConfig");
+        }
+
+        static void BindTheGripperClampToTheFirstKey()
+        {
+            OpenThePanelKeysPageWithTheGripperOn();
+            PanelViewModel.Instance.PanelButtons[0].RealName = "GrabClamp";
+            SaveThePage();
+            Assert.Empty(WpfStandIn.MessageTexts());
+        }
+
+        static void FindTheFirstKeyBound()
+        {
+            OpenThePanelKeysPageWithTheGripperOn();
+            Assert.Empty(WpfStandIn.MessageTexts());
+            Assert.Equal("GrabClamp", PanelViewModel.Instance.PanelButtons[0].RealName);
         }
     }
 }
