@@ -51,9 +51,10 @@ namespace LuaNet
             }
         }
 
+        /// <summary>Runs a file; the program's backslash paths are opened by the native Lua here, so they go as '/' where that is the separator.</summary>
         public object[] DoFile(string fileName)
         {
-            lock (sync) return lua.DoFile(fileName);
+            lock (sync) return lua.DoFile(System.IO.Path.DirectorySeparatorChar == '/' ? fileName.Replace('\\', '/') : fileName);
         }
 
         public object[] DoString(string chunk)
