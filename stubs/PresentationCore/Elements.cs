@@ -115,6 +115,33 @@ namespace System.Windows
             }
         }
 
+        /// <summary>Asks for the keyboard focus: there is no keyboard here.</summary>
+        public bool Focus()
+        {
+            return false;
+        }
+
+        /// <summary>Called when the element gets the keyboard focus: never, here.</summary>
+        protected virtual void OnGotKeyboardFocus(Input.KeyboardFocusChangedEventArgs e)
+        {
+        }
+
+        /// <summary>Called when the element's rendered size changes: never, here (nothing is laid out).</summary>
+        protected internal virtual void OnRenderSizeChanged(SizeChangedInfo info)
+        {
+        }
+    }
+
+    public enum TextWrapping
+    {
+        WrapWithOverflow = 0,
+        NoWrap = 1,
+        Wrap = 2,
+    }
+
+    /// <summary>The old and new rendered size of an element.</summary>
+    public class SizeChangedInfo
+    {
     }
 
     public enum RoutingStrategy
@@ -144,6 +171,17 @@ namespace System.Windows.Media
     /// <summary>An element of the visual tree; with no screen there is nothing to draw.</summary>
     public abstract class Visual : DependencyObject
     {
+    }
+
+    /// <summary>A font family by name; with no screen no glyph is looked up.</summary>
+    public class FontFamily
+    {
+        public FontFamily(string familyName)
+        {
+            Source = familyName;
+        }
+
+        public string Source { get; private set; }
     }
 
     /// <summary>What an element's OnRender draws into; with no screen nothing is drawn.</summary>

@@ -28,6 +28,10 @@ namespace System.Windows.Input
 
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
 
+    public class KeyboardFocusChangedEventArgs : RoutedEventArgs
+    {
+    }
+
     public class KeyEventArgs : RoutedEventArgs
     {
     }

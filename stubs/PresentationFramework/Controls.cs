@@ -192,6 +192,8 @@ namespace System.Windows.Controls
         /// <summary>The font size in device-independent units (WPF's default, the system message font size, is 12).</summary>
         public double FontSize { get; set; } = 12.0;
 
+        public Media.FontFamily FontFamily { get; set; }
+
         public event MouseButtonEventHandler MouseDoubleClick
         {
             add { AddHandler(MouseDoubleClickEvent, value); }

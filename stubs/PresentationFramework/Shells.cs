@@ -54,6 +54,24 @@ namespace System.Windows.Controls.Primitives
 
     public abstract class TextBoxBase : Control
     {
+        /// <summary>Enter types a new line (true) or goes to the default button.</summary>
+        public bool AcceptsReturn { get; set; }
+
+        public bool AcceptsTab { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
+
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+
+        /// <summary>Raised when the text changes.</summary>
+        public event TextChangedEventHandler TextChanged;
+
+        protected void OnTextChanged(TextChangedEventArgs e)
+        {
+            TextChanged?.Invoke(this, e);
+        }
     }
 
     public class Popup : FrameworkElement
@@ -215,7 +233,33 @@ namespace System.Windows.Controls
 
     public class TextBox : TextBoxBase
     {
+        string text = string.Empty;
+
+        /// <summary>The text shown; a new text raises TextChanged.</summary>
+        public string Text
+        {
+            get { return text; }
+            set
+            {
+                if (text == (value ?? string.Empty))
+                    return;
+                text = value ?? string.Empty;
+                OnTextChanged(new TextChangedEventArgs());
+            }
+        }
+
+        public TextWrapping TextWrapping { get; set; }
     }
+
+    public enum ScrollBarVisibility
+    {
+        Disabled = 0,
+        Auto = 1,
+        Hidden = 2,
+        Visible = 3,
+    }
+
+    public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
 
     public class TextBlock : FrameworkElement
     {

@@ -64,14 +64,15 @@ namespace NcConfig.Tests
             }
         }
 
-        /// <summary>The DravaVik IO map page from the menu and the tree, on the bundled DravaVik Toc: a port added there is saved.</summary>
+        /// <summary>The six DravaVik commands of the menu and the tree on the bundled DravaVik Toc (parameters, IO map, PLC and NC
+        /// program, the last two in the editor on the OEM copies): a port added on the IO map page is saved.</summary>
         [Fact]
-        public void TheDravaVikIOMapPageOpensOnTheBundledTocAndSavesAPort()
+        public void TheDravaVikCommandsOpenOnTheBundledTocAndTheIOMapPageSavesAPort()
         {
-            ShippedInstall.Run(ShippedInstall.Copy(), AddAPortOnTheDravaVikIOMapPage);
+            ShippedInstall.Run(ShippedInstall.Copy(), RunTheDravaVikCommandsAndAddAPortOnTheIOMapPage);
         }
 
-        static void AddAPortOnTheDravaVikIOMapPage()
+        static void RunTheDravaVikCommandsAndAddAPortOnTheIOMapPage()
         {
             // the view's XAML as the reader builds it: its grid
             WpfStandIn.LoadComponentsWith((view, uri) =>
@@ -79,6 +80,13 @@ namespace NcConfig.Tests
                 if (view is DravaVikIOMapView)
                     ((IComponentConnector)view).Connect(1, new DataGrid());
             });
+            ClickMenu("/NcConfig/MainMenu/DravaVik/DravaVikModView");
+            ClickTree("DravaVikMod");
+            ClickTree("DravaVikPlc");
+            ClickTree("DravaVikNcprog");
+            var oem = Path.Combine(Bin, "OEMConfig", "Tocs", "DravaVik");
+            foreach (var file in new[] { "DravaVik.plc", "DravaVik.ncprog" })
+                Assert.Equal(Path.GetFullPath(Path.Combine(oem, file)), Path.GetFullPath(SD.Workbench.ViewContentCollection.Single(v => Path.GetFileName(v.PrimaryFileName) == file).PrimaryFileName.Replace('\\', '/')));
             ClickMenu("/NcConfig/MainMenu/DravaVik/DravaVikIOMapView");
             ClickTree("DravaVikIOMap");
 
