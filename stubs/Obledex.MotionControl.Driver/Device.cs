@@ -1,7 +1,8 @@
 // Stand-in for the motion-control board device and its driver (hardware not available): DeviceIoControl answers the
 // FNAP requests by handing out blocks of process memory (controller and bus blocks, ring buffers, port memory); a cycle
 // thread plays the boards: it answers SDO reads and FoE file writes from in-memory slaves, keeps the EXIO addresses it
-// is sent and records every other application package. Tests reach the port memory through SimController.
+// is sent and records every other application package. Tests reach the port memory through SimController; the slaves
+// wired to a board type (SimController.Wiring) are on the bus of each board of that type from when it is opened.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -26,6 +27,8 @@ namespace Obledex.MotionControl
     /// <summary>A bus slave: its CoE object dictionary and the files written to it over FoE.</summary>
     public class SimSlave
     {
+        /// <summary>The slave name the slave reports (e.g. "WSD_M2_EC").</summary>
+        public string Name { get; set; }
         public Dictionary<Tuple<ushort, byte>, byte[]> Objects { get; } = new Dictionary<Tuple<ushort, byte>, byte[]>();
         public Dictionary<string, byte[]> Files { get; } = new Dictionary<string, byte[]>();
         public int FoePassword { get; set; }
@@ -65,6 +68,10 @@ namespace Obledex.MotionControl
         internal readonly Dictionary<int, ErrorDetect> ErrorDetects = new Dictionary<int, ErrorDetect>();
         FoeSession foe;
 
+        /// <summary>The slaves wired to the bus of each board type (type name → slave address → slave), set before the
+        /// device is opened, as a machine is wired before it is switched on.</summary>
+        public static Dictionary<string, Dictionary<int, SimSlave>> Wiring { get; } = new Dictionary<string, Dictionary<int, SimSlave>>();
+
         public string FnapName { get; internal set; }
         public string TypeName { get; internal set; }
         public string InMapCipher { get; set; } = "";
@@ -80,6 +87,10 @@ namespace Obledex.MotionControl
         {
             FnapName = fnapName;
             TypeName = typeName;
+            Dictionary<int, SimSlave> wired;
+            if (Wiring.TryGetValue(typeName, out wired))
+                foreach (var slave in wired)
+                    Slaves[slave.Key] = slave.Value;
             var b = new FNAP_CONTROLLER_CONFIGURE();
             b.pController = device.Alloc<CONTROLLER>();
             b.pInPortAttributes = device.Alloc<InPortBit>(BIT_PORTS);
@@ -396,6 +407,17 @@ namespace Obledex.MotionControl
         public SimController GetController(string fnapName)
         {
             lock (controllers) return controllers[fnapName];
+        }
+
+        /// <summary>The slave at this address on the bus of one of the device's boards; null when none is there.</summary>
+        public SimSlave GetSlave(int address)
+        {
+            SimSlave slave = null;
+            lock (controllers)
+                foreach (var c in controllers.Values)
+                    if (c.Slaves.TryGetValue(address, out slave))
+                        break;
+            return slave;
         }
 
         static void Copy(string text, sbyte* destination, int length)

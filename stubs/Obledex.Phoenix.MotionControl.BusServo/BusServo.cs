@@ -1,11 +1,15 @@
 // Stand-in for Obledex.Phoenix.MotionControl.BusServo (controller runtime, not available): each drive (ServoServices) holds
 // its CoE object dictionary in memory; its parameters are objects of that dictionary; ServoManager runs parameter actions
-// (read back, factory reset) on a worker and reports their progress.
+// (read back, factory reset) on a worker and reports their progress. Its settings (Pmts/ServoManager.pmtx, as NcConfig
+// writes them) give the slave id of each axis slot; on load it holds a drive for each slot whose slave is on the bus of
+// the opened device (#Device0), with that slave's name and object dictionary.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
+using Obledex.Phoenix.Framework;
 
 namespace Obledex.Phoenix.MotionControl.BusServo
 {
@@ -136,11 +140,18 @@ namespace Obledex.Phoenix.MotionControl.BusServo
     /// <summary>One bus drive.</summary>
     public class ServoServices
     {
-        readonly Dictionary<Tuple<ushort, byte>, byte[]> objects = new Dictionary<Tuple<ushort, byte>, byte[]>();
+        readonly Dictionary<Tuple<ushort, byte>, byte[]> objects;
         readonly HashSet<Tuple<ushort, byte>> readOnly = new HashSet<Tuple<ushort, byte>>();
 
         public ServoServices(int slaveId, string servoModel, int axisIndex, string axisName)
+            : this(slaveId, servoModel, axisIndex, axisName, new Dictionary<Tuple<ushort, byte>, byte[]>())
         {
+        }
+
+        /// <summary>A drive whose dictionary is <paramref name="objects"/> (the slave's on the bus).</summary>
+        public ServoServices(int slaveId, string servoModel, int axisIndex, string axisName, Dictionary<Tuple<ushort, byte>, byte[]> objects)
+        {
+            this.objects = objects;
             Comm = new ServoComm(slaveId, servoModel);
             Axis = new ServoAxis(axisIndex, axisName);
             Param = new ServoParam(this);
@@ -214,8 +225,11 @@ namespace Obledex.Phoenix.MotionControl.BusServo
     /// <summary>
     /// The drives of the machine (the runtime's "Servos"). Excute runs a parameter action on one drive (by axis name) or on
     /// all (blank name) on a worker, then raises ParamExcuted; CalclateProgress reports the run's progress until it ends.
+    /// Its slots are the machine's axes (a slot without a drive is null).
     /// </summary>
-    public class ServoManager : IEnumerable
+#pragma warning disable 618
+    public class ServoManager : IEnumerable, ISerializableObject
+#pragma warning restore 618
     {
         /// <summary>Read every parameter back from the drive.</summary>
         public const int ReadAllParam = 0;
@@ -244,11 +258,37 @@ namespace Obledex.Phoenix.MotionControl.BusServo
         public int ServicesCount { get { return services.Count; } }
 
         /// <summary>The slave id of each drive slot (0 = empty).</summary>
-        public int[] ServoIDs { get { return services.Select(s => s.Comm.SlaveId).ToArray(); } }
+        public int[] ServoIDs { get { return services.Select(s => s == null ? 0 : s.Comm.SlaveId).ToArray(); } }
 
         public ServoServices this[int index] { get { return services[index]; } }
 
-        public ServoServices this[string axisName] { get { return services.FirstOrDefault(s => s.Axis.Name == axisName); } }
+        public ServoServices this[string axisName] { get { return services.FirstOrDefault(s => s != null && s.Axis.Name == axisName); } }
+
+        /// <summary>The settings file's name (Pmts/ServoManager.pmtx).</summary>
+        public string Name { get { return "ServoManager"; } }
+
+        /// <summary>true: the slots become the settings' axes (&lt;ServoIDs&gt;&lt;Value&gt; per axis, 0 = none); a slot holds
+        /// the drive at its slave id on the opened device's bus, or null when no slave is there.</summary>
+        public bool Load
+        {
+            set
+            {
+                var settings = value ? PresistenceService.Load(this) as XElement : null;
+                if (settings == null)
+                    return;
+                var device = Framework.Phoenix.GetObject("#Device0") as Obledex.MotionControl.Device;
+                var ids = settings.Elements("ServoIDs").Elements("Value").Select(v => (int)v).ToList();
+                services.Clear();
+                for (int i = 0; i < ids.Count; i++)
+                {
+                    var slave = ids[i] == 0 || device == null ? null : device.GetSlave(ids[i]);
+                    services.Add(slave == null ? null : new ServoServices(ids[i], slave.Name, i, (string)Framework.Phoenix.GetObject("#Axes[" + i + "].Name"), slave.Objects) { Manager = this });
+                }
+            }
+        }
+
+        /// <summary>The settings are NcConfig's: the runtime writes nothing back.</summary>
+        public bool Save { set { } }
 
         public ServoServices Add(ServoServices servo)
         {
@@ -270,7 +310,7 @@ namespace Obledex.Phoenix.MotionControl.BusServo
         /// <summary>Starts the action on the axis's drive (all drives when axisName is blank); false if a run is going.</summary>
         public bool Excute(string axisName, int action)
         {
-            var targets = string.IsNullOrWhiteSpace(axisName) ? services.ToList() : services.Where(s => s.Axis.Name == axisName).ToList();
+            var targets = services.Where(s => s != null && (string.IsNullOrWhiteSpace(axisName) || s.Axis.Name == axisName)).ToList();
             lock (progress)
             {
                 if (progress.Count > 0 || targets.Count == 0)

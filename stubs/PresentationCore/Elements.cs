@@ -1,4 +1,4 @@
-// Stand-in for WPF's PresentationCore at test time under Mono: the element base classes (Visual, UIElement) and routed events, without a screen.
+// Stand-in for WPF's PresentationCore at test time under Mono: the element base classes (Visual, UIElement), the visual tree and routed events, without a screen.
 using System.Collections.Generic;
 
 namespace System.Windows
@@ -144,6 +144,16 @@ namespace System.Windows.Media
     /// <summary>An element of the visual tree; with no screen there is nothing to draw.</summary>
     public abstract class Visual : DependencyObject
     {
+    }
+
+    /// <summary>The visual tree: with no screen no element is laid out into one, so none has a visual parent (the
+    /// logical parent, FrameworkElement.Parent, is kept).</summary>
+    public static class VisualTreeHelper
+    {
+        public static DependencyObject GetParent(DependencyObject reference)
+        {
+            return null;
+        }
     }
 
     /// <summary>What an element's OnRender draws into; with no screen nothing is drawn.</summary>
