@@ -1,8 +1,9 @@
 // Stand-in for Obledex.Phoenix.MotionControl.BusServo (controller runtime, not available): each drive (ServoServices) holds
 // its CoE object dictionary in memory; its parameters are objects of that dictionary; ServoManager runs parameter actions
-// (read back, factory reset) on a worker and reports their progress. Its settings (Pmts/ServoManager.pmtx, as NcConfig
-// writes them) give the slave id of each axis slot; on load it holds a drive for each slot whose slave is on the bus of
-// the opened device (#Device0), with that slave's name and object dictionary.
+// (read back, factory reset) on a worker and reports their progress. Its settings (Pmts/ServoManager.pmtx as NcConfig
+// writes it: AddrType, ServoIDBases and ServoIDs, one Value per axis) give the slave id of each axis slot; on load it holds
+// a drive for each slot whose slave is on the bus of the opened device (#Device0), with that slave's name and object
+// dictionary; at exit it writes the settings back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -239,6 +240,7 @@ namespace Obledex.Phoenix.MotionControl.BusServo
         static ServoManager instance = new ServoManager();
         readonly List<ServoServices> services = new List<ServoServices>();
         readonly Dictionary<ServoServices, double> progress = new Dictionary<ServoServices, double>();
+        XElement settings;
 
         /// <summary>One manager: the runtime registers Instance as "Servos".</summary>
         ServoManager() { }
@@ -267,15 +269,18 @@ namespace Obledex.Phoenix.MotionControl.BusServo
         /// <summary>The settings file's name (Pmts/ServoManager.pmtx).</summary>
         public string Name { get { return "ServoManager"; } }
 
-        /// <summary>true: the slots become the settings' axes (&lt;ServoIDs&gt;&lt;Value&gt; per axis, 0 = none); a slot holds
-        /// the drive at its slave id on the opened device's bus, or null when no slave is there.</summary>
+        /// <summary>true: the slots become the settings' axes (&lt;ServoIDs&gt;&lt;Value&gt; per axis, 0 = none; without a
+        /// file, one empty slot per machine axis); a slot holds the drive at its slave id on the opened device's bus, or
+        /// null when no slave is there.</summary>
         public bool Load
         {
             set
             {
-                var settings = value ? PresistenceService.Load(this) as XElement : null;
-                if (settings == null)
+                if (!value)
                     return;
+                var axes = Enumerable.Range(0, Convert.ToInt32(Framework.Phoenix.GetObject("#Axes.Length")));
+                settings = PresistenceService.Load(this) as XElement ?? new XElement("Pmt", new XAttribute("Name", Name), new XElement("AddrType", 0),
+                    new XElement("ServoIDBases", axes.Select(i => new XElement("Value", 0))), new XElement("ServoIDs", axes.Select(i => new XElement("Value", 0))));
                 var device = Framework.Phoenix.GetObject("#Device0") as Obledex.MotionControl.Device;
                 var ids = settings.Elements("ServoIDs").Elements("Value").Select(v => (int)v).ToList();
                 services.Clear();
@@ -287,8 +292,15 @@ namespace Obledex.Phoenix.MotionControl.BusServo
             }
         }
 
-        /// <summary>The settings are NcConfig's: the runtime writes nothing back.</summary>
-        public bool Save { set { } }
+        /// <summary>true writes the settings as loaded (AddrType, ServoIDBases, ServoIDs) back to the settings file.</summary>
+        public bool Save
+        {
+            set
+            {
+                if (value && settings != null)
+                    PresistenceService.Save(this, settings);
+            }
+        }
 
         public ServoServices Add(ServoServices servo)
         {
