@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,6 +14,9 @@ using ICSharpCode.SharpDevelop;
 using NcTune.BusAdjust;
 using NcTune.IMotion;
 using NcTune.QEC;
+using Obledex.IMotion.Data;
+using Obledex.IMotion.UI;
+using Obledex.MotionControl;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using WpfTestSupport;
@@ -70,6 +75,11 @@ namespace NcTune.Tests
             var active = Path.Combine(dir, "..", "ActiveConfig");
             if (Directory.Exists(active))
                 Directory.Delete(active, true);
+            // the machine's drive configuration, as NcConfig writes it: axis X's drive is EtherCAT slave 1001
+            Directory.CreateDirectory(Path.Combine(active, "Pmts"));
+            new XElement("Pmt", new XAttribute("Name", "ServoManager"), new XElement("AddrType", 0),
+                new XElement("ServoIDBases", new[] { 4, 4, 4, 15 }.Select(v => new XElement("Value", v))),
+                new XElement("ServoIDs", new[] { 1001, 0, 0, 0 }.Select(v => new XElement("Value", v)))).Save(Path.Combine(active, "Pmts", "ServoManager.pmtx"));
             var domain = AppDomain.CreateDomain("NcTune", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
@@ -86,11 +96,16 @@ namespace NcTune.Tests
         }
 
         /// <summary>In NcTune's domain before its Main: the runtime at the program's folder (the domain's own folder is the
-        /// test's, where the WPF stand-in is), the drive parameter view's XAML (its two tables, built as the XAML reader
-        /// would), and the test as the user of the window; a failure is handed back as the domain's data "failure".</summary>
+        /// test's, where the WPF stand-in is), the machine's wiring (an M2 drive, slave 1001, on the bus of its LD22E-04
+        /// board), the drive parameter view's XAML (its two tables, built as the XAML reader would), and the test as the
+        /// user of the window; a failure is handed back as the domain's data "failure".</summary>
         static void Join()
         {
             Runtime.Reset((string)AppDomain.CurrentDomain.GetData("dir"));
+            var drive = new SimSlave { Name = "WSD_M2_EC" };
+            drive.SetObject(0x1008, 0, Encoding.ASCII.GetBytes("WSDM20808BE"));
+            drive.SetObject(0x1018, 2, BitConverter.GetBytes(0x12345678u));
+            SimController.Wiring["LD22E-04"] = new Dictionary<int, SimSlave> { { 1001, drive } };
             WpfStandIn.LoadComponentsWith((view, uri) =>
             {
                 if (view is DriverParameterView)
@@ -115,7 +130,8 @@ namespace NcTune.Tests
         /// <summary>
         /// The user at NcTune's window: it is titled NcTune and holds the pads; the "IMotion drive" pad's view model is bound
         /// to its Closing, the drive parameter table follows its activation, and the circle-test pad's view model on
-        /// channel 0 fits M and N from two runs and writes them to the channel's QEC parameters.
+        /// channel 0 fits M and N from two runs and writes them to the channel's QEC parameters; with a drive chosen in the
+        /// "IMotion drive" pad and its IMotion Parameters tool open, closing the window closes the tool and releases the drive.
         /// </summary>
         static void UseTheWindow()
         {
@@ -193,10 +209,23 @@ namespace NcTune.Tests
             var saved = XElement.Load(Path.Combine(Runtime.Instance.Setting.PmtDir, "QEC_Ch0.pmtx"));
             Assert.Equal("40", (string)saved.Element("TorqueFeedFwd").Elements("Item").First().Element("M"));
 
-            // closing the window closes the IMotion tools of the drive chosen
-            IMotionBaseCommand.initFlag = true;
+            // the drive chosen in the "IMotion drive" pad: listed, checked and kept (its OK button)
+            var driverView = (SelectDriverView)workbench.GetPad(typeof(SelectDriverPad)).PadContent.Control;
+            driverView.GetDeviceInfo();
+            var driverModel = driverView.DataContext;
+            Func<string, object> member = name => driverModel.GetType().GetProperty(name).GetValue(driverModel);
+            Assert.Single((IEnumerable<IMotionConfigItem>)member("DeviceItems")).IsCheck = true;
+            ((System.Windows.Input.ICommand)member("SaveIMotionConfigCommand")).Execute(driverView);
+            Assert.NotNull(AppService.BaseTarget);
+            // menu IMotion > Parameters: the tool docks, titled with the drive
+            var imotion = ((Menu)((DockPanel)window.Content).Children[0]).Items.OfType<MenuItem>().Single(i => (string)i.Header == "IMotion");
+            var parametersItem = imotion.Items.OfType<MenuItem>().Single(i => (string)i.Header == "Parameters");
+            parametersItem.Command.Execute(parametersItem.CommandParameter);
+            Assert.Contains("WSDM20808BE", Assert.Single(workbench.ViewContentCollection).TitleName);
+            // closing the window closes the tool and releases the drive
             window.Close();
-            Assert.False(IMotionBaseCommand.initFlag);
+            Assert.Empty(workbench.ViewContentCollection);
+            Assert.Null(AppService.BaseTarget);
         }
     }
 }
