@@ -1,4 +1,4 @@
-// Stand-in for WPF's PresentationCore at test time under Mono: the element base classes (Visual, UIElement) and routed events, without a screen.
+// Stand-in for WPF's PresentationCore at test time under Mono: the element base classes (Visual, UIElement), the visual tree and routed events, without a screen.
 using System.Collections.Generic;
 
 namespace System.Windows
@@ -182,6 +182,16 @@ namespace System.Windows.Media
         }
 
         public string Source { get; private set; }
+    }
+
+    /// <summary>The visual tree: with no screen no element is laid out into one, so none has a visual parent (the
+    /// logical parent, FrameworkElement.Parent, is kept).</summary>
+    public static class VisualTreeHelper
+    {
+        public static DependencyObject GetParent(DependencyObject reference)
+        {
+            return null;
+        }
     }
 
     /// <summary>What an element's OnRender draws into; with no screen nothing is drawn.</summary>

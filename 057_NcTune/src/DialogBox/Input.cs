@@ -35,7 +35,7 @@ namespace NcTune.DialogBox
             return window.ShowDialog();
         }
 
-        /// <summary>The window that holds the element.</summary>
+        /// <summary>The dialog that holds the element; null in the main window (a pad or docked view there has no dialog to close).</summary>
         public static Window GetDialog(Visual element)
         {
             DependencyObject node = element;
@@ -43,7 +43,7 @@ namespace NcTune.DialogBox
             {
                 node = VisualTreeHelper.GetParent(node) ?? (node as FrameworkElement)?.Parent;
             }
-            return node as Window;
+            return node == Application.Current?.MainWindow ? null : node as Window;
         }
     }
 }
