@@ -178,10 +178,7 @@ namespace System.Windows.Media
     {
         public FontFamily(string familyName)
         {
-            Source = familyName;
         }
-
-        public string Source { get; private set; }
     }
 
     /// <summary>The visual tree: with no screen no element is laid out into one, so none has a visual parent (the

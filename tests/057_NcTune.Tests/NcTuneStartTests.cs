@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Xml.Linq;
 using ControllerApp;
 using ICSharpCode.SharpDevelop;
@@ -20,6 +19,7 @@ using Obledex.MotionControl;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.MotionControl.Channel;
 using WpfTestSupport;
+using TestSupport;
 using Xunit;
 using Monitor = ControllerApp.Monitor;
 
@@ -80,51 +80,16 @@ namespace NcTune.Tests
             new XElement("Pmt", new XAttribute("Name", "ServoManager"), new XElement("AddrType", 0),
                 new XElement("ServoIDBases", new[] { 4, 4, 4, 15 }.Select(v => new XElement("Value", v))),
                 new XElement("ServoIDs", new[] { 1001, 0, 0, 0 }.Select(v => new XElement("Value", v)))).Save(Path.Combine(active, "Pmts", "ServoManager.pmtx"));
-            var domain = AppDomain.CreateDomain("NcTune", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.SetData("dir", dir);
-                domain.DoCallBack(Join);
-                Assert.Equal(0, domain.ExecuteAssembly(NcTuneExe));
-                Assert.True(domain.GetData("failure") == null, (string)domain.GetData("failure"));
-                domain.DoCallBack(() => Assert.Equal(RuntimeState.Terminated, Runtime.Instance.State));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            NcTuneProgram.Run(NcTuneExe, WireTheDrive, UseTheWindow);
         }
 
-        /// <summary>In NcTune's domain before its Main: the runtime at the program's folder (the domain's own folder is the
-        /// test's, where the WPF stand-in is), the machine's wiring (an M2 drive, slave 1001, on the bus of its LD22E-04
-        /// board), the drive parameter view's XAML (its two tables, built as the XAML reader would), and the test as the
-        /// user of the window; a failure is handed back as the domain's data "failure".</summary>
-        static void Join()
+        /// <summary>The machine's wiring, before it is switched on: an M2 drive, slave 1001, on the bus of its LD22E-04 board.</summary>
+        static void WireTheDrive()
         {
-            Runtime.Reset((string)AppDomain.CurrentDomain.GetData("dir"));
             var drive = new SimSlave { Name = "WSD_M2_EC" };
             drive.SetObject(0x1008, 0, Encoding.ASCII.GetBytes("WSDM20808BE"));
             drive.SetObject(0x1018, 2, BitConverter.GetBytes(0x12345678u));
             SimController.Wiring["LD22E-04"] = new Dictionary<int, SimSlave> { { 1001, drive } };
-            WpfStandIn.LoadComponentsWith((view, uri) =>
-            {
-                if (view is DriverParameterView)
-                {
-                    ((IComponentConnector)view).Connect(2, new DataGrid());
-                    ((IComponentConnector)view).Connect(4, new DataGrid());
-                }
-            });
-            WpfStandIn.RunApplicationsWith(() =>
-            {
-                try
-                {
-                    UseTheWindow();
-                }
-                catch (Exception ex)
-                {
-                    AppDomain.CurrentDomain.SetData("failure", ex.ToString());
-                }
-            });
         }
 
         /// <summary>

@@ -2,13 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Markup;
 using ICSharpCode.SharpDevelop;
-using NcTune.BusAdjust;
 using Obledex.Phoenix.DeviceManager;
 using Obledex.Phoenix.Framework;
-using WpfTestSupport;
+using TestSupport;
 using Xunit;
 
 namespace NcTune.Port.Tests
@@ -32,17 +29,12 @@ namespace NcTune.Port.Tests
             Directory.CreateDirectory(Path.Combine(install, "ActiveConfig"));
             File.WriteAllText(Path.Combine(install, "OEMConfig", "Connection.cfg"), "<Connection><Bus><Controller Type=\"LD22E-04\" /><Controller Type=\"EX52A\" /></Bus></Connection>");
             File.WriteAllText(Path.Combine(install, "ActiveConfig", "IOMap.cfg"), "<IO><I L=\"#G.DoorClosed\" P=\"#EX52A.X03\" D=\"door closed\" /></IO>");
-            var domain = AppDomain.CreateDomain("NcTune", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
-                domain.SetData("dir", Path.Combine(install, "Bin"));
-                domain.DoCallBack(Join);
-                Assert.Equal(0, domain.ExecuteAssembly(Path.Combine(install, "Bin", "NcTune.exe")));
-                Assert.True(domain.GetData("failure") == null, (string)domain.GetData("failure"));
+                NcTuneProgram.Run(Path.Combine(install, "Bin", "NcTune.exe"), null, UseThePortPad);
             }
             finally
             {
-                AppDomain.Unload(domain);
                 Directory.Delete(install, true);
             }
         }
@@ -54,32 +46,6 @@ namespace NcTune.Port.Tests
             Directory.CreateDirectory(to);
             foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
                 File.Copy(file, file.Replace(from, to));
-        }
-
-        /// <summary>In NcTune's domain before its Main: the runtime at the program's folder, the drive parameter view's XAML (its
-        /// two tables), and the test as the user of the window.</summary>
-        static void Join()
-        {
-            Runtime.Reset((string)AppDomain.CurrentDomain.GetData("dir"));
-            WpfStandIn.LoadComponentsWith((view, uri) =>
-            {
-                if (view is DriverParameterView)
-                {
-                    ((IComponentConnector)view).Connect(2, new DataGrid());
-                    ((IComponentConnector)view).Connect(4, new DataGrid());
-                }
-            });
-            WpfStandIn.RunApplicationsWith(() =>
-            {
-                try
-                {
-                    UseThePortPad();
-                }
-                catch (Exception ex)
-                {
-                    AppDomain.CurrentDomain.SetData("failure", ex.ToString());
-                }
-            });
         }
 
         static void UseThePortPad()
