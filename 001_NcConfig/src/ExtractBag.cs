@@ -25,6 +25,7 @@ namespace NcConfig
 
         private static string BagPath;
         private static string DataBackupDataDirPath;
+        private static string CurrentBackupDirPath;
 
         private static readonly object lockObj = new object();
         internal static AutoResetEvent WaitExtract;
@@ -50,6 +51,7 @@ namespace NcConfig
             // method returns.
             BagPath = bagPath;
             DataBackupDataDirPath = dataBackupDataDirPath;
+            CurrentBackupDirPath = dataBackupDataDirPath;
             // Fresh events per call: WaitExtract is signalled once the config is read,
             // WaitZipExtract once zip extraction ends, whether it succeeds or fails.
             WaitExtract = new AutoResetEvent(false);
@@ -66,8 +68,8 @@ namespace NcConfig
 
             using (var autoEvent = new AutoResetEvent(false))
             {
-                // Runs in parallel with extraction; it skips only DataBackupDataDirPath, so the
-                // current folder survives.
+                // Runs in parallel with extraction; it skips only the current backup folder, so
+                // that folder survives.
                 Task.Factory.StartNew(ClearTempDir);
             }
         }
@@ -152,10 +154,11 @@ namespace NcConfig
                         var filePath = Path.Combine(DataBackupDataDirPath, fileName);
 
                         // Written under a temporary name and then moved, so a half-written file
-                        // never appears as DataBackup.zip. File.Move throws if DataBackup.zip
-                        // already exists.
+                        // never appears as DataBackup.zip. An existing DataBackup.zip is replaced.
                         CreateFile(pkgStream, filePath, zipBegin, zipEnd);
 
+                        if (File.Exists(Path.Combine(DataBackupDataDirPath, DATABACKUP_ZIP)))
+                            File.Delete(Path.Combine(DataBackupDataDirPath, DATABACKUP_ZIP));
                         File.Move(filePath, Path.Combine(DataBackupDataDirPath, DATABACKUP_ZIP));
                     }
                     else if (data[i + 1] == 'c' &&
@@ -310,13 +313,14 @@ namespace NcConfig
         {
             // Works on the parent of the current backup folder, where earlier backup folders sit
             // as siblings.
-            var tempPath = Directory.GetParent(DataBackupDataDirPath).FullName;
+            var currentDir = CurrentBackupDirPath ?? DataBackupDataDirPath;
+            var tempPath = Directory.GetParent(currentDir).FullName;
             if (!Directory.Exists(tempPath))
                 return;
             foreach (var directory in Directory.GetDirectories(tempPath, "*", SearchOption.TopDirectoryOnly))
                 try
                 {
-                    if (directory == DataBackupDataDirPath)
+                    if (directory == currentDir)
                         continue;
                     // Failures such as locked files are ignored, so cleanup is best effort.
                     Directory.Delete(directory, true);
