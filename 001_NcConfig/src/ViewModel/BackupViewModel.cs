@@ -358,8 +358,9 @@ namespace NcConfig.ViewModel
             }
             catch (Exception ex)
 			{
-				// Zip errors are only logged, and the method still returns true.
+				// Zip errors are logged, and the method returns false.
 				SD.Log.Error("Backup", ex);
+				return false;
 			}
 			return true;
 		}
@@ -486,7 +487,7 @@ namespace NcConfig.ViewModel
 				//添加UserData节点
 				if(userDatas != null)
 				{
-					// The UserDatas element from the active Config.cfg is copied into the summary
+					// The UserDatas element from the default Config.cfg is copied into the summary
 					// as it stands.
 					root.Add(userDatas);
 				}
