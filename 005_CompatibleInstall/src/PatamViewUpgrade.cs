@@ -301,9 +301,15 @@ namespace CompatibleInstall
                         if (!categoryTwoXEle.Elements("Item").Any
                         (p => p.Attribute("Path").Value == param.Path))
                         {
-                            // Items created on this path carry only Path. The other attributes
-                            // kept in ParamInfo are not copied here.
-                            categoryTwoXEle.Add(new XElement("Item", new XAttribute("Path", param.Path)));
+                            // Items created on this path carry the attributes kept in ParamInfo,
+                            // with Path set last.
+                            XElement itemEle = new XElement("Item");
+                            foreach (XAttribute attr in param.Attributes.Where(p => p.Name != "Path"))
+                            {
+                                itemEle.SetAttributeValue(attr.Name, attr.Value);
+                            }
+                            itemEle.SetAttributeValue("Path", param.Path);
+                            categoryTwoXEle.Add(itemEle);
                         }
                     }               
                 }

@@ -26,7 +26,7 @@ namespace CompatibleInstall.Tests
             string view = "<ParamView><Category><CategoryOne Name=\"Axis\"><CategoryTwo Name=\"X\" MainNo=\"100\">{0}</CategoryTwo></CategoryOne></Category></ParamView>";
             Write(old, "ParamView.xml", string.Format(view, "<Item Path=\"X.Pitch\"/><Item Path=\"X.Old\"/>"));
             Write(nc, "Data/Parameter/ParamView.xml", string.Format(view, "<Item Path=\"X.Pitch\"/><Item Path=\"X.Old\"/><Item Path=\"X.New\"/>"));
-            Write(Ob, "OEMConfig/ParamView.xml", string.Format(view, "<Item Path=\"X.Pitch\"/><Item Path=\"X.Custom\"/>"));
+            Write(Ob, "OEMConfig/ParamView.xml", string.Format(view, "<Item Path=\"X.Pitch\"/><Item Path=\"X.Custom\"/></CategoryTwo><CategoryTwo Name=\"Y\" MainNo=\"200\"><Item Path=\"Y.Gain\" Unit=\"mm\"/>"));
             Write(Ob, "ActiveConfig/Pmts/HomeX.pmtx", "<Pmt Name=\"Home\"><OriginOffsetPos>12.5</OriginOffsetPos><IsInitFinished>True</IsInitFinished><Speed>3</Speed></Pmt>");
             Directory.CreateDirectory(Path.Combine(Ob, "Assets", "OEMConfigs"));
 
@@ -79,6 +79,13 @@ namespace CompatibleInstall.Tests
             Assert.Contains("X.Custom", view);
             Assert.Contains("X.New", view);
             Assert.DoesNotContain("X.Old", view);
+        }
+
+        [Fact]
+        public void ACategoryOnlyTheCustomerHasKeepsItsItemsAttributes()
+        {
+            var item = System.Xml.Linq.XElement.Load(Path.Combine(run.Ob, "OEMConfig/ParamView.xml")).Descendants("Item").Single(i => (string)i.Attribute("Path") == "Y.Gain");
+            Assert.Equal("mm", (string)item.Attribute("Unit"));
         }
 
         [Fact]
