@@ -30,8 +30,8 @@ namespace CompatibleInstall
                 {
                     string key = match.Groups[1].Captures[0].Value;
                     string value = match.Groups[2].Captures[0].Value;
-                    // A key repeated in the file makes Add throw.
-                    res.Add(key, value);
+                    // A key repeated in the file keeps its last value.
+                    res[key] = value;
                 }
             }
             return res;

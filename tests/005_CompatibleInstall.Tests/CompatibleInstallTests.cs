@@ -19,7 +19,7 @@ namespace CompatibleInstall.Tests
             string nc = Path.Combine(Root, "nc");
             Write(old, "Stub.ncprog", "Speed = 100\nFeed = 20\nOld = 1\n");
             Write(nc, "DefaultConfig/Stub.ncprog", "Speed = 100\nFeed = 20\nOld = 1\nNewKey = 5\n");
-            Write(Ob, "OEMConfig/Stub.ncprog", "Speed = 150\nFeed = 20\nMine = 7\n");
+            Write(Ob, "OEMConfig/Stub.ncprog", "Speed = 150\nFeed = 20\nMine = 7\nFeed = 20\n");
             Write(old, "Tocs.lua", Tocs("{\"ToolA\", defaultDir .. \"A.toc\"};", "{\"ToolB\", defaultDir .. \"B.toc\"};"));
             Write(nc, "DefaultConfig/Tocs.lua", Tocs("{\"ToolA\", defaultDir .. \"A.toc\"};", "{\"ToolB\", defaultDir .. \"B.toc\"};", "{\"ToolC\", defaultDir .. \"C.toc\"};"));
             Write(Ob, "OEMConfig/Tocs.lua", Tocs("{\"ToolA\", oemDir .. \"A.toc\"};", "{\"ToolX\", oemDir .. \"X.toc\"};"));
