@@ -165,7 +165,7 @@ Phoenix = {
                             foreach (var addLine in NewDic)
                             {
                                 string res1 = "\t{\"" + addLine.Key + "\", " + addLine.Value + "};";
-                                int index = res.FindIndex(s => s.Contains(addLine.Key));
+                                int index = res.FindIndex(s => { var parts = s.Split(new char[] { '"' }); return parts.Length > 2 && parts[1].Equals(addLine.Key); });
                                 if (index != -1)
                                 {
                                     res[index] = res1;
@@ -178,7 +178,7 @@ Phoenix = {
                         }
 
                         // 若已存在该项则不再添加
-                        if (!res.Contains(line))
+                        if (!NewDic.ContainsKey(innerVariable) || !res.Contains(line))
                         {
                             res.Add(line);
                         }

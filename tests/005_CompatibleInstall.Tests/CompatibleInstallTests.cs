@@ -21,8 +21,8 @@ namespace CompatibleInstall.Tests
             Write(nc, "DefaultConfig/Stub.ncprog", "Speed = 100\nFeed = 20\nOld = 1\nNewKey = 5\n");
             Write(Ob, "OEMConfig/Stub.ncprog", "Speed = 150\nFeed = 20\nMine = 7\nFeed = 20\n");
             Write(old, "Tocs.lua", Tocs("{\"ToolA\", defaultDir .. \"A.toc\"};", "{\"ToolB\", defaultDir .. \"B.toc\"};"));
-            Write(nc, "DefaultConfig/Tocs.lua", Tocs("{\"ToolA\", defaultDir .. \"A.toc\"};", "{\"ToolB\", defaultDir .. \"B.toc\"};", "{\"ToolC\", defaultDir .. \"C.toc\"};"));
-            Write(Ob, "OEMConfig/Tocs.lua", Tocs("{\"ToolA\", oemDir .. \"A.toc\"};", "{\"ToolX\", oemDir .. \"X.toc\"};"));
+            Write(nc, "DefaultConfig/Tocs.lua", Tocs("{\"ToolA\", defaultDir .. \"A.toc\"};", "{\"ToolB\", defaultDir .. \"B.toc\"};", "{\"ToolC\", defaultDir .. \"C.toc\"};") + "Tocs.Extra = {\n}\n");
+            Write(Ob, "OEMConfig/Tocs.lua", Tocs("{\"ToolA\", oemDir .. \"A.toc\"};", "{\"ToolX\", oemDir .. \"X.toc\"};", "{\"Tool\", oemDir .. \"T.toc\"};"));
             string view = "<ParamView><Category><CategoryOne Name=\"Axis\"><CategoryTwo Name=\"X\" MainNo=\"100\">{0}</CategoryTwo></CategoryOne></Category></ParamView>";
             Write(old, "ParamView.xml", string.Format(view, "<Item Path=\"X.Pitch\"/><Item Path=\"X.Old\"/>"));
             Write(nc, "Data/Parameter/ParamView.xml", string.Format(view, "<Item Path=\"X.Pitch\"/><Item Path=\"X.Old\"/><Item Path=\"X.New\"/>"));
@@ -70,6 +70,17 @@ namespace CompatibleInstall.Tests
             Assert.Contains("{\"ToolC\", defaultDir .. \"C.toc\"};", tocs);
             Assert.Contains("{\"ToolX\", oemDir .. \"X.toc\"};", tocs);
             Assert.DoesNotContain("ToolB", tocs);
+        }
+
+        [Fact]
+        public void AnAddedNameInsideAnotherAndRepeatedLinesLeaveTheRestWhole()
+        {
+            // The customer's Stub has Feed twice (the test above expects it migrated all the same), the customer
+            // added a Toc "Tool" whose name is part of "ToolA", and the new default closes two tables with "}".
+            string[] tocs = File.ReadAllLines(Path.Combine(run.Ob, "OEMConfig/Tocs.lua"));
+            Assert.Contains("\t{\"ToolA\", oemDir .. \"A.toc\"};", tocs);
+            Assert.Contains("\t{\"Tool\", oemDir .. \"T.toc\"};", tocs);
+            Assert.Equal(2, tocs.Count(l => l == "}"));
         }
 
         [Fact]
