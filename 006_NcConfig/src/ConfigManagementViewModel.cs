@@ -439,6 +439,11 @@ namespace NcConfig
 
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                TaskService.BuildMessageViewCategory.AppendLine("Switch config error: " + e.Error.Message);
+                return;
+            }
             machine.OnReLoading = true;
             machine.RaiseReloadData(this, null);
             machine.OnReLoading = false;
@@ -454,8 +459,11 @@ namespace NcConfig
             // The current set's folder is emptied and then rebuilt from the live files, so files
             // deleted from the live folders also disappear from the saved set.
             DeleteDirectory(CurrentConfig.ConfigPath);
-            CopyDirectory(machine.OEMPath, CurrentConfig.ConfigPath, true);
-            CopyDirectory(machine.ActivePath, CurrentConfig.ConfigPath, true);
+            if (!CopyDirectory(machine.OEMPath, CurrentConfig.ConfigPath, true)
+                || !CopyDirectory(machine.ActivePath, CurrentConfig.ConfigPath, true))
+            {
+                throw new IOException("Save current config to " + CurrentConfig.ConfigPath + " failed.");
+            }
             string sourceCfgFile = Path.Combine(CurrentConfig.ConfigPath, "Config.cfg");
             // A set with no Config.cfg gets the default one. It is also copied into ActivePath,
             // and that copy throws if ActivePath already has the file.
@@ -597,15 +605,14 @@ namespace NcConfig
                     }
                     string chName = GetConfigName(tempDic)[0];
                     string engName = GetConfigName(tempDic)[1];
-                    // This throws if two existing sets share a Chinese name, and the import then
-                    // stops with an error message.
-                    var items = ConfigCollection.ToDictionary(p => p.ChineseName, p => p.EnglishName);
-                    while (items.ContainsKey(chName))
+                    // Existing names are compared directly, so existing sets may share a name.
+                    var items = ConfigCollection.ToList();
+                    while (items.Any(p => p.ChineseName == chName))
                     {
                         chName += "_副本";
                         hasSameName = true;
                     }
-                    while (items.ContainsValue(engName))
+                    while (items.Any(p => p.EnglishName == engName))
                     {
                         engName += "_copy";
                         hasSameName = true;
