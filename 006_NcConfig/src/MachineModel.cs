@@ -51,14 +51,9 @@ namespace NcConfig
 
         public override int GetHashCode()
         {
-            if (IsMachineModelActive)
-            {
-                return GetAsciiCode(MachineModelValue);
-            }
-            else
-            {
-                return GetAsciiCode(ChineseName) + GetAsciiCode(EnglishName);
-            }
+            // Equals compares by value or by names depending on active state, so equal objects
+            // can differ in every field; only a constant hash code stays consistent with Equals.
+            return 0;
         }
 
         /// <summary>
