@@ -375,9 +375,9 @@ namespace ControllerApp
             {
                 if (recordedCount >= totalCount)
                 {
-                    // Stop clears isStarted, removes the handlers from MonitorEx.Instance and
-                    // closes the recorder.
-                    if (!Stop())
+                    // Closes the recorder and clears isStarted. Handlers are kept when the
+                    // attached monitor is MonitorEx.Instance; otherwise Stop removes them from it.
+                    if (!(monitor == MonitorEx.Instance ? StopCollect() : Stop()))
                     {
                         Log.Warning(Localizer.LS("App.FileCollectorColseFailed", "采集文件关闭失败！"));
                     }

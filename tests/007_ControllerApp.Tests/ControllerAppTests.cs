@@ -95,6 +95,11 @@ namespace ControllerApp.Tests
                 Assert.Equal(ErrorCode.None, monitor.Start());
 
                 Assert.True(WaitFor(() => collector.CollectProgress == 1.0));
+                // once it has stopped by itself, a second collection on the same monitor (into a folder of its own)
+                // records again
+                collector.FileDir = Path.Combine(dir, "again");
+                Assert.True(WaitFor(() => collector.StartCollect(axes) && collector.CollectProgress < 1.0));
+                Assert.True(WaitFor(() => collector.CollectProgress == 1.0));
                 int? snapshot;
                 Assert.Equal(ErrorCode.None, monitor.GetSnapshot(y, MonitorSlot.Slot0, out snapshot));
                 Assert.Equal(99, snapshot);
