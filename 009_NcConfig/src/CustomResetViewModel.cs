@@ -125,9 +125,8 @@ namespace NcConfig
                         if (PortMappingViewModel.Instance.PortMappings.ToList().All(x => x.Desc != desc))
                         {
                             data.ResetPortNames.Remove(desc);
-                            // This compares the row's port with the outer loop's port, not with
-                            // the name just removed.
-                            if (data.PortName == mappingPort.Desc)
+                            // This compares the row's port with the name just removed.
+                            if (data.PortName == desc)
                             {
                                 this.ResetDataList.Remove(data);
                             }
@@ -141,7 +140,7 @@ namespace NcConfig
                                 || port.IsSystemPort)
                             {
                                 data.ResetPortNames.Remove(desc);
-                                if (data.PortName == mappingPort.Desc)
+                                if (data.PortName == desc)
                                 {
                                     this.ResetDataList.Remove(data);
                                 }
