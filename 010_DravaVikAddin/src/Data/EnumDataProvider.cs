@@ -31,7 +31,7 @@ namespace DravaVik.Addin.Data
             {
                 _type = value;
                 MethodParameters.Add(value); // 设置枚举类型为传递给GetValues()方法的唯一参数               
-                ObjectType = typeof(Enum); // 确定返回对象的类型
+                ObjectType = _useAttributes ? typeof(EnumDataProvider) : typeof(Enum); // 确定返回对象的类型
             }
         }
 
