@@ -40,6 +40,8 @@ namespace DravaVik.Addin
 
         private bool isReadOnly;
 
+        private string savedPath;
+
         /// <summary>
         /// 初始化<see cref="DravaVikZuaEditViewContent"/>
         /// <paramref name="file"/>文件数据
@@ -49,6 +51,7 @@ namespace DravaVik.Addin
         {
             // Parsing in the constructor both reports syntax errors and builds the initial folds.
             ParseDocument();
+            savedPath = file.FileName.ToString();
             DacManager = LaserNc.GetService<IDacManager>();
 
             ((CodeEditor)Control).PrimaryTextEditor.FontFamily = new FontFamily("NSimSun");  //设置编辑器内文本字体为NSimSun（宋体(Windows)）
@@ -89,8 +92,8 @@ namespace DravaVik.Addin
         /// <param name="stream">流数据</param>
         public override void Save(OpenedFile file, Stream stream)
         {
-            // Re-parsing before the write adds fold markers for the new text; folds from earlier
-            // passes are not removed, and a syntax error shows a message but the save still goes
+            // Re-parsing before the write rebuilds fold markers for the new text; folds from earlier
+            // passes are removed, and a syntax error shows a message but the save still goes
             // ahead.
             ParseDocument();
 
@@ -98,13 +101,14 @@ namespace DravaVik.Addin
 
             //It is better to get current text directly from Document.Text
             string text = ((CodeEditor)Control).Document.Text;
-            // Written with the system ANSI code page, not the encoding the file was loaded with.
-            using (StreamWriter sw = new StreamWriter(stream, System.Text.Encoding.Default))
+            // Written with the encoding the file was loaded with.
+            using (StreamWriter sw = new StreamWriter(stream, ((CodeEditor)Control).PrimaryTextEditor.Encoding ?? System.Text.Encoding.Default))
             {
                 sw.Write(text);
             }
 
-            var oldPath = file.FileName.ToString();
+            var oldPath = savedPath;
+            savedPath = file.FileName.ToString();
             SetLocalizedInfoTip((string)file.FileName);
             // When the path changes, the solution and tab views are regenerated to pick up the new
             // file.
@@ -131,6 +135,10 @@ namespace DravaVik.Addin
 
                 // chunk is the grammar's top rule; its tree is walked to build folds.
                 var temp = parser.chunk() as ParserRuleContext;
+                if (foldingManager != null)
+                {
+                    foldingManager.Clear();
+                }
                 GenericFold(temp, false);
             }
             catch (ArgumentException)

@@ -14,14 +14,13 @@ namespace ICSharpCode.AvalonEdit.AddIn
     {
         readonly CodeEditor codeEditor = new CodeEditor();
         readonly Encoding fixedEncodingForLoading;
-        Encoding encoding;
         bool loading;
 
         public AvalonEditViewContent(OpenedFile file, Encoding fixedEncodingForLoading = null)
             : base(file)
         {
             this.fixedEncodingForLoading = fixedEncodingForLoading;
-            encoding = fixedEncodingForLoading ?? new UTF8Encoding(false);
+            codeEditor.PrimaryTextEditor.Encoding = fixedEncodingForLoading ?? new UTF8Encoding(false);
             codeEditor.Document.TextChanged += (s, e) =>
             {
                 if (!loading)
@@ -47,7 +46,7 @@ namespace ICSharpCode.AvalonEdit.AddIn
                 using (var reader = new StreamReader(stream, fixedEncodingForLoading ?? new UTF8Encoding(false), fixedEncodingForLoading == null))
                 {
                     codeEditor.Document.Text = reader.ReadToEnd();
-                    encoding = reader.CurrentEncoding;
+                    codeEditor.PrimaryTextEditor.Encoding = reader.CurrentEncoding;
                 }
             }
             finally
@@ -58,7 +57,7 @@ namespace ICSharpCode.AvalonEdit.AddIn
 
         public override void Save(OpenedFile file, Stream stream)
         {
-            using (var writer = new StreamWriter(stream, encoding))
+            using (var writer = new StreamWriter(stream, codeEditor.PrimaryTextEditor.Encoding))
                 writer.Write(codeEditor.Document.Text);
         }
     }

@@ -57,6 +57,9 @@ namespace ICSharpCode.AvalonEdit
             set { if (document != null) document.Text = value; }
         }
 
+        /// <summary>The encoding the document's file was read with (what a save writes back).</summary>
+        public System.Text.Encoding Encoding { get; set; }
+
         public bool IsReadOnly
         {
             get { return box.IsReadOnly; }
@@ -171,6 +174,12 @@ namespace ICSharpCode.AvalonEdit.Folding
             var section = new FoldingSection(startOffset, endOffset);
             foldings.Add(section);
             return section;
+        }
+
+        /// <summary>Removes all foldings.</summary>
+        public void Clear()
+        {
+            foldings.Clear();
         }
     }
 }
