@@ -477,8 +477,8 @@ namespace DravaVik.Addin.Model
             int geIndex = item.Properties.ToList().FindIndex(x => x.PropertyName.Equals("GE"));
             if (leIndex != -1 && geIndex != -1)
             {
-                double leToDouble = double.Parse(item.Properties[leIndex].PropertyDescription);
-                double geToDouble = double.Parse(item.Properties[geIndex].PropertyDescription);
+                double.TryParse(item.Properties[leIndex].PropertyDescription, out var leToDouble);
+                double.TryParse(item.Properties[geIndex].PropertyDescription, out var geToDouble);
                 // "f0" always drops the fraction, whatever the Format setting.
                 item.DefaultValue = ((leToDouble + geToDouble) / 2).ToString($"f{0}");
             }
@@ -541,6 +541,16 @@ namespace DravaVik.Addin.Model
                 new ModNodeProperty(parameterGroups) { PropertyName = "Format", PropertyDescription = "0", Type = TemplateType.Number,IsShow = Visibility.Collapsed, IsSave = false },
             };
 
+            if (double.TryParse(properties.First(x => x.PropertyName.Equals("LE")).PropertyDescription, out var initLe))
+            {
+                currentLe = initLe;
+            }
+
+            if (double.TryParse(properties.First(x => x.PropertyName.Equals("GE")).PropertyDescription, out var initGe))
+            {
+                currentGe = initGe;
+            }
+
             foreach (var item in Properties)
             {
                 // Each property is routed to the live bound check, so the minimum and maximum are
@@ -566,8 +576,8 @@ namespace DravaVik.Addin.Model
                 case "LE":
                     if (Double.TryParse(modNodeProperty.PropertyDescription, out var leDouble))
                     {
-                        // The cache is empty until the first edit, and a comparison with an empty
-                        // side is false, so the first LE or GE value always passes.
+                        // The cache starts from the initial LE and GE texts, so the first edit is
+                        // compared with them.
                         var tmpLe = currentLe;
                         currentLe = leDouble;
 
