@@ -32,7 +32,7 @@ namespace DravaVik.Addin.ViewModel
             set { SetProperty(ref downloadBtnName, value, nameof(DownloadBtnName)); }
         }
 
-        private Visibility isShowDownload;
+        private Visibility isShowDownload = Visibility.Collapsed;
         public Visibility IsShowDownload
         {
             get { return isShowDownload; }
