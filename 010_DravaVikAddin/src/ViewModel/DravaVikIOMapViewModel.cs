@@ -500,7 +500,7 @@ namespace DravaVik.Addin.ViewModel
 			{
 				if (DravaVikIOMapDataList[indexModels].LogicalAddress != "NewPort")
 				{
-					DravaVikIOMapDataList[indexModels].Index = indexModels;
+					DravaVikIOMapDataList[indexModels].Index = DravaVikIOMapDataList.Max(x => x.Index) + 1;
 				}
 			}
 			var newRow = new DravaVikIOMapModel(string.Empty, true)
@@ -574,14 +574,14 @@ namespace DravaVik.Addin.ViewModel
 		{
 			var item = obj as DravaVikIOMapModel;
 			if (item == null) return;
-			var indexModels =  DravaVikIOMapDataList.ToList().FindIndex(x => x.Index == item.Index);
+			var indexModels =  DravaVikIOMapDataList.ToList().FindIndex(x => ReferenceEquals(x, item));
 			if (indexModels != -1)
 			{
 				DravaVikIOMapDataList[indexModels].IsDeleted = true;
 			}
 			else
 			{
-				// A row not found by index gets an index one past the largest, so it no longer
+				// A row not found in the list gets an index one past the largest, so it no longer
 				// collides with others.
 				item.Index = DravaVikIOMapDataList.Max(x => x.Index) + 1;
 			}
