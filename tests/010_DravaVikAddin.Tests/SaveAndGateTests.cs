@@ -69,6 +69,28 @@ namespace DravaVik.Addin.Tests
         }
 
         [Fact]
+        public void DeletingANewlyAddedParameterFlagsThatRowAndNotALoadedOne()
+        {
+            var oemToc = Path.Combine(ConfigTree.OEMConfig, "Tocs", "DravaVik");
+            ConfigTree.Write(Path.Combine(oemToc, "DravaVik.mod"),
+                "<Mods><DravaVik><Member Type=\"Int\" Name=\"Count\" Value=\"3\"><Attrs><GUID>g-2</GUID><Param>Control</Param><ID>91000</ID></Attrs></Member></DravaVik></Mods>");
+            ConfigTree.Write(Path.Combine(oemToc, "CustomParamEx.view"), "CustomParamEx = {\n}\n");
+            var editor = new DravaVikModManagerViewModel();
+            var count = editor.DravaVikModDataList.Single();
+
+            // Add a row and type its name, add another row, then delete the first new one.
+            editor.AddCommand.Execute(null);
+            var speed = editor.DravaVikModDataList.Last();
+            speed.LogicalAddress = "Speed";
+            editor.AddCommand.Execute(null);
+            editor.SelectedItem = speed;
+            editor.DeleteCommand.Execute(speed);
+
+            Assert.True(speed.IsDeleted);
+            Assert.False(count.IsDeleted);
+        }
+
+        [Fact]
         public void IOMapSaveWritesTheModFileIOMapCfgAndTheLaserIOMap()
         {
             var oemToc = Path.Combine(ConfigTree.OEMConfig, "Tocs", "DravaVik");

@@ -605,12 +605,12 @@ namespace DravaVik.Addin.ViewModel
         private void AddItem(object obj)
         {
             // Before adding, a pending new row that already has an address or is deleted gets its
-            // list position as Index, unless it still has the default name.
+            // next free Index, unless it still has the default name.
             var initModel = DravaVikModDataList.ToList().FindIndex(x => x.Index == -1 && (!string.IsNullOrWhiteSpace(x.LogicalAddress) || x.IsDeleted));
 
             if (initModel != -1 && DravaVikModDataList[initModel].LogicalAddress != "NewParam")
             {
-                DravaVikModDataList[initModel].Index = initModel;
+                DravaVikModDataList[initModel].Index = DravaVikModDataList.Max(x => x.Index) + 1;
             }
 
             var model = new DravaVikModManagerModel(_parameterGroups)
@@ -695,7 +695,7 @@ namespace DravaVik.Addin.ViewModel
                 return;
             }
 
-            var index = DravaVikModDataList.ToList().FindIndex(x => x.Index == model.Index);
+            var index = DravaVikModDataList.ToList().FindIndex(x => ReferenceEquals(x, model));
             if (index != -1)
             {
                 DravaVikModDataList[index].IsDeleted = true;
@@ -703,8 +703,8 @@ namespace DravaVik.Addin.ViewModel
                 return;
             }
 
-            // When no row has the same Index, the given model is only given the next free Index
-            // and is not flagged.
+            // When the model is not in the list, it is only given the next free Index and is
+            // not flagged.
             model.Index = DravaVikModDataList.Max(x => x.Index) + 1;
         }
 
