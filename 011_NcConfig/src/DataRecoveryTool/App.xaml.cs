@@ -123,6 +123,7 @@ namespace DataRecoveryTool
             catch (Exception ex)
             {
                 SD.Log.Error(ex);
+                this.Shutdown(-1);
             }
         }
 
@@ -170,6 +171,7 @@ namespace DataRecoveryTool
             if (resourcesName == requestAssemblyName.Name)
             {
                 resPath = exeAssemblyName.Name + ".g.resources";
+                return null;
             }
             else
             {
