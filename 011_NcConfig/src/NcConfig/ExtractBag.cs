@@ -28,6 +28,7 @@ namespace NcConfig
         public const string CONFIG = "Config";
         private static string BagPath;
         private static string DataBackupDataDirPath;
+        private static string ClearDirPath;
 
         // 默认语言
         public static string DefaultLanguage;
@@ -37,6 +38,7 @@ namespace NcConfig
         {
             BagPath = bagPath;
             DataBackupDataDirPath = dataBackupDataDirPath;
+            ClearDirPath = dataBackupDataDirPath;
             // Fresh unsignaled events are made on each call, so waiters from an earlier call are
             // not released by this one.
             WaitExtract = new AutoResetEvent(false);
@@ -127,9 +129,11 @@ namespace NcConfig
                         // 创建数据压缩包数据
                         var extractPath = System.IO.Path.Combine(DataBackupDataDirPath, "~" + DATABACKUP_ZIP);
                         // The data is written under a "~" name and renamed only when complete, so
-                        // DataBackup.zip never exists half-written. File.Move throws if
-                        // DataBackup.zip is already there.
+                        // DataBackup.zip never exists half-written. An existing DataBackup.zip is
+                        // replaced.
                         CreateFile(stream, extractPath, ZipBeginPos, ZipEndPos);
+                        if (System.IO.File.Exists(System.IO.Path.Combine(DataBackupDataDirPath, DATABACKUP_ZIP)))
+                            System.IO.File.Delete(System.IO.Path.Combine(DataBackupDataDirPath, DATABACKUP_ZIP));
                         System.IO.File.Move(extractPath, System.IO.Path.Combine(DataBackupDataDirPath, DATABACKUP_ZIP));
                     }
                     else if (BagByteArray[i + 1] == 'c' && BagByteArray[i + 2] == 'f' && BagByteArray[i + 3] == 'g' && BagByteArray[i + 4] == signLabelProc)
@@ -296,7 +300,8 @@ namespace NcConfig
         /// </summary>
         internal static void ClearTempDir()
         {
-            string sPath = Directory.GetParent(DataBackupDataDirPath).FullName;
+            string dataDir = ClearDirPath ?? DataBackupDataDirPath;
+            string sPath = Directory.GetParent(dataDir).FullName;
             if (!Directory.Exists(sPath))
                 return;
 
@@ -308,7 +313,7 @@ namespace NcConfig
                     // This is an exact string match with no normalization. Every other sibling
                     // folder is deleted, and a folder that fails to delete is skipped so the rest
                     // are still cleared.
-                    if (file == DataBackupDataDirPath)
+                    if (file == dataDir)
                     {
                         continue;
                     }
