@@ -23,7 +23,7 @@ namespace Obledex.MotionControl
             public int Size;
             public Guid InterfaceClassGuid;
             public int Flags;
-            public uint RESERVED;
+            public UIntPtr RESERVED;
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
