@@ -92,10 +92,11 @@ namespace Diagnosis
         }
 
         /// <summary>
-        /// Replaces the segment after the last dot, or the last sharp prefix, with the chosen item.
-        /// The segment ends before the first quote or ')' after that point, or else at the end of
-        /// the text. Example: "Phoenix.G.ab" with "abc" chosen gives index 9, removes 2 characters
-        /// at 10, yields "Phoenix.G.abc", and puts the caret at 13.
+        /// Replaces the segment after the last dot or sharp prefix before the caret, whichever comes
+        /// later, with the chosen item. The segment ends before the first quote or ')' after that
+        /// point, or else at the caret. Example: "Phoenix.G.ab" with the caret at the end and "abc"
+        /// chosen gives index 9, removes 2 characters at 10, yields "Phoenix.G.abc", and puts the
+        /// caret at 13.
         /// </summary>
         private void ComboBoxSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -103,9 +104,9 @@ namespace Diagnosis
             {
                 ComboBoxItem item = (ComboBoxItem)comboBox.SelectedItem;
                 string text = textBox.Text;
-                int len = text.Length;
-                int index = text.LastIndexOf(POINT_STR, len);
-                index = (index == -1) ? text.LastIndexOf(Phoenix.Prefix_Sharp, len) : index;
+                int len = textBox.SelectionStart;
+                string beforeCaret = text.Substring(0, len);
+                int index = Math.Max(beforeCaret.LastIndexOf(POINT_STR), beforeCaret.LastIndexOf(Phoenix.Prefix_Sharp));
                 int left = text.IndexOf("\"", index);
                 int right = text.IndexOf(")", index);
                 if (left > -1)
@@ -217,13 +218,13 @@ namespace Diagnosis
                     }
                     else
                     {
-                        int lastPointIndex = txt.LastIndexOf(Phoenix.Prefix_Sharp, currentIndex);
+                        int lastPointIndex = Math.Max(txt.LastIndexOf(POINT_STR, currentIndex - 1), sharpIndex);
                         if (lastPointIndex == -1)
                         {
                             return;
                         }
                         partStr = txt.Substring(lastPointIndex + 1, currentIndex - lastPointIndex - 1);
-                        wholeStr = Phoenix.Prefix_Sharp;
+                        wholeStr = (lastPointIndex == sharpIndex) ? Phoenix.Prefix_Sharp : txt.Substring(sharpIndex, lastPointIndex - sharpIndex);
                     }
                 }
                 else
