@@ -76,16 +76,17 @@ namespace Diagnosis
             {
                 ComboBoxItem item = (ComboBoxItem)comboBox.SelectedItem;
                 string oldStringex = textBox.Text;
-                int currentIndex = oldStringex.Length;
-                // The segment replaced is the one after the last '.' in the whole text, or after
-                // the last '#' if there is no dot. The caret position is not used. The segment
-                // ends before the first quote, else before the first ')', else at the end of the
-                // text. Example: "#A.Bx" with "Bee" chosen removes "Bx" (Remove(3, 5-1-2)), gives
+                int currentIndex = textBox.SelectionStart;
+                string beforeCaret = oldStringex.Substring(0, currentIndex);
+                // The segment replaced is the one after the last '.' or '#' before the caret,
+                // whichever comes later. The segment
+                // ends before the first quote, else before the first ')', else at the caret.
+                // Example: "#A.Bx" with "Bee" chosen removes "Bx" (Remove(3, 5-1-2)), gives
                 // "#A.Bee" and puts the caret at 2+3+1 = 6.
-                int index = oldStringex.LastIndexOf(dot.ToString(), currentIndex);
-                if (index == -1)
+                int index = beforeCaret.LastIndexOf(dot);
+                if (index < beforeCaret.LastIndexOf(SHARPTAG))
                 {
-                    index = oldStringex.LastIndexOf(SHARPTAG.ToString(), currentIndex);
+                    index = beforeCaret.LastIndexOf(SHARPTAG);
                 }
 
                 int index2 = oldStringex.IndexOf("\"", index);
@@ -191,9 +192,9 @@ namespace Diagnosis
                 {
                     // For any other character, the text after the last dot is the filter and the
                     // text before it is the path. "#A.B" with the caret at 4 gives path "#A" and
-                    // filter "B". If there is no dot, no list is shown.
+                    // filter "B". If there is no dot after the '#', no list is shown.
                     int index = txt.LastIndexOf(dot.ToString(), currentIndex);
-                    if (index == -1)
+                    if (index < sharpIndex)
                     {
                         return;
                     }
