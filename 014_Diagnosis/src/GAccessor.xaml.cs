@@ -24,6 +24,7 @@ namespace Diagnosis
         public ObservableCollection<Diagnosis.Model.LeafTree> LeafTrees { get; set; } = new ObservableCollection<Diagnosis.Model.LeafTree>();
         private string currentAccessor = string.Empty;
         private int pathCount = 0;
+        private Task loadTask;
         public GAccessor()
         {
             // Captured on the constructing UI thread; RefreshData runs on a pool thread and uses
@@ -57,10 +58,13 @@ namespace Diagnosis
             {
                 isCollecting = true;
             }
-            System.Threading.Tasks.Task.Factory.StartNew(delegate
+            if (loadTask == null || loadTask.IsCompleted)
             {
-                RefreshData();
-            });
+                loadTask = System.Threading.Tasks.Task.Factory.StartNew(delegate
+                {
+                    RefreshData();
+                });
+            }
             this.AddTimerTick();
         }
 
