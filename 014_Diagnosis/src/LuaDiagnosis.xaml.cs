@@ -134,8 +134,10 @@ namespace Diagnosis
                 this.fileWatcher.Dispose();
                 this.fileWatcher = null;
             }           
-            this.Dispatcher.DisableProcessing();
-            base.Dispose(disposing);
+            using (this.Dispatcher.DisableProcessing())
+            {
+                base.Dispose(disposing);
+            }
             GC.SuppressFinalize(this);
         }
     }
