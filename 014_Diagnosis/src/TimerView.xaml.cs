@@ -40,6 +40,7 @@ namespace Diagnosis
             if (window != null)
             {
                 window.Closing -= WindowClosing;
+                window = null;
             }
             GeneralTimer.Instance.Tick -= UpdateTimerInfo;
         }
