@@ -115,6 +115,8 @@ namespace Diagnosis
         {
             if (isHook)
             {
+                shortcutModifiers = (uint)HotkeyModifiers.MOD_CONTROL_SHIFT;
+                shortcutKey = Key.D;
                 keyboardHook = new KeyboardHook();
                 keyboardHook.KeyDownEvent += new KeyboardHook.KeyDownEventDelegate(KeyDownProcess);
             }
@@ -165,7 +167,7 @@ namespace Diagnosis
         public void Launch(string shortcutDescription, bool isHook = false)
         {
             // If the description cannot be parsed, Launch falls back to the default Ctrl+Shift+D
-            // binding. Modifier bits set before the failure stay in shortcutModifiers.
+            // binding, which replaces any modifier bits set before the failure when the hook is used.
             if(!ParseShortcutDescription(shortcutDescription)) // 解析失败表示当前描述无效
             {
                 Launch(isHook);
@@ -329,8 +331,8 @@ namespace Diagnosis
                                 {
                                     MessageBox.Show(ex.Message);
                                     // If the exception happened before helpSystem was assigned,
-                                    // helpSystem is null here and this line throws.
-                                    helpSystem.Closed -= HelpSystemClosed;
+                                    // helpSystem is null here and there is nothing to unhook.
+                                    if (helpSystem != null) helpSystem.Closed -= HelpSystemClosed;
                                     helpSystem = null;
                                 }
                             });
@@ -344,7 +346,7 @@ namespace Diagnosis
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                helpSystem.Closed -= HelpSystemClosed;
+                if (helpSystem != null) helpSystem.Closed -= HelpSystemClosed;
                 helpSystem = null;
             }
         }
