@@ -72,9 +72,10 @@ namespace NcConfig
             MachineComponentsViewModel.Instance.WriteParam("DoubleArea", "IsEnable", IsEnabled);
             OnSavingParamView();
             bool succeeded = base.Save();
-            // IsModified is cleared even when base.Save fails; the result is only passed back to
+            // IsModified is cleared only when base.Save succeeds; the result is passed back to
             // the caller.
-            IsModified = false;
+            if (succeeded)
+                IsModified = false;
             return succeeded;
         }
         protected override void MappingPortChagngedHandler(object sender, PropertyChangedEventArgs e)
