@@ -474,12 +474,12 @@ namespace ECTTool
             }
             // When no item name is bound, the name at DevCmbBoxIndex is used. The key gets "Tx" or
             // "Rx" appended to match how PDODict was filled.
-            if (PDODict.TryGetValue((DevCmbBoxItem ?? devCmbBoxItems[DevCmbBoxIndex]) + "Tx", out var txLambda))
+            if (PDODict.TryGetValue(CurrentDeviceName() + "Tx", out var txLambda))
             {
                 PDOTxItems = txLambda;
                 RaisePropertyChanged("PDOTxItems");
             }
-            if (PDODict.TryGetValue((DevCmbBoxItem ?? devCmbBoxItems[DevCmbBoxIndex]) + "Rx", out var rxLambda))
+            if (PDODict.TryGetValue(CurrentDeviceName() + "Rx", out var rxLambda))
             {
                 PDORxItems = rxLambda;
                 RaisePropertyChanged("PDORxItems");
@@ -687,6 +687,16 @@ namespace ECTTool
             }
         }
 
+        // 当前选中的设备名：未绑定名称（空或null）时按索引取
+        private string CurrentDeviceName()
+        {
+            if (string.IsNullOrEmpty(DevCmbBoxItem) && DevCmbBoxIndex >= 0 && DevCmbBoxIndex < devCmbBoxItems.Count)
+            {
+                return devCmbBoxItems[DevCmbBoxIndex];
+            }
+            return DevCmbBoxItem;
+        }
+
         // 根据当前设备的PDO容量计算可选PDO的数量上限
         public void GetLimitCount()
         {
@@ -699,7 +709,8 @@ namespace ECTTool
             {
                 return;
             }
-            EsiDeviceInfo esiDevInfo = deviceInfoArr.Find(t => t.DeviceType == (DevCmbBoxItem ?? devCmbBoxItems[DevCmbBoxIndex]));
+            string currentDeviceName = CurrentDeviceName();
+            EsiDeviceInfo esiDevInfo = deviceInfoArr.Find(t => t.DeviceType == currentDeviceName);
             if (esiDevInfo == null)
             {
                 return;

@@ -153,6 +153,19 @@ namespace ECTTool.Tests
         }
 
         [Fact]
+        public void BeforeTheComboNamesADeviceTheFirstCheckedDeviceIsListed()
+        {
+            var reader = new EsiReader();
+            reader.LoadEsi(Path.Combine(root, "servo.xml"));
+            var vm = LoadedViewModel(reader);
+            vm.DeviceInfos[0].IsChecked = true;
+
+            Assert.Equal(new[] { "SV-A2" }, vm.DevCmbBoxItems.ToArray());
+            Assert.Equal(LambdaDefaultSupportedPdo.Rx.Count, vm.PDORxItems.Count);
+            Assert.Equal(LambdaDefaultSupportedPdo.Tx.Count, vm.PDOTxItems.Count);
+        }
+
+        [Fact]
         public void ExportWritesTheDictAndCsvOfTheChosenObjectsAndRegistersTheDeviceOnceInTheIni()
         {
             // The wizard's path: the file picked (FilePath -> LoadEsi, its warning box titled by the main window),
