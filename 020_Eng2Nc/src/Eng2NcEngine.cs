@@ -233,7 +233,7 @@ namespace Eng2Nc
                 return false;
             }
 
-            // A failed save is reported only through the log. The return value stays true.
+            // A failed save is logged and the run returns false.
             if (!(bool)infoLua["NcSave.IsOk", 'B'])
             {
                 var error = (string)infoLua["NcSave.ErrorMsg", 'S'];
@@ -245,6 +245,7 @@ namespace Eng2Nc
                 {
                     Log.Error(Localizer.LS("Eng2Nc.Eng2NcFailed", "Eng转Nc失败") + "！");
                 }
+                return false;
             }
             
             return true;

@@ -26,7 +26,7 @@ namespace Eng2Nc.Tests
                 // Registered for scripts: a file that is not .eng is refused.
                 log.AppendLine("script " + Scripts.Lua.DoString("return Eng2Nc.StartTranslate('" + Path.ChangeExtension(src, ".nc").Replace('\\', '/') + "', '')")[0]);
                 log.AppendLine("start " + eng.StartTranslate(src, ""));
-                log.AppendLine("translated " + translated.WaitOne(TimeSpan.FromSeconds(10)) + " " + raised);
+                log.AppendLine("translated " + translated.WaitOne(TimeSpan.FromSeconds(args.Length > 1 ? int.Parse(args[1]) : 10)) + " " + raised);
                 log.AppendLine("progress " + eng.Progress);
                 log.AppendLine("ok " + eng.Result["NcSave.IsOk", 'B']);
                 eng.ResetProgress();
@@ -60,6 +60,27 @@ namespace Eng2Nc.Tests
             Assert.Equal(new[] { "(Eng2Nc Ch0: " + src + ")", "G90", "T3 M06", "S18000 M03", "G00 X0.000 Y0.000 Z5.000",
                 "G01 X10.000 Y0.000 Z-1.500 F2400", "G01 X10.000 Y20.000 Z-1.500 F2400", "M30" },
                 File.ReadAllLines(Path.Combine(dir, "Part.nc")));
+        }
+
+        [Fact]
+        public void Translation_OfAFileWithABadLineRaisesNoTranslated()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "020tests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var src = Path.Combine(dir, "Bad.eng");
+            File.WriteAllText(src, "T 3\nQ 1 2\n");
+            var domain = AppDomain.CreateDomain("Eng2Nc", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Assert.Equal(0, domain.ExecuteAssembly(typeof(EntryProgram).Assembly.Location, new[] { src, "2" }));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+            var log = File.ReadAllLines(src + ".log");
+            Assert.Contains("translated False False", log);
+            Assert.Contains("ok False", log);
         }
 
         [Fact]
