@@ -413,6 +413,7 @@ namespace Obledex.Wood.EngTool
                 return;
             }
             this.FilePathName = fileName;
+            this.HasAnalysisTools = false;
             this.LoadEngTools();
         }
 

@@ -109,6 +109,22 @@ namespace EngTool.Tests
         }
 
         [Fact]
+        public void AnotherFileGetsItsOwnToolsFromAnalysis()
+        {
+            auto.LoadFile = Path.Combine(boot, "part.nc");
+            Analyse();
+            auto.LoadFile = Path.Combine(boot, "other.nc");
+            var info = auto.TaskInfo;
+            info.ToolCount = 1;
+            info.ToolsInfo.Clear();
+            info.ToolsInfo.Add(new TaskToolInfo { ToolNo = 7, BeginLineNo = 5, EndLineNo = 60 });
+            auto.RaiseAnalysised();
+            Assert.Equal(1, tools.ToolsNum);
+            Assert.Equal(7u, tools.Tools[0].ToolNo);
+            Assert.Equal(60, tools.Tools[0].EndLineNo);
+        }
+
+        [Fact]
         public void SelectionStringCountsRepeatedToolsUnlessSimple()
         {
             auto.LoadFile = Path.Combine(boot, "part.nc");
