@@ -663,19 +663,25 @@ namespace netCore.MachinePoints.DoorHandle
             }
 
 
+            // As in the milling path, the slot centre is mirrored through the thickness except on
+            // the NZ_Up face.
+            var ZVal = inputPanelThickness - tempParam.InnerSlotZCoor;
+            if (((BaseParam3D)tempParam).CurFace == OperatePlaneFlags.NZ_Up)
+            {
+                ZVal = tempParam.InnerSlotZCoor;
+            }
+
             if (sawFour > 1)
             {
-                // Unlike the milling path, the saw depth always mirrors InnerSlotZCoor through the
-                // thickness. CurFace is never checked here.
-                var toolDepth1 = inputPanelThickness - tempParam.InnerSlotZCoor + sideSlotHeight * 0.5 - toolSawW * 0.5;
+                var toolDepth1 = ZVal + sideSlotHeight * 0.5 - toolSawW * 0.5;
                 for (int i = 0; i < sawFour; i++)
                 {
 
                     // This clamps the final pass so the blade stays inside the lower slot edge.
                     // The step size is one blade thickness.
-                    if (toolDepth1 < (inputPanelThickness - tempParam.InnerSlotZCoor - sideSlotHeight * 0.5 + toolSawW * 0.5))
+                    if (toolDepth1 < (ZVal - sideSlotHeight * 0.5 + toolSawW * 0.5))
                     {
-                        toolDepth1 = inputPanelThickness - tempParam.InnerSlotZCoor - sideSlotHeight * 0.5 + toolSawW * 0.5;
+                        toolDepth1 = ZVal - sideSlotHeight * 0.5 + toolSawW * 0.5;
                     }
                     netDxf.Vector3 zCoor = new netDxf.Vector3(0, 0, toolDepth1);
                     if (i > 0)
@@ -695,7 +701,7 @@ namespace netCore.MachinePoints.DoorHandle
             {
 
 
-                var toolDepth1 = inputPanelThickness - tempParam.InnerSlotZCoor;
+                var toolDepth1 = ZVal;
                 netDxf.Vector3 zCoor = new netDxf.Vector3(0, 0, toolDepth1);
 
                 mPoses.ForEach(o =>
