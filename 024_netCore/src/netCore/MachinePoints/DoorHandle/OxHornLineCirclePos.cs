@@ -72,7 +72,7 @@ public class OxHornLineCirclePos : BaseHandlePos
         if (topRadius2 > 0)
         {
             // A slot deeper than Radius2 clears the reverse arc completely, so it is dropped.
-            if (topDistance > topRadius2)
+            if (topDistance >= topRadius2)
             {
                 topRadius2 = 0;
             }
