@@ -1238,7 +1238,7 @@ namespace netCore.MachinePoints
 						double upCutZ = panelheight + diam * 0.5;
 						upCutZ -= cleanval;
 						trycount = 1;
-						while (upCutZ > panelheight && trycount > 0)
+						while (upCutZ >= panelheight && trycount > 0)
 						{
 							trycount--;
 							if (upCutZ < panelheight)
@@ -1468,7 +1468,7 @@ namespace netCore.MachinePoints
 						if (Vector3.Distance(lastP, startP) > Vector3.Distance(lastP, endP))
 						{
 							machinePositions.Add(new MachiningSpeedPoint(endP + cuttDepthval, SpeedType.maxSpeed, false, handleTool.MachingSpeed));
-							machinePositions.Add(new MachiningSpeedPoint(startP + cuttDepthval, SpeedType.feedSpeed, false, 0.0));
+							machinePositions.Add(new MachiningSpeedPoint(startP + cuttDepthval, SpeedType.maxSpeed, false, handleTool.MachingSpeed));
 						}
 						else
 						{
