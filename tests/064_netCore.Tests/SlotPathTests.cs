@@ -105,5 +105,29 @@ namespace NetCoreTests
             Assert.Equal(44, cut.Min(p => p.Y), 6);
             Assert.Equal(436, cut.Max(p => p.Y), 6);
         }
+
+        // Job: a 40 mm slot along Y (x 130..170, y 500..900) on a panel 300 across and 1000 long is
+        // cleared with an 8 mm tool by passes along it, 8 apart (x 158, 150, 142, each from y 504
+        // to 896), inside the tool-centre contour; not by the contour alone.
+        [Fact]
+        public void WideSlotAlongY_OnANarrowPanel_IsClearedByPasses()
+        {
+            CBasePanel panel = Panel(300, 1000, 18);
+            var param = new CSlotParam
+            {
+                Face = OperatePlaneFlags.U, CurFace = OperatePlaneFlags.U, Direction = OperatePlaneFlags.R, ArrowFace = OperatePlaneFlags.F,
+                Offset = 150, BuckleLenL = 100, BuckleLenR = 500, Width = 40, Depth = 8, IsVertical = true,
+            };
+            bool canCreate = false;
+            CBaseSlot slot = ParamToSlot.GetSlotFromParam(param, null, panel, ref canCreate);
+            var tool = new CTool { Number = "1", Diameter = 8, OperatePlane = OperatePlaneFlags.U, MachingSpeed = 3000, FeedSpeed = 5000, MachingDepth = 30 };
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            var cut = SlotPos.GetMachiningSpeedPoints(slot, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY,
+                station, panel.Thickness, tool, CamObjectMachineType.Default).Select(p => p.Point).ToList();
+
+            foreach (var x in new[] { 158d, 150d, 142d })
+                foreach (var y in new[] { 504d, 896d })
+                    Assert.Contains(cut, p => System.Math.Abs(p.X - x) < 1e-6 && System.Math.Abs(p.Y - y) < 1e-6);
+        }
     }
 }

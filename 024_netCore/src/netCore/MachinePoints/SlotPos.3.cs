@@ -146,7 +146,7 @@ namespace netCore.MachinePoints
 					{
 						polyline.Clear();
 						polyline.Add(new Vector3(startPointX, panelMin_MajorDirection - 100, 0));
-						polyline.Add(new Vector3(startPointX, panelMax_SideDirection + 100, 0));
+						polyline.Add(new Vector3(startPointX, Math.Max(panelMax_SideDirection, panelMaxY) + 100, 0));
 						var intersectPoints = GeoMathUtil.LineIntersect(finalPolylnPoints, polyline);
 						if (intersectPoints.Count > 1)
 						{

@@ -181,7 +181,7 @@ namespace netCore.MachinePoints
                     {
                         cutPaths.Clear();
                         cutPaths.Add(new Vector3(startx, minY - 100, 0));
-                        cutPaths.Add(new Vector3(startx, maxX + 100, 0));
+                        cutPaths.Add(new Vector3(startx, Math.Max(maxX, panelMaxY) + 100, 0));
                         //求相交点交点继续循环添加
 
                         //取得槽的截面所有交点，取出跟最外框的交点
