@@ -267,8 +267,9 @@ namespace netCore.MachinePoints
                         var extendend = DeviceHelper.GetExtendPosByDistanceDirection(new Vector2(startPoint.X, startPoint.Y), new Vector2(slotCenter.X, slotCenter.Y), toolDiameter * 0.5);
                         var vector3Start = new Vector3(extendend.X, extendend.Y, startPoint.Z);
                         // This lead-in is inserted ahead of the point that GetMachinePosForDepth
-                        // marked Rapid, so the path now starts with a Cut move, not a Rapid.
-                        pointList.Insert(0, new MachiningSpeedPoint(vector3Start, SpeedType.Cut, false, 0));
+                        // marked Rapid, so the lead-in becomes the Rapid approach and that point is cut.
+                        pointList.Insert(0, new MachiningSpeedPoint(vector3Start, SpeedType.Rapid, false, 0));
+                        pointList[1] = new MachiningSpeedPoint(pointList[1].Point, SpeedType.Cut, pointList[1].CanXYZGanged, 0);
                     }
 
                 }
