@@ -82,6 +82,11 @@ namespace netCore.MachinePoints
                     // at, so the move down never runs along the recess wall.
                     machinePosList.Add(new MachiningSpeedPoint(centerDim + new Vector3(0, 0, last.Point.Z), SpeedType.Empty));
                 }
+                else
+                {
+                    //先空跑到安全位置
+                    machinePosList.Add(new MachiningSpeedPoint(centerDim + vectorZSafe, SpeedType.Empty));
+                }
                 machinePosList.Add(new MachiningSpeedPoint(centerDim + endvector, SpeedType.Empty));
                 //空跑至终止高度的多段线
                 realpolylineVectors.ForEach(o => { machinePosList.Add(new MachiningSpeedPoint(o + endvector, SpeedType.Empty)); });

@@ -77,6 +77,11 @@ namespace netCore.MachinePoints
                     // the second depth.
                     machinePosList.Add(new MachiningSpeedPoint(slotCenter + new Vector3(0, 0, pp.Z), SpeedType.MS_Rapid, false, 0));//快速抬刀
                 }
+                else
+                {
+                    // With no first pass the tool comes in from the safe height first.
+                    machinePosList.Add(new MachiningSpeedPoint(slotCenter + beginSafeZCoor, SpeedType.MS_Rapid, false, 0));
+                }
                 
                 machinePosList.Add(new MachiningSpeedPoint(slotCenter + zCoorFor2, SpeedType.MS_Rapid, false, 0));
                 polylinePoints.ForEach(o => machinePosList.Add(new MachiningSpeedPoint(o + zCoorFor2, SpeedType.MS_Rapid, false, 0)));//加工槽的最窄处
