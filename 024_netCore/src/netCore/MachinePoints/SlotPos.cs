@@ -214,15 +214,14 @@ namespace netCore.MachinePoints
 			bool flag = false;
 			bool flag2 = false;
 			// A buckle length under 0.1 means the slot runs out to the panel edge on that side.
-			// Each else-if repeats its if-condition, so only the first assignment in each block
-			// can ever run.
+			// Each else-if covers the opposite orientation and sets the other edge flag.
 			if (slotBase.ParamObj.BuckleLenL < 0.1)
 			{
 				if (isAscByX == isSameClockDirection.Item2)
 				{
 					flag = true;
 				}
-				else if (isAscByX == isSameClockDirection.Item2)
+				else if (isAscByX == !isSameClockDirection.Item2)
 				{
 					flag2 = true;
 				}
@@ -233,7 +232,7 @@ namespace netCore.MachinePoints
 				{
 					flag2 = true;
 				}
-				else if (isAscByX == isSameClockDirection.Item2)
+				else if (isAscByX == !isSameClockDirection.Item2)
 				{
 					flag = true;
 				}
@@ -425,8 +424,8 @@ namespace netCore.MachinePoints
 						num4 -= num5;
 					}
 				}
-				// For X passes only, the order is forced: direction 1 runs toward smaller X and
-				// direction 2 toward larger X.
+				// For X passes only, the order is forced: direction 1 runs toward larger X and
+				// direction 2 toward smaller X.
 				if ((paramStation.HorXSawSlotProcessingDir == 1 && num3 > num4) || (paramStation.HorXSawSlotProcessingDir == 2 && num3 < num4))
 				{
 					double num6 = num3;

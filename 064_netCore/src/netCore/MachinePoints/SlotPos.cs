@@ -244,12 +244,20 @@ namespace netCore.MachinePoints
                 {
                     isMinValueInPanelEdge = true;
                 }
+                else if (IsNeedReverse == !isSameDirection.Item2)
+                {
+                    isMaxValueInPanelEdge = true;
+                }
             }
             if (slotBase.ParamObj.BuckleLenR < 0.1)
             {
                 if (IsNeedReverse == isSameDirection.Item2)
                 {
                     isMaxValueInPanelEdge = true;
+                }
+                else if (IsNeedReverse == !isSameDirection.Item2)
+                {
+                    isMinValueInPanelEdge = true;
                 }
             }
 
