@@ -967,6 +967,10 @@ namespace netCore.MachinePoints.SpecialSlot
                     // contour with each step reduced by 0.1.
                     if (minOutPutX < minXCurVer || maxOutPutX > maxXCurVer || minOutPutY < minYCurVer || maxOutPutY > maxYCurVer)
                     {
+                        // The reduced step is tried only once; if that also inverts, clearing
+                        // stops with the rings built so far.
+                        if (clearOffset > 0)
+                            break;
                         clearOffset = 0.1;
                         cleanLoopTime1 = 100;
                         excuteCleaner = OutSourceInX;

@@ -1056,10 +1056,14 @@ namespace netCore.MachinePoints.SpecialSlot
                     double YMax2 = lastCutPath.Max(p => p.Y);
 
                     // An offset that grows outside the previous bounds means it went the wrong
-                    // way. Everything restarts from the contour with a step reduced by 0.1 and
-                    // fresh counters. This can repeat, bounded only by loopCount.
+                    // way. Everything restarts once from the contour with a step reduced by 0.1
+                    // and fresh counters; if that also inverts, the loop ends.
                     if (XMin2 < XMin || XMax2 > XMax || YMin2 < YMin || YMax2 > YMax)
                     {
+                        if (cutFix > 0)
+                        {
+                            break;
+                        }
                         cutFix = 0.1;
                         loopCount = 100;
                         longY = maxY;
