@@ -661,11 +661,11 @@ namespace netCore.MachinePoints
                     outPanelVector3 = new Vector3(femaleDepth + tool.SafeDist, 0, 0);
                 }
 
-                // Face mortises retract along +Z whatever the face. This vector replaces any edge
-                // retract set above.
+                // Face mortises retract along Z, away from the machined face. This vector replaces
+                // any edge retract set above.
                 if (waistDowelParam.CurFace != OperatePlaneFlags.Null)
                 {
-                    outPanelVector3 = new Vector3(0, 0, femaleDepth + tool.SafeDist);
+                    outPanelVector3 = new Vector3(0, 0, waistDowelParam.CurFace == OperatePlaneFlags.Zb ? -(femaleDepth + tool.SafeDist) : femaleDepth + tool.SafeDist);
                 }
 
                 //公母槽
@@ -798,9 +798,9 @@ namespace netCore.MachinePoints
                         {
                             tenonPointsAll.ForEach(p =>
                             {
-                                // Face slots are cut downward from the top face only. Depth is
-                                // measured from Thickness whichever face is set.
-                                children.Add(new MachiningSpeedPoint(new Vector3(p.X, p.Y, panelSimple.Thickness - cutDepthTemp1),
+                                // Face slots are cut from the machined face. Depth is measured
+                                // from Thickness on the top face and from 0 on the bottom face.
+                                children.Add(new MachiningSpeedPoint(new Vector3(p.X, p.Y, waistDowelParam.CurFace == OperatePlaneFlags.Zb ? cutDepthTemp1 : panelSimple.Thickness - cutDepthTemp1),
                                     SpeedType.Milling, false,
                                     waistDowelParam.FemaleTenonParam.MachiningSpeed));
                             });

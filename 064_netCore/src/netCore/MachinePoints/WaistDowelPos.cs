@@ -611,11 +611,11 @@ namespace netCore.MachinePoints
                 {
                     outPanelVector3 = new Vector3((all + tool.SafeDist), 0, 0);
                 }
-                // A female cut on a face rather than an edge retracts straight up in +Z,
-                // overriding the edge offset chosen above.
+                // A female cut on a face rather than an edge retracts along Z, away from the
+                // machined face, overriding the edge offset chosen above.
                 if (waistDowelParam.CurFace != OperatePlaneFlags.None)
                 {
-                    outPanelVector3 = new Vector3(0, 0, (all + tool.SafeDist));
+                    outPanelVector3 = new Vector3(0, 0, waistDowelParam.CurFace == OperatePlaneFlags.BottomOut ? -(all + tool.SafeDist) : (all + tool.SafeDist));
                 }
                 //铣槽方向
                 var clockwise = waistDowelParam.FemaleTenonParam.MachiningDirection == 1;
@@ -742,11 +742,12 @@ namespace netCore.MachinePoints
                         }
                         else
                         {
-                            // Face cuts measure depth down from the top face, whatever CurFace is.
+                            // Face cuts measure depth from the machined face: down from Thickness
+                            // on the top face, up from 0 on the bottom face.
                             indataPoints1.ForEach(
                                   p =>
                                       childMachinePositions.Add(new MachiningSpeedPoint(
-                                          new Vector3(p.X, p.Y, panelSimple.Thickness -cutDepthTemp), SpeedType.ProcessUnknown, false, waistDowelParam.FemaleTenonParam.MachiningSpeed)));
+                                          new Vector3(p.X, p.Y, waistDowelParam.CurFace == OperatePlaneFlags.BottomOut ? cutDepthTemp : panelSimple.Thickness -cutDepthTemp), SpeedType.ProcessUnknown, false, waistDowelParam.FemaleTenonParam.MachiningSpeed)));
                         }
                        
                     }
