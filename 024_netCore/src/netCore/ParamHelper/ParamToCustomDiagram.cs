@@ -370,6 +370,11 @@ namespace netCore.ParamHelper
             // right-angle corner (angle = PI/2) with R = 10 gives tan(PI/4) = 1, so each tangent
             // point lies 10 from the corner along its edge.
             double distance = curPostion.R / Math.Tan(angle / 2);
+            if (distance > toPre.Modulus() + 5e-05 || distance > toNext.Modulus() + 5e-05)
+            {
+                isVaild = false;
+                return Tuple.Create(toPre, toNext, 0d);
+            }
             Vector2 arcStart = curPoint + distance * Vector2.Normalize(toPre);
             Vector2 arcEnd = curPoint + distance * Vector2.Normalize(toNext);
             // Bulge is tan of a quarter of the arc's included angle, and for a fillet that

@@ -415,6 +415,11 @@ namespace netCore.ParamHelper
 
             double newbulge = 0;
             double dis = curPostion.R / Math.Tan(included_angle / 2);
+            if (dis > dir1.Modulus() + 5e-05 || dis > dir2.Modulus() + 5e-05)
+            {
+                isVaild = false;
+                return Tuple.Create(dir1, dir2, 0d);
+            }
 
             Vector2 p21 = p1 + dis * Vector2.Normalize(dir1);
             Vector2 p22 = p1 + dis * Vector2.Normalize(dir2);
