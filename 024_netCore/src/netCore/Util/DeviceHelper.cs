@@ -173,16 +173,16 @@ namespace netCore.Util
                     // A pocket that reaches both an X and a Y panel limit sits in a corner. Each
                     // branch flips the step direction and pass direction toward the corner that is
                     // open.
-                    if (maxPocketX < panelMaxX + 0.1 && minPocketY < panelMinY + 0.1)
+                    if (maxPocketX > panelMaxX - 0.1 && minPocketY < panelMinY + 0.1)
                     {
                         IsYAdd = false;
                     }
-                    else if (maxPocketX < panelMaxX + 0.1 && maxPocketY < panelMaxY + 0.1)
+                    else if (maxPocketX > panelMaxX - 0.1 && maxPocketY > panelMaxY - 0.1)
                     {
                         IsXAdd = false;
                         IsYAdd = false;
                     }
-                    else if (minPocketX < panelMinX + 0.1 && maxPocketY < panelMaxY + 0.1)
+                    else if (minPocketX < panelMinX + 0.1 && maxPocketY > panelMaxY - 0.1)
                     {
                         IsXAdd = false;
                     }

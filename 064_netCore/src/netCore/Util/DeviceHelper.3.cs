@@ -182,16 +182,16 @@ namespace netCore.Util
                     // For corner pockets, isForwards picks the row start and isArc picks which
                     // side the raster begins on. With isArc false, the rows step from the high
                     // side down toward the low side.
-                    if (maxX < panelMaxX + 0.1 && minY < panelMinY + 0.1)
+                    if (maxX > panelMaxX - 0.1 && minY < panelMinY + 0.1)
                     {
                         isForwards = false;
                     }
-                    else if (maxX < panelMaxX + 0.1 && maxY < panelMaxY + 0.1)
+                    else if (maxX > panelMaxX - 0.1 && maxY > panelMaxY - 0.1)
                     {
                         isForwards = false;
                         isArc = false;
                     }
-                    else if (minX < panelMinX + 0.1 && maxY < panelMaxY + 0.1)
+                    else if (minX < panelMinX + 0.1 && maxY > panelMaxY - 0.1)
                     {
                         isArc = false;
                     }
