@@ -1290,13 +1290,14 @@ namespace netHole
 							XYCoor = $"{Math.Round((itementity.XMin + itementity.XMax) / 2.0)},{Math.Round((itementity.YMin + itementity.YMax) / 2.0)}"
 						});
 						CBaseMilling baseMilling = (CBaseMilling)itementity;
-						// The id is looked up once, under ProfileInnerSlotPath, before the branch.
+						// The id is looked up once, under the style of the follow-up entry, before the branch.
 						// It serves whichever follow-up entry is added. If neither entry is added,
 						// the id goes unused.
+						MachineStyleEnum profileSubStyle = baseMilling.FromParamType == 1 ? MachineStyleEnum.ProfileInnerSlotPath : MachineStyleEnum.ProfileTransitionAreaToolPath;
 						string guidcode = Guid.NewGuid().ToString("N");
-						if (oldcamobjlist.Exists((MachingSortEntity x) => x.ParentMachingId == baseMilling.ParentGuIdCode && x.MachineStyle == MachineStyleEnum.ProfileInnerSlotPath))
+						if (oldcamobjlist.Exists((MachingSortEntity x) => x.ParentMachingId == baseMilling.ParentGuIdCode && x.MachineStyle == profileSubStyle))
 						{
-							guidcode = oldcamobjlist.FirstOrDefault((MachingSortEntity x) => x.ParentMachingId == baseMilling.ParentGuIdCode && x.MachineStyle == MachineStyleEnum.ProfileInnerSlotPath).SubMachingId;
+							guidcode = oldcamobjlist.FirstOrDefault((MachingSortEntity x) => x.ParentMachingId == baseMilling.ParentGuIdCode && x.MachineStyle == profileSubStyle).SubMachingId;
 						}
 						// When FromParamType is 1, the inner slot is added only if
 						// IsInnerCraftEnable is set, and no transition pass is added even with a
