@@ -78,5 +78,14 @@ namespace NetCoreTests
 
             Assert.Equal(-12000000, after - before);
         }
+
+        // Job: the fixed-location check reads the panel edge on x = 0; for the plain 600 x 400
+        // outline, which starts at the origin, that edge runs from the last vertex back to the
+        // first and spans y 0..400.
+        [Fact]
+        public void GetXZeroYRange_EdgeThroughTheFirstVertex()
+        {
+            Assert.Equal(new[] { System.Tuple.Create(0d, 400d) }, CPanelUtil.GetXZeroYRange(HoleFamilyTests.Panel(600, 400, 18).Vertexes));
+        }
     }
 }

@@ -89,7 +89,15 @@ namespace netHole
             }
             if (lineVers.Count > 0)
             {
-                ret.Add(lineVers);
+                if (ret.Count > 0 && ret[0][0] == vertexes[0])
+                {
+                    lineVers.AddRange(ret[0]);
+                    ret[0] = lineVers;
+                }
+                else
+                {
+                    ret.Add(lineVers);
+                }
             }
             // Runs with one vertex are single points, not edges, so they are dropped. An empty
             // vertex list gives an empty result.
@@ -547,6 +555,7 @@ namespace netHole
                             {
                                 listSlotConnect.Add(item);
                                 item2.ParamObj = netCore.ParamHelper.ParamToSlot.GetParamFromBaseSlot(item2, panel);
+                                break;
                             }
                             else
                             {

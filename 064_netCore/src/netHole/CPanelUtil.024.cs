@@ -99,6 +99,7 @@ namespace netHole
                             {
                                 listSlotConnect.Add(item);
                                 item2.ParamObj = netCore.ParamHelper.ParamToSlot.GetParamFromBaseSlot(item2, panel);
+                                break;
                             }
                             else
                             {

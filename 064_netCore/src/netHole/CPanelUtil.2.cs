@@ -296,7 +296,7 @@ namespace netHole
         /// <summary>
         /// Splits the vertex list into runs of consecutive vertices on the axis line, using X when
         /// isYAxis is true and Y otherwise. A closing run that wraps from the last vertex back to
-        /// the first stays split in two.
+        /// the first is joined into one run.
         /// </summary>
         private static List<List<LwPolylineVertex>> GetYZeroLineList(List<LwPolylineVertex> vertexes, bool isYAxis = true)
         {
@@ -341,7 +341,15 @@ namespace netHole
             }
             if (line.Count > 0)
             {
-                lines.Add(line);
+                if (lines.Count > 0 && lines[0][0] == vertexes[0])
+                {
+                    line.AddRange(lines[0]);
+                    lines[0] = line;
+                }
+                else
+                {
+                    lines.Add(line);
+                }
             }
             // A lone vertex touching the axis has no length, so it gives no range.
             lines.RemoveAll((l) => l.Count < 2);
