@@ -95,6 +95,11 @@ namespace netHole
                 }
             }
 
+            // Slots still held back (mutual containment or nesting deeper than the passes
+            // released) are appended, inner slots first.
+            foreach (var i in Enumerable.Range(0, slotList.Count).Where(o => !workTempList.Contains(o)).OrderByDescending(o => slotList[o].SortShowIndex))
+                workList.Add(slotList[i]);
+
             return workList;
         }
         #endregion
