@@ -757,12 +757,15 @@ namespace netHole
                             }
                             else
                             {
-                                // All four through handles are added as they are, with no null
-                                // test.
-                                ret.Add(line.ThroughHandleFront);
-                                ret.Add(line.ThroughHandleBack);
-                                ret.Add(line.ThroughHandleLeft);
-                                ret.Add(line.ThroughHandleRight);
+                                // Each of the four through handles is added when it is not null.
+                                if (line.ThroughHandleFront != null)
+                                    ret.Add(line.ThroughHandleFront);
+                                if (line.ThroughHandleBack != null)
+                                    ret.Add(line.ThroughHandleBack);
+                                if (line.ThroughHandleLeft != null)
+                                    ret.Add(line.ThroughHandleLeft);
+                                if (line.ThroughHandleRight != null)
+                                    ret.Add(line.ThroughHandleRight);
                             }
                         }
                         else if (item.ObjectType == CamObjectType.DOOR_STRAIGHTENER_OB)

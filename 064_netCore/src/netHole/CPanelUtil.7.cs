@@ -690,12 +690,15 @@ namespace netHole
                                     objList.Add(item);
                                 else
                                 {
-                                    // Unlike the checked branch, null through handles are added
-                                    // here as they are.
-                                    objList.Add(item.ThroughHandleFront);
-                                    objList.Add(item.ThroughHandleBack);
-                                    objList.Add(item.ThroughHandleLeft);
-                                    objList.Add(item.ThroughHandleRight);
+                                    // As in the checked branch, null through handles are skipped.
+                                    if (item.ThroughHandleFront != null)
+                                        objList.Add(item.ThroughHandleFront);
+                                    if (item.ThroughHandleBack != null)
+                                        objList.Add(item.ThroughHandleBack);
+                                    if (item.ThroughHandleLeft != null)
+                                        objList.Add(item.ThroughHandleLeft);
+                                    if (item.ThroughHandleRight != null)
+                                        objList.Add(item.ThroughHandleRight);
                                 }
                             }
                             else if (obj.ObjectType == CamObjectType.门中拉直器)
