@@ -635,9 +635,9 @@ namespace netHole
             for (int i = 0; i < panel.Locks.Count; i++)
             {
                 // A lock offset is shifted only when both X and Y offsets are nonzero. An offset
-                // with either component zero stays as it is. This loop dereferences ParamObj
-                // without a null check, unlike the rebuild loop later on.
-                if (panel.Locks[i].ParamObj.XOffset != 0 && panel.Locks[i].ParamObj.YOffset != 0)
+                // with either component zero stays as it is. Locks without ParamObj are skipped,
+                // as in the rebuild loop later on.
+                if (panel.Locks[i].ParamObj != null && panel.Locks[i].ParamObj.XOffset != 0 && panel.Locks[i].ParamObj.YOffset != 0)
                 {
                     panel.Locks[i].ParamObj.XOffset += refV.X;
                     panel.Locks[i].ParamObj.YOffset += refV.Y;

@@ -237,8 +237,8 @@ namespace netHole
             for (int i = 0; i < panel.Locks.Count; i++)
             {
                 // Locks move only when both offsets are non-zero. A lock with either offset at 0
-                // keeps its values.
-                if (panel.Locks[i].ParamObj.XOffset != 0 && panel.Locks[i].ParamObj.YOffset != 0)
+                // keeps its values. Locks without ParamObj are skipped.
+                if (panel.Locks[i].ParamObj != null && panel.Locks[i].ParamObj.XOffset != 0 && panel.Locks[i].ParamObj.YOffset != 0)
                 {
                     panel.Locks[i].ParamObj.XOffset += refV.X;
                     panel.Locks[i].ParamObj.YOffset += refV.Y;
