@@ -84,9 +84,13 @@ namespace netHole
                 }
             }
 
-            // The first filtered tool is always assigned, even when a preset ToolNo passed the
-            // check, so a valid preset still gives way to tLists[0].
+            // The first filtered tool is assigned unless a preset ToolNo passed the
+            // check, in which case the preset is kept.
             entity.ToolNo = tLists[0].Number;      
+            if (!string.IsNullOrEmpty(entity.ParamObj.ToolNo))
+            {
+                entity.ToolNo = entity.ParamObj.ToolNo;
+            }
             if (!entity.ToolsList.Contains(entity.ToolNo))
             {
                 entity.ToolsList.Add(entity.ToolNo);

@@ -123,6 +123,11 @@ namespace netHole
 
             //选择可用刀具中的第一把
             entity.ToolNo = canUseTools[0].Number;
+            // A preset tool that passed the check above is kept.
+            if (!string.IsNullOrEmpty(entity.ParamObj.ToolNo))
+            {
+                entity.ToolNo = entity.ParamObj.ToolNo;
+            }
             // Keeps ToolsList free of duplicates when the check runs again on the same slot.
             if (!entity.ToolsList.Contains(entity.ToolNo))
             {
