@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using netDxf;
 using netMap;
 using System.IO;
@@ -133,7 +134,7 @@ namespace netG
             // This is an incremental rapid move to the safety start point. For example, with
             // LeftRightSaftyDis 5, roadMaxY 100 and ToolRadius 3, it writes X-5 Y-106. The two
             // radii clear the full tool diameter.
-            ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G91 G00  X" + (-map.ProcessParams["LeftRightSaftyDis"]).ToString() + " Y" + Math.Round(-roadMaxY - map.ProcessParams["ToolRadius"] * 2, 6).ToString());
+            ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G91 G00  X" + (-map.ProcessParams["LeftRightSaftyDis"]).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(-roadMaxY - map.ProcessParams["ToolRadius"] * 2, 6).ToString(CultureInfo.InvariantCulture));
             ncCodeIndex++;
             ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " M200");
 
@@ -232,14 +233,14 @@ namespace netG
                     if (n < z1Position.Count - 1)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString() + " Z2=" + z2Position[n].ToString());
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString(CultureInfo.InvariantCulture) + " Z2=" + z2Position[n].ToString(CultureInfo.InvariantCulture));
                     }
                     else if (n == z1Position.Count - 1)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G53 G90 G01 Z2=" + z2Position[n].ToString());
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G53 G90 G01 Z2=" + z2Position[n].ToString(CultureInfo.InvariantCulture));
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString());
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString(CultureInfo.InvariantCulture));
 
                     }
 
@@ -247,23 +248,23 @@ namespace netG
                     ncCodeIndex++;
                     // The approach starts LeftRightSaftyDis left of the first point. Every Y is
                     // shifted down by processedDis, the total step-down done so far.
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 X" + Math.Round(firstPolyline.Points[0].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString() + " Y" + Math.Round(firstPolyline.Points[0].Y - processedDis, 6));
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 X" + Math.Round(firstPolyline.Points[0].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(firstPolyline.Points[0].Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                     for (int i = 0; i < firstPolyline.Points.Count; i++)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[i].X, 6) + " Y" + Math.Round(firstPolyline.Points[i].Y - processedDis, 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[i].X, 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(firstPolyline.Points[i].Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                     }
 
                     //走直线到达折线右端
                     if (!isRightReturn)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(leftEndPtV.X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString() + " Y" + Math.Round(leftEndPtV.Y - processedDis, 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(leftEndPtV.X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(leftEndPtV.Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                     }
                     else
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(leftEndPtV.X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString() + " Y" + Math.Round(leftEndPtV.Y - processedDis, 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(leftEndPtV.X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(leftEndPtV.Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                     }
                     //走右边段折线段，回到左边切割开始区域
                     if (!isLeftEnd)//如果不是左边与右边路径相交，一般相交路径是2条折线偶数数量
@@ -271,7 +272,7 @@ namespace netG
                         for (int i = 0; i < rightPolyline.Points.Count; i++)
                         {
                             ncCodeIndex++;
-                            ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(rightPolyline.Points[i].X, 6) + " Y" + Math.Round(rightPolyline.Points[i].Y - processedDis, 6));
+                            ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(rightPolyline.Points[i].X, 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(rightPolyline.Points[i].Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                         }
                     }
                     else
@@ -279,7 +280,7 @@ namespace netG
                         for (int i = 0; i < firstPolyline.Points.Count; i++)
                         {
                             ncCodeIndex++;
-                            ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[i].X, 6) + " Y" + Math.Round(firstPolyline.Points[i].Y - processedDis, 6));
+                            ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[i].X, 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(firstPolyline.Points[i].Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                         }
                     }
 
@@ -287,13 +288,13 @@ namespace netG
                     ncCodeIndex++;
                     // This ends at the safety offset beside rightEndPtV, which is the point the
                     // next Z pass starts from.
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(rightEndPtV.X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString() + " Y" + Math.Round(rightEndPtV.Y - processedDis, 6));
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(rightEndPtV.X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(rightEndPtV.Y - processedDis, 6).ToString(CultureInfo.InvariantCulture));
                 }
 
                 ncCodeIndex++;
                 // Z1 goes back to the first configured position before the next region or the
                 // program end. This relies on z1Position having at least one entry.
-                ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[0].ToString());
+                ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[0].ToString(CultureInfo.InvariantCulture));
 
                 if (isFirstTime)
                 {
@@ -340,7 +341,7 @@ namespace netG
                     ncCodeIndex++;
                     // The step-down is an incremental rapid move on U (G91 G00), so it adds to the
                     // current U position rather than setting it.
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G91 G00 U" + Math.Round(deepUpDis, 6));
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G91 G00 U" + Math.Round(deepUpDis, 6).ToString(CultureInfo.InvariantCulture));
 
                 }
                 else
@@ -353,9 +354,9 @@ namespace netG
                         // tool diameter, adjusted by processedDis. It then runs past the first
                         // right-side point by the safety distance. rightPtV must be non-empty when
                         // this is enabled.
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 Y" + Math.Round(roadMaxY - processedDis + map.ProcessParams["ToolRadius"] * 2, 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 Y" + Math.Round(roadMaxY - processedDis + map.ProcessParams["ToolRadius"] * 2, 6).ToString(CultureInfo.InvariantCulture));
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(rightPtV[0].X + map.ProcessParams["LeftRightSaftyDis"], 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(rightPtV[0].X + map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -455,14 +456,14 @@ namespace netG
                     if (n < z1Position.Count - 1)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString() + " Z2=" + z2Position[n].ToString());
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString(CultureInfo.InvariantCulture) + " Z2=" + z2Position[n].ToString(CultureInfo.InvariantCulture));
                     }
                     else if (n == z1Position.Count - 1)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G53 G90 G01 Z2=" + z2Position[n].ToString());
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G53 G90 G01 Z2=" + z2Position[n].ToString(CultureInfo.InvariantCulture));
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString());
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[n].ToString(CultureInfo.InvariantCulture));
 
                     }
 
@@ -471,7 +472,7 @@ namespace netG
                     // Compensation (G42) is switched on only after the approach to the safety X.
                     // It is cancelled (G40) before each straight transfer, so those transfers run
                     // on uncompensated X.
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 X" + Math.Round(firstPolyline.Points[0].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString());
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 X" + Math.Round(firstPolyline.Points[0].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture));
                     //刀具半径补偿（左补偿）
                     ncCodeIndex++;
                     ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G42 D1");
@@ -479,7 +480,7 @@ namespace netG
                     for (int j = 0; j < firstPolyline.Points.Count; j++)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[j].X, 6) + " Y" + Math.Round(firstPolyline.Points[j].Y - doubleProcessedDis, 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[j].X, 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(firstPolyline.Points[j].Y - doubleProcessedDis, 6).ToString(CultureInfo.InvariantCulture));
                     }
                     //取消刀具半径补偿
                     ncCodeIndex++;
@@ -488,7 +489,7 @@ namespace netG
                     //走直线到达折线右端
                     ncCodeIndex++;
                     // This transfer sets only X. Y stays where the left polyline ended.
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[firstPolyline.Points.Count - 1].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString());
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(firstPolyline.Points[firstPolyline.Points.Count - 1].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture));
 
                     //刀具半径补偿（左补偿）
                     ncCodeIndex++;
@@ -497,7 +498,7 @@ namespace netG
                     for (int j = 0; j < nextPolyline.Points.Count; j++)
                     {
                         ncCodeIndex++;
-                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(nextPolyline.Points[j].X, 6) + " Y" + Math.Round(nextPolyline.Points[j].Y - doubleProcessedDis, 6));
+                        ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(nextPolyline.Points[j].X, 6).ToString(CultureInfo.InvariantCulture) + " Y" + Math.Round(nextPolyline.Points[j].Y - doubleProcessedDis, 6).ToString(CultureInfo.InvariantCulture));
                     }
 
                     //取消刀具半径补偿
@@ -506,11 +507,11 @@ namespace netG
 
                     //走直线，继续下一个线段的裁切
                     ncCodeIndex++;
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(nextPolyline.Points[nextPolyline.Points.Count - 1].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString());
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G01 X" + Math.Round(nextPolyline.Points[nextPolyline.Points.Count - 1].X - map.ProcessParams["LeftRightSaftyDis"], 6).ToString(CultureInfo.InvariantCulture));
                 }
 
                 ncCodeIndex++;
-                ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[0].ToString());
+                ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G90 G01 Z1=" + z1Position[0].ToString(CultureInfo.InvariantCulture));
 
                 //Global -> modal (一般安全指令),运行参数安全检查. (修 改)                            
                 ncCodeIndex++;
@@ -542,7 +543,7 @@ namespace netG
                     doubleProcessedDis = doubleProcessedDis + deepUpDis;
 
                     ncCodeIndex++;
-                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G91 G00 U" + Math.Round(deepUpDis, 6));
+                    ncStrbl.AppendLine("N" + ncCodeIndex.ToString() + " G91 G00 U" + Math.Round(deepUpDis, 6).ToString(CultureInfo.InvariantCulture));
 
                 }
             }
