@@ -361,6 +361,86 @@ namespace NetGTests
             Assert.Equal(new[] { "N1 G01 X50 Y99.9999 W99.9999 F600", "N2 M218", "N3 G01 X100 W200 F600" }, sb.ToString().Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries));
             Assert.Equal(4, no);
         }
+        // Job 4: a slow range replaces the whole feed word, even when the approach feed's digits begin the cutting feed's.
+        [Fact]
+        public void SlowLayerReplacesTheWholeFeedWord()
+        {
+            var p = CutParams();
+            p["G01Speed"] = 8000.0;
+            p["SlowLayerSpeed"] = 500.0;
+            p["IsEnableSlowLayer"] = true;
+            p["SlowLayerPoints"] = new List<List<Vector3>> { new List<Vector3> { new Vector3(0, 10, 0), new Vector3(50, 12, 0) } };
+            string msg = null;
+            var sb = new StringBuilder();
+            int no = 0;
+            var nc = Run(path => new SolidWoodRightDownOriginNc().GenNc(p, path, ref msg, ref sb, ref no));
+            Assert.Contains("N8 G01 X50 Y12 F500", nc);
+            Assert.Contains("N9 G01 X100 Y10 F8000", nc);
+        }
+
+        // Jobs 5 and 6: a piece at the bottom taller than the layer height gets a layer instead of hanging the layering loop.
+        [Fact]
+        public void TallPieceAtTheBottomDoesNotHangTheLayering()
+        {
+            foreach (bool countertop in new[] { false, true })
+            {
+                var p = CutParams();
+                var tall = (CPolyline)Line(100, 300, 0, 300, 0, 0, 100, 0, 100, 300).Shape;
+                var small = (CPolyline)Line(300, 50, 200, 50, 200, 10, 300, 10, 300, 50).Shape;
+                small.GenID = 1;
+                p["WorkpieceAuto"] = new List<CPolyline> { tall, small };
+                p["PieceLayerHeight"] = 200.0;
+                p["PlateLength"] = 1000.0;
+                p["AntiClockWise"] = false;
+                p["AutoPause"] = false;
+                p["SlowLayerSpeed"] = 500.0;
+                string msg = null;
+                var sb = new StringBuilder();
+                int no = 0;
+                var gen = System.Threading.Tasks.Task.Run(() => Run(path => countertop ? SingleCountertopNcGenerator.GenSinglePieceNc(p, path, ref msg)
+                    : SolidWoodSinglePieceAutoPathNc.GenNc(p, path, ref msg, ref sb, ref no)));
+                Assert.True(gen.Wait(10000), "layering hangs");
+                Assert.Equal(new[] { "// PieceNo:1_1", "// PieceNo:1_2" }, gen.Result.Where(l => l.StartsWith("// PieceNo:")));
+            }
+        }
+
+        // Job 7 (MelraNex 14 axis): when the depth to drill equals one pass, the hole still gets that pass.
+        [Fact]
+        public void MelraNex14AxisDrillsAHoleOfExactlyOnePass()
+        {
+            Controller(0);
+            Phoenix.SetObject("SolidW.DrillRHeight", 8.0);                      // R 26 down to 8 is 18, one pass of the 18 thickness
+            var nc = DrillSlot(m => new SolidWoodNcMelraNex14Axis(m), Line(100, 100, 200, 100, 200, 150, 100, 150, 100, 100));
+            int r = Array.FindIndex(nc, l => l.EndsWith("G00 Z1=26 Z2=-8"));
+            Assert.EndsWith("G01 Z1=8 Z2=-10 F600", nc[r + 1]);
+        }
+        // Jobs 2, 3 and 8 on a comma-decimal culture: coordinates and feeds are still written with a period.
+        [Fact]
+        public void NcKeepsThePeriodOnACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var sb = new StringBuilder();
+                NcCode.LinearMoveXUFeed(12.5, 5, 150, 7, ref sb);
+                Assert.Equal("N7 G01 X12.5000 U5.0000 F150.0000", sb.ToString().TrimEnd());
+                var map = PlaneMap();
+                map.ProcessParams["PlateApproachingSpeed"] = 800.5;
+                map.ProcessParams["Z1CoordinatesString"] = "5";
+                map.ProcessParams["Z2CoordinatesString"] = "1";
+                string msg = null;
+                var xy = Run(p => new SolidWoodNcXY().GenPolylinePointsNc(map, new List<CFeature> { Line(0, 10.5, 100, 10.5) }, new List<CFeature> { Line(100, 10.5, 0, 10.5) }, p, ref msg));
+                Assert.Contains("N6 G01 X0.0000 Y10.5000 F800.5", xy);
+                var dz = Run(p => new CSolidWoodDoubleZNc().GenPolylinePointsNc(map, new List<CFeature> { Line(0, 10.5, 100, 10.5) }, new List<CFeature> { Line(100, 10.5, 0, 10.5) },
+                    new List<Vector3> { new Vector3(0, 10.5, 0) }, new List<Vector3> { new Vector3(100, 10.5, 0) }, p, ref msg));
+                Assert.DoesNotContain(xy.Concat(dz), l => l.Contains(","));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 
     public class Tool { public int ID { get; set; } public double[] Offset { get; set; } = new double[3]; }
