@@ -506,7 +506,7 @@ namespace netG
             // In round-trip mode, consecutive lines pair up. Even indexes are cut forward and odd
             // indexes are cut in reverse, and both lines of a pair share the number prefix i /
             // lineFactor + 1.
-            double lineFactor = isRoundTrip ? 2 : 1;
+            int lineFactor = isRoundTrip ? 2 : 1;
             for (int i = 0; i < downLines.Count; i++)
             {
                 List<Vector3> downLine = downLines[i];
@@ -697,9 +697,9 @@ namespace netG
                         speedRecord = -1;
                     }
                 }
-                else if (slowLayerPosRange.ContainsKey(i + 1))
+                else if (reverseDic.ContainsKey(i + 1))
                 {
-                    speedRecord = slowLayerPosRange[i + 1];
+                    speedRecord = reverseDic[i + 1];
                     curSpeed = slowLayerSpeed;
                 }
 
@@ -791,13 +791,13 @@ namespace netG
             double maxYOfCurrentLayer = notLayeredWorkpieces.Min(p => p.Value[1]);     // 1：工件Y坐标最小值
             while (notLayeredWorkpieces.Count > 0)
             {
-                // A piece joins the band only if its top is below the band start plus the height
-                // minus 1. For example, with a band start of 0 and a height of 100 the limit is
+                // A piece joins the band if its top is below the band start plus the height
+                // minus 1, or if its bottom lies at the band start. For example, with a band start of 0 and a height of 100 the limit is
                 // 99, so a piece spanning 20..80 joins and a piece spanning 10..120 does not.
                 double allowedMaxY = maxYOfCurrentLayer + layerHeight - 1; // 判定工件在当前层的容差
 
                 #region 获取当前层在继上层降至本层的工件
-                List<KeyValuePair<CPolyline, double[]>> curLayerWorkpieces = notLayeredWorkpieces.Where(p => p.Value[0] < allowedMaxY).ToList();
+                List<KeyValuePair<CPolyline, double[]>> curLayerWorkpieces = notLayeredWorkpieces.Where(p => p.Value[0] < allowedMaxY || p.Value[1] <= maxYOfCurrentLayer).ToList();
 
                 foreach (KeyValuePair<CPolyline, double[]> curLayerWorkpiece in curLayerWorkpieces)
                 {
