@@ -3,6 +3,7 @@ using netDxf;
 using netMap;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -56,7 +57,7 @@ namespace netG
                 map.ProcessParams["FirstPointY"] = firstY;
             }
             sb.AppendLine($"N{row++} M199");
-            sb.AppendLine($"N{row++} G90 G00 U{map.ProcessParams["AnchorPointU"].ToString("0.0000")}");
+            sb.AppendLine($"N{row++} G90 G00 U{map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture)}");
             sb.AppendLine($"N{row++} M200");
             lines = downLines[0];
             // These initial values are overwritten on every pass of the loop below; only start and
@@ -91,7 +92,7 @@ namespace netG
                 sb.AppendLine($"N{row++} M201");
                 // Every Y is written relative to the rotary axis offset already applied (lastU),
                 // so the machine Y stays in the current layer frame.
-                sb.AppendLine(string.Format("N{0} G90 G01 X{1} Y{2}", row++, (lines[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (lines[0].Vecter.Y - lastU).ToString("0.0000")));
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", row++, (lines[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lines[0].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture)));
                 for (int lineSn = 0; lineSn < lines.Count; lineSn++)
                 {
                     if (lines[lineSn].WorkInOut == WorkInOutFlag.In)
@@ -106,15 +107,15 @@ namespace netG
                     {
                         // Only the first two moves carry a feed: approach feed to reach the entry
                         // point, then cutting feed, which stays modal for the rest.
-                        str = string.Format("N{0} G01 X{1} Y{2} F{3}", row++, lines[lineSn].Vecter.X.ToString("0.0000"), (lines[lineSn].Vecter.Y - lastU).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                        str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, lines[lineSn].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lines[lineSn].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (lineSn == 1)
                     {
-                        str = string.Format("N{0} G01 X{1} Y{2} F{3}", row++, lines[lineSn].Vecter.X.ToString("0.0000"), (lines[lineSn].Vecter.Y - lastU).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                        str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, lines[lineSn].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lines[lineSn].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        str = string.Format("N{0} G01 X{1} Y{2}", row++, lines[lineSn].Vecter.X.ToString("0.0000"), (lines[lineSn].Vecter.Y - lastU).ToString("0.0000"));
+                        str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, lines[lineSn].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lines[lineSn].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     sb.AppendLine(str);
                     if (lines[lineSn].WorkInOut == WorkInOutFlag.Out)
@@ -126,11 +127,11 @@ namespace netG
                 }
                 if (isA)
                 {
-                    sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}", row++, (lines[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (lines[0].Vecter.Y - lastU).ToString("0.0000")));
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, (lines[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lines[0].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture)));
                 }
                 else
                 {
-                    sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}", row++, (lines[lines.Count - 1].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (lines[lines.Count - 1].Vecter.Y - lastU).ToString("0.0000")));
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, (lines[lines.Count - 1].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lines[lines.Count - 1].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture)));
                     var unline = map.ProcessParams["Unline"];
                     if (unline || isback)
                     {
@@ -142,15 +143,15 @@ namespace netG
                             }
                             if (m == 0)
                             {
-                                str = string.Format("N{0} G01 X{1} Y{2} F{3}", row++, lineA[m].Vecter.X.ToString("0.0000"), (lineA[m].Vecter.Y - lastU).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, lineA[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lineA[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                             }
                             else if (m == 1)
                             {
-                                str = string.Format("N{0} G01 X{1} Y{2} F{3}", row++, lineA[m].Vecter.X.ToString("0.0000"), (lineA[m].Vecter.Y - lastU).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, lineA[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lineA[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                             }
                             else
                             {
-                                str = string.Format("N{0} G01 X{1} Y{2}", row++, lineA[m].Vecter.X.ToString("0.0000"), (lineA[m].Vecter.Y - lastU).ToString("0.0000"));
+                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, lineA[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lineA[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture));
                             }
                             sb.AppendLine(str);
                             if (lineA[m].WorkInOut == WorkInOutFlag.Out)
@@ -160,7 +161,7 @@ namespace netG
                         }
                         // Returns to the left safety position in front of the down layer's first
                         // point.
-                        sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}", row++, (end.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (end.Y - lastU).ToString("0.0000")));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, (end.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (end.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture)));
                     }
                     else
                     {
@@ -168,8 +169,8 @@ namespace netG
                         // name. The rapid goes two tool radii below it, so the tool clears the
                         // part before travelling back in X.
                         double max = lineA.Min(y => y.Vecter.Y);
-                        sb.AppendLine($"N{row++} G00 Y" + ((double)(max - lastU) - (double)map.ProcessParams["ToolRadius"] * 2).ToString("0.0000"));
-                        sb.AppendLine($"N{row++} G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                        sb.AppendLine($"N{row++} G00 Y" + ((double)(max - lastU) - (double)map.ProcessParams["ToolRadius"] * 2).ToString("0.0000", CultureInfo.InvariantCulture));
+                        sb.AppendLine($"N{row++} G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                 }
                 sb.AppendLine($"N{row++} M202");
@@ -213,7 +214,7 @@ namespace netG
                     }
                     // lastU accumulates the incremental U steps so later Y values stay relative.
                     lastU += u;
-                    sb.AppendLine($"N{row++} G91 G00 U" + u.ToString("0.0000"));
+                    sb.AppendLine($"N{row++} G91 G00 U" + u.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -226,18 +227,18 @@ namespace netG
                         {
                             // The end flat pass goes 1.5 radii above the top when compensation was
                             // used, otherwise exactly at the top.
-                            sb.AppendLine($"N{row++} G01 Y" + ((double)(topY - lastU) + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000"));
+                            sb.AppendLine($"N{row++} G01 Y" + ((double)(topY - lastU) + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            sb.AppendLine($"N{row++} G01 Y" + ((double)(topY - lastU)).ToString("0.0000"));
+                            sb.AppendLine($"N{row++} G01 Y" + ((double)(topY - lastU)).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
 
-                        sb.AppendLine(string.Format("N{0} G01 X{1} F{2}", row++, end.X.ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", row++, end.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]));
                         // Crosses the top at approach feed to the down layer's first X, then at
-                        // cutting feed past the return layer's start plus the right safety
-                        // distance.
-                        sb.AppendLine(string.Format("N{0} G01 X{1} F{2}", row++, (lineA[0].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), map.ProcessParams["G01Speed"]));
+                        // cutting feed past the return layer's start (or this layer's rightmost
+                        // point when it is closed) plus the right safety distance.
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", row++, ((isA ? lines.Max(v => v.Vecter.X) : lineA[0].Vecter.X) + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
                     }
                 }
             }//遍历下刀每个层加工线路遍历结束

@@ -441,6 +441,20 @@ namespace NetGTests
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+        // Job 1 with end flat: after a closed last layer the flat runs past the layer's right end.
+        [Fact]
+        public void EndFlatAfterAClosedLayerRunsPastItsRightEnd()
+        {
+            var map = PlaneMap();
+            map.ProcessParams["IsEnableEndFlat"] = true;
+            var downs = new List<List<SSWVector>> { SPath(0, 0, 0, 10, 50, 12, 100, 10, 50, 5, 0, 10) };
+            var ups = new List<List<SSWVector>> { SPath(0, 0, 100, 10, 50, 20, 0, 10) };
+            string msg = null;
+            var u90 = Run(p => new SolidWoodNc().GenPolylinePointsNcU90(map, downs, ups, p, ref msg));
+            Assert.EndsWith("G01 X106.0000 F3000", u90[u90.Length - 2]);
+            var single = Run(p => new SolidWoodNc().GenPolylinePointsNcSingleLineU90OneDir(map, downs, ups, p, ref msg));
+            Assert.EndsWith("G01 X106.0000 F3000", single[single.Length - 2]);
+        }
     }
 
     public class Tool { public int ID { get; set; } public double[] Offset { get; set; } = new double[3]; }
