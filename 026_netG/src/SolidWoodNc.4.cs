@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using Obledex.Phoenix.Localization;
@@ -53,7 +54,7 @@ namespace netG
             else
                 map.ProcessParams["FirstPointY"] = anchorPointV;
             sb.AppendLine("N" + (offset++) + " M199");
-            sb.AppendLine("N" + (offset++) + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000"));
+            sb.AppendLine("N" + (offset++) + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
             sb.AppendLine("N" + (offset++) + " M200");
             //加工线
             List<SSWVector> bottomLine = downLines[0];
@@ -85,10 +86,10 @@ namespace netG
                 }
                 sb.AppendLine("N" + (offset++) + " M201");
                 //加工下线
-                sb.AppendLine(string.Format("N{0} G90 G01 X{1} Y{2}"
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}"
                             , offset++
-                            , (bottomLine[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000")
-                            , (bottomLine[0].Vecter.Y - unLineDetailHight).ToString("0.0000")));
+                            , (bottomLine[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                            , (bottomLine[0].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture)));
                 for (int j = 0; j < bottomLine.Count; j++)
                 {
                     // G42 is emitted before the move to a lead-in point, so compensation is active
@@ -101,22 +102,22 @@ namespace netG
                     // The first point is fed at the approach speed and the second at the cutting
                     // speed. Later points rely on the modal feed, so this order must stay.
                     if (j == 0)
-                        line2 = string.Format("N{0} G01 X{1} Y{2} F{3}",
+                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                             offset++,
-                            bottomLine[j].Vecter.X.ToString("0.0000"),
-                            (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000"),
+                            bottomLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                     else if (j == 1)
-                        line2 = string.Format("N{0} G01 X{1} Y{2} F{3}",
+                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                             offset++,
-                            bottomLine[j].Vecter.X.ToString("0.0000"),
-                            (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000"),
+                            bottomLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["G01Speed"]);
                     else
-                        line2 = string.Format("N{0} G01 X{1} Y{2}",
+                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
                             offset++,
-                            bottomLine[j].Vecter.X.ToString("0.0000"),
-                            (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000"));
+                            bottomLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(line2);
                     if (bottomLine[j].WorkInOut == WorkInOutFlag.Out)
                     {
@@ -126,16 +127,16 @@ namespace netG
                 if (!isClosePath)
                 {
                     //↓↓↓↓↓↓↓↓↓ 封闭走刀 start ↓↓↓↓↓↓↓↓↓
-                    sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}"
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                         , offset++
-                        , (bottomLineEndP.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000")
-                        , (bottomLineEndP.Y - unLineDetailHight).ToString("0.0000")));
+                        , (bottomLineEndP.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                        , (bottomLineEndP.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture)));
                     double minY = bottomLine.Min(y => y.Vecter.Y);
                     // Rapid down to four tool radii below the lowest bottom point, so the return
                     // travel to the left clears the part.
-                    sb.AppendLine("N" + (offset++) + " G00 Y" + (minY - unLineDetailHight - (double)map.ProcessParams["ToolRadius"] * 4).ToString("0.0000"));
-                    sb.AppendLine("N" + (offset++) + " G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
-                    sb.AppendLine("N" + (offset++) + " G00 Y" + (upLine[upLine.Count - 1].Vecter.Y - unLineDetailHight).ToString("0.0000"));
+                    sb.AppendLine("N" + (offset++) + " G00 Y" + (minY - unLineDetailHight - (double)map.ProcessParams["ToolRadius"] * 4).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + (offset++) + " G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + (offset++) + " G00 Y" + (upLine[upLine.Count - 1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
                     // The top line is only cut when the Unline setting is on or this layer used
                     // compensation on the bottom line.
                     if ((bool)map.ProcessParams["Unline"] || isUn)
@@ -150,37 +151,37 @@ namespace netG
                                 sb.AppendLine("N" + (offset++) + " G41 D1");
                             }
                             if (i1 == upLine.Count - 1)
-                                line2 = string.Format("N{0} G01 X{1} Y{2} F{3}",
+                                line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                                     offset++,
-                                    upLine[i1].Vecter.X.ToString("0.0000"),
-                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000"),
+                                    upLine[i1].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                                     map.ProcessParams["PlateApproachingSpeed"]);
                             else if (i1 == upLine.Count - 2)
-                                line2 = string.Format("N{0} G01 X{1} Y{2} F{3}",
+                                line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                                     offset++,
-                                    upLine[i1].Vecter.X.ToString("0.0000"),
-                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000"),
+                                    upLine[i1].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                                     map.ProcessParams["G01Speed"]);
                             else
-                                line2 = string.Format("N{0} G01 X{1} Y{2}",
+                                line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
                                     offset++,
-                                    upLine[i1].Vecter.X.ToString("0.0000"),
-                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000"));
+                                    upLine[i1].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
                             sb.AppendLine(line2);
                             if (upLine[i1].WorkInOut == WorkInOutFlag.In)
                             {
                                 sb.AppendLine("N" + (offset++) + " G40");
                             }
                         }
-                        sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}"
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                                 , offset++
-                                , (bottomLineEndP.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000")//结束走刀点
-                                , (bottomLineEndP.Y - unLineDetailHight).ToString("0.0000")));
+                                , (bottomLineEndP.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)//结束走刀点
+                                , (bottomLineEndP.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture)));
                         minY = upLine.Min(y => y.Vecter.Y);
                         // After the top cut the clearance is only two tool radii below the top
                         // line's lowest point.
-                        sb.AppendLine("N" + (offset++) + " G00 Y" + (minY - unLineDetailHight - (double)map.ProcessParams["ToolRadius"] * 2).ToString("0.0000"));
-                        sb.AppendLine("N" + (offset++) + " G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                        sb.AppendLine("N" + (offset++) + " G00 Y" + (minY - unLineDetailHight - (double)map.ProcessParams["ToolRadius"] * 2).ToString("0.0000", CultureInfo.InvariantCulture));
+                        sb.AppendLine("N" + (offset++) + " G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     //↑↑↑↑↑↑↑↑↑ 封闭走刀 end ↑↑↑↑↑↑↑↑↑
                 }
@@ -188,10 +189,10 @@ namespace netG
                 {
                     // A closed path finishes by moving back to the left safety position at its
                     // start height.
-                    sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}"
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                         , offset++
-                        , (bottomLine[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000")
-                        , (bottomLine[0].Vecter.Y - unLineDetailHight).ToString("0.0000")));
+                        , (bottomLine[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                        , (bottomLine[0].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture)));
                 }
                 sb.AppendLine("N" + (offset++) + " M202");
                 //生成上边线
@@ -238,7 +239,7 @@ namespace netG
                     unLineDetailHight = unLineDetailHight + unLineDetailHight1;
                     // G91 makes this U move relative, so only the per-layer difference is sent,
                     // not the running total.
-                    sb.AppendLine("N" + (offset++) + " G91 G00 U" + unLineDetailHight1.ToString("0.0000"));
+                    sb.AppendLine("N" + (offset++) + " G91 G00 U" + unLineDetailHight1.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else if ((bool)map.ProcessParams["IsEnableEndFlat"])
                 {
@@ -247,26 +248,26 @@ namespace netG
                     // point.
                     if (!(bool)map.ProcessParams["Unline"] && isUn)
                     {
-                        line2 = string.Format("N{0} G01 Y{1}"
+                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}"
                             , offset++
-                            , (y - unLineDetailHight + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000"));
+                            , (y - unLineDetailHight + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        line2 = string.Format("N{0} G01 Y{1}"
+                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}"
                             , offset++
-                            , (y - unLineDetailHight).ToString("0.0000"));
+                            , (y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     sb.AppendLine(line2);
                     // The finishing pass enters at the approach speed up to the first bottom X,
                     // then cuts at G01 speed to the right safety position.
-                    sb.AppendLine(string.Format("N{0} G01 X{1} F{2}"
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}"
                         , offset++
-                        , bottomLineFirstP.X.ToString("0.0000")
+                        , bottomLineFirstP.X.ToString("0.0000", CultureInfo.InvariantCulture)
                         , map.ProcessParams["PlateApproachingSpeed"]));
-                    sb.AppendLine(string.Format("N{0} G01 X{1} F{2}"
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}"
                         , offset++
-                        , (upLine[0].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000")
+                        , ((isClosePath ? bottomLine.Max(v => v.Vecter.X) : upLine[0].Vecter.X) + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
                         , map.ProcessParams["G01Speed"]));
                 }
             }
