@@ -2,6 +2,7 @@ using netCore;
 using netDxf;
 using netMap;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Obledex.Phoenix.Localization;
@@ -63,7 +64,7 @@ namespace netG
             sb.AppendLine($"N{sbLineIndex++} M199");
             // The absolute U move to the anchor runs once, before any layer. Later U moves are
             // incremental.
-            sb.AppendLine($"N{sbLineIndex++} G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000"));
+            sb.AppendLine($"N{sbLineIndex++} G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
             sb.AppendLine($"N{sbLineIndex++} M200");
 
             List<SSWVector> downList = new List<SSWVector>();
@@ -89,14 +90,15 @@ namespace netG
                 if (!IsEndPointUpDown)
                 {
                     // Looks for the upper outline whose first point, after reversal, meets the
-                    // start of this lower outline. Each list examined is reversed in place before
-                    // the comparison.
+                    // start of this lower outline. Only a reversed copy of the matching list is
+                    // used.
                     for (int k = 0; k < upLines.Count; k++)
                     {
-                        upList = upLines[k];
-                        upList.Reverse();
-                        if (upList[0].Vecter.Equals(sPoint))
+                        var candidate = upLines[k];
+                        if (candidate[candidate.Count - 1].Vecter.Equals(sPoint))
                         {
+                            upList = new List<SSWVector>(candidate);
+                            upList.Reverse();
                             break;
                         }
                     }
@@ -105,10 +107,10 @@ namespace netG
                 sb.AppendLine($"N{sbLineIndex++ } M201");
                 // The tool first approaches at the start point, shifted right by RightSaftyDis
                 // onto the safe side.
-                BeginLineLeft = string.Format("N{0} G90 G01 X{1} Y{2}"
+                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}"
                     , sbLineIndex++
-                    , (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000")
-                    , (downList[0].Vecter.Y - startU).ToString("0.0000"));
+                    , (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                    , (downList[0].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                 sb.AppendLine(BeginLineLeft);
 
                 for (int i = 0; i < downList.Count; i++)
@@ -127,15 +129,15 @@ namespace netG
                     // speed. Later lines rely on the modal feed.
                     if (i == 0)
                     {
-                        BeginLineLeft = string.Format("N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000"), (downList[i].Vecter.Y - startU).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (i == 1)
                     {
-                        BeginLineLeft = string.Format("N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000"), (downList[i].Vecter.Y - startU).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        BeginLineLeft = string.Format("N{0} G01 X{1} Y{2}", sbLineIndex++ , downList[i].Vecter.X.ToString("0.0000"), (downList[i].Vecter.Y - startU).ToString("0.0000"));
+                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", sbLineIndex++ , downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     sb.AppendLine(BeginLineLeft);
                     if (downList[i].WorkInOut == WorkInOutFlag.WorkOut)
@@ -147,20 +149,20 @@ namespace netG
                 // A closed outline ends by returning to the right safety point at its start.
                 if (IsEndPointUpDown)
                 {
-                    BeginLineLeft = string.Format("N{0} G01 X{1} Y{2}"
+                    BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                         , sbLineIndex++
-                        , (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000")
-                        , (downList[0].Vecter.Y - startU).ToString("0.0000"));
+                        , (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                        , (downList[0].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(BeginLineLeft);
                 }
                 else
                 {
                     // An open outline leaves to the left of its start by LeftSaftyDis before the
                     // upper pass.
-                    BeginLineLeft = string.Format("N{0} G01 X{1} Y{2}"
+                    BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                         , sbLineIndex++
-                        , (sPoint.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000")
-                        , (sPoint.Y - startU).ToString("0.0000"));
+                        , (sPoint.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                        , (sPoint.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(BeginLineLeft);
 
                     if ((bool)map.ProcessParams["Unline"] == true || isHasUpEndPointDownStartPoint == true)
@@ -174,15 +176,15 @@ namespace netG
 
                             if (m == 0)
                             {
-                                BeginLineLeft = string.Format("N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000"), (upList[m].Vecter.Y - startU).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                             }
                             else if (m == 1)
                             {
-                                BeginLineLeft = string.Format("N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000"), (upList[m].Vecter.Y - startU).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                             }
                             else
                             {
-                                BeginLineLeft = string.Format("N{0} G01 X{1} Y{2}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000"), (upList[m].Vecter.Y - startU).ToString("0.0000"));
+                                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                             }
                             sb.AppendLine(BeginLineLeft);
                             if (upList[m].WorkInOut == WorkInOutFlag.WorkOut)
@@ -193,10 +195,10 @@ namespace netG
 
                         // After the upper pass the tool returns to the right of the lower
                         // outline's end point.
-                        BeginLineLeft = string.Format("N{0} G01 X{1} Y{2}"
+                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                             , sbLineIndex++
-                            , (ePoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000")
-                            , (ePoint.Y - startU).ToString("0.0000"));
+                            , (ePoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
+                            , (ePoint.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                         sb.AppendLine(BeginLineLeft);
                     }
                     else
@@ -205,8 +207,8 @@ namespace netG
                         // lowest lower point. For example, lowest Y 10 and radius 5 give Y -10
                         // before startU is subtracted. It then moves to the right safety X.
                         double xx = downList.Min(ii => ii.Vecter.Y);
-                        sb.AppendLine("N" + sbLineIndex++ + " G00 Y" + (xx - startU - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000"));
-                        sb.AppendLine("N" + sbLineIndex++ + " G00 X" + (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"));
+                        sb.AppendLine("N" + sbLineIndex++ + " G00 Y" + (xx - startU - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000", CultureInfo.InvariantCulture));
+                        sb.AppendLine("N" + sbLineIndex++ + " G00 X" + (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                 }
                 sb.AppendLine($"N{sbLineIndex++ } M202");
@@ -250,7 +252,7 @@ namespace netG
                         m_dis += map.ProcessParams["ToolRadius"] * 2.5;
                     }
                     startU = startU + m_dis;
-                    sb.AppendLine($"N{sbLineIndex++ } G91 G00 U" + m_dis.ToString("0.0000"));
+                    sb.AppendLine($"N{sbLineIndex++ } G91 G00 U" + m_dis.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -261,18 +263,18 @@ namespace netG
                         double z1 = uPoints[uPoints.Count - 1].Y;
                         if ((bool)map.ProcessParams["Unline"] == false && isHasUpEndPointDownStartPoint == true)
                         {
-                            sb.AppendLine($"N{sbLineIndex++ } G01 Y" + (z1 - startU + map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000"));
+                            sb.AppendLine($"N{sbLineIndex++ } G01 Y" + (z1 - startU + map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            sb.AppendLine($"N{sbLineIndex++ } G01 Y{ (z1 - startU).ToString("0.0000")}");
+                            sb.AppendLine($"N{sbLineIndex++ } G01 Y{ (z1 - startU).ToString("0.0000", CultureInfo.InvariantCulture)}");
                         }
 
-                        sb.AppendLine($"N{sbLineIndex++ } G01 X" + ePoint.X.ToString("0.0000") + " F" + map.ProcessParams["PlateApproachingSpeed"]);
-                        // upList[0] is read here even when the last layer was closed. In that case
-                        // it refers to whatever upList held from an earlier layer or to the
-                        // initial empty list.
-                        sb.AppendLine($"N{sbLineIndex++ } G01 X" + (upList[0].Vecter.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000") + " F" + map.ProcessParams["G01Speed"]);
+                        sb.AppendLine($"N{sbLineIndex++ } G01 X" + ePoint.X.ToString("0.0000", CultureInfo.InvariantCulture) + " F" + map.ProcessParams["PlateApproachingSpeed"]);
+                        // The flat ends left of the last layer's start point, which is also the
+                        // first point of its matched upper outline, or left of the leftmost point
+                        // of a closed outline.
+                        sb.AppendLine($"N{sbLineIndex++ } G01 X" + ((IsEndPointUpDown ? downList.Min(v => v.Vecter.X) : sPoint.X) - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture) + " F" + map.ProcessParams["G01Speed"]);
 
 
                     }
