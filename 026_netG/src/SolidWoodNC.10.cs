@@ -2,6 +2,7 @@ using netDxf;
 using netMap;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -76,7 +77,7 @@ namespace netG
             // nIndex rises by one per block, so block numbers stay sequential across the whole
             // program.
             sb.AppendLine("N" + (nIndex++) + " M199");
-            sb.AppendLine("N" + (nIndex++) + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000"));
+            sb.AppendLine("N" + (nIndex++) + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
             sb.AppendLine("N" + (nIndex++) + " M200");
 
             Vector3 downMoveToPoint = Vector3.Zero;
@@ -99,12 +100,13 @@ namespace netG
                 {
                     for (int j = 0; j < upLines.Count; j++)
                     {
-                        reverUpLines = upLines[j];
-                        // Each up line is reversed in place while searching. The match is the one
-                        // whose first point equals the lift point of this down line.
-                        reverUpLines.Reverse();
-                        if (reverUpLines[0].Vecter.Equals(downMoveToPoint))
+                        var candidate = upLines[j];
+                        // The match is the up line whose first point, after reversal, equals the
+                        // lift point of this down line. Only a reversed copy of it is used.
+                        if (candidate[candidate.Count - 1].Vecter.Equals(downMoveToPoint))
                         {
+                            reverUpLines = new List<SSWVector>(candidate);
+                            reverUpLines.Reverse();
                             break;
                         }
                     }
@@ -113,7 +115,7 @@ namespace netG
                 sb.AppendLine("N" + (nIndex++) + " M201");
 
                 // 下刀点坐标（X毫米编码 Y毫米编码):
-                sb.AppendLine(string.Format("N{0} G90 G01 X{1} Y{2}", nIndex++, (curDownLine[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (curDownLine[0].Vecter.Y - curIUDis).ToString("0.0000")));
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", nIndex++, (curDownLine[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (curDownLine[0].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture)));
 
                 for (int jj = 0; jj < curDownLine.Count; jj++)
                 {
@@ -127,15 +129,15 @@ namespace netG
                     // G01 feed, which stays modal for the remaining points.
                     if (jj == 0)
                     {
-                        sb.AppendLine(string.Format("N{0} G01 X{1} Y{2} F{3}", nIndex++, curDownLine[jj].Vecter.X.ToString("0.0000"), (curDownLine[jj].Vecter.Y - curIUDis).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]));//接近板材
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", nIndex++, curDownLine[jj].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (curDownLine[jj].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]));//接近板材
                     }
                     else if (jj == 1)
                     {
-                        sb.AppendLine(string.Format("N{0} G01 X{1} Y{2} F{3}", nIndex++, curDownLine[jj].Vecter.X.ToString("0.0000"), (curDownLine[jj].Vecter.Y - curIUDis).ToString("0.0000"), map.ProcessParams["G01Speed"])); //下刀点
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", nIndex++, curDownLine[jj].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (curDownLine[jj].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"])); //下刀点
                     }
                     else
                     {
-                        sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}", nIndex++, curDownLine[jj].Vecter.X.ToString("0.0000"), (curDownLine[jj].Vecter.Y - curIUDis).ToString("0.0000")));//行中段坐标
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", nIndex++, curDownLine[jj].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (curDownLine[jj].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture)));//行中段坐标
                     }
 
                     //线段结束
@@ -147,19 +149,19 @@ namespace netG
 
                 if (!downCurIsClosed)
                 {
-                    sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}", nIndex++, (downMoveToPoint.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (downMoveToPoint.Y - curIUDis).ToString("0.0000")));    // 下刀
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", nIndex++, (downMoveToPoint.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (downMoveToPoint.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture)));    // 下刀
                     double downMinY = curDownLine.Min(y => y.Vecter.Y);
                     // The tool retreats below the lowest point of the cut by four tool radii. With
                     // radius 3, that is 12 below minY in the shifted frame.
-                    sb.AppendLine("N" + (nIndex++) + " G00 Y" + ((downMinY - curIUDis) - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000"));
-                    sb.AppendLine("N" + (nIndex++) + " G00 X" + (upMoveToPoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"));          // 抬刀
+                    sb.AppendLine("N" + (nIndex++) + " G00 Y" + ((downMinY - curIUDis) - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + (nIndex++) + " G00 X" + (upMoveToPoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));          // 抬刀
                     // The tool rises to the Y of the last point of the matched up line, which
                     // returns it to the right-hand start side.
-                    sb.AppendLine("N" + (nIndex++) + " G00 Y" + (reverUpLines[reverUpLines.Count - 1].Vecter.Y - curIUDis).ToString("0.0000"));//抬刀总行数
+                    sb.AppendLine("N" + (nIndex++) + " G00 Y" + (reverUpLines[reverUpLines.Count - 1].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture));//抬刀总行数
                 }
                 else
                 {
-                    sb.AppendLine(string.Format("N{0} G01 X{1} Y{2}", nIndex++, (curDownLine[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (curDownLine[0].Vecter.Y - curIUDis).ToString("0.0000")));
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", nIndex++, (curDownLine[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (curDownLine[0].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture)));
                 }
 
                 sb.AppendLine("N" + (nIndex++) + " M202");
@@ -202,7 +204,7 @@ namespace netG
                     // which keeps coordinates relative to the shifted axis. After a step of 120,
                     // Y620 is written as Y500.
                     curIUDis += curITotalDis;
-                    sb.AppendLine("N" + (nIndex++) + " G91 G00 U" + curITotalDis.ToString("0.0000"));
+                    sb.AppendLine("N" + (nIndex++) + " G91 G00 U" + curITotalDis.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -210,9 +212,9 @@ namespace netG
                     if (map.ProcessParams["IsEnableEndFlat"])
                     {
                         double downFirstLinePointY = allCurUplinePoints[allCurUplinePoints.Count - 1].Y;
-                        sb.AppendLine(string.Format("N{0} G01 Y{1}", nIndex++, (downFirstLinePointY - curIUDis).ToString("0.0000")));
-                        sb.AppendLine(string.Format("N{0} G01 X{1} F{2}", nIndex++, upMoveToPoint.X.ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]));
-                        sb.AppendLine(string.Format("N{0} G01 X{1} F{2}", nIndex++, (reverUpLines[0].Vecter.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), map.ProcessParams["G01Speed"]));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", nIndex++, (downFirstLinePointY - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture)));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", nIndex++, upMoveToPoint.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", nIndex++, ((downCurIsClosed ? curDownLine.Min(v => v.Vecter.X) : reverUpLines[0].Vecter.X) - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
                     }
                 }
             }

@@ -2,6 +2,7 @@ using netDxf;
 using netMap;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using netCore;
@@ -53,10 +54,10 @@ namespace netG
 
             // Relative rapid to the start corner, left of the panel by LeftSaftyDis and below the
             // first return path's top Y by 2.5 tool radii.
-            sb.AppendLine("N" + (lineNumber++) + " G91 G00 X" + (-map.ProcessParams["LeftSaftyDis"]).ToString("0.0000") + " Y" + (-minVectoreY - map.ProcessParams["ToolRadius"] * 2.5).ToString("0.0000"));  // 相对坐标
+            sb.AppendLine("N" + (lineNumber++) + " G91 G00 X" + (-map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture) + " Y" + (-minVectoreY - map.ProcessParams["ToolRadius"] * 2.5).ToString("0.0000", CultureInfo.InvariantCulture));  // 相对坐标
             // The roller is positioned absolutely at its anchor U before any pass, so later
             // relative U lifts have a fixed base.
-            sb.AppendLine("N" + (lineNumber++) + " G90 G00 U" + (map.ProcessParams["AnchorPointU"]).ToString("0.0000"));  // 绝对定位
+            sb.AppendLine("N" + (lineNumber++) + " G90 G00 U" + (map.ProcessParams["AnchorPointU"]).ToString("0.0000", CultureInfo.InvariantCulture));  // 绝对定位
 
             sb.AppendLine("N" + (lineNumber++) + " M200"); // 执行模式
 
@@ -73,7 +74,7 @@ namespace netG
 
                 // Approach starts LeftSaftyDis left of the first point, so compensation is
                 // switched on before the tool reaches the panel.
-                lineStr = string.Format("N{0} G90 G01 X{1} Y{2}", lineNumber++, (lTor.Points[0].X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (lTor.Points[0].Y - speedY).ToString("0.0000"));
+                lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", lineNumber++, (lTor.Points[0].X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lTor.Points[0].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture));
                 sb.AppendLine(lineStr);
 
                 // G42 is issued before the first contour move so the compensated path begins at
@@ -87,18 +88,18 @@ namespace netG
                     // the second switches to cutting speed, and the rest inherit it modally.
                     if (j == 0)
                     {
-                        lineStr = string.Format("N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (lTor.Points[j].X).ToString("0.0000"),
-                            (lTor.Points[j].Y - speedY).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (lTor.Points[j].X).ToString("0.0000", CultureInfo.InvariantCulture),
+                            (lTor.Points[j].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (j == 1)
                     {
-                        lineStr = string.Format("N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (lTor.Points[j].X).ToString("0.0000"),
-                            (lTor.Points[j].Y - speedY).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (lTor.Points[j].X).ToString("0.0000", CultureInfo.InvariantCulture),
+                            (lTor.Points[j].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        lineStr = string.Format("N{0} G01 X{1} Y{2}", (lineNumber++), (lTor.Points[j].X).ToString("0.0000"),
-                            (lTor.Points[j].Y - speedY).ToString("0.0000"));
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", (lineNumber++), (lTor.Points[j].X).ToString("0.0000", CultureInfo.InvariantCulture),
+                            (lTor.Points[j].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     sb.AppendLine(lineStr);
@@ -107,7 +108,7 @@ namespace netG
                 sb.AppendLine("N" + (lineNumber++) + " G40");
 
                 // X正方向移动一个安全距离
-                sb.AppendLine("N" + (lineNumber++) + " G01 X" + (lTor.Points[lTor.Points.Count - 1].X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"));
+                sb.AppendLine("N" + (lineNumber++) + " G01 X" + (lTor.Points[lTor.Points.Count - 1].X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                 sb.AppendLine("N" + (lineNumber++) + " G42 D1");  // 1补偿寄存器
 
                 // 开始返回
@@ -115,18 +116,18 @@ namespace netG
                 {
                     if (j == 0)
                     {
-                        lineStr = string.Format("N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (rTol.Points[j].X).ToString("0.0000"),
-                            (rTol.Points[j].Y - speedY).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (rTol.Points[j].X).ToString("0.0000", CultureInfo.InvariantCulture),
+                            (rTol.Points[j].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (j == 1)
                     {
-                        lineStr = string.Format("N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (rTol.Points[j].X).ToString("0.0000"),
-                            (rTol.Points[j].Y - speedY).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", (lineNumber++), (rTol.Points[j].X).ToString("0.0000", CultureInfo.InvariantCulture),
+                            (rTol.Points[j].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        lineStr = string.Format("N{0} G01 X{1} Y{2}", (lineNumber++), (rTol.Points[j].X).ToString("0.0000"),
-                            (rTol.Points[j].Y - speedY).ToString("0.0000"));
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", (lineNumber++), (rTol.Points[j].X).ToString("0.0000", CultureInfo.InvariantCulture),
+                            (rTol.Points[j].Y - speedY).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     sb.AppendLine(lineStr);
@@ -135,7 +136,7 @@ namespace netG
                 sb.AppendLine("N" + (lineNumber++) + " G40"); // 取消刀径目补偿
 
                 // X负方向移动一个安全距离
-                sb.AppendLine("N" + (lineNumber++) + " G01 X" + (rTol.Points[rTol.Points.Count - 1].X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                sb.AppendLine("N" + (lineNumber++) + " G01 X" + (rTol.Points[rTol.Points.Count - 1].X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                 // M201 and M202 bracket each out-and-back pass.
                 sb.AppendLine("N" + (lineNumber++) + " M202");
 
@@ -160,7 +161,7 @@ namespace netG
 
                     // Relative U move, so the lift adds to the roller's current height. G90 on the
                     // next line restores absolute mode before the next pass.
-                    sb.AppendLine("N" + (lineNumber++) + " G91 G00 U" + rollAddHeight.ToString("0.0000"));
+                    sb.AppendLine("N" + (lineNumber++) + " G91 G00 U" + rollAddHeight.ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine("N" + (lineNumber++) + " G90");
                 }
                 else // 如果是最后一个闭合线段
@@ -175,7 +176,7 @@ namespace netG
 
                         // The flattening line sits 2.5 tool radii above the last return path's top
                         // Y, offset by the accumulated speedY like every other Y.
-                        lineStr = string.Format("N{0} G01 Y{1}", (lineNumber++), (minY - speedY + map.ProcessParams["ToolRadius"] * 2.5).ToString("0.0000"));
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", (lineNumber++), (minY - speedY + map.ProcessParams["ToolRadius"] * 2.5).ToString("0.0000", CultureInfo.InvariantCulture));
 
                         sb.AppendLine(lineStr);
 
@@ -183,13 +184,13 @@ namespace netG
                         sb.AppendLine("N" + (lineNumber++) + " G42 D1");  // 1补偿寄存器
 
 
-                        lineStr = string.Format("N{0} G01 X{1} F{2}", (lineNumber++), (rTol.Points[rTol.Points.Count - 1].X).ToString("0.0000"),
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", (lineNumber++), (rTol.Points[rTol.Points.Count - 1].X).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                         sb.AppendLine(lineStr);
 
                         // The flattening stroke ends RightSaftyDis past the first point of the
                         // last return path, which is where that path started.
-                        lineStr = string.Format("N{0} G01 X{1} F{2}", (lineNumber++), (rTol.Points[0].X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"),
+                        lineStr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", (lineNumber++), (rTol.Points[0].X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["G01Speed"]);
                         sb.AppendLine(lineStr);
 

@@ -3,6 +3,7 @@ using netDxf;
 using netMap;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Obledex.Phoenix.Localization;
@@ -82,7 +83,7 @@ namespace netG
             // AnchorPointU.
             sb.AppendLine("N" + ncLineCodeNumber++ + " M199");
 
-            sb.AppendLine("N" + ncLineCodeNumber++ + " G90" + " G00" + " U" + ((Dictionary<string, dynamic>)map.ProcessParams)["AnchorPointU"].ToString("0.0000"));
+            sb.AppendLine("N" + ncLineCodeNumber++ + " G90" + " G00" + " U" + ((Dictionary<string, dynamic>)map.ProcessParams)["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
 
             //加工完后铣刀水平二轴向上抬起
             sb.AppendLine("N" + ncLineCodeNumber++ + " M200");
@@ -124,22 +125,19 @@ namespace netG
                 if (!isLoop)
                 {
                     // The search stops at the first upper contour whose first point, after
-                    // reversal, equals start. If no contour matches, tp_upline is left as the last
-                    // contour scanned. On closed layers tp_upline keeps whatever the previous
+                    // reversal, equals start. Only a reversed copy of the matching contour is
+                    // used. On closed layers tp_upline keeps whatever the previous
                     // layer left in it.
                     for (int j = 0; j < upLines.Count; j++)
                     {
-                        tp_upline = upLines[j];
+                        var candidate = upLines[j];
 
-                        // Reverse also works in place on each upper contour it scans. Each open
-                        // layer's search flips these lists again, so their stored order toggles
-                        // from one layer to the next.
-                        tp_upline.Reverse();
-
-                        SSWVector p = tp_upline[0];
+                        SSWVector p = candidate[candidate.Count - 1];
 
                         if (p.Vecter.Equals(start))
                         {
+                            tp_upline = new List<SSWVector>(candidate);
+                            tp_upline.Reverse();
                             break;
                         }
                     }
@@ -150,8 +148,8 @@ namespace netG
                 // G90 is restated here because each layer change ends with a G91 incremental move.
                 // Without it this move would be read as incremental.
                 lineCode = string.Format(
-                     "N{0} G90 G01 X{1} Y{2}",
-                     ncLineCodeNumber++, (tp_downline[0].Vecter.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000"), (tp_downline[0].Vecter.Y - totalUDis).ToString("0.0000"));
+                     CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}",
+                     ncLineCodeNumber++, (tp_downline[0].Vecter.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[0].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                 sb.AppendLine(lineCode);
 
@@ -170,20 +168,20 @@ namespace netG
                     if (j == 0)
                     {
                         lineCode = string.Format(
-                            "N{0} G01 X{1} Y{2} F{3}",
-                            ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000"), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000"), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]);
+                            CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
+                            ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]);
                     }
                     else if (j == 1)
                     {
                         lineCode = string.Format(
-                            "N{0} G01 X{1} Y{2} F{3}",
-                            ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000"), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000"), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]);
+                            CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
+                            ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]);
                     }
                     else
                     {
                         lineCode = string.Format(
-                       "N{0} G01 X{1} Y{2}",
-                       ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000"), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000"));
+                       CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                       ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     sb.AppendLine(lineCode);
@@ -200,8 +198,8 @@ namespace netG
                     //对于有起始点的情况完成返点
 
                     lineCode = string.Format(
-                     "N{0} G01 X{1} Y{2}",
-                     ncLineCodeNumber++, (start.X - ((double)(((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]))).ToString("0.0000"), (start.Y - totalUDis).ToString("0.0000"));
+                     CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                     ncLineCodeNumber++, (start.X - ((double)(((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]))).ToString("0.0000", CultureInfo.InvariantCulture), (start.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                     sb.AppendLine(lineCode);
 
@@ -210,11 +208,11 @@ namespace netG
 
                     // Before the rapid X return, the cutter backs off in Y to 4 tool radii below
                     // the lowest point of the lower contour, so it clears the part.
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((double)(downLineMinY - totalUDis) - (((double)(((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"])) * 4)).ToString("0.0000"));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((double)(downLineMinY - totalUDis) - (((double)(((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"])) * 4)).ToString("0.0000", CultureInfo.InvariantCulture));
 
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000"));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
 
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + (tp_upline[tp_upline.Count - 1].Vecter.Y - totalUDis).ToString("0.0000"));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + (tp_upline[tp_upline.Count - 1].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                     // This condition reduces to Unline or isOpenApply. Only then is the upper
                     // contour cut on its own pass.
@@ -233,17 +231,17 @@ namespace netG
                             // end of the list.
                             if (j == tp_upline.Count - 1)
                             {
-                                sb.AppendLine(string.Format("N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000"), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000"), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]));
+                                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]));
                             }
                             else if (j == tp_upline.Count - 2)
                             {
-                                sb.AppendLine(string.Format("N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000"), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000"), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]));
+                                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]));
                             }
                             else
                             {
                                 lineCode = string.Format(
-                                   "N{0} G01 X{1} Y{2}",
-                                   ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000"), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000"));
+                                   CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                                   ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                                 sb.AppendLine(lineCode);
                             }
@@ -255,8 +253,8 @@ namespace netG
                         }
 
                         lineCode = string.Format(
-                             "N{0} G01 X{1} Y{2}",
-                             ncLineCodeNumber++, (start.X - (double)((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]).ToString("0.0000"), (start.Y - totalUDis).ToString("0.0000"));
+                             CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                             ncLineCodeNumber++, (start.X - (double)((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (start.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                         sb.AppendLine(lineCode);
 
@@ -264,16 +262,16 @@ namespace netG
 
                         // The retreat for the upper contour uses a clearance of 2 tool radii, not
                         // 4.
-                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((double)(upLineMinY - totalUDis) - (((double)(((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"])) * 2)).ToString("0.0000"));
+                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((double)(upLineMinY - totalUDis) - (((double)(((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"])) * 2)).ToString("0.0000", CultureInfo.InvariantCulture));
 
-                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000"));
+                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                 }
                 else
                 {
                     lineCode = string.Format(
-                         "N{0} G01 X{1} Y{2}",
-                         ncLineCodeNumber++, (tp_downline[0].Vecter.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000"), (tp_downline[0].Vecter.Y - totalUDis).ToString("0.0000"));
+                         CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                         ncLineCodeNumber++, (tp_downline[0].Vecter.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[0].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                     sb.AppendLine(lineCode);
                 }
@@ -337,7 +335,7 @@ namespace netG
                     totalUDis += changeY;
                     // totalUDis is updated in the same step as this incremental move, so later Y
                     // values are corrected by exactly the amount the axis moved.
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G91 G00 U" + changeY.ToString("0.0000"));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G91 G00 U" + changeY.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -350,26 +348,26 @@ namespace netG
                             // With an entry line and Unline off, the flattening height is raised
                             // by 1.5 tool radii.
                             lineCode = string.Format(
-                               "N{0} G01 Y{1}",
-                               ncLineCodeNumber++, ((changeValue - totalUDis) + (double)((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"] * 1.5).ToString("0.0000"));
+                               CultureInfo.InvariantCulture, "N{0} G01 Y{1}",
+                               ncLineCodeNumber++, ((changeValue - totalUDis) + (double)((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            lineCode = string.Format("N{0} G01 Y{1}", ncLineCodeNumber++, (changeValue - totalUDis).ToString("0.0000"));
+                            lineCode = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ncLineCodeNumber++, (changeValue - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
 
                         sb.AppendLine(lineCode);
 
                         //平整段移动X轴
                         lineCode = string.Format(
-                            "N{0} G01 X{1} F{2}",
-                            ncLineCodeNumber++, end.X.ToString("0.0000"), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]);
+                            CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}",
+                            ncLineCodeNumber++, end.X.ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]);
 
                         sb.AppendLine(lineCode);
 
                         sb.AppendLine(string.Format(
-                            "N{0} G01 X{1} F{2}",
-                            ncLineCodeNumber++, (tp_upline[0].Vecter.X - (double)((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]).ToString("0.0000"), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]));
+                            CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}",
+                            ncLineCodeNumber++, ((isLoop ? tp_downline.Min(v => v.Vecter.X) : tp_upline[0].Vecter.X) - (double)((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]));
                     }
                 }
             }

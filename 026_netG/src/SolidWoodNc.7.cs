@@ -3,6 +3,7 @@ using netMap;
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using netCore;
 using System.IO;
@@ -69,7 +70,7 @@ namespace netG {
 
             //--- 回刀钻初始X轴靠近旋转轴
             code.AppendLine($"N{number++} M199");  //抬起压紧气缸
-            code.AppendLine($"N{number++} G90 G00 U{map.ProcessParams["AnchorPointU"]:0.0000}");   //回刀钻轴移动到最右侧
+            code.AppendLine($"N{number++} G90 G00 U{map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture)}");   //回刀钻轴移动到最右侧
             code.AppendLine($"N{number++} M200");  //压下压紧气缸, 准备旋转
 
             //--- 缩回钻, 回刀钻的主轴移动到最左边
@@ -82,7 +83,7 @@ namespace netG {
                 string str = "";
                 // The pass enters LeftSaftyDis to the left of its first point. Every Y is reduced
                 // by offsetY because each rotary step shifts the part's coordinate frame.
-                string str3 = $"N{number++} G90 G01 X{(graphList[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000")} Y{(graphList[0].Vecter.Y - offsetY).ToString("0.0000")}";
+                string str3 = $"N{number++} G90 G01 X{(graphList[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[0].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}";
                 str = str3;
 
 
@@ -94,17 +95,17 @@ namespace netG {
                     // The first point uses the approach feed and the second switches to G01Speed.
                     // Later points keep that feed modally, so they carry no F word.
                     if (i == 0)
-                        str = $"N{number++} G01 X{graphList[i].Vecter.X.ToString("0.0000")} Y{(graphList[i].Vecter.Y - offsetY).ToString("0.0000")} F{map.ProcessParams["PlateApproachingSpeed"]}";
+                        str = $"N{number++} G01 X{graphList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[i].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["PlateApproachingSpeed"]}";
                     else if (i == 1)
-                        str = $"N{number++} G01 X{graphList[i].Vecter.X.ToString("0.0000")} Y{(graphList[i].Vecter.Y - offsetY).ToString("0.0000")} F{map.ProcessParams["G01Speed"]}";
+                        str = $"N{number++} G01 X{graphList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[i].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["G01Speed"]}";
                     else
-                        str = $"N{number++} G01 X{graphList[i].Vecter.X.ToString("0.0000")} Y{(graphList[i].Vecter.Y - offsetY).ToString("0.0000")}";
+                        str = $"N{number++} G01 X{graphList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[i].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}";
 
                     code.AppendLine(str);
                 }
 
                 //--- 结尾点(最右点) 加入安全距离
-                code.AppendLine($"N{number++} G01 X{(graphList[graphList.Count - 1].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000")} Y{(graphList[graphList.Count - 1].Vecter.Y - offsetY).ToString("0.0000")}");
+                code.AppendLine($"N{number++} G01 X{(graphList[graphList.Count - 1].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[graphList.Count - 1].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}");
 
 
                 //--- 横向连接直线
@@ -115,22 +116,22 @@ namespace netG {
                     allBackV[index].Reverse();
                     // The cutter first moves in Y alone to the start of the return pass, keeping X
                     // unchanged.
-                    code.AppendLine($"N{number++} G01 Y{(allBackV[index][0].Vecter.Y - offsetY).ToString("0.0000")}");
+                    code.AppendLine($"N{number++} G01 Y{(allBackV[index][0].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}");
                     for (int i = 0; i < allBackV[index].Count; ++i)
                     {
                         if (i == 0)
-                            str = $"N{number++} G01 X{allBackV[index][i].Vecter.X.ToString("0.0000")} Y{(allBackV[index][i].Vecter.Y - offsetY).ToString("0.0000")} F{map.ProcessParams["PlateApproachingSpeed"]}";
+                            str = $"N{number++} G01 X{allBackV[index][i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} Y{(allBackV[index][i].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["PlateApproachingSpeed"]}";
                         else if (i==1)
-                            str = $"N{number++} G01 X{allBackV[index][i].Vecter.X.ToString("0.0000")} Y{(allBackV[index][i].Vecter.Y - offsetY).ToString("0.0000")} F{map.ProcessParams["G01Speed"]}";
+                            str = $"N{number++} G01 X{allBackV[index][i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} Y{(allBackV[index][i].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["G01Speed"]}";
                         else
-                            str = $"N{number++} G01 X{allBackV[index][i].Vecter.X.ToString("0.0000")} Y{(allBackV[index][i].Vecter.Y - offsetY).ToString("0.0000")}";
+                            str = $"N{number++} G01 X{allBackV[index][i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} Y{(allBackV[index][i].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}";
 
 
                         code.AppendLine(str);
                     }
 
                     // A return pass runs leftward, so it exits LeftSaftyDis past its final point.
-                    code.AppendLine($"N{number++} G01 X{(allBackV[index][allBackV[index].Count - 1].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000")} Y{(allBackV[index][allBackV[index].Count - 1].Vecter.Y - offsetY).ToString("0.0000")}");
+                    code.AppendLine($"N{number++} G01 X{(allBackV[index][allBackV[index].Count - 1].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} Y{(allBackV[index][allBackV[index].Count - 1].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}");
 
                 }
 
@@ -144,9 +145,9 @@ namespace netG {
                         allVectors.Add(item.Vecter);
                     allVectors = allVectors.OrderBy(p => p.Y).ToList();
                     double pointY = allVectors[allVectors.Count - 1].Y;
-                    code.AppendLine($"N{number++} G01 Y{(pointY - offsetY).ToString("0.0000")}");
-                    code.AppendLine($"N{number++} G01 X{graphList[0].Vecter.X.ToString("0.0000")} F{map.ProcessParams["PlateApproachingSpeed"]}");
-                    code.AppendLine($"N{number++} G01 X{(stratPoint.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000")} F{map.ProcessParams["G01Speed"]}");
+                    code.AppendLine($"N{number++} G01 Y{(pointY - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}");
+                    code.AppendLine($"N{number++} G01 X{graphList[0].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["PlateApproachingSpeed"]}");
+                    code.AppendLine($"N{number++} G01 X{(stratPoint.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["G01Speed"]}");
                 }
                 else if (index == allV.Count - 1 && Convert.ToBoolean(map.ProcessParams["IsEnableEndFlat"]) && allBackV.Count != allV.Count)
                 {
@@ -155,9 +156,9 @@ namespace netG {
                         allVectors.Add(item.Vecter);
                     allVectors = allVectors.OrderBy(p => p.Y).ToList();
                     double pointY = allVectors[allVectors.Count - 1].Y;
-                    code.AppendLine($"N{number++} G01 Y{(pointY - offsetY).ToString("0.0000")}");
-                    code.AppendLine($"N{number++} G01 X{stratPoint.X.ToString("0.0000")} F{map.ProcessParams["PlateApproachingSpeed"]}");
-                    code.AppendLine($"N{number++} G01 X{(graphList[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000")} F{map.ProcessParams["G01Speed"]}");
+                    code.AppendLine($"N{number++} G01 Y{(pointY - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}");
+                    code.AppendLine($"N{number++} G01 X{stratPoint.X.ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["PlateApproachingSpeed"]}");
+                    code.AppendLine($"N{number++} G01 X{(graphList[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} F{map.ProcessParams["G01Speed"]}");
                 }
 
                 // This is emitted after every pass pair, before any rotary step.
@@ -194,7 +195,7 @@ namespace netG {
                     // the rotated position.
                     offsetY = offsetY + dis;
                     // G91 makes U incremental, so the step is applied as a relative rotary move.
-                    code.AppendLine($"N{number++} G91 G00 U{dis.ToString("0.0000")}");
+                    code.AppendLine($"N{number++} G91 G00 U{dis.ToString("0.0000", CultureInfo.InvariantCulture)}");
                 }
             }
 

@@ -4,6 +4,7 @@ using netMap;
 using netModel;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -76,7 +77,7 @@ namespace netG
 
             ncStringBuilder.AppendLine("N" + (ln++)   + " M199");
 
-            ncStringBuilder.AppendLine("N" + (ln++)   + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000")); //先平移机床绝对参考点to板材物理位置                       
+            ncStringBuilder.AppendLine("N" + (ln++)   + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture)); //先平移机床绝对参考点to板材物理位置                       
             ncStringBuilder.AppendLine("N" + (ln++)  + " M200");
 
             List<SSWVector> llSort = new List<SSWVector>();
@@ -89,9 +90,8 @@ namespace netG
             //Y轴表板模式开始 orc = 0
             for (int orc = 0; orc < lsLine1.Count; orc++)
             {
-                llSort = lsLine1[orc];
-                // Reverse works on the caller's list in place, so calling this method again with
-                // the same singleLines cuts lsLine1 rows in the opposite direction.
+                llSort = new List<SSWVector>(lsLine1[orc]);
+                // Reverse works on a copy of the row, so the caller's lists are left as passed in.
                 llSort.Reverse();
 
                 vRY1 = llSort[llSort.Count - 1].Vecter;
@@ -99,7 +99,7 @@ namespace netG
 
                 // The cut enters from RightSaftyDis beyond the first point and exits LeftSaftyDis
                 // before the last point, so the tool clears the panel edge at both ends.
-                gCodeLine = string.Format("N{0} G90 G01 X{1} Y{2}", ln++, (llSort[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (llSort[0].Vecter.Y - yUsed).ToString("0.0000"));
+                gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", ln++, (llSort[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (llSort[0].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                 ncStringBuilder.AppendLine(gCodeLine);           //移动到开槽上安全点
 
                 // The feed rate is set only twice. Point 0 is approached at PlateApproachingSpeed,
@@ -108,44 +108,44 @@ namespace netG
                 {
                     if (oi == 0)
                     {
-                        gCodeLine = string.Format("N{0} G01 X{1} Y{2} F{3}",   ln++, llSort[oi].Vecter.X.ToString("0.0000"), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",   ln++, llSort[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (oi == 1)
                     {
-                        gCodeLine = string.Format("N{0} G01 X{1} Y{2} F{3}",   ln++, llSort[oi].Vecter.X.ToString("0.0000"), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",   ln++, llSort[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        gCodeLine = string.Format("N{0} G01 X{1} Y{2}",   ln++, llSort[oi].Vecter.X.ToString("0.0000"), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000"));
+                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",   ln++, llSort[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
-                gCodeLine = string.Format("N{0} G01 X{1} Y{2}", ln++, (vRY1.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (vRY1.Y - yUsed).ToString("0.0000"));
+                gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", ln++, (vRY1.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (vRY1.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                 ncStringBuilder.AppendLine(gCodeLine);
 
                 if (orc < lsLine2.Count)
                 {
                     llRY2 = lsLine2[orc];
                     vLY2 = llRY2[llRY2.Count - 1].Vecter;
-                    gCodeLine = string.Format("N{0} G01 Y{1}", ln++, (llRY2[0].Vecter.Y - yUsed).ToString("0.0000"));
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ln++, (llRY2[0].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
                     for (int oi = 0; oi < llRY2.Count; oi++)
                     {
                         if (oi == 0)
                         {
-                            gCodeLine = string.Format("N{0} G01 X{1} Y{2} F{3}", ln++, llRY2[oi].Vecter.X.ToString("0.0000"), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ln++, llRY2[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                         }
                         else if (oi == 1)
                         {
-                            gCodeLine = string.Format("N{0} G01 X{1} Y{2} F{3}", ln++, llRY2[oi].Vecter.X.ToString("0.0000"), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ln++, llRY2[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                         }
                         else
                         {
-                            gCodeLine = string.Format("N{0} G01 X{1} Y{2}", ln++, llRY2[oi].Vecter.X.ToString("0.0000"), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000"));
+                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", ln++, llRY2[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         ncStringBuilder.AppendLine(gCodeLine);
                     }
-                    gCodeLine = string.Format("N{0} G01 X{1} Y{2}", ln++, (vLY2.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (vLY2.Y - yUsed).ToString("0.0000"));
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", ln++, (vLY2.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (vLY2.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
 
@@ -162,11 +162,11 @@ namespace netG
                     }
                     tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
                     double endPointY = tmpListR[tmpListR.Count - 1].Y;
-                    gCodeLine = string.Format("N{0} G01 Y{1}", ln++, (endPointY - yUsed).ToString("0.0000"));
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ln++, (endPointY - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format("N{0} G01 X{1} F{2}", ln++, llSort[0].Vecter.X.ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, llSort[0].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format("N{0} G01 X{1} F{2}", ln++, (vRY1.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, (vRY1.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
                 else if (orc == lsLine1.Count - 1 && map.ProcessParams["IsEnableEndFlat"] && !(lsLine2.Count == lsLine1.Count))
@@ -178,11 +178,11 @@ namespace netG
                     }
                     tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
                     double endPointY = tmpListR[tmpListR.Count - 1].Y;
-                    gCodeLine = string.Format("N{0} G01 Y{1}", ln++, (endPointY - yUsed).ToString("0.0000"));
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ln++, (endPointY - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format("N{0} G01 X{1} F{2}", ln++, vRY1.X.ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, vRY1.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format("N{0} G01 X{1} F{2}", ln++, (llSort[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, (llSort[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
                 ncStringBuilder.AppendLine("N" + (ln++)  + " M202");
@@ -221,7 +221,7 @@ namespace netG
                     // U+50.0000 with G91, and yUsed grows by 50.
                     yOffset = tmpListR[tmpListR.Count - 1].Y - MachPoitY1;
                     yUsed += yOffset;
-                    ncStringBuilder.AppendLine("N" + (ln++)  + " G91 G00 U" + yOffset.ToString("0.0000")); //当前行切割完成后，平移到下一行
+                    ncStringBuilder.AppendLine("N" + (ln++)  + " G91 G00 U" + yOffset.ToString("0.0000", CultureInfo.InvariantCulture)); //当前行切割完成后，平移到下一行
                 }
             }
             // M30 ends the program. Line numbers keep increasing without gaps because every block
