@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using netCore;
 using netMap;
@@ -48,8 +49,8 @@ namespace netG
             sb.AppendLine($"N{order++} M199");
             // Relative rapid move. It backs off by the left safety distance and drops below the
             // first contour's top by 2.5 tool radii.
-            sb.AppendLine($"N{order++} G91 G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000") + " Y" + (-dFirstMaxY - (double)map.ProcessParams["ToolRadius"] * 2.5).ToString("0.0000"));
-            sb.AppendLine($"N{order++} G90 G00 U" + ((double)map.ProcessParams["AnchorPointU"]).ToString("0.0000"));
+            sb.AppendLine($"N{order++} G91 G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture) + " Y" + (-dFirstMaxY - (double)map.ProcessParams["ToolRadius"] * 2.5).ToString("0.0000", CultureInfo.InvariantCulture));
+            sb.AppendLine($"N{order++} G90 G00 U" + ((double)map.ProcessParams["AnchorPointU"]).ToString("0.0000", CultureInfo.InvariantCulture));
             sb.AppendLine($"N{order++} M200");
 
             CPolyline lToRLine = lToRLines[0].Shape as CPolyline;
@@ -83,7 +84,7 @@ namespace netG
                 sb.AppendLine($"N{order++} M201");
                 // Approach from the left of the start point by the left safety distance, before
                 // compensation is switched on.
-                string str = string.Format("N{0} G90 G01 X{1} Y{2}", order++, (lToRLine.Points[0].X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (lToRLine.Points[0].Y - dTotalVOffsetLen).ToString("0.0000"));
+                string str = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", order++, (lToRLine.Points[0].X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lToRLine.Points[0].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture));
                 sb.AppendLine(str);
                 // Right-side radius compensation is active only between G42 and G40. Approach and
                 // retreat moves stay outside it.
@@ -94,14 +95,14 @@ namespace netG
                     // feed, and later moves inherit it.
                     if (j == 0)
                     {
-                        str = string.Format("N{0} G01 X{1} Y{2} F{3}", order++, lToRLine.Points[j].X.ToString("0.0000"), (lToRLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000"), ((Dictionary<string, object>)map.ProcessParams)["PlateApproachingSpeed"]);
+                        str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", order++, lToRLine.Points[j].X.ToString("0.0000", CultureInfo.InvariantCulture), (lToRLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, object>)map.ProcessParams)["PlateApproachingSpeed"]);
                     }
                     else if (j == 1)
                     {
-                        str = string.Format("N{0} G01 X{1} Y{2} F{3}", order++, lToRLine.Points[j].X.ToString("0.0000"), (lToRLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000"), ((Dictionary<string, object>)map.ProcessParams)["G01Speed"]);
+                        str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", order++, lToRLine.Points[j].X.ToString("0.0000", CultureInfo.InvariantCulture), (lToRLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, object>)map.ProcessParams)["G01Speed"]);
                     }
                     else
-                        str = string.Format("N{0} G01 X{1} Y{2}", order++, lToRLine.Points[j].X.ToString("0.0000"), (lToRLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000"));
+                        str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", order++, lToRLine.Points[j].X.ToString("0.0000", CultureInfo.InvariantCulture), (lToRLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(str);
                 }
                 sb.AppendLine($"N{order++} G40");
@@ -110,33 +111,33 @@ namespace netG
                 {
                     // Clear past the right end by the right safety distance before cutting the
                     // return contour.
-                    str = string.Format("N{0} G01 X{1} Y{2}", order++, (lp.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (lp.Y - dTotalVOffsetLen).ToString("0.0000"));
+                    str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", order++, (lp.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lp.Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(str);
                     sb.AppendLine($"N{order++} G42 D1");
                     for (int j = 0; j < rToLLine.Points.Count; ++j)
                     {
                         if (j == 0)
                         {
-                            str = string.Format("N{0} G01 X{1} Y{2} F{3}", order++, rToLLine.Points[j].X.ToString("0.0000"), (rToLLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000"), ((Dictionary<string, object>)map.ProcessParams)["PlateApproachingSpeed"]);
+                            str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", order++, rToLLine.Points[j].X.ToString("0.0000", CultureInfo.InvariantCulture), (rToLLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, object>)map.ProcessParams)["PlateApproachingSpeed"]);
                         }
                         else if (j == 1)
                         {
-                            str = string.Format("N{0} G01 X{1} Y{2} F{3}", order++, rToLLine.Points[j].X.ToString("0.0000"), (rToLLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000"), ((Dictionary<string, object>)map.ProcessParams)["G01Speed"]);
+                            str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", order++, rToLLine.Points[j].X.ToString("0.0000", CultureInfo.InvariantCulture), (rToLLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, object>)map.ProcessParams)["G01Speed"]);
                         }
                         else
-                            str = string.Format("N{0} G01 X{1} Y{2}", order++, rToLLine.Points[j].X.ToString("0.0000"), (rToLLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000"));
+                            str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", order++, rToLLine.Points[j].X.ToString("0.0000", CultureInfo.InvariantCulture), (rToLLine.Points[j].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture));
                         sb.AppendLine(str);
                     }
                     sb.AppendLine($"N{order++} G40");
 
                     // Return to the left of this pass's start, ready for the next step down.
-                    str = string.Format("N{0} G01 X{1} Y{2}", order++, (sp.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (sp.Y - dTotalVOffsetLen).ToString("0.0000"));
+                    str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", order++, (sp.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (sp.Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(str);
                 }
                 else
                 {
                     sb.AppendLine($"N{order++} G40");
-                    str = string.Format("N{0} G01 X{1} Y{2}", order++, (lToRLine.Points[0].X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (lToRLine.Points[0].Y - dTotalVOffsetLen).ToString("0.0000"));
+                    str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", order++, (lToRLine.Points[0].X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lToRLine.Points[0].Y - dTotalVOffsetLen).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(str);
                 }
                 sb.AppendLine($"N{order++} M202");
@@ -154,15 +155,21 @@ namespace netG
                     sortPnts = sortPnts.OrderBy(p => p.Y).ToList();
                 }
 
-                // Step down only while another right-to-left contour follows. The U step is that
-                // contour's highest Y minus this pass's highest Y, plus 2.5 tool radii of
+                // Step down only while another pass follows. The U step is that
+                // pass's highest Y minus this pass's highest Y, plus 2.5 tool radii of
                 // clearance. For example, highest Y values of 20 and 35 with radius 3 give 15 +
                 // 7.5 = 22.5.
-                if (i < rToLLines.Count - 1)
+                if (i < lToRLines.Count - 1)
                 {
                     double dOffsetLen = sortPnts[sortPnts.Count - 1].Y;
 
-                    sortPnts = netMap.CGeoUtil.DeepCopy((rToLLines[i + 1].Shape as CPolyline).Points);
+                    CPolyline nextLine = lToRLines[i + 1].Shape as CPolyline;
+                    Vector3 nextLp = nextLine.Points[nextLine.Points.Count - 1];
+                    if (!nextLp.Equals(nextLine.Points[0]))
+                    {
+                        nextLine = rToLLines.Select(f => f.Shape as CPolyline).FirstOrDefault(p => p.Points[0].Equals(nextLp)) ?? rToLLines[rToLLines.Count - 1].Shape as CPolyline;
+                    }
+                    sortPnts = netMap.CGeoUtil.DeepCopy(nextLine.Points);
                     sortPnts = sortPnts.OrderBy(p => p.Y).ToList();
                     dPrefabOffsetlen = sortPnts[sortPnts.Count - 1].Y - dOffsetLen;
                     dPrefabOffsetlen = dPrefabOffsetlen + ((double)map.ProcessParams["ToolRadius"] * 2.5);
@@ -170,7 +177,7 @@ namespace netG
                     // Every later Y is written minus this running total, so each pass is expressed
                     // in the frame lowered by all earlier U steps.
                     dTotalVOffsetLen += dPrefabOffsetlen;
-                    sb.AppendLine($"N{order++} G91 G00 U" + dPrefabOffsetlen.ToString("0.0000"));
+                    sb.AppendLine($"N{order++} G91 G00 U" + dPrefabOffsetlen.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -182,14 +189,14 @@ namespace netG
                         sb.AppendLine($"N{order++} M201");
                         double endPntY = sortPnts[sortPnts.Count - 1].Y;
 
-                        string tmpstr = string.Format("N{0} G01 Y{1}", order++, ((endPntY - dTotalVOffsetLen) + ((double)map.ProcessParams["ToolRadius"] * 2.5)).ToString("0.0000"));
+                        string tmpstr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", order++, ((endPntY - dTotalVOffsetLen) + ((double)map.ProcessParams["ToolRadius"] * 2.5)).ToString("0.0000", CultureInfo.InvariantCulture));
                         sb.AppendLine(tmpstr);
                         sb.AppendLine($"N{order++} G42 D1");
                         // The feed values are inserted exactly as stored in ProcessParams, with no
                         // number formatting.
-                        tmpstr = string.Format("N{0} G01 X{1} F{2}", order++, sp.X.ToString("0.0000"), ((Dictionary<string, object>)map.ProcessParams)["PlateApproachingSpeed"]);
+                        tmpstr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", order++, sp.X.ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, object>)map.ProcessParams)["PlateApproachingSpeed"]);
                         sb.AppendLine(tmpstr);
-                        tmpstr = string.Format("N{0} G01 X{1} F{2}", order++, (((double)map.ProcessParams["RightSaftyDis"]) + rToLLine.Points[0].X).ToString("0.0000"), ((Dictionary<string, object>)map.ProcessParams)["G01Speed"]);
+                        tmpstr = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", order++, (((double)map.ProcessParams["RightSaftyDis"]) + (bLtoRLoop ? lToRLine.Points.Max(p => p.X) : rToLLine.Points[0].X)).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, object>)map.ProcessParams)["G01Speed"]);
                         sb.AppendLine(tmpstr);
                         sb.AppendLine($"N{order++} G40");
                     }
