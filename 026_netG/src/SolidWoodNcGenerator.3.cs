@@ -102,8 +102,9 @@ namespace netG
                     if (!map.Layers[tmpCircleInfos.First().CCircle.LayerIndex].IsVisible)
                     {
                         // If the layer of the first hole is hidden before any drilling has
-                        // started, all drilling stops here, not just this tool's holes.
-                        break;
+                        // started, that hole is skipped and the next hole is tried.
+                        tmpCircleInfos.First().IsBuilded = true;
+                        continue;
                     }
                     else
                     {

@@ -455,6 +455,20 @@ namespace NetGTests
             var single = Run(p => new SolidWoodNc().GenPolylinePointsNcSingleLineU90OneDir(map, downs, ups, p, ref msg));
             Assert.EndsWith("G01 X106.0000 F3000", single[single.Length - 2]);
         }
+        // Job 7: a first hole on a hidden layer is skipped; the holes on visible layers are still drilled.
+        [Fact]
+        public void HoleOnAHiddenLayerIsSkippedAndTheOthersDrilled()
+        {
+            Controller(0);
+            var map = DrillSlotMap(Line(100, 100, 200, 100, 200, 150, 100, 150, 100, 100));
+            map.EnsureLayer(1).IsVisible = false;
+            ((List<CFeature>)map.ProcessParams["Drill"]).Insert(0, new CFeature { Shape = new CCircle { Center = new Vector3(60, 40, 0), Radius = 3, LayerIndex = 1 } });
+            string msg = null;
+            Assert.True(new SolidWoodNcGenerator(map).GenDrillSlotNc(map, ref msg), msg);
+            var nc = ReadNc(map.CurFileName);
+            Assert.Contains(nc, l => l.EndsWith(" G83 X30 Y40 Z17 R20 Q6 F600 K1"));
+            Assert.DoesNotContain(nc, l => l.Contains("X60 Y40"));
+        }
     }
 
     public class Tool { public int ID { get; set; } public double[] Offset { get; set; } = new double[3]; }
