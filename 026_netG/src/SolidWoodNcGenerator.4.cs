@@ -186,6 +186,7 @@ namespace netG
 
                 stringBuilder.AppendLine(string.Format("N{0} G01 Z{1} F{2}", LineNumber++, layer.ZCoor.ToString("0.####"), Math.Round(SlotSpeedZ * 60)));
                 stringBuilder.AppendLine(string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, vs[1].X.ToString("0.####"), vs[1].Y.ToString("0.####"), Math.Round(SlotSpeed * 60)));
+                if (isLastLayer) stringBuilder.AppendLine(string.Format("N{0} G00 Z{1}", LineNumber++, SlotUpZ.ToString("0.####")));
 
             }
             else if (isLastLayer)
@@ -318,7 +319,7 @@ namespace netG
                 }
                 // A feature produces no layers when its depth is 0.01 or less. A feature with an
                 // empty first step is also dropped here.
-                if (cFeatureInfo.Layers.Count > 0 && cFeatureInfo.Layers.First().Steps.First().Count > 0)
+                if (cFeatureInfo.Layers.Count > 0 && cFeatureInfo.Layers.First().Steps.Count > 0 && cFeatureInfo.Layers.First().Steps.First().Count > 0)
                 {
                     cFeatureInfos.Add(cFeatureInfo);
                 }
@@ -330,6 +331,8 @@ namespace netG
 
 
 
+            // With every feature skipped there is nothing to order.
+            if (cFeatureInfos.Count == 0) return cFeatureInfos;
             return SlotInfoInfosOrder(map, cFeatureInfos);
         }
         protected virtual double GetSlotRemainder(IxneNia map, SlotInfo cFeatureInfo)

@@ -469,6 +469,16 @@ namespace NetGTests
             Assert.Contains(nc, l => l.EndsWith(" G83 X30 Y40 Z17 R20 Q6 F600 K1"));
             Assert.DoesNotContain(nc, l => l.Contains("X60 Y40"));
         }
+        // Job 7: a slot no wider than its tool gives no path; it is skipped and the rest of the program is still written.
+        [Fact]
+        public void SlotWithNoPathIsSkipped()
+        {
+            Controller(0);
+            var nc = DrillSlot(m => new SolidWoodNcGenerator(m), Line(100, 100, 200, 100, 200, 106, 100, 106, 100, 100));
+            Assert.Contains(nc, l => l.EndsWith(" G83 X30 Y40 Z17 R20 Q6 F600 K1"));
+            Assert.DoesNotContain(nc, l => l.StartsWith("// Slot_"));
+            Assert.Equal("M30", nc.Last().Split(' ')[1]);
+        }
     }
 
     public class Tool { public int ID { get; set; } public double[] Offset { get; set; } = new double[3]; }
