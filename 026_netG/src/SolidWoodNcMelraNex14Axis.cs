@@ -181,7 +181,7 @@ namespace netG
             // Each pass takes q of depth, starting from the larger of (thickness −
             // SlotMaxWorkingDepthZ3) and half the thickness. With thickness 18 and Z3 6 that is
             // 12; with Z3 0 it is 18.
-            while (surplusDrillHeight > 0 && Math.Abs(surplusDrillHeight - q) > 5 * 1e-5)
+            while (surplusDrillHeight > 0)
             {
                 var u = q;
                 // The last pass is shortened to whatever depth is left, so the tool never goes
