@@ -124,7 +124,7 @@ namespace netG
                         // gets a feed to that point and a lift, but no plunge.
                         if (i == step.Count - 1 && j == pnts.Count - 1)//路径的最后一个点
                         {
-                            SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", activeUpperLimitY, x, y, "", SlotAxisNameX, AxisNameV, ref stringBuilder, ref LineNumber, ref SlotCurX, ref SlotCurY);
+                            SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", activeUpperLimitY, x, y, (i == 0 && j == 1) ? "F" + Math.Round(SlotSpeed * 60) : "", SlotAxisNameX, AxisNameV, ref stringBuilder, ref LineNumber, ref SlotCurX, ref SlotCurY);
                             // Both slot Z axes are lifted after the last point, so the next path
                             // or the next layer begins clear of the part.
                             stringBuilder.AppendLine($"N{LineNumber++} G00 {SlotAxisNameZ}{SlotUpZ:0.####} {SlotAxisNameZ2}{MaterialThickness - SlotUpZ:0.####}");
