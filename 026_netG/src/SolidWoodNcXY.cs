@@ -3,6 +3,7 @@ using netDxf;
 using netMap;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -64,7 +65,7 @@ namespace netG
 
             stringBuilder.AppendLine("N" + LineNumber++ + " M199");
             stringBuilder.AppendLine("N" + LineNumber++ + " G91 G00 X" +
-                                     (-(double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                                     (-(double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
 
             var startL = (CPolyline) lToRLines[0].Shape;
             var Sp = startL.Points[startL.Points.Count - 1];
@@ -99,9 +100,9 @@ namespace netG
 
                 // Approach point sits LeftSaftyDis to the left of the contour start, so
                 // compensation is switched on away from the material.
-                curLine = string.Format("N{0} G90 G01 X{1} Y{2}", LineNumber++,
-                    ((double) (l.Points[0].X - (double) map.ProcessParams["LeftSaftyDis"])).ToString("0.0000"),
-                    (l.Points[0].Y - cY).ToString("0.0000"));
+                curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", LineNumber++,
+                    ((double) (l.Points[0].X - (double) map.ProcessParams["LeftSaftyDis"])).ToString("0.0000", CultureInfo.InvariantCulture),
+                    (l.Points[0].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                 stringBuilder.AppendLine(curLine);
 
                 // Emitted once, only after the first approach move.
@@ -118,19 +119,19 @@ namespace netG
                 {
                     if (ii == 0)
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, l.Points[ii].X.ToString("0.0000"),
-                            (l.Points[ii].Y - cY).ToString("0.0000"),
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++, l.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (l.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (ii == 1)
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, l.Points[ii].X.ToString("0.0000"),
-                        (l.Points[ii].Y - cY).ToString("0.0000"),map.ProcessParams["G01Speed"]);
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++, l.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                        (l.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2}", LineNumber++, l.Points[ii].X.ToString("0.0000"),
-                            (l.Points[ii].Y - cY).ToString("0.0000"));
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", LineNumber++, l.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (l.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     stringBuilder.AppendLine(curLine);
@@ -143,26 +144,26 @@ namespace netG
                     // Compensation is cancelled first, then the tool moves RightSaftyDis to the
                     // right of the end point before G42 is switched back on for the return pass.
                     stringBuilder.AppendLine("N" + LineNumber++ + " G01 X" +
-                                             String.Format("{0}", (Sp.X + (double) map.ProcessParams["RightSaftyDis"]).ToString("0.0000"))
-                                             + " Y" + String.Format("{0}", (Sp.Y - cY).ToString("0.0000")));
+                                             String.Format("{0}", (Sp.X + (double) map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture))
+                                             + " Y" + String.Format("{0}", (Sp.Y - cY).ToString("0.0000", CultureInfo.InvariantCulture)));
                     stringBuilder.AppendLine("N" + LineNumber++ + " G42 D" + map.ProcessParams["CutToolNo"]);
                     for (var ii = 0; ii < uC.Points.Count; ii++)
                     {
                         if (ii == 0)
                         {
-                            curLine = String.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, uC.Points[ii].X.ToString("0.0000"),
-                                (uC.Points[ii].Y - cY).ToString("0.0000"),
+                            curLine = String.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++, uC.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                (uC.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),
                                 map.ProcessParams["PlateApproachingSpeed"]);
                         }
                         else if(ii == 1)
                         {
-                            curLine = String.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, uC.Points[ii].X.ToString("0.0000"),
-                            (uC.Points[ii].Y - cY).ToString("0.0000"),map.ProcessParams["G01Speed"]);
+                            curLine = String.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++, uC.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (uC.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),map.ProcessParams["G01Speed"]);
                         }
                         else
                         {
-                            curLine = String.Format("N{0} G01 X{1} Y{2}", LineNumber++, uC.Points[ii].X.ToString("0.0000"),
-                            (uC.Points[ii].Y - cY).ToString("0.0000"));
+                            curLine = String.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", LineNumber++, uC.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (uC.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         stringBuilder.AppendLine(curLine);
                     }
@@ -171,9 +172,9 @@ namespace netG
 
                     // Leaves at the left safety distance level with Ep, which is the outward
                     // path's start, ready for the next approach.
-                    curLine = String.Format("N{0} G01 X{1} Y{2}", LineNumber++,
-                        ((double) (Ep.X - (double) map.ProcessParams["LeftSaftyDis"])).ToString("0.0000"),
-                        (Ep.Y - cY).ToString("0.0000"));
+                    curLine = String.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", LineNumber++,
+                        ((double) (Ep.X - (double) map.ProcessParams["LeftSaftyDis"])).ToString("0.0000", CultureInfo.InvariantCulture),
+                        (Ep.Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                     stringBuilder.AppendLine(curLine);
                 }
                 else
@@ -182,9 +183,9 @@ namespace netG
                     // start point.
                     stringBuilder.AppendLine("N" + LineNumber++ + " G40");
 
-                    curLine = string.Format("N{0} G01 X{1} Y{2}", LineNumber++,
-                        ((double) (l.Points[0].X - (double) map.ProcessParams["LeftSaftyDis"])).ToString("0.0000"),
-                        (l.Points[0].Y - cY).ToString("0.0000"));
+                    curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", LineNumber++,
+                        ((double) (l.Points[0].X - (double) map.ProcessParams["LeftSaftyDis"])).ToString("0.0000", CultureInfo.InvariantCulture),
+                        (l.Points[0].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                     stringBuilder.AppendLine(curLine);
                 }
 
@@ -201,10 +202,10 @@ namespace netG
                     p1 = p1.OrderBy((p) => p.Y).ToList();
                 }
 
-                // Compares against rToLLines rather than lToRLines, so with fewer return paths the
-                // end-flat branch can run before the last outward path. z is computed but not
+                // The step is computed only while both lists have a next entry; the end flat is
+                // cut only after the last outward path. z is computed but not
                 // emitted.
-                if (i < rToLLines.Count - 1)
+                if (i < rToLLines.Count - 1 && i < lToRLines.Count - 1)
                 {
                     maxP = p1[p1.Count - 1];
                     var tmpY = maxP.Y;
@@ -219,24 +220,25 @@ namespace netG
                 else
                 {
                     // The end flat is cut one tool diameter above the highest point of the last
-                    // path, from Ep.X out to RightSaftyDis past uC's start.
-                    if ((bool) map.ProcessParams["IsEnableEndFlat"])
+                    // path, from Ep.X out to RightSaftyDis past uC's start, or past the rightmost
+                    // point of a closed path.
+                    if (i == lToRLines.Count - 1 && (bool) map.ProcessParams["IsEnableEndFlat"])
                     {
                         stringBuilder.AppendLine("N" + LineNumber++ + " M201");
                         maxP = p1[p1.Count - 1];
                         var yOffset = maxP.Y;
                         // With a top at Y 50 and ToolRadius 3, the flat runs at Y 56.
                         curLine = "N" + LineNumber++ + " G01 Y" +
-                                  ((yOffset - cY) + ((double) map.ProcessParams["ToolRadius"] * 2)).ToString("0.0000");
+                                  ((yOffset - cY) + ((double) map.ProcessParams["ToolRadius"] * 2)).ToString("0.0000", CultureInfo.InvariantCulture);
                         stringBuilder.AppendLine(curLine);
                         
                         stringBuilder.AppendLine("N" + LineNumber++ + " G42 D" + map.ProcessParams["CutToolNo"]);
 
-                        curLine = string.Format("N{0} G01 X{1} F{2}", LineNumber++, Ep.X.ToString("0.0000"),
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", LineNumber++, Ep.X.ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                         stringBuilder.AppendLine(curLine);
-                        curLine = String.Format("N{0} G01 X{1} F{2}", LineNumber++,
-                            (uC.Points[0].X + (double) map.ProcessParams["RightSaftyDis"]).ToString("0.0000"),
+                        curLine = String.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", LineNumber++,
+                            ((isClosed ? l.Points.Max(p => p.X) : uC.Points[0].X) + (double) map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["G01Speed"]);
                         stringBuilder.AppendLine(curLine);
 
@@ -285,7 +287,7 @@ namespace netG
 
             stringBuilder.AppendLine("N" + LineNumber++ + " M199");
             stringBuilder.AppendLine("N" + LineNumber++ + " G91 G00 X" +
-                                     (-(double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                                     (-(double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
 
             double deltaY = 0;
             double cY = 0;
@@ -299,9 +301,9 @@ namespace netG
                 rLine = rToLLines[i];
 
                 stringBuilder.AppendLine("N" + LineNumber++ + " M201");
-                curLine = string.Format("N{0} G90 G01 X{1} Y{2}", LineNumber++,
-                    ((double) lLine.Points[0].X - (double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"),
-                    (lLine.Points[0].Y - cY).ToString("0.0000"));
+                curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", LineNumber++,
+                    ((double) lLine.Points[0].X - (double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture),
+                    (lLine.Points[0].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                 stringBuilder.AppendLine(curLine);
 
                 if (i == 0)
@@ -315,20 +317,20 @@ namespace netG
                 {
                     if (ii == 0)
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++,
-                            lLine.Points[ii].X.ToString("0.0000"),
-                            (lLine.Points[ii].Y - cY).ToString("0.0000"),
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++,
+                            lLine.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (lLine.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (ii == 1)
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, lLine.Points[ii].X.ToString("0.0000"),
-                            (lLine.Points[ii].Y - cY).ToString("0.0000"),map.ProcessParams["G01Speed"]);
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++, lLine.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (lLine.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2}", LineNumber++, lLine.Points[ii].X.ToString("0.0000"),
-                            (lLine.Points[ii].Y - cY).ToString("0.0000"));
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", LineNumber++, lLine.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (lLine.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     stringBuilder.AppendLine(curLine);
@@ -341,26 +343,26 @@ namespace netG
                 stringBuilder.AppendLine("N" + LineNumber++ + " G01 X" +
                                          String.Format("{0}", ((double) lLine.Points[lLine.Points.Count - 1].X +
                                                                (double) map.ProcessParams["RightSaftyDis"])
-                                             .ToString("0.0000")));
+                                             .ToString("0.0000", CultureInfo.InvariantCulture)));
                 stringBuilder.AppendLine("N" + LineNumber++ + " G42 D" + map.ProcessParams["CutToolNo"]);
                 for (var ii = 0; ii < rLine.Points.Count; ii++)
                 {
                     if (ii == 0)
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++,
-                            rLine.Points[ii].X.ToString("0.0000"),
-                            (rLine.Points[ii].Y - cY).ToString("0.0000"),
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++,
+                            rLine.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (rLine.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (ii == 1)
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2} F{3}", LineNumber++, rLine.Points[ii].X.ToString("0.0000"),
-                            (rLine.Points[ii].Y - cY).ToString("0.0000"),map.ProcessParams["G01Speed"]);
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", LineNumber++, rLine.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (rLine.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture),map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        curLine = string.Format("N{0} G01 X{1} Y{2}", LineNumber++, rLine.Points[ii].X.ToString("0.0000"),
-                            (rLine.Points[ii].Y - cY).ToString("0.0000"));
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", LineNumber++, rLine.Points[ii].X.ToString("0.0000", CultureInfo.InvariantCulture),
+                            (rLine.Points[ii].Y - cY).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     stringBuilder.AppendLine(curLine);
@@ -371,7 +373,7 @@ namespace netG
                 // Moves LeftSaftyDis left of where the return path ends.
                 curLine = "N" + LineNumber++ + " G01 X" +
                           String.Format("{0}", ((double) rLine.Points[rLine.Points.Count - 1].X -
-                                                (double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                                                (double) map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                 stringBuilder.AppendLine(curLine);
 
                 stringBuilder.AppendLine("N" + LineNumber++ + " M202");
@@ -403,17 +405,17 @@ namespace netG
                         maxP1 = p1[p1.Count - 1];
                         var yOffset = maxP1.Y;
                         curLine = "N" + LineNumber++ + " G01 Y" +
-                                  ((yOffset - cY) + ((double) map.ProcessParams["ToolRadius"] * 2)).ToString("0.0000");
+                                  ((yOffset - cY) + ((double) map.ProcessParams["ToolRadius"] * 2)).ToString("0.0000", CultureInfo.InvariantCulture);
                         stringBuilder.AppendLine(curLine);
                         stringBuilder.AppendLine("N" + LineNumber++ + " G42 D" + map.ProcessParams["CutToolNo"]);
 
-                        curLine = string.Format("N{0} G01 X{1} F{2}", LineNumber++,
-                            rLine.Points[rLine.Points.Count - 1].X.ToString("0.0000"),
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", LineNumber++,
+                            rLine.Points[rLine.Points.Count - 1].X.ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                         stringBuilder.AppendLine(curLine);
 
-                        curLine = string.Format("N{0} G01 X{1} F{2}", LineNumber++,
-                            (rLine.Points[0].X + (double) map.ProcessParams["RightSaftyDis"]).ToString("0.0000"),
+                        curLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", LineNumber++,
+                            (rLine.Points[0].X + (double) map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture),
                            map.ProcessParams["G01Speed"]);
                         stringBuilder.AppendLine(curLine);
                         stringBuilder.AppendLine("N" + LineNumber++ + " G40");
