@@ -56,6 +56,7 @@ namespace netG
 					// the loop below refers to the same pass in both lists.
 					List<List<Vector3>> newPoints = downLines;
 					downLines = new List<List<Vector3>>();
+					upLines = new List<List<Vector3>>(upLines);
 
 					// 下限只保留前面的
 					for (int s = 0; s < upLines.Count; s++)
@@ -63,9 +64,14 @@ namespace netG
 						var upFirst = upLines[s].First();
 						var upLast = upLines[s].Last();
 						// Pairs each upper line with the lower line whose ends meet it in reverse,
-						// within 0.1. If no lower line matches, Find returns null, and that null
-						// is added and later indexed.
+						// within 0.1. If no lower line matches, the upper line is dropped from
+						// this method's list so both lists stay aligned by index.
 						var downFind = newPoints.Find(x => x.Last().Equals(upFirst, 0.1) && x.First().Equals(upLast, 0.1));
+						if (downFind == null)
+						{
+							upLines.RemoveAt(s--);
+							continue;
+						}
 
 						downLines.Add(downFind);
 
