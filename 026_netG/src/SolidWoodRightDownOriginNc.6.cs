@@ -46,18 +46,23 @@ namespace netG
                         // Strip any feed already on the line so only one F word remains; e.g. the
                         // second move "N5 G01 X10 Y20 F3000" loses " F3000" before the slow feed
                         // is appended.
-                        line = line.Replace(newG01Speed, "").Replace(oldG01Speed, "");
+                        line = RemoveTrailingFeed(RemoveTrailingFeed(line, newG01Speed), oldG01Speed);
                         line = string.Format("{0} F{1}", line, processParams["SlowLayerSpeed"]);
                     }
                     else if (i == item.Value + 1)
                     {
-                        line = line.Replace(newG01Speed, "").Replace(oldG01Speed, "");
+                        line = RemoveTrailingFeed(RemoveTrailingFeed(line, newG01Speed), oldG01Speed);
                         line = string.Format("{0} F{1}", line, processParams["G01Speed"]);
                     }
                 }
 
                 stringBuilder.AppendLine(line);
             }
+        }
+
+        private static string RemoveTrailingFeed(string line, string feed)
+        {
+            return line.EndsWith(feed, StringComparison.Ordinal) ? line.Substring(0, line.Length - feed.Length) : line;
         }
     }
 }
