@@ -49,12 +49,12 @@ namespace netG
                     {
                         // Strip any feed word the line already has before appending, so each line
                         // carries one F word only.
-                        f = f.Replace(l, "").Replace(str, "");
+                        f = RemoveTrailingFeed(RemoveTrailingFeed(f, l), str);
                         f = string.Format("{0} F{1}", f, processParams["SlowLayerSpeed"]);
                     }
                     else if (i == item.Key - 1)
                     {
-                        f = f.Replace(l, "").Replace(str, "");
+                        f = RemoveTrailingFeed(RemoveTrailingFeed(f, l), str);
                         f = string.Format("{0} F{1}", f, processParams["G01Speed"]);
                     }
                 }
