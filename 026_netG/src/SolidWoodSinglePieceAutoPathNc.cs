@@ -57,9 +57,10 @@ namespace netG
                 //计算当前切割层允许的最大Y坐标边界
                 curAllowMaxY = allMinY + pieceLayerHeight - 1;
                 //取当前切割层允许的多边形加入
-                divideOutPolys = allPolys.FindAll(t => t.Points.Max(p=>p.Y) < curAllowMaxY);//当前切片层剩余多边形组
+                //最低的多边形即使超出层高也加入当前层，保证每层都有进展
+                divideOutPolys = allPolys.FindAll(t => t.Points.Max(p=>p.Y) < curAllowMaxY || t.Points.Min(p => p.Y) <= allMinY);//当前切片层剩余多边形组
                  //移除已切割的边角料Y坐标无关的多边形
-                allPolys.RemoveAll(t => t.Points.Max(p => p.Y) < curAllowMaxY);
+                allPolys.RemoveAll(t => divideOutPolys.Contains(t));
                 if (allPolys.Count>0)
                 {
                     allMinY = allPolys.Min(t => t.Points.Min(p=>p.Y)); //当前剩余多边形最小Y坐标
