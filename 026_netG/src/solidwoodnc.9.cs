@@ -1,6 +1,7 @@
 using netDxf;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -52,7 +53,7 @@ namespace netG
                 map.ProcessParams["FirstPointY"] = topY;
             }
             sb.AppendLine("N" + (lineNo++).ToString() + " M199");
-            sb.AppendLine("N" + (lineNo++).ToString() + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000"));
+            sb.AppendLine("N" + (lineNo++).ToString() + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
             sb.AppendLine("N" + (lineNo++).ToString() + " M200");
             List<netMap.SSWVector> downLine = downLines[0];
             Vector3 endPoint = downLine[downLine.Count - 1].Vecter;
@@ -84,7 +85,7 @@ namespace netG
                 sb.AppendLine("N" + (lineNo++).ToString() + " M201");
                 // Every pass starts LeftSaftyDis to the left of its first point. Y is shifted back
                 // by the U travel accumulated so far.
-                line = string.Format("N{0} G90 G01 X{1} Y{2}", lineNo++, (downLine[0].Vecter.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (downLine[0].Vecter.Y - offsetY).ToString("0.0000"));
+                line = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", lineNo++, (downLine[0].Vecter.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (downLine[0].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture));
                 sb.AppendLine(line);
                 for (int j = 0; j < downLine.Count; j++)
                 {
@@ -98,15 +99,15 @@ namespace netG
                     {
                         // Only the first move carries the approach feed, and the second switches
                         // to G01Speed. Later moves keep the modal feed.
-                        line = string.Format("N{0} G01 X{1} Y{2} F{3}", lineNo++, downLine[j].Vecter.X.ToString("0.0000"), (downLine[j].Vecter.Y - offsetY).ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                        line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", lineNo++, downLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downLine[j].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (j == 1)
                     {
-                        line = string.Format("N{0} G01 X{1} Y{2} F{3}", lineNo++, downLine[j].Vecter.X.ToString("0.0000"), (downLine[j].Vecter.Y - offsetY).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                        line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", lineNo++, downLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downLine[j].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        line = string.Format("N{0} G01 X{1} Y{2}", lineNo++, downLine[j].Vecter.X.ToString("0.0000"), (downLine[j].Vecter.Y - offsetY).ToString("0.0000"));
+                        line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", lineNo++, downLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downLine[j].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     sb.AppendLine(line);
                     if (downLine[j].WorkInOut == netMap.WorkInOutFlag.toOut)
@@ -118,20 +119,20 @@ namespace netG
                 }
                 if (!isClosed)
                 {
-                    line = string.Format("N{0} G01 X{1} Y{2}", lineNo++, (endPoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), (endPoint.Y - offsetY).ToString("0.0000"));
+                    line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", lineNo++, (endPoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (endPoint.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(line);
                     double minY = downLine.Min<netMap.SSWVector>((netMap.SSWVector p) => p.Vecter.Y);
                     // Retracts below the lowest point of the pass by four tool radii before the
                     // rapid back to the left. This keeps the return clear of the contour.
-                    sb.AppendLine("N" + (lineNo++).ToString() + " G00 Y" + (minY - offsetY - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000"));
-                    sb.AppendLine("N" + (lineNo++).ToString() + " G00 X" + (-map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"));
+                    sb.AppendLine("N" + (lineNo++).ToString() + " G00 Y" + (minY - offsetY - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + (lineNo++).ToString() + " G00 X" + (-map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     // Rapids to the Y of the last point of the matched upper line, still corrected
                     // by offsetY.
-                    sb.AppendLine("N" + (lineNo++).ToString() + " G00 Y" + (upLine[upLine.Count - 1].Vecter.Y - offsetY).ToString("0.0000"));
+                    sb.AppendLine("N" + (lineNo++).ToString() + " G00 Y" + (upLine[upLine.Count - 1].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    line = string.Format("N{0} G01 X{1} Y{2}", lineNo++, (downLine[0].Vecter.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000"), (downLine[0].Vecter.Y - offsetY).ToString("0.0000"));
+                    line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", lineNo++, (downLine[0].Vecter.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (downLine[0].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(line);
                 }
                 sb.AppendLine("N" + (lineNo++).ToString() + " M202");
@@ -170,17 +171,19 @@ namespace netG
                     offsetY += stepU;
                     // The step is incremental (G91). Later moves restate G90 when each pass
                     // starts.
-                    sb.AppendLine("N" + (lineNo++).ToString() + " G91 G00 U" + stepU.ToString("0.0000"));
+                    sb.AppendLine("N" + (lineNo++).ToString() + " G91 G00 U" + stepU.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else if (map.ProcessParams["IsEnableEndFlat"])
                 {
                     double lastTopY = points[points.Count - 1].Y;
-                    line = string.Format("N{0} G01 Y{1}", lineNo++, (lastTopY - offsetY).ToString("0.0000"));
+                    line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", lineNo++, (lastTopY - offsetY).ToString("0.0000", CultureInfo.InvariantCulture));
                     sb.AppendLine(line);
-                    line = string.Format("N{0} G01 X{1} F{2}", lineNo++, startPoint.X.ToString("0.0000"), map.ProcessParams["PlateApproachingSpeed"]);
+                    line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", lineNo++, startPoint.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     sb.AppendLine(line);
-                    // The flattening ends past the matched upper line's start by RightSaftyDis.
-                    line = string.Format("N{0} G01 X{1} F{2}", lineNo++, (upLine[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000"), map.ProcessParams["G01Speed"]);
+                    // The flattening ends past the matched upper line's start by RightSaftyDis,
+                    // or past the rightmost point of a closed lower line.
+                    double flatEndX = !isClosed ? upLine[0].Vecter.X : downLine.Max<netMap.SSWVector>((netMap.SSWVector p) => p.Vecter.X);
+                    line = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", lineNo++, (flatEndX + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     sb.AppendLine(line);
                 }
             }
