@@ -365,13 +365,13 @@ namespace netHole.OrderHelper
             {
                 foreach (XmlElement eleCustomHole in eleCustomerHoles.SelectNodes("CustomHole"))
                 {
-                    // Diameter is written by the writer but not set here, so the hole keeps the
-                    // diameter of a new CustomHole.
+                    // Diameter is read back as the writer stored it.
                     CustomHole customHole = new CustomHole()
                     {
                         ID = eleCustomHole.GetAttribute("ID"),
                         CenterPointX = double.Parse(eleCustomHole.GetAttribute("CenterPointX")),
                         CenterPointY = double.Parse(eleCustomHole.GetAttribute("CenterPointY")),
+                        Diameter = double.Parse(eleCustomHole.GetAttribute("Diameter")),
                         Depth = double.Parse(eleCustomHole.GetAttribute("Depth")),
                         ToolNo = eleCustomHole.GetAttribute("ToolNo"),
                     };

@@ -365,6 +365,7 @@ namespace netHole.OrderHelper {
             MachineId = nodeCustomerDiamond.HasAttribute("MachineId") ? nodeCustomerDiamond.GetAttribute("MachineId") : "",
             CenterPointX = double.Parse(nodeCustomerDiamond.GetAttribute("CenterPointX")),
             CenterPointY = double.Parse(nodeCustomerDiamond.GetAttribute("CenterPointY")),
+            Diameter = double.Parse(nodeCustomerDiamond.GetAttribute("Diameter")),
             Depth = double.Parse(nodeCustomerDiamond.GetAttribute("Depth")),
             ToolNo = nodeCustomerDiamond.GetAttribute("ToolNo")
           };
