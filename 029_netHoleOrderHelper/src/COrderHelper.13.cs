@@ -676,6 +676,11 @@ namespace netHole.OrderHelper
             // processed.
             param.IsProcess = true;
 
+            if (needMachineId && ndSkeletalLine.HasAttribute("MachineId"))
+            {
+                param.MachineId = ndSkeletalLine.GetAttribute("MachineId");
+            }
+
             // A new dictionary is always assigned, so a missing MachineIdList yields an empty
             // dictionary, never null.
             param.MachineIdDic = new Dictionary<MachineStyleEnum, string>();

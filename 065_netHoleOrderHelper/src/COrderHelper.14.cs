@@ -358,6 +358,11 @@ namespace netHole.OrderHelper
 
             }
 
+            if (needMachineId && xnode.HasAttribute("MachineId"))
+            {
+                skeletalLineParam.MachineId = xnode.GetAttribute("MachineId");
+            }
+
             //骨架对应的各机床的风格Id
             skeletalLineParam.MachineIdDic = new Dictionary<MachineStyleEnum, string>();
             var nodeMachineIdList = (XmlElement)xnode.SelectSingleNode("MachineIdList");
