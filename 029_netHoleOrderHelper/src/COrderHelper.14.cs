@@ -166,8 +166,10 @@ namespace netHole.OrderHelper
             param.ArrowFace = CheckArrowFace(Direction, arrowface);
             if (Enum.TryParse(ele.GetAttribute("CurFace"), out OperatePlaneFlags curface))
                 param.CurFace = curface;
-            // Every parameter returned from XML is marked IsProcess. The needMachineId argument is
-            // not read here, and MachineId is never restored.
+            // Every parameter returned from XML is marked IsProcess. MachineId is restored only
+            // when needMachineId is true.
+            if (needMachineId)
+                param.MachineId = ele.GetAttribute("MachineId");
             param.IsProcess = true;
             return param;
         }

@@ -435,8 +435,6 @@ namespace netHole.OrderHelper
         /// </summary>
         public static CSkeletonDoorBoardTParam GetSkeletonDoorBoardTParamFromXmlElement(XmlNode nodeSkeletonDoorBoardT, bool needMachineId)
         {
-            // needMachineId is accepted but not read, and MachineId is never restored from the
-            // node.
             XmlElement nodeSkeletalLine = (XmlElement)nodeSkeletonDoorBoardT;
             CSkeletonDoorBoardTParam Param = new CSkeletonDoorBoardTParam();
 
@@ -535,6 +533,10 @@ namespace netHole.OrderHelper
             }
 
 
+            if (needMachineId && nodeSkeletalLine.HasAttribute("MachineId"))
+            {
+                Param.MachineId = nodeSkeletalLine.GetAttribute("MachineId");
+            }
             if (nodeSkeletalLine.HasAttribute("IsProcess"))
             {
                 bool.TryParse(nodeSkeletalLine.GetAttribute("IsProcess"), out bool IsProcess);
