@@ -321,9 +321,9 @@ namespace netHole.OrderHelper
                                         if (!dicMachineIsEnable.ContainsKey(millingIndex))
                                         {
                                             // An index records an isCuted entry only if one of its
-                                            // Points has the attribute. The lookup when machinings
-                                            // are built reads this dictionary directly, so the
-                                            // attribute is needed for every non-outline contour.
+                                            // Points has the attribute. When machinings are built,
+                                            // a contour without an entry keeps the CMachining
+                                            // default for IsEnable.
                                             dicMachineIsEnable.Add(millingIndex, isEnable);
                                         }
                                     }
@@ -480,7 +480,11 @@ namespace netHole.OrderHelper
                                     m.EndX = lpEnd.Position.X;
                                     m.EndY = lpEnd.Position.Y;
                                 }
-                                m.IsEnable = dicMachineIsEnable[index] == 0;
+                                int isEnableValue;
+                                if (dicMachineIsEnable.TryGetValue(index, out isEnableValue))
+                                {
+                                    m.IsEnable = isEnableValue == 0;
+                                }
                                 panel.Machines.Add(m);
                             }
                         }
@@ -580,12 +584,12 @@ namespace netHole.OrderHelper
                                         if (slottingStartX > slottingEndX)
                                         {
                                             m.ShallowDepth = slottingStartZ;
-                                            m.Y = slottingStartY - m.NarrowLength;
+                                            m.X = slottingStartX - m.NarrowLength;
                                         }
                                         else
                                         {
                                             m.ShallowDepth = slottingEndZ;
-                                            m.Y = slottingEndY - m.NarrowLength;
+                                            m.X = slottingEndX - m.NarrowLength;
                                         }
                                         m.Y = slottingStartY;
                                     }
@@ -612,6 +616,7 @@ namespace netHole.OrderHelper
                                         int.TryParse(eleNodeTmp.GetAttribute("isCuted"), out isEnable);
                                         m.IsEnable = isEnable == 0;
                                     }
+                                    panel.Machines.Add(m);
                                     break;
                             }
                         }
