@@ -311,7 +311,7 @@ namespace netHole.OrderHelper
                                         }
 
                                         // Converts the radius into a DXF bulge from the short arc
-                                        // between start and end. Directions 2 and 3 add pi to the
+                                        // between start and end. Directions 2 and 3 use 2pi minus the
                                         // sweep to get the long arc. Directions 0 and 2 make the
                                         // bulge negative. For example, a half circle gives
                                         // tan(pi/4) = 1.
@@ -323,7 +323,7 @@ namespace netHole.OrderHelper
                                         }
                                         else if (direction == 2 || direction == 3)
                                         {
-                                            bulge = System.Math.Tan((a + System.Math.PI) / 4);
+                                            bulge = System.Math.Tan((2 * System.Math.PI - a) / 4);
                                         }
 
                                         if (direction == 0 || direction == 2)
@@ -531,7 +531,7 @@ namespace netHole.OrderHelper
                                                 }
                                                 else if (direction == 2 || direction == 3)
                                                 {
-                                                    bulge = System.Math.Tan((angle + System.Math.PI) / 4);
+                                                    bulge = System.Math.Tan((2 * System.Math.PI - angle) / 4);
                                                 }
 
                                                 if (direction == 0 || direction == 2)

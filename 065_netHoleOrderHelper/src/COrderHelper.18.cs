@@ -302,7 +302,7 @@ namespace netHole.OrderHelper
                                     pm.ToolOffset = "右";
                                 }
                                 // The bulge is tan(sweep/4). Directions 2 and 3 take the large
-                                // arc, sweep + π. Directions 0 and 2 negate the bulge, which makes
+                                // arc, 2π − sweep. Directions 0 and 2 negate the bulge, which makes
                                 // the arc clockwise. For example, a 90° small arc gives bulge
                                 // tan(22.5°) ≈ 0.414, and its large arc gives tan(67.5°) ≈ 2.414.
                                 double sweepAngle4 = CMathHelper.GetArcSmallSweepAngle(vertexes4[0].Position, vertexes4[1].Position, nRadius4);
@@ -313,7 +313,7 @@ namespace netHole.OrderHelper
                                 }
                                 else if (direction4 == 2 || direction4 == 3)
                                 {
-                                    bulge4 = Math.Tan((sweepAngle4 + Math.PI) / 4);
+                                    bulge4 = Math.Tan((2 * Math.PI - sweepAngle4) / 4);
                                 }
                                 if (direction4 == 0 || direction4 == 2)
                                 {
@@ -502,7 +502,7 @@ namespace netHole.OrderHelper
                                         }
                                         else if (dir == 2 || dir == 3)
                                         {
-                                            bulge = Math.Tan((arc_angle + Math.PI) / 4);
+                                            bulge = Math.Tan((2 * Math.PI - arc_angle) / 4);
                                         }
                                         if (dir == 0 || dir == 2)
                                         {

@@ -118,6 +118,21 @@ namespace NetHoleOrderHelperTests
             Assert.Equal((ushort)CMachining.EMachFace.BACK, hole.Face);
         }
 
+        // Job 1 (EVLADOR): an arc slot on its long arc (Direction 3) keeps its radius: a chord of 100 on radius 100 is a
+        // 60° short arc, so the long arc sweeps 300° and its bulge is tan(300°/4).
+        [Fact]
+        public void GetPanelFromEVLADORXml_LongArcSlotKeepsItsRadius()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<EVLADORPanelFormat><PANEL><PanelLength>800</PanelLength><PanelWidth>500</PanelWidth><PanelThickness>18</PanelThickness>" +
+                "<PanelName>Door</PanelName><PanelOutline><Vertex><X1>0</X1><Y1>0</Y1></Vertex><Vertex><X1>800</X1><Y1>0</Y1></Vertex><Vertex><X1>800</X1><Y1>500</Y1></Vertex><Vertex><X1>0</X1><Y1>500</Y1></Vertex></PanelOutline>" +
+                "</PANEL><CAD><TypeNo>4</TypeNo><StartX>100</StartX><StartY>100</StartY><EndX>200</EndX><EndY>100</EndY><Radius>100</Radius>" +
+                "<Depth>5</Depth><Width>8</Width><Direction>3</Direction></CAD></EVLADORPanelFormat>");
+
+            CMachining slot = Assert.Single(COrderHelper.GetPanelFromEVLADORXml(xml, "E1").Machines);
+            Assert.Equal(Math.Tan(300 * Math.PI / 180 / 4), slot.Vertexes[0].Bulge, 6);
+        }
+
         // Job 1 (ObviRia): both YXJ slots of a plate are read. The file's Y is mirrored about the width (400); a slot drilled
         // along +X is anchored aLength before its larger-X end, one drilled along -X aLength after its smaller-X end.
         [Fact]

@@ -95,12 +95,12 @@ namespace netCore
 			double thetaArc = Vector2.AngleBetween(prePoint - cencter, point - cencter);
 
 			double bulge = 0;
-			// R1 and R2 take tan(θ/4), while R3 and R4 add π to θ. R1 and R3 negate the bulge so
-			// the arc turns clockwise. Example: θ = 90° gives 0.4142 for R2 and 2.4142 for R4.
+			// R1 and R2 take tan(θ/4), while R3 and R4 take the long arc, 2π − θ. R1 and R3 negate the
+			// bulge so the arc turns clockwise. Example: θ = 90° gives 0.4142 for R2 and 2.4142 for R4.
 			if (direction == CornerDirection.CornerR1 || direction == CornerDirection.CornerR2)
 				bulge = Math.Tan(thetaArc / 4);
 			else if (direction == CornerDirection.CornerR3 || direction == CornerDirection.CornerR4)
-				bulge = Math.Tan((thetaArc + Math.PI) / 4);
+				bulge = Math.Tan((2 * Math.PI - thetaArc) / 4);
 
 			if (direction == CornerDirection.CornerR1 || direction == CornerDirection.CornerR3)
 				bulge *= -1;
