@@ -110,6 +110,7 @@ namespace netHole.OrderHelper
                                         xhPoint.X = double.Parse(nodeVertex.GetAttribute("X"));
                                         xhPoint.Y = double.Parse(nodeVertex.GetAttribute("Y"));
                                         double.TryParse(nodeVertex.GetAttribute("Radius"), out xhPoint.Radius);
+                                        plane.Points.Add(xhPoint);
                                     }
                                     break;
                                 case "EdgeGroup":
@@ -286,7 +287,7 @@ namespace netHole.OrderHelper
                                                     // Otherwise Width keeps the value parsed above.
                                                     double.TryParse(machining.GetAttribute("Height"), out cMachining.Width);
                                                 }
-                                                else
+                                                else if (currvers.Count > 0)
                                                 {
                                                     // With two vertices, the end is the end of the
                                                     // single corner line.

@@ -127,6 +127,7 @@ namespace netHole.OrderHelper
                                         point.X = (double.Parse(nodePoint.GetAttribute("X")));
                                         point.Y = (double.Parse(nodePoint.GetAttribute("Y")));
                                         double.TryParse(nodePoint.GetAttribute("Radius"), out point.Radius);
+                                        panel.Points.Add(point);
                                     }
                                     break;
                                 case "EdgeGroup":
@@ -298,11 +299,10 @@ namespace netHole.OrderHelper
                                                     }
                                                     double.TryParse(nodeMachine.GetAttribute("Height"), out machining.Width);
                                                 }
-                                                else
+                                                else if (vertexes.Count > 0)
                                                 {
-                                                    // Reached with two vertices (one Line) or none. With
-                                                    // none, there is no last vertex to index, so this
-                                                    // case expects a Lines child.
+                                                    // Reached with two vertices (one Line); with none,
+                                                    // the end keeps its value.
                                                     machining.EndX = vertexes[vertexes.Count - 1].Position.X;
                                                     machining.EndY = vertexes[vertexes.Count - 1].Position.Y;
                                                 }
