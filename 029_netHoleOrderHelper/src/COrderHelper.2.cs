@@ -121,10 +121,10 @@ namespace netHole.OrderHelper
                         edge.EndPoint.Bulge = panel.Vertexes[i + 1].Bulge;
                         edge.Index = i;
                         // When the banding list is shorter than the edge count, the edge reuses
-                        // the previous edge's thickness; for i = 0 with an empty list this reads
-                        // past an empty Edges list.
+                        // the previous edge's thickness; for i = 0 with an empty list the edge
+                        // takes thickness 0.
                         edge.Thickness = KjlThicknes.Count - 1 < i ?
-                            panel.Edges[panel.Edges.Count - 1].Thickness : double.Parse(KjlThicknes[i].ToString());
+                            (panel.Edges.Count > 0 ? panel.Edges[panel.Edges.Count - 1].Thickness : 0) : double.Parse(KjlThicknes[i].ToString());
                         panel.Edges.Add(edge);
                     }
                     #region 加工中心排版相关
@@ -189,10 +189,10 @@ namespace netHole.OrderHelper
                         // Faces 5 and 6 take vertical drilling (type 2); side faces take type 1.
                         m.Type = m.Face == 5 || m.Face == 6 ? (ushort)2 : (ushort)1;
                         // Hole coordinates come centred on the panel, so half the length, width
-                        // and thickness move them to a corner origin; unlike grooves, no outline
+                        // and thickness move them to a corner origin; as for grooves, the outline
                         // offset is added here.
-                        m.X = (double)hole["start"]["x"] + panel.Length / 2;
-                        m.Y = (double)hole["start"]["y"] + panel.Width / 2;
+                        m.X = (double)hole["start"]["x"] + panel.Length / 2 + offset.X;
+                        m.Y = (double)hole["start"]["y"] + panel.Width / 2 + offset.Y;
                         m.Z = (double)hole["start"]["z"] + panel.Thickness / 2;
                         panel.Machines.Add(m);
                     }

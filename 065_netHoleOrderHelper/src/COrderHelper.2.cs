@@ -124,8 +124,8 @@ namespace netHole.OrderHelper
                         edge.Index = index;
                         // Segments beyond the banding list reuse the thickness of the previous
                         // edge. For example, with {1,1,1,1} and six segments, edges 4 and 5 take
-                        // edge 3's thickness.
-                        edge.Thickness = edgeBands.Count - 1 < index ? panel.Edges[panel.Edges.Count - 1].Thickness : double.Parse(edgeBands[index].ToString());
+                        // edge 3's thickness; with an empty list the first edge takes 0.
+                        edge.Thickness = edgeBands.Count - 1 < index ? (panel.Edges.Count > 0 ? panel.Edges[panel.Edges.Count - 1].Thickness : 0) : double.Parse(edgeBands[index].ToString());
                         panel.Edges.Add(edge);
                     }
                     SetVertexesCounterClockwise(panel.Vertexes);
@@ -225,9 +225,9 @@ namespace netHole.OrderHelper
 
                         // Source positions are measured from the panel centre. Adding half the
                         // size moves the origin to the corner. For example, with Length 600, x =
-                        // -300 becomes 0 and x = 0 becomes 300.
-                        hole.X = (double)_hole["start"]["x"] + panel.Length / 2;
-                        hole.Y = (double)_hole["start"]["y"] + panel.Width / 2;
+                        // -300 becomes 0 and x = 0 becomes 300. As for grooves, the quadrant shift is added.
+                        hole.X = (double)_hole["start"]["x"] + panel.Length / 2 + _offset.X;
+                        hole.Y = (double)_hole["start"]["y"] + panel.Width / 2 + _offset.Y;
                         hole.Z = (double)_hole["start"]["z"] + panel.Thickness / 2;
                         panel.Machines.Add(hole);
                     }
