@@ -369,7 +369,7 @@ namespace netHole.OrderHelper
                                 // Z is parsed with TryParse, so a missing third coordinate leaves
                                 // it at 0. Holes on face 5 or 6 then have Z replaced by the top
                                 // (Thickness) or the bottom (0).
-                                double.TryParse(positionss[2], out mach.Z);
+                                double.TryParse(positionss.Length > 2 ? positionss[2] : null, out mach.Z);
                                 if (mach.Face == 5)
                                 {
                                     mach.Z = panel.Thickness;

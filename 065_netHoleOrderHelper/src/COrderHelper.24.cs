@@ -345,7 +345,7 @@ namespace netHole.OrderHelper
                                     string[] pointS = p.GetAttribute("point").Trim('(').Trim(')').Split(',');
                                     machine.X = double.Parse(pointS[0]);
                                     machine.Y = double.Parse(pointS[1]) + panel.Width;
-                                    double.TryParse(pointS[2], out machine.Z);
+                                    double.TryParse(pointS.Length > 2 ? pointS[2] : null, out machine.Z);
                                     // Top and bottom holes ignore the source Z and start on that
                                     // face's surface: the thickness for the top, 0 for the bottom.
                                     if (machine.Face == (int)OperatePlaneFlags.POS_Z_ROBOT)
