@@ -159,7 +159,7 @@ namespace netHole.OrderHelper
             {
                 //铣边
                 //偏移量比较
-                if (Math.Abs(Math.Abs(l1 - l2) - Math.Abs(l3 - l4)) < 0.1)
+                if (Math.Abs(l1 - l2) < 0.1 && Math.Abs(l3 - l4) < 0.1 && Math.Abs(l1 - l4) < 0.1)
                 {
                     // Equal margins on both axes: offset the whole outline once by the left margin
                     // l4 instead of side by side.

@@ -189,8 +189,8 @@ namespace netHole.OrderHelper
             }
             else
             {
-                //计算宽的长宽差和高的长宽差，如果差值很小可以认为是矩形
-                if (Math.Abs(Math.Abs(panelBottomYMinus - panelTopYMinus) - Math.Abs(panelRightXMinus - panelLeftXMinus)) < 0.1)
+                // Equal gaps on all four sides: the whole outline is offset once by the left gap.
+                if (Math.Abs(panelBottomYMinus - panelTopYMinus) < 0.1 && Math.Abs(panelRightXMinus - panelLeftXMinus) < 0.1 && Math.Abs(panelTopYMinus - panelLeftXMinus) < 0.1)
                 {
                     panelVertexes = GeoMathUtil.PoylinePtVsDoCrc(panelVertexes, crc_t.INSIDE, panelLeftXMinus, insert_t.OVERLAP);
                     vertexes.AddRange(panelVertexes);
