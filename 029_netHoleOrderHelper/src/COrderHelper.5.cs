@@ -366,11 +366,11 @@ namespace netHole.OrderHelper
                 bool.TryParse(xmlElement.GetAttribute("IsBackFace"), out val);
                 if (!val)
                 {
-                    CHoleVar.LockParam.CurFace = OperatePlaneFlags.zn;
+                    cLockParam.CurFace = OperatePlaneFlags.zn;
                 }
                 else
                 {
-                    CHoleVar.LockParam.CurFace = OperatePlaneFlags.zp;
+                    cLockParam.CurFace = OperatePlaneFlags.zp;
                 }
             }
             else

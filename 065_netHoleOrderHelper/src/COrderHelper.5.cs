@@ -483,7 +483,7 @@ namespace netHole.OrderHelper
             {
                 lockParam.Direction = elementDir;
             }
-            // Files carrying IsBackFace take this branch. In it, CurFace, ArrowFace,
+            // Files carrying IsBackFace take this branch. In it, CurFace comes from IsBackFace; ArrowFace,
             // DirectionFace, the two distances, DepthLeave and MachineId are not read into the
             // returned object, so they keep their defaults there.
             if (element.HasAttribute("IsBackFace"))
@@ -491,9 +491,9 @@ namespace netHole.OrderHelper
                 bool isBack = false;
                 bool.TryParse(element.GetAttribute("IsBackFace"), out isBack);
                 if (!isBack)
-                    CHoleVar.LockParam.CurFace = OperatePlaneFlags.UpFace;
+                    lockParam.CurFace = OperatePlaneFlags.UpFace;
                 else
-                    CHoleVar.LockParam.CurFace = OperatePlaneFlags.DownFace;
+                    lockParam.CurFace = OperatePlaneFlags.DownFace;
             }
             else
             {
