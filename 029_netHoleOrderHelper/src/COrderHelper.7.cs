@@ -394,6 +394,7 @@ namespace netHole.OrderHelper
             elmCreateParamTemplate.SetAttribute("JumpingDistance", lamelloParam.Custom.JumpingDistance.ToString());   //自定义时才使用
             elmCreateParamTemplate.SetAttribute("HoleOffset", lamelloParam.Custom.HoleOffset.ToString());   //自定义时才使用
             elmCreateParamTemplate.SetAttribute("IsProcess", lamelloParam.IsProcess.ToString());
+            elmLamello.SetAttribute("IsProcess", lamelloParam.IsProcess.ToString());
             elmLamello.AppendChild(elmCreateParamTemplate);
 
             #endregion
