@@ -555,6 +555,7 @@ namespace netHole.OrderHelper
                     xmlHoleSubMachineId.SetAttribute("MachineId", itemHoleSubMachineId);
                     xmlHoleList.AppendChild(xmlHoleSubMachineId);
                 }
+                xmlObliqueSlotParam.AppendChild(xmlHoleList);
             }
 
             // CustomerPosCoors and CustomerDownPosCoors are iterated without a null check, so both
@@ -577,8 +578,8 @@ namespace netHole.OrderHelper
                 xmlCustomerPosCoorDown.AppendChild(xmlPosCoorDown);
             }
 
-            // Child order in the output is holes first, then the up positions, the down positions,
-            // and finally the machine list.
+            // Child order in the output is holes first, then the hole sub-step ids when present,
+            // the up positions, the down positions, and finally the machine list.
             xmlObliqueSlotParam.AppendChild(xmlCustomerPosCoors);
             xmlObliqueSlotParam.AppendChild(xmlCustomerPosCoorDown);
             xmlObliqueSlotParam.AppendChild(xmlMachineList);

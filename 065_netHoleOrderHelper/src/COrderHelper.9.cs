@@ -217,6 +217,7 @@ namespace netHole.OrderHelper
                     HoleSubMachineIdElem.SetAttribute("MachineId", id);
                     HoleSubMachineIdsElem.AppendChild(HoleSubMachineIdElem);
                 }
+                xmlElem.AppendChild(HoleSubMachineIdsElem);
             }
 
             XmlElement coorElem = xmlDoc.CreateElement("CustomerPosCoors");
@@ -240,9 +241,9 @@ namespace netHole.OrderHelper
                 coorDownElem.AppendChild(positionElem);
             }
 
-            // Child order in the output is hole entries, then advanced settings, then the two
-            // coordinate lists, then the machine list. A reader that looks up children by name
-            // does not depend on this order.
+            // Child order in the output is hole entries, then advanced settings, the hole sub-step
+            // ids when present, then the two coordinate lists, then the machine list. A reader that
+            // looks up children by name does not depend on this order.
             xmlElem.AppendChild(coorElem);
             xmlElem.AppendChild(coorDownElem);
             xmlElem.AppendChild(machineListForCreateElem);
