@@ -199,5 +199,22 @@ namespace NetHoleOrderHelperTests
             Assert.Equal(new[] { 500d, 350 }, new[] { panel.Holes[1].CenterPoint.X, panel.Holes[1].CenterPoint.Y });
             Assert.Equal(2, panel.Holes[1].LabelIndex);
         }
+
+        // Job 6 (.anc text): a label's X/Y may stand on its MSG line or the next, single digits included, and a line
+        // between labels loses none of the later ones.
+        [Fact]
+        public void CycTranslateToHoleList_ReadsEveryAncLabel()
+        {
+            string file = TempFile(".anc");
+            File.WriteAllText(file, "MSG\"A\"\nX5 Y10\n; next label\nMSG\"B\" X100.25 Y20\nMSG\"C\"\nX30 Y40 R90\n");
+            var panel = new CBasePanel { Length = 600, Width = 400, Thickness = 18 };
+            Obledex.Phoenix.Framework.G.AddObject("App", new Obledex.Phoenix.Framework.GNode("Phoenix.G.App"));
+
+            Assert.True(CycReaderHelper.CycTranslateToHoleList(file, panel, Quadrant.First));
+            File.Delete(file);
+            Assert.Equal(new[] { "A", "B", "C" }, panel.Holes.Select(h => h.LabelName));
+            Assert.Equal(new[] { 5d, 10, 100.25, 20, 30, 40 }, panel.Holes.SelectMany(h => new[] { h.CenterPoint.X, h.CenterPoint.Y }));
+            Assert.Equal(90, panel.Holes[2].RAngle);
+        }
     }
 }

@@ -135,9 +135,9 @@ namespace netHole
                 //MSG
                 Regex regNameGroup = new Regex(@"^MSG""(.*)""");
                 //X
-                Regex regPositionX = new Regex(@"X([-+]?\d+\.?\d+?) *");
+                Regex regPositionX = new Regex(@"X([-+]?\d+(?:\.\d+)?) *");
                 //Y
-                Regex regPositionY = new Regex(@"Y([-+]?\d+\.?\d+?) *");
+                Regex regPositionY = new Regex(@"Y([-+]?\d+(?:\.\d+)?) *");
                 //R
                 Regex regAngleZ = new Regex(@"R(\d*)");
                 //BoardLength
@@ -164,9 +164,13 @@ namespace netHole
                             }
                             if (regNameGroup.IsMatch(line))//寻找匹配的MSG字符串
                             {
+                                // XY values after the name on the MSG line itself are used first.
+                                string restLine = line.Substring(regNameGroup.Match(line).Length);
+                                bool isSameLine = regPositionX.IsMatch(restLine) && regPositionY.IsMatch(restLine);
+                                string pendingLine = xyLine;
                                 // With no held-over line, the XY values are looked for on the line
                                 // after the MSG line, which uses up that line.
-                                xyLine = string.IsNullOrEmpty(xyLine) ? rd.ReadLine() : xyLine;
+                                xyLine = isSameLine ? restLine : (string.IsNullOrEmpty(xyLine) ? rd.ReadLine() : xyLine);
                                 if (xyLine != null && regPositionX.IsMatch(xyLine) && regPositionY.IsMatch(xyLine))//匹配的数据中有XYR
                                 {
                                     CBaseHole hole = new CBaseHole();
@@ -200,13 +204,17 @@ namespace netHole
                                     retHoles.Add(hole);
                                     // After a label is taken, the following line is held over as
                                     // the next MSG candidate.
-                                    effectiveLine = rd.ReadLine();
+                                    effectiveLine = isSameLine && !string.IsNullOrEmpty(pendingLine) ? pendingLine : rd.ReadLine();
                                 }
                                 else
                                 {
                                     //For the next cycle,as the first line of the next cycle.
                                     effectiveLine = xyLine;
                                 }
+                            }
+                            else
+                            {
+                                effectiveLine = xyLine;
                             }
                         }
                     }

@@ -139,8 +139,8 @@ namespace netHole
             return true;
         }
         /// <summary>
-        /// Reads .anc text where a MSG"name" line is followed by a line with X and Y, and
-        /// optionally R. Only such pairs produce holes. Other lines are skipped.
+        /// Reads .anc text where a MSG"name" line carries X and Y, and optionally R, itself or on
+        /// the line after it. Only such labels produce holes. Other lines are skipped.
         /// </summary>
         private static bool ReadAncToHole(string sourceFilePath, CBasePanel panel, List<CBaseHole> retHoles, OriginLocation originLocation)
         {
@@ -159,11 +159,9 @@ namespace netHole
 
                 string labelBaseDir = FileHelper.GetFileDirByPath(sourceFilePath);
 
-                // The number patterns need at least two digits, because "\d+" is followed by a
-                // required "\d". A single-digit X or Y value such as X5 does not match.
                 Regex reMessage = new Regex(@"^MSG\""(.*)\""");
-                Regex reX = new Regex(@"X([-+]?\d+\.?\d+?) *");
-                Regex reY = new Regex(@"Y([-+]?\d+\.?\d+?) *");
+                Regex reX = new Regex(@"X([-+]?\d+(?:\.\d+)?) *");
+                Regex reY = new Regex(@"Y([-+]?\d+(?:\.\d+)?) *");
                 Regex reR = new Regex(@"R(\d*)");
 
                 Regex reBoardLength = new Regex(@"BoardLength *""(\d+)\.?\d+?"" *");
@@ -198,9 +196,13 @@ namespace netHole
                             }
                             if (reMessage.IsMatch(reader))
                             {
+                                // XY values after the name on the MSG line itself are used first.
+                                string restString = reader.Substring(reMessage.Match(reader).Length);
+                                bool isSameLine = reX.IsMatch(restString) && reY.IsMatch(restString);
+                                string pendingString = nextString;
                                 // Uses the buffered follower if there is one. Otherwise the next
                                 // line is read from the file.
-                                nextString = string.IsNullOrEmpty(nextString) ? streamReader.ReadLine() : nextString;
+                                nextString = isSameLine ? restString : (string.IsNullOrEmpty(nextString) ? streamReader.ReadLine() : nextString);
 
                                 if (nextString != null && reX.IsMatch(nextString) && reY.IsMatch(nextString))
                                 {
@@ -235,7 +237,7 @@ namespace netHole
                                     // The line after a complete pair is read ahead and handled on
                                     // the next loop step. At end of file it is null, which ends
                                     // the look-ahead.
-                                    lastMessageString = streamReader.ReadLine();
+                                    lastMessageString = isSameLine && !string.IsNullOrEmpty(pendingString) ? pendingString : streamReader.ReadLine();
                                 }
                                 else
                                 {
@@ -246,6 +248,10 @@ namespace netHole
 
                                 }
 
+                            }
+                            else
+                            {
+                                lastMessageString = nextString;
                             }
 
                         }
