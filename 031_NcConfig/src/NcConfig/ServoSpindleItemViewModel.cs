@@ -209,8 +209,10 @@ namespace NcConfig
         public override bool Save()
         {
             var ret = base.Save();
-            // Cleared even when the base save returns false.
-            this.IsModified = false;
+            // Cleared only when the base save succeeds.
+            if (ret) {
+                this.IsModified = false;
+            }
             return ret;
         }
         
