@@ -20,7 +20,7 @@ namespace MatrixControl
         /// <returns></returns>
         public bool ReadSolidWoodParamXML(string filePath, ref float feedingLen, ref float retreatingLen, ref float maxToolRadius)
         {
-            // A missing file is the only case reported as false, and then the ref values are left
+            // A missing file or a failed read is reported as false, and then the ref values are left
             // untouched.
             if (!FileHelper.IsExistFile(filePath))
                 return false;
@@ -34,16 +34,19 @@ namespace MatrixControl
 
                 // Parsed with the current culture, the same culture the writer uses to format
                 // these values.
-                feedingLen = float.Parse(root.GetAttribute("FeedingLen"));
-                retreatingLen = float.Parse(root.GetAttribute("RetreatingLen"));
-                maxToolRadius = float.Parse(root.GetAttribute("MaxToolRadius"));
+                float feeding = float.Parse(root.GetAttribute("FeedingLen"));
+                float retreating = float.Parse(root.GetAttribute("RetreatingLen"));
+                float maxRadius = float.Parse(root.GetAttribute("MaxToolRadius"));
+                feedingLen = feeding;
+                retreatingLen = retreating;
+                maxToolRadius = maxRadius;
             }
             catch (Exception em)
             {
                 Log.Error(em.Message);
+                return false;
             }
-            // Also reached after a caught error, so true does not mean all three values were read.
-            // Values parsed before the failure keep their new contents.
+            // Reached only when all three values were read.
             return true;
         }
 
