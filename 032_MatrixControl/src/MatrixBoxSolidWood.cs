@@ -238,7 +238,7 @@ namespace MatrixControl
                             // lead-in of the second.
                             if (hitFeature != null && hitFeature1 != null)
                             {
-                                if (items.Count >= 2)
+                                if (items.Count >= 2 && Math.Abs(i - j) == 1)
                                 {
                                     int k = Math.Min(i, j);
                                     AutoLineFeatrue leftFeature = items[k];
