@@ -64,6 +64,8 @@ namespace netMap
             {
                 // SolidWoodBoundingBox is indexed in step with SolidWoodList, so it needs at least
                 // as many entries.
+                using (var ssw = new LineWriter(solidWoodPath))
+                {
                 for (int i = 0; i < map.SolidWoodList.Count; i++)
                 {
                     var pathFeatureList = new List<IGeometry>();
@@ -80,14 +82,13 @@ namespace netMap
                     var newFeats = new List<List<SSWVector>>();
                     // The left and right point lists are built from every selected feature, not
                     // only this panel's. Lead lengths are forced to 0 here.
-                    if (FindPath(pathFeatureList, map.SelectedFeatures.Select(g => g.getGeometry().LeftMost).ToList(), map.SelectedFeatures.Select(g => g.getGeometry().RightMost).ToList(), new Dictionary<string, object>() { { "Feed", feed }, { "Retreat", null }, { "FeedLength", 0.0 }, { "RetreatLength", 0.0 } }, ref newFeats) == false)
+                    if (FindPath(pathFeatureList, map.SelectedFeatures.Select(g => g.getGeometry().LeftMost).ToList(), map.SelectedFeatures.Select(g => g.getGeometry().RightMost).ToList(), new Dictionary<string, object>() { { "Feed", feed }, { "Retreat", retreat }, { "FeedLength", 0.0 }, { "RetreatLength", 0.0 } }, ref newFeats) == false)
                     {
                         msg = "找不到合适的下料路径（" + NewFeatureType.TOOLPATH_OF_SAWING_GROOVE + "）";
                         return false;
                     }
                     else
                     {
-                        using (var ssw = new LineWriter(solidWoodPath))
                         {
                             foreach (var path in newFeats)
                             {
@@ -106,6 +107,7 @@ namespace netMap
                     }
                     newFeats.Clear();
 
+                }
                 }
 
             }
@@ -834,7 +836,7 @@ namespace netMap
             // at (curPoint.X - 10, curPoint.Y).
             double feedLen = Convert.ToDouble(solidWoodParam["FeedLength"]);
             string feedRadius = solidWoodParam["Feed"].ToString();
-            var k = 90 - CoordinateSystem.GetPolyLineOnlyX(new CPolyline(new Polyline(new[] { curPoint, nextPoint })));
+            var k = (90 - CoordinateSystem.GetPolyLineOnlyX(new CPolyline(new Polyline(new[] { curPoint, nextPoint })))) * Math.PI / 180;
             var _curPoint = new Vector3(curPoint.X - feedLen * Math.Cos(k), curPoint.Y - Math.Sign(nextPoint.Y - curPoint.Y) * feedLen * Math.Sin(k), 0);
 
             CPolyline poly = new CPolyline();
@@ -867,7 +869,7 @@ namespace netMap
         {
             double retreatLen = Convert.ToDouble(solidWoodParam["RetreatLength"]);
             string retreatRadius = solidWoodParam["Retreat"].ToString();
-            var k = 90 - CoordinateSystem.GetPolyLineOnlyX(new CPolyline(new Polyline(new[] { prePoint, curPoint })));
+            var k = (90 - CoordinateSystem.GetPolyLineOnlyX(new CPolyline(new Polyline(new[] { prePoint, curPoint })))) * Math.PI / 180;
 
             // This mirrors the feed line. With retreatLen 10 and k = 0, the end lands at
             // (curPoint.X + 10, curPoint.Y).

@@ -59,6 +59,38 @@ namespace NetMapTests
             }
         }
 
+        // Job 6 with two panels (no lead codes): each panel's cutting path is written to the one temporary file, and
+        // both are read back onto the panel layer.
+        [Fact]
+        public void JoinLinePath_KeepsTheCuttingPathOfEveryPanel()
+        {
+            string dir = TempDir();
+            try
+            {
+                var map = new IxneNia();
+                for (int i = 0; i < 2; i++)
+                {
+                    var cut = new CPolyline { LayerIndex = FeatureType.CUTTERPATH, GenID = i + 1 };
+                    cut.Points.AddRange(new[] { new Vector3(600, 100 + 400 * i, 0), new Vector3(0, 100 + 400 * i, 0) });
+                    map.AddFeature(new CFeature { Shape = cut });
+                    map.SolidWoodList.Add(new CSolidWoodPanel { InsPt = new Vector3(0, 400 * i, 0), EndPt = new Vector3(600, 300, 0) });
+                }
+                map.CalculateBoundingBox();
+                foreach (var kv in new Dictionary<string, object> { { "CutterDiameter", 6 }, { "Feed", "" }, { "Retreat", "" }, { "FeedLength", 0 }, { "RetreatLength", 0 }, { "file_path", dir } })
+                    map.SolidWoodParam[kv.Key] = kv.Value;
+
+                Assert.True(CSWSingleJoinLinePath.TransferGeo(map, out string msg), msg);
+
+                var paths = map.Features.Skip(2).Select(f => f.getPoints()).ToList();
+                Assert.Contains(new[] { new Vector3(0, 100, 0), new Vector3(0, 100, 0), new Vector3(600, 100, 0), new Vector3(600, 100, 0) }, paths);
+                Assert.Contains(paths, p => p.Contains(new Vector3(600, 500, 0)));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         // Job 8: a rectangle and a polyline are drawn onto the canvas around the map origin at its centre.
         [Fact]
         public void DrawRealTime_DrawsRectangleAndPolylineOnTheCanvas()
