@@ -356,8 +356,8 @@ namespace netMap
             var trs = query.Where(p => trIndexs.Contains(p.Operate.Index) && p.Depth > 5);
 
 
-            // This builds a cross join, so every bl/tr pair produces marks. For example, 2 bl and
-            // 3 tr give 6 pairs and 12 added marks.
+            // This builds a cross join, so every bl/tr pair produces a tr mark and each bl adds one
+            // mark. For example, 2 bl and 3 tr give 6 pairs and 8 added marks.
             var gs = from b in bls
                      from t in trs
                      let s = Math.Abs(b.Center.Y - t.Center.Y)
@@ -367,15 +367,20 @@ namespace netMap
 
             foreach (var item in gs)
             {
-                // Because gs is re-evaluated on each loop, this shift moves a fresh bl instance in
-                // every pair instead of building up on one object.
-                item.CMarkInfoBl.CenterPoint.X += CConstFefinedData.BigSlotLineWidthOverturn / 2;
-                item.CMarkInfoBl.OperatePlane = OperatePlaneFlags.A;
-                // When the two slot centres are within 45 in Y, the bl mark is an angle mark.
-                // Beyond 45 it is a radius mark.
-                item.CMarkInfoBl.MarkType = (int)(eMarkType)Enum.Parse(typeof(eMarkType), (item.Value <= 45 ? eMarkType.Angle : eMarkType.Radius).ToString());
-                item.CMarkInfoBl.Direction = OperatePlaneFlags.X;
-                item.CMarkInfoBl.ArrowFace = OperatePlaneFlags.Y;
+                // The same bl instance is shared by all its pairs, so it is shifted and set up
+                // only in its first pair.
+                bool isFirstBl = !notMarHoles.Contains(item.CMarkInfoBl);
+                if (isFirstBl)
+                {
+                    notMarHoles.Add(item.CMarkInfoBl);
+                    item.CMarkInfoBl.CenterPoint.X += CConstFefinedData.BigSlotLineWidthOverturn / 2;
+                    item.CMarkInfoBl.OperatePlane = OperatePlaneFlags.A;
+                    // When the two slot centres are within 45 in Y, the bl mark is an angle mark.
+                    // Beyond 45 it is a radius mark.
+                    item.CMarkInfoBl.MarkType = (int)(eMarkType)Enum.Parse(typeof(eMarkType), (item.Value <= 45 ? eMarkType.Angle : eMarkType.Radius).ToString());
+                    item.CMarkInfoBl.Direction = OperatePlaneFlags.X;
+                    item.CMarkInfoBl.ArrowFace = OperatePlaneFlags.Y;
+                }
                 item.CMarkInfoBl.IsSignMarkHoles = item.CMarkInfoBl.Diameter == CConstFefinedData.BigSlot_Internal_TRT23 || item.CMarkInfoBl.Diameter == CConstFefinedData.BigSlot_Internal_TRT25;
                 item.CMarkInfoTr.IsSignMarkHoles = item.CMarkInfoTr.Diameter == CConstFefinedData.BigSlot_Internal_TRT23 || item.CMarkInfoTr.Diameter == CConstFefinedData.BigSlot_Internal_TRT25;
 
@@ -388,14 +393,14 @@ namespace netMap
                 // mark also has IsCreateDownPos cleared.
                 if (!item.CMarkInfoBl.IsSignMarkHoles || !item.CMarkInfoTr.IsSignMarkHoles)
                 {
-                    holes.Add(item.CMarkInfoBl);
+                    if (isFirstBl) holes.Add(item.CMarkInfoBl);
                     holes.Add(item.CMarkInfoTr);
                 }
                 else
                 {
                     item.CMarkInfoTr.IsCreateDownPos = false;
 
-                    holes.Add(item.CMarkInfoBl);
+                    if (isFirstBl) holes.Add(item.CMarkInfoBl);
                     holes.Add(item.CMarkInfoTr);
                 }
             }
