@@ -287,13 +287,17 @@ namespace netMap
 
             // Assigned before drawing so that each Refresh below shows the features drawn so far;
             // the PictureBox holds this same bitmap.
+            Image oldImage = pictureBox_Canvas.Image;
             pictureBox_Canvas.Image = image;
+            if (oldImage != null)
+                oldImage.Dispose();
             foreach (CFeature feature in cFeatures)
             {
                 DrawFeature(g, this, feature);
                 // One synchronous repaint per feature, so the cost grows with the feature count.
                 Refresh();
              }
+            g.Dispose();
 
         }
 
@@ -415,7 +419,7 @@ namespace netMap
             // gives a 4-unit box.
             g.Transform = matrix;
             // 单位为弧度
-            g.DrawEllipse(pen, new Rectangle((int)startX, (int)-(startY + p[3]), (int)p[2] * 2, (int)p[3] * 2));
+            g.DrawEllipse(pen, new Rectangle((int)startX, (int)-(startY + 2 * p[3]), (int)p[2] * 2, (int)p[3] * 2));
             // 恢复
             matrix.RotateAt(-(float)circle.Angle, rotaPoint);
             g.Transform = matrix;
@@ -528,11 +532,11 @@ namespace netMap
                     {
                         path.AddArc(new RectangleF(startX, -(startY + 2 * p[3]), radius * 2, radius * 2),
                             arcAngle[i, 0], arcAngle[i, 1] - arcAngle[i, 0]);
-                        path.AddLine(centerPt.X, -centerPt.Y, startX, -(centerPt.Y +
-                                                                         radius * (float) Math.Sin(
-                                                                             (arcAngle[i, 1] /
-                                                                              arc.ArchRadius)) *
-                                                                         (float) (Math.PI / 180)));
+                        path.AddLine(centerPt.X, -centerPt.Y,
+                            (startX + radius + radius * (float) Math.Cos(
+                                 (arcAngle[i, 0] / arc.ArchRadius) * (float) (Math.PI / 180))),
+                            -(centerPt.Y - radius * (float) Math.Sin(
+                                  (arcAngle[i, 0] / arc.ArchRadius) * (float) (Math.PI / 180))));
                     }
                     else
                     {
@@ -567,11 +571,11 @@ namespace netMap
                     {
                         path.AddArc(new RectangleF(startX, -(startY + 2 * p[3]), radius * 2, radius * 2),
                             arcAngle[i, 1], arcAngle[i, 0] - arcAngle[i, 1]);
-                        path.AddLine(centerPt.X, -centerPt.Y, startX, -(centerPt.Y +
-                                                                         radius * (float) Math.Sin(
-                                                                             (arcAngle[i, 0] /
-                                                                              arc.ArchRadius)) *
-                                                                         (float) (Math.PI / 180)));
+                        path.AddLine(centerPt.X, -centerPt.Y,
+                            (startX + radius + radius * (float) Math.Cos(
+                                 (arcAngle[i, 1] / arc.ArchRadius) * (float) (Math.PI / 180))),
+                            -(centerPt.Y - radius * (float) Math.Sin(
+                                  (arcAngle[i, 1] / arc.ArchRadius) * (float) (Math.PI / 180))));
                     }
                     else
                     {
@@ -629,7 +633,7 @@ namespace netMap
                 new PointF(polyLine.VertexList[0].X, polyLine.VertexList[0].Y),
                 new PointF(polyLine.VertexList[1].X, polyLine.VertexList[1].Y),
                 new PointF(polyLine.VertexList[2].X, polyLine.VertexList[2].Y),
-                new PointF(polyLine.VertexList[3].X, polyLine.VertexList[0].Y)
+                new PointF(polyLine.VertexList[3].X, polyLine.VertexList[3].Y)
             };
 
             float[,] p = {
@@ -644,7 +648,7 @@ namespace netMap
             for (int i = 0; i < 4; i++)
             {
                 drawPoint[i].X = p[i, 0] + map.MapWidth * 0.5f;
-                drawPoint[i].Y = p[i, 1] + map.MapHeight * 0.5f;
+                drawPoint[i].Y = -(p[i, 1] + map.MapHeight * 0.5f);
             }
 
             GraphicsPath path = new GraphicsPath();
@@ -662,7 +666,7 @@ namespace netMap
                 format.Alignment = StringAlignment.Center;
                 // The label uses the fill brush, so a fully transparent fill also hides the name.
                 g.DrawString(polyLine.Name, objectFont, brush, (drawPoint[0].X + drawPoint[1].X) / 2,
-                    -(15 + (drawPoint[1].Y + drawPoint[2].Y) / 2), format);
+                    (drawPoint[1].Y + drawPoint[2].Y) / 2 - 15, format);
             }
         }
 
@@ -742,7 +746,7 @@ namespace netMap
                 StringFormat format = new StringFormat();
                 format.Alignment = StringAlignment.Center;
                 g.DrawString(lwPolyLine.Name, objectFont, brush, widCenterPoint.X,
-                    -(5 + widCenterPoint.Y), format);
+                    widCenterPoint.Y - 5, format);
             }
         }
 
@@ -875,7 +879,8 @@ namespace netMap
                 textly.TxtColor.B);
             Brush brush = new SolidBrush(color);
             Font objectFont = new Font("SimSun", 8, FontStyle.Regular);
-            PointF showPoint = new PointF((float) textly.CenterPt.X, (float) textly.CenterPt.Y);
+            PointF showPoint = new PointF((float) textly.CenterPt.X + map.MapWidth * 0.5f,
+                -((float) textly.CenterPt.Y + map.MapHeight * 0.5f));
 
             StringFormat format = new StringFormat();
             format.LineAlignment = StringAlignment.Center;
