@@ -125,7 +125,7 @@ namespace PhoenixWood.Project {
                 // UDV(因为SetContext调用过,所以IAccess(EffectFigure)会被NEW出来)。
                 object udv;
                 // UDVValue is read only when UDV is present. A UDVValue with no UDV is ignored.
-                if (attrs.TryGetValue("UDV",out udv)) {
+                if (attrs != null && attrs.TryGetValue("UDV",out udv)) {
                     this.IAccess.FindNext("EditorType").Info.UDV = udv as string;
                     object udvValueObj;
                     if (attrs.TryGetValue("UDVValue",out udvValueObj)) {
@@ -257,7 +257,7 @@ namespace PhoenixWood.Project {
                             // A value that does not start with "*" is kept whole as the Format. A
                             // value that does start with "*" has its first character removed,
                             // leaving the bare multiplier.
-                            if (value.Length > 1 && value.Substring(0, 1) != "*") {
+                            if (value.Length == 0 || value.Substring(0, 1) != "*") {
                                 attr.Value = value;
                             } else {
                                 attr.Value = value.Substring(1);
@@ -426,7 +426,7 @@ namespace PhoenixWood.Project {
                         string s;
                         // For example, text "2" with format "*1000" evaluates "2*1000" and stores
                         // the formatted result, 2000.
-                        IAccess.SetValue("Value", Format(Obledex.Phoenix.UI.Controls.Expression.Expression.Eval(value as string + format.Substring(1)).ToString()), out s);
+                        IAccess.SetValue("Value", Format(Obledex.Phoenix.UI.Controls.Expression.Expression.Eval(value + format).ToString()), out s);
                         Value = IAccess.GetValue("Value", "Value");
                     }
                     format = format.Substring(1);
@@ -441,7 +441,7 @@ namespace PhoenixWood.Project {
                 }
                 // The width part is rebuilt as "%" + number, and the rest of the format after the
                 // digits is kept.
-                FormatString = "%" + GetIngoreInvalidZeroFormatString(number) + format.Substring(digitsIndex);
+                FormatString = GetIngoreInvalidZeroFormatString(number) + format.Substring(digitsIndex);
                 if (int.TryParse(number.ToString(), out number)) {
                     FormatValue = number;
                 }
@@ -516,9 +516,9 @@ namespace PhoenixWood.Project {
                 }
                 //普通字符串
                 errorMsg = null;
-                // Check holds a CheckType at this point, which UpdateLimit produces by parsing the
-                // name.
-                if (CheckInputValue(str, (CheckType)Check, out errorMsg)) {
+                // Only a Check that UpdateLimit has parsed from a name into a CheckType is applied
+                // to plain input.
+                if (Check is CheckType && CheckInputValue(str, (CheckType)Check, out errorMsg)) {
                     //检查普通输入的范围是否越界
                     object result = new Obledex.Phoenix.UI.Controls.Expression.Expression(Obledex.Phoenix.UI.Controls.Expression.Expression.Eval(str)).GetValue();
                     // The range check is skipped in silent mode or when no Range was generated for
