@@ -86,6 +86,18 @@ namespace PhoenixWood.Project
             private set;
         }
 
+        public InPortMapping<bool> ManualDetectOn_PortMapping
+        {
+            get
+            {
+                return ManualDetecton_PortMapping;
+            }
+            private set
+            {
+                ManualDetecton_PortMapping = value;
+            }
+        }
+
         /// <summary>
         /// 夹刀延时。
         /// </summary>

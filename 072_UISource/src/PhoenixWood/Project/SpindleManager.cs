@@ -126,6 +126,12 @@ namespace PhoenixWood.Project
         public InPortMapping<bool> ManualDetecton_PortMapping { get; private set; }
             = new InPortMapping<bool>(false);
 
+        public InPortMapping<bool> ManualDetectOn_PortMapping
+        {
+            get => ManualDetecton_PortMapping;
+            private set => ManualDetecton_PortMapping = value;
+        }
+
         /// <summary>
         /// 防尘罩气缸
         /// </summary>
