@@ -68,6 +68,7 @@ namespace GPathList.AddIn
 					}
 				}
 			}
+			gPathUsedList = new List<GPathViewModel>();
 			RaisePropertyChanged("GPathList");
 		}
 		
