@@ -11,11 +11,12 @@ namespace NcConfig
     public class GrabView:AbstractViewContentWithoutFile
     {
         private GrabViewModel viewModel;
+        private Grab control;
         public override object Control
         {
-            // Each access builds a new control, but all of them share one view model, so their
-            // state stays in step.
-            get { return new Grab(); }
+            // The control is built once on first access; its state comes from the shared view
+            // model.
+            get { return control ?? (control = new Grab()); }
         }
         public GrabView():base()
         {
