@@ -119,13 +119,14 @@ namespace NcConfig
             {
                 return;
             }
-            // The untagged ParamView entries are always returned; the tagged child's entries are
-            // added after them, using the MainNo from ParamView.
-            list = GetParams(nccfgElement.Element("ParamView"), null);
+            // With no tag the untagged ParamView entries are returned; otherwise only the tagged
+            // child's entries are returned, using the MainNo from ParamView.
             if (string.IsNullOrEmpty(tag))
             {
+                list = GetParams(nccfgElement.Element("ParamView"), null);
                 return;
             }
+            list = new List<ParamEntity>();
             var xe = nccfgElement.Element("ParamView")?.Element(tag);
             if (xe != null)
             {
@@ -405,9 +406,9 @@ namespace NcConfig
                                 var number = item.Number;
                                 if (item.StartNumber != null)
                                 {
-                                    // When disabled, the number does not depend on the gripper.
-                                    // Example: StartNumber 100, step 10, k 1, i 1 gives 120.
-                                    number = item.StartNumber.Value + (k + i) * item.StartNumberStep;
+                                    // When disabled, the number is built the same way as when
+                                    // enabled, from the gripper index, axis and item.
+                                    number = item.StartNumber.Value + j * item.StartNumberStep + i + k;
                                 }
                                 string mainNo = SingalGrabParamView[k].MainNo;
                                 int? controllerType = SingalGrabParamView[k].ControllerType;
