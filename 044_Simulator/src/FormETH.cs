@@ -208,7 +208,7 @@ namespace Simulator
             {
                 // The bound is this board's box count (16 or 224), which stays within Y's 224
                 // columns.
-                for (int j = 0; j < flowLayoutPanel2[i].Controls.Count; j++)
+                for (int j = 0; flowLayoutPanel2[i] != null && j < flowLayoutPanel2[i].Controls.Count; j++)
                 {
                     Y[i,j].Checked = Program.lambda.EXIOs[i].OutPorts[j];
                 }
@@ -216,7 +216,7 @@ namespace Simulator
             for (int i = 0; i < Program.lambda.EXIOs.Count; i++)
             {
                     // 可写管道存在， 并且是连接的状态
-                    Comm[i].Checked = Program.lambda.UpPort.m_WritePipe != null
+                    if (Comm[i] != null) Comm[i].Checked = Program.lambda.UpPort.m_WritePipe != null
                                       && Program.lambda.UpPort.m_WritePipe.IsConnected
                                       && Program.lambda.UpPort.m_ReadPipe != null
                                       && Program.lambda.UpPort.m_ReadPipe.IsConnected;
@@ -239,7 +239,7 @@ namespace Simulator
             {
                 for (int i = 0; i < Program.lambda.EXIOs.Count; i++)
                 {
-                    for (int j = 0; j < flowLayoutPanel1[i].Controls.Count; j++)
+                    for (int j = 0; flowLayoutPanel1[i] != null && j < flowLayoutPanel1[i].Controls.Count; j++)
                     {
                         X[i, j].Checked = Program.lambda.EXIOs[i].InPorts[j];
                     }
