@@ -14,7 +14,7 @@ public class NumericRangeConverter : TypeConverter
 	/// <summary>
 	/// 转换为<see cref="NumericRange"/>时，分隔符
 	/// </summary>
-	private const string SplitChars = "~ ，;,";
+	private const string SplitChars = "~，;, ";
 
 	/// <summary>
 	/// 查找<see cref="SplitChars"/>中的第一个出现并返回索引
