@@ -152,7 +152,7 @@ namespace Obledex.Laser.NcConfig.Controls
             // fills the path in.
             if (!string.IsNullOrWhiteSpace(ps.SelectedPortGPath) && ps.SelectedPort == null)
             {
-                ps.SelectedPort = ps.PortSource.FirstOrDefault(t =>
+                ps.SelectedPort = ps.PortSource?.FirstOrDefault(t =>
                     GPathHelper.Format(t.GPath, "#") == GPathHelper.Format(ps.SelectedPortGPath, "#"));
                 return;
             }
@@ -189,15 +189,14 @@ namespace Obledex.Laser.NcConfig.Controls
                 ps.SelectedPort = null;
                 return;
             }
-            // This compares the formatted path with the port's raw GPath, so the early exit only
-            // applies when the port's path is already in "#" form; otherwise the port is looked up
-            // again in PortSource.
-            if (ps.SelectedPort != null && GPathHelper.Format(ps.SelectedPortGPath, "#") == ps.SelectedPort.GPath)
+            // Both paths are compared in "#" form, so the early exit applies whenever the port
+            // already has this path; otherwise the port is looked up again in PortSource.
+            if (ps.SelectedPort != null && GPathHelper.Format(ps.SelectedPortGPath, "#") == GPathHelper.Format(ps.SelectedPort.GPath, "#"))
             {
                 return;
             }
             // Sets SelectedPort to null when no port in PortSource has this path.
-            ps.SelectedPort = ps.PortSource.FirstOrDefault(t =>
+            ps.SelectedPort = ps.PortSource?.FirstOrDefault(t =>
                 GPathHelper.Format(t.GPath, "#") == GPathHelper.Format(ps.SelectedPortGPath, "#"));
         }
 
@@ -231,12 +230,12 @@ namespace Obledex.Laser.NcConfig.Controls
 
         private void UpdatePortsOfController(bool scrollToViewer = true)
         {
-            if (_controllerSelector == null || _currentController == null || _portSelector == null)
+            if (_controllerSelector == null || _currentController == null || _portSelector == null || PortSource == null)
             {
                 return;
             }
             _isSelectedPortInnerChanged = true;
-            // PortSource is not null-checked here, unlike in UpdateControllers.
+            // PortSource is null-checked above, as in UpdateControllers.
             var ports = PortSource.Where(t => t.Owner.Name == _currentController.Name).Distinct().ToList();
             _portSelector.ItemsSource = ports;
             if (SelectedPort == null)
@@ -252,7 +251,7 @@ namespace Obledex.Laser.NcConfig.Controls
                 _portSelector.SelectedIndex = index;
                 if (scrollToViewer && index >= 0)
                 {
-                    ((ListBox)_portSelector).ScrollIntoView(ports[index]);
+                    (_portSelector as ListBox)?.ScrollIntoView(ports[index]);
                 }
             }
             // Not reset in a finally block, so an exception above would leave user selections
@@ -262,7 +261,7 @@ namespace Obledex.Laser.NcConfig.Controls
 
         private void UpdatePortStates()
         {
-            var ports = PortSource;
+            var ports = PortSource ?? Enumerable.Empty<PhysicalPort>();
             // The IO map is reloaded each time the drop-down opens, so the shown states reflect
             // the current mapping file.
             var mapItems = _laserIOMapFileService.Load(false);
@@ -406,7 +405,10 @@ namespace Obledex.Laser.NcConfig.Controls
                 return;
             }
             SelectedPort = port;
-            _popup.IsOpen = false;
+            if (_popup != null)
+            {
+                _popup.IsOpen = false;
+            }
         }
 
         private void UpdateIcon()
