@@ -43,7 +43,7 @@ namespace Obledex.Laser.NcConfig.Controls
 			var numberString = (string?)value;
 			if (string.IsNullOrEmpty(numberString)
 				|| !NumericRegex.IsMatch(numberString)
-				|| !double.TryParse(numberString, out var number))
+				|| !double.TryParse(numberString, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
 			{
 				var invalidValue = Localizer.LS("LaserNcConfigPlus.Addin.RangeValidationRule.InValidValue", "不是有效数值");
 				return new ValidationResult(false, invalidValue);
@@ -162,20 +162,34 @@ namespace Obledex.Laser.NcConfig.Controls
 							var minimumBinding = new Binding(previousBindingPath) { Source = previousBindingSource };
 							// Neighbouring bounds are exclusive, so two fields may not hold equal
 							// values.
-							previous.Range!.CanEqualMaximum = false;
-							middle.Range!.CanEqualMinimum = false;
-							BindingOperations.SetBinding(previous.Range, NumericRange.MaximumProperty, maximumBinding);
-							BindingOperations.SetBinding(middle.Range, NumericRange.MinimumProperty, minimumBinding);
+							if (previous.Range is not null)
+							{
+								previous.Range.CanEqualMaximum = false;
+								BindingOperations.SetBinding(previous.Range, NumericRange.MaximumProperty, maximumBinding);
+							}
+
+							if (middle.Range is not null)
+							{
+								middle.Range.CanEqualMinimum = false;
+								BindingOperations.SetBinding(middle.Range, NumericRange.MinimumProperty, minimumBinding);
+							}
 						}
 
 						if (middle is not null && middleBindingPath is not null && next is not null && nextBindingPath is not null)
 						{
 							var maximumBinding = new Binding(nextBindingPath) { Source = nextBindingSource };
 							var minimumBinding = new Binding(middleBindingPath) { Source = middleBindingSource };
-							middle.Range!.CanEqualMaximum = false;
-							next.Range!.CanEqualMinimum = false;
-							BindingOperations.SetBinding(middle.Range, NumericRange.MaximumProperty, maximumBinding);
-							BindingOperations.SetBinding(next.Range, NumericRange.MinimumProperty, minimumBinding);
+							if (middle.Range is not null)
+							{
+								middle.Range.CanEqualMaximum = false;
+								BindingOperations.SetBinding(middle.Range, NumericRange.MaximumProperty, maximumBinding);
+							}
+
+							if (next.Range is not null)
+							{
+								next.Range.CanEqualMinimum = false;
+								BindingOperations.SetBinding(next.Range, NumericRange.MinimumProperty, minimumBinding);
+							}
 						}
 					}
 				}
