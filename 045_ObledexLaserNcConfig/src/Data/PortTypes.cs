@@ -70,8 +70,8 @@ namespace Obledex.Laser.NcConfig.Data
         InnerInputAnalogPort = InputPort | AnalogPort | InnerPort,
         InnerOutputAnalogPort = OutputPort | AnalogPort | InnerPort,
 
-        InnerInputPWMPort = InputPort | AnalogPort | InnerPort,
-        InnerOutputPWMPort = OutputPort | AnalogPort | InnerPort,
+        InnerInputPWMPort = InputPort | PWMPort | InnerPort,
+        InnerOutputPWMPort = OutputPort | PWMPort | InnerPort,
 
         OuterInputBitPort = InputPort | BitPort | OuterPort,
         OuterOutputBitPort = OutputPort | BitPort | OuterPort,
