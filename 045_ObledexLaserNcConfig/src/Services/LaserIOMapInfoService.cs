@@ -56,9 +56,10 @@ namespace Obledex.Laser.NcConfig.Services
             // LoadInfo resolves each physical path against these nodes.
             ControllerNodes = DeviceFileService.GetAllControllers(null).ToList();
             AttachInfoManager.ClearCache();
+            _laserIOMapItems.Clear();
 
-            // Without refresh, the existing items stay in the list and are overwritten by logical
-            // path, so items missing from the files are kept.
+            // The list is emptied first, so only items present in the files remain. Within the
+            // files, a later item overwrites an earlier one by logical path.
             foreach (var filePathItem in filePaths)
             {
                 // A failure only skips the rest of that one layer. Items already read from it
