@@ -239,8 +239,8 @@ namespace Obledex.Laser.NcConfig.Services
                     }
                 }
 
-                // A new module keeps value.Name unchanged, unlike the branch above that renames
-                // the value to the path segment.
+                // A new module also renames the value to the path segment, like the branch above.
+                value.Name = node;
                 List<ModNode> addValue = new List<ModNode>() { value };
                 _dicModNode.Add(mod, addValue);
             }
@@ -334,9 +334,9 @@ namespace Obledex.Laser.NcConfig.Services
                 {
                     List<XAttribute> attrsList = new List<XAttribute>
                     {
-                        new XAttribute("Type", modNode.Type),
-                        new XAttribute("Name", modNode.Name),
-                        new XAttribute("Value", modNode.Value)
+                        modNode.Type == null ? null : new XAttribute("Type", modNode.Type),
+                        modNode.Name == null ? null : new XAttribute("Name", modNode.Name),
+                        modNode.Value == null ? null : new XAttribute("Value", modNode.Value)
                     };
 
                     XElement attrsXElement = new XElement("Attrs");
@@ -465,11 +465,11 @@ namespace Obledex.Laser.NcConfig.Services
                 {
                     if (itemModNode.Value.Count == 0)
                     {
-                        // RemoveAll also removes the attributes of the module element. The return
-                        // that follows skips every module still to be merged.
+                        // RemoveAll also removes the attributes of the module element. The loop
+                        // then goes on with the modules still to be merged.
                         xnModNode.RemoveAll();
                         xml.DocumentElement?.AppendChild(xnModNode);
-                        return false;
+                        continue;
                     }
 
                     foreach (var node in itemModNode.Value)
