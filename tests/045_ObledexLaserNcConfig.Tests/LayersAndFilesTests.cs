@@ -52,6 +52,20 @@ namespace Obledex.Laser.NcConfig.Tests
         }
 
         [Fact]
+        public void PmtSessionSaveKeepsTheNestedValuesOfTheOtherParametersInTheFile()
+        {
+            ConfigTree.Write(Path.Combine(ConfigTree.DefaultConfig, "Pmts", "Nozzle.pmtx"), "<Pmt Name=\"Nozzle\"><Gap>1.5</Gap><Heights><Value>1</Value><Value>2</Value></Heights></Pmt>");
+
+            var session = LaserNc.GetService<IPmtManager>().Begin();
+            session.Set("#Nozzle.Gap", 2.5);
+            Assert.True(session.Save());
+
+            var active = XElement.Load(Path.Combine(ConfigTree.ActiveConfig, "Pmts", "Nozzle.pmtx"));
+            Assert.Equal(new[] { "1", "2" }, active.Element("Heights").Elements("Value").Select(v => v.Value));
+            Assert.Equal(new System.Collections.Generic.List<int> { 1, 2 }, LaserNc.GetService<IPmtManager>().Begin().Get<System.Collections.Generic.List<int>>("#Nozzle.Heights"));
+        }
+
+        [Fact]
         public void ModFileSaveChangesMergesTheEditIntoTheFileAndRaisesModFileChanged()
         {
             var path = ConfigTree.Write(Path.Combine(ConfigTree.ActiveConfig, "Tocs", "Cutting", "Cutting.mod"),

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -260,13 +261,13 @@ namespace Obledex.Laser.NcConfig.Services
                                 {
                                     if (elementType.IsPrimitive || (elementType == typeof(String)))
                                     {
-                                        list.Add(Convert.ChangeType(element.Value, elementType));
+                                        list.Add(Convert.ChangeType(element.Value, elementType, CultureInfo.InvariantCulture));
                                     }
                                     else if (elementType.IsEnum)
                                     {
                                         try
                                         {
-                                            outvalue = Enum.Parse(elementType, element.Value, true);
+                                            list.Add(Enum.Parse(elementType, element.Value, true));
                                             continue;
                                         }
                                         catch { continue; }
@@ -288,23 +289,22 @@ namespace Obledex.Laser.NcConfig.Services
                             }
                             else if (propertyType.IsPrimitive || (propertyType == typeof(String)))
                             {
-                                // Convert.ChangeType uses the current culture, so a decimal like
-                                // "1.5" depends on the thread culture.
-                                outvalue = Convert.ChangeType(child.Value, propertyType);
+                                // Convert.ChangeType uses the invariant culture, matching how
+                                // values such as "1.5" are written.
+                                outvalue = Convert.ChangeType(child.Value, propertyType, CultureInfo.InvariantCulture);
                             }
                             else if (propertyType.IsEnum)
                             {
                                 try
                                 {
-                                    // An unparsable enum text leaves outvalue null but still
-                                    // returns 1.
+                                    // An unparsable enum text counts as a conversion failure.
                                     outvalue = Enum.Parse(propertyType, child.Value, true);
                                 }
-                                catch { }
+                                catch { return -1; }
                             }
                             else if (propertyType.IsClass)
                             {
-                                stringReader = new StringReader(child.Value);
+                                stringReader = new StringReader(child.Elements().First().ToString());
                                 XmlSerializer xmlSerial = new XmlSerializer(propertyType);
                                 outvalue = xmlSerial.Deserialize(stringReader);
                             }
@@ -463,10 +463,14 @@ namespace Obledex.Laser.NcConfig.Services
                             }
                             rootElement.Add(child);
                         }
+                        else if (param.ElementValue is XElement storedElement)
+                        {
+                            rootElement.Add(new XElement(storedElement));
+                        }
                         else if (param.ElementValue != null && !(param.ElementValue is string) && param.ElementValue.GetType().IsClass)
                         {
                             var element = GetClassSerializedXElement(param.ElementValue.GetType(), param.ElementValue);
-                            rootElement.Add(element);
+                            rootElement.Add(new XElement(param.ElementName, element));
                         }
                         else
                         {
@@ -561,7 +565,7 @@ namespace Obledex.Laser.NcConfig.Services
             {
                 if (!param.IsDelete)
                 {
-                    rootElement.Add(new XElement(param.ElementName, param.ElementValue));
+                    rootElement.Add(param.ElementValue is XElement storedElement ? new XElement(storedElement) : new XElement(param.ElementName, param.ElementValue));
                 }
             }
             try
@@ -601,7 +605,7 @@ namespace Obledex.Laser.NcConfig.Services
                                 FileFullPath = pathTemp,
                                 FileName = new FileInfo(pathTemp).Name,
                                 ElementName = child.Name.LocalName,
-                                ElementValue = child.Value
+                                ElementValue = child.HasElements ? (object)child : child.Value
                             };
                             pmtInfo.ListPmtParam.Add(param);
                         }
@@ -639,7 +643,7 @@ namespace Obledex.Laser.NcConfig.Services
                         FileFullPath = filePath,
                         FileName = new System.IO.FileInfo(filePath).Name,
                         ElementName = child.Name.LocalName,
-                        ElementValue = child.Value
+                        ElementValue = child.HasElements ? (object)child : child.Value
                     };
                     pmtInfo.ListPmtParam.Add(param);
                 }
