@@ -43,7 +43,7 @@ namespace Obledex.Laser.NcConfig.Services
             // description, an empty array is returned.
             string[] mappingDescription = null;
 
-            if (mappedPorts.Count() > 0)
+            if (mappedPorts != null && mappedPorts.Count() > 0)
             {
                 // Descriptions are gathered from all logical port definitions, in the order the
                 // mapped items appear. Items without a matching definition or description are
