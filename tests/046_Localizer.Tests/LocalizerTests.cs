@@ -109,8 +109,8 @@ namespace Localizer.Tests
             Assert.Equal(MatchResult.Match, record["Axis"]);
             Assert.Equal(MatchResult.ValueMismatch, record["Ok"]);
             Assert.Equal(MatchResult.LostValueInLocal, record["Save"]);
-            // A key only the reference has is not flagged (MatchResInCorpus looks it up in the corpus that has it).
-            Assert.False(record.ContainsKey("Exit"));
+            // A key only the reference has is flagged as lost in the local corpus.
+            Assert.Equal(MatchResult.LostKey | MatchResult.LostKeyInOrigin, record["Exit"]);
             Assert.True(manager.Report.NeedHandle);
 
             var zh = manager.LocalCorpus.ResourceCollections["zh-CN"].Resources;

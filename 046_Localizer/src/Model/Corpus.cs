@@ -652,7 +652,7 @@ namespace Localizer.Model
                             res |= MatchResult.ValueMismatch;
                         }
                     }
-                    else if (!sourceCorpus.ResourceItems.ContainsKey(key))
+                    else if (!targetCorpus.ResourceItems.ContainsKey(key))
                     {
                         res |= MatchResult.LostKey;
                     }
@@ -923,9 +923,9 @@ namespace Localizer.Model
                 if (record.Value != MatchResult.Match)
                 {
                     // This indexer throws for any non-Match record whose text is not in
-                    // OriginCollectionKey.
-                    var originKey = OriginCollectionKey[record.Key];
-                    var res = GetResourceItem(originKey);
+                    // LocalCollectionKey.
+                    var localKey = LocalCollectionKey[record.Key];
+                    var res = GetResourceItem(localKey);
 
                     report.MismatchCorpus.MergeFrom(res);
                 }
