@@ -170,6 +170,7 @@ namespace Machine
             try
             {
                 XmlDocument doc = new XmlDocument();
+                Directory.CreateDirectory(Path.GetDirectoryName(activeDir));
                 // With no file anywhere, a skeleton is written first: AddrType 0 and one zero
                 // Value per CNC axis under both ServoIDBases and ServoIDs. For example, six axes
                 // give six zeros in each list.
@@ -219,14 +220,19 @@ namespace Machine
                         {
                             srt = (enable == true) ? "15" : "0";
                         }
-                        // The indexer yields null past the end of the list. The new Value is then
-                        // appended at the end, which needs at least one existing Value to find the
-                        // parent.
+                        // The indexer yields null past the end of the list. Zero Values are then
+                        // appended up to the axis's position, which needs at least one existing
+                        // Value to find the parent.
                         if (xListBases[id] == null)
                         {
-                            XmlElement el = doc.CreateElement("Value");
-                            xListBases[0].ParentNode.AppendChild(el);
-                            el.InnerText = srt;
+                            XmlNode parentBases = xListBases[0].ParentNode;
+                            while (parentBases.SelectNodes("Value").Count <= id)
+                            {
+                                XmlElement el = doc.CreateElement("Value");
+                                el.InnerText = "0";
+                                parentBases.AppendChild(el);
+                            }
+                            parentBases.SelectNodes("Value")[id].InnerText = srt;
                         }
                         else {
                             xListBases[id].InnerText = srt;
