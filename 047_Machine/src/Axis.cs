@@ -97,6 +97,7 @@ namespace Machine
             AxisNameType = axis.AxisNameType;
             IsAxisEnable = axis.IsAxisEnable;
             ID = axis.ID;
+            IsParallel = axis.IsParallel;
         }
     }
 
