@@ -121,7 +121,7 @@ namespace Machine
 			{
 				if (string.IsNullOrEmpty(description))
 				{
-					return this.Desc;
+					return base.Desc;
 				}
 				var temp = StringParser.Parse(description);
 				

@@ -140,6 +140,15 @@ namespace Machine.Tests
         }
 
         [Fact]
+        public void APortWithoutItsOwnTextShowsThePortsGeneralText()
+        {
+            var port = new ComponentMappingPort("#G.Probe.Lamp", "", PortType.PortOutput);
+
+            Assert.Equal(((MappingPort)port).Desc, port.Description);
+            Assert.Equal(port.Description, port.Desc);
+        }
+
+        [Fact]
         public void PanelLinkPutsTheConnectedPanelIntoTocsAndItsParameterIntoParamView()
         {
             var vm = MachineComponentsViewModel.Instance;
