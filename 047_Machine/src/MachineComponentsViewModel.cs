@@ -1000,7 +1000,7 @@ end
         /// </summary>
         void ReplaceXmlNode(XmlNode oemNode, XmlNode actNode)
         {
-            foreach (XmlNode xn in actNode.ChildNodes)
+            foreach (XmlNode xn in actNode.ChildNodes.Cast<XmlNode>().ToList())
             {
                 if (xn.NodeType == XmlNodeType.Element)
                 {
@@ -1490,6 +1490,7 @@ end
                 }
                 // Paths are compared after stripping a leading '#' and "Phoenix.G.". For example,
                 // "#Phoenix.G.Drill.Depth" and "Drill.Depth" count as the same entry.
+                var commonAdded = new HashSet<string>();
                 foreach (var cate1 in category.Elements("CategoryOne"))
                 {
                     foreach (var cate in cate1.Elements())
@@ -1510,7 +1511,7 @@ end
                                 // duplicates.
                                 readitems.Remove();
                             }
-                            if (common != null)
+                            if (common != null && !commonAdded.Contains(tmpPath))
                             {
                                 readitems = from p in common.Elements()
                                             where p.Attribute("Path").Value.TrimStart('#').Replace("Phoenix.G.", "") == tmpPath
@@ -1555,6 +1556,7 @@ end
                                         // then adds a copy to the common file, rather than moving
                                         // the element.
                                         common.Add(NewEle);
+                                        commonAdded.Add(tmpPath);
                                     }
                                 }
                             }

@@ -149,6 +149,26 @@ namespace Machine.Tests
         }
 
         [Fact]
+        public void ACommonParameterStaysInTheCommonPageWhenItsCategoryIsNotTheLast()
+        {
+            var common = tree.Dir("UI", "Pages") + "CommonPara.cfg";
+            try
+            {
+                File.WriteAllText(tree.Oem + "ParamView.xml", "<ParamView><Category><CategoryOne><Cate MainNo=\"1.1\" /><Cate MainNo=\"1.2\" /></CategoryOne></Category></ParamView>");
+                tree.Write(common, "<CommonPara />");
+                MachineComponentsViewModel.Instance.UpdateParamViewXml(new List<ParamEntity> { new ParamEntity("#Phoenix.G.Drill.Depth", "1.1", true, null, 7) }, new List<ParamEntity>());
+
+                Assert.Equal("#Phoenix.G.Drill.Depth", (string)XElement.Load(common).Elements("Item").Single().Attribute("Path"));
+                Assert.Equal("7", (string)XElement.Load(tree.Oem + "ParamView.xml").Descendants("Item").Single().Attribute("ID"));
+            }
+            finally
+            {
+                File.Delete(common);
+                File.Delete(tree.Oem + "ParamView.xml");
+            }
+        }
+
+        [Fact]
         public void PanelLinkPutsTheConnectedPanelIntoTocsAndItsParameterIntoParamView()
         {
             var vm = MachineComponentsViewModel.Instance;
