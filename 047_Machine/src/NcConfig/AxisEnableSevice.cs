@@ -126,8 +126,8 @@ namespace NcConfig
                 }
 
                 // GetParams returns null when there is no ParamView section or any item is
-                // malformed, so paramList can be null here.
-                paramList = GetParams(document.Element("ParamView"));
+                // malformed, and an empty list is used in that case.
+                paramList = GetParams(document.Element("ParamView")) ?? new List<Machine.ParamEntity>();
             }
             catch (Exception exception)
             {
