@@ -331,9 +331,9 @@ namespace MatrixControl
 
                             // Both ends touch paths of the group, so the line joins two of them.
                             // It becomes the out-line of the lower index and the in-line of the
-                            // next one, which assumes the two hits sit next to each other in the
+                            // next one, taken only when the two hits sit next to each other in the
                             // group.
-                            if (feature1 != null && feature2 != null && group.Count >= 2)
+                            if (feature1 != null && feature2 != null && group.Count >= 2 && Math.Abs(infeature1 - infeature2) == 1)
                             {
                                 int outindex = Math.Min(infeature1, infeature2);
                                 var curitem = group[outindex];
@@ -451,8 +451,10 @@ namespace MatrixControl
                                     }
                                 }
                             }
-                            // The number is set even when the single-path branch matched neither
-                            // corner and the line was not removed.
+                            // The number is set only when the line was taken; otherwise the next
+                            // candidate is tried.
+                            if (saveunClosefeature.Contains(item))
+                                continue;
                             CPolyline pline1;
                             if ((pline1 = item.Shape as CPolyline) != null)
                             {
