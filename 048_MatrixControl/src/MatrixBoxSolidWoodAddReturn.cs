@@ -190,8 +190,9 @@ namespace MatrixControl
                 catch (Exception ex)
                 {
                     Log.Error(ex.Message, null);
+                    return;
                 }
-                // The name is stored even when the file is missing or reading fails. In that case
+                // The name is stored even when the file is missing. In that case
                 // ncLines keeps the previous program.
                 this.openNcFileName = value;
             }
