@@ -238,9 +238,9 @@ namespace MatrixControl.SolidWood
             get
             {
                 System.Drawing.Color c = System.Drawing.Color.FromArgb(this.FillColor);
-                // Alpha comes from the top byte of FillColor, so a value whose top byte is zero
-                // gives a fully transparent brush.
-                return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(c.A, c.R, c.G, c.B));
+                // FromRgb drops the alpha byte, so this brush is always opaque whatever
+                // FillColor holds.
+                return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(c.R, c.G, c.B));
             }
         }
         /// <summary>
@@ -282,7 +282,7 @@ namespace MatrixControl.SolidWood
             {
                 System.Drawing.Color c = System.Drawing.Color.FromArgb(this.OutLineColor);
                 // FromRgb drops the alpha byte, so this brush is always opaque whatever
-                // OutLineColor holds, unlike FillColorDisplay.
+                // OutLineColor holds, like FillColorDisplay.
                 return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(c.R, c.G, c.B));
             }
         }
@@ -298,7 +298,6 @@ namespace MatrixControl.SolidWood
         [Attr("Name", "${LS:SolidWood.Linetype, 线型}")]
         [Attr("Desc", "${LS:SolidWood.Linetype.Desc, 线型。}")]
         [Attr("Tag", "Manufacturer, Operator")]
-        [Attr("Editor", "ColorEditor")]
         public Linetype Linetype
         {
             get { return linetype; }
