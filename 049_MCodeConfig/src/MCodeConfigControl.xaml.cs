@@ -74,10 +74,11 @@ namespace MCodeConfig
         {
             if (dgUserDefineMCode.SelectedIndex>=0)
             {
-                var path = MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex].MCodePath;
+                var selected = dgUserDefineMCode.SelectedItem as MCodeAddViewModel;
+                var path = selected.MCodePath;
                 MCodeAdd modView = new MCodeAdd(MCodeManager.Instance.UsersDefineMCodeDefaultFile);
-                modView.tbMCodeName.Text = MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex].MCodeName.ToString();
-                modView.tbMCodeDescribe.Text = MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex].MCodeDescribe;
+                modView.tbMCodeName.Text = selected.MCodeName.ToString();
+                modView.tbMCodeDescribe.Text = selected.MCodeDescribe;
                 modView.tbMCodeDescribe.Focus();
                 modView.ShowDialog();
             }
@@ -92,11 +93,12 @@ namespace MCodeConfig
             if (dgUserDefineMCode.SelectedIndex>=0)
             {
                
-                File.Delete(MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex].MCodePath);
-                MCodeManager.Instance.DeleteMFunctionDescriptions(MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex].MCodeValue);
+                var selected = dgUserDefineMCode.SelectedItem as MCodeAddViewModel;
+                File.Delete(selected.MCodePath);
+                MCodeManager.Instance.DeleteMFunctionDescriptions(selected.MCodeValue);
 
                 int num = 0;
-                int.TryParse(MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex].MCodeName, out num);
+                int.TryParse(selected.MCodeName, out num);
                 // Names that are not numeric, or are "0", parse to 0 and remove no
                 // NcStudioBindings entry.
                 if (num!=0)
@@ -105,7 +107,7 @@ namespace MCodeConfig
                 }
                 
 
-                MCodeManager.Instance.MCodeAdds.Remove(MCodeManager.Instance.MCodeAdds[dgUserDefineMCode.SelectedIndex]);
+                MCodeManager.Instance.MCodeAdds.Remove(selected);
                 MCodeManager.Instance.SaveMCodeFile();
                 MCodeViewModel.Instance.IsModified = true;
             }
