@@ -64,16 +64,17 @@ namespace MCodeConfig
                 foreach (var item in strs)
                 {
                     // This uses the same unquoted format that SaveMCodeFile writes:
-                    // name,describe,value,path. A comma inside any field shifts the later fields,
-                    // and lines with fewer than four fields are skipped.
+                    // name,describe,value,path. Commas inside the description are kept, a comma
+                    // inside another field shifts the fields, and lines with fewer than four fields
+                    // are skipped.
                     var tmps = item.Split(',');
                     if (tmps.Length > 3)
                     {
                         MCodeAddViewModel model = new MCodeAddViewModel();
                         model.MCodeName = tmps[0];
-                        model.MCodeDescribe = tmps[1];
-                        model.MCodeValue = tmps[2];
-                        model.MCodePath = tmps[3];
+                        model.MCodeDescribe = string.Join(",", tmps, 1, tmps.Length - 3);
+                        model.MCodeValue = tmps[tmps.Length - 2];
+                        model.MCodePath = tmps[tmps.Length - 1];
                         mCodeAdds.Add(model);
                     }
                 }
@@ -396,11 +397,11 @@ namespace MCodeConfig
                 {                    
                     ss.AppendLine("--" + item.MCodeDescribe);
                     string content = File.ReadAllText(item.MCodePath, Encoding.UTF8).TrimEnd('\r','\n');
-                    // Table entries must be separated. Every "end" followed by a character other
-                    // than "," or ";" gets a ";", so "end\n" becomes "end;\n" and "end," stays as
+                    // Table entries must be separated. Every whole-word "end" followed by a character
+                    // other than ",", ";" or ")" gets a ";", so "end\n" becomes "end;\n" and "end," stays as
                     // it is. A final "end" has no following character and is handled by the check
                     // below.
-                    content = Regex.Replace(content, "end(?=[^,;])", "end;");
+                    content = Regex.Replace(content, "\\bend\\b(?=[^,;)])", "end;");
                     if (!content.Trim().EndsWith(";"))
                     {
                         content += ";";
@@ -420,12 +421,11 @@ namespace MCodeConfig
                     bool hasFunc = false;
                     // For value "M1" and description "Foo" this gives <Action Path="M1"
                     // Desc="${LS:M1,Foo}"/>. The doubled braces are format escapes.
-                    string funcDes = string.Format("    <Action Path=\"{0}\" Desc=\"${{LS:{0},{1}}}\"/>", item.MCodeValue, item.MCodeDescribe);
+                    string funcDes = string.Format("    <Action Path=\"{0}\" Desc=\"${{LS:{0},{1}}}\"/>", item.MCodeValue, System.Security.SecurityElement.Escape(item.MCodeDescribe));
                     for (int i = 0; i < list.Count; i++)
                     {
-                        // The match is by substring, so the first line containing the value
-                        // anywhere is replaced.
-                        if (list[i].Contains(item.MCodeValue))
+                        // The first line whose Path attribute equals the value is replaced.
+                        if (list[i].Contains("Path=\"" + item.MCodeValue + "\""))
                         {
                             list[i] = funcDes;
                             hasFunc = true;
@@ -450,7 +450,7 @@ namespace MCodeConfig
         }
         
         /// <summary>
-        /// Removes only the first line that contains the value as a substring.
+        /// Removes only the first line whose Path attribute equals the value.
         /// </summary>
         public void DeleteMFunctionDescriptions(string mCodeValue)
         {
@@ -465,9 +465,9 @@ namespace MCodeConfig
             }
             for (int i = 0; i < list.Count; i++)
             {
-                if (list[i].Contains(mCodeValue))
+                if (list[i].Contains("Path=\"" + mCodeValue + "\""))
                 {
-                    list.Remove(list[i]);
+                    list.RemoveAt(i);
                     break;
                 }
             }

@@ -111,6 +111,32 @@ namespace MCodeConfig.Tests
         }
 
         [Fact]
+        public void AUserMCodeKeepsItsScriptWordsAndReplacesOnlyItsOwnDescriptionLine()
+        {
+            var manager = MCodeManager.Instance;
+            manager.CopyUserDefineToc();
+            string descriptions = tree.Default + "MFunctionDescriptions.xml", shipped = File.ReadAllText(descriptions);
+            File.WriteAllText(descriptions, "<Functions>\r<Action Path=\"UsersMCode.M1010\" Desc=\"${LS:UsersMCode.M1010,Other}\"/>\r</Functions>");
+            string lua = Path.Combine(manager.UsersDefineDestPath, "101.lua");
+            manager.WriteFile(lua, "M101 = function()\r\n  local endTime = 1\r\n  pcall(function() end)\r\nend");
+            manager.MCodeAdds.Add(new MCodeAddViewModel { MCodeName = "101", MCodeDescribe = "Clamp & lift", MCodePath = lua, MCodeValue = "UsersMCode.M101" });
+            try
+            {
+                manager.SaveMCodeFile();
+
+                Assert.Contains("  local endTime = 1\r\n  pcall(function() end)\r\nend;", File.ReadAllText(tree.Oem + "Tocs/User/MCode.ncprog"));
+                Assert.Equal(new[] { "UsersMCode.M1010 ${LS:UsersMCode.M1010,Other}", "UsersMCode.M101 ${LS:UsersMCode.M101,Clamp & lift}" },
+                    XElement.Load(descriptions).Elements("Action").Select(a => (string)a.Attribute("Path") + " " + (string)a.Attribute("Desc")));
+            }
+            finally
+            {
+                MCodeViewModel.Instance.RecoverToFactorySetting();
+                MCodeViewModel.Instance.Save();
+                File.WriteAllText(descriptions, shipped);
+            }
+        }
+
+        [Fact]
         public void TheModVariablesOfUserModLoadAndSaveBack()
         {
             var manager = MCodeManager.Instance;
