@@ -147,6 +147,7 @@ namespace ModBus
             }
             catch
             {
+                ReadTimer.Start();
             }
         }
 
@@ -212,12 +213,12 @@ namespace ModBus
                                 int.TryParse(p.CurValue, out curValue);
                                 // Padding to 16 digits keeps the substring start at zero or above
                                 // for any width up to the 16-bit cap below.
-                                string binBit = Convert.ToString(curValue, 2).PadLeft(16, '0');
+                                string binBit = Convert.ToString(curValue >> beginBit, 2).PadLeft(16, '0');
                                 int length = endBit - beginBit;
                                 if (length > 15)
                                     length = 15;
                                 // Only the width endBit - beginBit + 1 is used, and the field is
-                                // always cut from the lowest bits. Example: BeginBit 0, EndBit 3,
+                                // cut from the lowest bits after the shift by beginBit. Example: BeginBit 0, EndBit 3,
                                 // CurValue 37 gives "0000000000100101", so Substring(12, 4) is
                                 // "0101", which is 5. If EndBit is below BeginBit the substring is
                                 // empty and Convert.ToInt32 throws, which ends the pass for every
@@ -276,8 +277,10 @@ namespace ModBus
                 }
                 #endregion
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                Log.Warning(ex.Message);
+            }
         }
 
         /// <summary>

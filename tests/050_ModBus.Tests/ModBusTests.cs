@@ -179,5 +179,17 @@ namespace ModBus.Tests
             Assert.False(Drive.AlarmOn);
             Assert.Empty(Drive.ActiveAlarms);
         }
+
+        [Fact]
+        public void AFaultFieldAboveBitZeroIsDecodedFromItsOwnBits()
+        {
+            Drive.Alarms[0].BeginBit = "4";
+            Drive.Alarms[0].EndBit = "7";
+            drive.Registers[0x8000] = 0x52;              // bits 4-7 hold 5 = overcurrent, bits 0-3 hold 2
+
+            Manager.ReadMonitor();
+            Assert.True(Drive.AlarmOn);
+            Assert.Contains("E01:Overcurrent", Drive.AlarmInfo);
+        }
     }
 }
