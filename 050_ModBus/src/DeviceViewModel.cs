@@ -56,6 +56,11 @@ namespace ModBus
 
         private bool isConnected = false;
 
+        // Set while the connection is closed on request, so the poll does not reopen it.
+        private bool userDisconnected = false;
+
+        private readonly object connectLock = new object();
+
         private bool isShowDeviceState = false;
 
         private bool alarmOn = false;
@@ -433,21 +438,25 @@ namespace ModBus
             // flag in any case.
             set
             {
-                if (value)
+                lock (connectLock)
                 {
-                    if (!isConnected)
+                    userDisconnected = !value;
+                    if (value)
                     {
-                        isConnected = ModbusRtu.Connect(this);
+                        if (!isConnected)
+                        {
+                            isConnected = ModbusRtu.Connect(this);
+                        }
                     }
-                }
-                else
-                {
-                    if (isConnected)
+                    else
                     {
-                        ModbusRtu.DisConnect(this);
-                        isConnected = false;
-                    }
+                        if (isConnected)
+                        {
+                            ModbusRtu.DisConnect(this);
+                            isConnected = false;
+                        }
 
+                    }
                 }
             }
         }
@@ -511,9 +520,16 @@ namespace ModBus
         /// disconnected.
         /// </summary>
         public void GetDeviceState() {
-            if (!IsConnected)
+            lock (connectLock)
             {
-                this.isConnected = this.ModbusRtu.Connect(this);
+                if (userDisconnected)
+                {
+                    return;
+                }
+                if (!IsConnected)
+                {
+                    this.isConnected = this.ModbusRtu.Connect(this);
+                }
             }
 
             string errorContent = string.Format(Obledex.Phoenix.Localization.Localizer.LS("ModBus.UI.ConnectFail", "[{0}]{1}:变频器连接失败！"), this.DeviceNo, this.DeviceName);
@@ -1222,7 +1238,7 @@ namespace ModBus
         private bool disposedValue = false; // 要检测冗余调用
 
         /// <summary>
-        /// A second call does nothing. Only a state-exit log entry is written here.
+        /// A second call does nothing. A state-exit log entry is written, the timer stops and the bus is closed.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -1232,6 +1248,17 @@ namespace ModBus
                 {
                     string errorContent = string.Format(Obledex.Phoenix.Localization.Localizer.LS("ModBus.UI.ConnectFail", "[{0}]{1}:变频器连接失败!"), DeviceNo,DeviceName);
                     Obledex.Phoenix.LogService.Log.StateOut("Information", "DeviceState", string.Format(Obledex.Phoenix.Localization.Localizer.LS("ModBus.UI.ExitDeviceFault", "退出:{0}"), errorContent));
+                    stateTimer.Stop();
+                    stateTimer.Tick -= stateTimer_Tick;
+                    lock (connectLock)
+                    {
+                        userDisconnected = true;
+                        if (ModbusRtu != null && isConnected)
+                        {
+                            ModbusRtu.DisConnect(this);
+                            isConnected = false;
+                        }
+                    }
                 }
 
                 disposedValue = true;
