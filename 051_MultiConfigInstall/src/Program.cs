@@ -158,9 +158,9 @@ namespace MultiConfigInstall {
         private static bool FileCompare(string file1, string file2) {
             int file1byte;
             int file2byte;
-            using (FileStream fs1 = new FileStream(file1, FileMode.Open))
+            using (FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read))
 
-            using (FileStream fs2 = new FileStream(file2, FileMode.Open)) {
+            using (FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read)) {
                 // Files of different length are unequal without reading any bytes.
                 if (fs1.Length != fs2.Length) {
                     return false;
