@@ -795,7 +795,7 @@ namespace MultiFilesBasic
 
         /// <summary>
         /// i steps back after a removal, so the item that moved into position i is tested too.
-        /// Index is not renumbered here.
+        /// Index is renumbered afterwards.
         /// </summary>
         private void DoDeleteAllFilesByArea(int areaNumber)
         {
@@ -808,6 +808,7 @@ namespace MultiFilesBasic
                     i--;
                 }
             }
+            ReorderFileIndex();
         }
 
         /// <summary>
@@ -1068,7 +1069,7 @@ namespace MultiFilesBasic
                 var temp = FirstWaitFileIndexArea1;
                 if (temp >= 0)
                 {
-                    return Files[temp];
+                    return FilterFiles[temp];
                 }
                 return new FileItem();
             }
@@ -1082,7 +1083,7 @@ namespace MultiFilesBasic
                 var temp = FirstWaitFileIndexArea2;
                 if (temp >= 0)
                 {
-                    return Files[temp];
+                    return FilterFiles[temp];
                 }
                 return new FileItem();
             }
@@ -1132,9 +1133,9 @@ namespace MultiFilesBasic
                 if (CurProcessIndex < 0 || CurProcessFile.CurState == StateType.Completed)
                 {
                     int temp = GetFirstWaitFileIndex();
-                    if (temp > -1 && temp < Files.Count - 1)
+                    if (temp > -1 && temp < FilterFiles.Count)
                     {
-                        return Files[temp].PositionStr;
+                        return FilterFiles[temp].PositionStr;
                     }
                     return Placement.None.ToString();
                 }
@@ -1204,7 +1205,7 @@ namespace MultiFilesBasic
             {
                 string path = (value > -1 && value < FilterFiles.Count) ? FilterFiles[value].SourcePath : null;
                 Log.Inner(string.Format("多任务,删除文件,DeleteFile,index={0},SourcePath={1}", value, path), null);
-                DeleteSingleFile(FilterFiles[value].Index - 1);
+                DeleteSingleFile((value > -1 && value < FilterFiles.Count) ? FilterFiles[value].Index - 1 : -1);
                 if (AutoSortEnable)
                 {
                     SortFiles(AreaSortType, NegativeFlag, PositiveFlag, FlagPlace);
@@ -1507,7 +1508,7 @@ namespace MultiFilesBasic
         public System.Collections.IList MoveTopFiles
         {
             // Puts the selected files at the top in the order they appear in value, followed by
-            // the remaining visible rows in view order.
+            // the remaining files in list order.
             set
             {
                 List<FileItem> files = value.Cast<FileItem>().ToList();
@@ -1522,11 +1523,10 @@ namespace MultiFilesBasic
                     Log.Warning(Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.NoSelectFileCannotMoveTop", "未选中任何文件，无法置顶。"), Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.PromptMessage", "提示信息"));
                     return;
                 }
-                // The other rows are gathered before Clear, because Clear refreshes the view and
-                // empties the FilterFiles cache.
+                // The other files are gathered before Clear, because Clear empties Files.
                 List<FileItem> otherFiles = new List<FileItem>();
                 
-                foreach (FileItem fi in FilterFiles)
+                foreach (FileItem fi in Files)
                 {
                     if (!files.Contains(fi))
                     {
@@ -1933,6 +1933,8 @@ namespace MultiFilesBasic
                         Log.Inner(string.Format("多任务,添加文件,AddDoubleAreaFile,areaNumber={0},SourcePath={1}", areaNumber, item.SourcePath), null);
                         item.AreaNumber = areaNumber;
                         Files.Add(item);
+                        item.Index = Files.Count;
+                        IsEdit = true;
                     }
                 }
                 else
@@ -2929,14 +2931,18 @@ namespace MultiFilesBasic
             {
                 for (int i = Files.IndexOf(item); i < toIndex; i++)
                 {
-                    MoveDownSingleFile(i);
+                    Files.Move(i, i + 1);
+                    Files[i].Index = i + 1;
+                    Files[i + 1].Index = i + 2;
                  }
             }
             else
             {
                 for (int i = Files.IndexOf(item); i > toIndex; i--)
                 {
-                        MoveUpSingleFile(i);
+                        Files.Move(i, i - 1);
+                        Files[i].Index = i + 1;
+                        Files[i - 1].Index = i;
                 }
             }
         }

@@ -131,6 +131,20 @@ namespace MultiFilesBasic.Tests
         }
 
         [Fact]
+        public void DeletingAStationsFilesRenumbersTheRest()
+        {
+            var task = new Task();
+            foreach (var n in new[] { "a.g", "b.g", "c.g" })
+                task.InsertSingleFile(-1, File(n));
+            task.Files[1].AreaNumber = 2;
+
+            task.DeleteDoubleAreaAllFiles = 2;
+
+            Assert.Equal(new[] { "a.g", "c.g" }, Names(task));
+            Assert.Equal(new[] { 1, 2 }, task.Files.Select(f => f.Index));
+        }
+
+        [Fact]
         public void NameFlagsAreMatchedAsSuffixOrPrefix()
         {
             var task = new Task { FlagPlace = 1 };
