@@ -60,6 +60,8 @@ namespace MultiFilesTask
                 currentTask.PropertyChanged -= OnTaskPropertyChanged;
 
                 currentTask = value;
+                if (loadFilesInDirOfModel.HasValue)
+                    currentTask.LoadFilesInDirOfModel = loadFilesInDirOfModel.Value;
 
                 //多任务赋值时，先解绑避免重复，再重新订阅属性变化的回调函数
                 currentTask.PropertyChanged -= OnTaskPropertyChanged;
@@ -1008,7 +1010,10 @@ namespace MultiFilesTask
                         LogService.Log.Warning($"索引出错，当前Index为{TaskIndex}, 请检查！");
                         return;
                     }
-                    TaskCollection.RemoveAt(TaskIndex);
+                    int removedIndex = TaskIndex;
+                    TaskCollection.RemoveAt(removedIndex);
+                    taskIndex = -1;
+                    TaskIndex = Math.Min(removedIndex, TaskCollection.Count - 1);
                 }
             }
         }
@@ -1120,6 +1125,8 @@ namespace MultiFilesTask
                     return;
                 }
                 TaskCollection = taskCollectionTmp as ObservableCollection<T>;
+                taskIndex = -1;
+                TaskIndex = 0;
 
             }
             catch (Exception ex)
@@ -1664,11 +1671,15 @@ namespace MultiFilesTask
         /// <summary>
         /// 装载文件时文件类型
         /// </summary>
+        private int? loadFilesInDirOfModel;
+        /// <summary>
+        /// 装载文件时文件类型
+        /// </summary>
         [Param("Control"), Attr("Name", "${LS:Param.LoadFilesInDirOfModel, 文件夹装载时装载文件类型}"), Attr("Desc", "${LS:Param.LoadFilesInDirOfModel_Desc1, 文件夹装载时装载文件类型。0：全部；1：仅贴标文件；2：仅开料文件；3：加载xml文件。}"), Attr("Tag", "Manufacturer"), Attr("Check", "{0,1,2,3}")]
         public int LoadFilesInDirOfModel
         {
-            get { return currentTask.LoadFilesInDirOfModel; }
-            set { currentTask.LoadFilesInDirOfModel = value; }
+            get { return loadFilesInDirOfModel ?? CurrentTask.LoadFilesInDirOfModel; }
+            set { loadFilesInDirOfModel = value; CurrentTask.LoadFilesInDirOfModel = value; }
         }
 
         /// <summary>
@@ -1703,6 +1714,8 @@ namespace MultiFilesTask
             task.IsRestrictRepeatedFileName = IsRestrictRepeatedFileName;
             task.FilesCountUpperLimit = FilesCountUpperLimit;
             task.ListPath = ListPath;
+            if (loadFilesInDirOfModel.HasValue)
+                task.LoadFilesInDirOfModel = loadFilesInDirOfModel.Value;
             if (task is GlassCutTask t)
                 t.FileNamingMethod = FileNamingMethod;
             if (FileItem.GetPlateIndexFunc == null)
