@@ -252,7 +252,7 @@ namespace NcTune
             if (ValueType == typeof(double) ||
                 ValueType == typeof(float))
             {
-                return ((double)Value).ToString("F" + accuracy.ToString());
+                return Convert.ToDouble(Value).ToString("F" + accuracy.ToString());
             }
             else if (ValueType == typeof(bool))
             {
@@ -646,7 +646,7 @@ namespace NcTune
             else if (value == result && (ValueType == typeof(double) ||
                                          ValueType == typeof(float)))
             {
-                result = ((double)Value).ToString("F" + Precision);
+                result = Convert.ToDouble(Value).ToString("F" + Precision);
             }
             return result;
         }

@@ -27,6 +27,17 @@ namespace NcTune.Tests
         public double MaxFeed { get; set; } = 12.3456;
     }
 
+    /// <summary>A persisted object whose parameter is a float.</summary>
+    public class RatioSettings : SerializableObjectBase
+    {
+        public RatioSettings() : base("NcTuneTestRatio")
+        {
+        }
+
+        [Param]
+        public float Ratio { get; set; } = 1.5f;
+    }
+
     public class NcTuneTests
     {
         static string NewDir()
@@ -63,6 +74,17 @@ namespace NcTune.Tests
             Assert.True(ctx.IsModify);
             Assert.Equal("42.50", ctx.DisplayValue);
             Assert.True(File.Exists(PresistenceService.GetFilePath(settings)));
+        }
+
+        [Fact]
+        public void ParameterContextShowsAFloatParameter()
+        {
+            Runtime.Reset(NewDir());
+            G.AddObject("NcTuneTestRatio", new RatioSettings());
+
+            var ctx = ParameterContext.Create("#NcTuneTestRatio.Ratio");
+            Assert.Equal("1.500000000", ctx.InputDisplayValue);
+            Assert.StartsWith("1.5", (string)ctx.DisplayValue);
         }
 
         [Fact]
