@@ -435,6 +435,10 @@ namespace NcTune.BusAdjust
                 }
                 foreach (ServoServices item in servos)
                 {
+                    if (item == null)
+                    {
+                        continue;
+                    }
                     item.Param.Update = false;
                 }
                 this.servos[i].Param.Update = true;
@@ -445,6 +449,10 @@ namespace NcTune.BusAdjust
                 OwnerView.gd.Visibility = Visibility.Hidden;
                 foreach (ServoServices item in servos)
                 {
+                    if (item == null)
+                    {
+                        continue;
+                    }
                     item.Param.Update = true;
                 }
                  UpdateParam();
