@@ -54,6 +54,7 @@ namespace NcTune.BusAdjust
             else
             {
                 // 调整完成，停止进度条窗口的定时器并将窗口关闭
+                this.timer.Stop();
                 this.timer.Tick -= new EventHandler(TimeElapsed);
                 this.Close();
             }
