@@ -619,8 +619,8 @@ namespace NcTune.FirmwareUpdate
             ent.IsUpdated = true;
 
             string msg, name, value;
-            // Only SendFrameError.None counts as success here.
-            if (ent.Update.ErrorCode == SendFrameError.None)
+            // SendFrameError.None and Ok count as success here.
+            if (ent.Update.ErrorCode == SendFrameError.None || ent.Update.ErrorCode == SendFrameError.Ok)
             {
                 ent.State = UpdateState.Succeed;
                 string info = string.Format(ResourceService.GetString("NcTune.FirmwareUpdate.UpdateSuccess"), ent.CtrlName);
