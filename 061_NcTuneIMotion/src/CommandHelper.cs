@@ -105,6 +105,7 @@ namespace NcTune.IMotion
                 {
                     if (IsDialog)
                     {
+                        form = viewContent.ChildForm;
                         form.StartPosition = FormStartPosition.CenterScreen;
 
                         form.ShowDialog();
