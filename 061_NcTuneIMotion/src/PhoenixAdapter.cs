@@ -41,9 +41,10 @@ namespace NcTune.IMotion
                         // ID gives at most one entry.
                         if (servoServices != null && servoServices.ServoType != ServoTypeCode.INVALID && !baseIds.Contains(servoIDs[i]) && !servoServices.IsServoLost && !string.IsNullOrEmpty(GetDriverModel(servoServices.ServoModel)))
                         {
-                            // The transmitter is not opened here, so its reads go through the
+                            // The transmitter is opened here before its reads, which go through the
                             // IsOpen check.
                             EtherCATTransmitter transmitter = new PhoenixTransmitter(servoServices, i);
+                            transmitter.Open();
                             EtherCATChannel etherCATChannel = new EtherCATChannel(transmitter);
                             DeviceInfo deviceInfo = etherCATChannel.GetDeviceInfo(null);
                             // Only drives that return a model are recorded, letting a later pass
