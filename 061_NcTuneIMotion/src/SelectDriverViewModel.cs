@@ -48,6 +48,7 @@ namespace NcTune.IMotion
                     if (PhoenixDelegate.Get<bool>("#Device0.Estop", false))
                     {
                         DeviceItems.Clear();
+                        IMotionBaseCommand.SVOnIndex.Clear();
                         CloseAllIMotionForm();
                     }
                 }
