@@ -229,7 +229,6 @@ namespace NcTune
 
         public void UninitiatePortCollection()
         {
-            isInitialize = false;
             if (loadTask != null)
             {
                 // Blocks until the loader ends. The loader only queues InvokeAsync calls, so it
@@ -237,6 +236,9 @@ namespace NcTune
                 loadTask.Wait();
                 loadTask = null;
             }
+            isStop = true;
+            isInitialize = false;
+            PortCollection.Clear();
         }
 
         public ICollectionView PortViewSource { set; get; }
