@@ -389,7 +389,7 @@ namespace NcTune.QEC
                 {
                     startTestCommand = new RelayCommand(() =>
                     {
-                        if (this.HorizontalAxisIndex == this.VerticalAxisIndex)
+                        if (this.HorizontalAxisIndex == this.VerticalAxisIndex || this.HorizontalAxisIndex < 0 || this.VerticalAxisIndex < 0)
                         {
                             Log.Warning(ResourceService.GetString("NcTune.QEC.SetAxisCorrect"));
                             return;
@@ -1002,10 +1002,10 @@ namespace NcTune.QEC
                         RaisePropertyChanged("QECDataCollection");
                     }
                 }
-                else if(qecParamGroup != null && qecParamGroup.Length >= 4 && SelectedQECModeIndex == 1)
+                else if(qecParamGroup != null && qecParamGroup.Length >= 4)
                 {
-                    QECDataDic.Remove(SelectedQECModeIndex);
-                    QECDataDic.Add(SelectedQECModeIndex, SetDataCollection(new QECParamGroup[] { qecParamGroup[0], qecParamGroup[1], qecParamGroup[2], qecParamGroup[3] }));
+                    QECDataDic.Remove(1);
+                    QECDataDic.Add(1, SetDataCollection(new QECParamGroup[] { qecParamGroup[0], qecParamGroup[1], qecParamGroup[2], qecParamGroup[3] }));
                 }
             }
             catch (Exception e)
@@ -1299,7 +1299,7 @@ namespace NcTune.QEC
         {
             // The mode is written first. Referenced accessors are flagged only if the main one was
             // accepted.
-            dataAccessor.SetMemberValue(this.SelectedQECModeIndex);
+            dataAccessor?.SetMemberValue(this.SelectedQECModeIndex);
             if (!DoSave(dataAccessor))
             {
                 Log.Warning(string.Format("参数{0}无法保存！", _qECModeKeyPath));

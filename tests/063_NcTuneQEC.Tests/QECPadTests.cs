@@ -62,6 +62,11 @@ namespace NcTune.QEC.Tests
             ManualApplication app;
             var qec = Ch0Qec(0, out auto, out monitor, out app);
             var vm = new InnerQECDebugViewModel(qec.Channel);
+            // An axis name the channel lacks is refused: nothing starts.
+            vm.HorizontalAxisName = "A";
+            vm.StartTestCommand.Execute(null);
+            Assert.False(qec.Adjust.IsTesting);
+            vm.HorizontalAxisName = "X";
             vm.StartTestCommand.Execute(null);
             Assert.Equal(ChannelState.Running, qec.Channel.State);
             monitor.Sample();
