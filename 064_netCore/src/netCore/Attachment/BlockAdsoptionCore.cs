@@ -106,7 +106,7 @@ namespace netCore.Attachment
         private List<AdsorptionStrip> GetStripPosListFromX()
         {
             double X0Pos = Panel.Vertexes.Min(o => o.Position.X);
-            double maxY = Panel.Vertexes.Max(o => o.Position.Y);
+            double maxY = Panel.Vertexes.Max(o => o.Position.X);
 
             double SafeHalfWidth = paramStation.AdsorptionStripWidth * 0.5;
 
@@ -832,15 +832,15 @@ namespace netCore.Attachment
         private void FusionGapList(List<DoubleRange> gaplist1)
         {
             // Walks from the end so RemoveAt does not shift unvisited items. Only strict overlap
-            // fuses. Ranges that just touch stay separate. The earlier range's Max is widened in
-            // place.
+            // fuses. Ranges that just touch stay separate. The earlier range is replaced by a new
+            // range with the widened Max.
             for (int i = gaplist1.Count - 1; i > 0; i--)
             {
                 if (gaplist1[i - 1].Max > gaplist1[i].Min)
                 {
                     if (gaplist1[i].Max > gaplist1[i - 1].Max)
                     {
-                        gaplist1[i - 1].Max = gaplist1[i].Max;
+                        gaplist1[i - 1] = new DoubleRange(gaplist1[i - 1].Min, gaplist1[i].Max);
                     }
                     gaplist1.RemoveAt(i);
                 }
