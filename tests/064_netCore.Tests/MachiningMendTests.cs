@@ -19,6 +19,31 @@ namespace NetCoreTests
 {
     public class MachiningMendTests
     {
+        // Job: an NC start code with '<' and '&' in its comment is saved and read back unchanged.
+        [Fact]
+        public void SixDrillNcParam_StartCodeWithMarkupCharactersRoundTrips()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "nc-start-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "ParamsSettingGen.xml");
+            var code = new List<string> { "G90 (X<0 & Y>0)", "M30" };
+            Assert.True(CParamsFactory.WriteSixDrillNcParam(file, new List<CSixDrillNcParam>(), code, new List<CPressInfo>(), new List<CPressInfo>(),
+                new List<CToolSpindleInfo>(), new List<CToolMatchInfo>(), new List<netModel.Param.DustCoverDistableInfo>(), "3"));
+
+            var ncParams = new List<CSixDrillNcParam>();
+            var startEnd = new List<string>();
+            var presses = new List<CPressInfo>();
+            var rollers = new List<CPressInfo>();
+            var spindles = new List<CToolSpindleInfo>();
+            var matches = new List<CToolMatchInfo>();
+            var dust = new List<netModel.Param.DustCoverDistableInfo>();
+            Assert.True(CParamsFactory.ReadSixDrillNcParam(new GlobalProcessParamUtil(1, new Dictionary<string, object>()), file, ref ncParams, ref startEnd,
+                ref presses, ref rollers, ref spindles, ref matches, ref dust, out string version));
+            Directory.Delete(dir, true);
+
+            Assert.Equal(code, startEnd);
+        }
+
         // Job: suction strips on a 2000 x 600 panel (strip 50 wide, 150 apart, blocks 100) are
         // spread along the whole 2000 length, the last at 1949, not only over its first 600.
         [Fact]

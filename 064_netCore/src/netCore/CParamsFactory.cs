@@ -686,9 +686,9 @@ namespace netCore
             //NC代码
             XmlElement ncProgElement = xmlDoc.CreateElement("NcProg");
             XmlElement startElement = xmlDoc.CreateElement("StartSection");
-            // The start sections are assigned through InnerXml, so their text must be well-formed
-            // XML content. An XmlException from this call is not caught here.
-            startElement.InnerXml = startEndCode[0];
+            // The start sections are assigned through InnerText, so their text is stored as plain
+            // text, matching how the reader loads it.
+            startElement.InnerText = startEndCode[0];
             ncProgElement.AppendChild(startElement);
             XmlElement endElement = xmlDoc.CreateElement("EndSection");
             endElement.InnerText = startEndCode[1];
@@ -697,7 +697,7 @@ namespace netCore
             if (startEndCode.Count > 2)
             {
                 XmlElement startElementRightArea = xmlDoc.CreateElement("RightAreaStartSection");
-                startElementRightArea.InnerXml = startEndCode[2];
+                startElementRightArea.InnerText = startEndCode[2];
                 ncProgElement.AppendChild(startElementRightArea);
                 XmlElement endElementRightArea = xmlDoc.CreateElement("RightAreaEndSection");
                 endElementRightArea.InnerText = startEndCode[3];
