@@ -441,7 +441,7 @@ namespace netCore
                     if ((face == OperatePlaneFlags.Top && startPos.X > endpos.X) ||
                     (face == OperatePlaneFlags.Bottom && startPos.X < endpos.X) ||
                     (face == OperatePlaneFlags.Left && startPos.Y < endpos.Y) ||
-                    (face == OperatePlaneFlags.Right && startPos.X > endpos.X))
+                    (face == OperatePlaneFlags.Right && startPos.Y > endpos.Y))
                     {
                         return true;
                     }
@@ -452,7 +452,7 @@ namespace netCore
                     if ((face == OperatePlaneFlags.Top && startPos.X > endpos.X) ||
                     (face == OperatePlaneFlags.Bottom && startPos.X < endpos.X) ||
                     (face == OperatePlaneFlags.Left && startPos.Y < endpos.Y) ||
-                    (face == OperatePlaneFlags.Right && startPos.X > endpos.X))
+                    (face == OperatePlaneFlags.Right && startPos.Y > endpos.Y))
                     {
                         return false;
                     }
