@@ -19,6 +19,25 @@ namespace NetCoreTests
 {
     public class MachiningMendTests
     {
+        // Job: the press beam (reversed travel) must stay below a feature it has to clear at 300,
+        // even when another feature lies past the range (required 800, limits 0..500) and comes
+        // first in the list.
+        [Fact]
+        public void BeamPos_FeaturePastRangeDoesNotOverrideTighterPosition()
+        {
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            GlobalProcessParamUtil.SetPropertyValue(station, new Dictionary<string, object> { { "PressBeamMoveDirection", 1 }, { "BeamPressSafeDistance", "0" } });
+            var objs = new List<BaseCamObject>
+            {
+                new CBaseHole { OperatePlane = OperatePlaneFlags.Up, CenterPoint = new Vector3(800, 100, 18), Diameter = 0, Depth = 10 },
+                new CBaseHole { OperatePlane = OperatePlaneFlags.Up, CenterPoint = new Vector3(300, 100, 18), Diameter = 0, Depth = 10 },
+            };
+            double wpos = 0;
+
+            Assert.True(BeamPosAlgorithm.GetBeamPosByCamObjs(station, objs, new DoubleRange(0, 500), HoleFamilyTests.Panel(1000, 400, 18), ref wpos));
+            Assert.Equal(300, wpos, 6);
+        }
+
         // Job: an NC start code with '<' and '&' in its comment is saved and read back unchanged.
         [Fact]
         public void SixDrillNcParam_StartCodeWithMarkupCharactersRoundTrips()

@@ -267,10 +267,12 @@ namespace netCore.HolesHelper
                         else if (curLimitPos < limitrange.Min && curLimitPos < limitrange.Max)
                         {
                             // A feature whose required position is below the range is satisfied
-                            // anywhere, so the lower limit is used. This assignment overwrites any
-                            // larger value already found, so the final result depends on the order
-                            // of objs.
-                            lastPos = limitrange.Min;
+                            // anywhere, so the lower limit is used unless a larger value has
+                            // already been found.
+                            if (lastPos < limitrange.Min)
+                            {
+                                lastPos = limitrange.Min;
+                            }
                             continue;
                         }
                         else
@@ -311,8 +313,11 @@ namespace netCore.HolesHelper
                         else if (curLimitPos > limitrange.Max && curLimitPos > limitrange.Min)
                         {
                             // A feature above the range is satisfied anywhere, so the upper limit
-                            // is used; this overwrites any smaller value already found.
-                            lastPos = limitrange.Max;
+                            // is used unless a smaller value has already been found.
+                            if (lastPos > limitrange.Max)
+                            {
+                                lastPos = limitrange.Max;
+                            }
                             continue;
                         }
                         else
@@ -352,7 +357,10 @@ namespace netCore.HolesHelper
                         }
                         else if (curLimitPos < limitrange.Min && curLimitPos < limitrange.Max)
                         {
-                            lastPos = limitrange.Min;
+                            if (lastPos < limitrange.Min)
+                            {
+                                lastPos = limitrange.Min;
+                            }
                             continue;
                         }
                         else
