@@ -465,7 +465,7 @@ namespace netCore.MachinePoints
 
       List<List<Vector3>> centerPointsListMain = new List<List<Vector3>>();
       List<Vector3> centerPoints = GeoMathUtil.PoylinePtVsDoCrc(lwPolylineToPolyline, crcType, diameter / 2.0, insert_t.LEFT, false);
-      List<Vector3> ringPoints = centerPoints;
+      List<Vector3> ringPoints = new List<Vector3>(centerPoints);
 
       List<OperatePlaneFlags> cutOutDirectionList = new List<OperatePlaneFlags>();
       cutOutDirectionList.Add(dupicateParam.Direction);
@@ -937,7 +937,7 @@ namespace netCore.MachinePoints
 
       List<List<Vector3>> millingPointsListForSideSlot = new List<List<Vector3>>();
       List<Vector3> centerPointsMain = GeoMathUtil.PoylinePtVsDoCrc(lwPolylineToPolyline, crcType, diameter / 2.0, insert_t.LEFT, false);
-      List<Vector3> centerPoints = centerPointsMain;
+      List<Vector3> centerPoints = new List<Vector3>(centerPointsMain);
 
       // The clearance rule for the first ring depends on the machining direction, as in the other
       // builders.
