@@ -19,6 +19,22 @@ namespace NetCoreTests
 {
     public class MachiningMendTests
     {
+        // Job: with no per-pass depth set anywhere (tool and station 0), a 6 deep contour is cut
+        // in one pass at full depth instead of not at all.
+        [Fact]
+        public void LevelDepth_ZeroPerPassDepthCutsOnePass()
+        {
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            GlobalProcessParamUtil.SetPropertyValue(station, new Dictionary<string, object> { { "PerCutDepth", 0d } });
+            var tool = new CTool { Number = "1", ToolType = "MILLING_TOOL", Diameter = 6 };
+            var contour = new List<MachiningSpeedPoint> { new MachiningSpeedPoint(new Vector3(0, 0, 0), SpeedType.Milling), new MachiningSpeedPoint(new Vector3(50, 0, 0), SpeedType.Milling) };
+
+            var layers = CommonPosUtil.GetPosListForLevelDepth(contour, 18, 6, tool, station, OperatePlaneFlags.Up);
+
+            Assert.Single(layers);
+            Assert.All(layers[0], p => Assert.Equal(6, p.Point.Z, 6));
+        }
+
         // Job: the press beam (reversed travel) must stay below a feature it has to clear at 300,
         // even when another feature lies past the range (required 800, limits 0..500) and comes
         // first in the list.

@@ -45,14 +45,18 @@ namespace netCore.MachinePoints
             }
 
             // An explicit positive depth wins. Otherwise the tool and station settings decide, and
-            // a result of 0 would break the division below.
+            // a result of 0 or less is treated as a single pass.
             var perDepth = CommonPosUtil.GetCutDepthBySetPerCutDepth(cutPreDepthParam, tool, paramStation);
+            if (perDepth <= 0)
+            {
+                perDepth = cutActualDepth;
+            }
 
             double sumDepth = 0;
             double actualDepth = cutActualDepth;//如果当前余量>=设定总铣削深度，则进行分层处理
             // This rounds up, so a remainder gets its own shallower layer. A depth of 18 at 5 per
             // pass gives 4 layers: 5, 10, 15 and 18. A depth of 0 gives no layers.
-            int cnt = (int)Math.Ceiling(actualDepth / perDepth);//需要铣削的次数
+            int cnt = perDepth > 0 ? (int)Math.Ceiling(actualDepth / perDepth) : 0;//需要铣削的次数
             for (int i = 0; i < cnt; i++)
             {
                 sumDepth += perDepth;
@@ -867,6 +871,10 @@ namespace netCore.MachinePoints
                 allrevisePoints.Add(speedpoints);
             }
             var perCutDepth = GetCutDepthForTool(handleTool, paramStation);
+            if (perCutDepth <= 0)
+            {
+                perCutDepth = 1000;
+            }
             double cutDepthTemp = 0;
 
             {
