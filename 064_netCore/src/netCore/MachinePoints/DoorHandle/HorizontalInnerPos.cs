@@ -700,7 +700,7 @@ namespace netCore.MachinePoints.DoorHandle
                     machinePositionsSerial.Add(new MachiningSpeedPoint(new Vector3(fullCleanPts.X, fullCleanPts.Y, 0) + zPassCoor, SpeedType.G01));
                     machinePositionsSerial.Add(new MachiningSpeedPoint(new Vector3(fipBackPt.X, fipBackPt.Y, 0) + zPassCoor, SpeedType.G01));
                     machinePositionsSerial.Add(new MachiningSpeedPoint(new Vector3(fipFrontPt.X, fipFrontPt.Y, 0) + zPassCoor, SpeedType.G01));
-                    machinePositionsSerial.Add(new MachiningSpeedPoint(new Vector3(fipPassPts.X, fipPassPts.Y, 0) + zPassCoor, SpeedType.G00));
+                    machinePositionsSerial.Add(new MachiningSpeedPoint(new Vector3(fipPassPts.X, fipPassPts.Y, 0) + zPassCoor, SpeedType.G01));
                     machinePositionsSerial.Add(new MachiningSpeedPoint(new Vector3(fipMillSafeStart.X, fipMillSafeStart.Y, 0) + zPassCoor, SpeedType.G00));
 
                 }
