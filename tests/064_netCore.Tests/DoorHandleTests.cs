@@ -1,6 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
+using netCore.MachinePoints.DoorHandle;
+using netCore.Model;
 using netCore.ParamHelper;
 using netDxf;
+using netHole;
+using netModel;
+using netModel.Enum;
 using netModel.netHole;
 using netModel.netHole.EnumFlags;
 using netToolLib;
@@ -44,6 +50,28 @@ namespace NetCoreTests
 
             Assert.Equal(new[] { new Vector2(200, 400), new Vector2(145, 345), new Vector2(100, 390), new Vector2(100, 400) },
                 outline.Select(p => new Vector2(System.Math.Round(p.X, 6), System.Math.Round(p.Y, 6))).ToArray());
+        }
+
+        // Job: an inner-rectangle handle on the bottom face of a butt-joint door has its side slot
+        // 6 above that face (InnerSlotZCoor 6, 3 high, panel 18): a 4 mm saw blade cuts it in one
+        // pass at Z 6, the height the milling cutter uses, not mirrored to 12.
+        [Fact]
+        public void InnerRectangle_BottomFace_SawCutsTheSideSlotAtItsHeight()
+        {
+            foreach (var toolType in new[] { "MILLING_TOOL", "SAW_TOOL" })
+            {
+                var param = new CDoorHandleParam(DoorHandlesType.InnerRectangle)
+                {
+                    CurFace = OperatePlaneFlags.Bottom, Direction = OperatePlaneFlags.铣刀平面底面, ArrowFace = OperatePlaneFlags.Left,
+                    DistanceX = 100, Length = 100, Width = 20, Depth = 10, InnerSlotZCoor = 6, InnerSlotHeight = 3, InnerSlotWidth = 10, InnerSlotLengthen = 5,
+                };
+                var tool = new CTool { Number = "1", ToolType = toolType, Diameter = 100, SawThickness = 4, SafeDist = 10, MachingSpeed = 3000 };
+                var points = HandlePosFactory.GetHandlePos(DoorHandlesType.InnerRectangle, new GlobalProcessParamUtil(1, new Dictionary<string, object>()),
+                    new CBaseDoorHandle { HandleInnerSlot = new CBaseSlot() }, param, tool, new PanelSimpleForRotate(600, 400, 18, 600, 0, 400, 0), MachineStyleEnum.Butt).GetMachingPoints();
+
+                Assert.NotEmpty(points);
+                Assert.All(points, p => Assert.Equal(6, p.Point.Z, 6));
+            }
         }
     }
 }

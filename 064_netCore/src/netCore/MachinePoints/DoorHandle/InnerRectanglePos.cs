@@ -682,15 +682,21 @@ namespace netCore.MachinePoints.DoorHandle
                 toolLimitZ = new Vector3(0, 0, panelThickness + this.handleTool.SafeDist);
             }
 
+            var tubeMachiningZ = panelThickness - tupleParam.InnerSlotZCoor;
+            if (tupleParam.CurFace == OperatePlaneFlags.Bottom)
+            {
+                tubeMachiningZ = tupleParam.InnerSlotZCoor;
+            }
+
             if (machiningCount > 1)
             {
-                // Z is taken as Thickness minus InnerSlotZCoor here for every face.
-                var machZ =panelThickness - tupleParam.InnerSlotZCoor + narrowDepth*0.5 - sawThick * 0.5;
+                // Z is taken as Thickness minus InnerSlotZCoor, except on the Bottom face.
+                var machZ = tubeMachiningZ + narrowDepth*0.5 - sawThick * 0.5;
                 for (int i = 0; i < machiningCount; i++)
                 {
-                    if (machZ <panelThickness - tupleParam.InnerSlotZCoor- narrowDepth * 0.5 + sawThick * 0.5)
+                    if (machZ < tubeMachiningZ - narrowDepth * 0.5 + sawThick * 0.5)
                     {
-                        machZ = panelThickness - tupleParam.InnerSlotZCoor - narrowDepth * 0.5 + sawThick * 0.5;
+                        machZ = tubeMachiningZ - narrowDepth * 0.5 + sawThick * 0.5;
                     }
                     var zCoor = new Vector3(0, 0, machZ);//依次往上加工
                     if (i > 0) ls.Reverse();
@@ -704,7 +710,7 @@ namespace netCore.MachinePoints.DoorHandle
             }
             else
             {
-                var machZ = panelThickness - tupleParam.InnerSlotZCoor;
+                var machZ = tubeMachiningZ;
                 var zCoor = new Vector3(0, 0, machZ);//依次往上加工
                 ls.ForEach(o =>
                 {
