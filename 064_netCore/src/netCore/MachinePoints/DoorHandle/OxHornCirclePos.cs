@@ -154,8 +154,7 @@ namespace netCore.MachinePoints.DoorHandle
                 {
                     // When the straight wall (i2 - i1) is deeper than the slot, vertical wall
                     // points vertex1/vertex6 are used and b1 is not needed. vertex1 and vertex6
-                    // are only set in this case and in the mirrored slot branch, and they are only
-                    // added when i2 > i1.
+                    // are set in both branches below, and they are only added when i2 > i1.
                     if (i2 - i1 > slotD)    //'如果离Y大于 走刀D + 外槽宽度，就简化计算
                     {
                         vertex1 = new LwPolylineVertex(minX + specialDistanceX + specialLength, maxY - slotD);
@@ -167,10 +166,12 @@ namespace netCore.MachinePoints.DoorHandle
                     }
                     else
                     {
+                        vertex1 = new LwPolylineVertex(minX + specialDistanceX + specialLength, maxY - slotD);
                         vertex2 = new LwPolylineVertex(minX + specialDistanceX + specialLength - b1, maxY - slotD);
                         vertex3 = new LwPolylineVertex(minX + specialDistanceX + specialLength - i1, maxY - i2);
                         vertex4 = new LwPolylineVertex(minX + specialDistanceX + i1, maxY - i2);
                         vertex5 = new LwPolylineVertex(minX + specialDistanceX + b1, maxY - slotD);
+                        vertex6 = new LwPolylineVertex(minX + specialDistanceX, maxY - slotD);
                     }
                 }
                 else
@@ -347,9 +348,9 @@ namespace netCore.MachinePoints.DoorHandle
             double adjY1 = 0;
             if (nl_r1 > 0)
             {
-                // A slot deeper than the middle radius removes that radius completely. Otherwise
+                // A slot at least as deep as the middle radius removes that radius completely. Otherwise
                 // the arc start moves to where it meets the slot line at depth slotD.
-                if (slotD > nl_r1)
+                if (slotD >= nl_r1)
                 {
                     //槽大于中圆设置为0
                     nl_r1 = 0;
