@@ -80,7 +80,7 @@ namespace netCore.MachinePoints.DoorHandle
             //========铰链的门上位，更考虑上微孔才是在上面
             if (styleEnum == MachineStyleEnum.SPECIAL_CUT_CONSER && tempParam.ClearEdgeNeedLine == 2)//铰链位的门需要上微孔
             {
-                if (distanceY > 0.00005)
+                if (distanceY > 0.00005 && angle > 0 && angle < 90)
                     distanceYinner = distanceY / Math.Tan(angle1);
                 length += distanceYinner;
                 distanceY = 0;
@@ -99,7 +99,7 @@ namespace netCore.MachinePoints.DoorHandle
 
                 // distanceYinner is how far the slant would have run over the skipped drop height.
                 // It moves the floor point back the same way: distanceY 3 at 45 degrees gives 3.
-                if (distanceY > 0.00005)
+                if (distanceY > 0.00005 && angle > 0 && angle < 90)
                     distanceYinner = distanceY / Math.Tan(angle1);
             }
             #region 侧槽扩展
