@@ -19,6 +19,20 @@ namespace NetCoreTests
 {
     public class MachiningMendTests
     {
+        // Job: a 12 deep hinge slot on the bottom face, cut in 5 mm layers, is cut from the bottom
+        // (Z 5, 10, 12) with the tool lifted below the panel, not at top-face heights.
+        [Fact]
+        public void DoorHinge_BottomFaceLayersCutFromBelow()
+        {
+            var slot = new CBaseSlot { OperatePlane = OperatePlaneFlags.Bottom, StartPoint = new Vector3(100, 100, 0), EndPoint = new Vector3(200, 100, 0), Width = 30, Depth = 12, ToolNoClearEdge = "" };
+            var tool = new CTool { Number = "5", ToolType = "MILLING_TOOL", Diameter = 10, SafeDist = 10, SingleMaxMachingDepth = 5 };
+
+            var path = DoorHingePos.GetMachiningSpeedPointsForUpDownInvisibleHinge(new CDoorHingeParam(), slot, tool, 18,
+                new GlobalProcessParamUtil(1, new Dictionary<string, object>()), false, null);
+
+            Assert.Equal(new[] { -10d, 5, 10, 12 }, path.Select(p => Math.Round(p.Point.Z, 6)).Distinct().OrderBy(z => z).ToArray());
+        }
+
         // Job: with no per-pass depth set anywhere (tool and station 0), a 6 deep contour is cut
         // in one pass at full depth instead of not at all.
         [Fact]

@@ -201,16 +201,16 @@ namespace netCore.MachinePoints
                     }
                         // Each layer starts at safe height above the first point of the flat path,
                         // so the tool never moves sideways between layers at cutting depth.
-                        pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList.First().Point.X, pList.First().Point.Y, panelheight + slotTool.SafeDist), netG.SpeedType.FeedSpeed));
+                        pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList.First().Point.X, pList.First().Point.Y, Safe_Tool.Z), netG.SpeedType.FeedSpeed));
                     //切除x*3下来
                     var pListSliced = pList.Select(p=> new netG.MachiningSpeedPoint(
-                       new Vector3(p.Point.X, p.Point.Y, panelheight - machinedDepth
+                       new Vector3(p.Point.X, p.Point.Y, slotBase.OperatePlane == OperatePlaneFlags.Top ? panelheight - machinedDepth : machinedDepth
                        ), netG.SpeedType.FeedSpeed)).ToList();
                     // The first point of each layer is the plunge, so it is marked as an air move.
                     // The rest of the layer is feed.
                     pListSliced[0] = new netG.MachiningSpeedPoint(pListSliced[0].Point, netG.SpeedType.AirSpeed, pListSliced[0].CanXYZGanged);
                     pList_Sliced.AddRange(pListSliced);
-                    pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList_Sliced.Last().Point.X, pList_Sliced.Last().Point.Y, panelheight + slotTool.SafeDist), netG.SpeedType.AirSpeed, pList[0].CanXYZGanged));
+                    pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList_Sliced.Last().Point.X, pList_Sliced.Last().Point.Y, Safe_Tool.Z), netG.SpeedType.AirSpeed, pList[0].CanXYZGanged));
                 }
                 return pList_Sliced;
              
@@ -325,14 +325,14 @@ namespace netCore.MachinePoints
                         var slc = ((zslice - (machinedDepth + sliceDepth) > 0.1) ? sliceDepth : zslice - machinedDepth);
                         machinedDepth = machinedDepth + slc;
                     }
-                    pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList.First().Point.X, pList.First().Point.Y, panelheight + slotTool.SafeDist), netG.SpeedType.FeedSpeed));
+                    pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList.First().Point.X, pList.First().Point.Y, Safe_Tool.Z), netG.SpeedType.FeedSpeed));
                     //切除x*3下来
                     var pListSliced = pList.Select(p => new netG.MachiningSpeedPoint(
-                       new Vector3(p.Point.X, p.Point.Y, panelheight - machinedDepth
+                       new Vector3(p.Point.X, p.Point.Y, slotBase.OperatePlane == OperatePlaneFlags.Top ? panelheight - machinedDepth : machinedDepth
                        ), netG.SpeedType.FeedSpeed)).ToList();
                     pListSliced[0] = new netG.MachiningSpeedPoint(pListSliced[0].Point, netG.SpeedType.AirSpeed, pListSliced[0].CanXYZGanged);
                     pList_Sliced.AddRange(pListSliced);
-                    pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList_Sliced.Last().Point.X, pList_Sliced.Last().Point.Y, panelheight + slotTool.SafeDist), netG.SpeedType.AirSpeed, pList[0].CanXYZGanged));
+                    pList_Sliced.Add(new netG.MachiningSpeedPoint(new Vector3(pList_Sliced.Last().Point.X, pList_Sliced.Last().Point.Y, Safe_Tool.Z), netG.SpeedType.AirSpeed, pList[0].CanXYZGanged));
                 }
                 return pList_Sliced;
 
