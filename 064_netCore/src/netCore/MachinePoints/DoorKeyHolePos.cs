@@ -196,9 +196,9 @@ namespace netCore.MachinePoints
                     smallCutCount = (int)(lastDis / cutdepth);
                     double tmpdis = lastDis % cutdepth;
                     // The remainder tests are applied in this order, so the second branch is
-                    // reached only when tmpdis is 0.1 or less. In that case tmpdis cannot exceed
-                    // half a step unless the step is under 0.2.
-                    if (tmpdis > 0.1)
+                    // reached only when tmpdis is 0.1 or more. A remainder under 0.1 drops one
+                    // full pass in favour of a half-step finishing pass.
+                    if (tmpdis < 0.1)
                     {
                         smallCutCount--;
                         smallCutLast = cutdepth * 0.5;
