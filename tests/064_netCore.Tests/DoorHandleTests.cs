@@ -4,6 +4,7 @@ using netCore.MachinePoints.DoorHandle;
 using netCore.Model;
 using netCore.ParamHelper;
 using netDxf;
+using netG;
 using netHole;
 using netModel;
 using netModel.Enum;
@@ -72,6 +73,27 @@ namespace NetCoreTests
                 Assert.NotEmpty(points);
                 Assert.All(points, p => Assert.Equal(6, p.Point.Z, 6));
             }
+        }
+
+        // Job: a full-depth (18) inner-buckle pocket worked from the AR face with a 6 mm side tool
+        // and edge clearing: the edge is cleared at both faces, Z 0 and Z 18, and the slot levels
+        // at Z 6 and 12 (the second run backwards) are cut at the machining speed 3000.
+        [Fact]
+        public void InnerBuckle_SideTool_ClearsBothFacesAndCutsEveryLevel()
+        {
+            var param = new CDoorHandleParam(DoorHandlesType.InnerBuckle)
+            {
+                CurFace = OperatePlaneFlags.AR, Direction = OperatePlaneFlags.铣刀平面底面, ArrowFace = OperatePlaneFlags.Left,
+                DistanceX = 100, Length = 100, Width = 20, Depth = 18, NeedClearEdge = 1, ClearEdgeThickness = 10, ClearEdgeSpeed = 2000,
+            };
+            var tool = new CTool { Number = "1", ToolType = "MILLING_TOOL", OperatePlane = OperatePlaneFlags.Left, Diameter = 6, SafeDist = 10, MachingSpeed = 3000, FeedSpeed = 5000, MachingDepth = 30 };
+            var points = HandlePosFactory.GetHandlePos(DoorHandlesType.InnerBuckle, new GlobalProcessParamUtil(1, new Dictionary<string, object>()),
+                new CBaseDoorHandle(), param, tool, new PanelSimpleForRotate(600, 400, 18, 600, 0, 400, 0), MachineStyleEnum.Butt).GetMachingPoints();
+
+            Assert.Equal(new[] { 0d, 18d }, points.Where(p => p.SpeedType == SpeedType.清边加工).Select(p => p.Point.Z).Distinct().OrderBy(z => z).ToArray());
+            var levels = points.Where(p => p.Point.Z == 6 || p.Point.Z == 12).ToList();
+            Assert.Equal(4, levels.Count);
+            Assert.All(levels, p => Assert.Equal(3000, p.MillingSpeed));
         }
     }
 }

@@ -1548,7 +1548,7 @@ namespace netCore.MachinePoints
                         double pos = doorThickness + toolDiam * 0.5;
                         pos -= middHeight;
                         processLoopCount = 1;
-                        while (pos > doorThickness && processLoopCount > 0)
+                        while (pos >= doorThickness && processLoopCount > 0)
                         {
                             processLoopCount--;
                             if (pos < doorThickness)
@@ -1832,7 +1832,7 @@ namespace netCore.MachinePoints
                         if (Vector3.Distance(lastPoint, startP) > Vector3.Distance(lastPoint, endP))
                         {
                             machinePositions.Add(new MachiningSpeedPoint(endP + cuttDepthval, SpeedType.快速移动抬刀, false, this.handleTool.MachingSpeed));
-                            machinePositions.Add(new MachiningSpeedPoint(startP + cuttDepthval, SpeedType.快速移动, false, 0));
+                            machinePositions.Add(new MachiningSpeedPoint(startP + cuttDepthval, SpeedType.快速移动抬刀, false, this.handleTool.MachingSpeed));
                         }
                         else
                         {
