@@ -480,9 +480,10 @@ namespace netCore.MachinePoints
                     positive.Reverse();
                     circumferences.AddRange(positive);
 
-                    // negative still holds the reversed half-arc, so the list ends by repeating
-                    // that reverse pass.
-                    circumferences.AddRange(negative);
+                    // The mirrored list is reversed again, so the list ends by running the
+                    // mirrored half back the other way.
+                    positive.Reverse();
+                    circumferences.AddRange(positive);
                 }
             }
             #region 旋转画图 正面
@@ -636,6 +637,11 @@ namespace netCore.MachinePoints
 
             }
 
+
+            if (circumferences.Count == 0)
+            {
+                return new List<MachiningSpeedPoint>();
+            }
 
             // Checks whether this path starts within half a slot length of the previous path's
             // start, passed in as preStart.
