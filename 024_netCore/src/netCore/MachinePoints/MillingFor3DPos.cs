@@ -23,6 +23,8 @@ namespace netCore.MachinePoints
             PanelSimpleForRotate panelSimple, List<VectorExpandForDxf3D> dxfVerterex, GlobalProcessParamUtil paramStation, CTool Tool, netModel.Enum.MachineStyleEnum machineStyle,bool isforArc)
         {
             var tempParameter = MillingFor3DFactory.GetMillingFor3DPos(baseParam);
+            if (tempParameter == null)
+                return new List<MachiningSpeedPoint>();
 
             tempParameter.ParamSource = baseParam;
             tempParameter.paramStation = paramStation;

@@ -24,6 +24,8 @@ namespace netCore.MachinePoints
             CTool Tool, MachineStyleEnum machineStyle, bool isforArc = false)
         {
             BaseMillingFor3DPos baseMilling = MillingFor3DFactory.GetMillingFor3DPos(baseParam);
+            if (baseMilling == null)
+                return new List<MachiningSpeedPoint>();
             baseMilling.ParamSource = baseParam;
             baseMilling.paramStation = paramStation;
             baseMilling.Tool = Tool;
