@@ -109,7 +109,7 @@ namespace netCore.MachinePoints
             //加工完回到中心位置
             machinePositions.Add(new MachiningSpeedPoint(fastPos0, SpeedType.G00, false, machiningSpeed));
             //  添加退刀指令
-            Vector3 fastLift = (baseMilling.OperatePlane == OperatePlaneFlags.下) ? new Vector3(center.X, center.Y, panelHeight + safeDist) : new Vector3(0, 0, -safeDist);
+            Vector3 fastLift = (baseMilling.OperatePlane == OperatePlaneFlags.下) ? new Vector3(center.X, center.Y, panelHeight + safeDist) : new Vector3(center.X, center.Y, -safeDist);
             machinePositions.Add(new MachiningSpeedPoint(fastLift, SpeedType.G05, false, 0));
             return machinePositions;
         }
