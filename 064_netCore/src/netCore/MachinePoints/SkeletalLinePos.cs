@@ -855,7 +855,7 @@ namespace netCore.MachinePoints
                 {
                     pointTail.Add(millingPoints[millingPoints.Count - 1]);
                     lastIndex = millingPoints.Count - 1;
-                    for (int i = millingPoints.Count - 2; i > 0; i--)
+                    for (int i = millingPoints.Count - 2; i >= 0; i--)
                     {
                         double leng = countAll - countEnd;
                         double distem = Vector3.Distance(millingPoints[i + 1], millingPoints[i]);
