@@ -307,8 +307,8 @@ namespace netCore.MachinePoints
                 }
                 result.AddRange(slotFacePointsWithClear);
             }
-            // The board slot always lifts first. When earlier points exist, a travel point is only
-            // added if the helper flags the move.
+            // The board slot always lifts first. When earlier points exist, the travel is rapid if
+            // the helper flags the move, and at machining speed otherwise.
             if (boardPointsWithClear.Count > 0)
             {
                 Vector3 p;
@@ -328,6 +328,10 @@ namespace netCore.MachinePoints
                     if (CommonHelper.GetToolMoveIsOutPanel(start.Point, xySafeDisP, tool, panelMaxX, panelMinX, panelMaxY, panelMinY, panelheight, OperatePlaneFlags.UpDown))
                     {
                         result.Add(new MachiningSpeedPoint(xySafeDisP, SpeedType.FastMove, false, 0));
+                    }
+                    else
+                    {
+                        result.Add(new MachiningSpeedPoint(xySafeDisP, SpeedType.SlotMoveDis, true, tool.MachingSpeed));
                     }
                 }
                 else
