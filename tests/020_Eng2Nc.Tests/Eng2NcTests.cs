@@ -39,22 +39,30 @@ namespace Eng2Nc.Tests
 
     public class Eng2NcTests
     {
-        [Fact]
-        public void Translation_WritesTheNcFileAndRaisesTranslated()
+        // Writes the .eng file into a new folder and runs the entry program on it in an AppDomain of its own.
+        static string Translate(string name, string text, params string[] more)
         {
             var dir = Path.Combine(Path.GetTempPath(), "020tests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            var src = Path.Combine(dir, "Part.ENG");
-            File.WriteAllText(src, "# door panel\nT 3\nS 18000\nM 0 0 5\nF 2400\nL 10 0 -1.5\nL 10 20 -1.5\n");
+            var src = Path.Combine(dir, name);
+            File.WriteAllText(src, text);
             var domain = AppDomain.CreateDomain("Eng2Nc", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
-                Assert.Equal(0, domain.ExecuteAssembly(typeof(EntryProgram).Assembly.Location, new[] { src }));
+                Assert.Equal(0, domain.ExecuteAssembly(typeof(EntryProgram).Assembly.Location, new[] { src }.Concat(more).ToArray()));
             }
             finally
             {
                 AppDomain.Unload(domain);
             }
+            return src;
+        }
+
+        [Fact]
+        public void Translation_WritesTheNcFileAndRaisesTranslated()
+        {
+            var src = Translate("Part.ENG", "# door panel\nT 3\nS 18000\nM 0 0 5\nF 2400\nL 10 0 -1.5\nL 10 20 -1.5\n");
+            var dir = Path.GetDirectoryName(src);
             Assert.Equal(new[] { "progress 0", "init True", "script False", "start True", "translated True True",
                 "progress 100", "ok True", "progress 0" }, File.ReadAllLines(src + ".log"));
             Assert.Equal(new[] { "(Eng2Nc Ch0: " + src + ")", "G90", "T3 M06", "S18000 M03", "G00 X0.000 Y0.000 Z5.000",
@@ -65,19 +73,7 @@ namespace Eng2Nc.Tests
         [Fact]
         public void Translation_OfAFileWithABadLineRaisesNoTranslated()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "020tests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var src = Path.Combine(dir, "Bad.eng");
-            File.WriteAllText(src, "T 3\nQ 1 2\n");
-            var domain = AppDomain.CreateDomain("Eng2Nc", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                Assert.Equal(0, domain.ExecuteAssembly(typeof(EntryProgram).Assembly.Location, new[] { src, "2" }));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var src = Translate("Bad.eng", "T 3\nQ 1 2\n", "2");
             var log = File.ReadAllLines(src + ".log");
             Assert.Contains("translated False False", log);
             Assert.Contains("ok False", log);
