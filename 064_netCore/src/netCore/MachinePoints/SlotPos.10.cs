@@ -61,7 +61,7 @@ namespace netCore.MachinePoints
                 // 5, Z is 13 from the top face or 5 from the bottom face.
                 Vector3 zCoorFor1 = param.CurFace == OperatePlaneFlags.Top ? new Vector3(0, 0, panelheight - param.InnerHeightStart) : new Vector3(0, 0, param.InnerHeightStart);
                 machinePosList.Add(new MachiningSpeedPoint(slotCenter + zCoorFor1, SpeedType.MS_Cut, false, 0));
-                polylinePoints.ForEach(o => machinePosList.Add(new MachiningSpeedPoint(o + zCoorFor1, SpeedType.MS_Rapid, false, 0)));//加工槽的最宽处
+                polylinePoints.ForEach(o => machinePosList.Add(new MachiningSpeedPoint(o + zCoorFor1, SpeedType.MS_Cut, false, 0)));//加工槽的最宽处
             }
 
             // The second pass runs only for a positive end depth that differs from the start
@@ -83,8 +83,8 @@ namespace netCore.MachinePoints
                     machinePosList.Add(new MachiningSpeedPoint(slotCenter + beginSafeZCoor, SpeedType.MS_Rapid, false, 0));
                 }
                 
-                machinePosList.Add(new MachiningSpeedPoint(slotCenter + zCoorFor2, SpeedType.MS_Rapid, false, 0));
-                polylinePoints.ForEach(o => machinePosList.Add(new MachiningSpeedPoint(o + zCoorFor2, SpeedType.MS_Rapid, false, 0)));//加工槽的最窄处
+                machinePosList.Add(new MachiningSpeedPoint(slotCenter + zCoorFor2, SpeedType.MS_Cut, false, 0));
+                polylinePoints.ForEach(o => machinePosList.Add(new MachiningSpeedPoint(o + zCoorFor2, SpeedType.MS_Cut, false, 0)));//加工槽的最窄处
             }
 
             //最后的机床路径
