@@ -511,11 +511,13 @@ namespace netCore.MachinePoints
                 {
                     var newPos = GeoMathUtil.MovePointAlongVector(frontStartPos, frontStartDir, (slotTool.Diameter * 0.5));
                     machinePositions.Insert(0, new MachiningSpeedPoint(newPos, SpeedType.G01_EmtryCut, false, 0));
+                    frontStartPos = newPos;
                 }
                 if (netDxf.Vector3.Distance(frontEndPos, frontSlotdepthPos2) > slotTool.Diameter * 0.5)
                 {
                     var newPos = GeoMathUtil.MovePointAlongVector(frontEndPos, frontEndDir, (slotTool.Diameter * 0.5));
                     machinePositions.Add(new MachiningSpeedPoint(newPos, SpeedType.G01_EmtryCut, false, 0));
+                    frontEndPos = newPos;
                 }
                 var startUpDir = GeoMathUtil.MovePointAlongVector(new netDxf.Vector3(0, 0, 0), -machineFace, homedepth + slotTool.SafeDist);
                 var endUpDir = GeoMathUtil.MovePointAlongVector(new netDxf.Vector3(0, 0, 0), -machineFace, slotdepth + slotTool.SafeDist);
