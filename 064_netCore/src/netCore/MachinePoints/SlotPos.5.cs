@@ -362,7 +362,14 @@ using netCore.Model;
                             Vector2 backPoint = DeviceHelper.GetExtendPosByDistanceDirection(new Vector2(first.Z, first.Y), 
                                 new Vector2(currentCenter.Z, currentCenter.Y), toolRadius);
                             Vector3 backPoint3 = new Vector3(first.X, backPoint.Y, backPoint.X);
-                            machinePositions.Add(new MachiningSpeedPoint(backPoint3, SpeedType.G01));
+                            machinePositions.Insert(0, new MachiningSpeedPoint(backPoint3, SpeedType.G03));
+                            if (machinePositions.Count >= 2)
+                            {
+                                MachiningSpeedPoint machSpeed = machinePositions[1];
+                                machSpeed.SpeedType = SpeedType.G01;
+                                machinePositions.RemoveAt(1);
+                                machinePositions.Insert(1, machSpeed);
+                            }
                         }
                         return;
                     }
@@ -424,7 +431,7 @@ using netCore.Model;
             Vector3 endVec = Vector3.Zero + toolVec;
             if (IsNeedPanelDepthSlotTailExtendDis)
             {
-                endVec.X += paramStation.PanelDepthSlotTailExtendDis;
+                endVec += isHorByX ? new Vector3(paramStation.PanelDepthSlotTailExtendDis, 0, 0) : new Vector3(0, paramStation.PanelDepthSlotTailExtendDis, 0);
             }
             bool isAdd = false;
             int direct = 0;
