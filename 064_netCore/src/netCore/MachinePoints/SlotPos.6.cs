@@ -22,9 +22,9 @@ namespace netCore.MachinePoints
 
             if (IsNeedPanelDepthSlotTailExtendDis)
             {
-                // Only X is extended, even when the slot runs along Y, so on a vertical slot the
-                // tail extension shifts the point sideways instead of lengthening it.
-                entity2D.X += paramStation.PanelDepthSlotTailExtendDis;
+                // The tail extension is added along the slot's main axis, so it lengthens the
+                // detour past the edge on both horizontal and vertical slots.
+                entity2D += isHorByX ? new Vector3(paramStation.PanelDepthSlotTailExtendDis, 0, 0) : new Vector3(0, paramStation.PanelDepthSlotTailExtendDis, 0);
             }
 
             Vector3 adjustVector1 = Vector3.Zero;
@@ -190,7 +190,7 @@ namespace netCore.MachinePoints
 
             if (IsNeedPanelDepthSlotTailExtendDis)
             {
-                entity2D.X += paramStation.PanelDepthSlotTailExtendDis;
+                entity2D += isHorByX ? new Vector3(paramStation.PanelDepthSlotTailExtendDis, 0, 0) : new Vector3(0, paramStation.PanelDepthSlotTailExtendDis, 0);
             }
 
             Vector3 adjustVector1 = Vector3.Zero;
@@ -357,7 +357,7 @@ namespace netCore.MachinePoints
 
             if (IsNeedPanelDepthSlotTailExtendDis)
             {
-                entity2D.X += paramStation.PanelDepthSlotTailExtendDis;
+                entity2D += isHorByX ? new Vector3(paramStation.PanelDepthSlotTailExtendDis, 0, 0) : new Vector3(0, paramStation.PanelDepthSlotTailExtendDis, 0);
             }
 
             Vector3 adjustVector1 = Vector3.Zero;
