@@ -306,7 +306,7 @@ namespace netCore.MachinePoints
             List<OperatePlaneFlags> list = new List<OperatePlaneFlags>();
             if (slotBase.OperatePlane == OperatePlaneFlags.上表面 || slotBase.OperatePlane == OperatePlaneFlags.下表面)
             {
-                if (MathHelper.IsEqual(slotBase.StartPoint.X, slotBase.StartPoint.X, 0.1))
+                if (MathHelper.IsEqual(slotBase.StartPoint.X, slotBase.EndPoint.X, 0.1))
                 {
                     if (MathHelper.IsEqual(slotBase.StartPoint.X + num, panelMaxX, 0.1))
                     {
@@ -317,7 +317,7 @@ namespace netCore.MachinePoints
                         list.Add(OperatePlaneFlags.前表面);
                     }
                 }
-                else if (MathHelper.IsEqual(slotBase.StartPoint.Y, slotBase.StartPoint.Y, 0.1))
+                else if (MathHelper.IsEqual(slotBase.StartPoint.Y, slotBase.EndPoint.Y, 0.1))
                 {
                     if (MathHelper.IsEqual(slotBase.StartPoint.Y + num, panelMaxY, 0.1))
                     {
