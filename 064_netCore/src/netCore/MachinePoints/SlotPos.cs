@@ -463,13 +463,13 @@ namespace netCore.MachinePoints
 
 
             // This is the same angle as line 33 but with the flag set to true, so it should rotate
-            // the points back around the same midpoint. MillingSpeed is reset to 0 here, while
-            // line 405 keeps it.
+            // the points back around the same midpoint. MillingSpeed is kept here, as at
+            // line 405.
             double angle_b = GeoMathUtil.CalculateAngle(vector1, slotBase.HypotenuseVector, true, 2);
             var results2 = new List<MachiningSpeedPoint>();
             for (int i = 0; i < resultPoints.Count; i++)
             {
-                results2.Add(new MachiningSpeedPoint(GeoMathUtil.RotatePointClockwise3(resultPoints[i].Point, new Vector3(vector2.X, vector2.Y, resultPoints[i].Point.Z), angle_b), resultPoints[i].SpeedType, resultPoints[i].CanXYZGanged, 0));
+                results2.Add(new MachiningSpeedPoint(GeoMathUtil.RotatePointClockwise3(resultPoints[i].Point, new Vector3(vector2.X, vector2.Y, resultPoints[i].Point.Z), angle_b), resultPoints[i].SpeedType, resultPoints[i].CanXYZGanged, resultPoints[i].MillingSpeed));
             }
 
             return results2;
