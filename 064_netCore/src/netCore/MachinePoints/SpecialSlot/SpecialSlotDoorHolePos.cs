@@ -324,6 +324,7 @@ namespace netCore.MachinePoints.SpecialSlot
             {
                 center2D = new Vector3(tmpPos.Y, tmpPos.Z, 0);
             }
+            centerForDoorHole = center2D;
             List<LwPolylineVertex> resultVertex = LineHelper.GetLwPolylineVertex(tmpLength, tmpWidth, radius, center2D);
             if (resultVertex == null || resultVertex.Count == 0)
             {
@@ -342,7 +343,7 @@ namespace netCore.MachinePoints.SpecialSlot
             double thickness = tmpPanel.Thickness;
             bool isLeftRightFace = true;
             double width2D = tmpPanel.Thickness;
-            // centerForDoorHole is still Vector3.NaN at this point. It is passed as it is, and the
+            // centerForDoorHole holds the hole centre in the outline plane. It is passed as it is, and the
             // exit point below uses its X and Y as the direction target.
             result = DeviceHelper.GetCircularMachingPointsForSide(centerForDoorHole, polyLine,  tempParam.Depth, Tool, length3D, width3D,
                 isLeftRightFace, paramStation, width2D, this.AdvanceEnable, this.AdvanceSetting
