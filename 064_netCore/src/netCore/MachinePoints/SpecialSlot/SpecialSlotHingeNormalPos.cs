@@ -1453,9 +1453,11 @@ namespace netCore.MachinePoints.SpecialSlot
             // + 1 - 2.121 = 1.879. When the ToolNoClearEdge tool's radius is below this, the
             // outline is rotated and closed the same way, offset by half the current tool's
             // diameter, and appended, so the contour is run a second time in the same layer.
-            double toolRadius = CTool.Tools.FirstOrDefault(t => t.Number == camParam.ToolNo).Diameter / 2;
+            var mainTool = CTool.Tools.FirstOrDefault(t => t.Number == camParam.ToolNo);
+            var clearEdgeTool = CTool.Tools.FirstOrDefault(t => t.Number == camParam.ToolNoClearEdge);
+            double toolRadius = mainTool != null ? mainTool.Diameter / 2 : 0;
             double cornerRemain = toolRadius + 1 - toolRadius / Math.Sqrt(2);
-            if (CTool.Tools.FirstOrDefault(t => t.Number == camParam.ToolNoClearEdge).Diameter / 2 < cornerRemain)
+            if (mainTool != null && clearEdgeTool != null && clearEdgeTool.Diameter / 2 < cornerRemain)
             {
                 var cornerPoylines = GeoMapHelper.LwPolylineToPolyline(vertexes, false, true);
                 cornerPoylines.Add(new Vector3(cornerPoylines[0].X, cornerPoylines[0].Y, cornerPoylines[0].Z));
