@@ -958,8 +958,9 @@ namespace netCore.MachinePoints.SpecialSlot
 
             var crcType = NceCrcHelper.NceCrcApi.crc_t.RADIUS_RIGHT;
 
-            // A tool name starting with "T" in ToolNoClearEdge adds 1 to the first offset.
-            double extraOffset = slotParam.ToolNoClearEdge.StartsWith("T") ? 1 : 0;
+            // A tool name starting with "T" in ToolNoClearEdge adds 1 to the first offset, leaving
+            // stock for the clear-edge pass. An unset (null) tool number adds nothing.
+            double extraOffset = slotParam.ToolNoClearEdge != null && slotParam.ToolNoClearEdge.StartsWith("T") ? 1 : 0;
             List<Vector3> firstOffset = GeoMathUtil.PoylinePtVsDoCrc(polyline, crcType, toolDiameter / 2 + (extraOffset), NceCrcHelper.NceCrcApi.insert_t.LINE, false);
 
             List<Vector3> lastOffset = firstOffset;
@@ -1214,8 +1215,8 @@ namespace netCore.MachinePoints.SpecialSlot
 
                 offsetPath.ForEach(delegate (Vector3 pathPoint)
                 {
-                    // The contour points carry the RapidMove speed type.
-                    machinePositions.Add(new MachiningSpeedPoint(pathPoint, SpeedType.RapidMove, false, 0));
+                    // The contour points are cut at the tool's milling speed.
+                    machinePositions.Add(new MachiningSpeedPoint(pathPoint, SpeedType.Milling, false, Tool.MachingSpeed));
                 });
             }
 
