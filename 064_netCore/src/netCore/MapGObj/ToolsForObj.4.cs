@@ -30,10 +30,14 @@ namespace netCore.MapGObj
             foreach (var tool in availableTools)
             {
                 // ToolType is matched by substring for saws and milling tools but compared exactly
-                // for DRILL_TOOL. Any type string that contains none of these is dropped here.
+                // for drill and line-segment types. Any type string that matches none of these is
+                // dropped here.
                 if (!tool.ToolType.Contains("SAW") && !tool.ToolType.Contains("MILLING_TOOL"))
                 {
-                    if (tool.ToolType != VisualType.DRILL_TOOL.ToString())
+                    if (tool.ToolType != VisualType.DRILL_TOOL.ToString()
+                        && tool.ToolType != VisualType.LINE_SEGMENT_TOOL.ToString()
+                        && tool.ToolType != VisualType.HORIZONTAL_DRILL_TOOL.ToString()
+                        && tool.ToolType != VisualType.VERTICAL_DRILL_TOOL.ToString())
                     {
                         continue; // 如果不是铣刀或锯片刀，且不是钻头，则跳过
                     }
