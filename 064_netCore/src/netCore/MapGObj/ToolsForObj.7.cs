@@ -209,10 +209,10 @@ namespace netCore.MapGObj
                 if (paramStation.IsSideObjChooseSideTool && isSelectTool)
                 {
                     // In side-tool mode only the first two entries are consulted. An entry
-                    // beginning with "0" counts as unset, so the second is used instead. There is
-                    // no check that the list has a second entry.
+                    // beginning with "0" counts as unset, so the second is used instead. A list
+                    // with no second entry keeps the first.
                     string str3 = collection2[0];
-                    if (str3.StartsWith("0"))
+                    if (str3.StartsWith("0") && (collection2.Count > 1))
                     {
                         str3 = collection2[1];
                     }
@@ -435,7 +435,7 @@ namespace netCore.MapGObj
                 {
                     list.Add(tool);
                 }
-                else if (tool.OperatePlane == OperatePlaneFlags.AXIS_B_ZERO)
+                else if (tool.OperatePlane == param.CurFace)
                 {
                     list.Add(tool);
                 }
