@@ -125,15 +125,14 @@ namespace netCore.Model
         {
             get
             {
-                // Modes 1 and 2 both report support. Only mode 1 is described as supporting it, so
-                // that description and this return differ for mode 2.
-                if (AxisABOnlyRotateTool == 1 || AxisABOnlyRotateTool == 2)
+                // Mode 1 reports support and mode 2 does not, as described above.
+                if (AxisABOnlyRotateTool == 1)
                 {
                     return true;
                 }
                 else
                 {
-                    if (DeviceTypeAll == netG.DeviceTypeEnum.PT360B)
+                    if (AxisABOnlyRotateTool != 2 && DeviceTypeAll == netG.DeviceTypeEnum.PT360B)
                     {
                         return true;
                     }
