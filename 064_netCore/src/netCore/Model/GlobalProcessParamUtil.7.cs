@@ -364,9 +364,8 @@ namespace netCore.Model
                                 double.TryParse(itemArr[2], out value2);
                             }
                             Tuple<double, double> tuple = new Tuple<double, double>(value1, value2);
-                            // Add throws on a repeated tool key, and because the flag is cleared
-                            // only after the loop, the next read parses again.
-                            _toolSafeDisyanceToPawDic.Add(key, tuple);
+                            // A repeated tool key replaces the earlier entry for that tool.
+                            _toolSafeDisyanceToPawDic[key] = tuple;
                         }
                     }
                     isSafeDisyanceToPawDic = false;
@@ -997,9 +996,8 @@ namespace netCore.Model
                                     dics.Add(OperatePlaneFlags.RightPlane, d1);
                                     dics.Add(OperatePlaneFlags.FacePlane, d1);
                                     dics.Add(OperatePlaneFlags.BackPlane, d1);
-                                    // Add throws on a repeated tool name before the cache and flag
-                                    // are updated, so the string is parsed again on the next read.
-                                    result.Add(existS[0], dics);
+                                    // A repeated tool name replaces the earlier entry for that tool.
+                                    result[existS[0]] = dics;
                                 }
                                 else if (existS.Length == 5)
                                 {
@@ -1012,7 +1010,7 @@ namespace netCore.Model
                                     dics.Add(OperatePlaneFlags.BackPlane, d2);
                                     dics.Add(OperatePlaneFlags.LeftPlane, d3);
                                     dics.Add(OperatePlaneFlags.RightPlane, d4);
-                                    result.Add(existS[0], dics);
+                                    result[existS[0]] = dics;
                                 }
                             }
                         }
