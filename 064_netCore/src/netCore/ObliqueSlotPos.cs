@@ -250,9 +250,9 @@ namespace netCore
             {
                 // The tilted blade's centre sits R·cos(angle) above its cutting edge. For R = 100
                 // at 30°, dc is about 86.6. Every point is raised by this amount and shifted along
-                // the slot vector by the same amount.
+                // the slot vector by R·sin(angle).
                 var dc = tool.Diameter * 0.5 * Math.Cos(ParamObj.Angle * MathHelper.DegToRad);//(cosθ)*(wd/2)
-                double v = dc;
+                double v = tool.Diameter * 0.5 * Math.Sin(ParamObj.Angle * MathHelper.DegToRad);
                 for (int i = 0; i < list.Count; i++)
                 {
                     //修正值
