@@ -286,9 +286,9 @@ namespace netCore.ParamHelper
                 else if (i == (absoluteCoors.Count - 1))
                 {
                     // The last point equals the first on a closed path, so its fillet uses the
-                    // second-to-last point and point 1 as neighbours.
+                    // second-to-last point and point 1 as neighbours, unless one of them equals it.
                     CustomPosition prePosition = absoluteCoors.LastOrDefault();
-                    if (isClosed && prePosition.R > 0)
+                    if (isClosed && prePosition.R > 0 && !Vector2.Equals(prePosition.Position, absoluteCoors[absoluteCoors.Count - 2].Position) && !Vector2.Equals(prePosition.Position, absoluteCoors[1].Position))
                     {
                         var result = GetRealBulge(absoluteCoors[absoluteCoors.Count - 2], prePosition, absoluteCoors[1], out bool success);
                         if (success)
@@ -313,9 +313,9 @@ namespace netCore.ParamHelper
                 }
                 else
                 {
-                    // A point equal to the next one gets no fillet, because the direction to the
-                    // next point would be zero length.
-                    if (absoluteCoors[i].R > 0 && !Vector2.Equals(absoluteCoors[i].Position, absoluteCoors[i + 1].Position))
+                    // A point equal to the previous or next one gets no fillet, because the direction
+                    // to that point would be zero length.
+                    if (absoluteCoors[i].R > 0 && !Vector2.Equals(absoluteCoors[i].Position, absoluteCoors[i + 1].Position) && !Vector2.Equals(absoluteCoors[i].Position, absoluteCoors[i - 1].Position))
                     {
                         var result = GetRealBulge(absoluteCoors[i - 1], absoluteCoors[i], absoluteCoors[i + 1], out bool success);
                         if (success)
