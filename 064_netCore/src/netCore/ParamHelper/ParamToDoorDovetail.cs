@@ -485,13 +485,19 @@ namespace netCore.ParamHelper
                                     newVerts.Add(new LwPolylineVertex(secondPoint.X, secondPoint.Y));
                                     newVerts.Add(new LwPolylineVertex(ff1.X, ff1.Y));
                                 }
-                                newVerts.Add(new LwPolylineVertex(verts[i][3].Position.X, verts[i][3].Position.Y));
-                                newVerts.Add(new LwPolylineVertex(verts[i][2].Position.X, verts[i][2].Position.Y));
+                                if (verts.Count > 1)
+                                {
+                                    newVerts.Add(new LwPolylineVertex(verts[i][3].Position.X, verts[i][3].Position.Y));
+                                    newVerts.Add(new LwPolylineVertex(verts[i][2].Position.X, verts[i][2].Position.Y));
+                                }
                             }
-                            else if (i == verts.Count - 1)
+                            if (i == verts.Count - 1)
                             {
-                                newVerts.Add(new LwPolylineVertex(verts[i][1].Position.X, verts[i][1].Position.Y));
-                                newVerts.Add(new LwPolylineVertex(verts[i][0].Position.X, verts[i][0].Position.Y));
+                                if (i > 0)
+                                {
+                                    newVerts.Add(new LwPolylineVertex(verts[i][1].Position.X, verts[i][1].Position.Y));
+                                    newVerts.Add(new LwPolylineVertex(verts[i][0].Position.X, verts[i][0].Position.Y));
+                                }
                                 if (ttMove)
                                 {
                                     newVerts.Add(new LwPolylineVertex(verts[i][3].Position.X, verts[i][3].Position.Y));
@@ -505,7 +511,7 @@ namespace netCore.ParamHelper
                                     newVerts.Add(new LwPolylineVertex(secondLastPoint.X, secondLastPoint.Y));
                                 }
                             }
-                            else
+                            else if (i > 0)
                             {
                                 newVerts.Add(new LwPolylineVertex(verts[i][1].Position.X, verts[i][1].Position.Y));
                                 newVerts.Add(new LwPolylineVertex(verts[i][0].Position.X, verts[i][0].Position.Y));
@@ -1228,11 +1234,10 @@ namespace netCore.ParamHelper
                             {
                                 newVerts = new List<LwPolylineVertex>();
                                 newVerts.Add(verts[i][2]);
-                                newVerts.Add(verts[i][3]);
                                 if (!MathHelper.IsEqual(firstPoint2.X, verts[i][3].Position.X)
                                     || !MathHelper.IsEqual(firstPoint2.Y, verts[i][3].Position.Y))
                                 {
-                                    newVerts.Add(verts[i][0]);
+                                    newVerts.Add(verts[i][3]);
                                 }
                                 newVerts.Add(new LwPolylineVertex(firstPoint2.X, firstPoint2.Y));
                                 newVerts.Add(new LwPolylineVertex(lastPoint.X, lastPoint.Y));
@@ -1822,9 +1827,9 @@ namespace netCore.ParamHelper
                 {
                     firstPoint = new Vector2(0, panelThickness);
                     secondPoint = new Vector2(0, panelThickness - slotWidthFloat);
-                    thirdPoint = new Vector2(secondPoint.X + slotRadius, slotWidthFloat - slotRadius);
+                    thirdPoint = new Vector2(secondPoint.X + slotRadius, panelThickness - slotWidthFloat - slotRadius);
                     fifthPoint = new Vector2(dovetailParam.Length, panelThickness - slotWidthFloat);
-                    forthPoint = new Vector2(fifthPoint.X - slotRadius, slotWidthFloat - slotRadius);
+                    forthPoint = new Vector2(fifthPoint.X - slotRadius, panelThickness - slotWidthFloat - slotRadius);
                     sixthPoint = new Vector2(dovetailParam.Length, panelThickness);
                 }
                 verts.Add(new LwPolylineVertex(firstPoint.X, firstPoint.Y));
