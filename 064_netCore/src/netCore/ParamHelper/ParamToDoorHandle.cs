@@ -1446,19 +1446,19 @@ namespace netCore.ParamHelper
                 Vector2 modifyvex = new Vector2(vex.Position.X, vex.Position.Y);
                 if (vex.Position.X < panel.MinX)
                 {
-                    modifyvex = new Vector2(panel.MinX, vex.Position.Y);
+                    modifyvex = new Vector2(panel.MinX, modifyvex.Y);
                 }
                 if (vex.Position.Y < panel.MinY)
                 {
-                    modifyvex = new Vector2(vex.Position.X, panel.MinY);
+                    modifyvex = new Vector2(modifyvex.X, panel.MinY);
                 }
                 if (vex.Position.X > panel.MaxX)
                 {
-                    modifyvex = new Vector2(panel.MaxX, vex.Position.Y);
+                    modifyvex = new Vector2(panel.MaxX, modifyvex.Y);
                 }
                 if (vex.Position.Y > panel.MaxY)
                 {
-                    modifyvex = new Vector2(vex.Position.X, panel.MaxY);
+                    modifyvex = new Vector2(modifyvex.X, panel.MaxY);
                 }
 
                 dirVect2.Add(modifyvex);
@@ -1656,11 +1656,11 @@ namespace netCore.ParamHelper
                         }
                         else if (doorHandleParam.DoorHandleType == DoorHandlesType.FluteStickSource)
                         {
-                            // Neighbours of the corner vertex, wrapping over the 5 entries. For
-                            // example, with a start of 3: idis = 2, iwid = 4, innermost = 0.
-                            var idis = (istartpoint + 4) % 5;
-                            var iwid = (istartpoint + 1) % 5;
-                            var innermost = (istartpoint + 2) % 5;
+                            // Neighbours of the corner vertex, wrapping over the 4 distinct entries. For
+                            // example, with a start of 3: idis = 2, iwid = 0, innermost = 1.
+                            var idis = (istartpoint + 3) % 4;
+                            var iwid = (istartpoint + 1) % 4;
+                            var innermost = (istartpoint + 2) % 4;
                             if (CMathHelper.CompareDouble(dirVect2[istartpoint].X, panel.MinX))
                             {
                                 if (CMathHelper.CompareDouble(dirVect2[istartpoint].Y, panel.MinY))
@@ -1693,15 +1693,15 @@ namespace netCore.ParamHelper
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Back;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Right;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].Y - dirVect2[idis].Y);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].X - dirVect2[iwid].X);
+                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].Y - dirVect2[iwid].Y);
+                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].X - dirVect2[idis].X);
                                     }
                                     else
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Left;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Front;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].X - dirVect2[iwid].X);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].Y - dirVect2[idis].Y);
+                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].X - dirVect2[idis].X);
+                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].Y - dirVect2[iwid].Y);
                                     }
                                     return doorHandleParam;
                                 }
