@@ -275,9 +275,8 @@ namespace netCore.ParamHelper
             else if (hingeParam.CreateType == 2)
             {
                 // Hinges are stepped by SpaceBetweenHole for as long as a whole hinge still fits
-                // on the edge. A SpaceBetweenHole of zero or less never advances, so the loop
-                // never ends.
-                for (double currentStart = hingeParam.DistanceXUp; currentStart + hingeParam.Length <= actualLength; currentStart = currentStart + hingeParam.SpaceBetweenHole)
+                // on the edge. A SpaceBetweenHole of zero or less makes no hinges.
+                for (double currentStart = hingeParam.DistanceXUp; hingeParam.SpaceBetweenHole > 0 && currentStart + hingeParam.Length <= actualLength; currentStart = currentStart + hingeParam.SpaceBetweenHole)
                 {
                     hingeParam = GetNewCDoorHingeParam(hingeParam, machineIndex);
                     machineIndex++;
@@ -333,11 +332,11 @@ namespace netCore.ParamHelper
                     SpecialSlotClearEdgeId = paramHinge.SpecialSlotClearEdgeId,
                     HoleSubMachineId = new List<string> { },
                 };
-                if (paramHinge.Holes != null && paramHinge.Holes.Count > 0)
+                if (lstHinges[i].SubHoleList != null && lstHinges[i].SubHoleList.Count > 0)
                 {
-                    foreach (var hingeHole in paramHinge.Holes)
+                    foreach (var hingeHole in lstHinges[i].SubHoleList)
                     {
-                        singleMachine.HoleSubMachineId.Add(hingeHole.MachineId);
+                        singleMachine.HoleSubMachineId.Add(hingeHole.GuIdCode);
                     }
                 }
                 machineList.Add(singleMachine);
@@ -368,7 +367,7 @@ namespace netCore.ParamHelper
                 {
                     var paramSingleHole = hingeParam.Holes[i];//界面编辑的界面
                     // Holes marked unprocessed are skipped, yet i still advances. SortShowIndex
-                    // and the HoleSubMachineId lookup both stay tied to the param index.
+                    // stays tied to the param index, while saved IDs follow the returned list.
                     if (!paramSingleHole.UnProcessed)//不加工则没有创建的必要
                     {
                         CBaseHole hole = new CBaseHole();
@@ -562,14 +561,15 @@ namespace netCore.ParamHelper
                         }
                         // A saved sub-machine ID is reused so the hole keeps the same key after
                         // regeneration.
-                        if (hingeParam.HoleSubMachineId != null && hingeParam.HoleSubMachineId.Count > i && !string.IsNullOrEmpty(hingeParam.HoleSubMachineId[i]))
+                        int subIndex = doorHingeHoles.Count;
+                        if (hingeParam.HoleSubMachineId != null && hingeParam.HoleSubMachineId.Count > subIndex && !string.IsNullOrEmpty(hingeParam.HoleSubMachineId[subIndex]))
                         {
-                            hole.GuIdCode=hingeParam.HoleSubMachineId[i];
+                            hole.GuIdCode=hingeParam.HoleSubMachineId[subIndex];
                         }
                         paramSingleHole.MachineId = hole.GuIdCode;
-                        // Only tool numbers that start with T count as set tools. An empty ToolNo
-                        // gives false, while a null ToolNo would throw here.
-                        hole.IsSetTool = hole.ToolNo.ToUpper().StartsWith("T");//数据中没有包含刀号则无需传给加工 20200823
+                        // Only tool numbers that start with T count as set tools. An empty or
+                        // null ToolNo gives false.
+                        hole.IsSetTool = !string.IsNullOrEmpty(hole.ToolNo) && hole.ToolNo.ToUpper().StartsWith("T");//数据中没有包含刀号则无需传给加工 20200823
                         hole.ProcessStatus = hingeParam.IsProcess ? ProcessFlags.None : ProcessFlags.NotOutPut;
                         //20230227 从参数转换
                         hole.AdvanceSettingEnable = hingeParam.AdvanceSettingEnable;
@@ -580,15 +580,15 @@ namespace netCore.ParamHelper
                         if (GeoMapHelper.IsPtFInActualPlaneXY(panel, hole.CenterPoint, hole.OperatePlane))
                         {
                             //20230219
-                            if (oldDoorHinge != null && oldDoorHinge.SubHoleList != null && oldDoorHinge.SubHoleList.Count > i)
+                            if (oldDoorHinge != null && oldDoorHinge.SubHoleList != null && oldDoorHinge.SubHoleList.Count > subIndex)
                             {
                                 // The old hinge's hole IDs take priority over the saved IDs and
                                 // overwrite the GuIdCode written back into the param just above.
-                                hole.GuIdCode = oldDoorHinge.SubHoleList[i].GuIdCode;
+                                hole.GuIdCode = oldDoorHinge.SubHoleList[subIndex].GuIdCode;
                             }
-                            else if(hingeParam.HoleSubMachineId != null && hingeParam.HoleSubMachineId.Count > i && hingeParam.HoleSubMachineId[i]!=null && !string.IsNullOrEmpty(hingeParam.HoleSubMachineId[i]))
+                            else if(hingeParam.HoleSubMachineId != null && hingeParam.HoleSubMachineId.Count > subIndex && hingeParam.HoleSubMachineId[subIndex]!=null && !string.IsNullOrEmpty(hingeParam.HoleSubMachineId[subIndex]))
                             {
-                                hole.GuIdCode = hingeParam.HoleSubMachineId[i];
+                                hole.GuIdCode = hingeParam.HoleSubMachineId[subIndex];
                             }
                             doorHingeHoles.Add(hole);
                         }
