@@ -479,7 +479,7 @@ namespace netCore.ParamHelper
                     }
                     if (!string.IsNullOrEmpty(subRectInnerSlot.InnerSlotToolNo) && !slotOut.ToolsList.Contains(subRectInnerSlot.InnerSlotToolNo))
                     {
-                        slotOut.ToolsList.Add(itemSlot.ToolNo);
+                        slotOut.ToolsList.Add(subRectInnerSlot.InnerSlotToolNo);
                     }
                     // An old id is reused only if it is non-empty, so a blank old id falls back to
                     // MachineId.
@@ -491,10 +491,9 @@ namespace netCore.ParamHelper
                     {
                         subRectInnerSlot.GuIdCode = itemSlot.MachineId;
                     }
-                    // The inner-slot id is restored only while the inner tool is not yet in the
-                    // outer pocket's tool list. The parameters then get back whatever id the slot
-                    // carries.
-                    if (!string.IsNullOrEmpty(subRectInnerSlot.InnerSlotToolNo) && !slotOut.ToolsList.Contains(subRectInnerSlot.InnerSlotToolNo))
+                    // The inner-slot id is restored for every slot with an inner tool. The
+                    // parameters then get back whatever id the slot carries.
+                    if (!string.IsNullOrEmpty(subRectInnerSlot.InnerSlotToolNo))
                     {
                         if (lockOld != null && lockOld.SubRectInnerSlotList != null && lockOld.SubRectInnerSlotList.Count > l && lockOld.SubRectInnerSlotList[l].ParamObj != null && !string.IsNullOrEmpty(lockOld.SubRectInnerSlotList[l].ParamObj.InnerSlotMachineId))
                         {
