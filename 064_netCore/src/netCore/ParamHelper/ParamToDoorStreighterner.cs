@@ -704,8 +704,8 @@ namespace netCore.ParamHelper
                 {
                     retStraightenerParam.StraightenerType = 2;
                     retStraightenerParam.StraitenerHolesAmount = 0;
-                    retStraightenerParam.UpDistance = Math.Abs(panel.MaxX - Math.Max(slot.StartPoint.X, slot.EndPoint.X));
-                    retStraightenerParam.DownDistance = Math.Abs(Math.Min(slot.StartPoint.X, slot.EndPoint.X) - panel.MinX);
+                    retStraightenerParam.UpDistance = Math.Abs(Math.Min(slot.StartPoint.X, slot.EndPoint.X) - panel.MinX);
+                    retStraightenerParam.DownDistance = Math.Abs(panel.MaxX - Math.Max(slot.StartPoint.X, slot.EndPoint.X));
                 }
 
             }
