@@ -238,10 +238,11 @@ namespace netCore.ParamHelper
                     createType == (int)LamelloCreateType.Span)
                 {
                     // The test is strictly less than, so a slot that lands exactly on endLength is
-                    // not made here. For Amount the last slot is added separately below, which
-                    // keeps it from being added twice when rounding leaves curLength just under
-                    // endLength.
-                    while (curLength < endLength)
+                    // not made here. For Amount the loop also stops after amount - 1 slots and the
+                    // last slot is added separately below, which keeps it from being added twice
+                    // when rounding leaves curLength just under endLength.
+                    while (curLength < endLength &&
+                           !(createType == (int)LamelloCreateType.Amount && resLst.Count >= amount - 1))
                     {
                         var subParam = (LamelloParam)ObjectHelper.DeepCopy(param);
                         subParam.DistanceXUp = curLength;
@@ -464,18 +465,18 @@ namespace netCore.ParamHelper
                 var end = param.HypotenuseStartEndPoint.Item2;
                 bool? isFirstTwo = null;
                 // The start and end points must match an adjacent vertex pair within 0.1, in
-                // either order. The closing edge from the last vertex back to the first is never
-                // tested, so picking it returns null.
+                // either order. The closing edge from the last vertex back to the first is tested
+                // as well.
                 for (int i = 0; i < plistOriginal.Count; i++)
                 {
-                    if (i < plistOriginal.Count - 1 && Vector2.Distance(start, plistOriginal[i]) < 0.1 &&
-                        Vector2.Distance(end, plistOriginal[i + 1]) < 0.1)
+                    if (Vector2.Distance(start, plistOriginal[i]) < 0.1 &&
+                        Vector2.Distance(end, plistOriginal[(i + 1) % plistOriginal.Count]) < 0.1)
                     {
                         isFirstTwo = true;
                         break;
                     }
 
-                    if (i < plistOriginal.Count - 1 && Vector2.Distance(start, plistOriginal[i + 1]) < 0.1 &&
+                    if (Vector2.Distance(start, plistOriginal[(i + 1) % plistOriginal.Count]) < 0.1 &&
                         Vector2.Distance(end, plistOriginal[i]) < 0.1)
                     {
                         isFirstTwo = false;
