@@ -406,6 +406,11 @@ namespace netCore.ParamHelper
             double length = 0;
             if (oblobj.ParamObj.IsHypotenuseCustomize)
             {
+                if (oblobj.ParamObj.HypotenuseStartEndPoint == null)
+                {
+                    canCreate = false;
+                    return oblobj;
+                }
                 Vector2 start = oblobj.ParamObj.HypotenuseStartEndPoint.Item1;
                 Vector2 end = oblobj.ParamObj.HypotenuseStartEndPoint.Item2;
                 length = Vector2.Distance(start, end);
@@ -413,12 +418,12 @@ namespace netCore.ParamHelper
                 bool isAnticlock = GeoMathUtil.IsPolygonAntiClockWise(verteces);
                 bool? clockDir = null;
                 // The picked edge must match two consecutive outline vertices within 0.1, in
-                // either order. The closing edge from the last vertex back to the first is not
-                // tested.
+                // either order. The closing edge from the last vertex back to the first is tested
+                // as well.
                 for (int i = 0; i < verteces.Count; i++)
                 {
-                    if (i < verteces.Count - 1 && Vector2.Distance(start, verteces[i]) < 0.1 &&
-                        Vector2.Distance(end, verteces[i + 1]) < 0.1)
+                    if (Vector2.Distance(start, verteces[i]) < 0.1 &&
+                        Vector2.Distance(end, verteces[(i + 1) % verteces.Count]) < 0.1)
                     {
                         clockDir = true;
                         break;
@@ -426,7 +431,7 @@ namespace netCore.ParamHelper
 
                     // The second order found means the edge was picked against the outline's
                     // direction.
-                    if (i < verteces.Count - 1 && Vector2.Distance(start, verteces[i + 1]) < 0.1 &&
+                    if (Vector2.Distance(start, verteces[(i + 1) % verteces.Count]) < 0.1 &&
                         Vector2.Distance(end, verteces[i]) < 0.1)
                     {
                         clockDir = false;
