@@ -198,7 +198,10 @@ namespace netCore.ParamHelper
             skeletalLineParam.LineSlotHeight = double.Parse(node.GetAttribute("LineSlotHeight"));
             skeletalLineParam.LineFaceHeight = double.Parse(node.GetAttribute("LineHeight"));
             skeletalLineParam.LineSlotWidth = double.Parse(node.GetAttribute("LineSlotWidth"));
-            skeletalLineParam.MachineId = node.GetAttribute("MachineId");
+            if (needMachineId)
+            {
+                skeletalLineParam.MachineId = node.GetAttribute("MachineId");
+            }
             if (node.HasAttribute("CutSpeed"))
             {
                 skeletalLineParam.CutSpeed = double.Parse(node.GetAttribute("CutSpeed"));
@@ -225,7 +228,7 @@ namespace netCore.ParamHelper
             }
 
             var nodeMachineIdList = (XmlElement)node.SelectSingleNode("MachineIdList");
-            if (nodeMachineIdList != null)
+            if (needMachineId && nodeMachineIdList != null)
             {
                 foreach (XmlElement item in nodeMachineIdList.SelectNodes("MachineId"))
                 {
