@@ -80,6 +80,7 @@ namespace netCore.ParamHelper
             {
                 //添加余边槽的深度格外设定为板件厚度
                 slotParam.Depth = panel.Thickness;
+                Camentity.Depth = panel.Thickness;
             }
 
             // The parameters are written back with the final GUID so a later rebuild finds the
