@@ -45,7 +45,7 @@ namespace netCore.ParamHelper
             newWaistDowel.BindParentCamObj = false;
             if (!String.IsNullOrEmpty(waistDowelParam.MachineId))
             {
-                newWaistDowel.GuIdCode = newWaistDowel.GuIdCode;
+                newWaistDowel.GuIdCode = waistDowelParam.MachineId;
             }
             // The new item starts as its own parent and main parent. When a source item is given,
             // these are replaced at the end so an edit keeps the original identity.
@@ -55,7 +55,7 @@ namespace netCore.ParamHelper
             newWaistDowel.MachineStyle = netModel.Enum.MachineStyleEnum.MachineWaistDowel;//套腰榫标识
             newWaistDowel.ProcessStatus = waistDowelParam.IsProcess ? ProcessFlags.NULL : ProcessFlags.UnProcess;
             // Span along the edge: Width for Left and Right, Length for Front and Back. It is used
-            // by the count and spacing modes, and the fixed-count mode shrinks it.
+            // by the count and spacing modes, and the female fixed-count mode shrinks it.
             double panelWidth = (waistDowelParam.Direction == OperatePlaneFlags.Right || waistDowelParam.Direction == OperatePlaneFlags.Left) ? panel.Width : panel.Length;
             if (waistDowelParam.IsEnableForMale)
             {
@@ -88,8 +88,8 @@ namespace netCore.ParamHelper
                         // The usable span is the edge minus both end distances, split into
                         // Amount-1 equal gaps. For example, an edge of 600 with ends of 50 and 50
                         // and Amount 3 gives a span of 500, so centres are at 50, 300 and 550.
-                        panelWidth = panelWidth - waistDowelParam.MaleTenonParam.DistanceXDown - waistDowelParam.MaleTenonParam.DistanceXUp;
-                        double offsetX = panelWidth / (waistDowelParam.MaleTenonParam.Amount - 1);
+                        double maleSpanWidth = panelWidth - waistDowelParam.MaleTenonParam.DistanceXDown - waistDowelParam.MaleTenonParam.DistanceXUp;
+                        double offsetX = waistDowelParam.MaleTenonParam.Amount > 1 ? maleSpanWidth / (waistDowelParam.MaleTenonParam.Amount - 1) : 0;
                         for (int i = 0; i < waistDowelParam.MaleTenonParam.Amount; i++)
                         {
                             double tempoffsetX = offsetX * i;
@@ -108,8 +108,8 @@ namespace netCore.ParamHelper
                     else if (waistDowelParam.MaleTenonParam.CreateType == 2)//根据自定义间隔创建
                     {
                         // Spacing mode steps from the up distance until the position passes the
-                        // edge span. The spacing must be positive for the loop to advance.
-                        for (double offsetX = 0; offsetX + waistDowelParam.MaleTenonParam.DistanceXUp <= panelWidth; offsetX = offsetX + waistDowelParam.MaleTenonParam.SpaceBetweenHole)
+                        // edge span. A spacing that is not positive creates no placements.
+                        for (double offsetX = 0; waistDowelParam.MaleTenonParam.SpaceBetweenHole > 0 && offsetX + waistDowelParam.MaleTenonParam.DistanceXUp <= panelWidth; offsetX = offsetX + waistDowelParam.MaleTenonParam.SpaceBetweenHole)
                         {
                             Vector3 centerPoint;
                             if (GetCenterPointFromUpDistance(waistDowelParam, waistDowelParam.MaleTenonParam, waistDowelParam.MaleTenonParam.DistanceXUp + offsetX, panel.MinX, panel.MinY, panel.MaxX, panel.MaxY, panel.Thickness, true, out centerPoint))
@@ -170,10 +170,10 @@ namespace netCore.ParamHelper
                 }
                 if (waistDowelParam.FemaleTenonParam.CreateType == 1)//根据X方向固定数量创建
                 {
-                    // panelWidth here is whatever remains after the male block ran, because the
-                    // same variable is reused.
+                    // panelWidth here is still the full edge span, because the male block does
+                    // not change it.
                     panelWidth = panelWidth - waistDowelParam.FemaleTenonParam.DistanceXDown - waistDowelParam.FemaleTenonParam.DistanceXUp;
-                    double offsetX = panelWidth / (waistDowelParam.FemaleTenonParam.Amount - 1);
+                    double offsetX = waistDowelParam.FemaleTenonParam.Amount > 1 ? panelWidth / (waistDowelParam.FemaleTenonParam.Amount - 1) : 0;
                     for (int i = 0; i < waistDowelParam.FemaleTenonParam.Amount; i++)
                     {
                         double tempoffsetX = offsetX * i;
@@ -191,7 +191,7 @@ namespace netCore.ParamHelper
                 }
                 else if (waistDowelParam.FemaleTenonParam.CreateType == 2)//根据自定义间隔创建
                 {
-                    for (double offsetX = 0; offsetX + waistDowelParam.FemaleTenonParam.DistanceXUp <= panelWidth; offsetX = offsetX + waistDowelParam.FemaleTenonParam.SpaceBetweenHole)
+                    for (double offsetX = 0; waistDowelParam.FemaleTenonParam.SpaceBetweenHole > 0 && offsetX + waistDowelParam.FemaleTenonParam.DistanceXUp <= panelWidth; offsetX = offsetX + waistDowelParam.FemaleTenonParam.SpaceBetweenHole)
                     {
                         Vector3 centerPoint;
                         if (GetCenterPointFromUpDistance(waistDowelParam, waistDowelParam.FemaleTenonParam, waistDowelParam.FemaleTenonParam.DistanceXUp + offsetX, panel.MinX, panel.MinY, panel.MaxX, panel.MaxY, panel.Thickness, false, out centerPoint))
@@ -425,9 +425,9 @@ namespace netCore.ParamHelper
             if (waistDowelParam.IsEnableForMale && waistDowelParam.IsEnableForFemale)
             {
                 // When both sides are enabled, depth is the sum of both. The along-edge extent
-                // uses the larger depth, not the length, and the height uses the larger width.
+                // uses the larger length, and the height uses the larger width.
                 depth = waistDowelParam.MaleTenonParam.Depth + waistDowelParam.FemaleTenonParam.Depth;// 公母榫使用外边界值时两者数值需合并
-                tempLength = Math.Max(waistDowelParam.MaleTenonParam.Depth, waistDowelParam.FemaleTenonParam.Depth);
+                tempLength = Math.Max(waistDowelParam.MaleTenonParam.Length, waistDowelParam.FemaleTenonParam.Length);
                 tempWidth = Math.Max(waistDowelParam.MaleTenonParam.Width, waistDowelParam.FemaleTenonParam.Width);
             }
             else if (waistDowelParam.IsEnableForMale && !waistDowelParam.IsEnableForFemale)

@@ -80,9 +80,8 @@ namespace netCore.ParamHelper
                 // Slots are spread evenly between the two end margins, so the first sits at
                 // DistanceXUp and the last at operateLength minus DistanceXDown. Example: an edge
                 // of 1000 with margins 50 and 50 and Amount 5 gives a step of 900 / 4 = 225, so
-                // slots sit at 50, 275, 500, 725 and 950. Amount must be at least 2, because
-                // Amount 1 divides by zero.
-                double everyLength = operateLength / (windowBlindParam.Amount - 1);
+                // slots sit at 50, 275, 500, 725 and 950. Amount 1 gives one slot at DistanceXUp.
+                double everyLength = windowBlindParam.Amount > 1 ? operateLength / (windowBlindParam.Amount - 1) : 0;
 
                 for (int i = 0; i < windowBlindParam.Amount; i++)
                 {
@@ -111,8 +110,8 @@ namespace netCore.ParamHelper
                 // Slots are placed every SpaceBetweenHole from DistanceXUp while they still fit on
                 // the edge. Example: an edge of 1000 with DistanceXUp 100 and spacing 300 gives
                 // 100, 400, 700 and 1000. A slot exactly at the far end is kept because the test
-                // is inclusive. SpaceBetweenHole must be positive, or the loop never ends.
-                while (nowDistanceToEdge + windowBlindParam.DistanceXUp <= operateLength)
+                // is inclusive. A spacing that is not positive creates no slots.
+                while (windowBlindParam.SpaceBetweenHole > 0 && nowDistanceToEdge + windowBlindParam.DistanceXUp <= operateLength)
                 {
                     windowBlind.CenterPointList.Add(
                         GetCenterPointFromUpDistance(
