@@ -44,7 +44,7 @@ namespace netCore.ParamHelper
             windowBlind.BindParentCamObj = false;
             if (!string.IsNullOrEmpty(windowBlindParam.MachineId))
             {
-                windowBlind.GuIdCode = windowBlind.GuIdCode;
+                windowBlind.GuIdCode = windowBlindParam.MachineId;
             }
             windowBlind.ParentGuIdCode = windowBlind.GuIdCode;
             windowBlind.ParentMainGuIdCode = windowBlind.GuIdCode;
@@ -52,7 +52,6 @@ namespace netCore.ParamHelper
 
             windowBlind.ToolNo = windowBlindParam.ToolNo;
             windowBlind.MachineStyle = MachineStyleEnum.WINDOWNBLIND;
-            GetWindowBlindSpecialValue(windowBlind, windowBlindParam, panel);
             windowBlind.ProcessStatus = windowBlindParam.IsProcess ? ProcessFlags.Active : ProcessFlags.Passive;
 
             // Each slot outline is stored under a key from 1 upward, in the same order as
@@ -180,6 +179,8 @@ namespace netCore.ParamHelper
                     }
                 }
             }
+
+            GetWindowBlindSpecialValue(windowBlind, windowBlindParam, panel);
 
             // When an existing feature is rebuilt, its ids and parent binding are carried over.
             // This keeps references to it valid. The settings copy then takes these final ids.
