@@ -72,11 +72,17 @@ namespace netCore.RotatePanel
             // bottom side. The bottom part also receives it at line 102, so contour milling goes
             // to both parts.
             unprocessPanel.Millings.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM&&!o.IsOutputShape);
-            // ObliqueSlots, ObliqueHoles and the door collections are not pruned for the top part,
-            // but the existence check below only counts TOP items.
+            // ObliqueSlots, ObliqueHoles and the door collections are pruned for the top part as
+            // well, and the existence check below only counts TOP items.
             unprocessPanel.ObjCollection.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
             unprocessPanel.Lamellos.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
             unprocessPanel.Locks.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
+            unprocessPanel.ObliqueSlots.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
+            unprocessPanel.ObliqueHoles.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
+            unprocessPanel.DoorGemels.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
+            unprocessPanel.DoorKeyHoles.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
+            unprocessPanel.DoorHandles.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
+            unprocessPanel.DoorHinges.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
             //具备可加工元素时，设置属性并赋值
             //单机简化后，添加上部和下部有可加工元素后才会翻转，避免单面板却有上下部
             if (unprocessPanel.Holes.Exists(o => o.OperatePlane == OperatePlaneFlags.TOP&& !o.IsUnprocessed)
@@ -208,7 +214,7 @@ namespace netCore.RotatePanel
                 // Start pairs with 水平180度 for the bottom part. The chosen state also has to be
                 // present in both result sets, otherwise the panel is flagged as having no
                 // rotation path.
-                if (secondUpPanelState == PanelRotateResultState.开始 && unprocessedUpPanelRotatedPanels.ContainsKey(PanelRotateResultState.开始)&& unprocessedDownPanelRotatedPanels.ContainsKey(PanelRotateResultState.水平180度))
+                if (secondUpPanelState == PanelRotateResultState.开始 && unprocessedUpPanelRotatedPanels.ContainsKey(PanelRotateResultState.开始)&& unprocessedDownPanelRotatedPanels.ContainsKey(sixSideDrillParamUtil.FiveSidePanelRotateMode == 1 ? PanelRotateResultState.左右270度 : PanelRotateResultState.水平180度))
                 {
                     //move the up part panel
                     panel = RotateCommon.GetRotateAnglePanel(PanelRotateResultState.开始, curQuadrant, coorAngle, panel);
@@ -216,9 +222,8 @@ namespace netCore.RotatePanel
                     panel.HasDownPartPanel = true;
                     panel.UpPartPanel = unprocessedUpPanelRotatedPanels[PanelRotateResultState.开始];
 
-                    // In the 开始 branch, FiveSidePanelRotateMode 1 picks 左右270度, but the guard only
-                    // checked for 水平180度. If the bottom results lack 左右270度, the dictionary lookup
-                    // below throws.
+                    // In the 开始 branch, FiveSidePanelRotateMode 1 picks 左右270度, and the guard
+                    // checked for the same state that is looked up below.
                     var downTurnState = PanelRotateResultState.水平180度;
                     //手动改成左前原点
                     if (sixSideDrillParamUtil.FiveSidePanelRotateMode == 1)
@@ -232,7 +237,7 @@ namespace netCore.RotatePanel
                     panel.DownPanel = RotateCommon.GetRotateAnglePanel(downTurnState, curQuadrant, coorAngle, panel);
                     panel.RotateModeForDown = sixSideDrillParamUtil.FiveSidePanelRotateMode;
                 }
-                else if (secondUpPanelState == PanelRotateResultState.左右180度 && unprocessedUpPanelRotatedPanels.ContainsKey(PanelRotateResultState.左右180度) && unprocessedDownPanelRotatedPanels.ContainsKey(PanelRotateResultState.左右270度))
+                else if (secondUpPanelState == PanelRotateResultState.左右180度 && unprocessedUpPanelRotatedPanels.ContainsKey(PanelRotateResultState.左右180度) && unprocessedDownPanelRotatedPanels.ContainsKey(sixSideDrillParamUtil.FiveSidePanelRotateMode == 1 ? PanelRotateResultState.左右270度 : PanelRotateResultState.水平180度))
                 {
                     panel = RotateCommon.GetRotateAnglePanel(PanelRotateResultState.左右180度, curQuadrant, coorAngle, panel);
                     panel.HasUpPartPanel = true;
@@ -240,9 +245,8 @@ namespace netCore.RotatePanel
                     panel.UpPartPanel = unprocessedUpPanelRotatedPanels[PanelRotateResultState.左右180度];
 
 
-                    // The guard required 左右270度 for the bottom part, but the default 水平180度 is
-                    // looked up whenever FiveSidePanelRotateMode is not 1. If it is absent, the
-                    // lookup throws.
+                    // The guard required the same bottom state that is looked up here: the default
+                    // 水平180度 whenever FiveSidePanelRotateMode is not 1, else 左右270度.
                     var downTurnState = PanelRotateResultState.水平180度;
                     //手动改成左前原点
                     if (sixSideDrillParamUtil.FiveSidePanelRotateMode == 1)
