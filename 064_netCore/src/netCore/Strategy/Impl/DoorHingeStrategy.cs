@@ -149,9 +149,9 @@ namespace netCore.Strategy.Impl
                 }
                 else if (doorHinge.ParamObj.ArrowFace == netToolLib.OperatePlaneFlags.LeftSide)
                 {
-                    // With LeftSide, both lists move the same way. With RightSide, Top and Down
-                    // they move in opposite directions.
-                    doorHinge.ParamObj.CustomerPosCoors.ToList().ForEach(it => it.Position -= CHoleVar.MoveCraftParam.XPlusMoveDistance);
+                    // With LeftSide, as with RightSide, Top and Down, the two lists move in
+                    // opposite directions.
+                    doorHinge.ParamObj.CustomerPosCoors.ToList().ForEach(it => it.Position += CHoleVar.MoveCraftParam.XPlusMoveDistance);
                     doorHinge.ParamObj.CustomerDownPosCoors.ToList().ForEach(it => it.PositionDown -= CHoleVar.MoveCraftParam.XPlusMoveDistance);
                 }
                 else if (doorHinge.ParamObj.ArrowFace == netToolLib.OperatePlaneFlags.Down)
