@@ -43,8 +43,8 @@ namespace netCore.Strategy.Impl
                 }
                 else if (cHole.ParamObj.ArrowFace == OperatePlaneFlags.MinusYFace)
                 {
-                    cHole.ParamObj.DistanceXUp -= CHoleVar.MoveCraftParam.YPlusMoveDistance;
-                    cHole.ParamObj.DistanceXDown += CHoleVar.MoveCraftParam.YPlusMoveDistance;
+                    cHole.ParamObj.DistanceXUp += CHoleVar.MoveCraftParam.YPlusMoveDistance;
+                    cHole.ParamObj.DistanceXDown -= CHoleVar.MoveCraftParam.YPlusMoveDistance;
                 }
             }
             else if (cHole.ParamObj.CreateType == 2)
