@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -233,23 +234,22 @@ namespace netCore
                         case "as":
                             var numberOfArcsin = nums.Last();
                             nums.RemoveAt(nums.Count - 1);
-                            // The inverse functions also scale their argument by PI/180 before
-                            // calling Math.Asin, Math.Acos or Math.Atan, and return radians. An
-                            // argument whose scaled value falls outside [-1,1] gives NaN for asin
-                            // and acos.
-                            nums.Add(Math.Asin(numberOfArcsin * Math.PI / 180));
+                            // The inverse functions pass their argument unscaled to Math.Asin,
+                            // Math.Acos or Math.Atan, and return degrees. An argument outside
+                            // [-1,1] gives NaN for asin and acos.
+                            nums.Add(Math.Asin(numberOfArcsin) * 180 / Math.PI);
                             break;
 
                         case "ac":
                             var numberOfArccos = nums.Last();
                             nums.RemoveAt(nums.Count - 1);
-                            nums.Add(Math.Acos(numberOfArccos * Math.PI / 180));
+                            nums.Add(Math.Acos(numberOfArccos) * 180 / Math.PI);
                             break;
 
                         case "at":
                             var numberOfArctan = nums.Last();
                             nums.RemoveAt(nums.Count - 1);
-                            nums.Add(Math.Atan(numberOfArctan * Math.PI / 180));
+                            nums.Add(Math.Atan(numberOfArctan) * 180 / Math.PI);
                             break;
 
                         default:
@@ -469,6 +469,12 @@ namespace netCore
                         // of -2, which is 0.0625.
                         sb.Append("_");
                     }
+                    else if (tmp == "*" || tmp == "/")
+                    {
+                        // A minus right after "*" or "/" becomes a factor -1 and the same operator
+                        // again, so 2*-3 is 2*_1*3 = -6 and 6/-(1+2) is 6/_1/(1+2) = -2.
+                        sb.Append("_1" + tmp);
+                    }
                     else
                     {
                         // After "(", an operator or a function letter, minus is unary. "1+(-4)"
@@ -663,11 +669,10 @@ namespace netCore
                 if (num.Substring(0, 1) == "_")
                 {
                     // A leading "_" negates the rest. "_2" gives -2.
-                    return -double.Parse(num.Substring(1, num.Length - 1));
+                    return -double.Parse(num.Substring(1, num.Length - 1), CultureInfo.InvariantCulture);
                 }
-                // double.Parse follows the current culture, so where "," is the decimal separator,
-                // text such as "1.5" is read differently.
-                return double.Parse(num.Substring(0, num.Length));
+                // double.Parse uses the invariant culture, so "." is always the decimal separator.
+                return double.Parse(num.Substring(0, num.Length), CultureInfo.InvariantCulture);
             }
             throw new Exception();
         }
