@@ -730,9 +730,8 @@ namespace netCore.Util
                     {
                         if (tool.DrillBagName == DrillTypeEnum.UP_DRILL_RIGHT.ToString()) { continue; }//上右包
                     }
-                    // The result of this call is discarded, so disabled-axis bags are still added
-                    // to the list.
-                    IsDisableAxis(tool.DrillBagName, paramStation);
+                    // Tools of a bag with a disabled axis are left out of the list.
+                    if (IsDisableAxis(tool.DrillBagName, paramStation)) { continue; }
                     AvailableTools.Add(tool);
                 }
             }
