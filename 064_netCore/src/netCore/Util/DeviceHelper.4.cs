@@ -450,7 +450,7 @@ namespace netCore.Util
                 // Each vertex is lowered in proportion to the distance travelled, so one lap
                 // descends one full cutDepth. The first vertex is not lowered and the last is
                 // lowered by cutDepth.
-                pointCoor.Z = pointCoor.Z - vertextPositions[i] / lineTotalLength * cutDepth;
+                pointCoor.Z = machineToolOperateFace == OperatePlaneFlags.Up ? pointCoor.Z - vertextPositions[i] / lineTotalLength * cutDepth : pointCoor.Z + vertextPositions[i] / lineTotalLength * cutDepth;
                 vertextTempNow.Add(pointCoor);
             }
 
@@ -479,7 +479,8 @@ namespace netCore.Util
                     curCuttingDepth = depth + additionalCutDepth;
                 }
                 //每一层的偏移位移
-                Vector3 perZCoor = machineToolOperateFace == OperatePlaneFlags.Up ? new Vector3(0, 0, panelHeight - cutDepth * layer) : new Vector3(0, 0, cutDepth * layer);
+                double layerStartDepth = layer == 0 ? 0 : firstLayerCutDepth + cutDepth * (layer - 1);
+                Vector3 perZCoor = machineToolOperateFace == OperatePlaneFlags.Up ? new Vector3(0, 0, panelHeight - layerStartDepth) : new Vector3(0, 0, layerStartDepth);
 
                 vertextTempNow.ForEach(p =>
                 {
@@ -618,9 +619,9 @@ namespace netCore.Util
                         + "\r\nLine Direction:" + (clockwise ? Localizer.LS("MatrixControl.UI.ClockAnti", "逆时针") : Localizer.LS("MatrixControl.UI.ClockWise", "顺时针")) + " Machining Direction:"
                         + (enumLeftRight == crc_t.CRC_RIGHT ? Localizer.LS("netMap.UI.RightOnly", "右") : (enumLeftRight == crc_t.CRC_LEFT ? Localizer.LS("netMap.UI.LeftOnly", "左") : Localizer.LS("netMap.UI.NullOnly", "无"))), string.Empty);
                 }
-                // After compensation all points are placed at maxZ; the Z values were checked
+                // After compensation all points are placed at the depth offset from maxZ; the Z values were checked
                 // above to agree within 0.1.
-                zCoor = new Vector3(0, 0, maxZ);
+                zCoor = zCoor + new Vector3(0, 0, maxZ);
             }
 
             //入刀轨迹
