@@ -36,7 +36,7 @@ namespace netCore.Util
         {
             // Flips the contour in place, so the caller's list comes back reversed. The
             // compensation side is chosen for the final order. When the contour is already
-            // counter-clockwise and isAntiClockWise is true, CrcFlag stays 0.
+            // counter-clockwise and isAntiClockWise is true, CrcFlag stays 0, which is crc_left.
             crc_t CrcFlag = 0;
             if (netCore.netMap.GeoMathUtil.IsPolygonAntiClockWise(millingVertexs))
             {
@@ -314,7 +314,7 @@ namespace netCore.Util
                     }
                     machinePositions.AddRange(arcPointList[i]);
                 }
-                if (machinePositions.Count > 0)
+                if (machinePositions.Count > 0 && PointsList[i].Count > 0)
                 {
                     Vector3 firstpt1 = machinePositions[machinePositions.Count - 1].Point;
                     Vector3 firstpt2 = PointsList[i][0].Point;
