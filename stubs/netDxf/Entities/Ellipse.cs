@@ -1,4 +1,4 @@
-// Stand-in for netDxf (not served): Ellipse entity (DXF ELLIPSE), a full ellipse.
+// Stand-in for netDxf (not served): Ellipse entity (DXF ELLIPSE), a full ellipse or an elliptic arc.
 using System;
 
 namespace netDxf.Entities
@@ -18,16 +18,22 @@ namespace netDxf.Entities
 
         public Vector3 Center { get; set; }
 
-        /// <summary>Half length of the major axis (distance from the centre to the major axis end point).</summary>
+        /// <summary>Length of the major axis (twice the distance from the centre to the major axis end point).</summary>
         public double MajorAxis { get; private set; }
 
-        /// <summary>Half length of the minor axis.</summary>
+        /// <summary>Length of the minor axis.</summary>
         public double MinorAxis { get; private set; }
 
         /// <summary>Angle of the major axis from the X axis, in degrees.</summary>
         public double Rotation { get; set; }
 
-        /// <summary>Sets both semi-axes; neither may be zero or negative.</summary>
+        /// <summary>Start angle of an elliptic arc, in degrees; equal start and end angles give the full ellipse.</summary>
+        public double StartAngle { get; set; }
+
+        /// <summary>End angle of an elliptic arc, in degrees.</summary>
+        public double EndAngle { get; set; }
+
+        /// <summary>Sets both axis lengths; neither may be zero or negative.</summary>
         public void SetAxis(double majorAxis, double minorAxis)
         {
             if (majorAxis <= 0) throw new ArgumentOutOfRangeException(nameof(majorAxis), majorAxis, "The axis must be greater than zero.");

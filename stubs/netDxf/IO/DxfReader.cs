@@ -13,7 +13,7 @@ namespace netDxf.IO
 {
     /// <summary>
     /// Reads the group code/value pairs of an ASCII DXF file. Entities read: LINE, ARC, CIRCLE, ELLIPSE, POINT,
-    /// LWPOLYLINE, POLYLINE (with its VERTEX records), SPLINE (control points), RAY and XLINE; other entities and
+    /// LWPOLYLINE, POLYLINE (with its VERTEX records), SPLINE (degree, knots, control points), RAY and XLINE; other entities and
     /// the other sections are skipped.
     /// </summary>
     internal sealed class DxfReader
@@ -161,12 +161,27 @@ namespace netDxf.IO
 
         private static EntityObject ReadEllipse(List<KeyValuePair<int, string>> g)
         {
+            // group 11 runs from the centre to the end of the major axis: half its length
             Vector3 axis = Point3(g, 11);
-            double major = axis.Modulus();
+            double major = 2 * axis.Modulus();
             double ratio = Number(g, 40, 1);
             var ellipse = new Ellipse(Point3(g, 10), major, major * ratio);
             ellipse.Rotation = Math.Atan2(axis.Y, axis.X) * MathHelper.RadToDeg;
+            // groups 41 and 42 are the start and end parameters; an arc keeps them as the polar
+            // angles of its ends, in degrees, while a full ellipse keeps both at 0
+            double start = Number(g, 41, 0), end = Number(g, 42, MathHelper.TwoPI);
+            if (!MathHelper.IsEqual(Math.Abs(end - start), MathHelper.TwoPI, 1e-9))
+            {
+                ellipse.StartAngle = EllipseAngle(start, ratio);
+                ellipse.EndAngle = EllipseAngle(end, ratio);
+            }
             return ellipse;
+        }
+
+        private static double EllipseAngle(double parameter, double ratio)
+        {
+            double angle = Math.Atan2(ratio * Math.Sin(parameter), Math.Cos(parameter)) * MathHelper.RadToDeg;
+            return angle < 0 ? angle + 360 : angle;
         }
 
         private static EntityObject ReadLwPolyline(List<KeyValuePair<int, string>> g)
@@ -227,15 +242,18 @@ namespace netDxf.IO
 
         private static EntityObject ReadSpline(List<KeyValuePair<int, string>> g)
         {
-            var spline = new Spline();
+            var spline = new Spline { Degree = (short)Number(g, 71, 3) };
+            var knots = new List<double>();
             for (int i = 0; i < g.Count; i++)
             {
+                if (g[i].Key == 40) knots.Add(ToDouble(g[i].Value));
                 if (g[i].Key != 10) continue;
                 double x = ToDouble(g[i].Value), y = 0, z = 0;
                 if (i + 1 < g.Count && g[i + 1].Key == 20) y = ToDouble(g[i + 1].Value);
                 if (i + 2 < g.Count && g[i + 2].Key == 30) z = ToDouble(g[i + 2].Value);
                 spline.ControlPoints.Add(new SplineVertex(new Vector3(x, y, z)));
             }
+            if (knots.Count > 0) spline.Knots = knots.ToArray();
             return spline;
         }
 

@@ -70,11 +70,22 @@ namespace netDxf.IO
                     break;
                 case Ellipse ellipse:
                     double rotation = ellipse.Rotation * MathHelper.DegToRad;
+                    double ratio = ellipse.MinorAxis / ellipse.MajorAxis;
                     Point(10, ellipse.Center);
-                    Point(11, new Vector3(ellipse.MajorAxis * Math.Cos(rotation), ellipse.MajorAxis * Math.Sin(rotation), 0));
-                    Number(40, ellipse.MinorAxis / ellipse.MajorAxis);
-                    Number(41, 0);
-                    Number(42, MathHelper.TwoPI);
+                    // the end of the major axis relative to the centre: half the axis length
+                    Point(11, new Vector3(0.5 * ellipse.MajorAxis * Math.Cos(rotation), 0.5 * ellipse.MajorAxis * Math.Sin(rotation), 0));
+                    Number(40, ratio);
+                    // equal start and end angles are the full ellipse, 0 to 2 pi; an arc's polar
+                    // angles become parameters, the end past the start
+                    double start = 0, end = MathHelper.TwoPI;
+                    if (!MathHelper.IsEqual(((ellipse.StartAngle % 360) + 360) % 360, ((ellipse.EndAngle % 360) + 360) % 360))
+                    {
+                        start = EllipseParameter(ellipse.StartAngle, ratio);
+                        end = EllipseParameter(ellipse.EndAngle, ratio);
+                        if (end <= start) end += MathHelper.TwoPI;
+                    }
+                    Number(41, start);
+                    Number(42, end);
                     break;
                 case Point point:
                     Point(10, point.Position);
@@ -97,6 +108,13 @@ namespace netDxf.IO
                     throw new NotSupportedException("Writing " + entity.CodeName + " entities is not supported.");
             }
             Point(210, entity.Normal);
+        }
+
+        private static double EllipseParameter(double angle, double ratio)
+        {
+            double radians = angle * MathHelper.DegToRad;
+            double parameter = Math.Atan2(Math.Sin(radians), ratio * Math.Cos(radians));
+            return parameter < 0 ? parameter + MathHelper.TwoPI : parameter;
         }
 
         private void Point(int xCode, Vector3 p)

@@ -205,26 +205,33 @@ namespace netCore.Util
             // 椭圆参数方程: P(t) = Center + cos(t)*Major + sin(t)*Minor
 
             // 计算点数
-            double sweepAngle = 2 * Math.PI; // 全椭圆
+            double semiMajor = ellipse.MajorAxis * 0.5;
+            double semiMinor = ellipse.MinorAxis * 0.5;
+            double startRad = (ellipse.StartAngle % 360) * (Math.PI / 180.0);
+            double endRad = (ellipse.EndAngle % 360) * (Math.PI / 180.0);
+            double startParam = Math.Atan2(semiMajor * Math.Sin(startRad), semiMinor * Math.Cos(startRad));
+            double endParam = Math.Atan2(semiMajor * Math.Sin(endRad), semiMinor * Math.Cos(endRad));
+            double sweepAngle = endParam - startParam; // 起止相同时为全椭圆
+            if (sweepAngle <= 0) sweepAngle += 2 * Math.PI;
             int pointsCount = (int)Math.Ceiling(sweepAngle * PointsPerRadian) + 1;
 
             // 预计算旋转矩阵
-            double cos = Math.Cos(ellipse.Rotation);
-            double sin = Math.Sin(ellipse.Rotation);
+            double cos = Math.Cos(ellipse.Rotation * (Math.PI / 180.0));
+            double sin = Math.Sin(ellipse.Rotation * (Math.PI / 180.0));
 
             // 生成椭圆点
             for (int i = 0; i < pointsCount; i++)
             {
-                // t covers 0 to 2π inclusive, so the outline is closed by a repeated first point.
-                double t = (double)i / (pointsCount - 1) * sweepAngle;
+                // t covers the whole sweep inclusive, so a full outline is closed by a repeated first point.
+                double t = startParam + (double)i / (pointsCount - 1) * sweepAngle;
 
                 // 未旋转的椭圆上的点
                 double px = Math.Cos(t);
                 double py = Math.Sin(t);
 
                 // 应用旋转变换
-                double x = ellipse.Center.X + ellipse.MajorAxis * px * cos - ellipse.MinorAxis * py * sin;
-                double y = ellipse.Center.Y + ellipse.MajorAxis * px * sin + ellipse.MinorAxis * py * cos;
+                double x = ellipse.Center.X + semiMajor * px * cos - semiMinor * py * sin;
+                double y = ellipse.Center.Y + semiMajor * px * sin + semiMinor * py * cos;
 
                 points.Add(new Vector3(x, y, 0));
             }
@@ -250,28 +257,8 @@ namespace netCore.Util
                 // Fewer than two control points yields an empty list, not a single point.
                 return points;
             }
-            // 简化的样条曲线离散化（线性插值）
-            for (int i = 0; i < controlPoints.Count - 1; i++)
-            {
-                Vector3 p1 = controlPoints[i];
-                Vector3 p2 = controlPoints[i + 1];
-
-                // 计算分段数
-                int segments =
-                    (int)Math.Ceiling(Vector3.Distance(p1, p2) / MaxSegmentLength);
-                segments = Math.Max(segments, 2);
-
-                // 添加分段点
-                for (int j = 0; j < segments; j++)
-                {
-                    double t = j / (double)(segments - 1);
-                    double x = p1.X + t * (p2.X - p1.X);
-                    double y = p1.Y + t * (p2.Y - p1.Y);
-                    double z = p1.Z + t * (p2.Z - p1.Z);
-
-                    points.Add(new Vector3(x, y, z));
-                }
-            }
+            // 样条曲线离散化（沿曲线取点）
+            points.AddRange(spline.PolygonalVertexes(SplineSegments));
 
             return points;
         }
@@ -312,10 +299,9 @@ namespace netCore.Util
             direction.Normalize();
 
             // 创建一个足够长的线段
-            Vector3 end = direction * InfiniteLineLength;
-            // The ray is built along its direction through the world origin, not from its Origin,
-            // reaching 10% of InfiniteLineLength behind it.
-            Vector3 start = direction * (-InfiniteLineLength * 0.1);
+            Vector3 end = ray.Origin + direction * InfiniteLineLength;
+            // The ray is built from its Origin along its direction.
+            Vector3 start = ray.Origin;
 
             return DiscretizeLine(new Line(start, end));
         }
@@ -331,9 +317,9 @@ namespace netCore.Util
             Vector3 direction = xLine.Direction;
             direction.Normalize();
 
-            // The line is centred on the world origin rather than on the XLine's own origin, so it
-            // spans 2 × InfiniteLineLength through (0,0,0).
-            Vector3 center = Vector3.Zero;
+            // The line is centred on the XLine's own origin, so it
+            // spans 2 × InfiniteLineLength through that point.
+            Vector3 center = xLine.Origin;
 
             // 创建一个足够长的线段
             Vector3 start = center - direction * InfiniteLineLength;
