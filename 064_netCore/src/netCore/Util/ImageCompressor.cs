@@ -112,7 +112,7 @@ namespace netCore.Util
 
                         case ".ico":
                             // ICO格式不支持自定义质量参数
-                            resizedImage.Save(outputPath, ImageFormat.Icon);
+                            SaveAsIcon(resizedImage, outputPath);
                             break;
                         default:
                            
@@ -133,6 +133,32 @@ namespace netCore.Util
                     return codec;
             }
             return null;
+        }
+
+        private static void SaveAsIcon(Bitmap image, string path)
+        {
+            // ICO容器，内嵌PNG数据
+            using (var ms = new MemoryStream())
+            {
+                image.Save(ms, ImageFormat.Png);
+                var png = ms.ToArray();
+                using (var fs = new FileStream(path, FileMode.Create))
+                using (var bw = new BinaryWriter(fs))
+                {
+                    bw.Write((short)0);
+                    bw.Write((short)1);
+                    bw.Write((short)1);
+                    bw.Write((byte)(image.Width >= 256 ? 0 : image.Width));
+                    bw.Write((byte)(image.Height >= 256 ? 0 : image.Height));
+                    bw.Write((byte)0);
+                    bw.Write((byte)0);
+                    bw.Write((short)1);
+                    bw.Write((short)32);
+                    bw.Write(png.Length);
+                    bw.Write(6 + 16);
+                    bw.Write(png);
+                }
+            }
         }
     }
 }
