@@ -1194,8 +1194,8 @@ namespace netCore.Util
             for (int j = 0; j < vector2s.Count - 1; j++)
             {
                 Vector2 intersectionPoint = Vector2.NaN;
-                LineHelper.GetIntersectionPointFromLineSegment(new Vector2(vector2s[j].X, vector2s[j].Y), new Vector2(vector2s[j + 1].X, vector2s[j + 1].Y), firstPoint, secondPoint, ref intersectionPoint);
-                if (intersectionPoint.Equals(firstPoint) || intersectionPoint.Equals(secondPoint))
+                bool isIntersect = LineHelper.GetIntersectionPointFromLineSegment(new Vector2(vector2s[j].X, vector2s[j].Y), new Vector2(vector2s[j + 1].X, vector2s[j + 1].Y), firstPoint, secondPoint, ref intersectionPoint);
+                if (isIntersect || intersectionPoint.Equals(firstPoint) || intersectionPoint.Equals(secondPoint))
                 {
                     pointCount += 1;
                 }
@@ -1420,6 +1420,10 @@ namespace netCore.Util
             }
             // The closing duplicate is dropped before the rotation, then the new first point is
             // added again at the end to keep the list closed.
+            if (continuousPointsInPanelEdgeVector2s.Count == 0)
+            {
+                return vector2s;
+            }
             continuousPointsInPanelEdgeVector2s.RemoveAt(continuousPointsInPanelEdgeVector2s.Count - 1);
             continuousPointsInPanelEdgeVector2s.AddRange(lastPointsInPanelEdgeVector2s);
             continuousPointsInPanelEdgeVector2s.Add(continuousPointsInPanelEdgeVector2s.FirstOrDefault());
