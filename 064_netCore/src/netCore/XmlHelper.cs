@@ -23,10 +23,10 @@ namespace netCore
                 xmldocument.Load(filePath);          
             }
             // A missing file leaves the document empty, and so does a file without a WHCAM_XML
-            // root. Either way SelectSingleNode returns null, and ChildNodes then throws
-            // NullReferenceException instead of returning an empty list.
+            // root. Either way SelectSingleNode returns null, and an empty list is then
+            // returned.
             XmlNode xn = xmldocument.SelectSingleNode("WHCAM_XML");//读取WHCAM_XML节点的所有子节点
-            return xn.ChildNodes;
+            return xn == null ? new XmlDocument().ChildNodes : xn.ChildNodes;
         }
 
         public static XmlNodeList FindXmlNodes(string filePath,string nodeName)
@@ -38,7 +38,8 @@ namespace netCore
             }
             // This has the same null behaviour as GetXmlNodeList when the file or the WHCAM_XML
             // root is missing. nodeName is an XPath relative to WHCAM_XML.
-            return xmldocument.SelectSingleNode("WHCAM_XML").SelectNodes(nodeName);//读取WHCAM_XML节点下的所有子节点
+            XmlNode root = xmldocument.SelectSingleNode("WHCAM_XML");
+            return root == null ? new XmlDocument().ChildNodes : root.SelectNodes(nodeName);//读取WHCAM_XML节点下的所有子节点
         }
 
         public static XmlNode FindSingleXmlNode(string filePath, string nodeName)
