@@ -212,7 +212,7 @@ namespace netCore
             Vector2 preV = Vector2.NaN;
             foreach (var point2DStr in points)
             {
-                var p = point2DStr.Trim().Split(',');
+                var p = point2DStr.Trim().TrimStart(',').Split(',');
                 // A segment that does not split into exactly two fields is skipped without an
                 // error, which covers the empty piece after the last "]".
                 if (p.Length != 2)
