@@ -744,7 +744,7 @@ namespace netCore.netMap
                     newC1 = C + distance;
                     newC2 = C - distance;
                     line1 = new module.CLine(1, 0, -newC1);
-                    line2 = new module.CLine(1, 0, newC2);
+                    line2 = new module.CLine(1, 0, -newC2);
                 }
                 else
                 {
