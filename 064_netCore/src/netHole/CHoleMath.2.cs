@@ -118,7 +118,7 @@ namespace netHole
                         b.ParamObj.CurFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.CurFace);
                         b.ParamObj.Direction = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.Direction);
                         b.ParamObj.ArrowFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.ArrowFace);
-                        b.ParamObj.ZDirDatumFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ParamObj.ZDirDatumFace);
+                        b.ParamObj.ZDirDatumFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.ZDirDatumFace);
 
                         if (b.ParamSourceObj != null && b.ParamSourceObj is LamelloParam)
                         {
