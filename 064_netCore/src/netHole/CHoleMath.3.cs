@@ -520,10 +520,11 @@ namespace netHole
                     Vector3 v = Vector3.Zero;
                     for (int i = 0; i < milling.Vertexes.Count; i++)
                     {
-                        // Only X and Y are read from each vertex. Z carries over from the previous
-                        // pass of the loop, and it starts at 0.
+                        // Only X and Y are read from each vertex. Z is reset to 0 on every pass of
+                        // the loop.
                         v.X = milling.Vertexes[i].Position.X;
                         v.Y = milling.Vertexes[i].Position.Y;
+                        v.Z = 0;
                         v = MathHelper.RotateAboutAxis(v, normal, rAngle) + deltaPtV;
                         milling.Vertexes[i].Position = new Vector2(v.X, v.Y);
                     }
