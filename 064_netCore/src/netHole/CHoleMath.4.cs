@@ -439,6 +439,8 @@ namespace netHole
                     BaseCustomDiagram customDiagramObj = camObject as BaseCustomDiagram;
                     var result = UpdateFaceArrowDirectionRotateResult(rAngle, rotateAxis, customDiagramObj.ParamObj.CurFace, customDiagramObj.ParamObj.Direction, customDiagramObj.ParamObj.ArrowFace);
                     customDiagramObj.ParamObj.CurFace = result.Item1;
+                    customDiagramObj.ParamObj.Direction = result.Item2;
+                    customDiagramObj.ParamObj.ArrowFace = result.Item3;
                     // The points may be stored relative to each other, so they are made absolute
                     // before rotating. A relative offset cannot be turned around the panel pivot
                     // delPtV on its own.
