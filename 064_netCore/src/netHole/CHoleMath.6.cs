@@ -140,16 +140,16 @@ namespace netHole
                     default:
                         break;
                 }
-                // Customized hypotenuse holes are rebuilt from their parameters; note the updated
-                // points and clockwise flags are written to the source hole's ParamObj, not to the
-                // deep copy, so the original panel's parameters change too.
+                // Customized hypotenuse holes are rebuilt from their parameters; the updated
+                // points and clockwise flags are written to the deep copy's ParamObj, so the
+                // original panel's parameters are not changed.
                 if (realObliqueHole.IsHypotenuseCustomize)
                 {
                     if (realObliqueHole.ParamObj != null)
                     {
 
                         
-                        realObliqueHole.ParamObj.HypotenuseStartEndPoint = UpdateHypotenusePoints(mirrorPlane, refPtV, realObliqueHole.ParamObj.HypotenuseStartEndPoint);
+                        holeObliqueMirror.ParamObj.HypotenuseStartEndPoint = UpdateHypotenusePoints(mirrorPlane, refPtV, holeObliqueMirror.ParamObj.HypotenuseStartEndPoint);
 
 
 
@@ -158,26 +158,26 @@ namespace netHole
                         // winding unchanged.
                         if (mirrorPlane == netHoleModel.MirrorPlane.YZ || mirrorPlane == netHoleModel.MirrorPlane.XZ)
                         {
-                            if (realObliqueHole.ParamObj.IsClockWise == true)
+                            if (holeObliqueMirror.ParamObj.IsClockWise == true)
                             {
-                                realObliqueHole.ParamObj.IsClockWise = false;
+                                holeObliqueMirror.ParamObj.IsClockWise = false;
                             }
-                            else if (realObliqueHole.ParamObj.IsClockWise == false)
+                            else if (holeObliqueMirror.ParamObj.IsClockWise == false)
                             {
-                                realObliqueHole.ParamObj.IsClockWise = true;
+                                holeObliqueMirror.ParamObj.IsClockWise = true;
                             }
 
 
 
                             // IsClockWiseBottom uses 1 and 2 as its two directions; any other
                             // value is left as it is.
-                            if (realObliqueHole.ParamObj.IsClockWiseBottom == 1)
+                            if (holeObliqueMirror.ParamObj.IsClockWiseBottom == 1)
                             {
-                                realObliqueHole.ParamObj.IsClockWiseBottom = 2;
+                                holeObliqueMirror.ParamObj.IsClockWiseBottom = 2;
                             }
-                            else if(realObliqueHole.ParamObj.IsClockWiseBottom == 2)
+                            else if(holeObliqueMirror.ParamObj.IsClockWiseBottom == 2)
                             {
-                                realObliqueHole.ParamObj.IsClockWiseBottom = 1;
+                                holeObliqueMirror.ParamObj.IsClockWiseBottom = 1;
                             }
                         }
             
@@ -186,7 +186,7 @@ namespace netHole
                         // The rebuilt hole replaces the mirrored copy only when the conversion
                         // reports success; otherwise the copy with the reflected center and
                         // swapped faces is kept.
-                        var tempHole = ParamToObliqueHole.GetHypotenuseHoleFromParam(panel, realObliqueHole.ParamObj, realObliqueHole, ref isConvert);
+                        var tempHole = ParamToObliqueHole.GetHypotenuseHoleFromParam(panel, holeObliqueMirror.ParamObj, realObliqueHole, ref isConvert);
                     
                         if (isConvert)
                         {
@@ -351,9 +351,9 @@ namespace netHole
                 CBaseLock lockMirror = (CBaseLock)ObjectHelper.DeepCopy(realLock);
                 if (lockMirror.ParamObj != null) 
                 {
-                    // lockParam is taken from the source lock, not from the copy, so the face and
-                    // direction changes below are applied to the original lock's parameters.
-                    CLockParam lockParam = realLock.ParamObj;
+                    // lockParam is taken from the deep copy, so the face and direction changes
+                    // below do not touch the original lock's parameters.
+                    CLockParam lockParam = lockMirror.ParamObj;
 
                  
 
