@@ -343,9 +343,9 @@ namespace netHole
                                     // A Z mirror keeps the X and Y of each vertex and only swaps
                                     // the Up and Down face. This check runs once per vertex, so a
                                     // face that has already swapped is not swapped back.
-                                    if (newMillingSlot.OperatePlane == OperatePlaneFlags.Up)
+                                    if (milling.OperatePlane == OperatePlaneFlags.Up)
                                         newMillingSlot.OperatePlane = OperatePlaneFlags.Down;
-                                    else if (newMillingSlot.OperatePlane == OperatePlaneFlags.Down)
+                                    else if (milling.OperatePlane == OperatePlaneFlags.Down)
                                         newMillingSlot.OperatePlane = OperatePlaneFlags.Up;
                                 }
                                 break;
