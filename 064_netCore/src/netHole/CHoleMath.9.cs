@@ -747,22 +747,22 @@ namespace netHole
                     {
                         // Each of the four checks records the length of the edge that runs along
                         // one axis from the hit point. Example: at (0,0) with previous (0,500) and
-                        // next (300,0), the first check sets DirYMaxLen = 500 and the third sets
+                        // next (300,0), the first check sets DirYMaxLen = 500 and the fourth sets
                         // DirXMaxLen = 300. Checks that do not match leave the value from an
                         // earlier call in place.
-                        if (Math.Abs(curPointV.X - pointPreV.X) < CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointNextV.Y) > CHoleVar.PointPrecision)
+                        if (Math.Abs(curPointV.X - pointPreV.X) < CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointPreV.Y) > CHoleVar.PointPrecision)
                         {
                             CHoleVar.LRCornerParam.DirYMaxLen = (float)Vector2.Distance(curPointV, pointPreV);
                         }
-                        if (Math.Abs(curPointV.X - pointNextV.X) < CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointPreV.Y) > CHoleVar.PointPrecision)
+                        if (Math.Abs(curPointV.X - pointNextV.X) < CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointNextV.Y) > CHoleVar.PointPrecision)
                         {
                             CHoleVar.LRCornerParam.DirYMaxLen = (float)Vector2.Distance(curPointV, pointNextV);
                         }
-                        if (Math.Abs(curPointV.X - pointPreV.X) > CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointNextV.Y) < CHoleVar.PointPrecision)
+                        if (Math.Abs(curPointV.X - pointPreV.X) > CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointPreV.Y) < CHoleVar.PointPrecision)
                         {
                             CHoleVar.LRCornerParam.DirXMaxLen = (float)Vector2.Distance(curPointV, pointPreV);
                         }
-                        if (Math.Abs(curPointV.X - pointNextV.X) > CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointPreV.Y) < CHoleVar.PointPrecision)
+                        if (Math.Abs(curPointV.X - pointNextV.X) > CHoleVar.PointPrecision && Math.Abs(curPointV.Y - pointNextV.Y) < CHoleVar.PointPrecision)
                         {
                             CHoleVar.LRCornerParam.DirXMaxLen = (float)Vector2.Distance(curPointV, pointNextV);
                         }
@@ -827,10 +827,8 @@ namespace netHole
                 }
                 else if (i == panel.Vertexes.Count - 1)
                 {
-                    // At the last index the previous vertex is taken two back rather than one, in
-                    // keeping with the closed-outline assumption above; this needs at least three
-                    // vertices.
-                    pointPreV = panel.Vertexes[i - 2];
+                    // At the last index the previous vertex is the one just before it.
+                    pointPreV = panel.Vertexes[i - 1];
                     pointNextV = panel.Vertexes[0];
                 }
                 else
