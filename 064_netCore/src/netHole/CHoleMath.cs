@@ -61,6 +61,9 @@ namespace netHole
         /// <param name="coorAxisAngle">板件自身转动方向</param>
         public static void RotatePanel(CBasePanel panel, double rAngle, Vector3 normal, double coorAxisAngle, Vector3 delPtV)
         {
+            // A negative turn is taken as the same positive turn (-π/2 as 3π/2), so every face
+            // mapping below picks the branch that matches the real rotation.
+            if (rAngle < 0) rAngle += 2 * System.Math.PI;
             // True only when coorAxisAngle is exactly π/2 or 3π/2.
             bool isRadianWidthBetweenPiFactor = coorAxisAngle == System.Math.PI / 2 || coorAxisAngle == System.Math.PI / 2 + System.Math.PI;
             panel.PanelPosState = UpdatePanelPosType(normal, panel.PanelPosState, isRadianWidthBetweenPiFactor, rAngle);
@@ -86,6 +89,7 @@ namespace netHole
             var tmpv3 = Vector3.Zero;
             for (int j = 0; j < panel.Vertexes.Count; j++)
             {
+                tmpv3.Z = 0;
                 tmpv3.X = panel.Vertexes[j].Position.X;
                 tmpv3.Y = panel.Vertexes[j].Position.Y;
                 tmpv3 = MathHelper.RotateAboutAxis(tmpv3, normal, rAngle) + delPtV;
@@ -479,8 +483,8 @@ namespace netHole
                 CBaseHole tmpHole = netCore.ObjectHelper.DeepCopy(item) as CBaseHole;
                 tmpHole.CenterPoint = netDxf.MathHelper.RotateAboutAxis(item.CenterPoint, normal, rAngle) + deltaPtV;
                 // Every angle above π uses the 270° face mapping, every angle below π uses the 90°
-                // mapping, including zero and negative angles, and exactly π uses the half-turn
-                // mapping.
+                // mapping, and exactly π uses the half-turn mapping. RotatePanel has already made
+                // a negative angle positive.
                 if (rAngle > System.Math.PI)  // 逆时针270度 转云  绕轴normal（X轴或Y轴）旋转270度   正X轴绕轴normal（X轴或Y轴）旋转270度为负Y轴；正Y轴绕轴normal旋转270度为正X轴。
                 {
                     tmpHole.OperatePlane = ChangeOtherOperateTypeBy270D(rotateAxis, item.OperatePlane);
@@ -551,7 +555,7 @@ namespace netHole
                     tmpOHole.ObliqueFace = ChangeOtherOperateType(rotateAxis, item.ObliqueFace);
                 }
                 tmpOHole.CenterPoint += deltaPtV;
-                tmpOHole.BottomCenterPoint += deltaPtV;
+                tmpOHole.BottomCenterPoint = netDxf.MathHelper.RotateAboutAxis(item.BottomCenterPoint, normal, rAngle) + deltaPtV;
 
                 if (tmpOHole.IsHypotenuseCustomize)
                 {
