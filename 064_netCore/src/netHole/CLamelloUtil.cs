@@ -322,10 +322,10 @@ namespace netHole
                 double minY, maxY;
                 double? minZ = null;
                 double? maxZ = null;
-                // This sets the Y span the tool must reach. On the rear it runs from the slot
-                // centre back by the depth. On the left and right it covers the slot length about
-                // the centre. On the top and bottom it covers the width or the length, depending
-                // on direction.
+                // This sets the Y span the tool must reach. On the rear (+Y) it runs from the slot
+                // centre back by the depth, on the front (-Y) forward by the depth. On the left
+                // and right it covers the slot length about the centre. On the top and bottom it
+                // covers the width or the length, depending on direction.
                 if (isTop)
                 {
                     if (itemLumellos.OperatePlane == OperatePlaneFlags.Rear)
@@ -335,7 +335,7 @@ namespace netHole
                     }
                     else if (itemLumellos.OperatePlane == OperatePlaneFlags.Front)
                     {
-                        maxY = itemLumellos.CenterPoint.Y - itemLumellos.Depth;
+                        maxY = itemLumellos.CenterPoint.Y + itemLumellos.Depth;
                         minY = itemLumellos.CenterPoint.Y;
                     }
                     else
