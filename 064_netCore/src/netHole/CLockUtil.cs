@@ -259,10 +259,9 @@ namespace netHole
                         downy -= entity.ParamObj.WideWidth / 2;
                     }
                 }
-                // This filter needs an exact diameter match, which is stricter than the 0.1
-                // tolerance above, so a panel can pass the first check and still fail here.
+                // This filter uses the same 0.1 diameter tolerance as the check above.
                 var listtools = paramtools.FindAll(t =>
-                    t.Diameter == entity.ParamObj.WideWidth
+                    Math.Abs(t.Diameter - entity.ParamObj.WideWidth) < 0.1
                     && t.OperatePlane == entity.OperatePlane
                     && t.ToolType == VisualType.MillingLockHole.ToString()
                     );
