@@ -866,14 +866,14 @@ namespace netHole
                                     XYCoor = Math.Round((itemEntity.XMin + itemEntity.XMax) / 2) + "," + Math.Round((itemEntity.YMin + itemEntity.YMax) / 2),
                                 });
                                 // The embedded inner slot row takes the feature's GuIdCode as its
-                                // ParentMachingId. The oldcamobjlist lookup above it matches on
-                                // ParentGuIdCode instead.
+                                // ParentMachingId. The oldcamobjlist lookup matches on the same
+                                // GuIdCode.
                                 if (!string.IsNullOrEmpty(itemEntity.InnerSlotToolNo))
                                 {
                                     var oldEntity = Guid.NewGuid().ToString("N");
-                                    if (oldcamobjlist.Exists(r => r.ParentMachingId == itemEntity.ParentGuIdCode && r.MachineStyle == MachineStyleEnum.EmbedInnerSlot))
+                                    if (oldcamobjlist.Exists(r => r.ParentMachingId == itemEntity.GuIdCode && r.MachineStyle == MachineStyleEnum.EmbedInnerSlot))
                                     {
-                                        oldEntity = oldcamobjlist.Where(r => r.ParentMachingId == itemEntity.ParentGuIdCode && r.MachineStyle == MachineStyleEnum.EmbedInnerSlot).FirstOrDefault().SubMachingId;
+                                        oldEntity = oldcamobjlist.Where(r => r.ParentMachingId == itemEntity.GuIdCode && r.MachineStyle == MachineStyleEnum.EmbedInnerSlot).FirstOrDefault().SubMachingId;
                                     }
                                     templist.Add(new MachingSortEntity()
                                     {
