@@ -138,10 +138,11 @@ namespace netHole {
                     cbaseObliqueHole.CenterPoint += vector;
                     cbaseObliqueHole.BottomCenterPoint += vector;
                     break;
-                    // Dust holes are cast as oblique holes, but only CenterPoint is shifted here.
+                    // Dust holes are cast as oblique holes, and both centre points are shifted here.
                     case CamObjectType.DustHole:
                     CBaseObliqueHole cdusthole = (CBaseObliqueHole)obj;
                     cdusthole.CenterPoint += vector;
+                    cdusthole.BottomCenterPoint += vector;
                     break;
                     // Panel splits and tracks are copied without any change, and so is any type
                     // not listed.
