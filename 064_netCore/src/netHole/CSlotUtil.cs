@@ -844,7 +844,7 @@ namespace netHole
 
                             }
                             // 原班次根据刀是否存在暂时跳过
-                            if (tools == null || tools.Count < 1)
+                            if (otools == null || otools.Count < 1)
                             {
                                 return false;
                             }
