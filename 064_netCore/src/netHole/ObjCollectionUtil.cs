@@ -133,7 +133,7 @@ namespace netHole
                 if (stype == PanelRotateScoreType.ALL || stype == PanelRotateScoreType.Collapse)
                 {
                     double ox = objCollections[i].YMax;
-                    double cx = objCollections[i].XMin;
+                    double cx = objCollections[i].YMin;
                     // The result is compared against the signed panel centre line. On the Down
                     // face, values above -Width/2 count; on the other face, values below +Width/2
                     // count.
@@ -975,7 +975,7 @@ namespace netHole
                     break;
                 case CamObjectType.斜孔:
                     {
-                        CBaseObliqueSlot tmp = (CBaseObliqueSlot)camObjectBase;
+                        CBaseObliqueHole tmp = (CBaseObliqueHole)camObjectBase;
                         tmp.ProcessStatus = tmpProcessFlag;
                         if (tmp.ParamObj == null)
                             break;
