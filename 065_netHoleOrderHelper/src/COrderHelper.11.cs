@@ -346,7 +346,7 @@ namespace netHole.OrderHelper {
             ClearAngleToolNo = nodeCustomerRectangle.GetAttribute("ClearAngleToolNo")
           };
 
-          foreach (XmlElement nodeRectanglePoint in nodeCustomerRectangle.SelectNodes("RectanglePoint")) {
+          foreach (XmlElement nodeRectanglePoint in nodeCustomerRectangle.SelectNodes("RectanglePoints/RectanglePoint")) {
             customRectangle.Points.Add(new Vector2(double.Parse(nodeRectanglePoint.GetAttribute("X")), double.Parse(nodeRectanglePoint.GetAttribute("Y"))));
           }
           customDiagramParam.CustomerRectangles.Add(customRectangle);
