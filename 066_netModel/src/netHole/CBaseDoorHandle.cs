@@ -186,9 +186,9 @@ namespace netHole
                     {
                         num -= this.ParamObj.InnerSlotWidth;
                     }
-                    // Unlike YMax, this condition tests InnerSlotWidth rather than
-                    // InnerSlotLengthen, so the two Y bounds can grow under different conditions.
-                    if ((this.ParamObj.InnerSlotWidth > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right)))
+                    // As in YMax, this condition tests InnerSlotLengthen, so the two Y bounds
+                    // grow under the same conditions.
+                    if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right)))
                     {
                         num -= this.ParamObj.InnerSlotWidth;
                     }
