@@ -186,10 +186,9 @@ namespace netHole
                             netDxf.Vector3 vector2 = new netDxf.Vector3(-this.inclinedVector.X, -this.inclinedVector.Y, 0.0);
                             if (this.IsFromObliquePlane)
                             {
-                                // This tilts toward -Z, while the matching BottomCenterPoint
-                                // branch tilts toward +Z, so the two can yield different normals
-                                // for the same inputs.
-                                netDxf.Vector3 targetDir = new netDxf.Vector3(0.0, 0.0, -1.0);
+                                // This tilts toward +Z, the same as the matching
+                                // BottomCenterPoint branch, so both yield the same normal.
+                                netDxf.Vector3 targetDir = new netDxf.Vector3(0.0, 0.0, 1.0);
                                 vector2 = netDxf.VectorRotateHelper.RotateVectorTowards(vector2, targetDir, 45.0);
                             }
                             if (this.IsClockWiseBottom == 1)
