@@ -190,15 +190,12 @@ namespace netHole
         {
             get
             {
-                // The backing list is static and so is shared by every board; each read clears and
-                // rebuilds it from this board's collections, so a list held from an earlier read,
-                // or from another board, changes or empties on the next read.
-                camObjects.Clear();
+                // Each read builds a new list from this board's collections, so a list held from
+                // an earlier read, or from another board, is not changed by later reads.
 
                 // The concatenation order fixes the order of the combined list. The obsolete
-                // DoorLocks list is not included, and the setter's value is discarded on the next
-                // read.
-                camObjects = camObjects
+                // DoorLocks list is not included, and the setter's value is not used by reads.
+                var result = new List<BaseCamObject>()
                      .Concat(Holes)
                      .Concat(ObliqueHoles)
                      .Concat(Slots)
@@ -213,10 +210,9 @@ namespace netHole
                      .Concat(Lamellos)
                      .Concat(Locks).ToList();
 
-                return camObjects;
+                return result;
             }
-            // The assigned list stays the shared static list until the next read replaces it, so
-            // assigning it affects all boards.
+            // The assigned list is kept in the shared static list, which reads do not use.
             set { camObjects = value; }
         }
 
@@ -470,8 +466,8 @@ namespace netHole
         public List<string> HasMachinedObjectGuIds = new List<string>();
 
         /// <summary>
-        /// Static and therefore shared across every board and thread; CamObjects relies on it only
-        /// as scratch storage.
+        /// Static and therefore shared across every board and thread; only the CamObjects setter
+        /// writes it.
         /// </summary>
         private static List<BaseCamObject> camObjects { get; set; } = new List<BaseCamObject>();
 
