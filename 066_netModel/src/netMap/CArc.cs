@@ -99,15 +99,16 @@ namespace netMap
                     List<double> extentXY = new List<double>() { Math.Max(StartPoint.X, EndPoint.X), Math.Max(StartPoint.Y, EndPoint.Y), Math.Min(StartPoint.X, EndPoint.X), Math.Min(StartPoint.Y, EndPoint.Y) };
                     List<double> extentXYByCircle = new List<double>() { Center.X + Radius, Center.Y + Radius, Center.X - Radius, Center.Y - Radius };
 
+                    double endAngle = EndAngle < StartAngle ? EndAngle + 360 : EndAngle;
                     for (int i = 0; i < 4; i++)
                     {
                         double tempAngle = 90 * i;
                         // The plus and minus 360 tests catch sweeps stored across zero. Example:
                         // start -30, end 30 contains 0, so maxX becomes Center.X + Radius. Start
                         // 330, end 390 matches through 0 + 360.
-                        if ((StartAngle <= tempAngle && tempAngle <= EndAngle) ||
-                            (StartAngle <= (tempAngle - 360) && (tempAngle - 360) <= EndAngle) ||
-                            (StartAngle <= (tempAngle + 360) && (tempAngle + 360) <= EndAngle))
+                        if ((StartAngle <= tempAngle && tempAngle <= endAngle) ||
+                            (StartAngle <= (tempAngle - 360) && (tempAngle - 360) <= endAngle) ||
+                            (StartAngle <= (tempAngle + 360) && (tempAngle + 360) <= endAngle))
                             extentXY[i] = extentXYByCircle[i];
                     }
                     extent.UpRight = new Vector3(extentXY[0], extentXY[1], 0);                 
