@@ -59,8 +59,8 @@ namespace netMap
         public bool BindParentCamObj { get; set; } = false;
         /// <summary>
         /// Oriented box, not axis-aligned. The corners are built around the origin, rotated by
-        /// Rotation about Normal, moved to the centre in object coordinates, then taken back to
-        /// world. A new rectangle is built on every call.
+        /// Rotation about the object Z axis, moved to the centre in object coordinates, then taken
+        /// back to world. A new rectangle is built on every call.
         /// </summary>
         CRectangle IGeometry.Extent
         {
@@ -89,10 +89,10 @@ namespace netMap
                     extent.LowRight.X = MajorAxis / 2;
                     extent.LowRight.Y = -MinorAxis / 2;
                     // Rotation is in degrees and is converted to radians here.
-                    extent.LowLeft = MathHelper.RotateAboutAxis(extent.LowLeft, this.Normal, Rotation * (Math.PI / 180)) + WCSelliCenter;
-                    extent.UpLeft = MathHelper.RotateAboutAxis(extent.UpLeft, this.Normal, Rotation * (Math.PI / 180)) + WCSelliCenter;
-                    extent.UpRight = MathHelper.RotateAboutAxis(extent.UpRight, this.Normal, Rotation * (Math.PI / 180)) + WCSelliCenter;
-                    extent.LowRight = MathHelper.RotateAboutAxis(extent.LowRight, this.Normal, Rotation * (Math.PI / 180)) + WCSelliCenter;
+                    extent.LowLeft = MathHelper.RotateAboutAxis(extent.LowLeft, Vector3.UnitZ, Rotation * (Math.PI / 180)) + WCSelliCenter;
+                    extent.UpLeft = MathHelper.RotateAboutAxis(extent.UpLeft, Vector3.UnitZ, Rotation * (Math.PI / 180)) + WCSelliCenter;
+                    extent.UpRight = MathHelper.RotateAboutAxis(extent.UpRight, Vector3.UnitZ, Rotation * (Math.PI / 180)) + WCSelliCenter;
+                    extent.LowRight = MathHelper.RotateAboutAxis(extent.LowRight, Vector3.UnitZ, Rotation * (Math.PI / 180)) + WCSelliCenter;
                     extent.LowLeft = MathHelper.Transform(extent.LowLeft, Normal, CoordinateSystem.Object, CoordinateSystem.World);
                     extent.UpLeft = MathHelper.Transform(extent.UpLeft, Normal, CoordinateSystem.Object, CoordinateSystem.World);
                     extent.UpRight = MathHelper.Transform(extent.UpRight, Normal, CoordinateSystem.Object, CoordinateSystem.World);
