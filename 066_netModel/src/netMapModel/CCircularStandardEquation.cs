@@ -81,6 +81,7 @@ namespace netMapModel
             var alpha = Math.Acos(lineLen / (2 * radius)); //α
 
             var angle = sweepAngle - alpha;
+            if (Vector2.CrossProduct(startDir, endDir) < 0) angle = -angle;
 
             // Rotation about +Z is counter-clockwise; the mirrored builder below turns the other
             // way.
@@ -115,8 +116,9 @@ namespace netMapModel
             var alpha = Math.Acos(lineLen2 / (2 * radius)); //α
 
             var angle = sweepAngle - alpha;
+            if (Vector2.CrossProduct(startDir, endDir) < 0) angle = -angle;
 
-            // Negative angle, so the turn is clockwise, which mirrors the line-to-circle case.
+            // Negated angle, so the turn mirrors the line-to-circle case.
             var newDir = MathHelper.RotateAboutAxis(new Vector3(lineP1.X, lineP1.Y, 0), Vector3.UnitZ, -angle);
 
              return new CCircularStandardEquation(newDir.X + curPtV.X, newDir.Y + curPtV.Y, radius);
