@@ -415,6 +415,7 @@ namespace netModel.netHole
                 SideDownAngle = this.SideDownAngle,
                 RadiusUnanimous = this.RadiusUnanimous,
                 RadiusForDistanceY = this.RadiusForDistanceY,
+                ArcSpecialNoQurant = this.ArcSpecialNoQurant,
                 Radius = this.Radius,
                 Radius2 = this.Radius2,
                 Radius3 = this.Radius3,
