@@ -77,6 +77,11 @@ namespace NcConfig
                 }
             }
 
+            if ((PackUpPath == null || !File.Exists(PackUpPath)))
+            {
+                MessageBox.Show(ResourceService.GetString("NcConfigAddins.PackUpPublish.NoPackUp"));
+                return;
+            }
             if (flag == true)
             {
                 if (MessageBox.Show(ResourceService.GetString("NcConfigAddins.PackUpPublish.CustomerPackUp"), "NcConfig",
@@ -90,11 +95,6 @@ namespace NcConfig
                     Computer computer = new Computer();
                     computer.FileSystem.RenameFile(path, "Config.cfg.org");
                 }
-            }
-            if ((PackUpPath == null || !File.Exists(PackUpPath)))
-            {
-                MessageBox.Show(ResourceService.GetString("NcConfigAddins.PackUpPublish.NoPackUp"));
-                return;
             }
             Process process1 = new Process();
             process1.StartInfo = new ProcessStartInfo(PackUpPath, PackUpArgs);
@@ -280,7 +280,7 @@ namespace NcConfig
                         sourceDirName = directorie;
                         destPath = destPath + directorie.Substring(directorie.LastIndexOf("\\") + 1);
                         //递归调用本方法
-                        CopyDirectory(sourceDirName, destPath);
+                        if (!CopyDirectory(sourceDirName, destPath)) return false;
                     }
                 }
                 return true;
