@@ -54,6 +54,8 @@ namespace PhoenixWood.Project
         private bool isRunning;
         // 总行数
         private int totalLineCount;
+        // 本次生成是否成功
+        private bool generateSucceeded;
 
         public ArrayProcessParam ArrayParam { get; set; }
         public TransFormProcessParam TransFormParam { get; set; }
@@ -166,18 +168,16 @@ namespace PhoenixWood.Project
                 {
                     GenerateAsync(inputFilePath, outputFilePath);
                 }, cancel.Token);
-                // GenerateAsync reports no result, so the input is deleted after any run where no
-                // exception escapes, even one that logged a failure.
-                if (isDeleteInputFile && File.Exists(inputFilePath))
+                // The input is deleted only after a run that produced the output file.
+                if (isDeleteInputFile && generateSucceeded && File.Exists(inputFilePath))
                 {
                     File.Delete(inputFilePath);
                 }
             }
             catch (OperationCanceledException)
             {
-                // Reached only if the token is cancelled before Task.Run starts the delegate. A
-                // cancel during the read/write loops is caught inside PathPreprocess and
-                // GeneratePathFile and does not arrive here.
+                // Reached if the token is cancelled before Task.Run starts the delegate, or during
+                // the read/write loops, where PathPreprocess and GeneratePathFile rethrow it.
                 progressValue = 0;
                 Log.Information(Localizer.LS("AdvProcessGenerator.CancelGenerate", "取消生成成功。"));
             }
@@ -215,17 +215,21 @@ namespace PhoenixWood.Project
         private void GenerateAsync(string inputFilePath, string outputFilePath)
         {
             progressValue = 0;
+            generateSucceeded = false;
             // Must run before PathPreprocess, because ItemsCount is set here and feeds both the
             // output size estimate and the progress denominator.
             GenerateTaskDefinition();
             if (!PathPreprocess(inputFilePath))
             {
                 Log.Warning(Localizer.LS("AdvProcessGenerator.FileFailed", "处理输入刀路失败！"));
+                return;
             }
             if (!GeneratePathFile(TempFilePath, outputFilePath))
             {
                 Log.Warning(Localizer.LS("AdvProcessGenerator.GenerateFailed", "生成刀路失败！"));
+                return;
             }
+            generateSucceeded = true;
         }
 
         /// <summary>
@@ -338,6 +342,7 @@ namespace PhoenixWood.Project
             }
             catch (OperationCanceledException)
             {
+                throw;
             }
             catch (Exception)
             {
@@ -421,6 +426,7 @@ namespace PhoenixWood.Project
             }
             catch (OperationCanceledException)
             {
+                throw;
             }
             catch (Exception)
             {
