@@ -245,9 +245,9 @@ namespace PhoenixWood.Project
                     var tempPath = paths[i];
                     if (i == 0)
                     {
-                        // The root name is looked up in LuaRuntime.MainLua, but deeper keys are
-                        // resolved through this class's own interpreter.
-                        res = LuaRuntime.MainLua[tempPath];
+                        // The root name, like the deeper keys, is resolved through this class's
+                        // own interpreter.
+                        res = nLua[tempPath];
                     }
                     else
                     {
