@@ -57,7 +57,7 @@ namespace PhoenixWood.Project
                 }
             }
             // The config file path and the --publish switch are built into one argument string.
-            string packFileName = Path.Combine(appPath, "MultiConfigPackUp.cfg") + " --publish";
+            string packFileName = "\"" + Path.Combine(appPath, "MultiConfigPackUp.cfg") + "\" --publish";
             Process p = new Process();
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.FileName = packToolPath;
