@@ -78,7 +78,7 @@ namespace PhoenixWood.Project
             {
                 indexCache.Add(key, value);
             }
-            else if (indexCache[key].Equals(value))
+            else if (object.Equals(indexCache[key], value))
             {
                 // An equal value leaves the entry as it is.
                 return;
@@ -95,7 +95,7 @@ namespace PhoenixWood.Project
             {
                 itemCache.Add(key, value);
             }
-            else if (itemCache[key].Equals(value))
+            else if (object.Equals(itemCache[key], value))
             {
                 return;
             }
