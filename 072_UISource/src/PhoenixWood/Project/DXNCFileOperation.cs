@@ -281,10 +281,16 @@ namespace PhoenixWood.Project
                 // Output with zero length is treated as a failure.
                 if (FileDataSize == 0 && FileData != IntPtr.Zero && FileDataReadedLen > 0)
                 {
-                    WriteTempString(FileData, FileDataReadedLen);
+                    bool written = WriteTempString(FileData, FileDataReadedLen);
                     // The native buffer may only be freed after WriteTempString has finished
                     // copying from it.
                     DXNCFileService.FreeDXNC(FileData);//释放非托管空间
+                    if (!written)
+                    {
+                        auto.Unload = true;
+                        DeleteTempFile = true;   //删除临时文件
+                        return false;
+                    }
 
                     //隐藏固定文件夹中临时文件，并设置文件只读
                     FileAttributes attributes = File.GetAttributes(TempPath);
