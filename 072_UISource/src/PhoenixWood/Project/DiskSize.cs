@@ -47,9 +47,9 @@ namespace PhoenixWood.Project
                 double size = 0;
                 foreach (var driveInfo in driveInfos)
                 {
-                    // Exact, case-sensitive match against drive names such as "C:\". If no drive
+                    // Case-insensitive match against drive names such as "C:\". If no drive
                     // matches, the size stays 0.
-                    if (driveInfo.Name.Equals(RootDirectory))
+                    if (driveInfo.Name.Equals(RootDirectory, StringComparison.OrdinalIgnoreCase))
                     {
                         size = driveInfo.TotalFreeSpace;
                         break;
@@ -77,7 +77,7 @@ namespace PhoenixWood.Project
                 double size = 0;
                 foreach (var driveInfo in driveInfos)
                 {
-                    if (driveInfo.Name.Equals(RootDirectory))
+                    if (driveInfo.Name.Equals(RootDirectory, StringComparison.OrdinalIgnoreCase))
                     {
                         size = driveInfo.TotalSize;
                         break;
