@@ -30,9 +30,12 @@ namespace PhoenixWood.Project
                 // Rotating by 90 degrees puts the longer axis on Y, matching the input where minor
                 // is larger than major.
                 e.Rotation = 90;
+                double temp = major;
+                major = minor;
+                minor = temp;
             }
-            // SetAxis receives the values in the caller's order, so the rotation above is what
-            // keeps the orientation correct.
+            // SetAxis receives the longer axis first; the rotation above is what keeps the
+            // orientation correct.
             e.SetAxis(major, minor);
             doc.Entities.Add(e);
             // The return value reports whether the save succeeded, rather than throwing on
