@@ -60,14 +60,20 @@ namespace PhoenixWood.Project
         }
 
         /// <summary>
-        /// Saves once more before unhooking; it assumes both the channel and its Auto were set in
+        /// Saves once more before unhooking from whichever of the channel and its Auto were set in
         /// the constructor.
         /// </summary>
         public void Dispose()
         {
             Save = true;
-            OwnerChannel.StateChanged -= OnStateChanged;
-            channelAuto.NcCmdDispatch -= ChannelAuto_NcCmdDispatch;
+            if (OwnerChannel != null)
+            {
+                OwnerChannel.StateChanged -= OnStateChanged;
+            }
+            if (channelAuto != null)
+            {
+                channelAuto.NcCmdDispatch -= ChannelAuto_NcCmdDispatch;
+            }
         }
         public string Name { get; set; }
         /// <summary>
