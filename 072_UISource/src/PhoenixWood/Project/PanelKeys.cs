@@ -30,7 +30,8 @@ namespace PhoenixWood.Project {
         private PanelKeys(){}
 
         /// <summary>
-        /// keyMap is a Lua table of button name to a positional table {inPort, outPort, script}.
+        /// keyMap is a Lua table of button name to a positional table whose fields 0, 1 and 2 become the
+        /// key's command name, in port and lamp out port (KeyEntity's parameter order).
         /// </summary>
         public void Initialize(object keyMap){
             var items = Obledex.Phoenix.UI.Interactions.Scripts.Lua.GetTableItems(keyMap);
@@ -63,8 +64,9 @@ namespace PhoenixWood.Project {
                         keys.Remove(name);
                     }
                     keys.Add(name, new KeyEntity(inPort, outPort, script));
+                    // outPort holds field 1, which KeyEntity takes as its in port: the port DoInport polls.
                     if (!string.IsNullOrEmpty(outPort)){
-                        inportState.Add(outPort,false);
+                        inportState[outPort] = false;
                     }
                 }
             }
