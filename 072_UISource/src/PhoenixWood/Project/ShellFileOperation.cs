@@ -158,6 +158,7 @@ namespace PhoenixWood.Project
                 {
                     Log.Warning(string.Format(Localizer.LS("PhoenixWood.UI.CopyFailed", "文件拷贝失败:{0}！"),
                         Obledex.Phoenix.UI.Controls.ShellFileOperation.GetErrorString(copyResult)));
+                    return false;
                 }
 
                 return true;
@@ -223,6 +224,7 @@ namespace PhoenixWood.Project
                 {
                     Log.Warning(string.Format(Localizer.LS("PhoenixWood.UI.CopyFailed", "文件拷贝失败:{0}！"),
                         Obledex.Phoenix.UI.Controls.ShellFileOperation.GetErrorString(result)));
+                    return false;
                 }
 
                 Log.Information(string.Format(Localizer.LS("PhoenixWood.UI.CopyFolderSuccess", "拷贝文件夹: {0} 完成！"), sourceFolder));
