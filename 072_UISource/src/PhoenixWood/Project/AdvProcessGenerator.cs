@@ -1,6 +1,7 @@
 using LuaNet;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -477,7 +478,7 @@ namespace PhoenixWood.Project
         {
             // The rotation goes first in before and RotateOff last in after, so each array item's
             // own shift is nested inside it.
-            before.Append(string.Format("Parser.RotateOn{{X={0},Y={1},R={2}}} ", TransFormParam.CenterX, TransFormParam.CenterY, RotateDict[TransFormParam.Type]));
+            before.Append(string.Format(CultureInfo.InvariantCulture, "Parser.RotateOn{{X={0},Y={1},R={2}}} ", TransFormParam.CenterX, TransFormParam.CenterY, RotateDict[TransFormParam.Type]));
             after.Append("Parser.RotateOff() ");
             if (ArrayParam.Type != 0)
             {
@@ -612,7 +613,7 @@ namespace PhoenixWood.Project
                     dy = -1 * dy;
                 }
             }
-            string beforeCommand = string.Format("Parser.ShiftOn{{X={0},Y={1},Z=0}} ", dx, dy);
+            string beforeCommand = string.Format(CultureInfo.InvariantCulture, "Parser.ShiftOn{{X={0},Y={1},Z=0}} ", dx, dy);
             string afterCommand = "Parser.ShiftOff() ";
             if (hasMirror)
             {
@@ -659,11 +660,11 @@ namespace PhoenixWood.Project
                     dy = -1 * dy;
                 }
             }
-            string beforeCommand = string.Format("Parser.ShiftOn{{X={0},Y={1},Z=0}} ", dx, dy);
+            string beforeCommand = string.Format(CultureInfo.InvariantCulture, "Parser.ShiftOn{{X={0},Y={1},Z=0}} ", dx, dy);
             string afterCommand = "Parser.ShiftOff() ";
             // The angle is applied as a MoveTo on axis AngleAxis, after the shift; dx and dy stay
             // zero unless a mirror gap applies.
-            beforeCommand += string.Format("Parser.MoveTo{{[{0}]={1}}} ", ArrayParam.AngleAxis, angle);
+            beforeCommand += string.Format(CultureInfo.InvariantCulture, "Parser.MoveTo{{[{0}]={1}}} ", ArrayParam.AngleAxis, angle);
             if (hasMirror)
             {
                 beforeCommand = GetMirrorOnFun() + beforeCommand;
@@ -713,7 +714,7 @@ namespace PhoenixWood.Project
                     GenerateTaskItem("", "");
                     string mirrorOnCommand = GetMirrorOnFun();
                     string mirrorOffCommand = "Parser.MirrorOff() ";
-                    string beforeCommand = string.Format("Parser.ShiftOn{{X={0},Y={1},Z=0}} ", dx, dy);
+                    string beforeCommand = string.Format(CultureInfo.InvariantCulture, "Parser.ShiftOn{{X={0},Y={1},Z=0}} ", dx, dy);
                     string afterCommand = "Parser.ShiftOff() ";
                     before.Append(mirrorOnCommand);
                     after.Append(afterCommand);

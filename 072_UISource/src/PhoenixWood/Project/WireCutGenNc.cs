@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Text;
+using System.Threading;
 using Obledex.Phoenix.DeviceManager;
 using Obledex.Phoenix.Framework;
 using Obledex.Phoenix.LogService;
@@ -53,6 +55,8 @@ namespace PhoenixWood.Project
             // work origin.
             double xPos = 0; double yPos = 0;
             StringBuilder stringBuilder = new StringBuilder();
+            CultureInfo previousCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             // CutDir 0 cuts along X and steps along Y. CutDir 1 cuts along Y and steps along X.
             // Any other value produces an empty program.
             if (CutDir == 0)
@@ -114,6 +118,7 @@ namespace PhoenixWood.Project
                     stringBuilder.AppendLine($"G90 G01 Y{yPos} F{RetractSpeed}");
                 }
             }
+            Thread.CurrentThread.CurrentCulture = previousCulture;
             return stringBuilder.ToString();
         }
         /// <summary>
