@@ -138,7 +138,7 @@ namespace UISource
                     // every get.
                     if (systemType == string.Empty)
                     {
-                        RegistryKey info = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", true);
+                        RegistryKey info = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", false);
                         systemType = info.GetValue("RegisteredOrganization").ToString();
 
                     }

@@ -60,7 +60,7 @@ namespace UISource
                 // GetValue returns the string "Null" when NameServer is missing, so only an
                 // existing empty value counts as automatic DNS. If the interface key is absent,
                 // the exception is caught and the result stays false.
-                System.Object result = Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\Services\\Tcpip\\Parameters\\Interfaces\\" + adapterId, true).GetValue("NameServer", "Null", RegistryValueOptions.None);
+                System.Object result = Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\Services\\Tcpip\\Parameters\\Interfaces\\" + adapterId, false).GetValue("NameServer", "Null", RegistryValueOptions.None);
                 if (string.IsNullOrEmpty(result.ToString()))
                 {
                     d = true;
