@@ -142,8 +142,11 @@ namespace UISource
             if (s != null && s != "")
             {
                 // Negates the whole text as one number, e.g. "12.5" becomes "-12.5".
-                double value = Double.Parse(s);
-                this.Input.Text = (-value).ToString() + "";
+                double value;
+                if (Double.TryParse(s, out value))
+                {
+                    this.Input.Text = (-value).ToString() + "";
+                }
             }
             this.Input.Focus();
             this.Input.SelectionStart = Input.Text.Length;
