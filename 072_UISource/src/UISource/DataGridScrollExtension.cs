@@ -72,6 +72,9 @@ namespace UISource
         {
             // 获取行高或使用默认值
             double rowHeight = dataGrid.RowHeight > 0 ? dataGrid.RowHeight : 25;
+            // With item-based content scrolling the offset counts rows, so one step is one row.
+            if (scrollViewer.CanContentScroll && VirtualizingPanel.GetScrollUnit(dataGrid) == ScrollUnit.Item)
+                rowHeight = 1;
             double viewportHeight = scrollViewer.ViewportHeight;
 
             bool keyWasHandled = false;
