@@ -62,7 +62,8 @@ namespace UISource
 	    private double ratio;
 	    private double f;                                   // 进给速度
 	    private double s;                                        // 主轴转速
-	    private bool calcTaskFlag;                              // 开启计算任务标志
+	    private volatile bool calcTaskFlag;                     // 开启计算任务标志
+	    private Task calcTask;                                  // 计算任务
 	    private double[] zTargetPos;                            // 各Z轴理论位置
 	    private double[] zActualPos;                            // 各Z轴实际位置
 	    private double[] zDynamicErr;                           // 各Z轴动态误差
@@ -364,6 +365,8 @@ namespace UISource
 		/// </summary>
 		private void MonitorConfig()
         {
+            if (s2zMap == null)
+                return;
             // 置零
             for (int i = 0; i < s2zMap.Count; ++i)
             {
@@ -410,6 +413,14 @@ namespace UISource
                 Thread.Sleep(100);  // 停止监测后需要等待100ms才能开始监测
             }
 
+            // Let the previous calculation task finish before its lists are cleared.
+            calcTaskFlag = false;
+            if (calcTask != null)
+            {
+                try { calcTask.Wait(); }
+                catch (AggregateException) { }
+            }
+
             foreach (var v in s2zMap)
             {
                 // The first frame of the run latches the pulse bases in CalcTapPoint.
@@ -452,9 +463,11 @@ namespace UISource
             Auto.TaskEndedEx -= new Action<Obledex.Phoenix.MotionControl.Channel.Motions.AutoType>(DrillTapDebugTestFinished);
             // Removed before being added so only one completion handler exists per run.
             Auto.TaskEndedEx += new Action<Obledex.Phoenix.MotionControl.Channel.Motions.AutoType>(DrillTapDebugTestFinished);
-            Task.Factory.StartNew(() =>
+            // Raised before the task starts, so a restart that clears it and waits never meets a
+            // task that sets it again afterwards.
+            calcTaskFlag = true;
+            calcTask = Task.Factory.StartNew(() =>
             {
-                calcTaskFlag = true;
                 CalcTapPoint();
             });
         }
