@@ -29,6 +29,12 @@ namespace UISource
             // singleton if this line ever runs twice.
             FilePath.Instance.PropertyChanged -= OnFilePathChanged;
             FilePath.Instance.PropertyChanged += OnFilePathChanged;
+            this.Unloaded += UserControl_Unloaded;
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            FilePath.Instance.PropertyChanged -= OnFilePathChanged;
         }
 
         void OnFilePathChanged(object soure, EventArgs e)
@@ -73,6 +79,8 @@ namespace UISource
         {
             // Reads the current selection on load, because index changes made before this control
             // existed raised no event here.
+            FilePath.Instance.PropertyChanged -= OnFilePathChanged;
+            FilePath.Instance.PropertyChanged += OnFilePathChanged;
             this.CurFilePath = FilePath.Instance.FindPath(FilePath.Instance.CurFilePathIndex);
         }
     }
