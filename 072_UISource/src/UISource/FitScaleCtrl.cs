@@ -124,9 +124,8 @@ namespace UISource
             excursionpointMark.Y += 8;
             drawingContext.DrawLine(solidPen, pointMark.ToPoint(), excursionpointMark.ToPoint());
 
-            // FormattedText rejects null text, so ScaleUnitName must be set before the first
-            // render.
-            FormattedText formattedUnitText = new FormattedText(ScaleUnitName, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, fontSize, solidPen.Brush);
+            // FormattedText rejects null text, so an unset ScaleUnitName is drawn as empty text.
+            FormattedText formattedUnitText = new FormattedText(ScaleUnitName ?? string.Empty, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, fontSize, solidPen.Brush);
 
             if (hasVerticalAxis)
             {
