@@ -29,9 +29,9 @@ namespace UISource
             foreach (var resource in Directory.GetFiles(Runtime.Instance.Setting.BootDir + "Resources", "StringResources.*.resx*", SearchOption.TopDirectoryOnly)
               .Select(it => Path.GetFileNameWithoutExtension(it)).Where(it=> Regex.IsMatch(it, @"StringResources.[a-z]+-[A-Z]+")))
             {
-                // Captures everything after "StringResources."; for "StringResources.en-US.resx"
+                // Captures the code after "StringResources." up to the next dot; for "StringResources.en-US.resx"
                 // the extension is already stripped, giving "en-US".
-                var matches = Regex.Matches(resource, @"^StringResources.(.+)");
+                var matches = Regex.Matches(resource, @"^StringResources.([^.]+)");
                 var lang = matches.Count > 0 ? matches[0]?.Groups[1]?.Value : null;
 
                 // Plain "zh" is skipped so only region-qualified codes like "zh-CN" become
