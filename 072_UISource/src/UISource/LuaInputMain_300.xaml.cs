@@ -35,8 +35,8 @@ namespace UISource
             Loaded += (s, ee) =>
             {
                 // The dialog takes the main window's left edge and sits along its bottom edge; Top
-                // adds the height difference scaled by the vertical DPI factor M22, e.g. 768 high,
-                // 220 dialog, M22 1.25 gives Top + 685.
+                // adds the height difference in device-independent units, e.g. 768 high,
+                // 220 dialog gives Top + 548.
                 var left = Application.Current.MainWindow.Left;
                 var top = Application.Current.MainWindow.Top;
                 var height = Application.Current.MainWindow.ActualHeight;
@@ -44,7 +44,7 @@ namespace UISource
                 var matrix = PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;//获取dpi
                 var dy = matrix.M22;
                 this.Left = left;
-                this.Top = top + (height - this.Height) * dy;
+                this.Top = top + (height - this.Height);
             };
             this.DataContext = this;
 
