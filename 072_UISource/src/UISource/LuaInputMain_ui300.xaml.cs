@@ -16,8 +16,8 @@ namespace UISource
             : base(inputDataContext)
         {
             // Aligns the dialog with the main window's left edge and bottom. The height gap is
-            // scaled by the vertical device factor M22: top 0, height 800, dialog 300 and M22 1.25
-            // give Top 625.
+            // in device-independent units, like Top: top 0, height 800 and dialog 300
+            // give Top 500.
             Loaded += (s, ee) =>
             {
                 var left = Application.Current.MainWindow.Left;
@@ -29,7 +29,7 @@ namespace UISource
                 double RefY = m.M22;
 
                 this.Left = left;
-                this.Top = top + (actualHeight - Height) * RefY;
+                this.Top = top + (actualHeight - Height);
             };
 
             // Set before InitializeComponent so the XAML bindings resolve against this window.
