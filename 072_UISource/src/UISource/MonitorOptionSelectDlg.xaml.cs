@@ -88,8 +88,8 @@ namespace UISource
         public MonitorOptionSelectDlg(List<SelectOption> options, int currentOption)
             : base(options, currentOption)
         {
-            // Same placement as the input dialog: main window's left edge, bottom-aligned with DPI
-            // scaling.
+            // Same placement as the input dialog: main window's left edge, bottom-aligned in
+            // device-independent units.
             this.Loaded += (s, ee) =>
             {
                 var left = Application.Current.MainWindow.Left;
@@ -99,7 +99,7 @@ namespace UISource
                 var matrix = PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;//获取dpi
                 var dy = matrix.M22;
                 this.Left = left;
-                this.Top = top + (height - this.Height) * dy;
+                this.Top = top + (height - this.Height);
             };
 
             InitializeComponent();
