@@ -218,6 +218,8 @@ namespace UISource
             {
                 var index = Items.IndexOf(CurrentItem);
                 var column = Columns.IndexOf(CurrentColumn);
+                if (index < 0 || column < 0)
+                    return;
                 var cell = GetCell(this, index, column);
                 // Enter on a read-only column is swallowed so it does not move to the next row.
                 if (Columns[column].IsReadOnly)
@@ -225,6 +227,8 @@ namespace UISource
                     e.Handled = true;
                     return;
                 }
+                if (cell == null)
+                    return;
                 if (!cell.IsEditing)
                 {
                     e.Handled = true;//不置此项,进入可编辑的单元格里，下拉框下不了,不点进去则进入类似dr的编辑状态
@@ -264,8 +268,10 @@ namespace UISource
                 {
                     // The row may be collapsed or virtualized, so scroll to build its cells and
                     // try again.
-                    grid.ScrollIntoView(rowContain, grid.Columns[column]);
+                    grid.ScrollIntoView(rowContain.Item, grid.Columns[column]);
                     presenter = GetVisualChild<DataGridCellsPresenter>(rowContain);
+                    if (presenter == null)
+                        return null;
                 }
 
                 // 现在一切都准备就绪，呈现出了单元格
