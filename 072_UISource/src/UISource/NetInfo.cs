@@ -147,6 +147,10 @@ namespace UISource
         {
             bool success = false;
             string msg = string.Empty;
+            // A fixed address goes to the adapter that GetIPInformation reports (the one the page
+            // shows); its Id is the adapter's SettingID.
+            IPInformation shown = new IPInformation();
+            GetIPInformation(ref shown);
             try
             {
                 ManagementClass NetConfigMC = new ManagementClass("Win32_NetworkAdapterConfiguration");
@@ -157,6 +161,8 @@ namespace UISource
                     // Adapters without IP enabled are skipped and left unchanged.
                     if ((bool)mo["IPEnabled"]) //仅设置已启用IP的网络连接
                     {
+                        if (!autoIP && shown.AdapterId != null && !string.Equals(mo["SettingID"] as string, shown.AdapterId, StringComparison.OrdinalIgnoreCase))
+                            continue;
                         UInt32 code = 0;
                         // If autoDNS is false and dns is null, DNS is left unchanged and code
                         // stays 0, which counts as success.
@@ -231,6 +237,8 @@ namespace UISource
                                     success = false;
                                 }
                             }
+                            // A fixed address is applied to one adapter only.
+                            break;
                         }
                     }
                 }
