@@ -35,16 +35,18 @@ namespace UISource
             this.IsVisibleChanged += NetSetting_IsVisibleChanged;
         }
 
+        private Window hookedWindow;
+
         /// <summary>
         /// The hotkeys hang on the host window only while the panel is visible, and come off when
         /// it hides. If there is no window yet, nothing is hooked.
         /// </summary>
         private void NetSetting_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            var window = Window.GetWindow(this);
+            var window = (bool)e.NewValue ? Window.GetWindow(this) : hookedWindow;
             if (window == null) return;
-            if ((bool)e.NewValue) window.PreviewKeyDown += NetSetting_PreviewKeyDown;
-            else window.PreviewKeyDown -= NetSetting_PreviewKeyDown;
+            if ((bool)e.NewValue) { window.PreviewKeyDown += NetSetting_PreviewKeyDown; hookedWindow = window; }
+            else { window.PreviewKeyDown -= NetSetting_PreviewKeyDown; hookedWindow = null; }
         }
 
         private void NetSetting_PreviewKeyDown(object sender, KeyEventArgs e)
