@@ -240,7 +240,7 @@ namespace UISource.UI.DistributeTableControl
             {
                 int masterAxis = item.Key;
 
-                if (masterAxis != dblIndex)
+                if (!isDblEnable || masterAxis != dblIndex)
                 {
                     TabItems.Add(new TabItem() { Header = Localizer.LS("UI.Multi", "多")+  AxisName[masterAxis][0].ToString(), Tag = masterAxis });
                 }
