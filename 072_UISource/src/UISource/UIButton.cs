@@ -34,6 +34,12 @@ namespace UISource
         {
             if (DesignerProperties.GetIsInDesignMode(this))
                 return;
+            Window window = Window.GetWindow(this);
+            if (window != null)
+            {
+                window.Closed -= OnWindowClosed;
+                window.Closed += OnWindowClosed;
+            }
             // Command must be a UICommand here, or the cast fails.
             UICommand cmd = (UICommand)this.Command;
             this.Content = cmd.Text;
