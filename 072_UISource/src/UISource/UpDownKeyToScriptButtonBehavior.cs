@@ -82,7 +82,7 @@ namespace UISource
             {
                 return true;
             }
-            else if (el.IsAncestorOf(focusedElementAsDependencyObject))
+            else if (focusedElementAsDependencyObject is Visual && el.IsAncestorOf(focusedElementAsDependencyObject))
             {
                 return true;
             }
