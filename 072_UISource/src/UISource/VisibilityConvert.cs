@@ -14,9 +14,9 @@ namespace UISource
         {
             if (value != null)
             {
-                // A false value needs a parameter, or ToString fails; any other parameter gives
+                // A false value with a missing or any other parameter gives
                 // Visible.
-                if (value.GetType() == typeof(bool) && !(bool)value)
+                if (value.GetType() == typeof(bool) && !(bool)value && parameter != null)
                 {
                     if (parameter.ToString().Equals("0"))
                         return System.Windows.Visibility.Hidden;
