@@ -89,8 +89,11 @@ namespace NcConfig
         {
             OnSavingParamView();
             var result = base.Save();
-            // IsModified is reset whatever base.Save returns.
-            IsModified = false;
+            // IsModified is reset only when base.Save succeeds.
+            if (result)
+            {
+                IsModified = false;
+            }
             return result;
         }
 
