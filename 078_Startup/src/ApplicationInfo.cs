@@ -562,7 +562,7 @@ namespace Startup
                 }
 
                 // Takes the first Ethernet adapter that has both an address and a gateway. The
-                // first unicast entry may be IPv6, depending on the order the OS returns them.
+                // first IPv4 unicast entry is used when present, whatever order the OS returns them in.
                 foreach (NetworkInterface cur in NetworkInterface.GetAllNetworkInterfaces())
                 {
                     if (cur.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
@@ -570,8 +570,17 @@ namespace Startup
                         IPInterfaceProperties prop = cur.GetIPProperties();
                         if (prop.UnicastAddresses.Count > 0 && prop.GatewayAddresses.Count > 0)
                         {
-                            IPAddress = prop.UnicastAddresses[0].Address.ToString();
-                            IPv4Mask = prop.UnicastAddresses[0].IPv4Mask.ToString();
+                            UnicastIPAddressInformation unicast = prop.UnicastAddresses[0];
+                            foreach (UnicastIPAddressInformation addr in prop.UnicastAddresses)
+                            {
+                                if (addr.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
+                                {
+                                    unicast = addr;
+                                    break;
+                                }
+                            }
+                            IPAddress = unicast.Address.ToString();
+                            IPv4Mask = unicast.IPv4Mask.ToString();
                             DefaultGateWay = prop.GatewayAddresses[0].Address.ToString();
                             break;
                         }
