@@ -10,10 +10,13 @@ namespace Startup
     [Exposed(typeof (IExceptionHandler))]
     internal class UnmanagedExceptionHandler: IExceptionHandler
     {
+        private static CallBack _filterCallback;
+
         public UnmanagedExceptionHandler()
         {
             Tag = "Unmanaged UnhandledException";
             var callback = new CallBack(UnhandledExceptionFilter);
+            _filterCallback = callback;
             NativeMethods.SetUnhandledExceptionFilter(callback);
             GC.KeepAlive(callback);
         }
