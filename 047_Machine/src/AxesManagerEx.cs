@@ -579,7 +579,7 @@ namespace Machine
                 try
                 {
                     //删除存在ActiveConfigPath下的AAAA.pmtx
-                    if (File.Exists(aaaaPmtx))
+                    if (File.Exists(aaaaPmtx) && File.Exists(ActivePath + pathPmtsOrMachine + "\\" + newAxisName + ".pmtx.bak"))
                     {
                         File.Delete(aaaaPmtx);
                     }

@@ -48,6 +48,11 @@ namespace SystemFunction
                     //主轴关系
                     Instance.ModifyCNC_AppendFile<string, int>(distribute.Name, "Master", 1 - distribute.ChMaster + distribute.ChStartIndex, -1);
 
+                    if (distribute.Slave < 0)
+                    {
+                        break;
+                    }
+
                     string slaveName = Phoenix.G.Axes[distribute.Slave].Name;//Z轴
                     string oldMasterName = Phoenix.G.Axes[distribute.Master].Name;//Y 轴
                     string newMasterName = Phoenix.G.Axes[1 - distribute.ChMaster + distribute.ChStartIndex].Name;//X轴
@@ -77,7 +82,7 @@ namespace SystemFunction
         /// <returns></returns>
         public bool ModifyCNC_AppendFile<K, V>(string table, K key, V value, int axexIndex = -1)
         {
-            string cncFilePath = Path.Combine(Phoenix.G.Setting.DefaultConfigDir, CNCFile);
+            string cncFilePath = GetCNCFile(CNCFile);
 
             string cnc_UserPath = Path.Combine(Phoenix.G.Setting.OEMConfigDir, CNC_User);
             // The overlay is seeded from the default directory's copy if one exists, otherwise
@@ -103,7 +108,7 @@ namespace SystemFunction
 
             try
             {
-                // The CNC.lua from the default directory is run into the shared Lua state.
+                // The CNC.lua from the OEM directory, or else the default one, is run into the shared Lua state.
                 // CNC_User is present only if LoadData already loaded the overlay into this state.
                 // Otherwise the CNC table is edited and then saved under the CNC_User name.
                 nLuaCNC.DoFile(cncFilePath);
@@ -203,7 +208,7 @@ namespace SystemFunction
                 string pmtxPath = path + oldAxisName + ".pmtx";
                 try
                 {
-                    if (File.Exists(pmtxPath)) File.Delete(pmtxPath);
+                    if (File.Exists(pmtxPath) && File.Exists(path + newAxisName + ".pmtx.bak")) File.Delete(pmtxPath);
                 }
                 catch (Exception e)
                 {
