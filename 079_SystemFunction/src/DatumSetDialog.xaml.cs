@@ -28,8 +28,9 @@ namespace SystemFunction
 
         private void Cancel(object sender, RoutedEventArgs e)
         {
-            // Only clears the flag and leaves the window open.
+            // Clears the flag and closes the window.
             canDatum = false;
+            Close();
         }
 
         //窗口关闭之后，根据是否确认设置取消标志
