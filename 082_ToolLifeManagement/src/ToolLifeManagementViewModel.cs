@@ -57,8 +57,8 @@ namespace ToolLifeManagement
     /// </summary>
     public class ToolLifeManagementViewModel
     {
-        static string MSG_WarnBefore = "ToolLifeManagementWarn";
-        static string MSG_ErrorBefore = "ToolLifeManagementError";
+        string MSG_WarnBefore = "ToolLifeManagementWarn";
+        string MSG_ErrorBefore = "ToolLifeManagementError";
 
         /// <summary>
         /// 刀具实体集合
@@ -373,8 +373,7 @@ namespace ToolLifeManagement
         {
             ChIndex = chIndex;
 
-            // The message prefixes are static but are overwritten by each channel's constructor.
-            // Every instance then shares the prefix of the channel created last.
+            // The message prefixes are per instance, so each channel keeps its own alarm keys.
             MSG_WarnBefore = string.Format("ToolLifeManagementWarn_Ch{0}", chIndex);
             MSG_ErrorBefore = string.Format("ToolLifeManagementError_Ch{0}", chIndex);
             // The path is per channel, so each channel keeps its own XML file and _Temp file.
