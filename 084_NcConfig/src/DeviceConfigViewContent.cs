@@ -27,6 +27,12 @@ namespace NcConfig
 
         public override void Load() { }
 
+        public override void Dispose()
+        {
+            BitPort.PortPropertyChanged -= BitPort_PortPropertyChanged;
+            base.Dispose();
+        }
+
         /// <summary>
         /// Dirty state is recomputed after saving rather than cleared outright.
         /// </summary>
