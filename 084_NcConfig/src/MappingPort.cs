@@ -246,6 +246,8 @@ namespace NcConfig
             if (IsDefault)
                 return;
             physicalAddress = address;
+            isBrakePort = null; //失效
+            currentPorts.Clear(); //清除缓存，使得再次获得CurrentPort时重新生成
             IsPhysicalAddressModified = true;
             PortMappingViewModel.Instance.IsModified = true;
 
@@ -813,6 +815,7 @@ namespace NcConfig
         private void OnIsHideSystemPortChanged(object o, EventArgs e)
         {
             //notify控制器catalog列表
+            currentPorts.Clear(); //清除缓存，使得再次获得CurrentPort时重新生成
             RaisePropertyChanged(() => CurrentPorts);
         }
         #endregion
