@@ -346,6 +346,7 @@ namespace NcConfig
             if (MessageBox.Show(ResourceService.GetString("NcConfig.Topology.PortMappingDataUpdata"), ResourceService.GetString("NcConfig.Topology.Information"), 
                 MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
+                isModified                      = true;
                 Load();
             }
         }
@@ -567,6 +568,8 @@ namespace NcConfig
             if (disposing)
             {
                 PortMappingViewModel.Instance.MappingChanged -= OnMappingChanged;
+                PortMappingViewModel.Instance.MappingLoaded  -= OnMappingLoaded;
+                DeviceConfigViewModel.ControllerChanged      -= DeviceConfigControllerChanged;
 
                 outPorts.Clear();
                 outPorts                = null;
