@@ -205,11 +205,11 @@ namespace Obledex.Phoenix.MotionControl.Channel
 
         internal int GetVRef(double s)
         {
-            // Clamps to MaxMachineRPM, scales by the motor limit, then truncates toward zero. With
+            // Clamps to MaxMachineRPM and MaxDriverRPM, scales by the motor limit, then truncates toward zero. With
             // the defaults 6000/6000 and MaxDriverCmd 2^30, a request of 3000 gives 2^29. Nothing
             // here clamps a negative speed. A MaxDriverRPM of zero gives an infinite or NaN
             // quotient, and the int cast of that is undefined.
-            return (int)(Math.Min(s, MaxMachineRPM) / MaxDriverRPM * this.MaxDriverCmd);
+            return (int)(Math.Min(Math.Min(s, MaxMachineRPM), MaxDriverRPM) / MaxDriverRPM * this.MaxDriverCmd);
         }
     }
 }
