@@ -348,8 +348,14 @@ namespace Obledex.Phoenix.ToolLibrary
                     }
                     // This runs on a dedicated LongRunning thread because the operation blocks on
                     // WaitOne for the whole rotation.
-                    M814 = value;
-                    IsWorking = false;
+                    try
+                    {
+                        M814 = value;
+                    }
+                    finally
+                    {
+                        IsWorking = false;
+                    }
                 },
                                       TaskCreationOptions.LongRunning);
             }
@@ -387,8 +393,14 @@ namespace Obledex.Phoenix.ToolLibrary
                             return;
                         IsWorking = true;
                     }
-                    M815 = value;
-                    IsWorking = false;
+                    try
+                    {
+                        M815 = value;
+                    }
+                    finally
+                    {
+                        IsWorking = false;
+                    }
                 },
                                       TaskCreationOptions.LongRunning);
             }
@@ -406,6 +418,7 @@ namespace Obledex.Phoenix.ToolLibrary
                     IsSuccessed = false;
                     Relocate(value);
                     IsBackingOrigin = false;
+                    IsCWing = false;
                 }
             }
         }
@@ -425,8 +438,14 @@ namespace Obledex.Phoenix.ToolLibrary
                             return;
                         IsWorking = true;
                     }
-                    M816 = value;
-                    IsWorking = false;
+                    try
+                    {
+                        M816 = value;
+                    }
+                    finally
+                    {
+                        IsWorking = false;
+                    }
                 },
                                       TaskCreationOptions.LongRunning);
             }
@@ -707,6 +726,7 @@ namespace Obledex.Phoenix.ToolLibrary
             if (String.IsNullOrEmpty(portName))
             {
                 Log.Error(String.Format(Localizer.LS("ToolLibrary.DirPortValueIsNull", "{0}转端口值为空！"), rotateTime > 0 ? Localizer.LS("ToolLibrary.ForwardDir", "正") : Localizer.LS("ToolLibrary.ReverseDir", "反")));
+                Phoenix.SetObject(rotateTime > 0 ? LogicCWPort : LogicCCWPort, false);
                 return false;
             }
 
@@ -766,6 +786,7 @@ namespace Obledex.Phoenix.ToolLibrary
                 else
                 {
                     Log.Error(Localizer.LS("ToolLibrary.ChangingToolInitiateError", "换刀过程初始化信息失败！"));
+                    Phoenix.SetObject(rotateTime > 0 ? LogicCWPort : LogicCCWPort, false);
                     return false;
                 }
             }
