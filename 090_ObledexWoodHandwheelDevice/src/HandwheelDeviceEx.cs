@@ -146,7 +146,7 @@ namespace Obledex.Wood.HandwheelDevice
             {
                 if (disposing)
                 {
-                    Runtime.Instance.MultimediaTimer.Dispose();
+                    Runtime.Instance.MultimediaTimer.Elapsed -= MultimediaTimer_Elapsed;
                     axisNoAddress = IntPtr.Zero;
                     ratioAddress = IntPtr.Zero;
                 }
