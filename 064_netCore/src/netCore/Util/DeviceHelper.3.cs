@@ -175,6 +175,7 @@ namespace netCore.Util
                 }
                 else if (!isInPlate && maxY < panelMaxY - 0.1 && minY > panelMinY + 0.1)
                 {
+                    isXFirst = true;
                     isForwards = minX < panelMinX + 0.1;
                 }
                 else if (!isInPlate)
