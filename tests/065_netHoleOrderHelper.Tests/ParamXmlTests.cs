@@ -66,6 +66,20 @@ namespace NetHoleOrderHelperTests
             Assert.Equal(new[] { 6d, 9 }, new[] { read.Width, read.Depth });
         }
 
+        // Job 5: a custom diagram keeps its rectangles' outline points when saved and read back.
+        [Fact]
+        public void CustomDiagramParam_XmlElementRoundTrip_KeepsRectanglePoints()
+        {
+            var doc = new XmlDocument();
+            var param = new CCustomDiagramParam { MachineId = "", MachineIdClearEdge = "" };
+            var rect = new CustomRectangle { ID = "1", MachineId = "", MachineIdClearEdge = "", XLength = 40, YLength = 20, CenterPointX = 100, CenterPointY = 50, Depth = 5 };
+            rect.Points.AddRange(new[] { new Vector2(80, 40), new Vector2(120, 40), new Vector2(120, 60), new Vector2(80, 60) });
+            param.CustomerRectangles.Add(rect);
+
+            CCustomDiagramParam read = COrderHelper.GetCustomDiagramFromXmlElement(COrderHelper.GetCustomDiagramParamXmlElementFromParam(doc, param, Vector3.Zero), false);
+            Assert.Equal(rect.Points, Assert.Single(read.CustomerRectangles).Points);
+        }
+
         // Job 7: a closed outline centred on the origin is moved into the first quadrant, and stays a rectangle.
         [Fact]
         public void UpdateToFirstQuadrantByOutline_MovesCentredOutline()

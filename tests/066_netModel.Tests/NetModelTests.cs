@@ -139,6 +139,18 @@ namespace NetModelTests
             Assert.True(circle.GetCircleEdgeYByX(0, ref y));
             Assert.Equal(10, y, 9);
             Assert.False(circle.GetCircleEdgeYByX(25, ref y));
+
+            // The corner turning the other way, and the arc-then-line builder both ways: the circle
+            // still passes through the corner and the far point.
+            circle = CCircularStandardEquation.MakeCircularFromLineToCircular(new Vector2(20, 0), new Vector2(10, 0), new Vector2(0, -10), 10);
+            Assert.Equal(10, circle.centerX, 9);
+            Assert.Equal(-10, circle.centerY, 9);
+            circle = CCircularStandardEquation.MakeCircularFromCircularToLine(new Vector2(0, -10), new Vector2(10, 0), new Vector2(20, 0), 10);
+            Assert.Equal(10, circle.centerX, 9);
+            Assert.Equal(-10, circle.centerY, 9);
+            circle = CCircularStandardEquation.MakeCircularFromCircularToLine(new Vector2(0, 10), new Vector2(10, 0), new Vector2(20, 0), 10);
+            Assert.Equal(10, circle.centerX, 9);
+            Assert.Equal(10, circle.centerY, 9);
         }
 
         // Job 7: face names and placement directions round trip.

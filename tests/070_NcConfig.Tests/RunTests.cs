@@ -80,6 +80,21 @@ namespace NcConfig.Tests
         }
 
         [Fact]
+        public void PublishWithoutPackUpLeavesTheSetSummariesInPlace()
+        {
+            WpfTestSupport.WpfStandIn.Answer("Yes");
+            Directory.CreateDirectory(root);
+            Environment.SetEnvironmentVariable("NCSTUDIO_PACKUP_LOG", Path.Combine(root, "ncconfig-packup.log"));
+            var command = new PublishCommand();
+            Point(command);
+            File.Delete(Path.Combine(root, "Bin/PackUp.exe"));
+
+            command.Run();
+
+            Assert.Equal("<Config><Name>A</Name></Config>", Read("DefaultConfig_A/Config.cfg"));
+        }
+
+        [Fact]
         public void MultiConfigPackMergesIntoDefaultConfigAndStartsPackUpToPublish()
         {
             Write("OemConfig/Oem.cfg", "oem");

@@ -18,7 +18,7 @@ namespace UISource.Tests
         /// The machine of these tests: the shipped router with a second Y drive (Y2, the slave of the gantry), ENG
         /// programs disabled and programs up to 1 MB. PhoenixWood.UI's CNC reads its scripts once for the process.
         /// </summary>
-        const string CncLua =
+        internal const string CncLua =
             "CNC = {\n" +
             "    InitAxesCount = 3, AxesCount = 5, ActualAxesCount = 5,\n" +
             "    ENGDisabled = true,\n" +

@@ -86,6 +86,12 @@ namespace SystemFunction.Tests
             var pmts = Path.Combine(runtime.Setting.ActiveConfigDir, "Pmts");
             Directory.CreateDirectory(pmts);
             File.WriteAllText(Path.Combine(pmts, "Y2.pmtx"), "<Pmt Name=\"Y2\"><MaxVelocity>100</MaxVelocity></Pmt>");
+            // The slave's Machine file whose default layer can't be read: no new file can be built from it.
+            var machine = Path.Combine(runtime.Setting.ActiveConfigDir, "Machine");
+            Directory.CreateDirectory(machine);
+            File.WriteAllText(Path.Combine(machine, "Y2.pmtx"), "<Pmt Name=\"Y2\"><Pitch>5</Pitch></Pmt>");
+            Directory.CreateDirectory(Path.Combine(runtime.Setting.DefaultConfigDir, "Machine"));
+            File.WriteAllText(Path.Combine(runtime.Setting.DefaultConfigDir, "Machine", "Y2.pmtx"), "<Pmt Name=\"Y2\"><Pitch>");
 
             ((CNC)Phoenix.GetObject("Phoenix.G.CNC")).ChangeXYMasterByChIndex = 0;
 
@@ -95,6 +101,7 @@ namespace SystemFunction.Tests
             var moved = XElement.Load(Path.Combine(pmts, "X2.pmtx"));    // the slave's parameters follow the master's name
             Assert.Equal("X2", (string)moved.Attribute("Name"));
             Assert.Equal("100", (string)moved.Element("MaxVelocity"));
+            Assert.Contains("<Pitch>5</Pitch>", File.ReadAllText(Path.Combine(machine, "Y2.pmtx")));   // kept, not lost
         }
 
         [Fact]

@@ -75,6 +75,25 @@ namespace ToolLibrary.Tests
             Assert.Equal(1, lib.ToolNo);
             Assert.Equal(0, disc.Position);
             Assert.False(disc.CW);
+            Assert.False(lib.IsCWing);
+        }
+
+        [Fact]
+        public void AnAsyncRequestThatFailsLeavesTheChangerFreeForTheNext()
+        {
+            lib.ToolNo = 5;
+            disc.Position = 5;
+            lib.LogicCWPort = "Phoenix.G.PLC.Unmapped";   // not in the IO mapping: the relocation throws
+            lib.M816Async = 1;
+            Thread.Sleep(300);
+            for (int i = 0; i < 300 && lib.IsWorking; i++)
+                Thread.Sleep(10);
+            lib.LogicCWPort = "Phoenix.G.PLC.ToolCW";
+            lib.M816Async = 1;
+            for (int i = 0; i < 300 && lib.ToolNo != 1; i++)
+                Thread.Sleep(10);
+            Assert.Equal(1, lib.ToolNo);
+            Assert.Equal(0, disc.Position);
         }
 
         [Fact]
