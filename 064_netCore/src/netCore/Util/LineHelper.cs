@@ -624,8 +624,8 @@ namespace netCore.Util
                 {
                     LwPolylineVertex lwpolylineVertexOut = sideVertexList[index + 1];
                     Vector2 arcStartV2 = CMathHelper.GetInTangentPoint(refLwpolylineVertex.Position, lwpolylineVertexOut.Position, refLwpolylineVertex.Bulge, 10);
-                    // The ray points from the helper's point back toward the vertex, which is the
-                    // reverse of the outgoing arc direction.
+                    // The ray points from the helper's point back toward the vertex; the helper's
+                    // point lies behind the vertex, so this is the outgoing arc direction.
                     Vector2 rayVector = new Vector2(refLwpolylineVertex.Position.X - arcStartV2.X, refLwpolylineVertex.Position.Y - arcStartV2.Y);
                     rayVector.Normalize();
                     return rayVector;
