@@ -7,7 +7,7 @@ using Xunit;
 
 namespace NetModelTests
 {
-    // The DXF round trip of issue 3, read the way netCore's DxfEntityHelper reads a file (Load, then the
+    // A DXF round trip, read the way netCore's DxfEntityHelper reads a file (Load, then the
     // document's AddedObjects.Values filtered to entities) and turned into a netModel milling path.
     public class DxfRoundTripTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace NetCoreTests
 {
-    public class SlotMachiningMendTests
+    public class SlotMachiningTests
     {
         // Job: a recess inside a top-face slot, cut at depth 5 and then 8 on an 18 panel, runs its
         // contour at both depths (Z 13 and 10) and its plunge to the second depth at cutting feed.

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace NetCoreTests
 {
-    public class ParamHelperMendTests
+    public class ParamHelperTests
     {
         // Job: a hinge whose first hole is switched off and whose second hole has no tool chosen
         // yet is still made; rebuilt from its own stored parameters, its two holes keep their keys.

@@ -12,11 +12,11 @@ using Xunit;
 namespace UISource.Tests
 {
     /// <summary>PhoenixWood.Project's programs and drawings on the machine of UISourceTests, as the program's runtime joins them.</summary>
-    public class PhoenixWoodMendTests : IDisposable
+    public class PhoenixWoodProjectTests : IDisposable
     {
-        readonly string work = Path.Combine(Path.GetTempPath(), "072mends_" + Guid.NewGuid().ToString("N"));
+        readonly string work = Path.Combine(Path.GetTempPath(), "072project_" + Guid.NewGuid().ToString("N"));
 
-        public PhoenixWoodMendTests()
+        public PhoenixWoodProjectTests()
         {
             ProgramRuntime.Start(UISourceTests.CncLua, "WireCutGenNc", "Project");     // CNC reads its scripts once for the process
             Directory.CreateDirectory(work);

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace NetCoreTests
 {
-    public class MachiningMendTests
+    public class MachiningRuleTests
     {
         // Job: a 12 deep hinge slot on the bottom face, cut in 5 mm layers, is cut from the bottom
         // (Z 5, 10, 12) with the tool lifted below the panel, not at top-face heights.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NetCoreTests
 {
-    public class NetHoleMendTests
+    public class NetHolePanelTests
     {
         // Job: rotation scoring puts a feature into the collapse bucket by the middle of its Y
         // range: a slot along the front edge (y 50..60, far out at x 495..) of a 400 wide panel

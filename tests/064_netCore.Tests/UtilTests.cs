@@ -18,7 +18,7 @@ using Xunit;
 
 namespace NetCoreTests
 {
-    public class UtilMendTests
+    public class UtilTests
     {
         // Job: DXF entities are cut into points on the entity itself: an ellipse 20 long and 10 wide
         // (full axis lengths) turned 90 degrees stands 10 x 20 about its centre, and its quarter from

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace UISource.Tests
 {
-    /// <summary>Cases of the UISource views' logic (issue 61's mends), run headless as the views call it.</summary>
+    /// <summary>Cases of the UISource views' logic, run headless as the views call it.</summary>
     public class UISourceViewLogicTests
     {
         [Fact]
