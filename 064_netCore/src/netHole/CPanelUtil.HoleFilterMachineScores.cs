@@ -9,7 +9,7 @@ using netToolLib;
 
 namespace netHole
 {
-    // Members that only the older copy 024_netCore had (024 CPanelUtil.2.cs / CPanelUtil.3.cs),
+    // Members that only the older copy 024_netCore had (024 CPanelUtil.PanelRangeChecksDoublePanel.cs / CPanelUtil.SortSlotsMachineScores.cs),
     // joined into the built CPanelUtil; SixDrillPanelAutoRotateUtil calls them.
     public static partial class CPanelUtil
     {
