@@ -18,7 +18,7 @@ using System.Collections.Generic;
 
 namespace netHole
 {
-    public static class CPanelUtil
+    public static partial class CPanelUtil
     {
         /// <summary>
         /// Collects every feature on the panel that still needs machining. When needCanMachine is

@@ -18,7 +18,7 @@ namespace netHole
 	/// Static helpers that turn a panel's machining features into MachingSortEntity rows for
 	/// ordering.
 	/// </summary>
-	public static class CPanelUtil
+	public static partial class CPanelUtil
 	{
 		/// <summary>
 		/// Builds one or more entries for each item in NeedMachineList, in list order, then moves

@@ -25,7 +25,7 @@ namespace netHole
     /// <summary>
     /// 板件工具类
     /// </summary>
-    public static class CPanelUtil
+    public static partial class CPanelUtil
     {
         /// <summary>
         /// 板件尺寸变化后重新计算位置

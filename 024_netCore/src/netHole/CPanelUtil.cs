@@ -21,7 +21,7 @@ using netMap = netCore.netMap;
 
 namespace netHole
 {
-    public static class CPanelUtil
+    public static partial class CPanelUtil
     {
 
         /// <summary>
