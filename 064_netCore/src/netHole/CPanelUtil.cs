@@ -229,40 +229,40 @@ namespace netHole
                     // keep their old geometry.
                     if(!string.IsNullOrEmpty(panel.Lamellos[i].ParentMainGuIdCode)&&param!=null)
                     {
-                        Tuple<CBaseLamello, CBaseHole, CBaseObliqueHole> t = ParamToLamello.GetLamelloSubFromParam(param, panel, sixSideDrillParamUtil, panel.Lamellos[i].ParentMainGuIdCode,panel.Lamellos[i].ParamSourceObj);
-                        if (t!=null && t.Item1!=null)
+                        Tuple<CBaseLamello, CBaseHole, CBaseObliqueHole> lamelloParts = ParamToLamello.GetLamelloSubFromParam(param, panel, sixSideDrillParamUtil, panel.Lamellos[i].ParentMainGuIdCode,panel.Lamellos[i].ParamSourceObj);
+                        if (lamelloParts!=null && lamelloParts.Item1!=null)
                         {
                             bool isLamelloInPlane = true;
                             // Custom-hypotenuse lamellos skip the in-plane test and are always
                             // kept.
-                            if (t.Item1.IsHypotenuseCustomize)
+                            if (lamelloParts.Item1.IsHypotenuseCustomize)
                                 isLamelloInPlane = false;
                             // When the rebuilt lamello still lies on the panel, its linked hole
                             // and oblique hole are replaced in place, matched by the GUID stored
                             // in the parameters.
-                            if (!isLamelloInPlane || ParamToLamello.IsLamelloInPlane(panel, t.Item1))
+                            if (!isLamelloInPlane || ParamToLamello.IsLamelloInPlane(panel, lamelloParts.Item1))
                             {
-                                panel.Lamellos[i] = t.Item1;
-                                if (t.Item2 != null && !string.IsNullOrEmpty(param.HoleMachineId) && panel.Holes.Exists(o => o.GuIdCode == param.HoleMachineId))
+                                panel.Lamellos[i] = lamelloParts.Item1;
+                                if (lamelloParts.Item2 != null && !string.IsNullOrEmpty(param.HoleMachineId) && panel.Holes.Exists(o => o.GuIdCode == param.HoleMachineId))
                                 {
                                     int indexHole = panel.Holes.FindIndex(o => o.GuIdCode == param.HoleMachineId);
-                                    panel.Holes[indexHole] = t.Item2;
+                                    panel.Holes[indexHole] = lamelloParts.Item2;
                                 }
-                                if (t.Item3 != null && !string.IsNullOrEmpty(param.ObliqueHoleMachineId) && panel.ObliqueHoles.Exists(o => o.GuIdCode == param.ObliqueHoleMachineId))
+                                if (lamelloParts.Item3 != null && !string.IsNullOrEmpty(param.ObliqueHoleMachineId) && panel.ObliqueHoles.Exists(o => o.GuIdCode == param.ObliqueHoleMachineId))
                                 {
                                     int indexObliqueHole = panel.ObliqueHoles.FindIndex(o => o.GuIdCode == param.ObliqueHoleMachineId);
-                                    panel.ObliqueHoles[indexObliqueHole] = t.Item3;
+                                    panel.ObliqueHoles[indexObliqueHole] = lamelloParts.Item3;
                                 }
                             }
                             else
                             {
                                 // A lamello that falls off the panel keeps its entry in Lamellos,
                                 // but its linked hole and oblique hole are removed from the panel.
-                                if (t.Item2 != null && !string.IsNullOrEmpty(param.HoleMachineId) && panel.Holes.Exists(o => o.GuIdCode == param.HoleMachineId))
+                                if (lamelloParts.Item2 != null && !string.IsNullOrEmpty(param.HoleMachineId) && panel.Holes.Exists(o => o.GuIdCode == param.HoleMachineId))
                                 {
                                     panel.Holes.RemoveAll(o => o.GuIdCode == param.HoleMachineId);
                                 }
-                                if (t.Item3 != null && !string.IsNullOrEmpty(param.ObliqueHoleMachineId) && panel.ObliqueHoles.Exists(o => o.GuIdCode == param.ObliqueHoleMachineId))
+                                if (lamelloParts.Item3 != null && !string.IsNullOrEmpty(param.ObliqueHoleMachineId) && panel.ObliqueHoles.Exists(o => o.GuIdCode == param.ObliqueHoleMachineId))
                                 {
                                     panel.ObliqueHoles.RemoveAll(o => o.GuIdCode == param.ObliqueHoleMachineId);
                                 }
@@ -309,14 +309,14 @@ namespace netHole
             {
                 if (panel.ObjCollection[i].ObjectType == CamObjectType.DoorHoleObj)
                 {
-                    var dhtmp = (CBaseDoorHole)panel.ObjCollection[i];
-                    var dht = ParamToDoorHole.GetDoorHoleFromParam(panel, dhtmp.ParamObj, dhtmp);
+                    var oldDoorHole = (CBaseDoorHole)panel.ObjCollection[i];
+                    var newDoorHole = ParamToDoorHole.GetDoorHoleFromParam(panel, oldDoorHole.ParamObj, oldDoorHole);
                     // A door hole is replaced only when the rebuild returns a result; a null
                     // result keeps the old object. The other object types below are assigned
                     // directly, with no null check.
-                    if (dht!=null)
+                    if (newDoorHole!=null)
                     {
-                        panel.ObjCollection[i] = dht;
+                        panel.ObjCollection[i] = newDoorHole;
                     }
                 }
                 else if (panel.ObjCollection[i].ObjectType == CamObjectType.DoorStraightenerObj)
