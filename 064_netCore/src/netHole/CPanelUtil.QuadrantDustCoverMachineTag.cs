@@ -25,124 +25,123 @@ namespace netHole {
         /// </summary>
         public static List<BaseCamObject> ChangeQurantToFirst(List<BaseCamObject> camObjectList, double panelMinX, double panelMaxX, double panelMinY, double panelMaxY, double panelLength, double panelWidth) {
             List<BaseCamObject> list = (List<BaseCamObject>)camObjectList.DeepCopy();
-            Vector3 vector = new Vector3(0.0);
-            Vector2 vector2 = new Vector2(0.0);
-            vector2.X = (panelMinX + panelMaxX) / 2.0;
-            vector2.Y = (panelMinY + panelMaxY) / 2.0;
+            Vector3 offset = new Vector3(0.0);
+            Vector2 panelCenter = new Vector2(0.0);
+            panelCenter.X = (panelMinX + panelMaxX) / 2.0;
+            panelCenter.Y = (panelMinY + panelMaxY) / 2.0;
             // A centre lying exactly on an axis matches no branch because the tests are strict, so
             // it stays Origion and nothing moves.
             Quadrant quadrant = Quadrant.Origion;
-            if (vector2.X < 0.0 && vector2.Y > 0.0) {
+            if (panelCenter.X < 0.0 && panelCenter.Y > 0.0) {
                 quadrant = Quadrant.Second;
             }
-            else if (vector2.X < 0.0 && vector2.Y < 0.0) {
+            else if (panelCenter.X < 0.0 && panelCenter.Y < 0.0) {
                 quadrant = Quadrant.Third;
             }
-            else if (vector2.X > 0.0 && vector2.Y < 0.0) {
+            else if (panelCenter.X > 0.0 && panelCenter.Y < 0.0) {
                 quadrant = Quadrant.Forth;
             }
 
             // Example: a 600 x 400 panel with centre (-300, 200) is in the second quadrant, so
             // every X gains 600 and a hole at X -500 moves to X 100.
             if(quadrant == Quadrant.Second) {
-                vector.X = panelLength;
+                offset.X = panelLength;
             } else if(quadrant == Quadrant.Third) {
-                vector.X = panelLength;
-                vector.Y = panelWidth;
+                offset.X = panelLength;
+                offset.Y = panelWidth;
             } else if(quadrant == Quadrant.Forth) {
-                vector.Y = panelWidth;
+                offset.Y = panelWidth;
             }
             foreach(BaseCamObject obj in list) {
-                CamObjectType objectType = obj.ObjectType;
-                switch(objectType) {
+                switch(obj.ObjectType) {
                     case CamObjectType.Hole:
                     CBaseHole cbasehole = (CBaseHole)obj;
-                    cbasehole.CenterPoint += vector;
+                    cbasehole.CenterPoint += offset;
                     break;
                     case CamObjectType.Slot:
                     CBaseSlot cbaseSlot = (CBaseSlot)obj;
-                    cbaseSlot.StartPoint += vector;
-                    cbaseSlot.EndPoint += vector;
+                    cbaseSlot.StartPoint += offset;
+                    cbaseSlot.EndPoint += offset;
                     break;
                     case CamObjectType.Milling:
                     CBaseMilling cbaseMilling = (CBaseMilling)obj;
                     // Type 5 millings keep their shape in SideRCornerParam, so only its position
                     // moves; Z is kept as it is.
                     if(cbaseMilling.FromParamType == 5) {
-                        cbaseMilling.SideRCornerParam.Position = new Vector3(cbaseMilling.SideRCornerParam.Position.X + vector.X, cbaseMilling.SideRCornerParam.Position.Y + vector.Y, cbaseMilling.SideRCornerParam.Position.Z);
+                        cbaseMilling.SideRCornerParam.Position = new Vector3(cbaseMilling.SideRCornerParam.Position.X + offset.X, cbaseMilling.SideRCornerParam.Position.Y + offset.Y, cbaseMilling.SideRCornerParam.Position.Z);
                     }
                     else {
-                        cbaseMilling.Vertexes[0].Position = new Vector2(cbaseMilling.Vertexes[0].Position.X + vector.X, cbaseMilling.Vertexes[0].Position.Y + vector.Y);
+                        cbaseMilling.Vertexes[0].Position = new Vector2(cbaseMilling.Vertexes[0].Position.X + offset.X, cbaseMilling.Vertexes[0].Position.Y + offset.Y);
                         for(int i = 1; i < cbaseMilling.Vertexes.Count; i++) {
-                            cbaseMilling.Vertexes[i].Position = new Vector2(cbaseMilling.Vertexes[i].Position.X + vector.X, cbaseMilling.Vertexes[i].Position.Y + vector.Y);
+                            cbaseMilling.Vertexes[i].Position = new Vector2(cbaseMilling.Vertexes[i].Position.X + offset.X, cbaseMilling.Vertexes[i].Position.Y + offset.Y);
                         }
                     }
                     break;
                     case CamObjectType.Lamello:
-                    CBaseLamello cblock = (CBaseLamello)obj;
-                    cblock.CenterPoint += vector;
+                    CBaseLamello lamello = (CBaseLamello)obj;
+                    lamello.CenterPoint += offset;
                     break;
                     case CamObjectType.CustomDrill:
-                    BaseCustomDiagram item1 = (BaseCustomDiagram)obj;
+                    BaseCustomDiagram customDiagram = (BaseCustomDiagram)obj;
                     // Points are made absolute before the offset is added, so the shift also
                     // applies to step-style coordinates.
-                    List<CustomPosition> tobablished = item1.ParamObj.CustomerPosCoors.ConvertToAbsolutePosition(item1.ParamObj.CoordinateMethod);
-                    tobablished.ForEach(t => {
-                        t.X = t.X + vector.X;
-                        t.Y = t.Y + vector.Y;
+                    List<CustomPosition> positions = customDiagram.ParamObj.CustomerPosCoors.ConvertToAbsolutePosition(customDiagram.ParamObj.CoordinateMethod);
+                    positions.ForEach(t => {
+                        t.X = t.X + offset.X;
+                        t.Y = t.Y + offset.Y;
                     });
                     // With method 1 the shifted absolute points are turned back into steps. The
                     // first point stays absolute, and each later point becomes its distance from
                     // the previous absolute point, which is then moved on by that step. Example:
                     // absolute (10,0),(30,0) becomes (10,0),(20,0).
-                    if(item1.ParamObj.CoordinateMethod == 1) {
-                        Vector2 lstPoint = Vector2.Zero;
-                        for(int i = 0; i < tobablished.Count; i++) {
+                    if(customDiagram.ParamObj.CoordinateMethod == 1) {
+                        Vector2 lastPoint = Vector2.Zero;
+                        for(int i = 0; i < positions.Count; i++) {
                             if(i == 0)
-                                lstPoint = tobablished[i].Position;
+                                lastPoint = positions[i].Position;
                             else {
-                                tobablished[i].X = tobablished[i].X - lstPoint.X;
-                                tobablished[i].Y = tobablished[i].Y - lstPoint.Y;
-                                lstPoint.X += tobablished[i].X;
-                                lstPoint.Y += tobablished[i].Y;
+                                positions[i].X = positions[i].X - lastPoint.X;
+                                positions[i].Y = positions[i].Y - lastPoint.Y;
+                                lastPoint.X += positions[i].X;
+                                lastPoint.Y += positions[i].Y;
                             }
                         }
                     }
                     // The list is cleared and then filled again rather than replaced, so every
                     // holder of this list instance sees the new points.
-                    item1.ParamObj.CustomerPosCoors.Clear();
-                    foreach(CustomPosition pos in tobablished) {
-                        item1.ParamObj.CustomerPosCoors.Add(pos);
+                    customDiagram.ParamObj.CustomerPosCoors.Clear();
+                    foreach(CustomPosition pos in positions) {
+                        customDiagram.ParamObj.CustomerPosCoors.Add(pos);
                     }
-                    for(int j = 0; j < item1.ParamObj.CustomerRectangles.Count; j++) {
-                        CustomRectangle rect = item1.ParamObj.CustomerRectangles[j];
-                        rect.CenterPointX = rect.CenterPointX + vector.X;
-                        rect.CenterPointY = rect.CenterPointY + vector.Y;
+                    for(int j = 0; j < customDiagram.ParamObj.CustomerRectangles.Count; j++) {
+                        CustomRectangle rect = customDiagram.ParamObj.CustomerRectangles[j];
+                        rect.CenterPointX = rect.CenterPointX + offset.X;
+                        rect.CenterPointY = rect.CenterPointY + offset.Y;
                         for(int k = 0; k < rect.Points.Count; k++) {
-                            rect.Points[k] = new Vector2(rect.Points[k].X + vector.X, rect.Points[k].Y + vector.Y);
+                            rect.Points[k] = new Vector2(rect.Points[k].X + offset.X, rect.Points[k].Y + offset.Y);
                         }
                     }
-                    for(int l = 0; l < item1.ParamObj.CustomerHoles.Count; l++) {
-                        CustomHole hole = item1.ParamObj.CustomerHoles[l];
-                        hole.CenterPointX = hole.CenterPointX + vector.X;
-                        hole.CenterPointY = hole.CenterPointY + vector.Y;
+                    for(int l = 0; l < customDiagram.ParamObj.CustomerHoles.Count; l++) {
+                        CustomHole hole = customDiagram.ParamObj.CustomerHoles[l];
+                        hole.CenterPointX = hole.CenterPointX + offset.X;
+                        hole.CenterPointY = hole.CenterPointY + offset.Y;
                     }
                     break;
                     case CamObjectType.ObliqueSlot:
                     CBaseObliqueSlot cbaseObliqueSlot = (CBaseObliqueSlot)obj;
-                    cbaseObliqueSlot.StartPoint += vector;
-                    cbaseObliqueSlot.EndPoint += vector;
+                    cbaseObliqueSlot.StartPoint += offset;
+                    cbaseObliqueSlot.EndPoint += offset;
                     break;
                     case CamObjectType.ObliqueHole:
                     CBaseObliqueHole cbaseObliqueHole = (CBaseObliqueHole)obj;
-                    cbaseObliqueHole.CenterPoint += vector;
-                    cbaseObliqueHole.BottomCenterPoint += vector;
+                    cbaseObliqueHole.CenterPoint += offset;
+                    cbaseObliqueHole.BottomCenterPoint += offset;
                     break;
                     // Dust holes are cast as oblique holes, and both centre points are shifted here.
                     case CamObjectType.DustHole:
                     CBaseObliqueHole cdusthole = (CBaseObliqueHole)obj;
-                    cdusthole.CenterPoint += vector;
-                    cdusthole.BottomCenterPoint += vector;
+                    cdusthole.CenterPoint += offset;
+                    cdusthole.BottomCenterPoint += offset;
                     break;
                     // Panel splits and tracks are copied without any change, and so is any type
                     // not listed.
@@ -222,9 +221,9 @@ namespace netHole {
         /// feature. If the panel has no list, or no GUIDs are found, nothing changes.
         /// </summary>
         public static void RemovePanelMachineTag(CBasePanel panel, BaseCamObject item) {
-            List<string> listMove = ObjCollectionUtil.GetCamObjectMachingGuIds(item, panel, true);
-            if(listMove.Count > 0 && panel.HasMachinedObjectGuIds != null) {
-                panel.HasMachinedObjectGuIds.RemoveAll(x => listMove.Contains(x));
+            List<string> machiningGuIds = ObjCollectionUtil.GetCamObjectMachingGuIds(item, panel, true);
+            if(machiningGuIds.Count > 0 && panel.HasMachinedObjectGuIds != null) {
+                panel.HasMachinedObjectGuIds.RemoveAll(x => machiningGuIds.Contains(x));
             }
         }
     }
