@@ -30,15 +30,15 @@ namespace netHole
                 {
                     continue;
                 }
-                foreach (var item2 in panel.Holes)
+                foreach (var otherHole in panel.Holes)
                 {
-                    if (item2 == item)
+                    if (otherHole == item)
                     {
                         continue;
                     }
-                    if (CHoleUtil.IsHoleInHole(item2, item, panel.Thickness))
+                    if (CHoleUtil.IsHoleInHole(otherHole, item, panel.Thickness))
                     {
-                        listDelete.Add(item2);
+                        listDelete.Add(otherHole);
                     }
                 }
             }
@@ -59,15 +59,15 @@ namespace netHole
                     {
                         continue;
                     }
-                    foreach (var item2 in panel.Slots)
+                    foreach (var otherSlot in panel.Slots)
                     {
-                        if (item2 == item)
+                        if (otherSlot == item)
                         {
                             continue;
                         }
-                        if (CSlotUtil.IsSlotInSlot(item2, item, 0.00005))
+                        if (CSlotUtil.IsSlotInSlot(otherSlot, item, 0.00005))
                         {
-                            listDeleteSlot.Add(item2);
+                            listDeleteSlot.Add(otherSlot);
                         }
                     }
                 }
@@ -84,26 +84,26 @@ namespace netHole
                     {
                         continue;
                     }
-                    foreach (var item2 in panel.Slots)
+                    foreach (var otherSlot in panel.Slots)
                     {
-                        if (item2 == item)
+                        if (otherSlot == item)
                         {
                             continue;
                         }
                         bool isUpper = false;
-                        if (CSlotUtil.ConnectSlot(item2, item, ref isUpper, paramStation.SlotConnectionDistance))
+                        if (CSlotUtil.ConnectSlot(otherSlot, item, ref isUpper, paramStation.SlotConnectionDistance))
                         {
                             // isUpper tells which slot of a connected pair survives: the surviving
                             // slot's parameters are rebuilt and the other is queued for removal.
                             if (isUpper)
                             {
                                 listSlotConnect.Add(item);
-                                item2.ParamObj = netCore.ParamHelper.ParamToSlot.GetParamFromBaseSlot(item2, panel);
+                                otherSlot.ParamObj = netCore.ParamHelper.ParamToSlot.GetParamFromBaseSlot(otherSlot, panel);
                                 break;
                             }
                             else
                             {
-                                listSlotConnect.Add(item2);
+                                listSlotConnect.Add(otherSlot);
                                 item.ParamObj = netCore.ParamHelper.ParamToSlot.GetParamFromBaseSlot(item, panel);
                             }
                         }

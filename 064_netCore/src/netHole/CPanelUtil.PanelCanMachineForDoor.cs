@@ -27,7 +27,7 @@ namespace netHole
         {
             // Returns a new list and leaves the input untouched; types with no case here, and
             // objects that pass every filter, are kept.
-            List<BaseCamObject> list1 = new List<BaseCamObject>();
+            List<BaseCamObject> keptList = new List<BaseCamObject>();
             foreach (var item in list)
             {
                 switch (item.ObjectType)
@@ -83,9 +83,9 @@ namespace netHole
                     default:
                         break;
                 }
-                list1.Add(item);
+                keptList.Add(item);
             }
-            return list1;
+            return keptList;
         }
 
         /// <summary>
