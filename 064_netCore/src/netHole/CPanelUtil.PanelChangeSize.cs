@@ -47,10 +47,10 @@ namespace netHole
                 double minZ = 0;
                 // This maps each FaceKey to its new corner. Add throws if two corners share a key,
                 // so the keys from GetPanelVertexes are expected to be unique.
-                Dictionary<PanelVertexFace, PanelVertex> pdict = new Dictionary<PanelVertexFace, PanelVertex>();
+                Dictionary<PanelVertexFace, PanelVertex> newVertexByFace = new Dictionary<PanelVertexFace, PanelVertex>();
                 foreach (PanelVertex pv in panelNewVertex)
                 {
-                    pdict.Add(pv.FaceKey, pv);
+                    newVertexByFace.Add(pv.FaceKey, pv);
                 }
                 if (panelnew.Holes.Count > 0)
                 {
@@ -67,9 +67,9 @@ namespace netHole
                             // position on the new panel, minus its old position, is the shift. For
                             // example, with the old corner at X 600 and the new one at X 800, a
                             // hole at X 580 moves to 780, still 20 in from that edge.
-                            double zeroPointX = bh.CenterPoint.X + pdict[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
-                            double zeroPointY = bh.CenterPoint.Y + pdict[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
-                            double zeroPointZ = bh.CenterPoint.Z + pdict[nearPV.FaceKey].VertexPosition.Z - nearPV.VertexPosition.Z;
+                            double zeroPointX = bh.CenterPoint.X + newVertexByFace[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
+                            double zeroPointY = bh.CenterPoint.Y + newVertexByFace[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
+                            double zeroPointZ = bh.CenterPoint.Z + newVertexByFace[nearPV.FaceKey].VertexPosition.Z - nearPV.VertexPosition.Z;
 
                             if (bh.IsZMiddle)
                             {
@@ -151,9 +151,9 @@ namespace netHole
                     // visit valid.
                     for (int i = panelnew.Slots.Count - 1; i >= 0; i--)
                     {
-                        bool flag = true;
-                        CBaseSlot slot = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(panelnew.Slots[i].ParamObj, panelnew.Slots[i], panelnew, ref flag);
-                        if (flag)
+                        bool canCreate = true;
+                        CBaseSlot slot = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(panelnew.Slots[i].ParamObj, panelnew.Slots[i], panelnew, ref canCreate);
+                        if (canCreate)
                         {
                             panelnew.Slots[i] = slot;
                         }
@@ -163,12 +163,12 @@ namespace netHole
                         }
                     }
                     // A second rebuild runs after all failed slots are gone, so each slot is built
-                    // again against the final slot list. Its flag result is ignored, and nothing
+                    // again against the final slot list. Its canCreate result is ignored, and nothing
                     // is removed here.
                     for (int i = 0; i < panelnew.Slots.Count; i++)
                     {
-                        bool flag = true;
-                        panelnew.Slots[i] = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(panelnew.Slots[i].ParamObj, panelnew.Slots[i], panelnew, ref flag);
+                        bool canCreate = true;
+                        panelnew.Slots[i] = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(panelnew.Slots[i].ParamObj, panelnew.Slots[i], panelnew, ref canCreate);
                     }
                 }
                 if (panelnew.Lamellos.Count > 0)
@@ -255,9 +255,9 @@ namespace netHole
                             CBaseLamello lamello = panelnew.Lamellos[i];
                             //原先的坐标点
                             PanelVertex nearPV = GetNearestVertex(lamello.CenterPoint, panelOldVertex);
-                            double zeroPointX = lamello.CenterPoint.X + pdict[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
-                            double zeroPointY = lamello.CenterPoint.Y + pdict[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
-                            double zeroPointZ = lamello.CenterPoint.Z + pdict[nearPV.FaceKey].VertexPosition.Z - nearPV.VertexPosition.Z;
+                            double zeroPointX = lamello.CenterPoint.X + newVertexByFace[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
+                            double zeroPointY = lamello.CenterPoint.Y + newVertexByFace[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
+                            double zeroPointZ = lamello.CenterPoint.Z + newVertexByFace[nearPV.FaceKey].VertexPosition.Z - nearPV.VertexPosition.Z;
                             if (!IsInPanel(panelnew, zeroPointX, zeroPointY, zeroPointZ, 0.10))
                             {
                                 if (zeroPointX < minX + 0.10 || zeroPointX > maxX - 0.10)
@@ -282,25 +282,25 @@ namespace netHole
                     {
                         foreach (string dicKey in dicLamello.Keys)
                         {
-                            List<LamelloParam> pamareList = dicLamello[dicKey];
-                            if (pamareList.Count > 0)
+                            List<LamelloParam> lamelloParams = dicLamello[dicKey];
+                            if (lamelloParams.Count > 0)
                             {
-                                pamareList = pamareList.OrderBy(o => o.DistanceXUp).ToList();
+                                lamelloParams = lamelloParams.OrderBy(o => o.DistanceXUp).ToList();
                                 // Every lamello that shares a parent code is rebuilt from one
                                 // parameter set, the one with the smallest DistanceXUp. The
                                 // machine ids of all members are carried in MachineListForCreate
                                 // so the new objects can reuse them.
-                                LamelloParam param = pamareList[0];  //只取第一个参数构建之前的机械加工对象
+                                LamelloParam param = lamelloParams[0];  //只取第一个参数构建之前的机械加工对象
                                 param.MachineListForCreate = new List<LamelloMachineEntity>();
-                                for (int i = 0; i < pamareList.Count; i++)
+                                for (int i = 0; i < lamelloParams.Count; i++)
                                 {
                                     LamelloMachineEntity entity = new LamelloMachineEntity();
-                                    entity.MachineId = pamareList[i].MachineId;
-                                    entity.HoleMachineId = pamareList[i].HoleMachineId;
-                                    entity.ObliqueHoleMachineId = pamareList[i].ObliqueHoleMachineId;
+                                    entity.MachineId = lamelloParams[i].MachineId;
+                                    entity.HoleMachineId = lamelloParams[i].HoleMachineId;
+                                    entity.ObliqueHoleMachineId = lamelloParams[i].ObliqueHoleMachineId;
                                     param.MachineListForCreate.Add(entity);
                                 }
-                                Tuple<List<CBaseLamello>, List<CBaseHole>, List<CBaseObliqueHole>> objTupe = netCore.ParamHelper.ParamToLamello.GetLamelloFeaturesFromParam(paramStation, panelnew, param, dicKey);
+                                Tuple<List<CBaseLamello>, List<CBaseHole>, List<CBaseObliqueHole>> lamelloFeatures = netCore.ParamHelper.ParamToLamello.GetLamelloFeaturesFromParam(paramStation, panelnew, param, dicKey);
                                 //移除与之对应的之前生成的机械加工参数
                                 if (panelnew.Lamellos.Exists(o => o.ParentMainGuIdCode == dicKey))
                                 {
@@ -315,17 +315,17 @@ namespace netHole
                                     panelnew.ObliqueHoles.RemoveAll(o => o.ParentMainGuIdCode == dicKey);
                                 }
                                 //增加新生成的机械加工参数
-                                if (objTupe.Item1 != null)
+                                if (lamelloFeatures.Item1 != null)
                                 {
-                                    panelnew.Lamellos.AddRange(objTupe.Item1);
+                                    panelnew.Lamellos.AddRange(lamelloFeatures.Item1);
                                 }
-                                if (objTupe.Item2 != null)
+                                if (lamelloFeatures.Item2 != null)
                                 {
-                                    panelnew.Holes.AddRange(objTupe.Item2);
+                                    panelnew.Holes.AddRange(lamelloFeatures.Item2);
                                 }
-                                if (objTupe.Item3 != null)
+                                if (lamelloFeatures.Item3 != null)
                                 {
-                                    panelnew.ObliqueHoles.AddRange(objTupe.Item3);
+                                    panelnew.ObliqueHoles.AddRange(lamelloFeatures.Item3);
                                 }
                             }
                         }
@@ -357,7 +357,7 @@ namespace netHole
                 {
                     for (int i = 0; i < panelnew.Millings.Count; i++)
                     {
-                        bool isPoc = false;
+                        bool isPocket = false;
                         //先判断是否是凹形槽铣，然后重新生成铣槽机械加工
                         if (panelnew.Millings[i].MillingParam != null)
                         {
@@ -369,26 +369,26 @@ namespace netHole
                                 millParam.ZCoor = panelnew.Thickness * 0.5;
                             }
                             panelnew.Millings[i] = netCore.ParamHelper.ParamToMilling.GetPocketMillingFromParam(panelnew, millParam, panelnew.Millings[i].GuIdCode);
-                            isPoc = true;
+                            isPocket = true;
                         }
-                        CBaseMilling millings = panelnew.Millings[i];
-                        double millMinX = millings.Vertexes.Min(o => o.Position.X);
-                        double millMaxX = millings.Vertexes.Max(o => o.Position.X);
-                        double millMinY = millings.Vertexes.Min(o => o.Position.Y);
-                        double millMaxY = millings.Vertexes.Max(o => o.Position.Y);
-                        Vector3 mineCenter = new Vector3((millMinX + millMaxX) / 2, (millMinY + millMaxY) / 2, 0);
+                        CBaseMilling milling = panelnew.Millings[i];
+                        double millMinX = milling.Vertexes.Min(o => o.Position.X);
+                        double millMaxX = milling.Vertexes.Max(o => o.Position.X);
+                        double millMinY = milling.Vertexes.Min(o => o.Position.Y);
+                        double millMaxY = milling.Vertexes.Max(o => o.Position.Y);
+                        Vector3 millingCenter = new Vector3((millMinX + millMaxX) / 2, (millMinY + millMaxY) / 2, 0);
                         //不是凹行槽铣，表现是枷锁或者异形铣操作
-                        if (!isPoc)
+                        if (!isPocket)
                         {
                             //需要考虑相对于角点的距离
                             //原先的坐标点
-                            PanelVertex nearPV = GetNearestVertex(mineCenter, panelOldVertex);
-                            for (int j = 0; j < millings.Vertexes.Count; j++)
+                            PanelVertex nearPV = GetNearestVertex(millingCenter, panelOldVertex);
+                            for (int j = 0; j < milling.Vertexes.Count; j++)
                             {
-                                LwPolylineVertex console = millings.Vertexes[j];
-                                double zeroPointX = console.Position.X + pdict[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
-                                double zeroPointY = console.Position.Y + pdict[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
-                                console.Position = new Vector2(zeroPointX, zeroPointY);
+                                LwPolylineVertex vertex = milling.Vertexes[j];
+                                double zeroPointX = vertex.Position.X + newVertexByFace[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
+                                double zeroPointY = vertex.Position.Y + newVertexByFace[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
+                                vertex.Position = new Vector2(zeroPointX, zeroPointY);
                             }
                         }
                         //成角隐藏在铣槽中的圆角，以后可能变化
@@ -431,9 +431,9 @@ namespace netHole
                             CBaseObliqueHole bh = panelnew.ObliqueHoles[i];
                             //原先的坐标点
                             PanelVertex nearPV = GetNearestVertex(bh.CenterPoint, panelOldVertex);
-                            double zeroPointX = bh.CenterPoint.X + pdict[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
-                            double zeroPointY = bh.CenterPoint.Y + pdict[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
-                            double zeroPointZ = bh.CenterPoint.Z + pdict[nearPV.FaceKey].VertexPosition.Z - nearPV.VertexPosition.Z;
+                            double zeroPointX = bh.CenterPoint.X + newVertexByFace[nearPV.FaceKey].VertexPosition.X - nearPV.VertexPosition.X;
+                            double zeroPointY = bh.CenterPoint.Y + newVertexByFace[nearPV.FaceKey].VertexPosition.Y - nearPV.VertexPosition.Y;
+                            double zeroPointZ = bh.CenterPoint.Z + newVertexByFace[nearPV.FaceKey].VertexPosition.Z - nearPV.VertexPosition.Z;
 
                             if (!IsInPanel(panelnew, zeroPointX, zeroPointY, zeroPointZ, 0.10))
                             {
@@ -467,9 +467,8 @@ namespace netHole
                         // the collection are left untouched.
                         if (doorObj.ObjectType == CamObjectType.DoorHandle)
                         {
-                            CBaseDoorHandle doorHandle = (CBaseDoorHandle)netCore.ObjectHelper.DeepCopy((CBaseDoorHandle)doorObj);
-                            CBaseDoorHandle doorNew = netCore.ParamHelper.ParamToDoorHandle.GetDoorHandleFromParam(panelnew, doorHandle.ParamObj, doorHandle);
-                            panelnew.ObjCollection[i] = doorNew;
+                            CBaseDoorHandle doorHandle = netCore.ObjectHelper.DeepCopy((CBaseDoorHandle)doorObj);
+                            panelnew.ObjCollection[i] = netCore.ParamHelper.ParamToDoorHandle.GetDoorHandleFromParam(panelnew, doorHandle.ParamObj, doorHandle);
                         }
                     }
                 }
