@@ -30,11 +30,11 @@ namespace netHole
             double maxY = 0;
             double height = 0;
 
-            var pp = GeoMapHelper.LwPolylineToPolyline(panel.Vertexes, false, true);
-            maxX = pp.Max(v => v.X);
-            minX = pp.Min(v => v.X);
-            maxY = pp.Max(v => v.Y);
-            minY = pp.Min(v => v.Y);
+            var outlinePoints = GeoMapHelper.LwPolylineToPolyline(panel.Vertexes, false, true);
+            maxX = outlinePoints.Max(v => v.X);
+            minX = outlinePoints.Min(v => v.X);
+            maxY = outlinePoints.Max(v => v.Y);
+            minY = outlinePoints.Min(v => v.Y);
 
             // A bounding box that differs from Length/Width by more than 0.1 sets PanelError, but
             // the move still goes ahead. The message shows the X difference when X is off, and
@@ -84,14 +84,14 @@ namespace netHole
                 if (panel.ObjCollection[i].ObjectType == CamObjectType.CustomDiagram)
                 {
                     CCustomDiagramParam param = ((netModel.netHole.BasePanelHoleSlot.BaseCustomDiagram)panel.ObjCollection[i]).ParamObj;
-                    List<Vector2> cs = netCore.ParamHelper.ParamToCustomDiagram.ConvertToAbsolutePosition(param.CustomerPosCoors, param.CoordinateMethod).Select(it => it.Position).ToList();
-                    // Each translated point is written back into CustomerPosCoors by index, so cs
+                    List<Vector2> points = netCore.ParamHelper.ParamToCustomDiagram.ConvertToAbsolutePosition(param.CustomerPosCoors, param.CoordinateMethod).Select(it => it.Position).ToList();
+                    // Each translated point is written back into CustomerPosCoors by index, so points
                     // must keep the same count and order as CustomerPosCoors.
-                    cs = cs.Select(it => it = it + new Vector2(refV.X, refV.Y)).ToList();
-                    for (int p = 0; p < cs.Count; p++)
+                    points = points.Select(it => it = it + new Vector2(refV.X, refV.Y)).ToList();
+                    for (int p = 0; p < points.Count; p++)
                     {
-                        param.CustomerPosCoors[p].X = cs[p].X;
-                        param.CustomerPosCoors[p].Y = cs[p].Y;
+                        param.CustomerPosCoors[p].X = points[p].X;
+                        param.CustomerPosCoors[p].Y = points[p].Y;
                     }
                     // CoordinateMethod 1 stores every point after the first as an offset from the
                     // previous one. Only the first point moves; each later entry is turned back
@@ -116,19 +116,19 @@ namespace netHole
                             }
                         }
                     }
-                    cs = param.CustomerRectangles.Select(it => new Vector2(it.CenterPointX, it.CenterPointY)).ToList();
-                    cs = cs.Select(it => it = it + new Vector2(refV.X, refV.Y)).ToList();
+                    points = param.CustomerRectangles.Select(it => new Vector2(it.CenterPointX, it.CenterPointY)).ToList();
+                    points = points.Select(it => it = it + new Vector2(refV.X, refV.Y)).ToList();
                     for (int p = 0; p < param.CustomerRectangles.Count; p++)
                     {
-                        param.CustomerRectangles[p].CenterPointX = cs[p].X;
-                        param.CustomerRectangles[p].CenterPointY = cs[p].Y;
+                        param.CustomerRectangles[p].CenterPointX = points[p].X;
+                        param.CustomerRectangles[p].CenterPointY = points[p].Y;
                     }
-                    cs = param.CustomerHoles.Select(it => new Vector2(it.CenterPointX, it.CenterPointY)).ToList();
-                    cs = cs.Select(it => it = it + new Vector2(refV.X, refV.Y)).ToList();
+                    points = param.CustomerHoles.Select(it => new Vector2(it.CenterPointX, it.CenterPointY)).ToList();
+                    points = points.Select(it => it = it + new Vector2(refV.X, refV.Y)).ToList();
                     for (int p = 0; p < param.CustomerHoles.Count; p++)
                     {
-                        param.CustomerHoles[p].CenterPointX = cs[p].X;
-                        param.CustomerHoles[p].CenterPointY = cs[p].Y;
+                        param.CustomerHoles[p].CenterPointX = points[p].X;
+                        param.CustomerHoles[p].CenterPointY = points[p].Y;
                     }
                 }
             }
@@ -137,9 +137,9 @@ namespace netHole
             double endZ = 0;
             // The outline is read after it has been moved, so slot trimming works in the new
             // coordinates.
-            var plist = GeoMapHelper.LwPolylineToPolyline(panel.Vertexes, false, true);
-            List<Vector3> plist2 = new List<Vector3>();
-            Vector2 p2 = Vector2.NaN;
+            var movedOutline = GeoMapHelper.LwPolylineToPolyline(panel.Vertexes, false, true);
+            List<Vector3> slotSegment = new List<Vector3>();
+            Vector2 crossPoint = Vector2.NaN;
             for (int i = 0; i < panel.Slots.Count; i++)
             {
                 panel.Slots[i].StartPoint += new Vector3(refV.X, refV.Y, height);
@@ -149,49 +149,49 @@ namespace netHole
                 {
                     startZ = panel.Slots[i].StartPoint.Z;
                     endZ = panel.Slots[i].EndPoint.Z;
-                    plist2.Clear();
-                    plist2.Add(panel.Slots[i].StartPoint);
-                    plist2.Add(panel.Slots[i].EndPoint);
+                    slotSegment.Clear();
+                    slotSegment.Add(panel.Slots[i].StartPoint);
+                    slotSegment.Add(panel.Slots[i].EndPoint);
                     Vector3 midP = Vector3.MidPoint(panel.Slots[i].StartPoint, panel.Slots[i].EndPoint);
                     // The end point is tested first. If it lies outside the outline, the segment
                     // from the midpoint to the end is cut against the outline, and the end point
                     // is moved onto the edge with its original Z.
-                    bool isInPanel = GeoMathUtil.PointInPolygon(panel.Slots[i].EndPoint, plist);
-                    if (!isInPanel)
+                    bool isEndInPanel = GeoMathUtil.PointInPolygon(panel.Slots[i].EndPoint, movedOutline);
+                    if (!isEndInPanel)
                     {
                         // Points within 0.1 of x=0, y=0, x=Length or y=Width count as inside. This
                         // catches points on the edge that PointInPolygon may reject, but only for
                         // a panel that already lies on the Quadrant4 origin.
-                        isInPanel = GeoMathUtil.CompareDouble(panel.Slots[i].EndPoint.X, 0, 0.1) ||
+                        isEndInPanel = GeoMathUtil.CompareDouble(panel.Slots[i].EndPoint.X, 0, 0.1) ||
                             GeoMathUtil.CompareDouble(panel.Slots[i].EndPoint.Y, 0, 0.1) ||
                                 GeoMathUtil.CompareDouble(panel.Slots[i].EndPoint.X, panel.Length, 0.1) ||
                                 GeoMathUtil.CompareDouble(panel.Slots[i].EndPoint.Y, panel.Width, 0.1);
                     }
-                    if (!isInPanel)
+                    if (!isEndInPanel)
                     {
                         // The midpoint is kept from before any trimming, so both halves are cut
                         // against the same middle point even after the end point has moved.
-                        plist2[0] = midP;
-                        if (GeoMathUtil.LineIntersect(plist2, plist, ref p2))
+                        slotSegment[0] = midP;
+                        if (GeoMathUtil.LineIntersect(slotSegment, movedOutline, ref crossPoint))
                         {
-                            panel.Slots[i].EndPoint = new Vector3(p2.X, p2.Y, endZ);
+                            panel.Slots[i].EndPoint = new Vector3(crossPoint.X, crossPoint.Y, endZ);
                         }
                     }
-                    bool isInPanel2 = GeoMathUtil.PointInPolygon(panel.Slots[i].StartPoint, plist);
-                    if (!isInPanel2)
+                    bool isStartInPanel = GeoMathUtil.PointInPolygon(panel.Slots[i].StartPoint, movedOutline);
+                    if (!isStartInPanel)
                     {
-                        isInPanel2 = GeoMathUtil.CompareDouble(panel.Slots[i].StartPoint.X, 0, 0.1) ||
+                        isStartInPanel = GeoMathUtil.CompareDouble(panel.Slots[i].StartPoint.X, 0, 0.1) ||
                             GeoMathUtil.CompareDouble(panel.Slots[i].StartPoint.Y, 0, 0.1) ||
                                 GeoMathUtil.CompareDouble(panel.Slots[i].StartPoint.X, panel.Length, 0.1) ||
                                 GeoMathUtil.CompareDouble(panel.Slots[i].StartPoint.Y, panel.Width, 0.1);
                     }
-                    if (!isInPanel2)//槽起点不在板内
+                    if (!isStartInPanel)//槽起点不在板内
                     {
-                        plist2[0] = panel.Slots[i].StartPoint;
-                        plist2[1] = midP;
-                        if (!isInPanel2 && GeoMathUtil.LineIntersect(plist2, plist, ref p2))
+                        slotSegment[0] = panel.Slots[i].StartPoint;
+                        slotSegment[1] = midP;
+                        if (!isStartInPanel && GeoMathUtil.LineIntersect(slotSegment, movedOutline, ref crossPoint))
                         {
-                            panel.Slots[i].StartPoint = new Vector3(p2.X, p2.Y, startZ);
+                            panel.Slots[i].StartPoint = new Vector3(crossPoint.X, crossPoint.Y, startZ);
                         }
                     }
                 }
