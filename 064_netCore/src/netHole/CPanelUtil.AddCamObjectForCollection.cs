@@ -344,15 +344,15 @@ namespace netHole
                         // generated parts share it as their owner.
                         if (((BaseCamObject)lamelloClsObject).ParamSourceObj != null && ((BaseCamObject)lamelloClsObject).ParamSourceObj is LamelloParam)
                         {
-                            var param1 = (LamelloParam)((BaseCamObject)lamelloClsObject).ParamSourceObj;
-                            param1.MachineId = "";
+                            var lamelloParam = (LamelloParam)((BaseCamObject)lamelloClsObject).ParamSourceObj;
+                            lamelloParam.MachineId = "";
                             // A fresh list replaces the source's machine entries, so the
                             // regenerated parts do not append to the source's list.
-                            param1.MachineListForCreate = new List<LamelloMachineEntity>();
-                            param1.HoleMachineId = "";
-                            param1.ObliqueHoleMachineId = ("");
+                            lamelloParam.MachineListForCreate = new List<LamelloMachineEntity>();
+                            lamelloParam.HoleMachineId = "";
+                            lamelloParam.ObliqueHoleMachineId = ("");
 
-                            var features = ParamToLamello.GetLamelloFeaturesFromParam(paramStation, panel, param1, ((BaseCamObject)lamelloClsObject).GuIdCode);
+                            var features = ParamToLamello.GetLamelloFeaturesFromParam(paramStation, panel, lamelloParam, ((BaseCamObject)lamelloClsObject).GuIdCode);
 
                             panel.Lamellos.AddRange(features.Item1);
                             panel.Holes.AddRange(features.Item2);
@@ -387,10 +387,10 @@ namespace netHole
                         if (lockClsObject.ParamObj != null)
                         {
 
-                            bool b = true;
-                            var createLock = ParamToLock.GetLockFromParam(panel, lockClsObject.ParamObj, lockClsObject, ref b);
+                            bool canCreate = true;
+                            var createLock = ParamToLock.GetLockFromParam(panel, lockClsObject.ParamObj, lockClsObject, ref canCreate);
                             // If the lock cannot be generated, nothing is added to the panel.
-                            if (b)
+                            if (canCreate)
                             {
                                 panel.Locks.Add(createLock);
                             }
