@@ -30,68 +30,68 @@ namespace netHole
             // to it.
             OperatePlaneFlags oldSourceOperatePlane
                 = GetRotateAxis(normal);
-            foreach (CBaseLamello bas in oldLamellos)
+            foreach (CBaseLamello oldLamello in oldLamellos)
             {
                 // Each feature is deep-copied first so the caller's list and its features keep
                 // their old placement.
-                CBaseLamello b = (CBaseLamello)ObjectHelper.DeepCopy(bas);
-                LamelloParam paramObj = b.ParamObj;
+                CBaseLamello newLamello = (CBaseLamello)ObjectHelper.DeepCopy(oldLamello);
+                LamelloParam paramObj = newLamello.ParamObj;
 
                 // With no parameter object there is nothing to rebuild from, so the point, faces
                 // and direction are changed directly on the copy.
                 if (paramObj is null) //分离板孔，直接操作BaseLamello
                 {
-                    b.CenterPoint = MathHelper.RotateAboutAxis(bas.CenterPoint, normal, rAngle);
+                    newLamello.CenterPoint = MathHelper.RotateAboutAxis(oldLamello.CenterPoint, normal, rAngle);
                     // Angles above π take the 270° face mapping and angles below π the 90°
                     // mapping; only an angle exactly equal to π reaches the half-turn branch.
                     if (rAngle > Math.PI)
                     {
-                        b.OperatePlane = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.OperatePlane);
-                        b.ObliqueFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ObliqueFace);
+                        newLamello.OperatePlane = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.OperatePlane);
+                        newLamello.ObliqueFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.ObliqueFace);
                         // A quarter turn in either direction swaps the feature's X and Y
                         // orientation, while a half turn keeps it.
-                        if (b.Direction == LamelloDirType.Y)
-                            b.Direction = LamelloDirType.X;
+                        if (newLamello.Direction == LamelloDirType.Y)
+                            newLamello.Direction = LamelloDirType.X;
                         else
-                            b.Direction = LamelloDirType.Y;
+                            newLamello.Direction = LamelloDirType.Y;
                     }
                     else if (rAngle < Math.PI)
                     {
-                        b.OperatePlane = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.OperatePlane);
-                        b.ObliqueFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ObliqueFace);
-                        if (b.Direction == LamelloDirType.Y)
-                            b.Direction = LamelloDirType.X;
+                        newLamello.OperatePlane = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.OperatePlane);
+                        newLamello.ObliqueFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.ObliqueFace);
+                        if (newLamello.Direction == LamelloDirType.Y)
+                            newLamello.Direction = LamelloDirType.X;
                         else
-                            b.Direction = LamelloDirType.Y;
+                            newLamello.Direction = LamelloDirType.Y;
                     }
                     else
                     {
-                        b.OperatePlane = ChangeOtherOperateType(oldSourceOperatePlane, bas.OperatePlane);
-                        b.ObliqueFace = ChangeOtherOperateType(oldSourceOperatePlane, bas.ObliqueFace);
+                        newLamello.OperatePlane = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.OperatePlane);
+                        newLamello.ObliqueFace = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.ObliqueFace);
                     }
                     // The shift is added after the rotation about the axis, so deltaPtV is
                     // measured in the rotated frame.
-                    b.CenterPoint += deltaPtV;
+                    newLamello.CenterPoint += deltaPtV;
                 }
                 else //分离板，暗孔，插座
                 {
                     if (rAngle > Math.PI)
                     {
-                        b.OperatePlane = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.OperatePlane);
-                        b.ObliqueFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ObliqueFace);
-                        b.ParamObj.CurFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ParamObj.CurFace);
-                        b.ParamObj.Direction = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ParamObj.Direction);
-                        b.ParamObj.ArrowFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ParamObj.ArrowFace);
-                        b.ParamObj.ZDirDatumFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, bas.ParamObj.ZDirDatumFace);
+                        newLamello.OperatePlane = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.OperatePlane);
+                        newLamello.ObliqueFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.ObliqueFace);
+                        newLamello.ParamObj.CurFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.ParamObj.CurFace);
+                        newLamello.ParamObj.Direction = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.ParamObj.Direction);
+                        newLamello.ParamObj.ArrowFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.ParamObj.ArrowFace);
+                        newLamello.ParamObj.ZDirDatumFace = ChangeOtherOperateTypeBy270D(oldSourceOperatePlane, oldLamello.ParamObj.ZDirDatumFace);
 
                         // ParamSourceObj is kept in step with ParamObj so both hand the same faces
                         // to the rebuild below.
-                        if (b.ParamSourceObj != null && b.ParamSourceObj is LamelloParam)
+                        if (newLamello.ParamSourceObj != null && newLamello.ParamSourceObj is LamelloParam)
                         {
-                            b.ParamSourceObj.CurFace = b.ParamObj.CurFace;
-                            b.ParamSourceObj.Direction = b.ParamObj.Direction;
-                            b.ParamSourceObj.ArrowFace = b.ParamObj.ArrowFace;
-                            b.ParamSourceObj.ZDirDatumFace = b.ParamObj.ZDirDatumFace;
+                            newLamello.ParamSourceObj.CurFace = newLamello.ParamObj.CurFace;
+                            newLamello.ParamSourceObj.Direction = newLamello.ParamObj.Direction;
+                            newLamello.ParamSourceObj.ArrowFace = newLamello.ParamObj.ArrowFace;
+                            newLamello.ParamSourceObj.ZDirDatumFace = newLamello.ParamObj.ZDirDatumFace;
                         }
                         // A quarter turn swaps the panel's X and Y axes, so the two offsets trade
                         // places. The half-turn branch leaves them as they are.
@@ -100,85 +100,85 @@ namespace netHole
                         paramObj.XOffset = t;
                         // IsDirX is set to match the new Direction: X gives false and Y gives
                         // true, the same pairing the assignments here keep.
-                        if (b.Direction == LamelloDirType.Y)
+                        if (newLamello.Direction == LamelloDirType.Y)
                         {
-                            b.Direction = LamelloDirType.X;
+                            newLamello.Direction = LamelloDirType.X;
                             paramObj.IsDirX = false;
                         }
                         else
                         {
-                            b.Direction = LamelloDirType.Y;
+                            newLamello.Direction = LamelloDirType.Y;
                             paramObj.IsDirX = true;
                         }
                     }
                     else if (rAngle < Math.PI)
                     {
-                        b.OperatePlane = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.OperatePlane);
-                        b.ObliqueFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ObliqueFace);
-                        b.ParamObj.CurFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.CurFace);
-                        b.ParamObj.Direction = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.Direction);
-                        b.ParamObj.ArrowFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.ArrowFace);
-                        b.ParamObj.ZDirDatumFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, bas.ParamObj.ZDirDatumFace);
+                        newLamello.OperatePlane = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.OperatePlane);
+                        newLamello.ObliqueFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.ObliqueFace);
+                        newLamello.ParamObj.CurFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.ParamObj.CurFace);
+                        newLamello.ParamObj.Direction = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.ParamObj.Direction);
+                        newLamello.ParamObj.ArrowFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.ParamObj.ArrowFace);
+                        newLamello.ParamObj.ZDirDatumFace = ChangeOtherOperateTypeBy90D(oldSourceOperatePlane, oldLamello.ParamObj.ZDirDatumFace);
 
-                        if (b.ParamSourceObj != null && b.ParamSourceObj is LamelloParam)
+                        if (newLamello.ParamSourceObj != null && newLamello.ParamSourceObj is LamelloParam)
                         {
-                            b.ParamSourceObj.CurFace = b.ParamObj.CurFace;
-                            b.ParamSourceObj.Direction = b.ParamObj.Direction;
-                            b.ParamSourceObj.ArrowFace = b.ParamObj.ArrowFace;
-                            b.ParamSourceObj.ZDirDatumFace = b.ParamObj.ZDirDatumFace;
+                            newLamello.ParamSourceObj.CurFace = newLamello.ParamObj.CurFace;
+                            newLamello.ParamSourceObj.Direction = newLamello.ParamObj.Direction;
+                            newLamello.ParamSourceObj.ArrowFace = newLamello.ParamObj.ArrowFace;
+                            newLamello.ParamSourceObj.ZDirDatumFace = newLamello.ParamObj.ZDirDatumFace;
                         }
                         double t = paramObj.YOffset;
                         paramObj.YOffset = paramObj.XOffset;
                         paramObj.XOffset = t;
-                        if (b.Direction == LamelloDirType.Y)
+                        if (newLamello.Direction == LamelloDirType.Y)
                         {
-                            b.Direction = LamelloDirType.X;
+                            newLamello.Direction = LamelloDirType.X;
                             paramObj.IsDirX = false;
                         }
                         else
                         {
-                            b.Direction = LamelloDirType.Y;
+                            newLamello.Direction = LamelloDirType.Y;
                             paramObj.IsDirX = true;
                         }
                     }
                     else
                     {
-                        b.OperatePlane = ChangeOtherOperateType(oldSourceOperatePlane, bas.OperatePlane);
-                        b.ObliqueFace = ChangeOtherOperateType(oldSourceOperatePlane, bas.ObliqueFace);
-                        b.ParamObj.CurFace = ChangeOtherOperateType(oldSourceOperatePlane, bas.ParamObj.CurFace);
-                        b.ParamObj.Direction = ChangeOtherOperateType(oldSourceOperatePlane, bas.ParamObj.Direction);
-                        b.ParamObj.ArrowFace = ChangeOtherOperateType(oldSourceOperatePlane, bas.ParamObj.ArrowFace);
-                        b.ParamObj.ZDirDatumFace = ChangeOtherOperateType(oldSourceOperatePlane, bas.ParamObj.ZDirDatumFace);
+                        newLamello.OperatePlane = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.OperatePlane);
+                        newLamello.ObliqueFace = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.ObliqueFace);
+                        newLamello.ParamObj.CurFace = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.ParamObj.CurFace);
+                        newLamello.ParamObj.Direction = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.ParamObj.Direction);
+                        newLamello.ParamObj.ArrowFace = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.ParamObj.ArrowFace);
+                        newLamello.ParamObj.ZDirDatumFace = ChangeOtherOperateType(oldSourceOperatePlane, oldLamello.ParamObj.ZDirDatumFace);
 
-                        if (b.ParamSourceObj != null && b.ParamSourceObj is LamelloParam)
+                        if (newLamello.ParamSourceObj != null && newLamello.ParamSourceObj is LamelloParam)
                         {
-                            b.ParamSourceObj.CurFace = b.ParamObj.CurFace;
-                            b.ParamSourceObj.Direction = b.ParamObj.Direction;
-                            b.ParamSourceObj.ArrowFace = b.ParamObj.ArrowFace;
-                            b.ParamSourceObj.ZDirDatumFace = b.ParamObj.ZDirDatumFace;
+                            newLamello.ParamSourceObj.CurFace = newLamello.ParamObj.CurFace;
+                            newLamello.ParamSourceObj.Direction = newLamello.ParamObj.Direction;
+                            newLamello.ParamSourceObj.ArrowFace = newLamello.ParamObj.ArrowFace;
+                            newLamello.ParamSourceObj.ZDirDatumFace = newLamello.ParamObj.ZDirDatumFace;
                         }
                     }
                     // Custom slanted start and end points are stored as explicit coordinates, so
                     // they are rotated and shifted on their own here.
-                    if (bas.ParamObj.IsHypotenuseCustomize)
+                    if (oldLamello.ParamObj.IsHypotenuseCustomize)
                     {
-                        b.ParamObj.HypotenuseStartEndPoint = ChangeRotateHypotenusePoints(normal, rAngle, deltaPtV, bas.ParamObj.HypotenuseStartEndPoint);
+                        newLamello.ParamObj.HypotenuseStartEndPoint = ChangeRotateHypotenusePoints(normal, rAngle, deltaPtV, oldLamello.ParamObj.HypotenuseStartEndPoint);
 
-                        if (b.ParamSourceObj != null && b.ParamSourceObj is LamelloParam)
-                            b.ParamSourceObj.HypotenuseStartEndPoint = b.ParamObj.HypotenuseStartEndPoint;
+                        if (newLamello.ParamSourceObj != null && newLamello.ParamSourceObj is LamelloParam)
+                            newLamello.ParamSourceObj.HypotenuseStartEndPoint = newLamello.ParamObj.HypotenuseStartEndPoint;
                     }
-                    // The feature is rebuilt from its updated parameters, so b is replaced here;
-                    // edits made to b before this point survive only if they live in ParamObj or
+                    // The feature is rebuilt from its updated parameters, so newLamello is replaced here;
+                    // edits made to newLamello before this point survive only if they live in ParamObj or
                     // ParamSourceObj.
-                    b = netCore.ParamHelper.ParamToLamello.ConvertParamToCLamello(
-                        b.ParamObj,
+                    newLamello = netCore.ParamHelper.ParamToLamello.ConvertParamToCLamello(
+                        newLamello.ParamObj,
                         panel,
-                        b.ParentMainGuIdCode,
-                        b.ParamSourceObj);
+                        newLamello.ParentMainGuIdCode,
+                        newLamello.ParamSourceObj);
                 }
                 //根据boardType和正反面等进行参数过滤
-                ObjCollectionUtil.RatateMirrorCamObjectSuffix(b, false);
-                newLamellos.Add(b);
+                ObjCollectionUtil.RatateMirrorCamObjectSuffix(newLamello, false);
+                newLamellos.Add(newLamello);
             }
             // The result holds one feature for each input, in input order; an empty input gives an
             // empty list.
