@@ -284,14 +284,14 @@ namespace netHole
                     oldParam.HypotenuseStartEndPoint = UpdateHypotenusePoints(mirrorPlane, refPtV, oldParam.HypotenuseStartEndPoint);
                 }
 
-                bool fs = true;
-                // The slot is rebuilt from the mirrored parameters. When fs comes back false the
+                bool canCreate = true;
+                // The slot is rebuilt from the mirrored parameters. When canCreate comes back false the
                 // slot is dropped, so the output can be shorter than the input.
-                CBaseSlot slot2 = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(oldParam, slot, panel, ref fs);
-                if (fs)
+                CBaseSlot newSlot = netCore.ParamHelper.ParamToSlot.GetSlotFromParam(oldParam, slot, panel, ref canCreate);
+                if (canCreate)
                 {
-                    ObjCollectionUtil.RatateMirrorCamObjectSuffix(slot2, true);
-                    newSlotLs.Add(slot2);
+                    ObjCollectionUtil.RatateMirrorCamObjectSuffix(newSlot, true);
+                    newSlotLs.Add(newSlot);
                 }
             }
 

@@ -110,13 +110,13 @@ namespace netHole
             foreach (var item in oldUniversalSlots)
             {
                 CUniversalSlotParam param = item.ParamObj;
-                Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> vector3s = UpdateFaceArrowDirectionRotateResult(rAngle,
+                Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> rotatedFaces = UpdateFaceArrowDirectionRotateResult(rAngle,
                     rotateOperateType, param.CurFace, param.Direction, param.ArrowFace);
                 // The faces must be written back before the slot is rebuilt, because the rebuild
                 // reads them from param.
-                param.CurFace = vector3s.Item1;
-                param.Direction = vector3s.Item2;
-                param.ArrowFace = vector3s.Item3;
+                param.CurFace = rotatedFaces.Item1;
+                param.Direction = rotatedFaces.Item2;
+                param.ArrowFace = rotatedFaces.Item3;
                 CBaseUniversalSlot slot = ParamToUniversalSlot.GetUniversalSlotFromParam(panel, param, item);
                 newObjs.Add(slot);
             }
@@ -136,15 +136,15 @@ namespace netHole
             List<CBaseObliqueSlot> newObjs = new List<CBaseObliqueSlot>();
 
             OperatePlaneFlags rotateOperateType = GetRotateAxis(normal);
-            Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> vector3s;
+            Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> rotatedFaces;
             foreach (var item in oldObliqueSlots)
             {
                 CObliqueSlotParam param = item.ParamObj;
-                vector3s = UpdateFaceArrowDirectionRotateResult(rAngle,
+                rotatedFaces = UpdateFaceArrowDirectionRotateResult(rAngle,
                     rotateOperateType, param.CurFace, param.Direction, param.ArrowFace);
-                param.CurFace = vector3s.Item1;
-                param.Direction = vector3s.Item2;
-                param.ArrowFace = vector3s.Item3;
+                param.CurFace = rotatedFaces.Item1;
+                param.Direction = rotatedFaces.Item2;
+                param.ArrowFace = rotatedFaces.Item3;
 
                 // A customised hypotenuse holds its own start and end points. Those points have to
                 // be rotated as geometry, because turning the faces alone does not move them.
@@ -181,17 +181,17 @@ namespace netHole
             foreach (var item in oldDoorHandles)
             {
                 CDoorHandleParam param = item.ParamObj;
-                Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> vector3s = UpdateFaceArrowDirectionRotateResult(rAngle,
+                Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> rotatedFaces = UpdateFaceArrowDirectionRotateResult(rAngle,
                    rotateOperateType, param.CurFace, param.Direction, param.ArrowFace);
-                param.CurFace = vector3s.Item1;
-                param.Direction = vector3s.Item2;
-                param.ArrowFace = vector3s.Item3;
+                param.CurFace = rotatedFaces.Item1;
+                param.Direction = rotatedFaces.Item2;
+                param.ArrowFace = rotatedFaces.Item3;
                 // The handle is rebuilt from the updated parameters, with the old handle passed as
                 // the template.
-                CBaseDoorHandle doorHandle2 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param, item);
-                ObjCollectionUtil.RatateMirrorCamObjectSuffix(doorHandle2, false);
+                CBaseDoorHandle rotatedHandle = ParamToDoorHandle.GetDoorHandleFromParam(panel, param, item);
+                ObjCollectionUtil.RatateMirrorCamObjectSuffix(rotatedHandle, false);
 
-                newObjs.Add(doorHandle2);
+                newObjs.Add(rotatedHandle);
             }
             return newObjs;
         }
@@ -473,14 +473,11 @@ namespace netHole
                     {
                         // A long-slot hinge has three slots. Each slot is rotated on its own
                         // through a one-item list, and element 0 is taken back.
-                        List<CBaseSlot> slots1 = new List<CBaseSlot>() { doorHinge.HingeSlotOut };
-                        doorHinge.HingeSlotOut = RotateSlots(slots1, normal, rAngle, deltaPtV)[0];
+                        doorHinge.HingeSlotOut = RotateSlots(new List<CBaseSlot>() { doorHinge.HingeSlotOut }, normal, rAngle, deltaPtV)[0];
 
-                        List<CBaseSlot> slots2 = new List<CBaseSlot>() { doorHinge.HingeSlotInner };
-                        doorHinge.HingeSlotInner = RotateSlots(slots2, normal, rAngle, deltaPtV)[0];
+                        doorHinge.HingeSlotInner = RotateSlots(new List<CBaseSlot>() { doorHinge.HingeSlotInner }, normal, rAngle, deltaPtV)[0];
 
-                        List<CBaseSlot> slots3 = new List<CBaseSlot>() { doorHinge.HingeSlotInner2 };
-                        doorHinge.HingeSlotInner2 = RotateSlots(slots3, normal, rAngle, deltaPtV)[0];
+                        doorHinge.HingeSlotInner2 = RotateSlots(new List<CBaseSlot>() { doorHinge.HingeSlotInner2 }, normal, rAngle, deltaPtV)[0];
                     }
                     // The sub-holes are read from the original item, not from the copy, and the
                     // rotated result replaces the copy's list.
