@@ -341,20 +341,20 @@ namespace netHole
                 // mirrored too. The slot itself is rebuilt from them afterwards.
                 var paramObj = item.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
-                var res2 = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
-                paramObj.CurFace = res2.Item1;
-                paramObj.Direction = res2.Item2;
-                paramObj.ArrowFace = res2.Item3;
+                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
+                paramObj.CurFace = mirroredFaces.Item1;
+                paramObj.Direction = mirroredFaces.Item2;
+                paramObj.ArrowFace = mirroredFaces.Item3;
 
                 if (paramObj.IsHypotenuseCustomize)
                 {
                     paramObj.HypotenuseStartEndPoint = UpdateHypotenusePoints(mirrorPlane, refPtV, paramObj.HypotenuseStartEndPoint);
                 }
-                bool res3 = true;
-                var slot = ParamToObliqueSlot.GetObliqueSlotBasicInfoFromParam(paramObj, panel, ref res3, item);
-                // Slots whose rebuild reports failure through res3 are dropped, so the result list
+                bool canCreate = true;
+                var slot = ParamToObliqueSlot.GetObliqueSlotBasicInfoFromParam(paramObj, panel, ref canCreate, item);
+                // Slots whose rebuild reports failure through canCreate are dropped, so the result list
                 // can be shorter than the input.
-                if (res3)
+                if (canCreate)
                 {
                     ObjCollectionUtil.RatateMirrorCamObjectSuffix(slot, true);
                     res.Add(slot);
@@ -383,10 +383,10 @@ namespace netHole
                 // changes the original handle's parameters as well.
                 var paramObj = item.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
-                var res2 = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, ((BaseParam3D)paramObj).CurFace, ((BaseParam3D)paramObj).Direction, ((BaseParam3D)paramObj).ArrowFace);
-                ((BaseParam3D)paramObj).CurFace = res2.Item1;
-                ((BaseParam3D)paramObj).Direction = res2.Item2;
-                ((BaseParam3D)paramObj).ArrowFace = res2.Item3;
+                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, ((BaseParam3D)paramObj).CurFace, ((BaseParam3D)paramObj).Direction, ((BaseParam3D)paramObj).ArrowFace);
+                ((BaseParam3D)paramObj).CurFace = mirroredFaces.Item1;
+                ((BaseParam3D)paramObj).Direction = mirroredFaces.Item2;
+                ((BaseParam3D)paramObj).ArrowFace = mirroredFaces.Item3;
                 var door_handle = ParamToDoorHandle.GetDoorHandleFromParam(panel, paramObj, item);
                 ObjCollectionUtil.RatateMirrorCamObjectSuffix(door_handle, true);
                 res.Add(door_handle);
@@ -412,15 +412,15 @@ namespace netHole
                 CBaseDoorGemel newGemel = (CBaseDoorGemel)ObjectHelper.DeepCopy(item);
                 var paramObj = newGemel.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
-                var res2 = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
-                paramObj.CurFace = res2.Item1;
-                paramObj.Direction = res2.Item2;
-                paramObj.ArrowFace = res2.Item3;
+                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
+                paramObj.CurFace = mirroredFaces.Item1;
+                paramObj.Direction = mirroredFaces.Item2;
+                paramObj.ArrowFace = mirroredFaces.Item3;
                 ((BaseCamObject)newGemel).OperatePlane = paramObj.CurFace;
-                List<CBaseHole> l1 = new List<CBaseHole>() { newGemel.GemelHole };
+                List<CBaseHole> gemelHoles = new List<CBaseHole>() { newGemel.GemelHole };
                 // First() expects MirrorHoles to return exactly one hole for the single-element
                 // list.
-                newGemel.GemelHole = MirrorHoles(l1, refPtV, mirrorPlane).First();
+                newGemel.GemelHole = MirrorHoles(gemelHoles, refPtV, mirrorPlane).First();
                 newGemel.ScrewHoleList = MirrorHoles(newGemel.ScrewHoleList, refPtV, mirrorPlane);
 
                 ObjCollectionUtil.RatateMirrorCamObjectSuffix(newGemel, true);
@@ -447,10 +447,10 @@ namespace netHole
                 CBaseDoorKeyHole newKeyHole = (CBaseDoorKeyHole)ObjectHelper.DeepCopy(item);
                 var paramObj = newKeyHole.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
-                var res2 = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
-                paramObj.CurFace = res2.Item1;
-                paramObj.Direction = res2.Item2;
-                paramObj.ArrowFace = res2.Item3;
+                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
+                paramObj.CurFace = mirroredFaces.Item1;
+                paramObj.Direction = mirroredFaces.Item2;
+                paramObj.ArrowFace = mirroredFaces.Item3;
                 // The placement direction is mirrored using a fixed angle of PI.
                 paramObj.PlacementDirection = GetPlaceDirectionMirror(Math.PI, mirrorPlane, paramObj.PlacementDirection);
                 newKeyHole = ParamToDoorKeyHole.GetEditDoorKeyHoleFromParam(panel, newKeyHole.ParamObj, newKeyHole);
@@ -478,10 +478,10 @@ namespace netHole
                 CBaseDoorHinge newHinge = (CBaseDoorHinge)ObjectHelper.DeepCopy(item);
                 var paramObj = newHinge.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
-                var res2 = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
-                paramObj.CurFace = res2.Item1;
-                paramObj.Direction = res2.Item2;
-                paramObj.ArrowFace = res2.Item3;
+                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
+                paramObj.CurFace = mirroredFaces.Item1;
+                paramObj.Direction = mirroredFaces.Item2;
+                paramObj.ArrowFace = mirroredFaces.Item3;
                 //镜像4个门铰链孔方位元组
                 if (paramObj.Holes != null && paramObj.Holes.Count > 0)
                 {
@@ -514,12 +514,9 @@ namespace netHole
                 {
                     if (newHinge.ParamObj.HingeType == HingeTypeEnum.RectHingeHole)
                     {
-                        var l1 = new List<CBaseSlot>() { newHinge.HingeSlotOut };
-                        newHinge.HingeSlotOut = MirrorSlotLs(l1, refPtV, mirrorPlane).First();
-                        var l2 = new List<CBaseSlot>() { newHinge.HingeSlotInner };
-                        newHinge.HingeSlotInner = MirrorSlotLs(l2, refPtV, mirrorPlane).First();
-                        var l3 = new List<CBaseSlot>() { newHinge.HingeSlotInner2 };
-                        newHinge.HingeSlotInner2 = MirrorSlotLs(l3, refPtV, mirrorPlane).First();
+                        newHinge.HingeSlotOut = MirrorSlotLs(new List<CBaseSlot>() { newHinge.HingeSlotOut }, refPtV, mirrorPlane).First();
+                        newHinge.HingeSlotInner = MirrorSlotLs(new List<CBaseSlot>() { newHinge.HingeSlotInner }, refPtV, mirrorPlane).First();
+                        newHinge.HingeSlotInner2 = MirrorSlotLs(new List<CBaseSlot>() { newHinge.HingeSlotInner2 }, refPtV, mirrorPlane).First();
                     }
                     ObjCollectionUtil.RatateMirrorCamObjectSuffix(newHinge, true);
                     res.Add(newHinge);
