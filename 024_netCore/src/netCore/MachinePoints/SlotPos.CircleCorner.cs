@@ -17,7 +17,7 @@ namespace netCore.MachinePoints
     /// <summary>
     /// 开槽绘制点
     /// </summary>
-    public class SlotPos
+    public partial class SlotPos
     {
   
         /// <summary>
