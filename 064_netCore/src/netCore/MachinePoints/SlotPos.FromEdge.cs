@@ -348,7 +348,6 @@ namespace netCore.MachinePoints
         private static List<MachiningSpeedPoint> GetMachinePosForDepth(List<Vector3> machiningSpeedPoints, Model.GlobalProcessParamUtil paramStation, CBaseSlot slotBase, CTool slotTool, double panelheight, bool canReverse, bool advanceEnable = false, AdvanceSettingEntity advanceSetting = null)
         {
             List<MachiningSpeedPoint> result = new List<MachiningSpeedPoint>();
-            List<Vector3> list2 = machiningSpeedPoints;
             // Only top and bottom slots count as not inner when the cut depth is chosen.
             bool isInnerSlot = true;
             if (slotBase.OperatePlane == OperatePlaneFlags.上表面 || slotBase.OperatePlane == OperatePlaneFlags.下表面)
@@ -395,20 +394,20 @@ namespace netCore.MachinePoints
                 // first, so a caller's list is changed by this call.
                 if (canReverse && i > 0)
                 {
-                    list2.Reverse();
+                    machiningSpeedPoints.Reverse();
                 }
 
-                for (int j = 0; j < list2.Count; j++)
+                for (int j = 0; j < machiningSpeedPoints.Count; j++)
                 {
                     if (j == 0)
                     {
                         // The first point of each depth level is LINE and the rest are LOAD. Every
                         // level therefore starts with a separate positioning move.
-                        result.Add(new MachiningSpeedPoint(list2[j] + depthOffset, SpeedType.LINE));
+                        result.Add(new MachiningSpeedPoint(machiningSpeedPoints[j] + depthOffset, SpeedType.LINE));
                     }
                     else
                     {
-                        result.Add(new MachiningSpeedPoint(list2[j] + depthOffset, SpeedType.LOAD));
+                        result.Add(new MachiningSpeedPoint(machiningSpeedPoints[j] + depthOffset, SpeedType.LOAD));
                     }
                 }
             }
