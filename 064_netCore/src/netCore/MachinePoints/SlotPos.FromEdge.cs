@@ -92,8 +92,8 @@ namespace netCore.MachinePoints
                 {
                     for (int j = 0; j < slotOutline.Count; j++)
                     {
-                        Vector3 vector2 = slotOutline[j];
-                        if (MathHelper.IsEqual(vector2.Y, panelheight + toolRadius, 5E-05))
+                        Vector3 vertex = slotOutline[j];
+                        if (MathHelper.IsEqual(vertex.Y, panelheight + toolRadius, 5E-05))
                         {
                             startIndex = j;
                             break;
@@ -104,8 +104,8 @@ namespace netCore.MachinePoints
                 {
                     for (int k = 0; k < slotOutline.Count; k++)
                     {
-                        Vector3 vector3 = slotOutline[k];
-                        if (MathHelper.IsEqual(vector3.Y, 0.0 - toolRadius, 5E-05))
+                        Vector3 vertex = slotOutline[k];
+                        if (MathHelper.IsEqual(vertex.Y, 0.0 - toolRadius, 5E-05))
                         {
                             startIndex = k;
                             break;

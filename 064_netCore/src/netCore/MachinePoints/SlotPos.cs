@@ -24,8 +24,8 @@ namespace netCore.MachinePoints
         /// </summary>
         public static List<MachiningSpeedPoint> GetMachingPointsForHypotenuse(CBaseSlot slotBase, CTool Tool, GlobalProcessParamUtil paramStation, double PanelHeight, CamObjectType SourceObjectType,int coorQuadrant)
         {
-            Vector2 vector1 = new Vector2(0, 1);
-            Vector2 vector2 = new Vector2((slotBase.StartPoint.X + slotBase.EndPoint.X) * 0.5,
+            Vector2 refVector = new Vector2(0, 1);
+            Vector2 center = new Vector2((slotBase.StartPoint.X + slotBase.EndPoint.X) * 0.5,
                                       (slotBase.StartPoint.Y + slotBase.EndPoint.Y) * 0.5);
             double slotLen = Vector3.Distance(slotBase.StartPoint, slotBase.EndPoint);
 
@@ -33,23 +33,23 @@ namespace netCore.MachinePoints
             Vector3 pointEndTemp = slotBase.EndPoint;
 
             // Gets the angle between +Y and the hypotenuse direction. The slot ends and the
-            // hypotenuse ends are rotated by it about the slot midpoint (vector2), so the same
+            // hypotenuse ends are rotated by it about the slot midpoint (center), so the same
             // angle and centre must be used at lines 409 and 413.
-            double angleInSlot = GeoMathUtil.CalculateAngle(vector1, slotBase.HypotenuseVector, false, 2);
-            pointStartTemp = GeoMathUtil.RotatePointClockwise3(pointStartTemp, new Vector3(vector2.X, vector2.Y, pointStartTemp.Z), angleInSlot);
+            double angleInSlot = GeoMathUtil.CalculateAngle(refVector, slotBase.HypotenuseVector, false, 2);
+            pointStartTemp = GeoMathUtil.RotatePointClockwise3(pointStartTemp, new Vector3(center.X, center.Y, pointStartTemp.Z), angleInSlot);
             // The end point uses the start point's Z for its rotation centre. With a rotation
             // about Z this changes nothing, as the centre's Z does not move X or Y.
-            pointEndTemp = GeoMathUtil.RotatePointClockwise3(pointEndTemp, new Vector3(vector2.X, vector2.Y, pointStartTemp.Z), angleInSlot);
+            pointEndTemp = GeoMathUtil.RotatePointClockwise3(pointEndTemp, new Vector3(center.X, center.Y, pointStartTemp.Z), angleInSlot);
             
-            Vector2 start_HypotenuseStartEndPoint = GeoMathUtil.RotatePointClockwise(slotBase.ParamObj.HypotenuseStartEndPoint.Item1, vector2, angleInSlot);
-            Vector2 end_HypotenuseStartEndPoint = GeoMathUtil.RotatePointClockwise(slotBase.ParamObj.HypotenuseStartEndPoint.Item2, vector2, angleInSlot);
+            Vector2 start_HypotenuseStartEndPoint = GeoMathUtil.RotatePointClockwise(slotBase.ParamObj.HypotenuseStartEndPoint.Item1, center, angleInSlot);
+            Vector2 end_HypotenuseStartEndPoint = GeoMathUtil.RotatePointClockwise(slotBase.ParamObj.HypotenuseStartEndPoint.Item2, center, angleInSlot);
 
             double dis1 = 0;
             double dis2 = 0;
             // These distances are taken in the unrotated frame. Rotation keeps distances, so they
             // also give how far each hypotenuse end sits from the midpoint after rotation.
-            dis1 = Vector2.Distance(slotBase.ParamObj.HypotenuseStartEndPoint.Item1, vector2);
-            dis2 = Vector2.Distance(slotBase.ParamObj.HypotenuseStartEndPoint.Item2, vector2);
+            dis1 = Vector2.Distance(slotBase.ParamObj.HypotenuseStartEndPoint.Item1, center);
+            dis2 = Vector2.Distance(slotBase.ParamObj.HypotenuseStartEndPoint.Item2, center);
 
             double panelMinY = 0;
             double panelMaxY = 0;
@@ -96,10 +96,10 @@ namespace netCore.MachinePoints
             PanelOutlinePoints.Add(new Vector3(panelMinX, panelMinY, 0));
 
             //板边slot点击模块点变化量
-            double YMove = vector2.Y - panelMinY;
+            double YMove = center.Y - panelMinY;
 
 
-            double XMove = vector2.X;
+            double XMove = center.X;
 
             // XMove is where the midpoint should land on the local X axis: its distance from the
             // hypotenuse end with the smaller X, negated in quadrants 2 and 3 where the panel runs
@@ -129,7 +129,7 @@ namespace netCore.MachinePoints
                 }
             }
             // XOffset and YMove are kept so the shift can be undone at line 405.
-            double XOffset = vector2.X - XMove;
+            double XOffset = center.X - XMove;
 
             pointStartTemp = new Vector3(pointStartTemp.X - XOffset, pointStartTemp.Y - YMove, pointStartTemp.Z);
             pointEndTemp = new Vector3(pointEndTemp.X - XOffset, pointEndTemp.Y - YMove, pointEndTemp.Z);
@@ -164,9 +164,9 @@ namespace netCore.MachinePoints
 
             if (slotBase.ParamObj.IsObliqueSlot)
             {
-                // vector1 is (0, 1), so temp points toward -Y, which is out of the panel edge. The
+                // refVector is (0, 1), so temp points toward -Y, which is out of the panel edge. The
                 // oblique face tilts it up or down by 45° before normalising.
-                Vector3 temp = new Vector3(-vector1.X, -vector1.Y, 0);
+                Vector3 temp = new Vector3(-refVector.X, -refVector.Y, 0);
                 if (slotBase.ObliqueFace == OperatePlaneFlags.YZ_SRC_MAX)
                 {
                     temp.Z = 1;
@@ -465,11 +465,11 @@ namespace netCore.MachinePoints
             // This is the same angle as line 33 but with the flag set to true, so it should rotate
             // the points back around the same midpoint. MillingSpeed is kept here, as at
             // line 405.
-            double angle_b = GeoMathUtil.CalculateAngle(vector1, slotBase.HypotenuseVector, true, 2);
+            double angle_b = GeoMathUtil.CalculateAngle(refVector, slotBase.HypotenuseVector, true, 2);
             var results2 = new List<MachiningSpeedPoint>();
             for (int i = 0; i < resultPoints.Count; i++)
             {
-                results2.Add(new MachiningSpeedPoint(GeoMathUtil.RotatePointClockwise3(resultPoints[i].Point, new Vector3(vector2.X, vector2.Y, resultPoints[i].Point.Z), angle_b), resultPoints[i].SpeedType, resultPoints[i].CanXYZGanged, resultPoints[i].MillingSpeed));
+                results2.Add(new MachiningSpeedPoint(GeoMathUtil.RotatePointClockwise3(resultPoints[i].Point, new Vector3(center.X, center.Y, resultPoints[i].Point.Z), angle_b), resultPoints[i].SpeedType, resultPoints[i].CanXYZGanged, resultPoints[i].MillingSpeed));
             }
 
             return results2;
