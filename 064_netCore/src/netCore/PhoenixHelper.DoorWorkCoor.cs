@@ -13,19 +13,19 @@ namespace netCore
 		public static object GetCurrentWorkCoorForDoor(GlobalProcessParamUtil paramStation, bool isSymmetry = false)
 		{
 			dynamic currentChannel = PhoenixHelper.GetCurrentChannel(paramStation);
-			object result;
+			object channelDefault;
 			if (currentChannel.Name == "Ch1")
 			{
-				result = currentChannel.WorkCoor.G55;
+				channelDefault = currentChannel.WorkCoor.G55;
 			}
 			else
 			{
-				result = currentChannel.WorkCoor.G54;
+				channelDefault = currentChannel.WorkCoor.G54;
 			}
-			object result2 = result;
+			object workCoor = channelDefault;
 			if (paramStation.DeviceTypeAll == DeviceTypeEnum.SgBrushMachineTable)
 			{
-				result2 = currentChannel.WorkCoor.G55;
+				workCoor = currentChannel.WorkCoor.G55;
 			}
 			else if (DeviceTypeHelper.IsDoorWallDevice(paramStation.DeviceTypeAll))
 			{
@@ -38,27 +38,27 @@ namespace netCore
 					switch (input)
 					{
 					case "G55":
-						result2 = currentChannel.WorkCoor.G55;
+						workCoor = currentChannel.WorkCoor.G55;
 						break;
 					case "G56":
-						result2 = currentChannel.WorkCoor.G56;
+						workCoor = currentChannel.WorkCoor.G56;
 						break;
 					case "G57":
-						result2 = currentChannel.WorkCoor.G57;
+						workCoor = currentChannel.WorkCoor.G57;
 						break;
 					case "G58":
-						result2 = currentChannel.WorkCoor.G58;
+						workCoor = currentChannel.WorkCoor.G58;
 						break;
 					case "G59":
-						result2 = currentChannel.WorkCoor.G59;
+						workCoor = currentChannel.WorkCoor.G59;
 						break;
 					default:
-						result2 = currentChannel.WorkCoor.G54;
+						workCoor = currentChannel.WorkCoor.G54;
 						break;
 					}
 				}
 			}
-			return result2;
+			return workCoor;
 		}
 	}
 }

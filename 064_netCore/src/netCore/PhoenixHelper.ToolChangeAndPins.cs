@@ -62,13 +62,13 @@ namespace netCore
                 // lack MachineTool2.
                 if (IsPropertyExist(Obledex.Phoenix.Framework.Phoenix.G.MultiZManagers, "MachineTool2"))
                 {
-                    string mchineTool2 = Obledex.Phoenix.Framework.Phoenix.G.MultiZManagers.MachineTool2;
-                    if (!string.IsNullOrEmpty(mchineTool2))
+                    string machineTool2 = Obledex.Phoenix.Framework.Phoenix.G.MultiZManagers.MachineTool2;
+                    if (!string.IsNullOrEmpty(machineTool2))
                     {
                         // Wrapping the list and each probe in ';' makes the match whole-entry
                         // only, so tool 1 does not match inside "11" or "21".
-                        mchineTool2 = ";" + mchineTool2 + ";";
-                        if (mchineTool2.Contains(";" + currentToolNo + ";"))
+                        machineTool2 = ";" + machineTool2 + ";";
+                        if (machineTool2.Contains(";" + currentToolNo + ";"))
                         {
                             return 2;
                         }

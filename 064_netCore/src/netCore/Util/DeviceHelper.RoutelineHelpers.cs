@@ -103,14 +103,14 @@ namespace netCore.Util
                     else
                     {
                         //减速比点距离上一个点的距离
-                        double tempCouent = (leadInLengths - tempLeadInLength);
-                        Vector3 vetor1 = millingPoints[i + 1] - millingPoints[i];
-                        vetor1.Normalize();
-                        vetor1 *= (tempCouent);
-                        tempIn = millingPoints[i] + vetor1;
+                        double distanceFromVertex = (leadInLengths - tempLeadInLength);
+                        Vector3 offset = millingPoints[i + 1] - millingPoints[i];
+                        offset.Normalize();
+                        offset *= (distanceFromVertex);
+                        tempIn = millingPoints[i] + offset;
                         // Example: with i = 3, a 10 mm segment and 4 mm left to go, the index is
                         // 3.4. That is a point between vertices 3 and 4.
-                        leadInTempCount = i + (tempCouent / tempLineDis);
+                        leadInTempCount = i + (distanceFromVertex / tempLineDis);
                     }
                 }
                 // Same search for the exit distance. It runs in the same pass because both
@@ -130,12 +130,12 @@ namespace netCore.Util
                     else
                     {
                         //减速比点距离上一个点的距离
-                        double tempCouent = (leadOutLengths - tempLeadInLength);
-                        Vector3 vetor1 = millingPoints[i + 1] - millingPoints[i];
-                        vetor1.Normalize();
-                        vetor1 *= (tempCouent);
-                        tempOut = millingPoints[i] + vetor1;
-                        leadOutTempCount = i + (tempCouent / tempLineDis);
+                        double distanceFromVertex = (leadOutLengths - tempLeadInLength);
+                        Vector3 offset = millingPoints[i + 1] - millingPoints[i];
+                        offset.Normalize();
+                        offset *= (distanceFromVertex);
+                        tempOut = millingPoints[i] + offset;
+                        leadOutTempCount = i + (distanceFromVertex / tempLineDis);
                     }
                 }
                 tempLeadInLength += tempLineDis;
