@@ -561,7 +561,7 @@ namespace netCore.MachinePoints
             // Number of depth levels. For example, a depth of 18, an added depth of 0.5 and a step
             // of 6 give ceil(18.5 / 6) = 4 levels at 6, 12, 18 and 18.5. Added depth is used only
             // for top-face slots at least as deep as the panel.
-            int curToolDepthCount = (int)Math.Ceiling((double)(slotDepth + zOffsetForbrokenSkin) / cuttingLength);//当前刀具下刀次数
+            int curToolDepthCount = (int)Math.Ceiling((slotDepth + zOffsetForbrokenSkin) / cuttingLength);//当前刀具下刀次数
             List<MachiningSpeedPoint> Points = new List<MachiningSpeedPoint>(); //打磨点
 
 

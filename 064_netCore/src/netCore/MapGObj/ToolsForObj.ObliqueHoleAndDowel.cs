@@ -382,8 +382,8 @@ namespace netCore.MapGObj
                         double maleWidth = param.MaleTenonParam.Width;
                         // Degrees are converted to radians (π/180). Example: spacing 32 at 30°
                         // gives horizontal |32·cos 30°| ≈ 27.71 and vertical 32·sin 30° = 16.
-                        double horizontalSpace = Math.Abs((double) (spaceBetweenHole * Math.Cos((double) (rotateAngle * 0.017453292519943295))));
-                        double verticalSpace = spaceBetweenHole * Math.Sin((double) (rotateAngle * 0.017453292519943295));
+                        double horizontalSpace = Math.Abs(spaceBetweenHole * Math.Cos(rotateAngle * netDxf.MathHelper.DegToRad));
+                        double verticalSpace = spaceBetweenHole * Math.Sin(rotateAngle * netDxf.MathHelper.DegToRad);
                         // A positive vertical offset means the pair of male tenons is staggered.
                         // The tool then only has to fit one of the two gaps. When the angle gives
                         // zero or negative sine, only the straight gap along the length is
