@@ -680,13 +680,12 @@ namespace netCore.MachinePoints
             // For these AB-axis modes, every point is raised by half the blade diameter in Z.
             if (paramStation.AxisABOnlyRotateTool == 1 || paramStation.AxisABOnlyRotateTool == 2)
             {
-                double halfsulfSawThickness0 = (Tool.Diameter) * 0.5;
-                var SawDepthAddPositionZ = halfsulfSawThickness0;
+                double sawDepthAddPositionZ = (Tool.Diameter) * 0.5;
 
                 for (int i = 0; i < results.Count; i++)
                 {
                     Vector3 tempp = results[i].Point;
-                    tempp.Z = tempp.Z + SawDepthAddPositionZ;
+                    tempp.Z = tempp.Z + sawDepthAddPositionZ;
                     results[i] = new MachiningSpeedPoint(tempp, results[i].SpeedType, results[i].CanXYZGanged, results[i].MillingSpeed);
                 }
             }
