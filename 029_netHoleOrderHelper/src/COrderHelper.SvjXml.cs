@@ -18,7 +18,7 @@ using netHoleModel;
 
 namespace netHole.OrderHelper
 {
-    public class COrderHelper
+    public partial class COrderHelper
     {
         public static List<CPanel> GetPanelsFromSVJXml(XmlDocument xml, GlobalProcessParamUtil sixSideDrillParamUtil, string specialPanelID = "")
         {
