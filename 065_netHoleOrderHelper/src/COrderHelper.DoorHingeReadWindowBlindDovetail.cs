@@ -30,261 +30,261 @@ namespace netHole.OrderHelper
             // attributes keep defaults when absent, but most of them still throw when present with
             // unreadable text.
             XmlElement element = nodeObliqueSlot as XmlElement;
-            CDoorHingeParam obliqueSlot = new CDoorHingeParam();
+            CDoorHingeParam hingeParam = new CDoorHingeParam();
             if (element == null)
             {
-                return obliqueSlot;
+                return hingeParam;
             }
-            OperatePlaneFlags flag;
+            OperatePlaneFlags direction;
             // Enum.TryParse also accepts numeric text, including numbers that match no named
             // member, and stores them unchanged.
-            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("Direction"), out flag))
+            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("Direction"), out direction))
             {
-                obliqueSlot.Direction = flag;
+                hingeParam.Direction = direction;
             }
-            OperatePlaneFlags flag2;
-            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("ArrowFace"), out flag2))
+            OperatePlaneFlags arrowFace;
+            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("ArrowFace"), out arrowFace))
             {
-                obliqueSlot.ArrowFace = flag2;
+                hingeParam.ArrowFace = arrowFace;
             }
             // ArrowFace ends up as whatever CheckArrowFace returns from Direction and the parsed
             // ArrowFace. If either attribute is absent or fails to parse, its out variable holds
             // the zero value of OperatePlaneFlags, and that zero is what is passed in.
-            obliqueSlot.ArrowFace = CheckArrowFace(flag, flag2);
-            OperatePlaneFlags flag3;
-            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("CurFace"), out flag3))
+            hingeParam.ArrowFace = CheckArrowFace(direction, arrowFace);
+            OperatePlaneFlags curFace;
+            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("CurFace"), out curFace))
             {
-                obliqueSlot.CurFace = flag3;
+                hingeParam.CurFace = curFace;
             }
             if (element.HasAttribute("IsProcess"))
             {
                 // bool.TryParse writes false on failure. An IsProcess that is present but
                 // unreadable therefore sets false, while an absent one keeps the constructor's
                 // value.
-                bool.TryParse(element.GetAttribute("IsProcess"), out obliqueSlot.IsProcess);
+                bool.TryParse(element.GetAttribute("IsProcess"), out hingeParam.IsProcess);
             }
-            OperatePlaneFlags flag4;
-            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("CurMachiningFace"), out flag4))
+            OperatePlaneFlags curMachiningFace;
+            if (Enum.TryParse<OperatePlaneFlags>(element.GetAttribute("CurMachiningFace"), out curMachiningFace))
             {
-                obliqueSlot.CurMachiningFace = flag4;
+                hingeParam.CurMachiningFace = curMachiningFace;
             }
-            HingeTypeEnum hinte;
-            if (Enum.TryParse<HingeTypeEnum>(element.GetAttribute("HingeType"), out hinte))
+            HingeTypeEnum hingeType;
+            if (Enum.TryParse<HingeTypeEnum>(element.GetAttribute("HingeType"), out hingeType))
             {
-                obliqueSlot.HingeType = hinte;
+                hingeParam.HingeType = hingeType;
             }
             // Each child node is cast to XmlElement, so the node must hold only element children;
             // a text or comment child throws InvalidCastException. Only DoorLockHoleParam children
             // become holes, added in document order. The other child containers are read further
             // down.
-            foreach (XmlElement element2 in element.ChildNodes)
+            foreach (XmlElement childElement in element.ChildNodes)
             {
-                if (element2.Name == "DoorLockHoleParam")
+                if (childElement.Name == "DoorLockHoleParam")
                 {
                     CDoorHingeHoleParam item = new CDoorHingeHoleParam();
                     // DistanceD1, DistanceD2 and Diameter are required for every hole. Parsing
                     // uses the current culture, as do the ToString calls in the writers below. A
                     // file therefore reads back correctly only under a culture with the same
                     // decimal separator.
-                    item.DistanceD1 = double.Parse(element2.GetAttribute("DistanceD1"));
-                    item.DistanceD2 = double.Parse(element2.GetAttribute("DistanceD2"));
-                    item.Diameter = double.Parse(element2.GetAttribute("Diameter"));
-                    item.ToolNo = element2.GetAttribute("ToolNo");
-                    if (element2.HasAttribute("Depth"))
+                    item.DistanceD1 = double.Parse(childElement.GetAttribute("DistanceD1"));
+                    item.DistanceD2 = double.Parse(childElement.GetAttribute("DistanceD2"));
+                    item.Diameter = double.Parse(childElement.GetAttribute("Diameter"));
+                    item.ToolNo = childElement.GetAttribute("ToolNo");
+                    if (childElement.HasAttribute("Depth"))
                     {
-                        item.Depth = double.Parse(element2.GetAttribute("Depth"));
+                        item.Depth = double.Parse(childElement.GetAttribute("Depth"));
                     }
-                    if (element2.HasAttribute("UnProcessed"))
+                    if (childElement.HasAttribute("UnProcessed"))
                     {
                         // bool.Parse accepts True or False in any letter case, which covers what
                         // bool.ToString writes. Any other text throws.
-                        item.UnProcessed = bool.Parse(element2.GetAttribute("UnProcessed"));
+                        item.UnProcessed = bool.Parse(childElement.GetAttribute("UnProcessed"));
                     }
-                    OperatePlaneFlags flag5;
-                    if (element2.HasAttribute("CurFace") && Enum.TryParse<OperatePlaneFlags>(element2.GetAttribute("CurFace"), out flag5))
+                    OperatePlaneFlags holeCurFace;
+                    if (childElement.HasAttribute("CurFace") && Enum.TryParse<OperatePlaneFlags>(childElement.GetAttribute("CurFace"), out holeCurFace))
                     {
-                        item.CurFace = flag5;
+                        item.CurFace = holeCurFace;
                     }
-                    if (element2.HasAttribute("SettingGuIdCode"))
+                    if (childElement.HasAttribute("SettingGuIdCode"))
                     {
-                        item.SettingGuIdCode = element2.GetAttribute("SettingGuIdCode");
+                        item.SettingGuIdCode = childElement.GetAttribute("SettingGuIdCode");
                     }
-                    obliqueSlot.Holes.Add(item);
+                    hingeParam.Holes.Add(item);
                 }
             }
             // These attributes are read after the hole loop. A failure here throws out of the
             // method, so the holes already parsed are lost with it.
-            obliqueSlot.Amount = int.Parse(element.GetAttribute("Amount"));
-            obliqueSlot.DistanceXDown = double.Parse(element.GetAttribute("DistanceXDown"));
-            obliqueSlot.DistanceXUp = double.Parse(element.GetAttribute("DistanceXUp"));
-            obliqueSlot.CreateType = int.Parse(element.GetAttribute("CreateType"));
-            obliqueSlot.Width = double.Parse(element.GetAttribute("Width"));
-            obliqueSlot.Depth = double.Parse(element.GetAttribute("Depth"));
-            obliqueSlot.Length = double.Parse(element.GetAttribute("Length"));
-            obliqueSlot.WidthInner = double.Parse(element.GetAttribute("WidthInner"));
-            obliqueSlot.DepthInner = double.Parse(element.GetAttribute("DepthInner"));
-            obliqueSlot.LengthInner = double.Parse(element.GetAttribute("LengthInner"));
-            double num;
+            hingeParam.Amount = int.Parse(element.GetAttribute("Amount"));
+            hingeParam.DistanceXDown = double.Parse(element.GetAttribute("DistanceXDown"));
+            hingeParam.DistanceXUp = double.Parse(element.GetAttribute("DistanceXUp"));
+            hingeParam.CreateType = int.Parse(element.GetAttribute("CreateType"));
+            hingeParam.Width = double.Parse(element.GetAttribute("Width"));
+            hingeParam.Depth = double.Parse(element.GetAttribute("Depth"));
+            hingeParam.Length = double.Parse(element.GetAttribute("Length"));
+            hingeParam.WidthInner = double.Parse(element.GetAttribute("WidthInner"));
+            hingeParam.DepthInner = double.Parse(element.GetAttribute("DepthInner"));
+            hingeParam.LengthInner = double.Parse(element.GetAttribute("LengthInner"));
+            double spaceBetweenHole;
             // SpaceBetweenHole is optional. Absent or unreadable text keeps the default instead of
             // throwing.
-            if (double.TryParse(element.GetAttribute("SpaceBetweenHole"), out num))
+            if (double.TryParse(element.GetAttribute("SpaceBetweenHole"), out spaceBetweenHole))
             {
-                obliqueSlot.SpaceBetweenHole = num;
+                hingeParam.SpaceBetweenHole = spaceBetweenHole;
             }
             if (element.HasAttribute("LengthShort"))
             {
-                obliqueSlot.LengthShort = double.Parse(element.GetAttribute("LengthShort"));
+                hingeParam.LengthShort = double.Parse(element.GetAttribute("LengthShort"));
             }
             if (element.HasAttribute("WidthShort"))
             {
-                obliqueSlot.WidthShort = double.Parse(element.GetAttribute("WidthShort"));
+                hingeParam.WidthShort = double.Parse(element.GetAttribute("WidthShort"));
             }
             if (element.HasAttribute("ShortBias"))
             {
-                obliqueSlot.ShortBias = double.Parse(element.GetAttribute("ShortBias"));
+                hingeParam.ShortBias = double.Parse(element.GetAttribute("ShortBias"));
             }
             if (element.HasAttribute("RadiusStep"))
             {
-                obliqueSlot.RadiusStep = double.Parse(element.GetAttribute("RadiusStep"));
+                hingeParam.RadiusStep = double.Parse(element.GetAttribute("RadiusStep"));
             }
             if (element.HasAttribute("RadiusStep1"))
             {
-                obliqueSlot.RadiusStep1 = double.Parse(element.GetAttribute("RadiusStep1"));
+                hingeParam.RadiusStep1 = double.Parse(element.GetAttribute("RadiusStep1"));
             }
             if (element.HasAttribute("RadiusStep2"))
             {
-                obliqueSlot.RadiusStep2 = double.Parse(element.GetAttribute("RadiusStep2"));
+                hingeParam.RadiusStep2 = double.Parse(element.GetAttribute("RadiusStep2"));
             }
             if (element.HasAttribute("RadiusStep3"))
             {
-                obliqueSlot.RadiusStep3 = double.Parse(element.GetAttribute("RadiusStep3"));
+                hingeParam.RadiusStep3 = double.Parse(element.GetAttribute("RadiusStep3"));
             }
             if (element.HasAttribute("RadiusStep4"))
             {
-                obliqueSlot.RadiusStep4 = double.Parse(element.GetAttribute("RadiusStep4"));
+                hingeParam.RadiusStep4 = double.Parse(element.GetAttribute("RadiusStep4"));
             }
             if (element.HasAttribute("RadiusStep5"))
             {
-                obliqueSlot.RadiusStep5 = double.Parse(element.GetAttribute("RadiusStep5"));
+                hingeParam.RadiusStep5 = double.Parse(element.GetAttribute("RadiusStep5"));
             }
             if (element.HasAttribute("NeedRadiusSingle"))
             {
-                obliqueSlot.NeedRadiusSingle = bool.Parse(element.GetAttribute("NeedRadiusSingle"));
+                hingeParam.NeedRadiusSingle = bool.Parse(element.GetAttribute("NeedRadiusSingle"));
             }
             if (element.HasAttribute("IsClearAnglePrior"))
             {
-                obliqueSlot.IsClearAnglePrior = bool.Parse(element.GetAttribute("IsClearAnglePrior"));
+                hingeParam.IsClearAnglePrior = bool.Parse(element.GetAttribute("IsClearAnglePrior"));
             }
             if (element.HasAttribute("InnerFirst"))
             {
                 // InnerFirst and ForwardOrBackwardMilling must be integer text. Anything else
                 // throws.
-                obliqueSlot.InnerFirst = int.Parse(element.GetAttribute("InnerFirst"));
+                hingeParam.InnerFirst = int.Parse(element.GetAttribute("InnerFirst"));
             }
             if (element.HasAttribute("ForwardOrBackwardMilling"))
             {
-                obliqueSlot.ForwardOrBackwardMilling = int.Parse(element.GetAttribute("ForwardOrBackwardMilling"));
+                hingeParam.ForwardOrBackwardMilling = int.Parse(element.GetAttribute("ForwardOrBackwardMilling"));
             }
             // Tool numbers are stored as raw attribute text. A missing one becomes an empty
             // string.
-            obliqueSlot.ToolNo = element.GetAttribute("ToolNo");
-            obliqueSlot.ToolNoInner = element.GetAttribute("ToolNoInner");
-            obliqueSlot.ToolNoClearEdge = element.GetAttribute("ToolNoClearEdge");
+            hingeParam.ToolNo = element.GetAttribute("ToolNo");
+            hingeParam.ToolNoInner = element.GetAttribute("ToolNoInner");
+            hingeParam.ToolNoClearEdge = element.GetAttribute("ToolNoClearEdge");
             if (element.HasAttribute("SideToDownPanel"))
             {
-                obliqueSlot.SideToDownPanel = double.Parse(element.GetAttribute("SideToDownPanel"));
+                hingeParam.SideToDownPanel = double.Parse(element.GetAttribute("SideToDownPanel"));
             }
             if (element.HasAttribute("IsInMiddleZ"))
             {
-                obliqueSlot.IsInMiddleZ = bool.Parse(element.GetAttribute("IsInMiddleZ"));
+                hingeParam.IsInMiddleZ = bool.Parse(element.GetAttribute("IsInMiddleZ"));
             }
             // Every hinge read through this method is marked as a normal special slot, whatever
             // the XML contains.
-            obliqueSlot.IsNormalSpecialSlot = true;
+            hingeParam.IsNormalSpecialSlot = true;
             if (element.HasAttribute("Radius"))
             {
-                obliqueSlot.Radius = double.Parse(element.GetAttribute("Radius"));
+                hingeParam.Radius = double.Parse(element.GetAttribute("Radius"));
             }
             if (element.HasAttribute("OutRadius"))
             {
-                obliqueSlot.OutRadius = double.Parse(element.GetAttribute("OutRadius"));
+                hingeParam.OutRadius = double.Parse(element.GetAttribute("OutRadius"));
             }
             else if (element.HasAttribute("OutSlotRadius"))
             {
-                double num2 = double.Parse(element.GetAttribute("OutSlotRadius"));
+                double outSlotRadius = double.Parse(element.GetAttribute("OutSlotRadius"));
                 // When OutRadius is absent, OutSlotRadius acts only as a switch. Any positive
                 // value gives half of Width, so Width 35 gives an OutRadius of 17.5. Zero or a
                 // negative value gives 0. Width is read above, so this step must stay after it.
-                obliqueSlot.OutRadius = (num2 > 0.0) ? (obliqueSlot.Width * 0.5) : 0.0;
+                hingeParam.OutRadius = (outSlotRadius > 0.0) ? (hingeParam.Width * 0.5) : 0.0;
             }
             if (element.HasAttribute("InnerRadius"))
             {
-                obliqueSlot.InnerRadius = double.Parse(element.GetAttribute("InnerRadius"));
+                hingeParam.InnerRadius = double.Parse(element.GetAttribute("InnerRadius"));
             }
             else if (element.HasAttribute("InnerSlotRadius"))
             {
-                double num3 = double.Parse(element.GetAttribute("InnerSlotRadius"));
+                double innerSlotRadius = double.Parse(element.GetAttribute("InnerSlotRadius"));
                 // The inner slot follows the same rule. A positive InnerSlotRadius gives half of
                 // WidthInner, so WidthInner 20 gives 10; otherwise the result is 0. WidthInner
                 // must already be read at this point.
-                obliqueSlot.InnerRadius = (num3 > 0.0) ? (obliqueSlot.WidthInner * 0.5) : 0.0;
+                hingeParam.InnerRadius = (innerSlotRadius > 0.0) ? (hingeParam.WidthInner * 0.5) : 0.0;
             }
             if (element.HasAttribute("ToolNoInner2"))
             {
-                obliqueSlot.ToolNoInner2 = element.GetAttribute("ToolNoInner2");
+                hingeParam.ToolNoInner2 = element.GetAttribute("ToolNoInner2");
             }
             if (element.HasAttribute("InnerRadius2"))
             {
-                obliqueSlot.InnerRadius2 = double.Parse(element.GetAttribute("InnerRadius2"));
+                hingeParam.InnerRadius2 = double.Parse(element.GetAttribute("InnerRadius2"));
             }
             if (element.HasAttribute("DepthInner2"))
             {
-                obliqueSlot.DepthInner2 = double.Parse(element.GetAttribute("DepthInner2"));
+                hingeParam.DepthInner2 = double.Parse(element.GetAttribute("DepthInner2"));
             }
             if (element.HasAttribute("LengthInner2"))
             {
-                obliqueSlot.LengthInner2 = double.Parse(element.GetAttribute("LengthInner2"));
+                hingeParam.LengthInner2 = double.Parse(element.GetAttribute("LengthInner2"));
             }
             if (element.HasAttribute("WidthInner2"))
             {
-                obliqueSlot.WidthInner2 = double.Parse(element.GetAttribute("WidthInner2"));
+                hingeParam.WidthInner2 = double.Parse(element.GetAttribute("WidthInner2"));
             }
             if (element.HasAttribute("IsInner2Enable"))
             {
-                obliqueSlot.IsInner2Enable = bool.Parse(element.GetAttribute("IsInner2Enable"));
+                hingeParam.IsInner2Enable = bool.Parse(element.GetAttribute("IsInner2Enable"));
             }
             if (element.HasAttribute("OffsetDistance"))
             {
                 // OffsetDistance is parsed as an integer, so text such as 1.5 throws.
-                obliqueSlot.OffsetDistance = int.Parse(element.GetAttribute("OffsetDistance"));
+                hingeParam.OffsetDistance = int.Parse(element.GetAttribute("OffsetDistance"));
             }
             if (element.HasAttribute("isDownPos"))
             {
-                obliqueSlot.isDownPos = bool.Parse(element.GetAttribute("isDownPos"));
+                hingeParam.isDownPos = bool.Parse(element.GetAttribute("isDownPos"));
             }
             if (element.HasAttribute("ProcessingMethod"))
             {
-                obliqueSlot.ProcessingMethod = int.Parse(element.GetAttribute("ProcessingMethod"));
+                hingeParam.ProcessingMethod = int.Parse(element.GetAttribute("ProcessingMethod"));
             }
             if (element.HasAttribute("CleanEdgeDirection"))
             {
-                obliqueSlot.CleanEdgeDirection = int.Parse(element.GetAttribute("CleanEdgeDirection"));
+                hingeParam.CleanEdgeDirection = int.Parse(element.GetAttribute("CleanEdgeDirection"));
             }
             if (element.HasAttribute("ClearEdgeThickness"))
             {
-                obliqueSlot.ClearEdgeThickness = double.Parse(element.GetAttribute("ClearEdgeThickness"));
+                hingeParam.ClearEdgeThickness = double.Parse(element.GetAttribute("ClearEdgeThickness"));
             }
             if (element.HasAttribute("ClearEdgeSpeed"))
             {
-                obliqueSlot.ClearEdgeSpeed = double.Parse(element.GetAttribute("ClearEdgeSpeed"));
+                hingeParam.ClearEdgeSpeed = double.Parse(element.GetAttribute("ClearEdgeSpeed"));
             }
             if (element.HasAttribute("BrokenSkinThickness"))
             {
-                obliqueSlot.BrokenSkinThickness = double.Parse(element.GetAttribute("BrokenSkinThickness"));
+                hingeParam.BrokenSkinThickness = double.Parse(element.GetAttribute("BrokenSkinThickness"));
             }
             if (element.HasAttribute("BrokenSkinSpeed"))
             {
-                obliqueSlot.BrokenSkinSpeed = double.Parse(element.GetAttribute("BrokenSkinSpeed"));
+                hingeParam.BrokenSkinSpeed = double.Parse(element.GetAttribute("BrokenSkinSpeed"));
             }
             // When needMachineId is false, no id is read, and HoleSubMachineId and
             // MachineListForCreate keep the constructor's values. When it is true, both lists are
@@ -293,160 +293,160 @@ namespace netHole.OrderHelper
             {
                 if (element.HasAttribute("MachineId"))
                 {
-                    obliqueSlot.MachineId = element.GetAttribute("MachineId");
+                    hingeParam.MachineId = element.GetAttribute("MachineId");
                 }
                 if (element.HasAttribute("NormalMachineId"))
                 {
-                    obliqueSlot.NormalMachineId = element.GetAttribute("NormalMachineId");
+                    hingeParam.NormalMachineId = element.GetAttribute("NormalMachineId");
                 }
                 if (element.HasAttribute("NormalInnerMachineId"))
                 {
-                    obliqueSlot.NormalInnerMachineId = element.GetAttribute("NormalInnerMachineId");
+                    hingeParam.NormalInnerMachineId = element.GetAttribute("NormalInnerMachineId");
                 }
                 if (element.HasAttribute("NormalPreSlotMachineId"))
                 {
-                    obliqueSlot.NormalPreSlotMachineId = element.GetAttribute("NormalPreSlotMachineId");
+                    hingeParam.NormalPreSlotMachineId = element.GetAttribute("NormalPreSlotMachineId");
                 }
                 if (element.HasAttribute("NormalFormingMachineId"))
                 {
-                    obliqueSlot.NormalFormingMachineId = element.GetAttribute("NormalFormingMachineId");
+                    hingeParam.NormalFormingMachineId = element.GetAttribute("NormalFormingMachineId");
                 }
                 if (element.HasAttribute("HideInnerMachineId"))
                 {
-                    obliqueSlot.HideInnerMachineId = element.GetAttribute("HideInnerMachineId");
+                    hingeParam.HideInnerMachineId = element.GetAttribute("HideInnerMachineId");
                 }
                 if (element.HasAttribute("HideInner2MachineId"))
                 {
-                    obliqueSlot.HideInner2MachineId = element.GetAttribute("HideInner2MachineId");
+                    hingeParam.HideInner2MachineId = element.GetAttribute("HideInner2MachineId");
                 }
                 if (element.HasAttribute("HideOutMachineId"))
                 {
-                    obliqueSlot.HideOutMachineId = element.GetAttribute("HideOutMachineId");
+                    hingeParam.HideOutMachineId = element.GetAttribute("HideOutMachineId");
                 }
                 if (element.HasAttribute("ParentMachineId"))
                 {
-                    obliqueSlot.ParentMachineId = element.GetAttribute("ParentMachineId");
+                    hingeParam.ParentMachineId = element.GetAttribute("ParentMachineId");
                 }
                 if (element.HasAttribute("SpecialSlotId"))
                 {
-                    obliqueSlot.SpecialSlotId = element.GetAttribute("SpecialSlotId");
+                    hingeParam.SpecialSlotId = element.GetAttribute("SpecialSlotId");
                 }
                 if (element.HasAttribute("SpecialSlotClearEdgeId"))
                 {
-                    obliqueSlot.SpecialSlotClearEdgeId = element.GetAttribute("SpecialSlotClearEdgeId");
+                    hingeParam.SpecialSlotClearEdgeId = element.GetAttribute("SpecialSlotClearEdgeId");
                 }
-                obliqueSlot.HoleSubMachineId = new List<string>();
+                hingeParam.HoleSubMachineId = new List<string>();
                 // Top-level hole ids sit under HoleSubMachineIds, but inside each MachineForCreate
                 // they sit under HoleListMachineId. Both hold HoleSubMachineId children.
                 // SelectNodes with a bare name matches direct children only.
-                XmlElement element4 = element.SelectSingleNode("HoleSubMachineIds") as XmlElement;
-                if (element4 != null)
+                XmlElement holeIdsElement = element.SelectSingleNode("HoleSubMachineIds") as XmlElement;
+                if (holeIdsElement != null)
                 {
-                    foreach (XmlElement element5 in element4.SelectNodes("HoleSubMachineId"))
+                    foreach (XmlElement holeIdElement in holeIdsElement.SelectNodes("HoleSubMachineId"))
                     {
-                        obliqueSlot.HoleSubMachineId.Add(element5.GetAttribute("MachineId"));
+                        hingeParam.HoleSubMachineId.Add(holeIdElement.GetAttribute("MachineId"));
                     }
                 }
-                obliqueSlot.MachineListForCreate = new List<HingeMachineEntity>();
-                XmlElement element2 = element.SelectSingleNode("MachineListForCreate") as XmlElement;
-                if (element2 != null)
+                hingeParam.MachineListForCreate = new List<HingeMachineEntity>();
+                XmlElement machineListElement = element.SelectSingleNode("MachineListForCreate") as XmlElement;
+                if (machineListElement != null)
                 {
-                    foreach (XmlElement element3 in element2.SelectNodes("MachineForCreate"))
+                    foreach (XmlElement machineElement in machineListElement.SelectNodes("MachineForCreate"))
                     {
                         var model = new HingeMachineEntity();
                         // GetAttribute returns an empty string for a missing attribute, so every
                         // id in an entry is non-null even when the XML omits it.
-                        model.MachineId = element3.GetAttribute("MachineId");
-                        model.NormalFormingMachineId = element3.GetAttribute("NormalFormingMachineId");
-                        model.NormalMachineId = element3.GetAttribute("NormalMachineId");
-                        model.HideOutMachineId = element3.GetAttribute("HideOutMachineId");
-                        model.HideInner2MachineId = element3.GetAttribute("HideInner2MachineId");
-                        model.HideInnerMachineId = element3.GetAttribute("HideInnerMachineId");
-                        model.NormalInnerMachineId = element3.GetAttribute("NormalInnerMachineId");
-                        model.NormalPreSlotMachineId = element3.GetAttribute("NormalPreSlotMachineId");
-                        model.ParentMachineId = element3.GetAttribute("ParentMachineId");
-                        model.BaseMachineId = element3.GetAttribute("BaseMachineId");
-                        model.SpecialSlotClearEdgeId = element3.GetAttribute("SpecialSlotClearEdgeId");
-                        model.SpecialSlotId = element3.GetAttribute("SpecialSlotId");
+                        model.MachineId = machineElement.GetAttribute("MachineId");
+                        model.NormalFormingMachineId = machineElement.GetAttribute("NormalFormingMachineId");
+                        model.NormalMachineId = machineElement.GetAttribute("NormalMachineId");
+                        model.HideOutMachineId = machineElement.GetAttribute("HideOutMachineId");
+                        model.HideInner2MachineId = machineElement.GetAttribute("HideInner2MachineId");
+                        model.HideInnerMachineId = machineElement.GetAttribute("HideInnerMachineId");
+                        model.NormalInnerMachineId = machineElement.GetAttribute("NormalInnerMachineId");
+                        model.NormalPreSlotMachineId = machineElement.GetAttribute("NormalPreSlotMachineId");
+                        model.ParentMachineId = machineElement.GetAttribute("ParentMachineId");
+                        model.BaseMachineId = machineElement.GetAttribute("BaseMachineId");
+                        model.SpecialSlotClearEdgeId = machineElement.GetAttribute("SpecialSlotClearEdgeId");
+                        model.SpecialSlotId = machineElement.GetAttribute("SpecialSlotId");
                         model.HoleSubMachineId = new List<string>();
-                        XmlElement element6 = element3.SelectSingleNode("HoleListMachineId") as XmlElement;
-                        if (element6 != null)
+                        XmlElement holeListElement = machineElement.SelectSingleNode("HoleListMachineId") as XmlElement;
+                        if (holeListElement != null)
                         {
-                            foreach (XmlElement holeSubMachine in element6.SelectNodes("HoleSubMachineId"))
+                            foreach (XmlElement holeSubMachine in holeListElement.SelectNodes("HoleSubMachineId"))
                             {
                                 model.HoleSubMachineId.Add(holeSubMachine.GetAttribute("MachineId"));
                             }
                         }
-                        obliqueSlot.MachineListForCreate.Add(model);
+                        hingeParam.MachineListForCreate.Add(model);
                     }
                 }
             }
             if (element.HasAttribute("NeedPreSlot"))
             {
-                obliqueSlot.NeedPreSlot = bool.Parse(element.GetAttribute("NeedPreSlot"));
+                hingeParam.NeedPreSlot = bool.Parse(element.GetAttribute("NeedPreSlot"));
             }
             if (element.HasAttribute("PreSlotDepth"))
             {
-                obliqueSlot.PreSlotDepth = double.Parse(element.GetAttribute("PreSlotDepth"));
+                hingeParam.PreSlotDepth = double.Parse(element.GetAttribute("PreSlotDepth"));
             }
             if (element.HasAttribute("PreSlotToolNo"))
             {
-                obliqueSlot.PreSlotToolNo = element.GetAttribute("PreSlotToolNo");
+                hingeParam.PreSlotToolNo = element.GetAttribute("PreSlotToolNo");
             }
             // Clearing the list keeps only the positions from the XML, even if the constructor
             // seeds it. The list must already exist.
-            obliqueSlot.CustomerPosCoors.Clear();
-            XmlElement element7 = element.SelectSingleNode("CustomerPosCoors") as XmlElement;
-            if (element7 != null)
+            hingeParam.CustomerPosCoors.Clear();
+            XmlElement posCoorsElement = element.SelectSingleNode("CustomerPosCoors") as XmlElement;
+            if (posCoorsElement != null)
             {
-                foreach (XmlElement element8 in element7.SelectNodes("PositionCoor"))
+                foreach (XmlElement posCoorElement in posCoorsElement.SelectNodes("PositionCoor"))
                 {
                     // Index and Position are required in every PositionCoor. A single bad entry
                     // throws and aborts the whole read.
                     var model = new BaseCustomerPositionInfo
                     {
-                        Index = int.Parse(element8.GetAttribute("Index")),
-                        Position = double.Parse(element8.GetAttribute("Position"))
+                        Index = int.Parse(posCoorElement.GetAttribute("Index")),
+                        Position = double.Parse(posCoorElement.GetAttribute("Position"))
                     };
-                    obliqueSlot.CustomerPosCoors.Add(model);
+                    hingeParam.CustomerPosCoors.Add(model);
                 }
             }
-            obliqueSlot.CustomerDownPosCoors.Clear();
+            hingeParam.CustomerDownPosCoors.Clear();
             // This reader looks for CustomerPosDownCoors, while the window-blind format names its
             // container CustomerDownPosCoors. Each name must match what its own writer produces,
             // or the down positions are left empty without any error.
-            XmlElement element9 = element.SelectSingleNode("CustomerPosDownCoors") as XmlElement;
+            XmlElement downPosCoorsElement = element.SelectSingleNode("CustomerPosDownCoors") as XmlElement;
 
-            if (element9 != null)
+            if (downPosCoorsElement != null)
             {
-                foreach (XmlElement element10 in element9.SelectNodes("PositionCoorDown"))
+                foreach (XmlElement downPosCoorElement in downPosCoorsElement.SelectNodes("PositionCoorDown"))
                 {
                     var model = new BaseCustomerPositionInfo
                     {
-                        Index = int.Parse(element10.GetAttribute("Index")),
-                        PositionDown = double.Parse(element10.GetAttribute("PositionDown"))
+                        Index = int.Parse(downPosCoorElement.GetAttribute("Index")),
+                        PositionDown = double.Parse(downPosCoorElement.GetAttribute("PositionDown"))
                     };
-                    obliqueSlot.CustomerDownPosCoors.Add(model);
+                    hingeParam.CustomerDownPosCoors.Add(model);
                 }
             }
             if (element.HasAttribute("SettingGuIdCode"))
             {
-                obliqueSlot.SettingGuIdCode = element.GetAttribute("SettingGuIdCode");
+                hingeParam.SettingGuIdCode = element.GetAttribute("SettingGuIdCode");
             }
 
             bool advanceSettingEnable;
             if (bool.TryParse(element.GetAttribute("AdvanceSettingEnable"), out advanceSettingEnable))
             {
-                obliqueSlot.AdvanceSettingEnable = advanceSettingEnable;
+                hingeParam.AdvanceSettingEnable = advanceSettingEnable;
             }
             // advanceSettingEnable is false whenever the attribute is absent or unreadable.
             // AdvanceSettings is therefore read only for an explicit true.
             if (advanceSettingEnable)
             {
                 var advanceNode = element.SelectSingleNode("AdvanceSettings") as XmlElement;
-                obliqueSlot.AdvanceSettings = GetAdvanceSettingFromXml(advanceNode);
+                hingeParam.AdvanceSettings = GetAdvanceSettingFromXml(advanceNode);
             }
-            return obliqueSlot;
+            return hingeParam;
         }
 
         
@@ -557,63 +557,63 @@ namespace netHole.OrderHelper
                     windowBlind.ParentMachineId = eleWindowBlind.GetAttribute("ParentMachineId");
                 }
             }
-            OperatePlaneFlags flag;
-            if (Enum.TryParse<OperatePlaneFlags>(eleWindowBlind.GetAttribute("CurFace"), out flag))
+            OperatePlaneFlags curFace;
+            if (Enum.TryParse<OperatePlaneFlags>(eleWindowBlind.GetAttribute("CurFace"), out curFace))
             {
-                windowBlind.CurFace = flag;
+                windowBlind.CurFace = curFace;
             }
-            OperatePlaneFlags flag2;
-            if (Enum.TryParse<OperatePlaneFlags>(eleWindowBlind.GetAttribute("Direction"), out flag2))
+            OperatePlaneFlags direction;
+            if (Enum.TryParse<OperatePlaneFlags>(eleWindowBlind.GetAttribute("Direction"), out direction))
             {
-                windowBlind.Direction = flag2;
+                windowBlind.Direction = direction;
             }
-            OperatePlaneFlags flag3;
-            if (Enum.TryParse<OperatePlaneFlags>(eleWindowBlind.GetAttribute("ArrowFace"), out flag3))
+            OperatePlaneFlags arrowFace;
+            if (Enum.TryParse<OperatePlaneFlags>(eleWindowBlind.GetAttribute("ArrowFace"), out arrowFace))
             {
-                windowBlind.ArrowFace = flag3;
+                windowBlind.ArrowFace = arrowFace;
             }
             // As in the hinge reader, ArrowFace is what CheckArrowFace returns. An unparsed
             // Direction or ArrowFace reaches it as the zero value of OperatePlaneFlags.
-            windowBlind.ArrowFace = CheckArrowFace(flag2, flag3);
-            double num;
-            if (double.TryParse(eleWindowBlind.GetAttribute("DistanceXUp"), out num))
+            windowBlind.ArrowFace = CheckArrowFace(direction, arrowFace);
+            double distanceXUp;
+            if (double.TryParse(eleWindowBlind.GetAttribute("DistanceXUp"), out distanceXUp))
             {
-                windowBlind.DistanceXUp = num;
+                windowBlind.DistanceXUp = distanceXUp;
             }
-            double num2;
-            if (double.TryParse(eleWindowBlind.GetAttribute("DistanceXDown"), out num2))
+            double distanceXDown;
+            if (double.TryParse(eleWindowBlind.GetAttribute("DistanceXDown"), out distanceXDown))
             {
-                windowBlind.DistanceXDown = num2;
+                windowBlind.DistanceXDown = distanceXDown;
             }
-            int num3;
-            if (int.TryParse(eleWindowBlind.GetAttribute("CreateType"), out num3))
+            int createType;
+            if (int.TryParse(eleWindowBlind.GetAttribute("CreateType"), out createType))
             {
-                windowBlind.CreateType = num3;
+                windowBlind.CreateType = createType;
             }
-            double num4;
-            if (double.TryParse(eleWindowBlind.GetAttribute("SpaceBetweenHole"), out num4))
+            double spaceBetweenHole;
+            if (double.TryParse(eleWindowBlind.GetAttribute("SpaceBetweenHole"), out spaceBetweenHole))
             {
-                windowBlind.SpaceBetweenHole = num4;
+                windowBlind.SpaceBetweenHole = spaceBetweenHole;
             }
-            int num5;
-            if (int.TryParse(eleWindowBlind.GetAttribute("Amount"), out num5))
+            int amount;
+            if (int.TryParse(eleWindowBlind.GetAttribute("Amount"), out amount))
             {
-                windowBlind.Amount = num5;
+                windowBlind.Amount = amount;
             }
-            double num6;
-            if (double.TryParse(eleWindowBlind.GetAttribute("Width"), out num6))
+            double width;
+            if (double.TryParse(eleWindowBlind.GetAttribute("Width"), out width))
             {
-                windowBlind.Width = num6;
+                windowBlind.Width = width;
             }
-            double num7;
-            if (double.TryParse(eleWindowBlind.GetAttribute("Depth"), out num7))
+            double depth;
+            if (double.TryParse(eleWindowBlind.GetAttribute("Depth"), out depth))
             {
-                windowBlind.Depth = num7;
+                windowBlind.Depth = depth;
             }
-            double num8;
-            if (double.TryParse(eleWindowBlind.GetAttribute("Length"), out num8))
+            double length;
+            if (double.TryParse(eleWindowBlind.GetAttribute("Length"), out length))
             {
-                windowBlind.Length = num8;
+                windowBlind.Length = length;
             }
 
             #region 上点位数据
@@ -622,12 +622,12 @@ namespace netHole.OrderHelper
             XmlElement element = eleWindowBlind.SelectSingleNode("CustomerUpPosCoors") as XmlElement;
             if (element != null)
             {
-                foreach (XmlElement element5 in element.SelectNodes("PositionCoor"))
+                foreach (XmlElement posCoorElement in element.SelectNodes("PositionCoor"))
                 {
                     var model = new BaseCustomerPositionInfo
                     {
-                        Index = int.Parse(element5.GetAttribute("Index")),
-                        Position = double.Parse(element5.GetAttribute("Position"))
+                        Index = int.Parse(posCoorElement.GetAttribute("Index")),
+                        Position = double.Parse(posCoorElement.GetAttribute("Position"))
                     };
                     windowBlind.CustomerUpPosCoors.Add(model);
                 }
@@ -640,50 +640,50 @@ namespace netHole.OrderHelper
             XmlElement elementDown = eleWindowBlind.SelectSingleNode("CustomerDownPosCoors") as XmlElement;
             if (elementDown != null)
             {
-                foreach (XmlElement element10 in elementDown.SelectNodes("PositionCoorDown"))
+                foreach (XmlElement downPosCoorElement in elementDown.SelectNodes("PositionCoorDown"))
                 {
                     var model = new BaseCustomerPositionInfo
                     {
-                        Index = int.Parse(element10.GetAttribute("Index")),
-                        PositionDown = double.Parse(element10.GetAttribute("PositionDown"))
+                        Index = int.Parse(downPosCoorElement.GetAttribute("Index")),
+                        PositionDown = double.Parse(downPosCoorElement.GetAttribute("PositionDown"))
                     };
                     windowBlind.CustomerDownPosCoors.Add(model);
                 }
             }
             #endregion
 
-            double num9;
-            if (double.TryParse(eleWindowBlind.GetAttribute("SideToDownPanel"), out num9))
+            double sideToDownPanel;
+            if (double.TryParse(eleWindowBlind.GetAttribute("SideToDownPanel"), out sideToDownPanel))
             {
-                windowBlind.SideToDownPanel = num9;
+                windowBlind.SideToDownPanel = sideToDownPanel;
             }
-            bool flag4;
-            if (bool.TryParse(eleWindowBlind.GetAttribute("IsProcess"), out flag4))
+            bool isProcess;
+            if (bool.TryParse(eleWindowBlind.GetAttribute("IsProcess"), out isProcess))
             {
-                windowBlind.IsProcess = flag4;
+                windowBlind.IsProcess = isProcess;
             }
             // A missing ToolNo gives an empty string, not null.
             windowBlind.ToolNo = eleWindowBlind.GetAttribute("ToolNo");
-            double num10;
-            if (double.TryParse(eleWindowBlind.GetAttribute("RotateAngle"), out num10))
+            double rotateAngle;
+            if (double.TryParse(eleWindowBlind.GetAttribute("RotateAngle"), out rotateAngle))
             {
-                windowBlind.RotateAngle = num10;
+                windowBlind.RotateAngle = rotateAngle;
             }
-            double num11;
-            if (double.TryParse(eleWindowBlind.GetAttribute("FeedSpeed"), out num11))
+            double feedSpeed;
+            if (double.TryParse(eleWindowBlind.GetAttribute("FeedSpeed"), out feedSpeed))
             {
-                windowBlind.FeedSpeed = num11;
+                windowBlind.FeedSpeed = feedSpeed;
             }
-            double num12;
-            if (double.TryParse(eleWindowBlind.GetAttribute("MachiningSpeed"), out num12))
+            double machiningSpeed;
+            if (double.TryParse(eleWindowBlind.GetAttribute("MachiningSpeed"), out machiningSpeed))
             {
-                windowBlind.MachiningSpeed = num12;
+                windowBlind.MachiningSpeed = machiningSpeed;
             }
-            int num13;
+            int machiningDirection;
             // MachiningDirection must be integer text. Anything else keeps the default.
-            if (int.TryParse(eleWindowBlind.GetAttribute("MachiningDirection"), out num13))
+            if (int.TryParse(eleWindowBlind.GetAttribute("MachiningDirection"), out machiningDirection))
             {
-                windowBlind.MachiningDirection = num13;
+                windowBlind.MachiningDirection = machiningDirection;
             }
 
             return windowBlind;
@@ -756,25 +756,25 @@ namespace netHole.OrderHelper
                     dovetailParam.MachineId = eleDovetail.GetAttribute("MachineId");
                 }
             }
-            OperatePlaneFlags flag;
-            if (Enum.TryParse<OperatePlaneFlags>(eleDovetail.GetAttribute("CurFace"), out flag))
+            OperatePlaneFlags curFace;
+            if (Enum.TryParse<OperatePlaneFlags>(eleDovetail.GetAttribute("CurFace"), out curFace))
             {
-                dovetailParam.CurFace = flag;
+                dovetailParam.CurFace = curFace;
             }
 
-            OperatePlaneFlags flag2;
-            if (Enum.TryParse<OperatePlaneFlags>(eleDovetail.GetAttribute("Direction"), out flag2))
+            OperatePlaneFlags direction;
+            if (Enum.TryParse<OperatePlaneFlags>(eleDovetail.GetAttribute("Direction"), out direction))
             {
-                dovetailParam.Direction = flag2;
+                dovetailParam.Direction = direction;
             }
-            OperatePlaneFlags flag3;
-            if (Enum.TryParse<OperatePlaneFlags>(eleDovetail.GetAttribute("ArrowFace"), out flag3))
+            OperatePlaneFlags arrowFace;
+            if (Enum.TryParse<OperatePlaneFlags>(eleDovetail.GetAttribute("ArrowFace"), out arrowFace))
             {
-                dovetailParam.ArrowFace = flag3;
+                dovetailParam.ArrowFace = arrowFace;
             }
             // ArrowFace is settled by CheckArrowFace from Direction and ArrowFace. A missing or
             // unreadable attribute is passed in as the zero value.
-            dovetailParam.ArrowFace = CheckArrowFace(flag2, flag3);
+            dovetailParam.ArrowFace = CheckArrowFace(direction, arrowFace);
 
             OperatePlaneFlags flagObliquePlaneFace;
             if (Enum.TryParse(eleDovetail.GetAttribute("ObliquePlaneFace"), out flagObliquePlaneFace))
@@ -788,50 +788,50 @@ namespace netHole.OrderHelper
                 dovetailParam.ZDirDatumFace = flagZDirDatumFace;
             }
 
-            double num;
-            if (double.TryParse(eleDovetail.GetAttribute("Length"), out num))
+            double length;
+            if (double.TryParse(eleDovetail.GetAttribute("Length"), out length))
             {
-                dovetailParam.Length = num;
+                dovetailParam.Length = length;
             }
-            double num2;
-            if (double.TryParse(eleDovetail.GetAttribute("Width"), out num2))
+            double width;
+            if (double.TryParse(eleDovetail.GetAttribute("Width"), out width))
             {
-                dovetailParam.Width = num2;
+                dovetailParam.Width = width;
             }
-            double num3;
-            if (double.TryParse(eleDovetail.GetAttribute("Depth"), out num3))
+            double depth;
+            if (double.TryParse(eleDovetail.GetAttribute("Depth"), out depth))
             {
-                dovetailParam.Depth = num3;
+                dovetailParam.Depth = depth;
             }
-            double num4;
-            if (double.TryParse(eleDovetail.GetAttribute("Distance"), out num4))
+            double distance;
+            if (double.TryParse(eleDovetail.GetAttribute("Distance"), out distance))
             {
-                dovetailParam.Distance = num4;
+                dovetailParam.Distance = distance;
             }
-            double num5;
-            if (double.TryParse(eleDovetail.GetAttribute("Angle"), out num5))
+            double angle;
+            if (double.TryParse(eleDovetail.GetAttribute("Angle"), out angle))
             {
-                dovetailParam.Angle = num5;
+                dovetailParam.Angle = angle;
             }
-            double num6;
-            if (double.TryParse(eleDovetail.GetAttribute("IntervalDistance"), out num6))
+            double intervalDistance;
+            if (double.TryParse(eleDovetail.GetAttribute("IntervalDistance"), out intervalDistance))
             {
-                dovetailParam.IntervalDistance = num6;
+                dovetailParam.IntervalDistance = intervalDistance;
             }
-            double num7;
-            if (double.TryParse(eleDovetail.GetAttribute("MachiningSpeed"), out num7))
+            double machiningSpeed;
+            if (double.TryParse(eleDovetail.GetAttribute("MachiningSpeed"), out machiningSpeed))
             {
-                dovetailParam.MachiningSpeed = num7;
+                dovetailParam.MachiningSpeed = machiningSpeed;
             }
-            bool flag4;
-            if (bool.TryParse(eleDovetail.GetAttribute("IsProcess"), out flag4))
+            bool isProcess;
+            if (bool.TryParse(eleDovetail.GetAttribute("IsProcess"), out isProcess))
             {
-                dovetailParam.IsProcess = flag4;
+                dovetailParam.IsProcess = isProcess;
             }
-            int num8;
-            if (int.TryParse(eleDovetail.GetAttribute("MachiningDirection"), out num8))
+            int machiningDirection;
+            if (int.TryParse(eleDovetail.GetAttribute("MachiningDirection"), out machiningDirection))
             {
-                dovetailParam.MachiningDirection = num8;
+                dovetailParam.MachiningDirection = machiningDirection;
             }
             dovetailParam.ToolNo = eleDovetail.GetAttribute("ToolNo");
             // ToolNoObliqueSlot and ToolNoVertical are copied only when present, so a missing one
@@ -846,23 +846,23 @@ namespace netHole.OrderHelper
             }
             if (eleDovetail.HasAttribute("TenonLength"))
             {
-                double num9;
+                double tenonLength;
                 // The TryParse result is ignored here. A TenonLength that is present but
                 // unreadable stores 0 instead of keeping the default.
-                double.TryParse(eleDovetail.GetAttribute("TenonLength"), out num9);
-                dovetailParam.TenonLength = num9;
+                double.TryParse(eleDovetail.GetAttribute("TenonLength"), out tenonLength);
+                dovetailParam.TenonLength = tenonLength;
             }
             if (eleDovetail.HasAttribute("TenonCount"))
             {
-                int num10;
+                int tenonCount;
                 // Likewise, an unreadable TenonCount stores 0 rather than the default.
-                int.TryParse(eleDovetail.GetAttribute("TenonCount"), out num10);
-                dovetailParam.TenonCount = num10;
+                int.TryParse(eleDovetail.GetAttribute("TenonCount"), out tenonCount);
+                dovetailParam.TenonCount = tenonCount;
             }
-            bool flag5;
-            if (bool.TryParse(eleDovetail.GetAttribute("IsMale"), out flag5))
+            bool isMale;
+            if (bool.TryParse(eleDovetail.GetAttribute("IsMale"), out isMale))
             {
-                dovetailParam.IsMale = flag5;
+                dovetailParam.IsMale = isMale;
             }
             // StraightDowelType takes precedence. IsStraightDowel is consulted only when
             // StraightDowelType is absent, and a true value maps to type 1. False, absent or
@@ -870,16 +870,16 @@ namespace netHole.OrderHelper
             // default without falling back to IsStraightDowel.
             if (eleDovetail.HasAttribute("StraightDowelType"))
             {
-                int num11;
-                if (int.TryParse(eleDovetail.GetAttribute("StraightDowelType"), out num11))
+                int straightDowelType;
+                if (int.TryParse(eleDovetail.GetAttribute("StraightDowelType"), out straightDowelType))
                 {
-                    dovetailParam.StraightDowelType = num11;
+                    dovetailParam.StraightDowelType = straightDowelType;
                 }
             }
             else
             {
-                bool flag6;
-                if (((eleDovetail.HasAttribute("IsStraightDowel") && bool.TryParse(eleDovetail.GetAttribute("IsStraightDowel"), out flag6)) && flag6))
+                bool isStraightDowel;
+                if (((eleDovetail.HasAttribute("IsStraightDowel") && bool.TryParse(eleDovetail.GetAttribute("IsStraightDowel"), out isStraightDowel)) && isStraightDowel))
                 {
                     dovetailParam.StraightDowelType = 1;
                 }
