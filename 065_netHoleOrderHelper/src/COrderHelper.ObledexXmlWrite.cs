@@ -144,8 +144,7 @@ namespace netHole.OrderHelper
 					List<Tuple<int, string>> edgeThicknesses = new List<Tuple<int, string>>();
 					// An empty EdgeFBLR writes thickness "0" on all four faces. A null value
 					// throws here.
-					bool flag = panel.EdgeFBLR.Length > 0;
-					if (flag)
+					if (panel.EdgeFBLR.Length > 0)
 					{
 						string[] edgeParts = panel.EdgeFBLR.Split(new char[]
 						{
@@ -153,8 +152,7 @@ namespace netHole.OrderHelper
 						});
 						// A non-empty EdgeFBLR that does not split into exactly four parts leaves
 						// the list empty, so the EdgeGroup element gets no Edge children at all.
-						bool flag2 = edgeParts.Length == 4;
-						if (flag2)
+						if (edgeParts.Length == 4)
 						{
 							// Parts of EdgeFBLR are remapped to faces by position: face 1 takes
 							// part 1, face 2 part 0, face 3 part 3 and face 4 part 2.
@@ -176,8 +174,7 @@ namespace netHole.OrderHelper
 					// If any face in GetFacesNoGap is false, the edge group is marked not
 					// four-sided and the panel IsAccurate is "1". When every face is true the
 					// values flip to "true" and "0".
-					bool flag3 = Enumerable.Contains(RotateCommon.GetFacesNoGap(panel).Values, false);
-					if (flag3)
+					if (Enumerable.Contains(RotateCommon.GetFacesNoGap(panel).Values, false))
 					{
 						edgeGroupElement.SetAttribute("Is4Sides", "false");
 						panelElement.SetAttribute("IsAccurate", "1");
@@ -203,8 +200,7 @@ namespace netHole.OrderHelper
 						holeElement.SetAttribute("ID", baseHole.GuIdCode.ToString());
 						// Front and Back holes are Type 2 and carry no Z attribute. Holes on every
 						// other plane are Type 1 and write Z.
-						bool flag4 = baseHole.OperatePlane == OperatePlaneFlags.Front || baseHole.OperatePlane == OperatePlaneFlags.Back;
-						if (flag4)
+						if (baseHole.OperatePlane == OperatePlaneFlags.Front || baseHole.OperatePlane == OperatePlaneFlags.Back)
 						{
 							holeElement.SetAttribute("Type", "2");
 						}
@@ -231,28 +227,24 @@ namespace netHole.OrderHelper
 						holeElement.SetAttribute("IsZMiddle", baseHole.IsZMiddle.ToString());
 						SetXmlCustomerFaceInfomation(holeElement, "AnchorFace", baseHole.AnchorFace);
 						holeElement.SetAttribute("IsHypotenuseCustomize", baseHole.IsHypotenuseCustomize.ToString());
-						bool flag7 = baseHole.IsHypotenuseCustomize;
-						if (flag7)
+						if (baseHole.IsHypotenuseCustomize)
 						{
 							holeElement.SetAttribute("HypotenuseVectorX", baseHole.HypotenuseVector.X.ToString("0.00"));
 							holeElement.SetAttribute("HypotenuseVectorY", baseHole.HypotenuseVector.Y.ToString("0.00"));
 						}
 						// The milling direction and both speeds are written only when positive.
 						// Zero or negative values leave the attribute out rather than writing 0.
-						bool flag8 = baseHole.ForwardOrBackwardMilling > 0;
-						if (flag8)
+						if (baseHole.ForwardOrBackwardMilling > 0)
 						{
 							holeElement.SetAttribute("ForwardOrBackwardMilling", baseHole.ForwardOrBackwardMilling.ToString());
 						}
-						bool flag9 = baseHole.ProcessingSpeed > 0.0;
-						if (flag9)
+						if (baseHole.ProcessingSpeed > 0.0)
 						{
 							// Speeds use default ToString, not "0.00", so they keep full
 							// precision.
 							holeElement.SetAttribute("ProcessingSpeed", baseHole.ProcessingSpeed.ToString());
 						}
-						bool flag10 = baseHole.DownSpeed > 0.0;
-						if (flag10)
+						if (baseHole.DownSpeed > 0.0)
 						{
 							holeElement.SetAttribute("DownSpeed", baseHole.DownSpeed.ToString());
 						}
@@ -275,15 +267,13 @@ namespace netHole.OrderHelper
 						SetXmlFaceInfomation(slotElement, baseSlot.OperatePlane);
 						// A slot writes ObliqueFace only when it is nonzero, whereas lamellos and
 						// oblique holes always write it.
-						bool flag12 = baseSlot.ObliqueFace != 0;
-						if (flag12)
+						if (baseSlot.ObliqueFace != 0)
 						{
 							SetXmlCustomerFaceInfomation(slotElement, "ObliqueFace", baseSlot.ObliqueFace);
 						}
 						// Slot parameters are written only when ParamObj exists. Without it the
 						// element keeps just its geometry.
-						bool flag14 = baseSlot.ParamObj != null;
-						if (flag14)
+						if (baseSlot.ParamObj != null)
 						{
 							XmlElement slotParamXmlElementFromParam = GetSlotParamXmlElementFromParam(xmlDocument, baseSlot.ParamObj, baseSlot.ParentGuIdCode);
 							slotElement.AppendChild(slotParamXmlElementFromParam);
@@ -301,13 +291,11 @@ namespace netHole.OrderHelper
 						slotElement.SetAttribute("EndY", endPoint.Y.ToString("0.00"));
 						slotElement.SetAttribute("EndZ", endPoint.Z.ToString("0.00"));
 						// Radii of 0.1 or less are treated as square corners and left out.
-						bool flag17 = baseSlot.CornerRadius > 0.1;
-						if (flag17)
+						if (baseSlot.CornerRadius > 0.1)
 						{
 							slotElement.SetAttribute("CornerRadius", baseSlot.CornerRadius.ToString("0.00"));
 						}
-						bool flag18 = baseSlot.ForwardOrBackwardMilling > 0;
-						if (flag18)
+						if (baseSlot.ForwardOrBackwardMilling > 0)
 						{
 							slotElement.SetAttribute("ForwardOrBackwardMilling", baseSlot.ForwardOrBackwardMilling.ToString());
 						}
@@ -321,8 +309,7 @@ namespace netHole.OrderHelper
 						millingElement.SetAttribute("Type", "3");
 						millingElement.SetAttribute("IsGenCode", baseMilling.IsUnprocessed ? "0" : "2");
 						SetXmlFaceInfomation(millingElement, baseMilling.OperatePlane);
-						bool flag19 = baseMilling.PocketRadius > 0.0;
-						if (flag19)
+						if (baseMilling.PocketRadius > 0.0)
 						{
 							millingElement.SetAttribute("PocketRadius", baseMilling.PocketRadius.ToString("0.00"));
 						}
@@ -338,8 +325,7 @@ namespace netHole.OrderHelper
 						millingElement.SetAttribute("ToolNoClearEdge", baseMilling.ToolNoClearEdge);
 						millingElement.SetAttribute("FinishCutToolNo", baseMilling.FinishCutToolNo);
 						// Any ToolOffset other than Left or Right is written as Middle.
-						bool flag23 = baseMilling.ToolOffset == ToolOffset.Left;
-						if (flag23)
+						if (baseMilling.ToolOffset == ToolOffset.Left)
 						{
 							millingElement.SetAttribute("ToolOffset", "Left");
 						}
@@ -353,8 +339,7 @@ namespace netHole.OrderHelper
 						}
 						// IsRouteLine appears only as "true". Its absence means the vertices are
 						// not a route line.
-						bool flag26 = baseMilling.VertexesType > 0;
-						if (flag26)
+						if (baseMilling.VertexesType > 0)
 						{
 							millingElement.SetAttribute("IsRouteLine", "true");
 						}
@@ -378,8 +363,7 @@ namespace netHole.OrderHelper
 						// Type 1 exports MillingParam and type 5 exports SideRCornerParam. Any
 						// other FromParamType writes only the type number. For type 1,
 						// MillingParam must be non-null.
-						bool flag29 = baseMilling.FromParamType == 1;
-						if (flag29)
+						if (baseMilling.FromParamType == 1)
 						{
 							millingElement.SetAttribute("MachineId", baseMilling.MillingParam.MachineId);
 							millingElement.SetAttribute("SubParamCurFace", baseMilling.MillingParam.CurFace.ToString());
@@ -401,8 +385,7 @@ namespace netHole.OrderHelper
 							millingElement.SetAttribute("SubParamYCoor", baseMilling.MillingParam.YCoor.ToString());
 							millingElement.SetAttribute("SideOffset", baseMilling.MillingParam.SideOffset.ToString());
 							millingElement.SetAttribute("ZCoor", baseMilling.MillingParam.ZCoor.ToString());
-							bool flag32 = baseMilling.MillingParam.ForwardOrBackwardMilling > 0;
-							if (flag32)
+							if (baseMilling.MillingParam.ForwardOrBackwardMilling > 0)
 							{
 								millingElement.SetAttribute("ForwardOrBackwardMilling", baseMilling.MillingParam.ForwardOrBackwardMilling.ToString());
 							}
@@ -420,8 +403,7 @@ namespace netHole.OrderHelper
 							
 							// The lead-in/lead-out attributes exist only when an AutoLine object
 							// is present.
-							bool flag41 = baseMilling.MillingParam.AutoLine != null;
-							if (flag41)
+							if (baseMilling.MillingParam.AutoLine != null)
 							{
 								millingElement.SetAttribute("NeedAutoLine", baseMilling.MillingParam.AutoLine.NeedAutoLine.ToString());
 								millingElement.SetAttribute("AutoLineDistance", baseMilling.MillingParam.AutoLine.AutoLineDistance.ToString());
@@ -433,8 +415,7 @@ namespace netHole.OrderHelper
 						}
 						else
 						{
-							bool flag42 = baseMilling.FromParamType == 5;
-							if (flag42)
+							if (baseMilling.FromParamType == 5)
 							{
 								millingElement.SetAttribute("SubParamZDirDatumFace", baseMilling.SideRCornerParam.ZDirDatumFace.ToString());
 								millingElement.SetAttribute("SubParamDirection", baseMilling.SideRCornerParam.Direction.ToString());
@@ -479,8 +460,7 @@ namespace netHole.OrderHelper
 						
 
 						lamelloElement.SetAttribute("ParentMainGuIdCode", baseLamello.ParentMainGuIdCode);
-						bool flag43 = baseLamello.ParamObj != null;
-						if (flag43)
+						if (baseLamello.ParamObj != null)
 						{
 							XmlElement lamelloParamXmlElementFromParam = GetLamelloParamXmlElementFromParam(xmlDocument, baseLamello.ParamObj, baseLamello.ParentGuIdCode);
 							lamelloElement.AppendChild(lamelloParamXmlElementFromParam);
@@ -510,8 +490,7 @@ namespace netHole.OrderHelper
 					// the quadrant offset.
 					foreach (BaseCamObject baseCamObject in panel.ObjCollection)
 					{
-						bool flag44 = baseCamObject.ObjectType == CamObjectType.SkeletalLine;
-						if (flag44)
+						if (baseCamObject.ObjectType == CamObjectType.SkeletalLine)
 						{
 							CBaseSkeletalLine cbaseSkeletalLine = (CBaseSkeletalLine)baseCamObject;
 							XmlElement skeletalLineElement = xmlDocument.CreateElement("Machining");
@@ -525,8 +504,7 @@ namespace netHole.OrderHelper
 						}
 						else
 						{
-							bool flag45 = baseCamObject.ObjectType == CamObjectType.SkeletonDoorBoardT;
-							if (flag45)
+							if (baseCamObject.ObjectType == CamObjectType.SkeletonDoorBoardT)
 							{
 								CBaseSkeletonDoorBoardT cbaseSkeletonDoorBoardT = (CBaseSkeletonDoorBoardT)baseCamObject;
 								XmlElement skeletonDoorBoardTElement = xmlDocument.CreateElement("Machining");
@@ -540,8 +518,7 @@ namespace netHole.OrderHelper
 							}
 							else
 							{
-								bool flag46 = baseCamObject.ObjectType == CamObjectType.SkeletonDoorBoardL;
-								if (flag46)
+								if (baseCamObject.ObjectType == CamObjectType.SkeletonDoorBoardL)
 								{
 									CBaseSkeletonDoorBoardL cbaseSkeletonDoorBoardL = (CBaseSkeletonDoorBoardL)baseCamObject;
 									XmlElement skeletonDoorBoardLElement = xmlDocument.CreateElement("Machining");
@@ -555,8 +532,7 @@ namespace netHole.OrderHelper
 								}
 								else
 								{
-									bool flag47 = baseCamObject.ObjectType == CamObjectType.DoorHole;
-									if (flag47)
+									if (baseCamObject.ObjectType == CamObjectType.DoorHole)
 									{
 										CBaseDoorHole cbaseDoorHole = (CBaseDoorHole)baseCamObject;
 										XmlElement doorHoleElement = xmlDocument.CreateElement("Machining");
@@ -570,8 +546,7 @@ namespace netHole.OrderHelper
 									}
 									else
 									{
-										bool flag48 = baseCamObject.ObjectType == CamObjectType.DoorHandle;
-										if (flag48)
+										if (baseCamObject.ObjectType == CamObjectType.DoorHandle)
 										{
 											CBaseDoorHandle cbaseDoorHandle = (CBaseDoorHandle)baseCamObject;
 											XmlElement doorHandleElement = xmlDocument.CreateElement("Machining");
@@ -585,8 +560,7 @@ namespace netHole.OrderHelper
 										}
 										else
 										{
-											bool flag49 = baseCamObject.ObjectType == CamObjectType.UniversalSlot;
-											if (flag49)
+											if (baseCamObject.ObjectType == CamObjectType.UniversalSlot)
 											{
 												CBaseUniversalSlot cbaseUniversalSlot = (CBaseUniversalSlot)baseCamObject;
 												XmlElement universalSlotElement = xmlDocument.CreateElement("Machining");
@@ -600,8 +574,7 @@ namespace netHole.OrderHelper
 											}
 											else
 											{
-												bool flag50 = baseCamObject.ObjectType == CamObjectType.DoorStraightener;
-												if (flag50)
+												if (baseCamObject.ObjectType == CamObjectType.DoorStraightener)
 												{
 													CBaseDoorStraightener cbaseDoorStraightener = (CBaseDoorStraightener)baseCamObject;
 													XmlElement doorStraightenerElement = xmlDocument.CreateElement("Machining");
@@ -615,8 +588,7 @@ namespace netHole.OrderHelper
 												}
 												else
 												{
-													bool flag51 = baseCamObject.ObjectType == CamObjectType.DoorLock;
-													if (flag51)
+													if (baseCamObject.ObjectType == CamObjectType.DoorLock)
 													{
 														CBaseDoorLock cbaseDoorLock = (CBaseDoorLock)baseCamObject;
 														XmlElement doorLockElement = xmlDocument.CreateElement("Machining");
@@ -630,8 +602,7 @@ namespace netHole.OrderHelper
 													}
 													else
 													{
-														bool flag52 = baseCamObject.ObjectType == CamObjectType.DoorCloser;
-														if (flag52)
+														if (baseCamObject.ObjectType == CamObjectType.DoorCloser)
 														{
 															CBaseDoorCloser cbaseDoorCloser = (CBaseDoorCloser)baseCamObject;
 															XmlElement doorCloserElement = xmlDocument.CreateElement("Machining");
@@ -645,8 +616,7 @@ namespace netHole.OrderHelper
 														}
 														else
 														{
-															bool flag53 = baseCamObject.ObjectType == CamObjectType.HeavenEarthSide;
-															if (flag53)
+															if (baseCamObject.ObjectType == CamObjectType.HeavenEarthSide)
 															{
 																CBaseHeavenEarthSide cbaseHeavenEarthSide = (CBaseHeavenEarthSide)baseCamObject;
 																XmlElement heavenEarthSideElement = xmlDocument.CreateElement("Machining");
@@ -660,8 +630,7 @@ namespace netHole.OrderHelper
 															}
 															else
 															{
-																bool flag54 = baseCamObject.ObjectType == CamObjectType.HeavenEarthUp;
-																if (flag54)
+																if (baseCamObject.ObjectType == CamObjectType.HeavenEarthUp)
 																{
 																	CBaseHeavenEarthUp cbaseHeavenEarthUp = (CBaseHeavenEarthUp)baseCamObject;
 																	XmlElement heavenEarthUpElement = xmlDocument.CreateElement("Machining");
@@ -675,8 +644,7 @@ namespace netHole.OrderHelper
 																}
 																else
 																{
-																	bool flag55 = baseCamObject.ObjectType == CamObjectType.WindowBlind;
-																	if (flag55)
+																	if (baseCamObject.ObjectType == CamObjectType.WindowBlind)
 																	{
 																		CBaseWindowBlind cbaseWindowBlind = (CBaseWindowBlind)baseCamObject;
 																		XmlElement windowBlindElement = xmlDocument.CreateElement("Machining");
@@ -690,8 +658,7 @@ namespace netHole.OrderHelper
 																	}
 																	else
 																	{
-																		bool flag56 = baseCamObject.ObjectType == CamObjectType.WaistDowel;
-																		if (flag56)
+																		if (baseCamObject.ObjectType == CamObjectType.WaistDowel)
 																		{
 																			CBaseWaistDowel cbaseWaistDowel = (CBaseWaistDowel)baseCamObject;
 																			XmlElement waistDowelElement = xmlDocument.CreateElement("Machining");
@@ -705,8 +672,7 @@ namespace netHole.OrderHelper
 																		}
 																		else
 																		{
-																			bool flag57 = baseCamObject.ObjectType == CamObjectType.DoorDovetail;
-																			if (flag57)
+																			if (baseCamObject.ObjectType == CamObjectType.DoorDovetail)
 																			{
 																				BaseDoorDovetail baseDoorDovetail = (BaseDoorDovetail)baseCamObject;
 																				XmlElement dovetailElement = xmlDocument.CreateElement("Machining");
@@ -720,8 +686,7 @@ namespace netHole.OrderHelper
 																			}
 																			else
 																			{
-																				bool flag58 = baseCamObject.ObjectType == CamObjectType.TenonJointKnife;
-																				if (flag58)
+																				if (baseCamObject.ObjectType == CamObjectType.TenonJointKnife)
 																				{
 																					BaseTenonJointKnife baseTenonJointKnife = (BaseTenonJointKnife)baseCamObject;
 																					XmlElement tenonJointKnifeElement = xmlDocument.CreateElement("Machining");
@@ -735,8 +700,7 @@ namespace netHole.OrderHelper
 																				}
 																				else
 																				{
-																					bool flag59 = baseCamObject.ObjectType == CamObjectType.CustomDiagram;
-																					if (flag59)
+																					if (baseCamObject.ObjectType == CamObjectType.CustomDiagram)
 																					{
 																						BaseCustomDiagram baseCustomDiagram = (BaseCustomDiagram)baseCamObject;
 																						XmlElement customDiagramElement = xmlDocument.CreateElement("Machining");
