@@ -53,13 +53,13 @@ namespace netHole.OrderHelper
                             // is read. Outline children must be named Outline1 to Outline{count}.
                             for (int i = 1; i <= allnum; i++) {
                                 var vertexes = new List<LwPolylineVertex>();
-                                var num = 0;
+                                var segmentNumber = 0;
                                 foreach (var outline in m.SelectSingleNode("Outline" + i).ChildNodes) {
                                     var or = (XmlElement) outline;
-                                    num++;
+                                    segmentNumber++;
                                     // Only the first segment adds its start point, so each later
                                     // segment must start where the one before it ended.
-                                    if (num == 1)
+                                    if (segmentNumber == 1)
                                         vertexes.Add(new LwPolylineVertex(Double.Parse(or.GetAttribute("StartX")),
                                             Double.Parse(or.GetAttribute("StartY"))));
                                     vertexes.Add(new LwPolylineVertex(Double.Parse(or.GetAttribute("EndX")),

@@ -450,12 +450,12 @@ namespace netHole.OrderHelper
                                 // contour. An empty contour leaves them at their defaults.
                                 if (dicPolyLine[key].Count > 0)
                                 {
-                                    LwPolylineVertex v1 = dicPolyLine[key][0];
-                                    LwPolylineVertex v2 = dicPolyLine[key][dicPolyLine[key].Count - 1];
-                                    mach.X = v1.Position.X;
-                                    mach.Y = v1.Position.Y;
-                                    mach.EndX = v2.Position.X;
-                                    mach.EndY = v2.Position.Y;
+                                    LwPolylineVertex firstVertex = dicPolyLine[key][0];
+                                    LwPolylineVertex lastVertex = dicPolyLine[key][dicPolyLine[key].Count - 1];
+                                    mach.X = firstVertex.Position.X;
+                                    mach.Y = firstVertex.Position.Y;
+                                    mach.EndX = lastVertex.Position.X;
+                                    mach.EndY = lastVertex.Position.Y;
                                 }
                                 if (dic_IsEnable.ContainsKey(key))
                                 {

@@ -336,18 +336,18 @@ namespace netHole.OrderHelper
                                     double centerY = (groove.Y + groove.EndY) / 2;
                                     List<netDxf.Entities.LwPolylineVertex> _roundVertexes =
                                         new List<netDxf.Entities.LwPolylineVertex>();
-                                    netDxf.Entities.LwPolylineVertex v1 = new netDxf.Entities.LwPolylineVertex(centerX - (length / 2), centerY + (groove.Width / 2));
-                                    netDxf.Entities.LwPolylineVertex v2 = new netDxf.Entities.LwPolylineVertex(centerX - (length / 2), centerY - (groove.Width / 2));
-                                    netDxf.Entities.LwPolylineVertex v3 = new netDxf.Entities.LwPolylineVertex(centerX + (length / 2), centerY - (groove.Width / 2));
-                                    netDxf.Entities.LwPolylineVertex v4 = new netDxf.Entities.LwPolylineVertex(centerX + (length / 2), centerY + (groove.Width / 2));
-                                    // v5 repeats v1 to close the rectangle.
-                                    netDxf.Entities.LwPolylineVertex v5 = new netDxf.Entities.LwPolylineVertex(centerX - (length / 2), centerY + (groove.Width / 2));
+                                    netDxf.Entities.LwPolylineVertex topLeft = new netDxf.Entities.LwPolylineVertex(centerX - (length / 2), centerY + (groove.Width / 2));
+                                    netDxf.Entities.LwPolylineVertex bottomLeft = new netDxf.Entities.LwPolylineVertex(centerX - (length / 2), centerY - (groove.Width / 2));
+                                    netDxf.Entities.LwPolylineVertex bottomRight = new netDxf.Entities.LwPolylineVertex(centerX + (length / 2), centerY - (groove.Width / 2));
+                                    netDxf.Entities.LwPolylineVertex topRight = new netDxf.Entities.LwPolylineVertex(centerX + (length / 2), centerY + (groove.Width / 2));
+                                    // closingVertex repeats topLeft to close the rectangle.
+                                    netDxf.Entities.LwPolylineVertex closingVertex = new netDxf.Entities.LwPolylineVertex(centerX - (length / 2), centerY + (groove.Width / 2));
 
-                                    _roundVertexes.Add(v1);
-                                    _roundVertexes.Add(v2);
-                                    _roundVertexes.Add(v3);
-                                    _roundVertexes.Add(v4);
-                                    _roundVertexes.Add(v5);
+                                    _roundVertexes.Add(topLeft);
+                                    _roundVertexes.Add(bottomLeft);
+                                    _roundVertexes.Add(bottomRight);
+                                    _roundVertexes.Add(topRight);
+                                    _roundVertexes.Add(closingVertex);
 
                                     var ps = netCore.netMap.CoreGeoUtil.GetPanelCenter(_roundVertexes);
                                     double circleR = (double)_groove["radius"];
@@ -357,10 +357,10 @@ namespace netHole.OrderHelper
                                     // the cast throws.
                                     if (circleR > 0)
                                     {
-                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, v1, circleR);
-                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, v2, circleR);
-                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, v3, circleR);
-                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, v4, circleR);
+                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, topLeft, circleR);
+                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, bottomLeft, circleR);
+                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, bottomRight, circleR);
+                                        netCore.netMap.GeoMapHelper.InsertRCornerToVertexes(_roundVertexes, topRight, circleR);
                                     }
 
                                     groove.Vertexes.AddRange(_roundVertexes);

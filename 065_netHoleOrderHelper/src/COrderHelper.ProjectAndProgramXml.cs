@@ -57,14 +57,14 @@ namespace netHole.OrderHelper
                         }
                 }
 
-                foreach (XmlNode node1 in xe.ChildNodes)
+                foreach (XmlNode childNode in xe.ChildNodes)
                 {
-                    switch (node1.Name)
+                    switch (childNode.Name)
                     {
                         case "Outline":
                         case "OutLine":
                             {
-                                foreach (XmlElement point in node1.SelectNodes("Point"))
+                                foreach (XmlElement point in childNode.SelectNodes("Point"))
                                 {
                                     CXHPoint outLine = new CXHPoint();
                                     outLine.X = double.Parse(point.GetAttribute("X"));
@@ -82,7 +82,7 @@ namespace netHole.OrderHelper
                                 string edgeB = string.Empty;
                                 string edgeL = string.Empty;
                                 string edgeR = string.Empty;
-                                foreach (XmlElement edge in node1.SelectNodes("Edge"))
+                                foreach (XmlElement edge in childNode.SelectNodes("Edge"))
                                 {
                                     CEdge e = new CEdge();
                                     e.Meterial = edge.GetAttribute("Meterial");
@@ -107,7 +107,7 @@ namespace netHole.OrderHelper
                             }
                         case "Machines":
                             {
-                                foreach (XmlElement machine in node1.SelectNodes("Machining"))
+                                foreach (XmlElement machine in childNode.SelectNodes("Machining"))
                                 {
                                     CMachining machineInfo = new CMachining();
                                     machineInfo.ID = machine.GetAttribute("ID");
@@ -181,14 +181,14 @@ namespace netHole.OrderHelper
 
                                     if (machineInfo.Type == 3)
                                     {
-                                        XmlNode node2 = machine.SelectSingleNode("Lines");
-                                        if (node2 == null)
+                                        XmlNode linesNode = machine.SelectSingleNode("Lines");
+                                        if (linesNode == null)
                                         {
                                             // A Type 3 machining without a Lines element is
                                             // skipped entirely and never added to panel.Machines.
                                             continue;
                                         }
-                                        XmlNodeList nodeList = node2.SelectNodes("Line");
+                                        XmlNodeList nodeList = linesNode.SelectNodes("Line");
                                         List<CCornerLinePoint> kcPoints = new List<CCornerLinePoint>();
                                         foreach (XmlElement line in nodeList)
                                         {

@@ -284,23 +284,23 @@ namespace netHole.OrderHelper
                             vertexes.Add(new LwPolylineVertex(vertexes1[1].Position, vertexes2[0].Bulge));
                         }
                     }
-                    var v1 = list[list.Count - 1];
-                    var v2 = list[0];
+                    var lastSegment = list[list.Count - 1];
+                    var firstSegment = list[0];
 
                     Vector2 crossPoint2 = Vector2.NaN;
-                    if (Math.Abs(v1[0].Bulge) < 0.0001f && Math.Abs(v2[0].Bulge) < 0.0001f)
+                    if (Math.Abs(lastSegment[0].Bulge) < 0.0001f && Math.Abs(firstSegment[0].Bulge) < 0.0001f)
                     {
-                        CMathHelper.LineIntersect(v1, v2, ref crossPoint2);
+                        CMathHelper.LineIntersect(lastSegment, firstSegment, ref crossPoint2);
                         if (Vector2.IsNaN(crossPoint2))
-                            crossPoint2 = v1[1].Position;
+                            crossPoint2 = lastSegment[1].Position;
                         // The closing join between the last and first segment is inserted at index
                         // 0, so vertex k becomes the start of segment k and lines up with
                         // panelEdges[k] in the loop below.
-                        vertexes.Insert(0, new LwPolylineVertex(crossPoint2, v1[1].Bulge));
+                        vertexes.Insert(0, new LwPolylineVertex(crossPoint2, lastSegment[1].Bulge));
                     }
                     else
                     {
-                        vertexes.Insert(0, new LwPolylineVertex(v1[1].Position, v2[0].Bulge));
+                        vertexes.Insert(0, new LwPolylineVertex(lastSegment[1].Position, firstSegment[0].Bulge));
                     }
 
                     // Closes the polyline; only the position is copied, so the closing bulge is

@@ -504,8 +504,8 @@ namespace netHole.OrderHelper
                 // absent.
                 if (doorholeParam.SelectLineVertexInfo != null && !Vector3.IsNaNOrZero(doorholeParam.SelectLineVertexInfo.BaseCenterInSolid))
                 {
-                    var element1 = xmlElementPanelPointSelectInfo(xmlDoc, doorholeParam.SelectLineVertexInfo);
-                    element.AppendChild(element1);
+                    var pointSelectElement = xmlElementPanelPointSelectInfo(xmlDoc, doorholeParam.SelectLineVertexInfo);
+                    element.AppendChild(pointSelectElement);
                 }
             }
          

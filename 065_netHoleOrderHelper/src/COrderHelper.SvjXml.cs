@@ -424,8 +424,8 @@ namespace netHole.OrderHelper
                         // differs from it by exact equality. An empty outline stays empty.
                         if (panel.Vertexes.Count > 0)
                         {
-                            Vector2 v1 = panel.Vertexes[0].Position;
-                            if (!v1.Equals(panel.Vertexes[panel.Vertexes.Count - 1].Position))
+                            Vector2 firstPosition = panel.Vertexes[0].Position;
+                            if (!firstPosition.Equals(panel.Vertexes[panel.Vertexes.Count - 1].Position))
                             {
                                 panel.Vertexes.Add(new LwPolylineVertex(panel.Vertexes[0].Position));
                             }

@@ -737,37 +737,37 @@ namespace netHole.OrderHelper
 
             // The container elements are always appended, even when their collections are empty,
             // so a reader finds an empty CustomerPosCoors node rather than no node.
-            var xmlNode = xmlDoc.CreateElement("CustomerPosCoors");
+            var posCoorsNode = xmlDoc.CreateElement("CustomerPosCoors");
             foreach (var posInfo in objParam.CustomerPosCoors)
             {
                 var xmlChildNode = xmlDoc.CreateElement("PositionCoor");
                 xmlChildNode.SetAttribute("Index", posInfo.Index.ToString());
                 xmlChildNode.SetAttribute("Position", posInfo.Position.ToString());
-                xmlNode.AppendChild(xmlChildNode);
+                posCoorsNode.AppendChild(xmlChildNode);
             }
             // The element name "CustomerPosDownCoors" and the child "PositionCoorDown" are the
             // same names the waist dowel reader looks up for its down coordinates.
-            var xmlNode2 = xmlDoc.CreateElement("CustomerPosDownCoors");
+            var downPosCoorsNode = xmlDoc.CreateElement("CustomerPosDownCoors");
             foreach (var posInfo in objParam.CustomerDownPosCoors)
             {
                 var xmlChildNode = xmlDoc.CreateElement("PositionCoorDown");
                 xmlChildNode.SetAttribute("Index", posInfo.Index.ToString());
                 xmlChildNode.SetAttribute("PositionDown", posInfo.PositionDown.ToString());
-                xmlNode2.AppendChild(xmlChildNode);
+                downPosCoorsNode.AppendChild(xmlChildNode);
             }
             //背框长度锯集合
-            var xmlNode3 = xmlDoc.CreateElement("LengthSetBoxs");
+            var lengthSetBoxesNode = xmlDoc.CreateElement("LengthSetBoxs");
             foreach (var posInfo in objParam.LengthSetBox)
             {
                 var xmlChildNode = xmlDoc.CreateElement("LengthSetBox");
                 xmlChildNode.SetAttribute("LengthMax", posInfo.LengthMax.ToString());
                 xmlChildNode.SetAttribute("LengthMin", posInfo.LengthMin.ToString());
                 xmlChildNode.SetAttribute("Num", posInfo.Num.ToString());
-                xmlNode3.AppendChild(xmlChildNode);
+                lengthSetBoxesNode.AppendChild(xmlChildNode);
             }
-            doorGemelParam.AppendChild(xmlNode);
-            doorGemelParam.AppendChild(xmlNode2);
-            doorGemelParam.AppendChild(xmlNode3);
+            doorGemelParam.AppendChild(posCoorsNode);
+            doorGemelParam.AppendChild(downPosCoorsNode);
+            doorGemelParam.AppendChild(lengthSetBoxesNode);
             return doorGemelParam;
         }
     }
