@@ -1201,7 +1201,7 @@ namespace netHole.OrderHelper
                             {
                                 // The copy is deep so that clearing the ids below does not change
                                 // the parameter still held in doorGemelParams.
-                                CDoorGemelParam doorGemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(doorGemelParams[i]);
+                                CDoorGemelParam doorGemelParam = ObjectHelper.DeepCopy(doorGemelParams[i]);
                                 //20210312 类似显隐拉  dgParam增加守护ids的集合MachineIds属性（ts端deepCopy不带方法，所以先新建数组把自己包进去）
                                 doorGemelParam.MachineListForCreate = new List<Tuple<string, string, string, string>>();
                                 doorGemelParam.MachineListForCreate.Add(
