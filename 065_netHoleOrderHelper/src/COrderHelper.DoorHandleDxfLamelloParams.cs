@@ -425,15 +425,15 @@ namespace netHole.OrderHelper
             }
 
             //自定义尺寸
-            XmlElement xl1 = xmlDoc.CreateElement("CreateParam");
-            xl1.SetAttribute("Name", lamelloParam.Custom.Name);
-            xl1.SetAttribute("Length", lamelloParam.Custom.Length.ToString());
-            xl1.SetAttribute("MaxDepth", lamelloParam.Custom.MaxDepth.ToString());
-            xl1.SetAttribute("JumpingDistance", lamelloParam.Custom.JumpingDistance.ToString());
-            xl1.SetAttribute("HoleOffset", lamelloParam.Custom.HoleOffset.ToString());
+            XmlElement createParamElement = xmlDoc.CreateElement("CreateParam");
+            createParamElement.SetAttribute("Name", lamelloParam.Custom.Name);
+            createParamElement.SetAttribute("Length", lamelloParam.Custom.Length.ToString());
+            createParamElement.SetAttribute("MaxDepth", lamelloParam.Custom.MaxDepth.ToString());
+            createParamElement.SetAttribute("JumpingDistance", lamelloParam.Custom.JumpingDistance.ToString());
+            createParamElement.SetAttribute("HoleOffset", lamelloParam.Custom.HoleOffset.ToString());
             // Custom also carries IsProcess, which the standard entries do not.
-            xl1.SetAttribute("IsProcess", lamelloParam.IsProcess.ToString());
-            param.AppendChild(xl1);
+            createParamElement.SetAttribute("IsProcess", lamelloParam.IsProcess.ToString());
+            param.AppendChild(createParamElement);
             foreach (LamelloCreateParam xx in lamelloParam.Standards)
             {
                 bool find = false;

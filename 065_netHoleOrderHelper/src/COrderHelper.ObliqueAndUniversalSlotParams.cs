@@ -322,22 +322,22 @@ namespace netHole.OrderHelper
             item.Count = twoInValue;
 
             // The same reuse applies to the doubles. Each unparseable offset or size is read as 0.
-            double dliVlue1;
-            double.TryParse(p.GetAttribute("XOffset"), out dliVlue1);
-            item.XOffset = dliVlue1;
-            double.TryParse(p.GetAttribute("YOffset"), out dliVlue1);
-            item.YOffset = dliVlue1;
-            double.TryParse(p.GetAttribute("DistanceRefPoint"), out dliVlue1);
-            item.DistanceRefPoint = dliVlue1;
+            double parsedValue;
+            double.TryParse(p.GetAttribute("XOffset"), out parsedValue);
+            item.XOffset = parsedValue;
+            double.TryParse(p.GetAttribute("YOffset"), out parsedValue);
+            item.YOffset = parsedValue;
+            double.TryParse(p.GetAttribute("DistanceRefPoint"), out parsedValue);
+            item.DistanceRefPoint = parsedValue;
 
-            double.TryParse(p.GetAttribute("ZCoor"), out dliVlue1);
-            item.ZCoor = dliVlue1;
-            double.TryParse(p.GetAttribute("Diameter"), out dliVlue1);
-            item.Diameter = dliVlue1;
-            double.TryParse(p.GetAttribute("Depth"), out dliVlue1);
-            item.Depth = dliVlue1;
-            double.TryParse(p.GetAttribute("IntervalSpace"), out dliVlue1);
-            item.IntervalSpace = dliVlue1;
+            double.TryParse(p.GetAttribute("ZCoor"), out parsedValue);
+            item.ZCoor = parsedValue;
+            double.TryParse(p.GetAttribute("Diameter"), out parsedValue);
+            item.Diameter = parsedValue;
+            double.TryParse(p.GetAttribute("Depth"), out parsedValue);
+            item.Depth = parsedValue;
+            double.TryParse(p.GetAttribute("IntervalSpace"), out parsedValue);
+            item.IntervalSpace = parsedValue;
             bool boValue;
             bool.TryParse(p.GetAttribute("IsCreateHorizontal"), out boValue);
             item.IsCreateHorizontal = boValue;
