@@ -83,8 +83,7 @@ namespace netG {
                 string str = "";
                 // The pass enters LeftSaftyDis to the left of its first point. Every Y is reduced
                 // by offsetY because each rotary step shifts the part's coordinate frame.
-                string str3 = $"N{number++} G90 G01 X{(graphList[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[0].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}";
-                str = str3;
+                str = $"N{number++} G90 G01 X{(graphList[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)} Y{(graphList[0].Vecter.Y - offsetY).ToString("0.0000", CultureInfo.InvariantCulture)}";
 
 
                 code.AppendLine(str);
