@@ -146,15 +146,15 @@ namespace netG
                     // This is the top Y of this return path, which is the largest after the
                     // ascending sort.
                     points = ((List<Vector3>)CGeoUtil.DeepCopy(rTol.Points)).OrderBy(p => p.Y).ToList();
-                    double minY1 = points[points.Count - 1].Y;
+                    double pathTopY = points[points.Count - 1].Y;
 
                     points = ((List<Vector3>)CGeoUtil.DeepCopy(rToLLines[i + 1].Points)).OrderBy(p => p.Y).ToList();
-                    double minY2 = points[points.Count - 1].Y;
+                    double nextPathTopY = points[points.Count - 1].Y;
 
                     // Roller lift between passes is the change in top Y from this return path to
                     // the next plus 2.5 tool radii. For example, tops at 100 and 160 with radius 8
                     // give 60 + 20 = 80.
-                    rollAddHeight = minY2 - minY1 + map.ProcessParams["ToolRadius"] * 2.5;
+                    rollAddHeight = nextPathTopY - pathTopY + map.ProcessParams["ToolRadius"] * 2.5;
                     // speedY accumulates every lift, and all later Y targets subtract it, because
                     // the U moves shift the roller relative to the part.
                     speedY += rollAddHeight;

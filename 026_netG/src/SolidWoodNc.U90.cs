@@ -21,16 +21,16 @@ namespace netG
         /// </summary>
         public bool GenPolylinePointsNcU90(IxneNia map, List<List<SSWVector>> downLines, List<List<SSWVector>> upLines, string ncPath, ref string msg)
         {
-            var flag = false;
+            var result = false;
             if (map.Features.Count < 1)
             {
                 msg = Localizer.LS("netMap.Log.NoGeo", "没有图元。");
-                return flag;
+                return result;
             }
             if (!FileHelper.IsExistDirectory(Path.GetDirectoryName(ncPath)))
             {
                 msg = Localizer.LS("netMap.Log.NcCodeFilePathNoExsit", "指定nc代码生成文件路径不存在: ") + ncPath;
-                return flag;
+                return result;
             }
             StringBuilder sb = new StringBuilder();
             double lastU = 0;
@@ -38,9 +38,9 @@ namespace netG
             int row = 0;
             List<SSWVector> lines = upLines[0];
             List<Vector3> vectors = new List<Vector3>();
-            foreach (var line1 in lines)
+            foreach (var point in lines)
             {
-                vectors.Add(line1.Vecter);
+                vectors.Add(point.Vecter);
             }
             vectors = vectors.OrderBy(p => p.Y).ToList();
             // Highest Y of the first up layer, taken from the last element after an ascending sort
@@ -64,27 +64,27 @@ namespace netG
             // end of the last pass are read after it.
             var start = lines[lines.Count - 1].Vecter;
             var end = lines[0].Vecter;
-            var lineA = new List<SSWVector>(); ;
-            var isA = false;
-            var isback = false;
+            var returnLine = new List<SSWVector>(); ;
+            var isClosedLayer = false;
+            var usedCompensation = false;
             var str = "";
             for (int i = 0; i < downLines.Count; i++)
             {
-                isback = false;
+                usedCompensation = false;
                 lines = downLines[i];
                 start = lines[lines.Count - 1].Vecter;
                 end = lines[0].Vecter;
                 // A layer whose last point equals its first is closed, so it needs no return
                 // layer.
-                isA = start.Equals(end);
-                if (!isA)
+                isClosedLayer = start.Equals(end);
+                if (!isClosedLayer)
                 {
-                    // If no up layer starts at this layer's last point, lineA is left as the last
+                    // If no up layer starts at this layer's last point, returnLine is left as the last
                     // up layer checked.
                     for (int j = 0; j < upLines.Count; j++)
                     {
-                        lineA = upLines[j];
-                        var s = lineA[0];
+                        returnLine = upLines[j];
+                        var s = returnLine[0];
                         if (s.Vecter.Equals(start))
                             break;
                     }
@@ -98,10 +98,10 @@ namespace netG
                     if (lines[lineSn].WorkInOut == WorkInOutFlag.In)
                     {
                         // Compensation is switched on before the flagged point is emitted, so the
-                        // point itself is reached with G42 active. isback records that this layer
+                        // point itself is reached with G42 active. usedCompensation records that this layer
                         // used compensation.
                         sb.AppendLine($"N{row++} G42 D1");
-                        isback = true;
+                        usedCompensation = true;
                     }
                     if (lineSn == 0)
                     {
@@ -125,7 +125,7 @@ namespace netG
                         sb.AppendLine($"N{row++} G40");
                     }
                 }
-                if (isA)
+                if (isClosedLayer)
                 {
                     sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, (lines[0].Vecter.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lines[0].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture)));
                 }
@@ -133,28 +133,28 @@ namespace netG
                 {
                     sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, (lines[lines.Count - 1].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (lines[lines.Count - 1].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture)));
                     var unline = map.ProcessParams["Unline"];
-                    if (unline || isback)
+                    if (unline || usedCompensation)
                     {
-                        for (int m = 0; m < lineA.Count; m++)
+                        for (int m = 0; m < returnLine.Count; m++)
                         {
-                            if (lineA[m].WorkInOut == WorkInOutFlag.In)
+                            if (returnLine[m].WorkInOut == WorkInOutFlag.In)
                             {
                                 sb.AppendLine($"N{row++} G42 D1");
                             }
                             if (m == 0)
                             {
-                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, lineA[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lineA[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, returnLine[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (returnLine[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                             }
                             else if (m == 1)
                             {
-                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, lineA[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lineA[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", row++, returnLine[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (returnLine[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                             }
                             else
                             {
-                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, lineA[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (lineA[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture));
+                                str = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", row++, returnLine[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (returnLine[m].Vecter.Y - lastU).ToString("0.0000", CultureInfo.InvariantCulture));
                             }
                             sb.AppendLine(str);
-                            if (lineA[m].WorkInOut == WorkInOutFlag.Out)
+                            if (returnLine[m].WorkInOut == WorkInOutFlag.Out)
                             {
                                 sb.AppendLine($"N{row++} G40");
                             }
@@ -168,25 +168,25 @@ namespace netG
                         // The lowest Y of the return layer, taken with Min despite the variable
                         // name. The rapid goes two tool radii below it, so the tool clears the
                         // part before travelling back in X.
-                        double max = lineA.Min(y => y.Vecter.Y);
-                        sb.AppendLine($"N{row++} G00 Y" + ((double)(max - lastU) - (double)map.ProcessParams["ToolRadius"] * 2).ToString("0.0000", CultureInfo.InvariantCulture));
+                        double max = returnLine.Min(y => y.Vecter.Y);
+                        sb.AppendLine($"N{row++} G00 Y" + ((max - lastU) - (double)map.ProcessParams["ToolRadius"] * 2).ToString("0.0000", CultureInfo.InvariantCulture));
                         sb.AppendLine($"N{row++} G00 X" + (-(double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                 }
                 sb.AppendLine($"N{row++} M202");
                 vectors.Clear();
-                if (!isA)
+                if (!isClosedLayer)
                 {
-                    foreach (var line1 in lineA)
+                    foreach (var point in returnLine)
                     {
-                        vectors.Add(line1.Vecter);
+                        vectors.Add(point.Vecter);
                     }
                 }
                 else
                 {
-                    foreach (var line1 in lines)
+                    foreach (var point in lines)
                     {
-                        vectors.Add(line1.Vecter);
+                        vectors.Add(point.Vecter);
                     }
                 }
                 vectors = vectors.OrderBy(p => p.Y).ToList();
@@ -195,18 +195,18 @@ namespace netG
                 // skipped on the last up layer even if more down layers follow.
                 if (i < upLines.Count - 1)
                 {
-                    var old = vectors[vectors.Count - 1].Y;
+                    var layerTopY = vectors[vectors.Count - 1].Y;
                     var nextlines = upLines[i + 1];
                     vectors.Clear();
-                    foreach (var line1 in nextlines)
+                    foreach (var point in nextlines)
                     {
-                        vectors.Add(line1.Vecter);
+                        vectors.Add(point.Vecter);
                     }
                     vectors = vectors.OrderBy(p => p.Y).ToList();
                     // The U step is the rise from the top of the layer just cut to the top of the
                     // next up layer. For example, tops at 20 and 35 give U15.
-                    u = vectors[vectors.Count - 1].Y - old;
-                    if (!map.ProcessParams["Unline"] && isback)
+                    u = vectors[vectors.Count - 1].Y - layerTopY;
+                    if (!map.ProcessParams["Unline"] && usedCompensation)
                     {
                         // Adds the same 2.5-radius lift used for FirstPointY when compensation was
                         // used and Unline is off.
@@ -223,29 +223,29 @@ namespace netG
                     {
                         double topY = vectors[vectors.Count - 1].Y;
                         var unline = map.ProcessParams["Unline"];
-                        if (!unline && isback)
+                        if (!unline && usedCompensation)
                         {
                             // The end flat pass goes 1.5 radii above the top when compensation was
                             // used, otherwise exactly at the top.
-                            sb.AppendLine($"N{row++} G01 Y" + ((double)(topY - lastU) + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
+                            sb.AppendLine($"N{row++} G01 Y" + ((topY - lastU) + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            sb.AppendLine($"N{row++} G01 Y" + ((double)(topY - lastU)).ToString("0.0000", CultureInfo.InvariantCulture));
+                            sb.AppendLine($"N{row++} G01 Y" + (topY - lastU).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
 
                         sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", row++, end.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]));
                         // Crosses the top at approach feed to the down layer's first X, then at
                         // cutting feed past the return layer's start (or this layer's rightmost
                         // point when it is closed) plus the right safety distance.
-                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", row++, ((isA ? lines.Max(v => v.Vecter.X) : lineA[0].Vecter.X) + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", row++, ((isClosedLayer ? lines.Max(v => v.Vecter.X) : returnLine[0].Vecter.X) + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
                     }
                 }
             }//遍历下刀每个层加工线路遍历结束
 
             sb.AppendLine($"N{row++} M30");
-            flag = NcFileHelper.WriteNcFile(ncPath, sb, ref msg);
-            return flag;
+            result = NcFileHelper.WriteNcFile(ncPath, sb, ref msg);
+            return result;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace netG
                 return result;
             }
             StringBuilder sb = new StringBuilder();
-            double unLineDetailHight = 0, unLineDetailHight1 = 0;
+            double unLineDetailHight = 0, layerRiseU = 0;
             int offset = 0;
             // upLines and downLines must each hold at least one line with at least one point, or
             // the indexing here and in the loop throws.
@@ -63,7 +63,7 @@ namespace netG
             List<SSWVector> upLine = new List<SSWVector>();
             bool isClosePath = false;
             bool isUn = false;
-            string line2 = "";
+            string ncLine = "";
             for (int i = 0; i < downLines.Count; i++)
             {
                 isUn = false;
@@ -102,23 +102,23 @@ namespace netG
                     // The first point is fed at the approach speed and the second at the cutting
                     // speed. Later points rely on the modal feed, so this order must stay.
                     if (j == 0)
-                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                             offset++,
                             bottomLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
                             (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["PlateApproachingSpeed"]);
                     else if (j == 1)
-                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                             offset++,
                             bottomLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
                             (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                             map.ProcessParams["G01Speed"]);
                     else
-                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
                             offset++,
                             bottomLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
                             (bottomLine[j].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
-                    sb.AppendLine(line2);
+                    sb.AppendLine(ncLine);
                     if (bottomLine[j].WorkInOut == WorkInOutFlag.Out)
                     {
                         sb.AppendLine("N" + (offset++) + " G40");
@@ -144,31 +144,31 @@ namespace netG
                         // The top line is walked from its last point back to its first, the
                         // opposite direction to the bottom line. That is why compensation switches
                         // to G41 here.
-                        for (int i1 = upLine.Count - 1; i1 >= 0; i1--)
+                        for (int upIndex = upLine.Count - 1; upIndex >= 0; upIndex--)
                         {
-                            if (upLine[i1].WorkInOut == WorkInOutFlag.Out)
+                            if (upLine[upIndex].WorkInOut == WorkInOutFlag.Out)
                             {
                                 sb.AppendLine("N" + (offset++) + " G41 D1");
                             }
-                            if (i1 == upLine.Count - 1)
-                                line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
+                            if (upIndex == upLine.Count - 1)
+                                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                                     offset++,
-                                    upLine[i1].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
-                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
+                                    upLine[upIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                    (upLine[upIndex].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                                     map.ProcessParams["PlateApproachingSpeed"]);
-                            else if (i1 == upLine.Count - 2)
-                                line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
+                            else if (upIndex == upLine.Count - 2)
+                                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
                                     offset++,
-                                    upLine[i1].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
-                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
+                                    upLine[upIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                    (upLine[upIndex].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture),
                                     map.ProcessParams["G01Speed"]);
                             else
-                                line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
+                                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
                                     offset++,
-                                    upLine[i1].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
-                                    (upLine[i1].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
-                            sb.AppendLine(line2);
-                            if (upLine[i1].WorkInOut == WorkInOutFlag.In)
+                                    upLine[upIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture),
+                                    (upLine[upIndex].Vecter.Y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
+                            sb.AppendLine(ncLine);
+                            if (upLine[upIndex].WorkInOut == WorkInOutFlag.In)
                             {
                                 sb.AppendLine("N" + (offset++) + " G40");
                             }
@@ -218,7 +218,7 @@ namespace netG
                 // flat pass runs instead.
                 if (i < upLines.Count - 1)
                 {
-                    var tempD = upPoints[upPoints.Count - 1].Y;
+                    var layerTopY = upPoints[upPoints.Count - 1].Y;
                     List<SSWVector> nextUp = upLines[i + 1];
                     upPoints.Clear();
                     foreach (var item in nextUp)
@@ -228,18 +228,18 @@ namespace netG
                     upPoints = upPoints.OrderBy(p => p.Y).ToList();
                     // The U rise is the top Y of the next layer's top line minus the highest Y of
                     // this layer's profile. For example, 80 - 50 gives a rise of 30.0000.
-                    unLineDetailHight1 = upPoints[upPoints.Count - 1].Y - tempD;
+                    layerRiseU = upPoints[upPoints.Count - 1].Y - layerTopY;
                     // Without Unline, a layer cut with compensation gets an extra 2.5 tool radii
                     // added to the rise. This matches the offset applied to FirstPointY.
                     if (!(bool)map.ProcessParams["Unline"] && isUn)
-                        unLineDetailHight1 = unLineDetailHight1 + (double)map.ProcessParams["ToolRadius"] * 2.5;
+                        layerRiseU = layerRiseU + (double)map.ProcessParams["ToolRadius"] * 2.5;
                     // All later Y values subtract this running total. After the U axis rises, the
                     // coordinates therefore stay in the frame of the raised workpiece: a Y of 90
                     // on the next layer is output as 60.
-                    unLineDetailHight = unLineDetailHight + unLineDetailHight1;
+                    unLineDetailHight = unLineDetailHight + layerRiseU;
                     // G91 makes this U move relative, so only the per-layer difference is sent,
                     // not the running total.
-                    sb.AppendLine("N" + (offset++) + " G91 G00 U" + unLineDetailHight1.ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + (offset++) + " G91 G00 U" + layerRiseU.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else if ((bool)map.ProcessParams["IsEnableEndFlat"])
                 {
@@ -248,17 +248,17 @@ namespace netG
                     // point.
                     if (!(bool)map.ProcessParams["Unline"] && isUn)
                     {
-                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}"
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}"
                             , offset++
                             , (y - unLineDetailHight + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        line2 = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}"
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}"
                             , offset++
                             , (y - unLineDetailHight).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
-                    sb.AppendLine(line2);
+                    sb.AppendLine(ncLine);
                     // The finishing pass enters at the approach speed up to the first bottom X,
                     // then cuts at G01 speed to the right safety position.
                     sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}"
