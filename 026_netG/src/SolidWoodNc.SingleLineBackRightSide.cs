@@ -30,11 +30,11 @@ namespace netG
         /// <returns></returns>
         public bool GenPolylinePointsNcSingleLineBackRightSide(netMap.IxneNia map, List<List<SSWVector>> singleLines, string ncPath, ref string msg)
         {
-            bool re = false;
+            bool result = false;
             if (map.Features.Count < 1 || singleLines.Count < 1)
             {
                 msg = Localizer.LS("netMap.Log.NoGeo", "没有图元。");
-                return re;
+                return result;
             }
             // Path.GetDirectoryName returns null for a root path and throws on an empty or
             // malformed path, so an unusual ncPath can fail here instead of returning false with a
@@ -42,194 +42,194 @@ namespace netG
             if (!FileHelper.IsExistDirectory(Path.GetDirectoryName(ncPath)))
             {
                 msg = Localizer.LS("netMap.Log.NcCodeFilePathNoExsit", "指定nc代码生成文件路径不存在: ") + ncPath;
-                return re;
+                return result;
             }
             StringBuilder ncStringBuilder = new StringBuilder();
-            List<List<SSWVector>> lsLine1 = new List<List<SSWVector>>();
-            List<List<SSWVector>> lsLine2 = new List<List<SSWVector>>();
-            // Even-indexed shapes go to lsLine1 and odd-indexed ones to lsLine2, so each pass of
-            // the loop cuts one row forward and its partner row back. lsLine1 is never shorter
-            // than lsLine2.
+            List<List<SSWVector>> forwardRows = new List<List<SSWVector>>();
+            List<List<SSWVector>> returnRows = new List<List<SSWVector>>();
+            // Even-indexed shapes go to forwardRows and odd-indexed ones to returnRows, so each pass of
+            // the loop cuts one row forward and its partner row back. forwardRows is never shorter
+            // than returnRows.
             for (int i = 0; i < singleLines.Count; i++)
             {
                 if (Convert.ToBoolean(i % 2))
                 {
-                    lsLine2.Add(singleLines[i]);
+                    returnRows.Add(singleLines[i]);
                 }
                 else
                 {
-                    lsLine1.Add(singleLines[i]);
+                    forwardRows.Add(singleLines[i]);
                 }
             }
-            int ln = 0;
+            int lineNo = 0;
             // The highest Y of the first odd row (or of row 0 when there is only one row) is
             // stored as FirstPointY. Later code relies on this key being set before the program is
             // written.
-            List<SSWVector> tmpllR = lsLine2.Count > 0 ? lsLine2[0] : lsLine1[0];
-            List<Vector3> tmpListR = new List<Vector3>();
-            foreach (var item in tmpllR)
+            List<SSWVector> firstPointRow = returnRows.Count > 0 ? returnRows[0] : forwardRows[0];
+            List<Vector3> rowPoints = new List<Vector3>();
+            foreach (var item in firstPointRow)
             {
-                tmpListR.Add(item.Vecter);
+                rowPoints.Add(item.Vecter);
             }
-            tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
-            double ancPtY1 = tmpListR[tmpListR.Count - 1].Y;
-            map.ProcessParams["FirstPointY"] = ancPtY1;
+            rowPoints = rowPoints.OrderBy(p => p.Y).ToList();
+            double firstPointY = rowPoints[rowPoints.Count - 1].Y;
+            map.ProcessParams["FirstPointY"] = firstPointY;
 
-            ncStringBuilder.AppendLine("N" + (ln++)   + " M199");
+            ncStringBuilder.AppendLine("N" + (lineNo++)   + " M199");
 
-            ncStringBuilder.AppendLine("N" + (ln++)   + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture)); //先平移机床绝对参考点to板材物理位置                       
-            ncStringBuilder.AppendLine("N" + (ln++)  + " M200");
+            ncStringBuilder.AppendLine("N" + (lineNo++)   + " G90 G00 U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture)); //先平移机床绝对参考点to板材物理位置                       
+            ncStringBuilder.AppendLine("N" + (lineNo++)  + " M200");
 
-            List<SSWVector> llSort = new List<SSWVector>();
-            Vector3 vRY1 = Vector3.Zero;
-            Vector3 vLY2 = Vector3.Zero;
-            List<SSWVector> llRY2 = new List<SSWVector>();
+            List<SSWVector> forwardRow = new List<SSWVector>();
+            Vector3 forwardRowEnd = Vector3.Zero;
+            Vector3 returnRowEnd = Vector3.Zero;
+            List<SSWVector> returnRow = new List<SSWVector>();
             string gCodeLine = "";
             double yOffset = 0;
             double yUsed = 0;
-            //Y轴表板模式开始 orc = 0
-            for (int orc = 0; orc < lsLine1.Count; orc++)
+            //Y轴表板模式开始 rowIndex = 0
+            for (int rowIndex = 0; rowIndex < forwardRows.Count; rowIndex++)
             {
-                llSort = new List<SSWVector>(lsLine1[orc]);
+                forwardRow = new List<SSWVector>(forwardRows[rowIndex]);
                 // Reverse works on a copy of the row, so the caller's lists are left as passed in.
-                llSort.Reverse();
+                forwardRow.Reverse();
 
-                vRY1 = llSort[llSort.Count - 1].Vecter;
-                ncStringBuilder.AppendLine("N" + (ln++) + " M201");
+                forwardRowEnd = forwardRow[forwardRow.Count - 1].Vecter;
+                ncStringBuilder.AppendLine("N" + (lineNo++) + " M201");
 
                 // The cut enters from RightSaftyDis beyond the first point and exits LeftSaftyDis
                 // before the last point, so the tool clears the panel edge at both ends.
-                gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", ln++, (llSort[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (llSort[0].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}", lineNo++, (forwardRow[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (forwardRow[0].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                 ncStringBuilder.AppendLine(gCodeLine);           //移动到开槽上安全点
 
                 // The feed rate is set only twice. Point 0 is approached at PlateApproachingSpeed,
                 // and from point 1 on G01Speed stays modal for the remaining points.
-                for (int oi = 0; oi < llSort.Count; oi++)
+                for (int pointIndex = 0; pointIndex < forwardRow.Count; pointIndex++)
                 {
-                    if (oi == 0)
+                    if (pointIndex == 0)
                     {
-                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",   ln++, llSort[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",   lineNo++, forwardRow[pointIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (forwardRow[pointIndex].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
-                    else if (oi == 1)
+                    else if (pointIndex == 1)
                     {
-                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",   ln++, llSort[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",   lineNo++, forwardRow[pointIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (forwardRow[pointIndex].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",   ln++, llSort[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llSort[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                        gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",   lineNo++, forwardRow[pointIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (forwardRow[pointIndex].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
-                gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", ln++, (vRY1.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (vRY1.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", lineNo++, (forwardRowEnd.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (forwardRowEnd.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                 ncStringBuilder.AppendLine(gCodeLine);
 
-                if (orc < lsLine2.Count)
+                if (rowIndex < returnRows.Count)
                 {
-                    llRY2 = lsLine2[orc];
-                    vLY2 = llRY2[llRY2.Count - 1].Vecter;
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ln++, (llRY2[0].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                    returnRow = returnRows[rowIndex];
+                    returnRowEnd = returnRow[returnRow.Count - 1].Vecter;
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", lineNo++, (returnRow[0].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
-                    for (int oi = 0; oi < llRY2.Count; oi++)
+                    for (int pointIndex = 0; pointIndex < returnRow.Count; pointIndex++)
                     {
-                        if (oi == 0)
+                        if (pointIndex == 0)
                         {
-                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ln++, llRY2[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", lineNo++, returnRow[pointIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (returnRow[pointIndex].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                         }
-                        else if (oi == 1)
+                        else if (pointIndex == 1)
                         {
-                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ln++, llRY2[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", lineNo++, returnRow[pointIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (returnRow[pointIndex].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                         }
                         else
                         {
-                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", ln++, llRY2[oi].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (llRY2[oi].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                            gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", lineNo++, returnRow[pointIndex].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (returnRow[pointIndex].Vecter.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         ncStringBuilder.AppendLine(gCodeLine);
                     }
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", ln++, (vLY2.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (vLY2.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", lineNo++, (returnRowEnd.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (returnRowEnd.Y - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
 
                 // End flattening runs once, on the final row. When the row counts are equal, the
-                // final row is the lsLine2 row and its highest Y is used. When lsLine1 has one
-                // extra row, the final row is that lsLine1 row, which is swept from its last point
+                // final row is the returnRows row and its highest Y is used. When forwardRows has one
+                // extra row, the final row is that forwardRows row, which is swept from its last point
                 // back past its first.
-                if (orc == lsLine2.Count - 1 && map.ProcessParams["IsEnableEndFlat"] && lsLine2.Count == lsLine1.Count)
+                if (rowIndex == returnRows.Count - 1 && map.ProcessParams["IsEnableEndFlat"] && returnRows.Count == forwardRows.Count)
                 {
-                    tmpListR.Clear();
-                    foreach (var item in llRY2)
+                    rowPoints.Clear();
+                    foreach (var item in returnRow)
                     {
-                        tmpListR.Add(item.Vecter);
+                        rowPoints.Add(item.Vecter);
                     }
-                    tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
-                    double endPointY = tmpListR[tmpListR.Count - 1].Y;
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ln++, (endPointY - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                    rowPoints = rowPoints.OrderBy(p => p.Y).ToList();
+                    double endPointY = rowPoints[rowPoints.Count - 1].Y;
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", lineNo++, (endPointY - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, llSort[0].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", lineNo++, forwardRow[0].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, (vRY1.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", lineNo++, (forwardRowEnd.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
-                else if (orc == lsLine1.Count - 1 && map.ProcessParams["IsEnableEndFlat"] && !(lsLine2.Count == lsLine1.Count))
+                else if (rowIndex == forwardRows.Count - 1 && map.ProcessParams["IsEnableEndFlat"] && !(returnRows.Count == forwardRows.Count))
                 {
-                    tmpListR.Clear();
-                    foreach (var item in llSort)
+                    rowPoints.Clear();
+                    foreach (var item in forwardRow)
                     {
-                        tmpListR.Add(item.Vecter);
+                        rowPoints.Add(item.Vecter);
                     }
-                    tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
-                    double endPointY = tmpListR[tmpListR.Count - 1].Y;
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ln++, (endPointY - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
+                    rowPoints = rowPoints.OrderBy(p => p.Y).ToList();
+                    double endPointY = rowPoints[rowPoints.Count - 1].Y;
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", lineNo++, (endPointY - yUsed).ToString("0.0000", CultureInfo.InvariantCulture));
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, vRY1.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", lineNo++, forwardRowEnd.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
-                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", ln++, (llSort[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                    gCodeLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", lineNo++, (forwardRow[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     ncStringBuilder.AppendLine(gCodeLine);
                 }
-                ncStringBuilder.AppendLine("N" + (ln++)  + " M202");
-                // The table shifts only when another row follows: either the leftover lsLine1 row,
-                // or the next lsLine2 row. No shift is emitted after the final row.
-                if ((orc == lsLine2.Count - 1 && lsLine2.Count != lsLine1.Count) || orc < lsLine2.Count - 1)
+                ncStringBuilder.AppendLine("N" + (lineNo++)  + " M202");
+                // The table shifts only when another row follows: either the leftover forwardRows row,
+                // or the next returnRows row. No shift is emitted after the final row.
+                if ((rowIndex == returnRows.Count - 1 && returnRows.Count != forwardRows.Count) || rowIndex < returnRows.Count - 1)
                 {
-                    // With a single row, lsLine2 is empty and this branch is never entered. That
-                    // is why llRY2 can safely hold the pair from the row just cut here.
-                    tmpListR.Clear();
-                    foreach (var item in llRY2)
+                    // With a single row, returnRows is empty and this branch is never entered. That
+                    // is why returnRow can safely hold the pair from the row just cut here.
+                    rowPoints.Clear();
+                    foreach (var item in returnRow)
                     {
-                        tmpListR.Add(item.Vecter);
+                        rowPoints.Add(item.Vecter);
                     }
-                    tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
-                    double MachPoitY1 = tmpListR[tmpListR.Count - 1].Y;
+                    rowPoints = rowPoints.OrderBy(p => p.Y).ToList();
+                    double rowTopY = rowPoints[rowPoints.Count - 1].Y;
 
-                    tmpListR.Clear();
-                    if (orc == lsLine2.Count - 1 && lsLine2.Count != lsLine1.Count)
+                    rowPoints.Clear();
+                    if (rowIndex == returnRows.Count - 1 && returnRows.Count != forwardRows.Count)
                     {
-                        foreach (var item in lsLine1[orc + 1])
+                        foreach (var item in forwardRows[rowIndex + 1])
                         {
-                            tmpListR.Add(item.Vecter);
+                            rowPoints.Add(item.Vecter);
                         }
                     }
-                    else if (orc < lsLine2.Count - 1)
+                    else if (rowIndex < returnRows.Count - 1)
                     {
-                        foreach (var item in lsLine2[orc + 1])
+                        foreach (var item in returnRows[rowIndex + 1])
                         {
-                            tmpListR.Add(item.Vecter);
+                            rowPoints.Add(item.Vecter);
                         }
                     }
-                    tmpListR = tmpListR.OrderBy(p => p.Y).ToList();
+                    rowPoints = rowPoints.OrderBy(p => p.Y).ToList();
                     // The shift is the distance between the highest Y values of successive anchor
                     // rows. For example, a top Y of 120 on this row and 170 on the next gives
                     // U+50.0000 with G91, and yUsed grows by 50.
-                    yOffset = tmpListR[tmpListR.Count - 1].Y - MachPoitY1;
+                    yOffset = rowPoints[rowPoints.Count - 1].Y - rowTopY;
                     yUsed += yOffset;
-                    ncStringBuilder.AppendLine("N" + (ln++)  + " G91 G00 U" + yOffset.ToString("0.0000", CultureInfo.InvariantCulture)); //当前行切割完成后，平移到下一行
+                    ncStringBuilder.AppendLine("N" + (lineNo++)  + " G91 G00 U" + yOffset.ToString("0.0000", CultureInfo.InvariantCulture)); //当前行切割完成后，平移到下一行
                 }
             }
             // M30 ends the program. Line numbers keep increasing without gaps because every block
-            // uses ln++.
-            ncStringBuilder.AppendLine("N" + (ln++)  + " M30");
+            // uses lineNo++.
+            ncStringBuilder.AppendLine("N" + (lineNo++)  + " M30");
 
-            re = NcFileHelper.WriteNcFile(ncPath, ncStringBuilder, ref msg);
-            return re;
+            result = NcFileHelper.WriteNcFile(ncPath, ncStringBuilder, ref msg);
+            return result;
         }
         #endregion
 
