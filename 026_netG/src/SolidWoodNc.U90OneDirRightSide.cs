@@ -45,27 +45,27 @@ namespace netG
             //倒顺刀补
             //每一层起刀点都在一起一致的地方是最理想的，
 
-            List<SSWVector> downLine = upLines[0];
+            List<SSWVector> firstUpLine = upLines[0];
 
             List<Vector3> vecs = new List<Vector3>();
-            foreach (var item in downLine)
+            foreach (var item in firstUpLine)
             {
                 vecs.Add(item.Vecter);
             }
 
             vecs = vecs.OrderBy(p => p.Y).ToList();
 
-            double minY = vecs[vecs.Count - 1].Y;
+            double firstUpLineTopY = vecs[vecs.Count - 1].Y;
 
 
-            if (downLine.Count(s => s.WorkInOut != WorkInOutFlag.NullValue) > 0)
+            if (firstUpLine.Count(s => s.WorkInOut != WorkInOutFlag.NullValue) > 0)
             {
                 //此处判断存在进退刀点
-                ((Dictionary<string, dynamic>)map.ProcessParams)["FirstPointY"] = (double)minY + ((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"] * 2.5;
+                map.ProcessParams["FirstPointY"] = firstUpLineTopY + map.ProcessParams["ToolRadius"] * 2.5;
             }
             else
             {
-                ((Dictionary<string, dynamic>)map.ProcessParams)["FirstPointY"] = (double)minY ;
+                map.ProcessParams["FirstPointY"] = firstUpLineTopY ;
             }
 
             double changeY = 0d;
@@ -83,18 +83,18 @@ namespace netG
             // AnchorPointU.
             sb.AppendLine("N" + ncLineCodeNumber++ + " M199");
 
-            sb.AppendLine("N" + ncLineCodeNumber++ + " G90" + " G00" + " U" + ((Dictionary<string, dynamic>)map.ProcessParams)["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
+            sb.AppendLine("N" + ncLineCodeNumber++ + " G90" + " G00" + " U" + map.ProcessParams["AnchorPointU"].ToString("0.0000", CultureInfo.InvariantCulture));
 
             //加工完后铣刀水平二轴向上抬起
             sb.AppendLine("N" + ncLineCodeNumber++ + " M200");
 
-            List<SSWVector> tp_downline = new List<SSWVector>();
+            List<SSWVector> downLine = new List<SSWVector>();
 
             Vector3 start = new Vector3();
 
             Vector3 end = new Vector3();
 
-            List<SSWVector> tp_upline = new List<SSWVector>();
+            List<SSWVector> upLine = new List<SSWVector>();
 
             bool isLoop = false;
 
@@ -107,16 +107,16 @@ namespace netG
 
                 isOpenApply = false;
 
-                tp_downline = downLines[i];
+                downLine = downLines[i];
 
                 // Reverse works in place on the caller's list, so this flips the stored order of
                 // downLines[i]. After it, index 0 is where the cut begins and the last element is
                 // start.
-                tp_downline.Reverse();
+                downLine.Reverse();
 
-                start = tp_downline[tp_downline.Count - 1].Vecter;
+                start = downLine[downLine.Count - 1].Vecter;
 
-                end = tp_downline[0].Vecter;
+                end = downLine[0].Vecter;
 
                 //参数设置
 
@@ -126,7 +126,7 @@ namespace netG
                 {
                     // The search stops at the first upper contour whose first point, after
                     // reversal, equals start. Only a reversed copy of the matching contour is
-                    // used. On closed layers tp_upline keeps whatever the previous
+                    // used. On closed layers upLine keeps whatever the previous
                     // layer left in it.
                     for (int j = 0; j < upLines.Count; j++)
                     {
@@ -136,8 +136,8 @@ namespace netG
 
                         if (p.Vecter.Equals(start))
                         {
-                            tp_upline = new List<SSWVector>(candidate);
-                            tp_upline.Reverse();
+                            upLine = new List<SSWVector>(candidate);
+                            upLine.Reverse();
                             break;
                         }
                     }
@@ -149,15 +149,15 @@ namespace netG
                 // Without it this move would be read as incremental.
                 lineCode = string.Format(
                      CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}",
-                     ncLineCodeNumber++, (tp_downline[0].Vecter.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[0].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                     ncLineCodeNumber++, (downLine[0].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (downLine[0].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                 sb.AppendLine(lineCode);
 
-                for (int j = 0; j < tp_downline.Count; j++)
+                for (int j = 0; j < downLine.Count; j++)
                 {
                     // Left compensation starts at the In point and is cancelled after the Out
                     // point. isOpenApply records that this layer had an entry line.
-                    if (tp_downline[j].WorkInOut == WorkInOutFlag.In)
+                    if (downLine[j].WorkInOut == WorkInOutFlag.In)
                     {
                         sb.AppendLine("N" + ncLineCodeNumber++ + " G41 D1");
                         isOpenApply = true; //当存在进退刀线是标记为真
@@ -169,24 +169,24 @@ namespace netG
                     {
                         lineCode = string.Format(
                             CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
-                            ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]);
+                            ncLineCodeNumber++, downLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downLine[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (j == 1)
                     {
                         lineCode = string.Format(
                             CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}",
-                            ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]);
+                            ncLineCodeNumber++, downLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downLine[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
                         lineCode = string.Format(
                        CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
-                       ncLineCodeNumber++, tp_downline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                       ncLineCodeNumber++, downLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downLine[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
 
                     sb.AppendLine(lineCode);
 
-                    if (tp_downline[j].WorkInOut == WorkInOutFlag.Out)
+                    if (downLine[j].WorkInOut == WorkInOutFlag.Out)
                     {
                         sb.AppendLine("N" + ncLineCodeNumber++ + " G40");
                     }
@@ -199,54 +199,54 @@ namespace netG
 
                     lineCode = string.Format(
                      CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
-                     ncLineCodeNumber++, (start.X - ((double)(((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]))).ToString("0.0000", CultureInfo.InvariantCulture), (start.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                     ncLineCodeNumber++, (start.X - ((double)(map.ProcessParams["LeftSaftyDis"]))).ToString("0.0000", CultureInfo.InvariantCulture), (start.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                     sb.AppendLine(lineCode);
 
 
-                    double downLineMinY = tp_downline.Min(y => y.Vecter.Y);
+                    double downLineMinY = downLine.Min(y => y.Vecter.Y);
 
                     // Before the rapid X return, the cutter backs off in Y to 4 tool radii below
                     // the lowest point of the lower contour, so it clears the part.
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((double)(downLineMinY - totalUDis) - (((double)(((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"])) * 4)).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((downLineMinY - totalUDis) - (((double)(map.ProcessParams["ToolRadius"])) * 4)).ToString("0.0000", CultureInfo.InvariantCulture));
 
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
 
-                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + (tp_upline[tp_upline.Count - 1].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                    sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + (upLine[upLine.Count - 1].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                     // This condition reduces to Unline or isOpenApply. Only then is the upper
                     // contour cut on its own pass.
-                    if (((bool)((Dictionary<string, dynamic>)map.ProcessParams)["Unline"]) || (isOpenApply && !((bool)((Dictionary<string, dynamic>)map.ProcessParams)["Unline"])))
+                    if (((bool)map.ProcessParams["Unline"]) || (isOpenApply && !((bool)map.ProcessParams["Unline"])))
                     {
                         // The upper contour is walked backward, so compensation starts at its Out
                         // point with G42 and is cancelled after its In point with G40.
-                        for (int j = tp_upline.Count - 1; j >= 0; j--)
+                        for (int j = upLine.Count - 1; j >= 0; j--)
                         {
-                            if (tp_upline[j].WorkInOut == WorkInOutFlag.Out)
+                            if (upLine[j].WorkInOut == WorkInOutFlag.Out)
                             {
                                 sb.AppendLine("N" + ncLineCodeNumber++ + " G42 D1");
                             }
 
                             // The same feed rule as the lower pass applies here, counted from the
                             // end of the list.
-                            if (j == tp_upline.Count - 1)
+                            if (j == upLine.Count - 1)
                             {
-                                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]));
+                                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, upLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upLine[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]));
                             }
-                            else if (j == tp_upline.Count - 2)
+                            else if (j == upLine.Count - 2)
                             {
-                                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]));
+                                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", ncLineCodeNumber++, upLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upLine[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
                             }
                             else
                             {
                                 lineCode = string.Format(
                                    CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
-                                   ncLineCodeNumber++, tp_upline[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (tp_upline[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                                   ncLineCodeNumber++, upLine[j].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upLine[j].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                                 sb.AppendLine(lineCode);
                             }
 
-                            if (tp_upline[j].WorkInOut == WorkInOutFlag.In)
+                            if (upLine[j].WorkInOut == WorkInOutFlag.In)
                             {
                                 sb.AppendLine("N" + ncLineCodeNumber++ + " G40");
                             }
@@ -254,24 +254,24 @@ namespace netG
 
                         lineCode = string.Format(
                              CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
-                             ncLineCodeNumber++, (start.X - (double)((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (start.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                             ncLineCodeNumber++, (start.X - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (start.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                         sb.AppendLine(lineCode);
 
-                        double upLineMinY = tp_upline.Min(y => y.Vecter.Y);
+                        double upLineMinY = upLine.Min(y => y.Vecter.Y);
 
                         // The retreat for the upper contour uses a clearance of 2 tool radii, not
                         // 4.
-                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((double)(upLineMinY - totalUDis) - (((double)(((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"])) * 2)).ToString("0.0000", CultureInfo.InvariantCulture));
+                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 Y" + ((upLineMinY - totalUDis) - (((double)(map.ProcessParams["ToolRadius"])) * 2)).ToString("0.0000", CultureInfo.InvariantCulture));
 
-                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
+                        sb.AppendLine("N" + ncLineCodeNumber++ + " G00 X" + (end.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                 }
                 else
                 {
                     lineCode = string.Format(
                          CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}",
-                         ncLineCodeNumber++, (tp_downline[0].Vecter.X + (double)((Dictionary<string, dynamic>)map.ProcessParams)["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (tp_downline[0].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                         ncLineCodeNumber++, (downLine[0].Vecter.X + (double)map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), (downLine[0].Vecter.Y - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
 
                     sb.AppendLine(lineCode);
                 }
@@ -285,14 +285,14 @@ namespace netG
                 // the lower contour itself.
                 if (!isLoop)
                 {
-                    foreach (var p in tp_upline)
+                    foreach (var p in upLine)
                     {
                         vecs.Add(p.Vecter);
                     }
                 }
                 else
                 {
-                    foreach (var p in tp_downline)
+                    foreach (var p in downLine)
                     {
                         vecs.Add(p.Vecter);
                     }
@@ -305,30 +305,30 @@ namespace netG
                 if (i < upLines.Count - 1)
                 {
                     //计算换刀值
-                    double changeValue = vecs[vecs.Count - 1].Y;
+                    double layerTopY = vecs[vecs.Count - 1].Y;
 
-                    List<SSWVector> tp_downLine1 = upLines[i + 1];
+                    List<SSWVector> nextUpLine = upLines[i + 1];
 
                     vecs.Clear();
 
-                    foreach (var p in tp_downLine1)
+                    foreach (var p in nextUpLine)
                     {
                         vecs.Add(p.Vecter);
                     }
 
                     vecs = vecs.OrderBy(p => p.Y).ToList();
 
-                    double miny2 = vecs[vecs.Count - 1].Y;
+                    double nextUpLineTopY = vecs[vecs.Count - 1].Y;
 
                     // The shift is the difference between the largest Y of the next upper contour
                     // and the largest Y of this layer.
-                    changeY = miny2 - changeValue;
+                    changeY = nextUpLineTopY - layerTopY;
 
-                    if (!((bool)((Dictionary<string, dynamic>)map.ProcessParams)["Unline"]) && isOpenApply)
+                    if (!((bool)map.ProcessParams["Unline"]) && isOpenApply)
                     {
                         // When an entry line was cut and Unline is off, 2.5 extra tool radii are
                         // added to the shift. This matches the offset applied to FirstPointY.
-                        changeY = changeY + (double)((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"] * 2.5;
+                        changeY = changeY + (double)map.ProcessParams["ToolRadius"] * 2.5;
                     }
 
                     //换刀调整u轴数据
@@ -339,21 +339,21 @@ namespace netG
                 }
                 else
                 {
-                    if (((bool)((Dictionary<string, dynamic>)map.ProcessParams)["IsEnableEndFlat"]))
+                    if (((bool)map.ProcessParams["IsEnableEndFlat"]))
                     {
-                        double changeValue = vecs[vecs.Count - 1].Y;
+                        double layerTopY = vecs[vecs.Count - 1].Y;
 
-                        if (!((bool)((Dictionary<string, dynamic>)map.ProcessParams)["Unline"]) && isOpenApply)
+                        if (!((bool)map.ProcessParams["Unline"]) && isOpenApply)
                         {
                             // With an entry line and Unline off, the flattening height is raised
                             // by 1.5 tool radii.
                             lineCode = string.Format(
                                CultureInfo.InvariantCulture, "N{0} G01 Y{1}",
-                               ncLineCodeNumber++, ((changeValue - totalUDis) + (double)((Dictionary<string, dynamic>)map.ProcessParams)["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
+                               ncLineCodeNumber++, ((layerTopY - totalUDis) + (double)map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            lineCode = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ncLineCodeNumber++, (changeValue - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
+                            lineCode = string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", ncLineCodeNumber++, (layerTopY - totalUDis).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
 
                         sb.AppendLine(lineCode);
@@ -361,13 +361,13 @@ namespace netG
                         //平整段移动X轴
                         lineCode = string.Format(
                             CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}",
-                            ncLineCodeNumber++, end.X.ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["PlateApproachingSpeed"]);
+                            ncLineCodeNumber++, end.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
 
                         sb.AppendLine(lineCode);
 
                         sb.AppendLine(string.Format(
                             CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}",
-                            ncLineCodeNumber++, ((isLoop ? tp_downline.Min(v => v.Vecter.X) : tp_upline[0].Vecter.X) - (double)((Dictionary<string, dynamic>)map.ProcessParams)["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), ((Dictionary<string, dynamic>)map.ProcessParams)["G01Speed"]));
+                            ncLineCodeNumber++, ((isLoop ? downLine.Min(v => v.Vecter.X) : upLine[0].Vecter.X) - (double)map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
                     }
                 }
             }
