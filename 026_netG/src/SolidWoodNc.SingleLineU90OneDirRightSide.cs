@@ -64,7 +64,7 @@ namespace netG
             }
 
 
-            double curITotalDis = 0.0;
+            double uStep = 0.0;
             double curIUDis = 0.0;
 
             List<SSWVector> curDownLine = new List<SSWVector>();
@@ -82,7 +82,7 @@ namespace netG
 
             Vector3 downMoveToPoint = Vector3.Zero;
             Vector3 upMoveToPoint = Vector3.Zero;
-            List<SSWVector> reverUpLines = new List<SSWVector>();
+            List<SSWVector> reversedUpLine = new List<SSWVector>();
 
             for (int i = 0; i < downLines.Count; i++)
             {
@@ -105,8 +105,8 @@ namespace netG
                         // lift point of this down line. Only a reversed copy of it is used.
                         if (candidate[candidate.Count - 1].Vecter.Equals(downMoveToPoint))
                         {
-                            reverUpLines = new List<SSWVector>(candidate);
-                            reverUpLines.Reverse();
+                            reversedUpLine = new List<SSWVector>(candidate);
+                            reversedUpLine.Reverse();
                             break;
                         }
                     }
@@ -157,7 +157,7 @@ namespace netG
                     sb.AppendLine("N" + (nIndex++) + " G00 X" + (upMoveToPoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));          // 抬刀
                     // The tool rises to the Y of the last point of the matched up line, which
                     // returns it to the right-hand start side.
-                    sb.AppendLine("N" + (nIndex++) + " G00 Y" + (reverUpLines[reverUpLines.Count - 1].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture));//抬刀总行数
+                    sb.AppendLine("N" + (nIndex++) + " G00 Y" + (reversedUpLine[reversedUpLine.Count - 1].Vecter.Y - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture));//抬刀总行数
                 }
                 else
                 {
@@ -168,7 +168,7 @@ namespace netG
                 allCurUplinePoints.Clear();
                 if (!downCurIsClosed)
                 {
-                    foreach (var item in reverUpLines)
+                    foreach (var item in reversedUpLine)
                     {
                         allCurUplinePoints.Add(item.Vecter);
                     }
@@ -199,12 +199,12 @@ namespace netG
 
                     // The U step is the top Y of the next up line minus the top Y of the row just
                     // cut. For example, tops of 500 and 620 give U120.0000.
-                    curITotalDis = allCurUplinePoints[allCurUplinePoints.Count - 1].Y - downFirstLinePointY;
+                    uStep = allCurUplinePoints[allCurUplinePoints.Count - 1].Y - downFirstLinePointY;
                     // curIUDis accumulates all U steps so far. Every later Y is reduced by it,
                     // which keeps coordinates relative to the shifted axis. After a step of 120,
                     // Y620 is written as Y500.
-                    curIUDis += curITotalDis;
-                    sb.AppendLine("N" + (nIndex++) + " G91 G00 U" + curITotalDis.ToString("0.0000", CultureInfo.InvariantCulture));
+                    curIUDis += uStep;
+                    sb.AppendLine("N" + (nIndex++) + " G91 G00 U" + uStep.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -214,7 +214,7 @@ namespace netG
                         double downFirstLinePointY = allCurUplinePoints[allCurUplinePoints.Count - 1].Y;
                         sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 Y{1}", nIndex++, (downFirstLinePointY - curIUDis).ToString("0.0000", CultureInfo.InvariantCulture)));
                         sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", nIndex++, upMoveToPoint.X.ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]));
-                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", nIndex++, ((downCurIsClosed ? curDownLine.Min(v => v.Vecter.X) : reverUpLines[0].Vecter.X) - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
+                        sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} F{2}", nIndex++, ((downCurIsClosed ? curDownLine.Min(v => v.Vecter.X) : reversedUpLine[0].Vecter.X) - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]));
                     }
                 }
             }

@@ -18,8 +18,8 @@ namespace netG
         {
             bool isSaveFileSucOrNoSelected = false;
 
-            var objSource = map.Features;
-            if (objSource.Count < 1)
+            var features = map.Features;
+            if (features.Count < 1)
             {
                 msg = Localizer.LS("netMap.Log.NoGeo", "没有图元。");
                 return isSaveFileSucOrNoSelected;
@@ -41,21 +41,21 @@ namespace netG
                 uPoints.Add(s.Vecter);
             }
             uPoints = uPoints.OrderBy(p => p.Y).ToList();
-            // m_U is the highest Y on the first upper outline.
-            double m_U = uPoints[uPoints.Count - 1].Y;
+            // firstTopY is the highest Y on the first upper outline.
+            double firstTopY = uPoints[uPoints.Count - 1].Y;
 
             if (firstLine.Count(s => s.WorkInOut != WorkInOutFlag.NoWorkInOut) > 0)
             {
                 // With a lead-in or lead-out the first point is raised by 2.5 tool radii. For
-                // example, ToolRadius 4 adds 10 to m_U.
-                map.ProcessParams["FirstPointY"] = m_U + map.ProcessParams["ToolRadius"] * 2.5;
+                // example, ToolRadius 4 adds 10 to firstTopY.
+                map.ProcessParams["FirstPointY"] = firstTopY + map.ProcessParams["ToolRadius"] * 2.5;
             }
             else
             {
-                map.ProcessParams["FirstPointY"] = m_U;
+                map.ProcessParams["FirstPointY"] = firstTopY;
             }
            
-            double m_dis = 0;//两层之间的间距
+            double uStep = 0;//两层之间的间距
             // startU is the sum of all U steps so far. Subtracting it from every Y keeps
             // coordinates relative to the rotated axis.
             double startU = 0;//U轴初始位置
@@ -72,9 +72,9 @@ namespace netG
             Vector3 sPoint = Vector3.Zero;
             Vector3 ePoint = Vector3.Zero;
             List<SSWVector> upList = new List<SSWVector>();
-            bool IsEndPointUpDown = false;
+            bool isClosedLayer = false;
             bool isHasUpEndPointDownStartPoint = false;
-            string BeginLineLeft;
+            string ncLine;
             for (int j = 0; j < downLines.Count; j++)
             {
                 isHasUpEndPointDownStartPoint = false;
@@ -86,8 +86,8 @@ namespace netG
                 // equal the lower outline is closed and no upper outline is cut for this layer.
                 sPoint = downList[downList.Count - 1].Vecter;
                 ePoint = downList[0].Vecter;
-                IsEndPointUpDown = sPoint.Equals(ePoint) ? true : false;
-                if (!IsEndPointUpDown)
+                isClosedLayer = sPoint.Equals(ePoint);
+                if (!isClosedLayer)
                 {
                     // Looks for the upper outline whose first point, after reversal, meets the
                     // start of this lower outline. Only a reversed copy of the matching list is
@@ -107,11 +107,11 @@ namespace netG
                 sb.AppendLine($"N{sbLineIndex++ } M201");
                 // The tool first approaches at the start point, shifted right by RightSaftyDis
                 // onto the safe side.
-                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}"
+                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G90 G01 X{1} Y{2}"
                     , sbLineIndex++
                     , (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
                     , (downList[0].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
-                sb.AppendLine(BeginLineLeft);
+                sb.AppendLine(ncLine);
 
                 for (int i = 0; i < downList.Count; i++)
                 {
@@ -129,17 +129,17 @@ namespace netG
                     // speed. Later lines rely on the modal feed.
                     if (i == 0)
                     {
-                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                     }
                     else if (i == 1)
                     {
-                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                     }
                     else
                     {
-                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", sbLineIndex++ , downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", sbLineIndex++ , downList[i].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (downList[i].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
-                    sb.AppendLine(BeginLineLeft);
+                    sb.AppendLine(ncLine);
                     if (downList[i].WorkInOut == WorkInOutFlag.WorkOut)
                     {
                         sb.AppendLine($"N{sbLineIndex++ } G40");
@@ -147,23 +147,23 @@ namespace netG
                 }
 
                 // A closed outline ends by returning to the right safety point at its start.
-                if (IsEndPointUpDown)
+                if (isClosedLayer)
                 {
-                    BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
+                    ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                         , sbLineIndex++
                         , (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
                         , (downList[0].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
-                    sb.AppendLine(BeginLineLeft);
+                    sb.AppendLine(ncLine);
                 }
                 else
                 {
                     // An open outline leaves to the left of its start by LeftSaftyDis before the
                     // upper pass.
-                    BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
+                    ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                         , sbLineIndex++
                         , (sPoint.X - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
                         , (sPoint.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
-                    sb.AppendLine(BeginLineLeft);
+                    sb.AppendLine(ncLine);
 
                     if ((bool)map.ProcessParams["Unline"] == true || isHasUpEndPointDownStartPoint == true)
                     {
@@ -176,17 +176,17 @@ namespace netG
 
                             if (m == 0)
                             {
-                                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
+                                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["PlateApproachingSpeed"]);
                             }
                             else if (m == 1)
                             {
-                                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
+                                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2} F{3}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture), map.ProcessParams["G01Speed"]);
                             }
                             else
                             {
-                                BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
+                                ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}", sbLineIndex++, upList[m].Vecter.X.ToString("0.0000", CultureInfo.InvariantCulture), (upList[m].Vecter.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
                             }
-                            sb.AppendLine(BeginLineLeft);
+                            sb.AppendLine(ncLine);
                             if (upList[m].WorkInOut == WorkInOutFlag.WorkOut)
                             {
                                 sb.AppendLine($"N{sbLineIndex++ } G40");
@@ -195,19 +195,19 @@ namespace netG
 
                         // After the upper pass the tool returns to the right of the lower
                         // outline's end point.
-                        BeginLineLeft = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
+                        ncLine = string.Format(CultureInfo.InvariantCulture, "N{0} G01 X{1} Y{2}"
                             , sbLineIndex++
                             , (ePoint.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture)
                             , (ePoint.Y - startU).ToString("0.0000", CultureInfo.InvariantCulture));
-                        sb.AppendLine(BeginLineLeft);
+                        sb.AppendLine(ncLine);
                     }
                     else
                     {
                         // Without an upper pass the tool retracts in Y to 4 tool radii below the
                         // lowest lower point. For example, lowest Y 10 and radius 5 give Y -10
                         // before startU is subtracted. It then moves to the right safety X.
-                        double xx = downList.Min(ii => ii.Vecter.Y);
-                        sb.AppendLine("N" + sbLineIndex++ + " G00 Y" + (xx - startU - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000", CultureInfo.InvariantCulture));
+                        double lowestY = downList.Min(ii => ii.Vecter.Y);
+                        sb.AppendLine("N" + sbLineIndex++ + " G00 Y" + (lowestY - startU - map.ProcessParams["ToolRadius"] * 4).ToString("0.0000", CultureInfo.InvariantCulture));
                         sb.AppendLine("N" + sbLineIndex++ + " G00 X" + (downList[0].Vecter.X + map.ProcessParams["RightSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture));
                     }
                 }
@@ -216,7 +216,7 @@ namespace netG
                 // The highest Y of the outline just cut, lower if closed and upper if open, is the
                 // reference for the next U step.
                 uPoints.Clear();
-                if (IsEndPointUpDown)
+                if (isClosedLayer)
                 {
                     foreach (var s in downList)
                     {
@@ -235,7 +235,7 @@ namespace netG
                 // line. For example, 50 then 62 gives G91 U12.
                 if (j < upLines.Count - 1)
                 {
-                    double z1 = uPoints[uPoints.Count - 1].Y;
+                    double layerTopY = uPoints[uPoints.Count - 1].Y;
                     var upLine = upLines[j + 1];
                     uPoints.Clear();
                     foreach (var s in upLine)
@@ -243,16 +243,16 @@ namespace netG
                         uPoints.Add(s.Vecter);
                     }
                     uPoints = uPoints.OrderBy(p => p.Y).ToList();
-                    double z2 = uPoints[uPoints.Count - 1].Y;
-                    m_dis = z2 - z1;
+                    double nextUpLineTopY = uPoints[uPoints.Count - 1].Y;
+                    uStep = nextUpLineTopY - layerTopY;
                     if ((bool)map.ProcessParams["Unline"] == false && isHasUpEndPointDownStartPoint == true)
                     {
                         // Matches the 2.5-radius offset given to FirstPointY when a lead-in exists
                         // but no upper pass is forced.
-                        m_dis += map.ProcessParams["ToolRadius"] * 2.5;
+                        uStep += map.ProcessParams["ToolRadius"] * 2.5;
                     }
-                    startU = startU + m_dis;
-                    sb.AppendLine($"N{sbLineIndex++ } G91 G00 U" + m_dis.ToString("0.0000", CultureInfo.InvariantCulture));
+                    startU = startU + uStep;
+                    sb.AppendLine($"N{sbLineIndex++ } G91 G00 U" + uStep.ToString("0.0000", CultureInfo.InvariantCulture));
                 }
                 else
                 {
@@ -260,21 +260,21 @@ namespace netG
                     // that layer, raised by 1.5 radii in the lead-in case.
                     if ((bool)map.ProcessParams["IsEnableEndFlat"] == true)
                     {
-                        double z1 = uPoints[uPoints.Count - 1].Y;
+                        double layerTopY = uPoints[uPoints.Count - 1].Y;
                         if ((bool)map.ProcessParams["Unline"] == false && isHasUpEndPointDownStartPoint == true)
                         {
-                            sb.AppendLine($"N{sbLineIndex++ } G01 Y" + (z1 - startU + map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
+                            sb.AppendLine($"N{sbLineIndex++ } G01 Y" + (layerTopY - startU + map.ProcessParams["ToolRadius"] * 1.5).ToString("0.0000", CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            sb.AppendLine($"N{sbLineIndex++ } G01 Y{ (z1 - startU).ToString("0.0000", CultureInfo.InvariantCulture)}");
+                            sb.AppendLine($"N{sbLineIndex++ } G01 Y{ (layerTopY - startU).ToString("0.0000", CultureInfo.InvariantCulture)}");
                         }
 
                         sb.AppendLine($"N{sbLineIndex++ } G01 X" + ePoint.X.ToString("0.0000", CultureInfo.InvariantCulture) + " F" + map.ProcessParams["PlateApproachingSpeed"]);
                         // The flat ends left of the last layer's start point, which is also the
                         // first point of its matched upper outline, or left of the leftmost point
                         // of a closed outline.
-                        sb.AppendLine($"N{sbLineIndex++ } G01 X" + ((IsEndPointUpDown ? downList.Min(v => v.Vecter.X) : sPoint.X) - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture) + " F" + map.ProcessParams["G01Speed"]);
+                        sb.AppendLine($"N{sbLineIndex++ } G01 X" + ((isClosedLayer ? downList.Min(v => v.Vecter.X) : sPoint.X) - map.ProcessParams["LeftSaftyDis"]).ToString("0.0000", CultureInfo.InvariantCulture) + " F" + map.ProcessParams["G01Speed"]);
 
 
                     }
