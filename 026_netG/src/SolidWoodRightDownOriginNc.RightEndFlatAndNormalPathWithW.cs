@@ -18,14 +18,9 @@ namespace netG
         /// </summary>
         private void EndFlatFromPlateRightWithW(System.Collections.Generic.Dictionary<string, dynamic> processParams, double preMaxY, ref System.Text.StringBuilder stringBuilder, ref int iNo, ref double curY) {
             if (processParams["IsEnableEndFlat"]) {
-                System.Text.StringBuilder stringBuilder2 = stringBuilder;
-                string value = "N";
                 // Each emitted line takes the current block number and then advances iNo by one,
                 // so numbering stays continuous across helpers that share iNo.
-                ref int reference = ref iNo;
-                int num = iNo;
-                reference = num + 1;
-                stringBuilder2.AppendLine(value + num.ToString() + " M201");
+                stringBuilder.AppendLine("N" + iNo++ + " M201");
                 // Y is positioned first, so the two following X moves sweep across the board at
                 // that Y.
                 LineToYWithW(processParams, preMaxY, processParams["PlateApproachingYSpeed"], ref stringBuilder, ref iNo, ref curY);
@@ -45,19 +40,19 @@ private void GenPathNormalOrderWithW(System.Collections.Generic.Dictionary<strin
       // the point after its Value gets G01Speed back. A later pair overrides an earlier one when
       // both match the same point. Later points keep the modal feed, since no F word is written.
       for (int i = 0; i < pathPoints.Count; i++) {
-          int num = 0;
+          int speedType = 0;
           foreach (KeyValuePair<int, int> item in indexes) {
               if (i == item.Key + 1) {
-                  num = 1;
+                  speedType = 1;
               }
               else if (i == item.Value + 1) {
-                  num = 2;
+                  speedType = 2;
               }
           }
-          if (num == 1) {
+          if (speedType == 1) {
               LineToXYFWithW(processParams, pathPoints[i].X, pathPoints[i].Y, processParams["SlowLayerSpeed"], ref stringBuilder, ref iNo, ref curX, ref curY);
           }
-          else if (num == 2) {
+          else if (speedType == 2) {
               LineToXYFWithW(processParams, pathPoints[i].X, pathPoints[i].Y, processParams["G01Speed"], ref stringBuilder, ref iNo, ref curX, ref curY);
           }
           else if (i == 0) {
