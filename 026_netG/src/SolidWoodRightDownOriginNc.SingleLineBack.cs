@@ -28,50 +28,50 @@ namespace netG
             ref Int32 iNo
             )
         {
-            double dU = 0;
-            double dStart = 0;
-            List<Vector3> upLine = new List<Vector3>();
-            List<Vector3> downLine = new List<Vector3>();//向下的线
-            Vector3 p0 = Vector3.Zero;
-            Vector3 p1 = Vector3.Zero;
+            double curPushDis = 0;
+            double allPushDis = 0;
+            List<Vector3> firstCutLine = new List<Vector3>();
+            List<Vector3> secondCutLine = new List<Vector3>();//向下的线
+            Vector3 firstCutEnd = Vector3.Zero;
+            Vector3 secondCutEnd = Vector3.Zero;
             Dictionary<string, Vector3> leftLinesNoPos = new Dictionary<string, Vector3>();
             Dictionary<string, Vector3> rightLinesNoPos = new Dictionary<string, Vector3>();
             List<string> lineNoes = new List<string>();
 
-            double dX = 0;
-            double dY = 0;
+            double curX = 0;
+            double curY = 0;
 
             for (int i = 0; i < downLines.Count; i++)
             {
-                upLine = downLines[i];
+                firstCutLine = downLines[i];
 
                 if (!processParams["LeftCutDirection"])
                 {
                     // Reverse works in place, so the caller's lists are reordered too. Running
                     // this again on the same lists flips them back.
-                    upLine.Reverse();
+                    firstCutLine.Reverse();
                 }
 
-                // Taken after any reversal, so p0 is the point where this cut ends. The move to
+                // Taken after any reversal, so firstCutEnd is the point where this cut ends. The move to
                 // the third segment's start point is aimed at it.
-                p0 = upLine[upLine.Count - 1];
+                firstCutEnd = firstCutLine[firstCutLine.Count - 1];
 
                 // Tags read "n_1" for the first cut of pass n and "n_2" for its second cut, with n
                 // counted from 1. Dictionary.Add throws on a duplicate key, so each tag must be
                 // new.
-                string lineno = (i + 1).ToString() + "_1";
-                stringBuilder.AppendLine(string.Format(@"// 1LineNo:{0}", lineno));
-                lineNoes.Add(lineno);
+                string firstCutTag = (i + 1).ToString() + "_1";
+                stringBuilder.AppendLine(string.Format(@"// 1LineNo:{0}", firstCutTag));
+                lineNoes.Add(firstCutTag);
 
                 if (processParams["LeftCutDirection"])
                 {
                     // The start point is filed under the side the cut begins from. The second cut
                     // of the same pass goes under the opposite side.
-                    leftLinesNoPos.Add(lineno, upLine[0]);
+                    leftLinesNoPos.Add(firstCutTag, firstCutLine[0]);
                 }
                 else
                 {
-                    rightLinesNoPos.Add(lineno, upLine[0]);
+                    rightLinesNoPos.Add(firstCutTag, firstCutLine[0]);
                 }
 
                 stringBuilder.AppendLine(string.Format(@"N{0} G90", iNo++));
@@ -87,11 +87,11 @@ namespace netG
                     //回到更安全的位置
                     if (processParams["LeftCutDirection"])
                     {
-                        MoveXYToLeftSafePos(processParams, dStart, upLine[0],ref stringBuilder, ref iNo, true);
+                        MoveXYToLeftSafePos(processParams, allPushDis, firstCutLine[0],ref stringBuilder, ref iNo, true);
                     }
                     else
                     {
-                        MoveXYToRightSafePos(processParams, dStart, upLine[0],ref stringBuilder, ref iNo, true);
+                        MoveXYToRightSafePos(processParams, allPushDis, firstCutLine[0],ref stringBuilder, ref iNo, true);
                     }
 
                     if (!processParams["IsUseU"])
@@ -99,69 +99,69 @@ namespace netG
                         stringBuilder.AppendLine(string.Format(@"N{0} M201", iNo++));
                     }
 
-                    this.GenPathNormalOrder(processParams, dStart, upLine, ref stringBuilder, ref iNo);
+                    this.GenPathNormalOrder(processParams, allPushDis, firstCutLine, ref stringBuilder, ref iNo);
 
-                    string lineno1 = (i + 1).ToString() + "_2";
+                    string secondCutTag = (i + 1).ToString() + "_2";
 
                     // The "_2" tag is only recorded when a matching up line exists, so LineNoes
                     // never holds a tag without a stored position.
                     if (i < upLines.Count)
                     {
-                        stringBuilder.AppendLine(string.Format(@"// 2LineNo:{0}", lineno1));
-                        lineNoes.Add(lineno1);
+                        stringBuilder.AppendLine(string.Format(@"// 2LineNo:{0}", secondCutTag));
+                        lineNoes.Add(secondCutTag);
                     }
 
                     //第三条的起始点
                     if (processParams["LeftCutDirection"])
                     {
-                        MoveXYToRightSafePos(processParams, dStart, p0, ref stringBuilder, ref iNo, false); 
+                        MoveXYToRightSafePos(processParams, allPushDis, firstCutEnd, ref stringBuilder, ref iNo, false); 
                     }
                     else
                     {
-                        MoveXYToLeftSafePos(processParams, dStart, p0, ref stringBuilder, ref iNo, false);
+                        MoveXYToLeftSafePos(processParams, allPushDis, firstCutEnd, ref stringBuilder, ref iNo, false);
                     }
 
 
                     if (i < upLines.Count)
                     {
-                        downLine = upLines[i];
+                        secondCutLine = upLines[i];
 
                         if (processParams["LeftCutDirection"])
                         {
                             // The second cut is reversed under the opposite condition to the first
                             // cut, so the two cuts of a pass run in opposite directions.
-                            downLine.Reverse();
+                            secondCutLine.Reverse();
                         }
 
-                        p1 = downLine[downLine.Count - 1];
+                        secondCutEnd = secondCutLine[secondCutLine.Count - 1];
 
                         //向下的速度
-                        NcCode.LinearMoveYFeed(downLine[0].Y - dStart, processParams["PlateApproachingYSpeed"], iNo++, ref stringBuilder);
+                        NcCode.LinearMoveYFeed(secondCutLine[0].Y - allPushDis, processParams["PlateApproachingYSpeed"], iNo++, ref stringBuilder);
 
-                        stringBuilder.AppendLine(string.Format(@"// 1LineNo:{0}", lineno1));
+                        stringBuilder.AppendLine(string.Format(@"// 1LineNo:{0}", secondCutTag));
                         if (processParams["LeftCutDirection"])
                         {
-                            rightLinesNoPos.Add(lineno1, downLine[0]);
+                            rightLinesNoPos.Add(secondCutTag, secondCutLine[0]);
                         }
                         else
                         {
-                            leftLinesNoPos.Add(lineno1, downLine[0]);
+                            leftLinesNoPos.Add(secondCutTag, secondCutLine[0]);
                         }
 
                         stringBuilder.AppendLine(string.Format(@"N{0} M201", iNo++));
-                        this.GenPathNormalOrder(processParams, dStart, downLine, ref stringBuilder, ref iNo);
+                        this.GenPathNormalOrder(processParams, allPushDis, secondCutLine, ref stringBuilder, ref iNo);
 
-                        stringBuilder.AppendLine(string.Format(@"// 4LineNo:{0}", lineno));
+                        stringBuilder.AppendLine(string.Format(@"// 4LineNo:{0}", firstCutTag));
 
 
                         //第四段
                         if (processParams["LeftCutDirection"])
                         {
-                            MoveXYToLeftSafePos(processParams, dStart, p1, ref stringBuilder, ref iNo, false); 
+                            MoveXYToLeftSafePos(processParams, allPushDis, secondCutEnd, ref stringBuilder, ref iNo, false); 
                         }
                         else
                         {
-                            MoveXYToRightSafePos(processParams, dStart, p1, ref stringBuilder, ref iNo, false);
+                            MoveXYToRightSafePos(processParams, allPushDis, secondCutEnd, ref stringBuilder, ref iNo, false);
                         }
                     }
 
@@ -170,36 +170,36 @@ namespace netG
                     {
                         double dMaxX = 0;
                         // The name says X, but this holds the largest Y of the line.
-                        dMaxX = downLine.Max(v => v.Y);
+                        dMaxX = secondCutLine.Max(v => v.Y);
                         if (processParams["LeftCutDirection"])
                         {
-                            this.EndFlatFromPlateLeft(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
+                            this.EndFlatFromPlateLeft(processParams, allPushDis, dMaxX, ref stringBuilder, ref iNo);
                         }
                         else
                         {
-                            EndFlatFromPlateRight(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
+                            EndFlatFromPlateRight(processParams, allPushDis, dMaxX, ref stringBuilder, ref iNo);
                         }
                     }
                     else if (i == downLines.Count - 1 && processParams["IsEnableEndFlat"] && upLines.Count != downLines.Count)
                     {
                         double dMaxX = 0;
-                        dMaxX = upLine.Max(v => v.Y);
+                        dMaxX = firstCutLine.Max(v => v.Y);
                         if (processParams["LeftCutDirection"])
                         {
-                            EndFlatFromPlateRight(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
+                            EndFlatFromPlateRight(processParams, allPushDis, dMaxX, ref stringBuilder, ref iNo);
                         }
                         else
                         {
-                            this.EndFlatFromPlateLeft(processParams, dStart, dMaxX, ref stringBuilder, ref iNo);
+                            this.EndFlatFromPlateLeft(processParams, allPushDis, dMaxX, ref stringBuilder, ref iNo);
                         }
                     }
                     stringBuilder.AppendLine(string.Format(@"N{0} M202", iNo++));
                     //刀补的最大Y
                     if ((i == upLines.Count - 1 && upLines.Count != downLines.Count) || (i < upLines.Count - 1))
                     {
-                        // downLine still holds the second cut of this pass, because i <
+                        // secondCutLine still holds the second cut of this pass, because i <
                         // upLines.Count here.
-                        double dMaxX = downLine.Max(v => v.Y);
+                        double dMaxX = secondCutLine.Max(v => v.Y);
                         double dOffsetY = 0;
                         if (i == upLines.Count - 1 && upLines.Count != downLines.Count)
                         {
@@ -210,96 +210,96 @@ namespace netG
                         {
                             dOffsetY = upLines[i + 1].Max(v => v.Y);
                         }
-                        // PushAction advances dU and dStart, and every later move and path in this
-                        // method subtracts dStart. Later passes therefore depend on the pushes
+                        // PushAction advances curPushDis and allPushDis, and every later move and path in this
+                        // method subtracts allPushDis. Later passes therefore depend on the pushes
                         // made before them.
-                        PushAction(processParams["IsUseU"], dMaxX, dOffsetY, ref dU, ref dStart, ref stringBuilder, ref iNo);
+                        PushAction(processParams["IsUseU"], dMaxX, dOffsetY, ref curPushDis, ref allPushDis, ref stringBuilder, ref iNo);
                     }
                 }
                 else
                 {
                     // The running X/Y are seeded from the first point of the first line only.
-                    // After that, dY is carried forward through the ref calls.
+                    // After that, curY is carried forward through the ref calls.
                     if (i == 0)
                     {
-                        dX = upLine[0].X;
-                        dY = upLine[0].Y;
+                        curX = firstCutLine[0].X;
+                        curY = firstCutLine[0].Y;
                     }
 
                     //放在起始点最近的地方
                     if (processParams["LeftCutDirection"])
                     {
-                        MoveXYToLeftSafePosWithW(processParams, upLine[0], ref stringBuilder, ref iNo, ref dY, true);
+                        MoveXYToLeftSafePosWithW(processParams, firstCutLine[0], ref stringBuilder, ref iNo, ref curY, true);
                     }
                     else
                     {
-                        MoveXYToRightSafePosWithW(processParams, upLine[0], ref stringBuilder, ref iNo, ref dY, true);
+                        MoveXYToRightSafePosWithW(processParams, firstCutLine[0], ref stringBuilder, ref iNo, ref curY, true);
                     }
 
 
                     stringBuilder.AppendLine(string.Format(@"N{0} M201", iNo++));
-                    // The W path updates dX and dY by ref, so the following safe-position moves
+                    // The W path updates curX and curY by ref, so the following safe-position moves
                     // start from where this path ended.
-                    GenPathNormalOrderWithW(processParams, upLine, ref stringBuilder, ref iNo, ref dX, ref dY);
+                    GenPathNormalOrderWithW(processParams, firstCutLine, ref stringBuilder, ref iNo, ref curX, ref curY);
 
-                    string lineno1 = (i + 1).ToString() + "_2";
+                    string secondCutTag = (i + 1).ToString() + "_2";
 
                     if (i < upLines.Count)
                     {
-                        stringBuilder.AppendLine(string.Format(@"// 2LineNo:{0}", lineno1));
-                        lineNoes.Add(lineno1);
+                        stringBuilder.AppendLine(string.Format(@"// 2LineNo:{0}", secondCutTag));
+                        lineNoes.Add(secondCutTag);
                     }
 
                     //第三条的起始点
                     if (processParams["LeftCutDirection"])
                     {
-                        // p0 still comes from the first cut, so this reaches the far end of that
+                        // firstCutEnd still comes from the first cut, so this reaches the far end of that
                         // cut, as in the branch without W.
-                        MoveXYToRightSafePosWithW(processParams, p0, ref stringBuilder, ref iNo, ref dY, false); 
+                        MoveXYToRightSafePosWithW(processParams, firstCutEnd, ref stringBuilder, ref iNo, ref curY, false); 
                     }
                     else
                     {
-                        MoveXYToLeftSafePosWithW(processParams, p0, ref stringBuilder, ref iNo, ref dY, false);   
+                        MoveXYToLeftSafePosWithW(processParams, firstCutEnd, ref stringBuilder, ref iNo, ref curY, false);   
                     }
 
                     if (i < upLines.Count)
                     {
-                        downLine = upLines[i];
+                        secondCutLine = upLines[i];
 
                         if (processParams["LeftCutDirection"])
                         {
-                            downLine.Reverse();
+                            secondCutLine.Reverse();
                         }
 
-                        p1 = downLine[downLine.Count - 1];
+                        secondCutEnd = secondCutLine[secondCutLine.Count - 1];
 
                         //向下的速度
-                        this.LineToYWithW(processParams, downLine[0].Y, ref stringBuilder, ref iNo, ref dY);
+                        this.LineToYWithW(processParams, secondCutLine[0].Y, ref stringBuilder, ref iNo, ref curY);
 
-                        stringBuilder.AppendLine(string.Format(@"// 1LineNo:{0}", lineno1));
+                        stringBuilder.AppendLine(string.Format(@"// 1LineNo:{0}", secondCutTag));
                         if (processParams["LeftCutDirection"])
                         {
-                            rightLinesNoPos.Add(lineno1, downLine[0]);
+                            rightLinesNoPos.Add(secondCutTag, secondCutLine[0]);
                         }
                         else
                         {
-                            leftLinesNoPos.Add(lineno1, downLine[0]);
+                            leftLinesNoPos.Add(secondCutTag, secondCutLine[0]);
                         }
 
                         stringBuilder.AppendLine(string.Format(@"N{0} M201", iNo++));
-                        this.GenPathNormalOrderWithW(processParams, downLine, ref stringBuilder, ref iNo,ref dX, ref dY);
+                        this.GenPathNormalOrderWithW(processParams, secondCutLine, ref stringBuilder, ref iNo,ref curX, ref curY);
 
-                        stringBuilder.AppendLine(string.Format(@"// 4LineNo:{0}", lineno));
+                        stringBuilder.AppendLine(string.Format(@"// 4LineNo:{0}", firstCutTag));
 
 
                         //第四段
                         if (processParams["LeftCutDirection"])
                         {
-                            MoveXYToLeftSafePosWithW(processParams, p1, ref stringBuilder, ref iNo, ref dY, false); 
+                            MoveXYToLeftSafePosWithW(processParams, secondCutEnd, ref stringBuilder, ref iNo, ref curY, false); 
                         }
                         else
                         {
-                            MoveXYToRightSafePosWithW(processParams, p1, ref stringBuilder, ref iNo, ref dY, false);   
+                            MoveXYToRightSafePosWithW(processParams, secondCutEnd, ref stringBuilder, ref iNo, ref curY, false);   
                         }
                     }
 
@@ -307,27 +307,27 @@ namespace netG
                     if (i == upLines.Count - 1 && processParams["IsEnableEndFlat"] && upLines.Count == downLines.Count)
                     {
                         double dMaxX = 0;
-                        dMaxX = downLine.Max(v => v.Y);
+                        dMaxX = secondCutLine.Max(v => v.Y);
                         if (processParams["LeftCutDirection"])
                         {
-                            this.EndFlatFromPlateLeftWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref dY);
+                            this.EndFlatFromPlateLeftWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref curY);
                         }
                         else
                         {
-                            this.EndFlatFromPlateRightWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref dY);
+                            this.EndFlatFromPlateRightWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref curY);
                         }
                     }
                     else if (i == downLines.Count - 1 && processParams["IsEnableEndFlat"] && upLines.Count != downLines.Count)
                     {
                         double dMaxX = 0;
-                        dMaxX = upLine.Max(v => v.Y);
+                        dMaxX = firstCutLine.Max(v => v.Y);
                         if (processParams["LeftCutDirection"])
                         {
-                            this.EndFlatFromPlateRightWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref dY);
+                            this.EndFlatFromPlateRightWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref curY);
                         }
                         else
                         {
-                            this.EndFlatFromPlateLeftWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref dY);
+                            this.EndFlatFromPlateLeftWithW(processParams, dMaxX, ref stringBuilder, ref iNo, ref curY);
                         }
                     }
                     // The W branch makes no push step, so the stock offset is not advanced between

@@ -20,19 +20,19 @@ namespace netG
                 /// </summary>
                 private void GenPolylinePointsNcSingleLineU90OneDir(Dictionary<string, dynamic> processParams, List<List<Vector3>> downLines, ref StringBuilder stringBuilder, ref int iNo)
                 {
-                    double z = 0;
-                    double keepValue = 0;
+                    double curPushDis = 0;
+                    double allPushDis = 0;
                     List<Vector3> currPointList = new List<Vector3>();
-                    Vector3 palteEndPoint = Vector3.Zero;
-                    Vector3 plateStartPoin = Vector3.Zero;
+                    Vector3 plateEndPoint = Vector3.Zero;
+                    Vector3 plateStartPoint = Vector3.Zero;
 
                     Dictionary<string, Vector3> leftLineNoPos = new Dictionary<string, Vector3>();
                     Dictionary<string, Vector3> rightLineNoPos = new Dictionary<string, Vector3>();
 
                     List<string> lineNoes = new List<string>();
 
-                    double x0 = 0;
-                    double y0 = 0;
+                    double curX = 0;
+                    double curY = 0;
 
                     for (int j = 0; j < downLines.Count; j++)
                     {
@@ -47,9 +47,9 @@ namespace netG
 
                         // Read after the optional reverse, so the end point is the last point in
                         // cut order, not in input order.
-                        palteEndPoint = currPointList[currPointList.Count - 1];
+                        plateEndPoint = currPointList[currPointList.Count - 1];
 
-                        plateStartPoin = currPointList[0];
+                        plateStartPoint = currPointList[0];
 
                         string lineNo = "";
 
@@ -87,13 +87,13 @@ namespace netG
 
                             if (processParams["LeftCutDirection"])
                             {
-                                // keepValue starts at 0 and is updated only by PushAction, so the
+                                // allPushDis starts at 0 and is updated only by PushAction, so the
                                 // first line is approached with no offset.
-                                MoveXYToLeftSafePos(processParams, keepValue, currPointList[0], ref stringBuilder, ref iNo, true);
+                                MoveXYToLeftSafePos(processParams, allPushDis, currPointList[0], ref stringBuilder, ref iNo, true);
                             }
                             else
                             {
-                                MoveXYToRightSafePos(processParams, keepValue, currPointList[0], ref stringBuilder, ref iNo, true);
+                                MoveXYToRightSafePos(processParams, allPushDis, currPointList[0], ref stringBuilder, ref iNo, true);
                             }
 
                             if (!processParams["IsUseU"])
@@ -101,7 +101,7 @@ namespace netG
                                 stringBuilder.AppendLine("N" + iNo++ + " " + "M201");
                             }
 
-                            GenPathNormalOrder(processParams, keepValue, currPointList, ref stringBuilder, ref iNo);
+                            GenPathNormalOrder(processParams, allPushDis, currPointList, ref stringBuilder, ref iNo);
 
                             stringBuilder.AppendLine("// OneDir + 4 LineNo:" + lineNo);
 
@@ -109,18 +109,18 @@ namespace netG
                             {
                                 // The exit goes to the side opposite the entry, because the cut
                                 // ends at the far end of the line.
-                                MoveXYToRightSafePos(processParams, keepValue, palteEndPoint, ref stringBuilder, ref iNo, false);
+                                MoveXYToRightSafePos(processParams, allPushDis, plateEndPoint, ref stringBuilder, ref iNo, false);
                             }
                             else
                             {
-                                MoveXYToLeftSafePos(processParams, keepValue, palteEndPoint, ref stringBuilder, ref iNo, false);
+                                MoveXYToLeftSafePos(processParams, allPushDis, plateEndPoint, ref stringBuilder, ref iNo, false);
                             }
 
                             double minY = currPointList.Min(y => y.Y);
 
                             // Retreats below the lowest point of the line by four tool radii plus
-                            // keepValue. For example, minY 10, keepValue 2 and radius 3 give Y-4.
-                            stringBuilder.AppendLine("N" + iNo++ + " " + "G00 Y" + (minY - keepValue - processParams["ToolRadius"] * 4).ToString("0.####"));
+                            // allPushDis. For example, minY 10, allPushDis 2 and radius 3 give Y-4.
+                            stringBuilder.AppendLine("N" + iNo++ + " " + "G00 Y" + (minY - allPushDis - processParams["ToolRadius"] * 4).ToString("0.####"));
 
                             if (processParams["LeftCutDirection"])
                             {
@@ -146,62 +146,62 @@ namespace netG
                             {
                                 double nextMaxY = downLines[j + 1].Max(v => v.Y);
 
-                                PushAction(processParams["IsUseU"], maxY, nextMaxY, ref z, ref keepValue, ref stringBuilder, ref iNo);
+                                PushAction(processParams["IsUseU"], maxY, nextMaxY, ref curPushDis, ref allPushDis, ref stringBuilder, ref iNo);
                             }
                             else
                             {
                                 if (processParams["LeftCutDirection"])
                                 {
-                                    EndFlatFromPlateLeft(processParams, keepValue, maxY, ref stringBuilder, ref iNo);
+                                    EndFlatFromPlateLeft(processParams, allPushDis, maxY, ref stringBuilder, ref iNo);
                                 }
                                 else
                                 {
-                                    EndFlatFromPlateRight(processParams, keepValue, maxY, ref stringBuilder, ref iNo);
+                                    EndFlatFromPlateRight(processParams, allPushDis, maxY, ref stringBuilder, ref iNo);
                                 }
 
                             }
                         }
                         else
                         {
-                            // The W reference x0/y0 is taken only from the first line's start
-                            // point. The called methods then carry y0 forward through ref across
+                            // The W reference curX/curY is taken only from the first line's start
+                            // point. The called methods then carry curY forward through ref across
                             // all later lines.
                             if (j == 0)
                             {
-                                x0 = currPointList[0].X;
-                                y0 = currPointList[0].Y;
+                                curX = currPointList[0].X;
+                                curY = currPointList[0].Y;
                             }
 
                             if (processParams["LeftCutDirection"])
                             {
-                                MoveXYToLeftSafePosWithW(processParams, currPointList[0], ref stringBuilder, ref iNo, ref y0, true);
+                                MoveXYToLeftSafePosWithW(processParams, currPointList[0], ref stringBuilder, ref iNo, ref curY, true);
                             }
                             else
                             {
-                                MoveXYToRightSafePosWithW(processParams, currPointList[0], ref stringBuilder, ref iNo, ref y0, true);
+                                MoveXYToRightSafePosWithW(processParams, currPointList[0], ref stringBuilder, ref iNo, ref curY, true);
                             }
 
                             stringBuilder.AppendLine("N" + iNo++ + " " + "M201");
 
-                            GenPathNormalOrderWithW(processParams, currPointList, ref stringBuilder, ref iNo, ref x0, ref y0);
+                            GenPathNormalOrderWithW(processParams, currPointList, ref stringBuilder, ref iNo, ref curX, ref curY);
 
                             stringBuilder.AppendLine("// OneDir + 4 LineNo:" + lineNo);
 
                             if (processParams["LeftCutDirection"])
                             {
-                                MoveXYToRightSafePosWithW(processParams, palteEndPoint, ref stringBuilder, ref iNo, ref y0, false);
+                                MoveXYToRightSafePosWithW(processParams, plateEndPoint, ref stringBuilder, ref iNo, ref curY, false);
                             }
                             else
                             {
-                                MoveXYToLeftSafePosWithW(processParams, palteEndPoint, ref stringBuilder, ref iNo, ref y0, false);
+                                MoveXYToLeftSafePosWithW(processParams, plateEndPoint, ref stringBuilder, ref iNo, ref curY, false);
                             }
 
                             double minY = currPointList.Min(y => y.Y);
 
-                            // Unlike the path without W, this retreat does not subtract keepValue.
-                            // keepValue stays 0 in this branch, since PushAction is never called
+                            // Unlike the path without W, this retreat does not subtract allPushDis.
+                            // allPushDis stays 0 in this branch, since PushAction is never called
                             // here.
-                            MoveToYWithW(processParams, minY - processParams["ToolRadius"] * 4, ref stringBuilder, ref iNo, ref y0);
+                            MoveToYWithW(processParams, minY - processParams["ToolRadius"] * 4, ref stringBuilder, ref iNo, ref curY);
 
                             if (processParams["LeftCutDirection"])
                             {
@@ -225,11 +225,11 @@ namespace netG
                             {
                                 if (processParams["LeftCutDirection"])
                                 {
-                                    EndFlatFromPlateLeftWithW(processParams, maxY, ref stringBuilder, ref iNo, ref y0);
+                                    EndFlatFromPlateLeftWithW(processParams, maxY, ref stringBuilder, ref iNo, ref curY);
                                 }
                                 else
                                 {
-                                    EndFlatFromPlateRightWithW(processParams, maxY, ref stringBuilder, ref iNo, ref y0);
+                                    EndFlatFromPlateRightWithW(processParams, maxY, ref stringBuilder, ref iNo, ref curY);
                                 }
                             }
 
