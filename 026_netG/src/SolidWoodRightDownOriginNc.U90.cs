@@ -20,15 +20,15 @@ namespace netG
 		/// </summary>
 		private void GenPolylinePointsNcU90(Dictionary<string, dynamic> processParams , List<List<Vector3>> downLines, List<List<Vector3>> upLines, bool isOneDir, ref StringBuilder stringBuilder, ref int iNo)
 		{
-			double dU = 0;
-			double dEx = 0;
+			double curPushDis = 0;
+			double allPushDis = 0;
 			List<Vector3> lastLine = new List<Vector3>();
 			Dictionary<string, Vector3> dicLeftLineNoPos = new Dictionary<string, Vector3>();
 			Dictionary<string, Vector3> dicRightLineNoPos = new Dictionary<string, Vector3>();
 
 			List<string> lineNoes = new List<string>();
 
-			double axdbYEndMax = 0;
+			double maxEndY = 0;
 			// 优化有凸起的板件
 			// 这里有层次优化的用途，后面那个优化会影响板件形状
 			if (upLines.Count > 1)
@@ -83,8 +83,8 @@ namespace netG
 			}
 
 
-			double axdbY = 0;
-			double axdbX = 0;
+			double curY = 0;
+			double curX = 0;
 			for (int i = 0; i < downLines.Count; i++)
 			{
 				var tempPolylinePoints = downLines[i];
@@ -103,7 +103,7 @@ namespace netG
 				Vector3 p1 = tempPolylinePoints[0];
 
 				// true:全扫描，该段线与扫描线重合   false:不是全扫描，该段线与扫描线垂直
-				bool isAll = p0.Equals(p1);
+				bool isFullScan = p0.Equals(p1);
 
 				List<bool> machinOutLeadLine = null;
 				if (processParams.ContainsKey("MachingSortFeature"))
@@ -119,7 +119,7 @@ namespace netG
 					}
 				}
 
-				if (!isAll)
+				if (!isFullScan)
 				{
 					// Finds the upper line that starts where this lower line ends. If none
 					// matches, lastLine keeps the last upper line scanned, or the one from the
@@ -173,11 +173,11 @@ namespace netG
 
 					if (processParams["LeftCutDirection"])
 					{
-						MoveXYToLeftSafePos(processParams, dEx, tempPolylinePoints[0], ref stringBuilder, ref iNo, true);
+						MoveXYToLeftSafePos(processParams, allPushDis, tempPolylinePoints[0], ref stringBuilder, ref iNo, true);
 					}
 					else
 					{
-						MoveXYToRightSafePos(processParams, dEx, tempPolylinePoints[0], ref stringBuilder, ref iNo, true);
+						MoveXYToRightSafePos(processParams, allPushDis, tempPolylinePoints[0], ref stringBuilder, ref iNo, true);
 					}
 
 					if (!processParams["IsUseU"])
@@ -185,74 +185,74 @@ namespace netG
 						stringBuilder.AppendLine("N" + iNo++ + " M201");
 					}
 
-					GenPathNormalOrder(processParams, dEx, tempPolylinePoints, ref stringBuilder, ref iNo);
+					GenPathNormalOrder(processParams, allPushDis, tempPolylinePoints, ref stringBuilder, ref iNo);
 
-					string lineNo2 = (i + 1).ToString() + "_" + "2";
+					string secondLineNo = (i + 1).ToString() + "_" + "2";
 
 					// 上刀线和下刀线不重合，才会产生一条新的线
-					if (!isAll)
+					if (!isFullScan)
 					{
-						lineNoes.Add(lineNo2);
+						lineNoes.Add(secondLineNo);
 
 						if (!isOneDir)
 						{
-							stringBuilder.AppendLine("// 2LineNo:" + lineNo2);
+							stringBuilder.AppendLine("// 2LineNo:" + secondLineNo);
 							if (processParams["LeftCutDirection"])
 							{
 								// The return pass starts on the opposite side, at p0, the end of
 								// the lower line.
-								dicRightLineNoPos.Add(lineNo2, p0);
+								dicRightLineNoPos.Add(secondLineNo, p0);
 							}
 							else
 							{
-								dicLeftLineNoPos.Add(lineNo2, p0);
+								dicLeftLineNoPos.Add(secondLineNo, p0);
 							}
 						}
 						else
 						{
-							// This writes lineNo, not lineNo2, even though lineNo2 is the number
+							// This writes lineNo, not secondLineNo, even though secondLineNo is the number
 							// recorded.
 							stringBuilder.AppendLine("// OneDir + 4 LineNo:" + lineNo);
 							if (processParams["LeftCutDirection"])
 							{
 								// In one-direction mode the return pass starts again from p1,
 								// after the repositioning moves below.
-								dicRightLineNoPos.Add(lineNo2, p1);
+								dicRightLineNoPos.Add(secondLineNo, p1);
 							}
 							else
 							{
-								dicLeftLineNoPos.Add(lineNo2, p1);
+								dicLeftLineNoPos.Add(secondLineNo, p1);
 							}
 						}
 					}
 
-					if (!isAll)
+					if (!isFullScan)
 					{
 						// 终点到起点可能已经是安全位置
 						if (machinOutLeadLine == null || machinOutLeadLine[i])
 						{
 							if (processParams["LeftCutDirection"])
 							{
-								MoveXYToRightSafePos(processParams, dEx, p0, ref stringBuilder, ref iNo, false);
+								MoveXYToRightSafePos(processParams, allPushDis, p0, ref stringBuilder, ref iNo, false);
 							}
 							else
 							{
-								MoveXYToLeftSafePos(processParams, dEx, p0, ref stringBuilder, ref iNo, false);
+								MoveXYToLeftSafePos(processParams, allPushDis, p0, ref stringBuilder, ref iNo, false);
 							}
 						}
 
 						if (!isOneDir)
 						{
-							stringBuilder.AppendLine("// 1LineNo:" + lineNo2);
-							UpPathBack(processParams, lastLine, dEx, lineNo, ref stringBuilder, ref iNo);
+							stringBuilder.AppendLine("// 1LineNo:" + secondLineNo);
+							UpPathBack(processParams, lastLine, allPushDis, lineNo, ref stringBuilder, ref iNo);
 						}
 						else
 						{
 							var tempMinY = tempPolylinePoints.Min(p => p.Y);
 							// Drops Y below the lowest point by four tool radii so the X move to
-							// the safety side clears the part. For example, minY 10, dEx 0 and
+							// the safety side clears the part. For example, minY 10, allPushDis 0 and
 							// radius 3 give Y-2.
-							stringBuilder.AppendLine("N" + iNo++ + " G00 Y" + (tempMinY - dEx - processParams["ToolRadius"] * 4).ToString("0.####"));
+							stringBuilder.AppendLine("N" + iNo++ + " G00 Y" + (tempMinY - allPushDis - processParams["ToolRadius"] * 4).ToString("0.####"));
 
 							if (processParams["LeftCutDirection"])
 							{
@@ -267,10 +267,10 @@ namespace netG
 
 							// Brings Y back to the end of the upper line so UpPathBackOneDir
 							// starts from there.
-							stringBuilder.AppendLine("N" + iNo++ + " G00 Y" + (lastLine[lastLine.Count - 1].Y - dEx).ToString("0.####"));
-							stringBuilder.AppendLine("// 1LineNo:" + lineNo2);
+							stringBuilder.AppendLine("N" + iNo++ + " G00 Y" + (lastLine[lastLine.Count - 1].Y - allPushDis).ToString("0.####"));
+							stringBuilder.AppendLine("// 1LineNo:" + secondLineNo);
 
-							UpPathBackOneDir(processParams, lastLine, dEx, lineNo2, ref stringBuilder, ref iNo);
+							UpPathBackOneDir(processParams, lastLine, allPushDis, secondLineNo, ref stringBuilder, ref iNo);
 						}
 					}
 					else
@@ -278,11 +278,11 @@ namespace netG
 
 						if (processParams["LeftCutDirection"])
 						{
-							MoveXYToLeftSafePos(processParams, dEx, tempPolylinePoints[0], ref stringBuilder, ref iNo, false);
+							MoveXYToLeftSafePos(processParams, allPushDis, tempPolylinePoints[0], ref stringBuilder, ref iNo, false);
 						}
 						else
 						{
-							MoveXYToRightSafePos(processParams, dEx, tempPolylinePoints[0], ref stringBuilder, ref iNo, false);
+							MoveXYToRightSafePos(processParams, allPushDis, tempPolylinePoints[0], ref stringBuilder, ref iNo, false);
 						}
 					}
 
@@ -290,26 +290,26 @@ namespace netG
 
 					// Tracks the highest Y reached so far, which sets where the next push or the
 					// end-flat step begins.
-					axdbYEndMax = Math.Max(axdbYEndMax, isAll ? tempPolylinePoints.Max(v => v.Y) : lastLine.Max(v => v.Y));
+					maxEndY = Math.Max(maxEndY, isFullScan ? tempPolylinePoints.Max(v => v.Y) : lastLine.Max(v => v.Y));
 
 					// This compares against upLines.Count, not downLines.Count, to decide whether
 					// another pass follows.
 					if (i < upLines.Count - 1)
 					{
-						double NextYMin = Math.Max(axdbYEndMax, upLines[i + 1].Max(v => v.Y));
-						// Pushes to at least the next upper line's highest Y. dU and dEx carry the
+						double nextMaxY = Math.Max(maxEndY, upLines[i + 1].Max(v => v.Y));
+						// Pushes to at least the next upper line's highest Y. curPushDis and allPushDis carry the
 						// offset into the next pass.
-						PushAction(processParams["IsUseU"], axdbYEndMax, NextYMin, ref dU, ref dEx, ref stringBuilder, ref iNo);
+						PushAction(processParams["IsUseU"], maxEndY, nextMaxY, ref curPushDis, ref allPushDis, ref stringBuilder, ref iNo);
 					}
 					else
 					{
 						if (processParams["LeftCutDirection"])
 						{
-							EndFlatFromPlateLeft(processParams, dEx, axdbYEndMax, ref stringBuilder, ref iNo);
+							EndFlatFromPlateLeft(processParams, allPushDis, maxEndY, ref stringBuilder, ref iNo);
 						}
 						else
 						{
-							EndFlatFromPlateRight(processParams, dEx, axdbYEndMax, ref stringBuilder, ref iNo);
+							EndFlatFromPlateRight(processParams, allPushDis, maxEndY, ref stringBuilder, ref iNo);
 						}
 					}
 				}
@@ -319,42 +319,42 @@ namespace netG
 					{
 						// The W-axis position is seeded from the first pass's start point. Later
 						// passes update it through the ref arguments.
-						axdbX = tempPolylinePoints[0].X;
-						axdbY = tempPolylinePoints[0].Y;
+						curX = tempPolylinePoints[0].X;
+						curY = tempPolylinePoints[0].Y;
 					}
 
 					stringBuilder.AppendLine("N" + iNo++ + " G90");
 
 					if (processParams["LeftCutDirection"])
 					{
-						MoveXYToLeftSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref axdbY, true);
+						MoveXYToLeftSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref curY, true);
 					}
 					else
 					{
-						MoveXYToRightSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref axdbY, true);
+						MoveXYToRightSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref curY, true);
 					}
 
 					stringBuilder.AppendLine("N" + iNo++ + " M201");
 
-					GenPathNormalOrderWithW(processParams, tempPolylinePoints, ref stringBuilder, ref iNo, ref axdbX, ref axdbY);
+					GenPathNormalOrderWithW(processParams, tempPolylinePoints, ref stringBuilder, ref iNo, ref curX, ref curY);
 
-					string lineNo2 = (i + 1).ToString() + "_" + "2";
+					string secondLineNo = (i + 1).ToString() + "_" + "2";
 
 					// 上刀线和下刀线不重合，才会产生一条新的线
-					if (!isAll)
+					if (!isFullScan)
 					{
-						lineNoes.Add(lineNo2);
+						lineNoes.Add(secondLineNo);
 
 						if (!isOneDir)
 						{
-							stringBuilder.AppendLine("// 2LineNo:" + lineNo2);
+							stringBuilder.AppendLine("// 2LineNo:" + secondLineNo);
 							if (processParams["LeftCutDirection"])
 							{
-								dicRightLineNoPos.Add(lineNo2, p0);
+								dicRightLineNoPos.Add(secondLineNo, p0);
 							}
 							else
 							{
-								dicLeftLineNoPos.Add(lineNo2, p0);
+								dicLeftLineNoPos.Add(secondLineNo, p0);
 							}
 						}
 						else
@@ -362,39 +362,39 @@ namespace netG
 							stringBuilder.AppendLine("// OneDir + 4 LineNo:" + lineNo);
 							if (processParams["LeftCutDirection"])
 							{
-								dicRightLineNoPos.Add(lineNo2, p1);
+								dicRightLineNoPos.Add(secondLineNo, p1);
 							}
 							else
 							{
-								dicLeftLineNoPos.Add(lineNo2, p1);
+								dicLeftLineNoPos.Add(secondLineNo, p1);
 							}
 						}
 					}
 
-					if (!isAll)
+					if (!isFullScan)
 					{
 						// 终点到起点可能已经是安全位置
 						if (machinOutLeadLine == null || machinOutLeadLine[i])
 						{
 							if (processParams["LeftCutDirection"])
 							{
-								MoveXYToRightSafePosWithW(processParams, p0, ref stringBuilder, ref iNo, ref axdbY, false);
+								MoveXYToRightSafePosWithW(processParams, p0, ref stringBuilder, ref iNo, ref curY, false);
 							}
 							else
 							{
-								MoveXYToLeftSafePosWithW(processParams, p0, ref stringBuilder, ref iNo, ref axdbY, false);
+								MoveXYToLeftSafePosWithW(processParams, p0, ref stringBuilder, ref iNo, ref curY, false);
 							}
 						}
 
 						if (!isOneDir)
 						{
-							stringBuilder.AppendLine("// 1LineNo:" + lineNo2);
-							UpPathBackWithW(processParams, lastLine, lineNo, ref stringBuilder, ref iNo, ref axdbX, ref axdbY);
+							stringBuilder.AppendLine("// 1LineNo:" + secondLineNo);
+							UpPathBackWithW(processParams, lastLine, lineNo, ref stringBuilder, ref iNo, ref curX, ref curY);
 						}
 						else
 						{
 							var tempMinY = tempPolylinePoints.Min(p => p.Y);
-							MoveToYWithW(processParams, tempMinY - processParams["ToolRadius"] * 4, ref stringBuilder, ref iNo, ref axdbY);
+							MoveToYWithW(processParams, tempMinY - processParams["ToolRadius"] * 4, ref stringBuilder, ref iNo, ref curY);
 
 							if (processParams["LeftCutDirection"])
 							{
@@ -407,24 +407,24 @@ namespace netG
 								stringBuilder.AppendLine("N" + iNo++ + " G00 " + AxisNameX + (tempMaxX + processParams["RightSaftyDis"]).ToString("0.####"));
 							}
 
-							MoveToYWithW(processParams, lastLine[lastLine.Count - 1].Y, ref stringBuilder, ref iNo, ref axdbY);
-							stringBuilder.AppendLine("// 1LineNo:" + lineNo2);
-							UpPathBackOneDirWithW(processParams, lastLine, lineNo2, ref stringBuilder, ref iNo, ref axdbX, ref axdbY);
+							MoveToYWithW(processParams, lastLine[lastLine.Count - 1].Y, ref stringBuilder, ref iNo, ref curY);
+							stringBuilder.AppendLine("// 1LineNo:" + secondLineNo);
+							UpPathBackOneDirWithW(processParams, lastLine, secondLineNo, ref stringBuilder, ref iNo, ref curX, ref curY);
 						}
 					}
 					else
 					{
 						if (processParams["LeftCutDirection"])
 						{
-							MoveXYToLeftSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref axdbY, false);
+							MoveXYToLeftSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref curY, false);
 						}
 						else
 						{
-							MoveXYToRightSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref axdbY, false);
+							MoveXYToRightSafePosWithW(processParams, tempPolylinePoints[0], ref stringBuilder, ref iNo, ref curY, false);
 						}
 					}
 
-					axdbYEndMax = Math.Max(axdbYEndMax, isAll ? tempPolylinePoints.Max(v => v.Y) : lastLine.Max(v => v.Y));
+					maxEndY = Math.Max(maxEndY, isFullScan ? tempPolylinePoints.Max(v => v.Y) : lastLine.Max(v => v.Y));
 
 					// In the W branch the end-flat step runs before M202, while the non-W branch
 					// ends with M202 first.
@@ -432,11 +432,11 @@ namespace netG
 					{
 						if (processParams["LeftCutDirection"])
 						{
-							EndFlatFromPlateLeftWithW(processParams, axdbYEndMax, ref stringBuilder, ref iNo, ref axdbY);
+							EndFlatFromPlateLeftWithW(processParams, maxEndY, ref stringBuilder, ref iNo, ref curY);
 						}
 						else
 						{
-							EndFlatFromPlateRightWithW(processParams, axdbYEndMax, ref stringBuilder, ref iNo, ref axdbY);
+							EndFlatFromPlateRightWithW(processParams, maxEndY, ref stringBuilder, ref iNo, ref curY);
 						}
 					}
 
