@@ -27,10 +27,10 @@ namespace netG
             {
                 // Keeps the layer indexes whose names are in the matrix cut technic layer list;
                 // only the first match gives the S value.
-                var ints = map.Layers.Select((item, index) => new KeyValuePair<int, CLayer>(index, item)).Where(x => ((string[])Phoenix.G.MatrixLayer.CutTechnicLayerNames).Contains(x.Value.Name)).Select(x => x.Key);
-                if (ints.Any())
+                var matrixLayerIndexes = map.Layers.Select((item, index) => new KeyValuePair<int, CLayer>(index, item)).Where(x => ((string[])Phoenix.G.MatrixLayer.CutTechnicLayerNames).Contains(x.Value.Name)).Select(x => x.Key);
+                if (matrixLayerIndexes.Any())
                 {
-                    stringBuilder.AppendLine(string.Format("N{0} S{1}", LineNumber++, Phoenix.G.MatrixLayer.LayerParams[ints.First()].S));
+                    stringBuilder.AppendLine(string.Format("N{0} S{1}", LineNumber++, Phoenix.G.MatrixLayer.LayerParams[matrixLayerIndexes.First()].S));
                 }
             }
 
@@ -136,9 +136,9 @@ namespace netG
 
                     stringBuilder.AppendLine("// " + drillPartName);
 
-                    List<List<List<Vector3>>> list = new List<List<List<Vector3>>>();
-                    SoltHelper.GetmillingMachiningPoints(netCore.CMathHelper.Circle2Polyline(circleInfo.CCircle), circleInfo.CCircle.Radius, 0, this.SlotWorkingDirection, true, ref list);
-                    map.CutterCompensationLines.AddRange(ReturnCutterLines(list.First().First(), map.Layers[circleInfo.CCircle.LayerIndex].Color));
+                    List<List<List<Vector3>>> millingPoints = new List<List<List<Vector3>>>();
+                    SoltHelper.GetmillingMachiningPoints(netCore.CMathHelper.Circle2Polyline(circleInfo.CCircle), circleInfo.CCircle.Radius, 0, this.SlotWorkingDirection, true, ref millingPoints);
+                    map.CutterCompensationLines.AddRange(ReturnCutterLines(millingPoints.First().First(), map.Layers[circleInfo.CCircle.LayerIndex].Color));
 
                     stringBuilder.AppendLine(string.Format("N{0} M213", LineNumber++));//同步换刀
                     //所有孔定位

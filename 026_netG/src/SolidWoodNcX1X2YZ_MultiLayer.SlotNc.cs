@@ -16,25 +16,25 @@ namespace netG
         /// </summary>
         protected override void GenSlotNc(IxneNia map, Boolean IsSinkSlot, ref string msg)
         {
-            var SCFeatures = IsSinkSlot ? SinkSlotCFeatures : SlotCFeatures;
-            if (SCFeatures == null || SCFeatures.Count == 0) return;
+            var slotFeatures = IsSinkSlot ? SinkSlotCFeatures : SlotCFeatures;
+            if (slotFeatures == null || slotFeatures.Count == 0) return;
             // Only layers that hold at least one slot of the requested kind are visited, each
             // once.
-            var LayerIndexs = map.Features.Where(x => SCFeatures.Exists(y => y.Shape.GuIdCode == x.Shape.GuIdCode)).Select(x => x.Shape.LayerIndex).Distinct().OrderBy(x => x).ToList();
+            var layerIndexes = map.Features.Where(x => slotFeatures.Exists(y => y.Shape.GuIdCode == x.Shape.GuIdCode)).Select(x => x.Shape.LayerIndex).Distinct().OrderBy(x => x).ToList();
             var iSlot = 0;
-            foreach (var layerIndex in LayerIndexs)
+            foreach (var layerIndex in layerIndexes)
             {
                 if (!map.Layers[layerIndex].IsVisible) continue;
-                var r = Phoenix.G.MatrixLayer.LayerParams[layerIndex];
+                var layerParams = Phoenix.G.MatrixLayer.LayerParams[layerIndex];
                 // These fields are overwritten per layer, so any later code reading them sees the
                 // settings of the layer being processed.
-                SlotSafeHeight = r.SlotSafeHeight;
-                SlotSpeedZ = r.SlotSpeedZ;
-                SlotSpeed = r.SlotSpeed;
-                SlotSingleMaxDepth = r.SlotSingleMaxDepth;
-                SlotWorkingStartPoint = r.SlotWorkingStartPoint;
-                SlotWorkingDirection = r.SlotWorkingDirection;
-                SlotToolNo = r.SlotToolNo;
+                SlotSafeHeight = layerParams.SlotSafeHeight;
+                SlotSpeedZ = layerParams.SlotSpeedZ;
+                SlotSpeed = layerParams.SlotSpeed;
+                SlotSingleMaxDepth = layerParams.SlotSingleMaxDepth;
+                SlotWorkingStartPoint = layerParams.SlotWorkingStartPoint;
+                SlotWorkingDirection = layerParams.SlotWorkingDirection;
+                SlotToolNo = layerParams.SlotToolNo;
                 SlotToolInfo = Tools.FirstOrDefault(x => x.Id == SlotToolNo);
                 // When IsUseW is set, the tool record is rebuilt from the cutter compensation
                 // table, replacing any match found in Tools.
@@ -48,9 +48,9 @@ namespace netG
                 }
                 if (IsSinkSlot)
                 {
-                    SinkSlotWorkingDepth = r.SinkSlotWorkingDepth;
-                    SinkSlotWorkingOverlapDistance = r.SinkSlotWorkingOverlapDistance;
-                    SinkSlotToolNo = r.SinkSlotToolNo;
+                    SinkSlotWorkingDepth = layerParams.SinkSlotWorkingDepth;
+                    SinkSlotWorkingOverlapDistance = layerParams.SinkSlotWorkingOverlapDistance;
+                    SinkSlotToolNo = layerParams.SinkSlotToolNo;
                     SinkSlotToolInfo = Tools.FirstOrDefault(x => x.Id == SinkSlotToolNo);
                     if ((bool)map.ProcessParams["IsUseW"])
                     {
@@ -61,13 +61,13 @@ namespace netG
                         };
                     }
                 }
-                var si = IsSinkSlot ? SinkSlotToolInfo : SlotToolInfo;
+                var toolInfo = IsSinkSlot ? SinkSlotToolInfo : SlotToolInfo;
                 // A layer whose tool is missing or has a near-zero diameter produces no output and
                 // no preview lines.
-                if (si == null || si.Diameter < 5e-5) continue;
+                if (toolInfo == null || toolInfo.Diameter < 5e-5) continue;
                 var allLayerFeatures = map.Features.Where(x => x.Shape.LayerIndex == layerIndex).ToList();
-                var SFeatures = SCFeatures.Where(x => allLayerFeatures.Exists(y => x.Shape.GuIdCode == y.Shape.GuIdCode)).ToList();
-                var slots = GetSlotInfos(map, SFeatures, IsSinkSlot, si);
+                var layerSlotFeatures = slotFeatures.Where(x => allLayerFeatures.Exists(y => x.Shape.GuIdCode == y.Shape.GuIdCode)).ToList();
+                var slots = GetSlotInfos(map, layerSlotFeatures, IsSinkSlot, toolInfo);
                 if (slots.Count == 0) continue;
                 // M208 and M214 are emitted at most once per program, on the first layer that
                 // actually yields slots.
@@ -86,9 +86,9 @@ namespace netG
                 stringBuilder.AppendLine(string.Format("N{0} M05", LineNumber++));
                 if (map.ProcessParams.ContainsKey("UseMatrixLayer") && (bool)map.ProcessParams["UseMatrixLayer"])
                     stringBuilder.AppendLine(string.Format("N{0} S{1}", LineNumber++, Phoenix.G.MatrixLayer.LayerParams[layerIndex].S));
-                stringBuilder.AppendLine(string.Format("N{0} T{1}", LineNumber++, si.Id));
+                stringBuilder.AppendLine(string.Format("N{0} T{1}", LineNumber++, toolInfo.Id));
                 // The travel height is the material thickness plus this layer's slot safe height.
-                var t = MaterialThickness + SlotSafeHeight;
+                var slotUpZ = MaterialThickness + SlotSafeHeight;
                 var color = map.Layers[layerIndex].Color;
                 foreach (var slot in slots)
                 {
@@ -105,13 +105,13 @@ namespace netG
                     stringBuilder.AppendLine(string.Format("N{0} M215", LineNumber++));
                     // The approach targets the first point of the first step of the first pass.
                     var point = slot.Layers.First().Steps.First().First().First();
-                    GenSlotNcMoveTo(map, t, point, si.Id);
+                    GenSlotNcMoveTo(map, slotUpZ, point, toolInfo.Id);
                     stringBuilder.AppendLine(string.Format("N{0} M216", LineNumber++));
                     foreach (var layer in slot.Layers)
                     {
                         // Pass numbering restarts at 1 for each slot.
                         stringBuilder.AppendLine(string.Format("// {0}Slot_{1}_{2}", (slot.IsSinkSlot ? "Sink" : ""), iSlot, ++i));
-                        GenSlotNcProcess(map, t, layer, slot, si.Id);
+                        GenSlotNcProcess(map, slotUpZ, layer, slot, toolInfo.Id);
                     }
                     stringBuilder.AppendLine(string.Format("N{0} M217", LineNumber++));
                 }
