@@ -263,11 +263,11 @@ namespace netG
                 // rotated to begin there and then closed by repeating the start point.
                 Vector3 start = points.OrderBy(x => Vector3.DistanceXY(x, compare)).First();
                 int index = points.FindIndex(x => x == start);
-                List<Vector3> ps = new List<Vector3>();
-                ps.AddRange(points.GetRange(index, points.Count() - index));
-                ps.AddRange(points.GetRange(0, index));
-                ps.Add(ps[0]);
-                points = ps;
+                List<Vector3> rotatedPoints = new List<Vector3>();
+                rotatedPoints.AddRange(points.GetRange(index, points.Count() - index));
+                rotatedPoints.AddRange(points.GetRange(0, index));
+                rotatedPoints.Add(rotatedPoints[0]);
+                points = rotatedPoints;
 
                 cFeatureInfo.IsSinkSlot = IsSinkSlot;
                 double remainder = GetSlotRemainder(map, cFeatureInfo);
