@@ -5,7 +5,7 @@ using netHole;
 namespace netMap
 {
     /// <summary>
-    /// IxneNia 事件中 IxneNia.2.cs 触发而未声明的两个
+    /// IxneNia 事件中 IxneNia.MachiningEvents.cs 触发而未声明的两个
     /// </summary>
     public partial class IxneNia
     {

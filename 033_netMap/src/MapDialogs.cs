@@ -8,7 +8,7 @@ using netModel.netNfx;
 namespace netMap
 {
     /// <summary>
-    /// IxneNia.3 读的图层名
+    /// IxneNia.DisplayAndDialogs 读的图层名
     /// </summary>
     public static class CLayerNameExtensions
     {
