@@ -63,31 +63,31 @@ namespace MatrixControl
         /// </summary>
         private void SaveUnCloseLines()
         {
-            var unCloseFeatures = pelviToCtrl.Features.FindAll(t =>
+            var layer0Polylines = pelviToCtrl.Features.FindAll(t =>
             {
                 if (t.Shape is CPolyline && t.Shape.LayerIndex == 0)
                     return true;
                 return false;
             }).ToList();
-            unCloseFeatures.AddRange(pelviToCtrl.Features.FindAll(t =>
+            layer0Polylines.AddRange(pelviToCtrl.Features.FindAll(t =>
             {
                 if (t.Shape is CLwPolyLine && t.Shape.LayerIndex == 0)
                     return true;
                 return false;
             }).ToList());
-            List<CFeature> saveunClosefeature = new List<CFeature>();
-            for (int i = 0; i < unCloseFeatures.Count; i++)
+            List<CFeature> unClosedLines = new List<CFeature>();
+            for (int i = 0; i < layer0Polylines.Count; i++)
             {
                 List<Vector3> items = null;
                 CPolyline pline;
-                if ((pline = unCloseFeatures[i].Shape as CPolyline) != null)
+                if ((pline = layer0Polylines[i].Shape as CPolyline) != null)
                 {
                     items = pline.Points;
                 }
                 else
                 {
                     CLwPolyLine lwpline;
-                    if ((lwpline = unCloseFeatures[i].Shape as CLwPolyLine) != null)
+                    if ((lwpline = layer0Polylines[i].Shape as CLwPolyLine) != null)
                     {
                         items = lwpline.Points;
                     }
@@ -102,12 +102,12 @@ namespace MatrixControl
                         // outlines from the drawing count as closed.
                         if (!items[0].Equals(items[items.Count - 1], 0.1))
                         {
-                            saveunClosefeature.Add(unCloseFeatures[i]);
+                            unClosedLines.Add(layer0Polylines[i]);
                         }
                     }
                 }
             }
-            pelviToCtrl.ProcessParams["UnCloseFeatures"] = saveunClosefeature;
+            pelviToCtrl.ProcessParams["UnCloseFeatures"] = unClosedLines;
         }
         /// <summary>
         /// 匹配界面的线段集合
@@ -116,31 +116,31 @@ namespace MatrixControl
         {
             if (!pelviToCtrl.ProcessParams.ContainsKey("MachingSortFeature"))
                 return;
-            List<CFeature> whitefeature = pelviToCtrl.Features.FindAll(t =>
+            List<CFeature> layer0Polylines = pelviToCtrl.Features.FindAll(t =>
             {
                 if (t.Shape is CPolyline && t.Shape.LayerIndex == 0)
                     return true;
                 return false;
             }).ToList();
-            whitefeature.AddRange(pelviToCtrl.Features.FindAll(t =>
+            layer0Polylines.AddRange(pelviToCtrl.Features.FindAll(t =>
             {
                 if (t.Shape is CLwPolyLine && t.Shape.LayerIndex == 0)
                     return true;
                 return false;
             }).ToList());
-            List<CFeature> saveunClosefeature = new List<CFeature>();
-            for (int i = 0; i < whitefeature.Count; i++)
+            List<CFeature> unClosedLines = new List<CFeature>();
+            for (int i = 0; i < layer0Polylines.Count; i++)
             {
                 List<Vector3> items = null;
                 CPolyline pline;
-                if ((pline = whitefeature[i].Shape as CPolyline) != null)
+                if ((pline = layer0Polylines[i].Shape as CPolyline) != null)
                 {
                     items = pline.Points;
                 }
                 else
                 {
                     CLwPolyLine lwpline;
-                    if ((lwpline = whitefeature[i].Shape as CLwPolyLine) != null)
+                    if ((lwpline = layer0Polylines[i].Shape as CLwPolyLine) != null)
                     {
                         items = lwpline.Points;
                     }
@@ -151,36 +151,35 @@ namespace MatrixControl
                     //如果不存在全部相同坐标直接跳过
                     if (items.Distinct().Count() != 1)
                     {
-                        var pitem = items[0];
-                        if (!pitem.Equals(items[items.Count - 1], 0.1))
+                        if (!items[0].Equals(items[items.Count - 1], 0.1))
                         {
-                            saveunClosefeature.Add(whitefeature[i]);
+                            unClosedLines.Add(layer0Polylines[i]);
                         }
                     }
                 }
             }
             // The sorted paths found among the open lines are taken out of the open set. Sorted
-            // paths that were not open are collected as unClosefeature, the only targets that
+            // paths that were not open are collected as closedContours, the only targets that
             // later hit-tests search.
             List<List<AutoLineFeatrue>> matchingsortfeature = pelviToCtrl.ProcessParams["MachingSortFeature"];
-            var unClosefeature = new List<CFeature>();
-            foreach (var item in matchingsortfeature)
+            var closedContours = new List<CFeature>();
+            foreach (var group in matchingsortfeature)
             {
-                foreach (var item1 in item)
+                foreach (var path in group)
                 {
-                    if (saveunClosefeature.RemoveAll(t => t.Shape.GenID == item1.Polyline.Shape.GenID) == 0)
-                        unClosefeature.Add(item1.Polyline);
+                    if (unClosedLines.RemoveAll(t => t.Shape.GenID == path.Polyline.Shape.GenID) == 0)
+                        closedContours.Add(path.Polyline);
                 }
             }
-            foreach (var item in matchingsortfeature)
+            foreach (var group in matchingsortfeature)
             {
-                foreach (var item1 in item)
+                foreach (var path in group)
                 {
                     // Existing in-lines and the group's last out-line already claim loose lines.
                     // The first loose line touching either end, within 0.1, is removed so that it
                     // is not assigned twice.
-                    List<Vector3> inpoints = item1.InLines.ToList();
-                    int inindex = saveunClosefeature.FindIndex(t =>
+                    List<Vector3> inpoints = path.InLines.ToList();
+                    int inindex = unClosedLines.FindIndex(t =>
                    {
                        List<Vector3> items = null;
                        CPolyline pline;
@@ -209,12 +208,12 @@ namespace MatrixControl
                        return false;
                    });
                     if (inindex != -1)
-                        saveunClosefeature.RemoveAt(inindex);
+                        unClosedLines.RemoveAt(inindex);
                 }
-                if (item.Last().OutLines != null)
+                if (group.Last().OutLines != null)
                 {
-                    List<Vector3> outpoints = item.Last().OutLines.ToList();
-                    int outindex = saveunClosefeature.FindIndex(t =>
+                    List<Vector3> outpoints = group.Last().OutLines.ToList();
+                    int outindex = unClosedLines.FindIndex(t =>
                    {
                        List<Vector3> items = null;
                        CPolyline pline;
@@ -242,9 +241,9 @@ namespace MatrixControl
 
                    });
                     if (outindex != -1)
-                        saveunClosefeature.RemoveAt(outindex);
+                        unClosedLines.RemoveAt(outindex);
                     else
-                        item.Last().OutLines = null;
+                        group.Last().OutLines = null;
                 }
             }
             // Each group's pass uses this serial as the prefix of LineSortNo, so group k's lines
@@ -252,20 +251,20 @@ namespace MatrixControl
             int serial = 1;
             foreach (var group in matchingsortfeature)
             {
-                foreach (var item1 in group)
+                foreach (var path in group)
                 {
-                    foreach (var item2 in saveunClosefeature)
+                    foreach (var line in unClosedLines)
                     {
                         List<Vector3> items = null;
                         CPolyline pline;
-                        if ((pline = item2.Shape as CPolyline) != null)
+                        if ((pline = line.Shape as CPolyline) != null)
                         {
                             items = pline.Points;
                         }
                         else
                         {
                             CLwPolyLine lwpline;
-                            if ((lwpline = item2.Shape as CLwPolyLine) != null)
+                            if ((lwpline = line.Shape as CLwPolyLine) != null)
                             {
                                 items = lwpline.Points;
                             }
@@ -273,41 +272,41 @@ namespace MatrixControl
                         // Both ends of the loose line are turned into screen coordinates and
                         // hit-tested against the unclosed sorted paths, so matching depends on the
                         // current Zoom and center, not only on drawing coordinates.
-                        PointF fpoint = CGeoUtil.WCSToPCS(new PointF((float)items[0].X, (float)items[0].Y), pelviToCtrl.Zoom,
+                        PointF startPointF = CGeoUtil.WCSToPCS(new PointF((float)items[0].X, (float)items[0].Y), pelviToCtrl.Zoom,
                               pelviToCtrl.CenterX, pelviToCtrl.CenterY, pelviToCtrl.MapHeight, pelviToCtrl.MapWidth);
-                        CFeature feature1 = null;
-                        CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, unClosefeature, fpoint, ref feature1);
-                        PointF fpoint1 = CGeoUtil.WCSToPCS(new PointF((float)items.Last().X, (float)items.Last().Y), pelviToCtrl.Zoom,
+                        CFeature startHit = null;
+                        CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, closedContours, startPointF, ref startHit);
+                        PointF endPointF = CGeoUtil.WCSToPCS(new PointF((float)items.Last().X, (float)items.Last().Y), pelviToCtrl.Zoom,
                                                    pelviToCtrl.CenterX, pelviToCtrl.CenterY, pelviToCtrl.MapHeight, pelviToCtrl.MapWidth);
 
-                        CFeature feature2 = null;
-                        CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, unClosefeature, fpoint1, ref feature2);
-                        if (feature1 != null || feature2 != null)
+                        CFeature endHit = null;
+                        CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, closedContours, endPointF, ref endHit);
+                        if (startHit != null || endHit != null)
                         {
                             // A hit counts only when the path belongs to the current group; a hit
                             // on another group's path is dropped to null, so a line touching two
                             // groups is treated as touching one end.
-                            int infeature1 = feature1 == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == feature1.Shape.GenID; });
-                            if (infeature1 == -1) feature1 = null;
-                            int infeature2 = feature2 == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == feature2.Shape.GenID; });
-                            if (infeature2 == -1) feature2 = null;
+                            int startHitIndex = startHit == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == startHit.Shape.GenID; });
+                            if (startHitIndex == -1) startHit = null;
+                            int endHitIndex = endHit == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == endHit.Shape.GenID; });
+                            if (endHitIndex == -1) endHit = null;
                             // One end touches a path of this group. The line is turned so that its
                             // last point lies on that path, and it becomes the lead-in of that
                             // path.
-                            if (feature1 != null && feature2 == null || feature1 == null && feature2 != null)
+                            if (startHit != null && endHit == null || startHit == null && endHit != null)
                             {
-                                if (feature1 != null)
+                                if (startHit != null)
                                     items.Reverse();
-                                int outindex = Math.Max(infeature1, infeature2);
+                                int outindex = Math.Max(startHitIndex, endHitIndex);
                                 // A single touch on the last path of the group is not taken here;
                                 // it is left for the lead-out pass below, which checks the same
                                 // case.
                                 if (outindex != group.Count - 1)
                                 {
                                     group[outindex].InLines = items.ToList();
-                                    saveunClosefeature.Remove(item2);
+                                    unClosedLines.Remove(line);
                                     CPolyline pline1;
-                                    if ((pline1 = item2.Shape as CPolyline) != null)
+                                    if ((pline1 = line.Shape as CPolyline) != null)
                                     {
                                         // "_1." marks a lead-in line in the numbering. Example:
                                         // serial 2 gives "2_1.".
@@ -316,12 +315,12 @@ namespace MatrixControl
                                     else
                                     {
                                         CLwPolyLine lwpline1;
-                                        if ((lwpline1 = item2.Shape as CLwPolyLine) != null)
+                                        if ((lwpline1 = line.Shape as CLwPolyLine) != null)
                                         {
                                             lwpline1.LineSortNo = string.Format("{0}_1.", serial);
                                         }
                                     }
-                                    // The loop over saveunClosefeature must end right after a
+                                    // The loop over unClosedLines must end right after a
                                     // Remove, because changing the list while enumerating it would
                                     // throw; each path takes at most one line per pass.
                                     break;
@@ -333,20 +332,20 @@ namespace MatrixControl
                             // It becomes the out-line of the lower index and the in-line of the
                             // next one, taken only when the two hits sit next to each other in the
                             // group.
-                            if (feature1 != null && feature2 != null && group.Count >= 2 && Math.Abs(infeature1 - infeature2) == 1)
+                            if (startHit != null && endHit != null && group.Count >= 2 && Math.Abs(startHitIndex - endHitIndex) == 1)
                             {
-                                int outindex = Math.Min(infeature1, infeature2);
+                                int outindex = Math.Min(startHitIndex, endHitIndex);
                                 var curitem = group[outindex];
                                 var nextitem = group[outindex + 1];
                                 // The line is reversed when its start lies on the later path, so
                                 // it always runs from the earlier path to the later one.
-                                if (feature1.Shape.GenID == group[outindex + 1].Polyline.Shape.GenID)
+                                if (startHit.Shape.GenID == group[outindex + 1].Polyline.Shape.GenID)
                                     items.Reverse();
                                 curitem.OutLines = items.ToList();
                                 nextitem.InLines = items.ToList();
-                                saveunClosefeature.Remove(item2);
+                                unClosedLines.Remove(line);
                                 CPolyline pline1;
-                                if ((pline1 = item2.Shape as CPolyline) != null)
+                                if ((pline1 = line.Shape as CPolyline) != null)
                                 {
                                     // A joint between paths i and i+1 is numbered (i+1)*2+1.
                                     // Example: i = 0 gives "serial_3.", and i = 1 gives
@@ -356,7 +355,7 @@ namespace MatrixControl
                                 else
                                 {
                                     CLwPolyLine lwpline1;
-                                    if ((lwpline1 = item2.Shape as CLwPolyLine) != null)
+                                    if ((lwpline1 = line.Shape as CLwPolyLine) != null)
                                     {
                                         lwpline1.LineSortNo = string.Format("{0}_{1}.", serial, (outindex + 1) * 2 + 1);
                                     }
@@ -368,51 +367,51 @@ namespace MatrixControl
                 }
                 // Lines still unclaimed after the inner pass are tried as the lead-out of this
                 // group's last path.
-                foreach (var item in saveunClosefeature)
+                foreach (var line in unClosedLines)
                 {
                     List<Vector3> items = null;
                     CPolyline pline;
-                    if ((pline = item.Shape as CPolyline) != null)
+                    if ((pline = line.Shape as CPolyline) != null)
                     {
                         items = pline.Points;
                     }
                     else
                     {
                         CLwPolyLine lwpline;
-                        if ((lwpline = item.Shape as CLwPolyLine) != null)
+                        if ((lwpline = line.Shape as CLwPolyLine) != null)
                         {
                             items = lwpline.Points;
                         }
                     }
-                    PointF fpoint = CGeoUtil.WCSToPCS(new PointF((float)items[0].X, (float)items[0].Y), pelviToCtrl.Zoom,
+                    PointF startPointF = CGeoUtil.WCSToPCS(new PointF((float)items[0].X, (float)items[0].Y), pelviToCtrl.Zoom,
                              pelviToCtrl.CenterX, pelviToCtrl.CenterY, pelviToCtrl.MapHeight, pelviToCtrl.MapWidth);
-                    CFeature feature1 = null;
-                    CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, unClosefeature, fpoint, ref feature1);
-                    PointF fpoint1 = CGeoUtil.WCSToPCS(new PointF((float)items.Last().X, (float)items.Last().Y), pelviToCtrl.Zoom,
+                    CFeature startHit = null;
+                    CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, closedContours, startPointF, ref startHit);
+                    PointF endPointF = CGeoUtil.WCSToPCS(new PointF((float)items.Last().X, (float)items.Last().Y), pelviToCtrl.Zoom,
                                                pelviToCtrl.CenterX, pelviToCtrl.CenterY, pelviToCtrl.MapHeight, pelviToCtrl.MapWidth);
 
-                    CFeature feature2 = null;
-                    CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, unClosefeature, fpoint1, ref feature2);
-                    if (feature1 != null || feature2 != null)
+                    CFeature endHit = null;
+                    CGeoUtil.IndentifyFeaturebyClick(pelviToCtrl, closedContours, endPointF, ref endHit);
+                    if (startHit != null || endHit != null)
                     {
-                        int infeature1 = feature1 == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == feature1.Shape.GenID; });
-                        if (infeature1 == -1) feature1 = null;
-                        int infeature2 = feature2 == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == feature2.Shape.GenID; });
-                        if (infeature2 == -1) feature2 = null;
+                        int startHitIndex = startHit == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == startHit.Shape.GenID; });
+                        if (startHitIndex == -1) startHit = null;
+                        int endHitIndex = endHit == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == endHit.Shape.GenID; });
+                        if (endHitIndex == -1) endHit = null;
 
                         var lastitem = group.Last();
                         // Only a single-ended touch on the last path of the group qualifies.
-                        if (feature1 != null && feature2 == null && infeature1 == group.Count - 1 ||
-                            feature1 == null && feature2 != null && infeature2 == group.Count - 1)
+                        if (startHit != null && endHit == null && startHitIndex == group.Count - 1 ||
+                            startHit == null && endHit != null && endHitIndex == group.Count - 1)
                         {
                             if (group.Count > 1)
                             {
                                 // The line is reversed when its end touches the path, so that the
                                 // lead-out starts on the path.
-                                if (feature2 != null)
+                                if (endHit != null)
                                     items.Reverse();
                                 lastitem.OutLines = items.ToList();
-                                saveunClosefeature.Remove(item);
+                                unClosedLines.Remove(line);
                             }
                             //单独一条线段 
                             else
@@ -424,17 +423,17 @@ namespace MatrixControl
                                 var rightbottomx = limitrect.LowLeft.X;
                                 // LeftCutDirection swaps which bottom corner means lead-out. When
                                 // the key is missing, the false branch is used.
-                                if ((pelviToCtrl.ProcessParams.ContainsKey("LeftCutDirection") && (bool)pelviToCtrl.ProcessParams["LeftCutDirection"]) ? true : false)
+                                if (pelviToCtrl.ProcessParams.ContainsKey("LeftCutDirection") && (bool)pelviToCtrl.ProcessParams["LeftCutDirection"])
                                 {
                                     if (leftbottomx.Equals(first.X) || leftbottomx.Equals(last.X))
                                     {
                                         lastitem.OutLines = items.ToList();
-                                        saveunClosefeature.Remove(item);
+                                        unClosedLines.Remove(line);
                                     }
                                     else if (rightbottomx.Equals(first.X) || rightbottomx.Equals(last.X))
                                     {
                                         lastitem.InLines = items.ToList();
-                                        saveunClosefeature.Remove(item);
+                                        unClosedLines.Remove(line);
                                     }
                                 }
                                 else
@@ -442,21 +441,21 @@ namespace MatrixControl
                                     if (leftbottomx.Equals(first.X) || leftbottomx.Equals(last.X))
                                     {
                                         lastitem.InLines = items.ToList();
-                                        saveunClosefeature.Remove(item);
+                                        unClosedLines.Remove(line);
                                     }
                                     else if (rightbottomx.Equals(first.X) || rightbottomx.Equals(last.X))
                                     {
                                         lastitem.OutLines = items.ToList();
-                                        saveunClosefeature.Remove(item);
+                                        unClosedLines.Remove(line);
                                     }
                                 }
                             }
                             // The number is set only when the line was taken; otherwise the next
                             // candidate is tried.
-                            if (saveunClosefeature.Contains(item))
+                            if (unClosedLines.Contains(line))
                                 continue;
                             CPolyline pline1;
-                            if ((pline1 = item.Shape as CPolyline) != null)
+                            if ((pline1 = line.Shape as CPolyline) != null)
                             {
                                 // A lead-out is numbered after all joints: Count*2+1. Example: 3
                                 // paths give "serial_7.".
@@ -465,7 +464,7 @@ namespace MatrixControl
                             else
                             {
                                 CLwPolyLine lwpline1;
-                                if ((lwpline1 = item.Shape as CLwPolyLine) != null)
+                                if ((lwpline1 = line.Shape as CLwPolyLine) != null)
                                 {
                                     lwpline1.LineSortNo = string.Format("{0}_{1}.", serial, group.Count * 2 + 1);
                                 }
