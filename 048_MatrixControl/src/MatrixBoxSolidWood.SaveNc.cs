@@ -71,9 +71,9 @@ namespace MatrixControl
                     pelviToCtrl.ProcessParams["LeftToRigth"] = new List<List<Vector3>>();
                     pelviToCtrl.ProcessParams["RightToLeft"] = new List<List<Vector3>>();
                     GetInitialSolidWoodParam();
-                    dynamic routs = Phoenix.G.SolidW;
+                    dynamic solidW = Phoenix.G.SolidW;
                     #region 异形  
-                    bool isset = false;
+                    bool hasRawFeatures = false;
                     // The irregular-outline grouping runs only while no sort result is stored, and
                     // only if some feature lies on the raw features layer.
                     if (!pelviToCtrl.ProcessParams.ContainsKey("MachingSortFeature"))
@@ -82,15 +82,15 @@ namespace MatrixControl
                         {
                             if (item.Shape.LayerIndex == CSolidWood.RawFeaturesLayerIndex)//  如果有异形图层 默认该图走异形
                             {
-                                isset = true;
+                                hasRawFeatures = true;
                                 break;
                             }
                         }
                     }
-                    if (isset)//  Lay0图层异形
+                    if (hasRawFeatures)//  Lay0图层异形
                     {
                
-                        List<List<AutoLineFeatrue>> OutLines = new List<List<AutoLineFeatrue>>();
+                        List<List<AutoLineFeatrue>> sortGroups = new List<List<AutoLineFeatrue>>();
                         List<CFeature> tempFeatures = new List<CFeature>();
                         foreach (var item in pelviToCtrl.Features)
                         {
@@ -99,7 +99,7 @@ namespace MatrixControl
                             // part in the grouping.
                             if (item.Shape.LayerIndex == 0)
                             {
-                                if ((item.Shape as CLwPolyLine) is CLwPolyLine cLwLine)
+                                if (item.Shape is CLwPolyLine cLwLine)
                                 {
                                     if (cLwLine.LineSortNo != null)
                                     {
@@ -134,7 +134,7 @@ namespace MatrixControl
                                     else
                                         return 0;
                                 });
-                                var OneSortNo = new List<AutoLineFeatrue>();
+                                var sortNoGroup = new List<AutoLineFeatrue>();
                                 // Features become polylines with a tolerance of 0.02. Each result
                                 // then takes back the sort number and original points of the
                                 // feature with the same shape index, so the exact vertices are
@@ -166,7 +166,7 @@ namespace MatrixControl
                                 // path B, out C. Removing two leaves [C,D,E], so C is also the
                                 // next lead-in and the second entry is in C, path D, out E. The
                                 // walk stops early when fewer than two polylines remain.
-                                while (OneSortNo.Count() != refeatureCount)
+                                while (sortNoGroup.Count() != refeatureCount)
                                 {
                                     if (curPolylineList.Count() < 2)
                                     {
@@ -190,16 +190,16 @@ namespace MatrixControl
                                     {
                                         curPolylineList.RemoveRange(0, 1);
                                     }
-                                    OneSortNo.Add(item);
+                                    sortNoGroup.Add(item);
                                 }
                                 // A single leftover polyline becomes the lead-out of the last
                                 // entry, but only if that entry has none yet.
-                                if (curPolylineList.Count() == 1 && OneSortNo.Last().OutLines == null)
+                                if (curPolylineList.Count() == 1 && sortNoGroup.Last().OutLines == null)
                                 {
-                                    OneSortNo.Last().OutLines = (curPolylineList[0].Shape as CPolyline).Points.ToList();
+                                    sortNoGroup.Last().OutLines = (curPolylineList[0].Shape as CPolyline).Points.ToList();
                                 }
                                
-                                OutLines.Add(OneSortNo);
+                                sortGroups.Add(sortNoGroup);
                             }
                             // The bounding region is taken from the matrix cut layers when
                             // UseMatrixLayer is set and true, otherwise from layer 0. In both
@@ -217,7 +217,7 @@ namespace MatrixControl
                             // Storing MachingSortFeature here also makes later saves skip the
                             // grouping above.
                             pelviToCtrl.ProcessParams["MachingSortRect"] = rect;
-                            pelviToCtrl.ProcessParams["MachingSortFeature"] = OutLines;
+                            pelviToCtrl.ProcessParams["MachingSortFeature"] = sortGroups;
                         }
                     }
                     #endregion
@@ -267,7 +267,7 @@ namespace MatrixControl
                         case SolidWoodCustomerTypeFlags.MelraNex:                                         
                             // Working mode 4 selects automatic ordering of closed outlines; any
                             // other mode joins lines into closed outlines.
-                            if (routs.WorkingMode == 4)                                               
+                            if (solidW.WorkingMode == 4)                                               
                             {
  
                                     result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, out saveNcMsg);
@@ -281,8 +281,8 @@ namespace MatrixControl
                             {
                                 // Plate size is rounded to 4 decimals before it is written to the
                                 // shared solid-wood settings.
-                                routs.PlateLength = Math.Round((double)pelviToCtrl.ProcessParams["PlateLength"], 4);
-                                routs.PlateWidth = Math.Round((double)pelviToCtrl.ProcessParams["PlateWidth"], 4);
+                                solidW.PlateLength = Math.Round((double)pelviToCtrl.ProcessParams["PlateLength"], 4);
+                                solidW.PlateWidth = Math.Round((double)pelviToCtrl.ProcessParams["PlateWidth"], 4);
 
                             }                           
                             break;
@@ -294,7 +294,7 @@ namespace MatrixControl
                                 var drillLayerNames = Phoenix.G.MatrixLayer.DrillTechnicLayerNames;
                                 var sinkSlotLayerNames = Phoenix.G.MatrixLayer.SinkSlotTechnicLayerNames;
                                 var slotLayerNames = Phoenix.G.MatrixLayer.SlotTechnicLayerNames;
-                                if (routs.WorkingMode == 4)
+                                if (solidW.WorkingMode == 4)
                                 {
                                     result = CSWClosedGeoOrderAuto.TransferGeoAuto(pelviToCtrl, CSolidWood.FeatureToPolyline(pelviToCtrl, cutLayerNames), out saveNcMsg);
                                 }
@@ -313,8 +313,8 @@ namespace MatrixControl
                                     pelviToCtrl.ProcessParams["SinkSlot"] = CSolidWood.FindClosedGeo(CSolidWood.FeatureToPolyline(pelviToCtrl, sinkSlotLayerNames));
                                     //切割
                                     pelviToCtrl.ProcessParams["Slot"] = CSolidWood.FindClosedGeo(CSolidWood.FeatureToPolyline(pelviToCtrl, slotLayerNames));
-                                    routs.PlateLength = Math.Round((double)pelviToCtrl.ProcessParams["PlateLength"], 4);
-                                    routs.PlateWidth = Math.Round((double)pelviToCtrl.ProcessParams["PlateWidth"], 4);
+                                    solidW.PlateLength = Math.Round((double)pelviToCtrl.ProcessParams["PlateLength"], 4);
+                                    solidW.PlateWidth = Math.Round((double)pelviToCtrl.ProcessParams["PlateWidth"], 4);
 
                                 }
                                 break;
@@ -323,7 +323,7 @@ namespace MatrixControl
                         case SolidWoodCustomerTypeFlags.ObleDex:
                         case SolidWoodCustomerTypeFlags.MelraNex14Axis:
                         case SolidWoodCustomerTypeFlags.MelraNex13Axis:                              
-                            if (routs.WorkingMode == 4)                      
+                            if (solidW.WorkingMode == 4)                      
                             { 
                                 // These variants find their layers by localized name, with the
                                 // Chinese text as the fallback.
@@ -346,8 +346,8 @@ namespace MatrixControl
                                 pelviToCtrl.ProcessParams["SlotCrcRight"] = CSolidWood.FeatureToPolyline(pelviToCtrl, Localizer.LS("SolidWood.SlotCrcRightLayer", "右刀补切割"));
                                 pelviToCtrl.ProcessParams["SlotCrcInvalid"] = CSolidWood.FeatureToPolyline(pelviToCtrl, Localizer.LS("SolidWood.SlotCrcInvalidLayer", "无刀补切割"));
 
-                                routs.PlateLength = Math.Round((double)pelviToCtrl.ProcessParams["PlateLength"], 4);
-                                routs.PlateWidth = Math.Round((double)pelviToCtrl.ProcessParams["PlateWidth"], 4);
+                                solidW.PlateLength = Math.Round((double)pelviToCtrl.ProcessParams["PlateLength"], 4);
+                                solidW.PlateWidth = Math.Round((double)pelviToCtrl.ProcessParams["PlateWidth"], 4);
 
                             }                           
                             break;
@@ -387,7 +387,6 @@ namespace MatrixControl
                     {
                         LToRfeature = pelviToCtrl.ProcessParams["LeftToRigth"];
                     }
-                    List<List<Vector3>> LFeature = LToRfeature;
                     //右到左右起开始
                     List<List<Vector3>> RToLfeature;
                     if (pelviToCtrl.ProcessParams["RightToLeft"] is List<CFeature> )
@@ -399,34 +398,33 @@ namespace MatrixControl
                         RToLfeature = pelviToCtrl.ProcessParams["RightToLeft"];
                     }
                       
-                    List<List<Vector3>> RFeature = RToLfeature;
                     // When both directions have paths, the first path of each gives the clamp
                     // start height. For example, with left Y from 10 to 50 and right Y from 20 to
                     // 40, YMax is 50 and YMin is 20, so the result is max(50, 30) = 50. The
                     // difference wins only when YMin is negative.
-                    if (RFeature.Count > 0)
+                    if (RToLfeature.Count > 0)
                     {
                         // 右到左左起开始最小Y值
-                        double RFirstMinY = RFeature[0].Min(point => point.Y);
+                        double RFirstMinY = RToLfeature[0].Min(point => point.Y);
                         // 右到左左起开始最大Y值
-                        double RFirstMaxY = RFeature[0].Max(point => point.Y);
+                        double RFirstMaxY = RToLfeature[0].Max(point => point.Y);
                         // 左到右起开始最小Y值
-                        double LFirstMinY = LFeature[0].Min(point => point.Y);
+                        double LFirstMinY = LToRfeature[0].Min(point => point.Y);
                         // 左到右起开始最大Y值
-                        double LFirstMaxY = LFeature[0].Max(point => point.Y);
+                        double LFirstMaxY = LToRfeature[0].Max(point => point.Y);
 
                         double YMax = Math.Max(LFirstMaxY, RFirstMaxY);
                         double YMin = Math.Max(RFirstMinY, LFirstMinY);
                         firstPointY = Math.Max(YMax, YMax - YMin);
                     }
-                    else if (LFeature.Count > 0)
+                    else if (LToRfeature.Count > 0)
                     {
-                        firstPointY = LFeature[0].Max(point => point.Y);
+                        firstPointY = LToRfeature[0].Max(point => point.Y);
                     }
                     // The value is stored both in the process parameters and in the solid-wood
                     // settings, so the generators and the controller see the same start height.
                     pelviToCtrl.ProcessParams["FirstPointY"] = firstPointY;
-                    routs.FirstPointY = firstPointY;
+                    solidW.FirstPointY = firstPointY;
                  
                     // Each variant has its own NC generator. An unknown variant falls back to the
                     // default generator.
@@ -443,12 +441,12 @@ namespace MatrixControl
                         case SolidWoodCustomerTypeFlags.ValriTia:
                             int startLineNum = 0;
                             StringBuilder lineNoStr = new StringBuilder();
-                            var pNc1 = new SolidWoodRightDownOriginNc();
+                            var rightDownOriginNc = new SolidWoodRightDownOriginNc();
                             // This generator returns the line numbers through
                             // ProcessParams["LineNoes"], which then feeds the line-number
                             // drop-down. This is why that list is reset at the start of every
                             // save.
-                            saveNcSuccess = pNc1.GenNc(pelviToCtrl.ProcessParams, pelviToCtrl.CurFileName,
+                            saveNcSuccess = rightDownOriginNc.GenNc(pelviToCtrl.ProcessParams, pelviToCtrl.CurFileName,
                                 ref saveNcMsg, ref lineNoStr, ref startLineNum);
                             Phoenix.G.LineNoDropDown.LineNoStres = pelviToCtrl.ProcessParams["LineNoes"];
                             break;
