@@ -63,9 +63,9 @@ namespace MatrixControl
                     float fFeedingLen = 4, fRetreatingLen = 4, fMaxToolRadius = 4.5f;
                     csolidWoodParamHelper.ReadSolidWoodParamXML(AppDomain.CurrentDomain.BaseDirectory + @"XML\SolidWoodParam.xml", ref fFeedingLen, ref fRetreatingLen, ref fMaxToolRadius);
 
-                    ((Dictionary<string, object>)pelviToCtrl.ProcessParams)["FeedingLen"] = fFeedingLen;
-                    ((Dictionary<string, object>)pelviToCtrl.ProcessParams)["RetreatingLen"] = fRetreatingLen;
-                    ((Dictionary<string, object>)pelviToCtrl.ProcessParams)["MaxToolRadius"] = fMaxToolRadius;
+                    pelviToCtrl.ProcessParams["FeedingLen"] = fFeedingLen;
+                    pelviToCtrl.ProcessParams["RetreatingLen"] = fRetreatingLen;
+                    pelviToCtrl.ProcessParams["MaxToolRadius"] = fMaxToolRadius;
 
                     //固定参数处理区;主要是选择象限的配置
                     if (customType == SolidWoodCustomerTypeFlags.GenTwoAxes)
@@ -73,7 +73,7 @@ namespace MatrixControl
                         //第一象限
                         pelviToCtrl.CurQuadrant = Phoenix.G.SolidW.OriginalXPosDir == 0? Quadrant.First: Quadrant.Second;
                         GetInitialSolidWoodParam();
-                        ((Dictionary<string, object>)pelviToCtrl.ProcessParams)["SolidWoodWidth"] = 1000.0;
+                        pelviToCtrl.ProcessParams["SolidWoodWidth"] = 1000.0;
                     }
 
                     timer=new System.Windows.Threading.DispatcherTimer();
