@@ -128,12 +128,12 @@ namespace MatrixControl
                         else if (singleCodeLine.Contains("G91 G00 U"))
                         {
                             string[] strArys = singleCodeLine.Split(' ');
-                            double posU_2 = 0;
-                            double.TryParse(strArys[3].Replace("U", ""), out posU_2);
+                            double relativeU = 0;
+                            double.TryParse(strArys[3].Replace("U", ""), out relativeU);
                             // Each relative move is added up and written back as absolute, e.g.
                             // base 10.000 with pushes 2 and 3 gives U12.000 then U15.000, so
                             // resuming does not depend on moves that were skipped.
-                            dualPushCount += posU_2;
+                            dualPushCount += relativeU;
                             curPos = Math.Round(PlateSignUPos + dualPushCount, 3);
                             newSignalCodeLine = strArys[0] + " G90 G00 U" + curPos.ToString("0.000");
                             sb.AppendLine(newSignalCodeLine);

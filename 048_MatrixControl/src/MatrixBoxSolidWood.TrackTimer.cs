@@ -33,11 +33,11 @@ namespace MatrixControl
                 this.curPtV.Z = ch0.WorkCoor.Current.WorkCoor[2];
             }
 
-            double m = 0;
-            // m stays 0 when the coordinate array has fewer than four entries.
+            double u = 0;
+            // u stays 0 when the coordinate array has fewer than four entries.
             if (ch0.WorkCoor.Current.WorkCoor.Length > 3)
             {
-                m = ch0.WorkCoor.Current.WorkCoor[3];
+                u = ch0.WorkCoor.Current.WorkCoor[3];
             }
 
             if (customType == SolidWoodCustomerTypeFlags.X1X2YZ)
@@ -50,7 +50,7 @@ namespace MatrixControl
                     case 0:
                     case 1://分离模式
 
-                        // This needs at least four axes; the guard above only protects m.
+                        // This needs at least four axes; the guard above only protects u.
                         this.curPtV.X = ch0.WorkCoor.Current.WorkCoor[3];
 
                         break;
@@ -158,10 +158,10 @@ namespace MatrixControl
             }
 
 
-            string baste = ch0.Mode;
+            string channelMode = ch0.Mode;
             // curPtV is passed after all overrides, so the track gets the axes chosen for the
             // machine type and mode.
-            pelviToCtrl.AddTrackPt(curPtV, UPushDis, onlyAutoTrace, baste, m, MachiningType);
+            pelviToCtrl.AddTrackPt(curPtV, UPushDis, onlyAutoTrace, channelMode, u, MachiningType);
 
         }
         #endregion
