@@ -191,8 +191,7 @@ namespace MatrixControl
 			// copies and updates the plate size from the region found before the move.
 			pelviToCtrl.HitAt = -100;
 			Vector3 vector = new Vector3();
-			netHoleModel.Quadrant curQuadrant = pelviToCtrl.CurQuadrant;
-			switch (curQuadrant)
+			switch (pelviToCtrl.CurQuadrant)
 			{
 			// In the second quadrant the region's lower-left corner becomes the origin. In the
 			// fourth quadrant its lower-right corner does.
