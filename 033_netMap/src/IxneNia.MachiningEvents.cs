@@ -84,10 +84,10 @@ namespace netMap
                 // Takes the first HoleValue row stored under the vertical hole type key and parses
                 // it as an int. A missing key, an empty row set or a non-numeric value throws here
                 // instead of returning false like the checks do.
-                var vhole = Convert.ToInt32(hole.HoleParamsDictionary[ECncDataName.Model_VerticalHole_HoleType].Select("HoleValue").First().ToString());
+                var holeType = Convert.ToInt32(hole.HoleParamsDictionary[ECncDataName.Model_VerticalHole_HoleType].Select("HoleValue").First().ToString());
                 // Only hole types below 3 get the shelves check. Type 3 and above go straight on
                 // to the message-code test.
-                if (vhole < 3) //5pcs 6pcs 特殊工艺 垂直孔 隔档板 //见 300000051
+                if (holeType < 3) //5pcs 6pcs 特殊工艺 垂直孔 隔档板 //见 300000051
                     if (CCheckPanel.CheckParamUtil(panel.ParamUtil, CheckVerticalHole.CheckShelves, ref msgCode))
                         return;
             }
