@@ -1,6 +1,0 @@
-namespace netG
-{
-    public partial class SolidWoodNc
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace netCore.MachinePoints
-{
-    public partial class SlotPos
-    {
-    }
-}
