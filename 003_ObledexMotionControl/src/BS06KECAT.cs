@@ -543,7 +543,7 @@ namespace Obledex.MotionControl
                 // The setter does not check Online, so a value written while offline is still
                 // stored on the port. Widening a UInt32 to Int64 never changes its sign, so the
                 // stored value is always within 0..4294967295.
-                Out00_Obj.Int64Value = (Int64)value;
+                Out00_Obj.Int64Value = value;
             }
         }
 
@@ -559,7 +559,7 @@ namespace Obledex.MotionControl
             {
                 // Widening an Int32 sign-extends it, so -1 is stored as Int64 -1, which fits the
                 // port's signed range.
-                Out01_Obj.Int64Value = (Int64)value;
+                Out01_Obj.Int64Value = value;
             }
         }
 
@@ -575,7 +575,7 @@ namespace Obledex.MotionControl
             {
                 // Every UInt32 value widens to a non-negative Int64, matching this port's
                 // 0..4294967295 range.
-                Out02_Obj.Int64Value = (Int64)value;
+                Out02_Obj.Int64Value = value;
             }
         }
     }

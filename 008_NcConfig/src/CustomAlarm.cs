@@ -282,7 +282,7 @@ namespace NcConfig
                 string TypeName= "AlarmType" + (i + 1).ToString();
                 // The enum is written as a number, so 紧停 becomes 0.0 and 警告 becomes 1.0.
                 // OnLoadData casts it back through int.
-                machineViewModel.WriteParam("CustomAlarm", TypeName, (double)(int)item.AlarmType);
+                machineViewModel.WriteParam("CustomAlarm", TypeName, (int)item.AlarmType);
                 string OutInfoName = "AlarmOutInfo" + (i + 1).ToString();
                 // The exit message is the localized "ExitAlarm" text with the port name appended.
                 // For example, port "X1.2" gives the ExitAlarm text followed by "X1.2".

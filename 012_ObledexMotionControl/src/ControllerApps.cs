@@ -135,7 +135,7 @@ namespace Obledex.MotionControl
 
         public bool Dispatch(byte[] package)
         {
-            var length = Math.Min(package.Length, (int)package[0]);
+            var length = Math.Min(package.Length, package[0]);
             var copy = new byte[length];
             Array.Copy(package, copy, length);
             replies.Enqueue(copy);

@@ -125,7 +125,7 @@ namespace Obledex.MotionControl
                 }
                 else
                 {
-                    return (FoeErrCode)ret;
+                    return ret;
                 }
             }
             finally
@@ -142,7 +142,7 @@ namespace Obledex.MotionControl
             _owner.Owner.Owner.appThread.appSynchronizationContext.Send((objArg =>
             {
                 var data_ = ((byte[])objArg);
-                if (!_owner.WriteAppInfo(data_, (byte)(6)))
+                if (!_owner.WriteAppInfo(data_, 6))
                 {
                     IsOk = false; return;
                 }

@@ -88,7 +88,7 @@ namespace Obledex.MotionControl
                 for (int i = 0; i != stringBytes.Length; i++)
                     buffer.Add((sbyte)p[i]);
             }
-            buffer.Add((sbyte)0);
+            buffer.Add(0);
 
             return buffer.ToArray();
         }
@@ -98,7 +98,7 @@ namespace Obledex.MotionControl
             const int DFS_CONTROL_CODE = 0x3;
             const int DFS_FILE_DEVICE_UNKNOWN = 0x00000022;
             const int DFS_METHOD_BUFFERED = 0x00;
-            return (uint)(((uint)DFS_FILE_DEVICE_UNKNOWN << 16) | ((uint)DFS_CONTROL_CODE << 14) | (uint)(id << 2) | DFS_METHOD_BUFFERED);
+            return ((uint)DFS_FILE_DEVICE_UNKNOWN << 16) | ((uint)DFS_CONTROL_CODE << 14) | (uint)(id << 2) | DFS_METHOD_BUFFERED;
         }
     }
 }

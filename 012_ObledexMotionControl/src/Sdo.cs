@@ -82,7 +82,7 @@ namespace Device.Applications
                     return false;
                 if (cmd.ReadStream == null)
                     cmd.ReadStream = new byte[cmd.ReadLen];
-                Array.Copy(reply, 11, cmd.ReadStream, 0, Math.Min(Math.Min((int)reply[10], reply.Length - 11), cmd.ReadStream.Length));
+                Array.Copy(reply, 11, cmd.ReadStream, 0, Math.Min(Math.Min(reply[10], reply.Length - 11), cmd.ReadStream.Length));
                 return true;
             }
         }

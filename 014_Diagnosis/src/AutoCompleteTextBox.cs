@@ -304,7 +304,7 @@ namespace Diagnosis
                 if (comboBox.IsDropDownOpen)
                 {
                     comboBox.Focus();
-                    keybd_event(System.Windows.Forms.Keys.Down, 0, (uint)0, (uint)0);
+                    keybd_event(System.Windows.Forms.Keys.Down, 0, 0, 0);
                 }
             }
         }

@@ -40,7 +40,7 @@ namespace ECTTool
                 // The wizard page is a ContentControl, and the label switches to "Close" only once
                 // its content is the FinishPage. Finish raises CancelButtonContent after
                 // navigating so that this getter sees the new page.
-                if (Wizard.Instance.CurrentPage!=null &&((Wizard.Instance.CurrentPage as ContentControl).Content is FinishPage))
+                if (Wizard.Instance.CurrentPage!=null &&(Wizard.Instance.CurrentPage.Content is FinishPage))
                 {
                     return SD.ResourceService.GetString("NcConfig.ECTTool.Close");
                 }

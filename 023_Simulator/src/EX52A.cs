@@ -97,7 +97,7 @@ namespace Simulator
                 for (int i = 0; i < InPorts.Length; i++)
                 {
                     if (InPorts[i])
-                        *ppin |= (UInt32)(1u << i);
+                        *ppin |= 1u << i;
                 }
             }
             return package;

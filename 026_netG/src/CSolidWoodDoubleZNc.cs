@@ -416,7 +416,7 @@ namespace netG
 
             // The points are deep-copied before sorting, so the right polyline's own point order,
             // which drives the cut, is left unchanged.
-            List<Vector3> rightPtsList = (List<Vector3>)CGeoUtil.DeepCopy(rightToLeft[0].Points);
+            List<Vector3> rightPtsList = CGeoUtil.DeepCopy(rightToLeft[0].Points);
             rightPtsList = rightPtsList.OrderBy(p => p.Y).ToList();
             double rightMaxY = rightPtsList[rightPtsList.Count - 1].Y;
             double belowYDis = 0;
@@ -523,12 +523,12 @@ namespace netG
                 if (i < rightToLeft.Count - 1)
                 {
                     //又是【路径切换】 首先计算平移距离
-                    rightPtsList = (List<Vector3>)CGeoUtil.DeepCopy(rightToLeft[i].Points);
+                    rightPtsList = CGeoUtil.DeepCopy(rightToLeft[i].Points);
                     rightPtsList = rightPtsList.OrderBy(p => p.Y).ToList();
 
                     double nowRightMaxY = rightPtsList[rightPtsList.Count - 1].Y;
 
-                    List<Vector3> nextRightPtsList = (List<Vector3>)CGeoUtil.DeepCopy(rightToLeft[i + 1].Points);
+                    List<Vector3> nextRightPtsList = CGeoUtil.DeepCopy(rightToLeft[i + 1].Points);
                     nextRightPtsList = nextRightPtsList.OrderBy(p => p.Y).ToList();
 
                     double nextRightMaxY = nextRightPtsList[nextRightPtsList.Count - 1].Y;

@@ -44,7 +44,7 @@ namespace netG
             StringBuilder sb = new StringBuilder();
 
             // 获取所有mk点中y值最大的值 mk点转抛光线
-            List<Vector3> points = ((List<Vector3>)CGeoUtil.DeepCopy(rToLLines[0].Points)).OrderBy(p => p.Y).ToList();
+            List<Vector3> points = CGeoUtil.DeepCopy(rToLLines[0].Points).OrderBy(p => p.Y).ToList();
             // Despite the name, this is the largest Y of the first return path, since the list is
             // sorted ascending and the last element is taken.
             double minVectoreY = points[points.Count - 1].Y;
@@ -145,10 +145,10 @@ namespace netG
                 {
                     // This is the top Y of this return path, which is the largest after the
                     // ascending sort.
-                    points = ((List<Vector3>)CGeoUtil.DeepCopy(rTol.Points)).OrderBy(p => p.Y).ToList();
+                    points = CGeoUtil.DeepCopy(rTol.Points).OrderBy(p => p.Y).ToList();
                     double pathTopY = points[points.Count - 1].Y;
 
-                    points = ((List<Vector3>)CGeoUtil.DeepCopy(rToLLines[i + 1].Points)).OrderBy(p => p.Y).ToList();
+                    points = CGeoUtil.DeepCopy(rToLLines[i + 1].Points).OrderBy(p => p.Y).ToList();
                     double nextPathTopY = points[points.Count - 1].Y;
 
                     // Roller lift between passes is the change in top Y from this return path to
@@ -171,7 +171,7 @@ namespace netG
                     {
                         sb.AppendLine("N" + (lineNumber++) + " M201");
                         //    지막열이 close plane일때 close plane을 중심으로 aside편 부하를 분산하도록
-                        points = ((List<Vector3>)CGeoUtil.DeepCopy(rTol.Points)).OrderBy(p => p.Y).ToList();
+                        points = CGeoUtil.DeepCopy(rTol.Points).OrderBy(p => p.Y).ToList();
                         double minY = points[points.Count - 1].Y;
 
                         // The flattening line sits 2.5 tool radii above the last return path's top

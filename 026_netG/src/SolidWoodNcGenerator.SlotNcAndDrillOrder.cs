@@ -224,11 +224,11 @@ namespace netG
             foreach (var cFeature in cFeatures)
             {
                 SlotInfo cFeatureInfo = new SlotInfo() { CFeature = cFeature, Layers = new List<SlotInfo.MLayer>() };
-                cFeatureInfo.Crc = (NceCrcApi.crc_t)0;//crc_left: inside the contour 
+                cFeatureInfo.Crc = NceCrcApi.crc_t.crc_left;//crc_left: inside the contour 
                 if (!IsSinkSlot)
                 {
-                    if (SlotCrcMode == 0) cFeatureInfo.Crc = (NceCrcApi.crc_t)0;//crc_left: inside
-                    else if (SlotCrcMode == 1) cFeatureInfo.Crc = (NceCrcApi.crc_t)1;  //crc_right: outside
+                    if (SlotCrcMode == 0) cFeatureInfo.Crc = NceCrcApi.crc_t.crc_left;//crc_left: inside
+                    else if (SlotCrcMode == 1) cFeatureInfo.Crc = NceCrcApi.crc_t.crc_right;  //crc_right: outside
                     else if (SlotCrcMode == 2 || SlotCrcMode == 3)
                     {
                         var curpoly = cFeature.Shape as CPolyline;

@@ -59,7 +59,7 @@ namespace netG
 
             // Sorting a deep copy by Y finds the highest point without reordering the contour
             // itself; the last element after the ascending sort is the maximum Y.
-            var p1 = (List<Vector3>) CGeoUtil.DeepCopy(((CPolyline) rToLLines[0].Shape).Points);
+            var p1 = CGeoUtil.DeepCopy(((CPolyline)rToLLines[0].Shape).Points);
             p1 = p1.OrderBy((p) => p.Y).ToList();
             var maxP = p1[p1.Count - 1];
 
@@ -193,12 +193,12 @@ namespace netG
 
                 if (!isClosed)
                 {
-                    p1 = (List<Vector3>) CGeoUtil.DeepCopy((uC.Points));
+                    p1 = CGeoUtil.DeepCopy((uC.Points));
                     p1 = p1.OrderBy((p) => p.Y).ToList();
                 }
                 else
                 {
-                    p1 = (List<Vector3>) CGeoUtil.DeepCopy((l.Points));
+                    p1 = CGeoUtil.DeepCopy((l.Points));
                     p1 = p1.OrderBy((p) => p.Y).ToList();
                 }
 
@@ -209,7 +209,7 @@ namespace netG
                 {
                     maxP = p1[p1.Count - 1];
                     var tmpY = maxP.Y;
-                    p1 = (List<Vector3>) CGeoUtil.DeepCopy(((CPolyline) rToLLines[i + 1].Shape).Points);
+                    p1 = CGeoUtil.DeepCopy(((CPolyline)rToLLines[i + 1].Shape).Points);
                     p1 = p1.OrderBy((p) => p.Y).ToList();
                     maxP = p1[p1.Count - 1];
                     // Step to the next return path: the rise in highest Y plus one tool diameter.
@@ -281,7 +281,7 @@ namespace netG
                 return isSuccess;
             }
 
-            var p1 = (List<Vector3>) CGeoUtil.DeepCopy((rToLLines[0].Points));
+            var p1 = CGeoUtil.DeepCopy((rToLLines[0].Points));
             p1 = p1.OrderBy((p) => p.Y).ToList();
             var maxP1 = p1[p1.Count - 1];
 
@@ -383,11 +383,11 @@ namespace netG
                 // but never emitted.
                 if (i < rToLLines.Count - 1)
                 {
-                    p1 = (List<Vector3>) CGeoUtil.DeepCopy((rLine.Points));
+                    p1 = CGeoUtil.DeepCopy((rLine.Points));
                     p1 = p1.OrderBy((p) => p.Y).ToList();
                     maxP1 = p1[p1.Count - 1];
                     var tmpY = maxP1.Y;
-                    p1 = (List<Vector3>) CGeoUtil.DeepCopy((rToLLines[i + 1].Points));
+                    p1 = CGeoUtil.DeepCopy((rToLLines[i + 1].Points));
                     p1 = p1.OrderBy((p) => p.Y).ToList();
                     maxP1 = p1[p1.Count - 1];
                     deltaY = maxP1.Y - tmpY;
@@ -400,7 +400,7 @@ namespace netG
                     if ((bool) map.ProcessParams["IsEnableEndFlat"])
                     {
                         stringBuilder.AppendLine("N" + LineNumber++ + " M201");
-                        p1 = (List<Vector3>) CGeoUtil.DeepCopy((rLine.Points));
+                        p1 = CGeoUtil.DeepCopy((rLine.Points));
                         p1 = p1.OrderBy((p) => p.Y).ToList();
                         maxP1 = p1[p1.Count - 1];
                         var yOffset = maxP1.Y;

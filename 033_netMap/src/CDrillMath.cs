@@ -246,7 +246,7 @@ namespace netMap
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddCircleFromObliqueHole(List<CBaseObliqueHole> holesOblique, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //根据生成的machingObj得到拆装多边形
@@ -273,14 +273,14 @@ namespace netMap
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLamellos(List<CBaseLamello> lamellos, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //对Slot形成Polygon
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddPolygonFromSlotL(List<CBaseSlot> slots, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -295,7 +295,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //顶视图，腰形销B面和正常B面铣刀有区别
@@ -305,13 +305,13 @@ namespace netMap
       // outerFeature must be assigned before any return. It is set to an empty list first, so
       // callers get an empty list rather than null.
       outerFeature = new List<CFeature>();
-      return (List<CFeature>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
         private static CFeature GetCPolygonFeatureFromMaleTenonOblique(CBaseWaistDowel waistDowel, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (CFeature)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -325,7 +325,7 @@ namespace netMap
       List<string> curMachingGuIds = null,
       bool isClosed = false)
     {
-      return (CFeature)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -338,7 +338,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (CFeature)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -351,21 +351,21 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (CFeature)null;
+      return null;
     }
 
         //顶视图，腰形销B面和正常B面铣刀有区别,绘制斜腰形销外形线
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<CFeature> GetFeaturesFromVertexesForObliqueMaleTenonShowList(CBaseWaistDowel waistDowel, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //取公母榫转换后多边形
     [MethodImpl(MethodImplOptions.NoInlining)]
         private static CFeature GetCPolygonFeatureFromMaleTenon(CBaseWaistDowel waistDowel, ViewModeFlags curViewMode, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (CFeature)null;
+      return null;
     }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -376,7 +376,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -387,13 +387,13 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<CFeature> GetFeaturesFromVertexesForObliqueFemaleTenonShowList(CBaseWaistDowel waistDowel, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加铣刀
@@ -405,41 +405,41 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //返回整形后侧铣R角对应的X,Y,Z面外形线
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static CFeature GetLwPolylineFromSideRCorner(ViewModeFlags curViewMode, CBasePanel panel)
     {
-      return (CFeature)null;
+      return null;
     }
 
         //添加榫接刀曲线
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineFromTenonJointKnife(BaseTenonJointKnife tenonJointKnife, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加斜槽
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineFromObliqueSlot(List<CBaseObliqueSlot> obliqueSlots, ViewModeFlags curViewMode, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static CFeature GetFeatureFromUniversalSlot(CBaseUniversalSlot slot, ViewModeFlags curViewMode, double height, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (CFeature)null;
+      return null;
     }
 
         //添加门铰链定位孔
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineFromUniversalSlot(List<CBaseUniversalSlot> universalSlots, ViewModeFlags curViewMode, CBasePanel panel)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //获得straight doorhole中点集
@@ -455,7 +455,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //侧视图处理handle
@@ -471,7 +471,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //感应中心
@@ -493,7 +493,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (CLwPolyLine)null;
+      return null;
     }
 
         /// <summary>
@@ -512,7 +512,7 @@ namespace netMap
             List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加门拉手外形
@@ -524,7 +524,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -540,7 +540,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (CLwPolyLine)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -560,7 +560,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -575,7 +575,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (CFeature)null;
+      return null;
     }
 
         //检查正视图自相交的情况
@@ -596,14 +596,14 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加多边形
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineFromCustomDiagram(BaseCustomDiagram customDiagram, CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
 
@@ -616,7 +616,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
 
@@ -629,7 +629,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加门合页外形
@@ -639,7 +639,7 @@ namespace netMap
       ViewModeFlags curViewMode,
       CBasePanel panel, List<string> hasMachinedGuids = null, List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
 
@@ -652,7 +652,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
 
@@ -665,7 +665,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
 
@@ -678,7 +678,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加可拆卸的雀尾榫
@@ -690,14 +690,14 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加闭门器
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineFromDoorCloser(List<CBaseDoorCloser> doorClosers, ViewModeFlags curViewMode, CBasePanel panel)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加门锁外形
@@ -709,7 +709,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -724,33 +724,33 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CBaseHole> GetAllHolesFromNewObjCollection(
       List<BaseCamObject> objCollection)
     {
-      return (List<CBaseHole>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CBaseSlot> GetAllSlotsFromNewObjCollection(
       List<BaseCamObject> objCollection)
     {
-      return (List<CBaseSlot>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CBaseSlot> GetNormalSlots(List<CBaseSlot> slotsAll)
     {
-      return (List<CBaseSlot>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CBaseSlot> GetInclinedSlots(List<CBaseSlot> slotsAll)
     {
-      return (List<CBaseSlot>)null;
+      return null;
     }
 
     /// <summary>
@@ -766,7 +766,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -780,7 +780,7 @@ namespace netMap
       List<string> hasMachinedGuids = null,
       List<string> curMachingGuIds = null)
     {
-      return (CLwPolyLine)null;
+      return null;
     }
 
         //添加选中孔板件外形
@@ -810,21 +810,21 @@ namespace netMap
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddCircleFromHole(CPanel plane, IxneNia map, double baseX, double baseY)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加选中槽
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineFromSlotL(CPanel plane, IxneNia map, double baseX, double baseY)
     {
-      return (List<CFeature>)null;
+      return null;
     }
 
         //添加坐标系到导航图
     [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<CFeature> AddLwPolylineForViewNav()
     {
-      return (List<CFeature>)null;
+      return null;
     }
   }
 }

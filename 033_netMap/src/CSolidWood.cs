@@ -1800,7 +1800,7 @@ namespace netMap
 
                             lineFeatures.AddRange(operationLayers.Select(p => (Feature)new PolylineBuilderBuilder()
                             {
-                                Geometry = CusomConvert.ToPolyline(p.Geometry.MValue as CFeature),
+                                Geometry = CusomConvert.ToPolyline(p.Geometry.MValue),
                                 LayerIndex = p.Layer.MValue.ToInt()
                             }));
 

@@ -233,7 +233,7 @@ namespace netMap
                 // With both set, the larger units-per-pixel ratio wins so both axes fit, and 0.97
                 // leaves a small margin: 1000 by 500 on 400 by 239 gives 2.5 against 2.09, so the
                 // scale is 2.425.
-                m_fScale = m_fMapWidth / ((float)pictureBox_Canvas.Width) > m_fMapHeight / ((float)pictureBox_Canvas.Height) ?
+                m_fScale = m_fMapWidth / pictureBox_Canvas.Width > m_fMapHeight / pictureBox_Canvas.Height ?
                         m_fMapWidth / pictureBox_Canvas.Width * 0.97f : m_fMapHeight / pictureBox_Canvas.Height * 0.97f;
             }
             else
@@ -374,8 +374,8 @@ namespace netMap
 
 
             float[] p = {
-                (float) (referX),
-                (float) (referY),
+                referX,
+                referY,
                 (float) circle.Radius,
                 (float) circle.Radius
             };
@@ -454,8 +454,8 @@ namespace netMap
             float referY = arc.CenterPt.Y;
 
             float[] p = {
-                (float) (referX),
-                (float) (referY),
+                referX,
+                referY,
                 (float) arc.Radius,
                 (float) arc.Radius
             };
@@ -637,10 +637,10 @@ namespace netMap
             };
 
             float[,] p = {
-                {(float) (referP[0].X), (float) (referP[0].Y)},
-                {(float) (referP[1].X), (float) (referP[1].Y)},
-                {(float) (referP[2].X), (float) (referP[2].Y)},
-                {(float) (referP[3].X), (float) (referP[3].Y)}
+                {referP[0].X, referP[0].Y},
+                {referP[1].X, referP[1].Y},
+                {referP[2].X, referP[2].Y},
+                {referP[3].X, referP[3].Y}
             };
 
             PointF[] drawPoint = new PointF[4];
@@ -702,8 +702,8 @@ namespace netMap
 
             for (int j = 0; j < lwPolyLine.VertexList.Count; j++)
             {
-                p[j, 0] = (float) (referP[j].X);
-                p[j, 1] = (float) (referP[j].Y);
+                p[j, 0] = referP[j].X;
+                p[j, 1] = referP[j].Y;
             }
 
             PointF[] drawPoint = new PointF[lwPolyLine.VertexList.Count];
@@ -773,10 +773,10 @@ namespace netMap
             PointF referP4 = new PointF(rect.Vertex4.X, rect.Vertex4.Y);
 
             float[] p = {
-                (float) (referP1.X), (float) (referP1.Y),
-                (float) (referP2.X), (float) (referP2.Y),
-                (float) (referP3.X), (float) (referP3.Y),
-                (float) (referP4.X), (float) (referP4.Y)
+                referP1.X, referP1.Y,
+                referP2.X, referP2.Y,
+                referP3.X, referP3.Y,
+                referP4.X, referP4.Y
             };
             // A rotated rectangle is drawn as the axis-aligned box around its four vertices:
             // (0,0),(4,0),(4,3),(0,3) with MapWidth 100 and MapHeight 50 give start (50,25), size

@@ -108,7 +108,7 @@ namespace netMap
                     if (a == null)
                         continue;
                     var field = GetType().GetField(key);
-                    field.SetValue(this, field.FieldType == typeof(int) ? (object)int.Parse(a.Value) : field.FieldType == typeof(SettingNumber) ? (SettingNumber)a.Value : (object)a.Value);
+                    field.SetValue(this, field.FieldType == typeof(int) ? int.Parse(a.Value) : field.FieldType == typeof(SettingNumber) ? (SettingNumber)a.Value : (object)a.Value);
                 }
                 foreach (var a in plot.Attributes().Where(x => x.Name.LocalName.StartsWith("Layer_")))
                     layersColorCollection[a.Name.LocalName.Substring(6)] = ColorTranslator.FromHtml(a.Value);

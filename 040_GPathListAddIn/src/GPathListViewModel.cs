@@ -83,7 +83,7 @@ namespace GPathList.AddIn
 				if(gPathFullList.Count<=0){
 					gPathFullList = new List<GPathViewModel>();
 					foreach(var item in NcConfig.ConfigHelper.GPathService.Instance.GetGPathList()){
-						var gpath = item as NcConfig.ConfigHelper.GPathModel;
+						var gpath = item;
 	                if (gpath != null) {
 	                    var gvm = new GPathViewModel(gpath);
 	                    // Only the first entry for each path is kept.

@@ -61,7 +61,7 @@ namespace Simulator
                     byte* p = (byte*)(i);
                     for (int k = 0; k < sizeof(EXIO_BASE_INFO); k++)
                     {
-                        m[k + 4] = (byte)p[k];
+                        m[k + 4] = p[k];
                     }
                 }
             }

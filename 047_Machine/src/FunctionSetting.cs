@@ -84,7 +84,7 @@ namespace Machine
 		{
 			this.PortType = type;
 			this.Description = description;
-			SD.ResourceService.LanguageChanged += (obj, e) => ((GalaSoft.MvvmLight.ObservableObject)this).RaisePropertyChanged("Description");
+			SD.ResourceService.LanguageChanged += (obj, e) => this.RaisePropertyChanged("Description");
 			CNC.Instance.RotaryAxisNameChanged +=
 				(obj, e) =>
 				{
@@ -92,8 +92,8 @@ namespace Machine
 					// on a rename.
 					if (this.AxisIndex != null)
 					{
-						((GalaSoft.MvvmLight.ObservableObject)this).RaisePropertyChanged("Description");
-						((GalaSoft.MvvmLight.ObservableObject)this).RaisePropertyChanged("Desc");
+						this.RaisePropertyChanged("Description");
+						this.RaisePropertyChanged("Desc");
 					}
 				};
 		}
@@ -189,7 +189,7 @@ namespace Machine
 				}
 				XmlDocument xd = new XmlDocument();
 				xd.Load(path);
-				foreach (var item in (xd["IO"].ChildNodes as XmlNodeList))
+				foreach (var item in xd["IO"].ChildNodes)
 				{
 					var node = item as XmlNode;
 					if (node.Name == "I" || node.Name == "O")

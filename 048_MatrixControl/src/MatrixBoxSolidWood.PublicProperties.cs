@@ -222,7 +222,7 @@ namespace MatrixControl
                 var features = CSolidWood.FeatureToPolyline(pelviToCtrl.Features, 0, 0.02);
                 // Works on a deep copy so FindMaxPlane cannot change the features that are
                 // searched below.
-                var maxGenID = CSolidWood.FindMaxPlane(CGeoUtil.DeepCopy(features) as List<CFeature>);
+                var maxGenID = CSolidWood.FindMaxPlane(CGeoUtil.DeepCopy(features));
 
                 CRectangle oriRec = new CRectangle();
                 oriRec.LowLeft = new Vector3(0);

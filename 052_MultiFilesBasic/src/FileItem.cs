@@ -769,7 +769,7 @@ namespace MultiFilesBasic
             {
                 if (item >= 128)
                 {
-                    arr.Add((byte)27);
+                    arr.Add(27);
                     arr.AddRange(System.Text.Encoding.Default.GetBytes(item.ToString()));     //取ASCII码值
                 }
                 else

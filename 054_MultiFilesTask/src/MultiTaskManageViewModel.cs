@@ -1117,7 +1117,7 @@ namespace MultiFilesTask
             {
                 object taskCollectionTmp = new BinaryFormatter().Deserialize(fileStream);
                 string encodedVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                var task = (taskCollectionTmp as ObservableCollection<T>)[0] as T;
+                var task = (taskCollectionTmp as ObservableCollection<T>)[0];
                 if (CurrentTask.GetType().Equals((taskCollectionTmp as ObservableCollection<T>)[0].GetType()) == false ||
                     task.Version == null || task.Version.Equals(encodedVersion) == false)
                 {

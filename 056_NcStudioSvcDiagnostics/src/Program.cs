@@ -26,7 +26,7 @@ namespace NcStudioSvc.Diagnostics
             {
                 Application.EnableVisualStyles();
                 Form form = args.Length > 1 && args[1] == "tocs"
-                    ? (Form)new TocsDiagnosisForm()
+                    ? new TocsDiagnosisForm()
                     : new PhoenixDataDiagnosticsForm(new CNCHost());
                 Application.Run(form);
             }

@@ -83,7 +83,7 @@ namespace NcTune
         public CollectDataType GetCollectDataType()
         {
             // The native int is cast to the enum without a range check.
-            return (CollectDataType)(QECNativeMethods.C_GetCollectDataType(handle));
+            return QECNativeMethods.C_GetCollectDataType(handle);
         }
 
         public void SetCollectDataType(CollectDataType collectDataType)

@@ -308,7 +308,7 @@ namespace NcTune
                 RightCoor = startPosition.Ordinate
             };
 
-            bool ret = RunFrame(maxRadius, frameSpeed, (Point3D*)&startPos, false, ref Code);
+            bool ret = RunFrame(maxRadius, frameSpeed, &startPos, false, ref Code);
             Code = GetCode(Code);
             if (!(ret) || string.IsNullOrWhiteSpace(Code))
             {
@@ -460,7 +460,7 @@ namespace NcTune
 
             for (int i = 0; i < _vecQECParamGroupEx.Count; i++)
             {
-                temRateF = Math.Pow(_vecQECParamGroupEx[i].Speed / 60.0, 2.0) / (double)_vecQECParamGroupEx[i].Radius;
+                temRateF = Math.Pow(_vecQECParamGroupEx[i].Speed / 60.0, 2.0) / _vecQECParamGroupEx[i].Radius;
                 flag = false;
 
                 switch (type)
@@ -1566,11 +1566,11 @@ namespace NcTune
                 return false;
             }
 
-            int* xFeedData = (int*)(IntPtr)IntPtr.Zero;
+            int* xFeedData = (int*)IntPtr.Zero;
             int xCount = 0;
             double xResol = 0;
 
-            int* yFeedData = (int*)(IntPtr)IntPtr.Zero;
+            int* yFeedData = (int*)IntPtr.Zero;
             int yCount = 0;
             double yResol = 0;
 
@@ -1652,11 +1652,11 @@ namespace NcTune
                 return false;
             }
 
-            int* xSendData = (int*)(IntPtr)IntPtr.Zero;
+            int* xSendData = (int*)IntPtr.Zero;
             int xCount = 0;
             double xResol = 0;
 
-            int* ySendData = (int*)(IntPtr)IntPtr.Zero;
+            int* ySendData = (int*)IntPtr.Zero;
             int yCount = 0;
             double yResol = 0;
 
@@ -1725,11 +1725,11 @@ namespace NcTune
             {
                 return false;
             }
-            int* xTposData = (int*)(IntPtr)IntPtr.Zero;
+            int* xTposData = (int*)IntPtr.Zero;
             int xCount = 0;
             double xResol = 0;
 
-            int* yTposData = (int*)(IntPtr)IntPtr.Zero;
+            int* yTposData = (int*)IntPtr.Zero;
             int yCount = 0;
             double yResol = 0;
 
@@ -1750,11 +1750,11 @@ namespace NcTune
                 throw new Exception("循圆数据获取异常");
             }
 
-            int* xFspdData = (int*)(IntPtr)IntPtr.Zero;
+            int* xFspdData = (int*)IntPtr.Zero;
             int xFspdCount = 0;
             double xFspdResol = 0;
 
-            int* yFspdData = (int*)(IntPtr)IntPtr.Zero;
+            int* yFspdData = (int*)IntPtr.Zero;
             int yFspdCount = 0;
             double yFspdResol = 0;
 

@@ -237,7 +237,7 @@ namespace Obledex.MotionControl
             {
                 // Reads as zero while the module is offline, so callers never see a stale or
                 // unsent set value; the setter still stores the value regardless of Online.
-                return !Online ? (UInt32)0 : (UInt32)Out00_Obj.Int64Value;
+                return !Online ? 0 : (UInt32)Out00_Obj.Int64Value;
             }
             set
             {
@@ -253,7 +253,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (UInt32)0 : (UInt32)Out01_Obj.Int64Value;
+                return !Online ? 0 : (UInt32)Out01_Obj.Int64Value;
             }
             set
             {
@@ -268,7 +268,7 @@ namespace Obledex.MotionControl
             get
             {
                 // The cast to Int32 keeps negative offsets, which the port allows down to -32768.
-                return !Online ? (Int32)0 : (Int32)Out02_Obj.Int64Value;
+                return !Online ? 0 : (Int32)Out02_Obj.Int64Value;
             }
             set
             {
@@ -285,7 +285,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (UInt32)0 : (UInt32)Out03_Obj.Int64Value;
+                return !Online ? 0 : (UInt32)Out03_Obj.Int64Value;
             }
             set
             {
@@ -299,7 +299,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (UInt32)0 : (UInt32)Out04_Obj.Int64Value;
+                return !Online ? 0 : (UInt32)Out04_Obj.Int64Value;
             }
             set
             {
@@ -313,7 +313,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (UInt32)0 : (UInt32)Out05_Obj.Int64Value;
+                return !Online ? 0 : (UInt32)Out05_Obj.Int64Value;
             }
             set
             {
@@ -327,7 +327,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (Int32)0 : (Int32)Out06_Obj.Int64Value;
+                return !Online ? 0 : (Int32)Out06_Obj.Int64Value;
             }
             set
             {
@@ -341,7 +341,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (Int32)0 : (Int32)Out07_Obj.Int64Value;
+                return !Online ? 0 : (Int32)Out07_Obj.Int64Value;
             }
             set
             {
@@ -355,7 +355,7 @@ namespace Obledex.MotionControl
         {
             get
             {
-                return !Online ? (Int32)0 : (Int32)Out08_Obj.Int64Value;
+                return !Online ? 0 : (Int32)Out08_Obj.Int64Value;
             }
             set
             {

@@ -62,18 +62,18 @@ namespace Obledex.MotionControl
         /// regardless of Online, so a value set while offline is not visible through the getter
         /// until the device is online.
         /// </summary>
-        public uint Out00 { get { return Online ? (uint)Out00_Obj.Int64Value : 0; } set { Out00_Obj.Int64Value = (long)value; } }
-        public uint Out01 { get { return Online ? (uint)Out01_Obj.Int64Value : 0; } set { Out01_Obj.Int64Value = (long)value; } }
-        public uint Out02 { get { return Online ? (uint)Out02_Obj.Int64Value : 0; } set { Out02_Obj.Int64Value = (long)value; } }
-        public uint Out03 { get { return Online ? (uint)Out03_Obj.Int64Value : 0; } set { Out03_Obj.Int64Value = (long)value; } }
+        public uint Out00 { get { return Online ? (uint)Out00_Obj.Int64Value : 0; } set { Out00_Obj.Int64Value = value; } }
+        public uint Out01 { get { return Online ? (uint)Out01_Obj.Int64Value : 0; } set { Out01_Obj.Int64Value = value; } }
+        public uint Out02 { get { return Online ? (uint)Out02_Obj.Int64Value : 0; } set { Out02_Obj.Int64Value = value; } }
+        public uint Out03 { get { return Online ? (uint)Out03_Obj.Int64Value : 0; } set { Out03_Obj.Int64Value = value; } }
         /// <summary>
         /// Out04 is the only signed output, so negative values pass through here instead of being
         /// cast to uint.
         /// </summary>
-        public int Out04 { get { return Online ? (int)Out04_Obj.Int64Value : 0; } set { Out04_Obj.Int64Value = (long)value; } }
-        public uint Out05 { get { return Online ? (uint)Out05_Obj.Int64Value : 0; } set { Out05_Obj.Int64Value = (long)value; } }
-        public uint Out06 { get { return Online ? (uint)Out06_Obj.Int64Value : 0; } set { Out06_Obj.Int64Value = (long)value; } }
-        public uint Out07 { get { return Online ? (uint)Out07_Obj.Int64Value : 0; } set { Out07_Obj.Int64Value = (long)value; } }
-        public uint Out08 { get { return Online ? (uint)Out08_Obj.Int64Value : 0; } set { Out08_Obj.Int64Value = (long)value; } }
+        public int Out04 { get { return Online ? (int)Out04_Obj.Int64Value : 0; } set { Out04_Obj.Int64Value = value; } }
+        public uint Out05 { get { return Online ? (uint)Out05_Obj.Int64Value : 0; } set { Out05_Obj.Int64Value = value; } }
+        public uint Out06 { get { return Online ? (uint)Out06_Obj.Int64Value : 0; } set { Out06_Obj.Int64Value = value; } }
+        public uint Out07 { get { return Online ? (uint)Out07_Obj.Int64Value : 0; } set { Out07_Obj.Int64Value = value; } }
+        public uint Out08 { get { return Online ? (uint)Out08_Obj.Int64Value : 0; } set { Out08_Obj.Int64Value = value; } }
     }
 }

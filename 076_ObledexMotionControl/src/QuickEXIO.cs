@@ -73,7 +73,7 @@ namespace Obledex.MotionControl
             get { if (this.Online) { return (UInt32)this.Out00_Obj.Int64Value; } return 0; }
             // Values above 255 are passed through unchecked; the port was declared with a 0..255
             // raw range.
-            set { this.Out00_Obj.Int64Value = (Int64)value; }
+            set { this.Out00_Obj.Int64Value = value; }
         }
     }
 }

@@ -451,23 +451,23 @@ namespace Startup
             get
             {
                 bool hasModal = false;
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     foreach (var item in Application.Current.Windows)
                     {
                         var window = item as Window;
                         if (item != Application.Current.MainWindow)
                         {
-                            window.Dispatcher.Invoke((Action)(() =>
+                            window.Dispatcher.Invoke(() =>
                             {
                                 hasModal = ComponentDispatcher.IsThreadModal;
-                            }));
+                            });
 
                             if (hasModal)
                                 return;
                         }
                     }
-                }));
+                });
                 return hasModal;
             }
         }

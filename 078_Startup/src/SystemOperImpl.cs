@@ -57,18 +57,18 @@ namespace Startup
 
         public void DirectReboot()
         {
-            Application.Current.Dispatcher.Invoke( (Action)( () =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 DoDirectReboot();
-            }) );
+            });
         }
 
         public void DirectShutdown()
         {
-            Application.Current.Dispatcher.Invoke( (Action)( () =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 DoDirectShutdown();
-            }) );
+            });
         }
 
         private void DoDirectReboot()
@@ -83,10 +83,10 @@ namespace Startup
 
         public void ShowDeskTop()
         {
-            Application.Current.Dispatcher.Invoke( (Action)( () =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 DoShowDeskTop();
-            }) );
+            });
         }
 
         private void DoShowDeskTop()

@@ -182,7 +182,7 @@ namespace SystemFunction
                     //加载轴参数文件 
                     XmlDocument xmlDocPmt = LoadAxisPmtxFile(pathPmtsOrMachine, oldAxisName);
                     //更改轴参数文件的轴名称
-                    XmlElement pmtData = (XmlElement)xmlDocPmt["Pmt"];
+                    XmlElement pmtData = xmlDocPmt["Pmt"];
                     // When no layer has the file, LoadAxisPmtxFile returns an empty document. No
                     // .bak is made then, and pass 3 moves nothing for that folder.
                     if (pmtData != null)
@@ -358,7 +358,7 @@ namespace SystemFunction
             // the value.
             foreach (XmlNode node in extXml["Pmt"].ChildNodes)
             {
-                XmlNode ExtElement = node as XmlNode;
+                XmlNode ExtElement = node;
                 XmlNode pmtData = targetXml.SelectSingleNode("Pmt");
                 if (pmtData[ExtElement.Name] != null)
                 {

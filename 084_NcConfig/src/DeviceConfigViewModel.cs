@@ -1510,7 +1510,7 @@ namespace NcConfig {
                     {
                         // Only the first MAX_BUS_COUNT Bus elements are read. Their order maps to
                         // Bus0 and Bus1 through the enum name "Bus" + index.
-                        if (busNum >= (int)DeviceConfigViewModel.MAX_BUS_COUNT)
+                        if (busNum >= MAX_BUS_COUNT)
                         {
                             break;
                         }

@@ -51,7 +51,7 @@ namespace Obledex.MotionControl
                     Type = (string)root.Attribute("Type") ?? string.Empty,
                     Dll = (string)root.Attribute("Dll") ?? string.Empty,
                     CType = byte.TryParse((string)root.Attribute("CType"), out ctype) ? ctype : (byte)1,
-                    HasHandwheel = bool.TryParse((string)root.Attribute("HasHandwheel"), out hasHandwheel) ? hasHandwheel : (bool?)null,
+                    HasHandwheel = bool.TryParse((string)root.Attribute("HasHandwheel"), out hasHandwheel) ? hasHandwheel : null,
                     DescriptorCH = (string)root.Attribute("DescriptorCH"),
                     DescriptorEN = (string)root.Attribute("DescriptorEN"),
                 });

@@ -125,7 +125,7 @@ namespace Obledex.MotionControl
             LogBuffer = device.Alloc<RingBufferByte_8X1024>();
             LogBuffer->m_nSignature = RingBufferByte_8X1024.SIGNATURE;
             LogBuffer->m_nDataSize = RingBufferByte_8X1024.SIZE;
-            PErrStatus = (byte*)device.Alloc<byte>(AXES);
+            PErrStatus = device.Alloc<byte>(AXES);
             PErrEnable = device.Alloc<bool>(AXES);
             Online = true;
         }

@@ -84,7 +84,7 @@ namespace Obledex.Phoenix.Framework
                     {
                         var prop = p;
                         var target = chain.Value;
-                        Func<object> get = prop.GetGetMethod() == null ? null : (Func<object>)(() => prop.GetValue(target, null));
+                        Func<object> get = prop.GetGetMethod() == null ? null : (() => prop.GetValue(target, null));
                         list.Add(new KeyValuePair<string, IPhoenixItem>(prop.Name, MakeItem(chain.Path + "." + prop.Name, get, prop.PropertyType, chain)));
                     }
                     foreach (var m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(m => !m.IsSpecialName))

@@ -98,7 +98,7 @@ namespace System.Windows
             if (panel != null)
                 return panel.Children;
             var items = current as Controls.ItemsControl;
-            return items != null ? (IEnumerable)items.Items : new object[0];
+            return items != null ? items.Items : new object[0];
         }
     }
 }

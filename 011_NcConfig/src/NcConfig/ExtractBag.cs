@@ -89,7 +89,7 @@ namespace NcConfig
             int ConfigBeginPos = -1;
             int ConfigEndPos = -1;
 
-            byte signLabelProc = (byte)0x1b;		//标签前缀字符
+            byte signLabelProc = 0x1b;		//标签前缀字符
             byte signLabel = (byte)Convert.ToChar("#");					//标签字符
 
             //逐个字节读取，防止接受到空字符串字节导致字符串截断

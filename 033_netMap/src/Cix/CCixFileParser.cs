@@ -334,7 +334,7 @@ namespace netMap.Cix
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ushort GetFaceFromSide(string side)
         {
-            return (ushort)0;
+            return 0;
         }
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace netMap
                 return new LwPolyline(vertexes, closed) { Elevation = lwPolyline.Elevation, Thickness = lwPolyline.Thickness };
             }
             if (shape is CPolyline polyline)
-                return polyline.Points.Count == 2 ? (EntityObject)new Line(polyline.Points[0], polyline.Points[1]) : new Polyline(polyline.Points);
+                return polyline.Points.Count == 2 ? new Line(polyline.Points[0], polyline.Points[1]) : new Polyline(polyline.Points);
             if (shape is CCircle circle)
                 return new Circle(circle.Center, circle.Radius) { Thickness = circle.Thickness };
             if (shape is CArc arc)

@@ -513,7 +513,7 @@ namespace netMap
             /// <summary>整圆拆成的要素 (折线)</summary>
             public List<CFeature> FindIntersection()
             {
-                return new List<CFeature> { ((IGeometry)c).Polyline(PublicMath.GetCircleSegCount(c.Radius, 360, 0.02)) };
+                return new List<CFeature> { c.Polyline(PublicMath.GetCircleSegCount(c.Radius, 360, 0.02)) };
             }
         }
 

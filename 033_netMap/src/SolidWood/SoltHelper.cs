@@ -89,7 +89,7 @@ namespace netMap.SolidWood
 			if (millingPointsIn == null || millingPointsIn.Count < 3) return result;
 			Vector3 first = millingPointsIn.First();
 			PathD path = new PathD(millingPointsIn.Select(p => new PointD(p.X, p.Y)));
-			PathsD pieces = Clipper.Union(new PathsD { path }, (PathsD)null, FillRule.Positive, 4);
+			PathsD pieces = Clipper.Union(new PathsD { path }, null, FillRule.Positive, 4);
 			foreach (PathD piece in pieces)
 			{
 				if (piece.Count < 3 || Clipper.Area(piece) <= 0) continue;

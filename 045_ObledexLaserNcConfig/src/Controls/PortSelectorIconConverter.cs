@@ -18,7 +18,7 @@ namespace Obledex.Laser.NcConfig.Controls
                 : Brushes.SteelBlue;
             Geometry geometry = portType.HasFlag(PortTypes.AnalogPort) || portType.HasFlag(PortTypes.PWMPort)
                 ? new RectangleGeometry(new Rect(1, 1, 14, 14))
-                : (Geometry)new EllipseGeometry(new Point(8, 8), 7, 7);
+                : new EllipseGeometry(new Point(8, 8), 7, 7);
             var image = new DrawingImage(new GeometryDrawing(brush, null, geometry));
             image.Freeze();
             return image;

@@ -151,7 +151,7 @@ namespace Obledex.Laser.NcConfig.Services
         private static bool? GetAttribute(string attribute)
         {
             // A missing attribute gives null (unspecified); any unparsable text gives false.
-            return attribute == null ? (bool?) null : (bool.TryParse(attribute, out var attri) && attri);
+            return attribute == null ? null : (bool.TryParse(attribute, out var attri) && attri);
         }
 
         PortTypes GetPortType(string value)

@@ -605,7 +605,7 @@ namespace Obledex.Laser.NcConfig.Services
                                 FileFullPath = pathTemp,
                                 FileName = new FileInfo(pathTemp).Name,
                                 ElementName = child.Name.LocalName,
-                                ElementValue = child.HasElements ? (object)child : child.Value
+                                ElementValue = child.HasElements ? child : child.Value
                             };
                             pmtInfo.ListPmtParam.Add(param);
                         }
@@ -643,7 +643,7 @@ namespace Obledex.Laser.NcConfig.Services
                         FileFullPath = filePath,
                         FileName = new System.IO.FileInfo(filePath).Name,
                         ElementName = child.Name.LocalName,
-                        ElementValue = child.HasElements ? (object)child : child.Value
+                        ElementValue = child.HasElements ? child : child.Value
                     };
                     pmtInfo.ListPmtParam.Add(param);
                 }

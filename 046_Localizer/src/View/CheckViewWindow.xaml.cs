@@ -50,7 +50,7 @@ namespace Localizer.View
             List<DataGridColumn> columns = new List<DataGridColumn>();
 
             //Key
-            DataGridTextColumn dataGridKey = new DataGridTextColumn() { Header = "Key", Width = (double)(columnWidth * 22), IsReadOnly = true, Binding = new Binding { Path = new PropertyPath("Key"), Mode = BindingMode.TwoWay } };
+            DataGridTextColumn dataGridKey = new DataGridTextColumn() { Header = "Key", Width = columnWidth * 22, IsReadOnly = true, Binding = new Binding { Path = new PropertyPath("Key"), Mode = BindingMode.TwoWay } };
             this.DgLocalizer.Columns.Add(dataGridKey);
 
             // A tag's position in this list picks its ResourceStrings slot: the base language
@@ -63,7 +63,7 @@ namespace Localizer.View
                 {
                     // PropertyChanged pushes each keystroke to the source, so CellEditEnding
                     // already sees the edited text in ResourceStrings.
-                    DataGridTextColumn dataGridLanguage = new DataGridTextColumn() { Header = item.LanguageTag, IsReadOnly = item.LanguageTag == SetCheckLanguageViewModel.Instance.BaseSelectedLanguage, Width = (double)(columnWidth * 40), Binding = new Binding { Path = new PropertyPath(string.Format("ResourceStrings[{0}]", languageOrder.IndexOf(item.LanguageTag))), Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged } };
+                    DataGridTextColumn dataGridLanguage = new DataGridTextColumn() { Header = item.LanguageTag, IsReadOnly = item.LanguageTag == SetCheckLanguageViewModel.Instance.BaseSelectedLanguage, Width = columnWidth * 40, Binding = new Binding { Path = new PropertyPath(string.Format("ResourceStrings[{0}]", languageOrder.IndexOf(item.LanguageTag))), Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged } };
                     this.DgLocalizer.Columns.Add(dataGridLanguage);
                 }
             }

@@ -117,12 +117,12 @@ namespace NcConfig
                 foreach (XElement item in document.Element("IO").Elements("I"))
                 {
                     portList.Add(
-                        (MappingPort)BuildComponentMappingPort(item, PortType.Input));
+                        BuildComponentMappingPort(item, PortType.Input));
                 }
 
                 foreach (XElement item in document.Element("IO").Elements("O"))
                 {
-                    portList.Add((MappingPort)BuildComponentMappingPort(item, PortType.Output));
+                    portList.Add(BuildComponentMappingPort(item, PortType.Output));
                 }
 
                 // GetParams returns null when there is no ParamView section or any item is
@@ -782,8 +782,8 @@ namespace NcConfig
                                                 desc, item.PortType, physics, axis);
                                 componentMappingPort.IsLogicAddressModified = true; //逻辑地址与物理地址分开
                                 componentMappingPort.IsPhysicalAddressModified = true;
-                                portVM.AddPortMapping(((MappingPort)componentMappingPort));
-                                ((NcConfig.Controls.ViewModel)portVM).IsModified = true;
+                                portVM.AddPortMapping(componentMappingPort);
+                                portVM.IsModified = true;
                             }
                             else if (string.IsNullOrWhiteSpace(ports[logic].PhysicalAddress))
                             {
@@ -797,7 +797,7 @@ namespace NcConfig
                                 Machine.ComponentMappingPort componentMappingPort = item;
                                 componentMappingPort.IsPhysicalAddressModified = true;
                                 ports[logic].PhysicalAddress = physics;
-                                ((NcConfig.Controls.ViewModel)portVM).IsModified = true;
+                                portVM.IsModified = true;
                             }
                         }
                     }

@@ -102,8 +102,8 @@ namespace NcConfig
             var result = base.Save();
             if (IsModified)
             {
-                MachineComponentsViewModel.Instance.WriteParam(CylindersMod, "CylType", (double)CylType);
-                MachineComponentsViewModel.Instance.WriteParam(CylindersMod, "Count", (double)CylCount);
+                MachineComponentsViewModel.Instance.WriteParam(CylindersMod, "CylType", CylType);
+                MachineComponentsViewModel.Instance.WriteParam(CylindersMod, "Count", CylCount);
             }
             IsModified = false;
             return result;

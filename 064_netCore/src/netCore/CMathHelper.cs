@@ -946,7 +946,7 @@ namespace netCore
 					}
 					else
 					{
-						int innerRefIndex = (int)outInIndex.Item1;
+						int innerRefIndex = outInIndex.Item1;
 						Vector2 innerRefer = new Vector2(outInPt.X, outInPt.Y);
 						Vector2 innerDirection = new Vector2(polyVecs[innerRefIndex].X, polyVecs[innerRefIndex].Y);
 						curVertex = GeoMathUtil.GetPerpendicularVector(innerRefer, innerDirection, !isAntiClockWise);
@@ -1070,7 +1070,7 @@ namespace netCore
 				}
 				else
 				{
-					int minNew = (int)outInIndex.Item2;
+					int minNew = outInIndex.Item2;
 					int maxNew = inInIndex.Item1;
 
 					if (minNew > maxNew)

@@ -383,10 +383,10 @@ namespace netHole
                 // changes the original handle's parameters as well.
                 var paramObj = item.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
-                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, ((BaseParam3D)paramObj).CurFace, ((BaseParam3D)paramObj).Direction, ((BaseParam3D)paramObj).ArrowFace);
-                ((BaseParam3D)paramObj).CurFace = mirroredFaces.Item1;
-                ((BaseParam3D)paramObj).Direction = mirroredFaces.Item2;
-                ((BaseParam3D)paramObj).ArrowFace = mirroredFaces.Item3;
+                var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
+                paramObj.CurFace = mirroredFaces.Item1;
+                paramObj.Direction = mirroredFaces.Item2;
+                paramObj.ArrowFace = mirroredFaces.Item3;
                 var door_handle = ParamToDoorHandle.GetDoorHandleFromParam(panel, paramObj, item);
                 ObjCollectionUtil.RatateMirrorCamObjectSuffix(door_handle, true);
                 res.Add(door_handle);
@@ -409,14 +409,14 @@ namespace netHole
 
                 // The deep copy keeps the source gemel untouched. The hole lists are then mirrored
                 // on the copy.
-                CBaseDoorGemel newGemel = (CBaseDoorGemel)ObjectHelper.DeepCopy(item);
+                CBaseDoorGemel newGemel = ObjectHelper.DeepCopy(item);
                 var paramObj = newGemel.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
                 var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
                 paramObj.CurFace = mirroredFaces.Item1;
                 paramObj.Direction = mirroredFaces.Item2;
                 paramObj.ArrowFace = mirroredFaces.Item3;
-                ((BaseCamObject)newGemel).OperatePlane = paramObj.CurFace;
+                newGemel.OperatePlane = paramObj.CurFace;
                 List<CBaseHole> gemelHoles = new List<CBaseHole>() { newGemel.GemelHole };
                 // First() expects MirrorHoles to return exactly one hole for the single-element
                 // list.
@@ -444,7 +444,7 @@ namespace netHole
             {
 
 
-                CBaseDoorKeyHole newKeyHole = (CBaseDoorKeyHole)ObjectHelper.DeepCopy(item);
+                CBaseDoorKeyHole newKeyHole = ObjectHelper.DeepCopy(item);
                 var paramObj = newKeyHole.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
                 var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
@@ -475,7 +475,7 @@ namespace netHole
             List<CBaseDoorHinge> res = new List<CBaseDoorHinge>();
             foreach (CBaseDoorHinge item in oldDoorHinges)
             {
-                CBaseDoorHinge newHinge = (CBaseDoorHinge)ObjectHelper.DeepCopy(item);
+                CBaseDoorHinge newHinge = ObjectHelper.DeepCopy(item);
                 var paramObj = newHinge.ParamObj;
                 //镜像修改发生变化的属性后,重新计算
                 var mirroredFaces = UpdateFaceArrowDirectionMirrorResult(mirrorPlane, paramObj.CurFace, paramObj.Direction, paramObj.ArrowFace);
@@ -494,11 +494,11 @@ namespace netHole
                 newHinge.SubHoleList = MirrorHoles(item.SubHoleList, refPtV, mirrorPlane);
                 paramObj.CurMachiningFace = MirrorSingleFace(paramObj.CurMachiningFace, mirrorPlane);
                 //设置显示的加工面
-                ((BaseCamObject)newHinge).OperatePlane = paramObj.CurFace;
+                newHinge.OperatePlane = paramObj.CurFace;
                 //假如门铰链是末端加工的，显示门铰链的沉头外孔所在的面：
                 if (paramObj.CurMachiningFace == OperatePlaneFlags.PlaneFlagTop || paramObj.CurMachiningFace == OperatePlaneFlags.PlaneFlagBottom)
                 {
-                    ((BaseCamObject)newHinge).OperatePlane = paramObj.CurMachiningFace;
+                    newHinge.OperatePlane = paramObj.CurMachiningFace;
                 }
 
                 // Ribbon and straight hinges are rebuilt from their parameters. Other types keep
@@ -592,14 +592,14 @@ namespace netHole
                                     if (Math.Abs(curPointV.Position.X - pointPreV.Position.X) < CHoleVar.PointPrecision)
                                     {
                                         CHoleVar.LRCornerParam.HitMillingID = 1;
-                                        CHoleVar.LRCornerParam.GuIdCode = ((BaseCamObject)item).GuIdCode;
+                                        CHoleVar.LRCornerParam.GuIdCode = item.GuIdCode;
                                         CHoleVar.LRCornerParam.HitMillingPtVIndex = i;
                                         return true;
                                     }
                                     else if (Math.Abs(curPointV.Position.Y - pointPreV.Position.Y) < CHoleVar.PointPrecision)
                                     {
                                         CHoleVar.LRCornerParam.HitMillingID = 1;
-                                        CHoleVar.LRCornerParam.GuIdCode = ((BaseCamObject)item).GuIdCode;
+                                        CHoleVar.LRCornerParam.GuIdCode = item.GuIdCode;
                                         CHoleVar.LRCornerParam.HitMillingPtVIndex = i;
                                         return true;
                                     }
@@ -622,7 +622,7 @@ namespace netHole
                                         // the hit point.
                                         CHoleVar.LRCornerParam.DirXMaxLen = (float)netDxf.Vector2.Distance(pointPreV.Position, pointNextV.Position);
                                         CHoleVar.LRCornerParam.HitMillingID = 1;
-                                        CHoleVar.LRCornerParam.GuIdCode = ((BaseCamObject)item).GuIdCode;
+                                        CHoleVar.LRCornerParam.GuIdCode = item.GuIdCode;
                                         CHoleVar.LRCornerParam.HitMillingPtVIndex = i;
                                         return true;
                                     }
@@ -630,7 +630,7 @@ namespace netHole
                                     {
                                         CHoleVar.LRCornerParam.DirYMaxLen = (float)netDxf.Vector2.Distance(pointPreV.Position, pointNextV.Position);
                                         CHoleVar.LRCornerParam.HitMillingID = 1;
-                                        CHoleVar.LRCornerParam.GuIdCode = ((BaseCamObject)item).GuIdCode;
+                                        CHoleVar.LRCornerParam.GuIdCode = item.GuIdCode;
                                         CHoleVar.LRCornerParam.HitMillingPtVIndex = i;
                                         return true;
                                     }
@@ -657,7 +657,7 @@ namespace netHole
                                             CHoleVar.LRCornerParam.DirXMaxLen = (float)netDxf.Vector2.Distance(curPointV.Position, pointPreV.Position);
                                             CHoleVar.LRCornerParam.DirYMaxLen = (float)netDxf.Vector2.Distance(curPointV.Position, pointNextV.Position);
                                             CHoleVar.LRCornerParam.HitMillingID = 1;
-                                            CHoleVar.LRCornerParam.GuIdCode = ((BaseCamObject)item).GuIdCode;
+                                            CHoleVar.LRCornerParam.GuIdCode = item.GuIdCode;
                                             CHoleVar.LRCornerParam.HitMillingPtVIndex = i;
                                             return true;
                                         }
@@ -669,7 +669,7 @@ namespace netHole
                                             CHoleVar.LRCornerParam.DirXMaxLen = (float)netDxf.Vector2.Distance(curPointV.Position, pointNextV.Position);
                                             CHoleVar.LRCornerParam.DirYMaxLen = (float)netDxf.Vector2.Distance(curPointV.Position, pointPreV.Position);
                                             CHoleVar.LRCornerParam.HitMillingID = 1;
-                                            CHoleVar.LRCornerParam.GuIdCode = ((BaseCamObject)item).GuIdCode;
+                                            CHoleVar.LRCornerParam.GuIdCode = item.GuIdCode;
                                             CHoleVar.LRCornerParam.HitMillingPtVIndex = i;
                                             return true;
                                         }

@@ -20,7 +20,7 @@ namespace netHole
             List<CBaseObliqueHole> temps = new List<CBaseObliqueHole>();
             foreach (CBaseObliqueHole realObliqueHole in oldObliqueHoles)
             {
-                CBaseObliqueHole holeObliqueMirror = (CBaseObliqueHole)ObjectHelper.DeepCopy(realObliqueHole);
+                CBaseObliqueHole holeObliqueMirror = ObjectHelper.DeepCopy(realObliqueHole);
                 switch (mirrorPlane)
                 {
                     case MirrorPlane.YZ:
@@ -190,7 +190,7 @@ namespace netHole
                     
                         if (isConvert)
                         {
-                            holeObliqueMirror = (CBaseObliqueHole)tempHole;
+                            holeObliqueMirror = tempHole;
                         }
                     }
                     else
@@ -229,7 +229,7 @@ namespace netHole
             List<CBaseLamello> temps = new List<CBaseLamello>();
             foreach (CBaseLamello realLamello in oldLamellos)
             {
-                CBaseLamello lamelloMirror = (CBaseLamello)ObjectHelper.DeepCopy(realLamello);
+                CBaseLamello lamelloMirror = ObjectHelper.DeepCopy(realLamello);
                 // lamelloParam belongs to the deep copy, so editing it does not touch the source
                 // slot.
                 LamelloParam lamelloParam = lamelloMirror.ParamObj;
@@ -348,7 +348,7 @@ namespace netHole
             List<CBaseLock> temps = new List<CBaseLock>();
             foreach (CBaseLock realLock in oldLocks)
             {
-                CBaseLock lockMirror = (CBaseLock)ObjectHelper.DeepCopy(realLock);
+                CBaseLock lockMirror = ObjectHelper.DeepCopy(realLock);
                 if (lockMirror.ParamObj != null) 
                 {
                     // lockParam is taken from the deep copy, so the face and direction changes

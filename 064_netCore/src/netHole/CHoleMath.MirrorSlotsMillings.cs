@@ -34,7 +34,7 @@ namespace netHole
             {
                 // The deep copy lets the coordinate writes below touch only the new slot, never
                 // the caller's slot.
-                CBaseSlot newSlot = (CBaseSlot)ObjectHelper.DeepCopy(slot);
+                CBaseSlot newSlot = ObjectHelper.DeepCopy(slot);
 
                 switch (mirrorPlane)
                 {
@@ -143,7 +143,7 @@ namespace netHole
             // This performs the same reflection as one pass of the MirrorSlotLs loop. It is used
             // for slots that have no parameter object.
             Vector3 p = Vector3.Zero;
-            CBaseSlot newSlot = (CBaseSlot)ObjectHelper.DeepCopy(item);
+            CBaseSlot newSlot = ObjectHelper.DeepCopy(item);
 
             switch (mirrorPlane)
             {
@@ -317,7 +317,7 @@ namespace netHole
             foreach (CBaseMilling milling in oldMillings)
             {
                 bool isReverse = false;
-                CBaseMilling newMillingSlot = (CBaseMilling)ObjectHelper.DeepCopy(milling);
+                CBaseMilling newMillingSlot = ObjectHelper.DeepCopy(milling);
                 List<LwPolylineVertex> newVertexes = new List<LwPolylineVertex>();
                 // Only milling on the Up or Down face is mirrored vertex by vertex. Milling on any
                 // other face only gets a new face from MirrorSingleFace.

@@ -34,7 +34,7 @@ namespace netHole
             {
                 // Each feature is deep-copied first so the caller's list and its features keep
                 // their old placement.
-                CBaseLamello newLamello = (CBaseLamello)ObjectHelper.DeepCopy(oldLamello);
+                CBaseLamello newLamello = ObjectHelper.DeepCopy(oldLamello);
                 LamelloParam paramObj = newLamello.ParamObj;
 
                 // With no parameter object there is nothing to rebuild from, so the point, faces

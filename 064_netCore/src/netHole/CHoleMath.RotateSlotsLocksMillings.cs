@@ -33,7 +33,7 @@ namespace netHole
             OperatePlaneFlags rotateOperateType = GetRotateAxis(normal); //旋转轴 
             foreach (CBaseSlot item in oldSlots)
             {
-                CBaseSlot slot = netCore.ObjectHelper.DeepCopy(item) as CBaseSlot;
+                CBaseSlot slot = netCore.ObjectHelper.DeepCopy(item);
                 // The start and end points are rotated here and moved by deltaPtV only after the
                 // face mapping. Points is rotated and moved in a single step.
                 slot.StartPoint = MathHelper.RotateAboutAxis(item.StartPoint, normal, rAngle);
@@ -327,7 +327,7 @@ namespace netHole
             OperatePlaneFlags rotateOperateType = GetRotateAxis(normal); //旋转轴
             foreach (CBaseLock item in oldLocks)
             {
-                CBaseLock Lock = netCore.ObjectHelper.DeepCopy(item) as CBaseLock;
+                CBaseLock Lock = netCore.ObjectHelper.DeepCopy(item);
                 // Locks without a parameter object are left out of the result completely. The
                 // parameter changes below are written into the original item's parameter object.
                 if (Lock.ParamObj != null)
@@ -445,7 +445,7 @@ namespace netHole
         /// </summary>
         private static CBaseSlot RotateSlotsOldSingle(CBaseSlot item, OperatePlaneFlags rotateOperateType,netDxf.Vector3 normal, double rAngle, netDxf.Vector3 deltaPtV)
         {
-             CBaseSlot slot = netCore.ObjectHelper.DeepCopy(item) as CBaseSlot;
+             CBaseSlot slot = netCore.ObjectHelper.DeepCopy(item);
                 slot.StartPoint = MathHelper.RotateAboutAxis(item.StartPoint, normal, rAngle);
                 slot.EndPoint = MathHelper.RotateAboutAxis(item.EndPoint, normal, rAngle);
                 if (!Vector3.IsNaNOrZero(slot.ObliqueNormal))
@@ -514,7 +514,7 @@ namespace netHole
             OperatePlaneFlags rotateOperateType = GetRotateAxis(normal); //旋转轴
             foreach (CBaseMilling item in oldMillings)
             {
-                CBaseMilling milling = netCore.ObjectHelper.DeepCopy(item) as CBaseMilling;
+                CBaseMilling milling = netCore.ObjectHelper.DeepCopy(item);
                 if (item.OperatePlane == OperatePlaneFlags.Face5 || item.OperatePlane == OperatePlaneFlags.Face6)
                 {
                     Vector3 v = Vector3.Zero;

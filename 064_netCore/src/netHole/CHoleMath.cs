@@ -121,15 +121,15 @@ namespace netHole
 
             // Each feature list is deep-copied before Clear. The rotate helpers read from the
             // copy, so clearing the panel's own list cannot empty their input.
-            List<CBaseHole> holes = netCore.ObjectHelper.DeepCopy(panel.Holes) as List<CBaseHole>;
+            List<CBaseHole> holes = netCore.ObjectHelper.DeepCopy(panel.Holes);
             panel.Holes.Clear();
             panel.Holes.AddRange(RotateHoles(holes, normal, rAngle, delPtV));
 
-            List<CBaseSlot> slots = netCore.ObjectHelper.DeepCopy(panel.Slots) as List<CBaseSlot>;
+            List<CBaseSlot> slots = netCore.ObjectHelper.DeepCopy(panel.Slots);
             panel.Slots.Clear();
             panel.Slots.AddRange(RotateSlotsForParam(slots, normal, rAngle, delPtV, panel));
 
-            List<CBaseMilling> tmpMillings = netCore.ObjectHelper.DeepCopy(panel.Millings) as List<CBaseMilling>;
+            List<CBaseMilling> tmpMillings = netCore.ObjectHelper.DeepCopy(panel.Millings);
             panel.Millings.Clear();
             panel.Millings.AddRange(RotateMillings(tmpMillings, normal, rAngle, delPtV, panel));
 
@@ -137,7 +137,7 @@ namespace netHole
             // non-null. MirrorPanel uses them without null checks.
             if (panel.ObjCollection != null)
             {
-                List<BaseCamObject> curObjs = netCore.ObjectHelper.DeepCopy(panel.ObjCollection) as List<BaseCamObject>;
+                List<BaseCamObject> curObjs = netCore.ObjectHelper.DeepCopy(panel.ObjCollection);
                 panel.ObjCollection.Clear();
                 panel.ObjCollection.AddRange(RotateObjCollection(curObjs, normal, rAngle, delPtV, panel));
             }
@@ -148,7 +148,7 @@ namespace netHole
 
             if (panel.ObliqueSlots != null)
             {
-                List<CBaseObliqueSlot> obliqueSlots = netCore.ObjectHelper.DeepCopy(panel.ObliqueSlots) as List<CBaseObliqueSlot>;
+                List<CBaseObliqueSlot> obliqueSlots = netCore.ObjectHelper.DeepCopy(panel.ObliqueSlots);
                 panel.ObliqueSlots.Clear();
                 panel.ObliqueSlots.AddRange(RotateObliqueSlots(obliqueSlots, normal, rAngle, delPtV, panel));
             }
@@ -159,7 +159,7 @@ namespace netHole
 
             if (panel.ObliqueHoles != null)
             {
-                List<CBaseObliqueHole> obliqueBaseHoles = netCore.ObjectHelper.DeepCopy(panel.ObliqueHoles) as List<CBaseObliqueHole>;
+                List<CBaseObliqueHole> obliqueBaseHoles = netCore.ObjectHelper.DeepCopy(panel.ObliqueHoles);
                 panel.ObliqueHoles.Clear();
                 panel.ObliqueHoles.AddRange(RotateObliqueHoles(obliqueBaseHoles, normal, rAngle, delPtV, panel));
             }
@@ -170,7 +170,7 @@ namespace netHole
 
             if (panel.DoorHandles != null)
             {
-                List<CBaseDoorHandle> doorHandles = netCore.ObjectHelper.DeepCopy(panel.DoorHandles) as List<CBaseDoorHandle>;
+                List<CBaseDoorHandle> doorHandles = netCore.ObjectHelper.DeepCopy(panel.DoorHandles);
                 panel.DoorHandles.Clear();
                 panel.DoorHandles.AddRange(RotateDoorHandles(doorHandles, normal, rAngle, delPtV, panel));
             }
@@ -181,7 +181,7 @@ namespace netHole
 
             if (panel.DoorGemels != null)
             {
-                List<CBaseDoorGemel> doorGemels = netCore.ObjectHelper.DeepCopy(panel.DoorGemels) as List<CBaseDoorGemel>;
+                List<CBaseDoorGemel> doorGemels = netCore.ObjectHelper.DeepCopy(panel.DoorGemels);
                 panel.DoorGemels.Clear();
                 panel.DoorGemels.AddRange(RotateDoorGemels(doorGemels, normal, rAngle, delPtV));
             }
@@ -192,7 +192,7 @@ namespace netHole
 
             if (panel.DoorKeyHoles != null)
             {
-                List<CBaseDoorKeyHole> doorKeyHole = netCore.ObjectHelper.DeepCopy(panel.DoorKeyHoles) as List<CBaseDoorKeyHole>;
+                List<CBaseDoorKeyHole> doorKeyHole = netCore.ObjectHelper.DeepCopy(panel.DoorKeyHoles);
                 panel.DoorKeyHoles.Clear();
                 panel.DoorKeyHoles.AddRange(RotateDoorKeyHoles(doorKeyHole, normal, rAngle, delPtV, panel));
             }
@@ -203,7 +203,7 @@ namespace netHole
 
             if (panel.DoorHinges != null)
             {
-                List<CBaseDoorHinge> doorHinges = netCore.ObjectHelper.DeepCopy(panel.DoorHinges) as List<CBaseDoorHinge>;
+                List<CBaseDoorHinge> doorHinges = netCore.ObjectHelper.DeepCopy(panel.DoorHinges);
                 panel.DoorHinges.Clear();
                 panel.DoorHinges.AddRange(RotateDoorHinges(doorHinges, normal, rAngle, delPtV, panel));
             }
@@ -214,11 +214,11 @@ namespace netHole
 
             // Holes, Slots, Millings, Lamellos and Locks are not null-checked here and must
             // already be non-null.
-            List<CBaseLamello> lamellos = netCore.ObjectHelper.DeepCopy(panel.Lamellos) as List<CBaseLamello>;
+            List<CBaseLamello> lamellos = netCore.ObjectHelper.DeepCopy(panel.Lamellos);
             panel.Lamellos.Clear();
             panel.Lamellos.AddRange(RotateLamellos(lamellos, normal, rAngle, delPtV, panel));
 
-            List<CBaseLock> tmpLocks = netCore.ObjectHelper.DeepCopy(panel.Locks) as List<CBaseLock>;
+            List<CBaseLock> tmpLocks = netCore.ObjectHelper.DeepCopy(panel.Locks);
             panel.Locks.Clear();
             panel.Locks.AddRange(RotateLocks(tmpLocks, normal, rAngle, delPtV, panel));
 
@@ -376,53 +376,53 @@ namespace netHole
             panel.Vertexes.Clear();
             panel.Vertexes.AddRange(tmpUpperOutLineVertexes);
 
-            List<CBaseHole> holes = netCore.ObjectHelper.DeepCopy(panel.Holes) as List<CBaseHole>;
+            List<CBaseHole> holes = netCore.ObjectHelper.DeepCopy(panel.Holes);
             panel.Holes.Clear();
             panel.Holes.AddRange(MirrorHoles(holes, Vcenter, mirrorPlane));
 
-            List<CBaseSlot> slots = netCore.ObjectHelper.DeepCopy(panel.Slots) as List<CBaseSlot>;
+            List<CBaseSlot> slots = netCore.ObjectHelper.DeepCopy(panel.Slots);
             panel.Slots.Clear();
             panel.Slots.AddRange(MirrorSlotLsForParam(slots, Vcenter, mirrorPlane, panel));
 
-            List<CBaseMilling> millings = netCore.ObjectHelper.DeepCopy(panel.Millings) as List<CBaseMilling>;
+            List<CBaseMilling> millings = netCore.ObjectHelper.DeepCopy(panel.Millings);
             panel.Millings.Clear();
             panel.Millings.AddRange(MirrorMillings(millings, Vcenter, mirrorPlane, panel));
 
             // Unlike RotatePanel, none of these collections are null-checked and all must be
             // non-null.
-            List<BaseCamObject> objs = netCore.ObjectHelper.DeepCopy(panel.ObjCollection) as List<BaseCamObject>;
+            List<BaseCamObject> objs = netCore.ObjectHelper.DeepCopy(panel.ObjCollection);
             panel.ObjCollection.Clear();
             panel.ObjCollection.AddRange(MirrorObjCollections(objs, mirrorPlane, panel, Vcenter));
 
-            List<CBaseObliqueSlot> obliqueSlots = netCore.ObjectHelper.DeepCopy(panel.ObliqueSlots) as List<CBaseObliqueSlot>;
+            List<CBaseObliqueSlot> obliqueSlots = netCore.ObjectHelper.DeepCopy(panel.ObliqueSlots);
             panel.ObliqueSlots.Clear();
             panel.ObliqueSlots.AddRange(MirrorObliqueSlots(obliqueSlots, mirrorPlane, panel, Vcenter));
 
-            List<CBaseObliqueHole> obliqueBaseHoles = netCore.ObjectHelper.DeepCopy(panel.ObliqueHoles) as List<CBaseObliqueHole>;
+            List<CBaseObliqueHole> obliqueBaseHoles = netCore.ObjectHelper.DeepCopy(panel.ObliqueHoles);
             panel.ObliqueHoles.Clear();
             panel.ObliqueHoles.AddRange(MirrorObliqueHoles(obliqueBaseHoles, Vcenter, mirrorPlane, panel));
 
-            List<CBaseDoorHandle> doorHandles = netCore.ObjectHelper.DeepCopy(panel.DoorHandles) as List<CBaseDoorHandle>;
+            List<CBaseDoorHandle> doorHandles = netCore.ObjectHelper.DeepCopy(panel.DoorHandles);
             panel.DoorHandles.Clear();
             panel.DoorHandles.AddRange(MirrorDoorHandles(doorHandles, Vcenter, mirrorPlane, panel));
 
-            List<CBaseDoorGemel> doorGemels = netCore.ObjectHelper.DeepCopy(panel.DoorGemels) as List<CBaseDoorGemel>;
+            List<CBaseDoorGemel> doorGemels = netCore.ObjectHelper.DeepCopy(panel.DoorGemels);
             panel.DoorGemels.Clear();
             panel.DoorGemels.AddRange(MirrorDoorGemels(doorGemels, Vcenter, mirrorPlane));
 
-            List<CBaseDoorKeyHole> doorKeyHoles = netCore.ObjectHelper.DeepCopy(panel.DoorKeyHoles) as List<CBaseDoorKeyHole>;
+            List<CBaseDoorKeyHole> doorKeyHoles = netCore.ObjectHelper.DeepCopy(panel.DoorKeyHoles);
             panel.DoorKeyHoles.Clear();
             panel.DoorKeyHoles.AddRange(MirrorDoorKeyHoles(doorKeyHoles, Vcenter, mirrorPlane, panel));
 
-            List<CBaseDoorHinge> doorHinges = netCore.ObjectHelper.DeepCopy(panel.DoorHinges) as List<CBaseDoorHinge>;
+            List<CBaseDoorHinge> doorHinges = netCore.ObjectHelper.DeepCopy(panel.DoorHinges);
             panel.DoorHinges.Clear();
             panel.DoorHinges.AddRange(MirrorDoorHinges(doorHinges, Vcenter, mirrorPlane, panel));
 
-            List<CBaseLamello> lamellos = netCore.ObjectHelper.DeepCopy(panel.Lamellos) as List<CBaseLamello>;
+            List<CBaseLamello> lamellos = netCore.ObjectHelper.DeepCopy(panel.Lamellos);
             panel.Lamellos.Clear();
             panel.Lamellos.AddRange(MirrorLamellos(lamellos, Vcenter, mirrorPlane, panel));
 
-            List<CBaseLock> locks = netCore.ObjectHelper.DeepCopy(panel.Locks) as List<CBaseLock>;
+            List<CBaseLock> locks = netCore.ObjectHelper.DeepCopy(panel.Locks);
             panel.Locks.Clear();
             panel.Locks.AddRange(MirrorLocks(locks, Vcenter, mirrorPlane, panel));
         }
@@ -480,7 +480,7 @@ namespace netHole
             netToolLib.OperatePlaneFlags rotateAxis = GetRotateAxis(normal);
             foreach (var item in oldHoles)
             {
-                CBaseHole tmpHole = netCore.ObjectHelper.DeepCopy(item) as CBaseHole;
+                CBaseHole tmpHole = netCore.ObjectHelper.DeepCopy(item);
                 tmpHole.CenterPoint = netDxf.MathHelper.RotateAboutAxis(item.CenterPoint, normal, rAngle) + deltaPtV;
                 // Every angle above π uses the 270° face mapping, every angle below π uses the 90°
                 // mapping, and exactly π uses the half-turn mapping. RotatePanel has already made
@@ -519,7 +519,7 @@ namespace netHole
             {
                 // Rotation happens about the origin first, then the offset is added. Reversing the
                 // order would rotate the offset too.
-                Vector3 tmpV = MathHelper.RotateAboutAxis((Vector3)netCore.ObjectHelper.DeepCopy(item), normal, rAngle);
+                Vector3 tmpV = MathHelper.RotateAboutAxis(netCore.ObjectHelper.DeepCopy(item), normal, rAngle);
                 tmpV = tmpV + deltaPtV;
                 rs.Add(tmpV);
             }
@@ -532,7 +532,7 @@ namespace netHole
             netToolLib.OperatePlaneFlags rotateAxis = GetRotateAxis(normal);
             foreach (var item in oldObliqueHoles)
             {
-                CBaseObliqueHole tmpOHole = netCore.ObjectHelper.DeepCopy(item) as CBaseObliqueHole;
+                CBaseObliqueHole tmpOHole = netCore.ObjectHelper.DeepCopy(item);
                 // The center is rotated here, and deltaPtV is added only after the face mapping
                 // below.
                 tmpOHole.CenterPoint = netDxf.MathHelper.RotateAboutAxis(item.CenterPoint, normal, rAngle);

@@ -243,8 +243,8 @@ namespace netHole
             {
                 // Both halves are deep copies, so later edits to them leave the source hole
                 // untouched. The top half keeps the source GuIdCode.
-                CBaseHole cadHoleTop = (CBaseHole)ObjectHelper.DeepCopy(cadHole);
-                CBaseHole cadHoleBottom = (CBaseHole)ObjectHelper.DeepCopy(cadHole);
+                CBaseHole cadHoleTop = ObjectHelper.DeepCopy(cadHole);
+                CBaseHole cadHoleBottom = ObjectHelper.DeepCopy(cadHole);
                 // Each half drills half the thickness plus ThroughHoleAddDepth, so the two halves
                 // overlap in the middle. For example, an 18 thick panel with an add depth of 0.1
                 // gives two 9.1 deep holes that overlap by 0.2.
@@ -297,8 +297,8 @@ namespace netHole
             if (NeedSplitHoleForDoor(cadHole, panel, paramStation))
             {
                 cadHole.HoleChildren = null;
-                CBaseHole cadHoleTop = (CBaseHole)ObjectHelper.DeepCopy(cadHole);
-                CBaseHole cadHoleBottom = (CBaseHole)ObjectHelper.DeepCopy(cadHole);
+                CBaseHole cadHoleTop = ObjectHelper.DeepCopy(cadHole);
+                CBaseHole cadHoleBottom = ObjectHelper.DeepCopy(cadHole);
                 cadHoleTop.Depth = System.Math.Abs(panel.Thickness) / 2 + paramStation.ThroughHoleAddDepth; //为了在板上多钻0.1预防有些板无倒角
                 cadHoleTop.OperatePlane = OperatePlaneFlags.ThroughTop;
                 cadHoleTop.MachineStyle = MachineStyleEnum.TopCutDoorWall;

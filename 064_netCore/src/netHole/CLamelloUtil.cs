@@ -269,7 +269,7 @@ namespace netHole
             bool isnearTop = false;
             // Coordinate quadrants 1 and 2 count as having the origin near the top edge. This
             // choice is passed on to the Y-limit filter.
-            if ((dynamic)processparams["CoorQuadrant"] == 1 || ((dynamic)processparams["CoorQuadrant"] == 2))
+            if (processparams["CoorQuadrant"] == 1 || (processparams["CoorQuadrant"] == 2))
             {
                 isnearTop = true;
             }

@@ -218,7 +218,7 @@ namespace netHole
            
             // CoorQuadrant values 1 and 2 both set the flag. The dynamic cast fails at run time if
             // the key is missing or the value cannot be compared with an int.
-            if ((dynamic)dicparam["CoorQuadrant"] == 1 || (dynamic)dicparam["CoorQuadrant"] == 2)
+            if (dicparam["CoorQuadrant"] == 1 || dicparam["CoorQuadrant"] == 2)
             {
                 isCoorQuadrant2or3 = true;
             }

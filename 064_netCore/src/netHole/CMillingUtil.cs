@@ -149,7 +149,7 @@ namespace netHole
                     // sits in.
                     double? ynf = panel.Millings[i].Vertexes.Max(v => v.Position.Y);
                     double? ynp = panel.Millings[i].Vertexes.Min(v => v.Position.Y);
-                    double ybalance = ((double)ynf + (double)ynp) / (double)2;
+                    double ybalance = ((double)ynf + (double)ynp) / 2;
                     if (pawFace == netToolLib.OperatePlaneFlags.Right)
                     {
                         // For a Right face, a centre above the signed midline is the half away
@@ -196,7 +196,7 @@ namespace netHole
                     // example, on a 2400 long panel that means any vertex with X above -1200. The
                     // flag is passed by ref and never reset here, so the caller's value carries
                     // across calls.
-                    if (item.Vertexes.Max(v => v.Position.X) > -panel.Length / (double)2)
+                    if (item.Vertexes.Max(v => v.Position.X) > -panel.Length / 2)
                     {
                         hasneartop = true;
                     }
@@ -280,7 +280,7 @@ namespace netHole
             List<CBaseMilling> millings = new List<CBaseMilling>();
 
             //首先从大板vertices获取最大最小Y值
-            List<netDxf.Entities.LwPolylineVertex> tmpVertexes = (List<netDxf.Entities.LwPolylineVertex>)netCore.ObjectHelper.DeepCopy(panel.Vertexes);
+            List<netDxf.Entities.LwPolylineVertex> tmpVertexes = netCore.ObjectHelper.DeepCopy(panel.Vertexes);
             // The Y range starts as [0, Width]. If any vertex lies below -Width/2, the panel sits
             // in negative Y, and the range switches to [-Width, 0]. The actual vertex extremes
             // then widen the range, so a vertex on a bounding edge is always matched below.
@@ -863,8 +863,8 @@ namespace netHole
                     if (milling.Depth >= Math.Abs(panel.Thickness) && milling.IsClosed)
                     {
                         //这里进行加工拆分
-                        CBaseMilling millingDown = (CBaseMilling)netCore.ObjectHelper.DeepCopy(milling);
-                        CBaseMilling millingBack = (CBaseMilling)netCore.ObjectHelper.DeepCopy(milling);
+                        CBaseMilling millingDown = netCore.ObjectHelper.DeepCopy(milling);
+                        CBaseMilling millingBack = netCore.ObjectHelper.DeepCopy(milling);
                         millingDown.Depth = Math.Abs(panel.Thickness) / 2 + paramStation.ThroughHoleAddDepth;
                         millingDown.OperatePlane = netToolLib.OperatePlaneFlags.Down;
                         millingBack.Depth = Math.Abs(panel.Thickness) / 2 + paramStation.ThroughHoleAddDepth;
@@ -921,8 +921,8 @@ namespace netHole
             if (NeedSplitMillingForDoor(milling, panel, paramStation))
             {
                 //这里进行加工拆分
-                CBaseMilling millingDown = (CBaseMilling)netCore.ObjectHelper.DeepCopy(milling);
-                CBaseMilling millingBack = (CBaseMilling)netCore.ObjectHelper.DeepCopy(milling);
+                CBaseMilling millingDown = netCore.ObjectHelper.DeepCopy(milling);
+                CBaseMilling millingBack = netCore.ObjectHelper.DeepCopy(milling);
                 millingDown.Depth = Math.Abs(panel.Thickness) / 2 + paramStation.ThroughHoleAddDepth;
                 millingDown.OperatePlane = netToolLib.OperatePlaneFlags.Down;
                 millingDown.MachineStyle = netModel.Enum.MachineStyleEnum.ThroughMillingDown;
@@ -971,7 +971,7 @@ namespace netHole
         /// <returns></returns>
         public static CBaseMilling GetInnerCraftMilling(CBaseMilling item)
         {
-            CBaseMilling newItem = (CBaseMilling)netCore.ObjectHelper.DeepCopy(item);
+            CBaseMilling newItem = netCore.ObjectHelper.DeepCopy(item);
             if (newItem.MillingParam != null)
             {
                 //改变刀号
@@ -1104,7 +1104,7 @@ namespace netHole
         /// <returns></returns>
         public static CBaseMilling GetClearEdgeMilling(CBaseMilling item)
         {
-            CBaseMilling newItem = (CBaseMilling)netCore.ObjectHelper.DeepCopy(item);
+            CBaseMilling newItem = netCore.ObjectHelper.DeepCopy(item);
             newItem.ToolNo = item.ToolNoClearEdge;
             if (newItem.MachineStyle == netModel.Enum.MachineStyleEnum.CustomDiagram)
             {
@@ -1140,7 +1140,7 @@ namespace netHole
         {
             CBaseMilling millingItem = new CBaseMilling();
             //从大板vertexes获取点
-            List<netDxf.Entities.LwPolylineVertex> tmpVertexes = (List<netDxf.Entities.LwPolylineVertex>)netCore.ObjectHelper.DeepCopy(panel.Vertexes);
+            List<netDxf.Entities.LwPolylineVertex> tmpVertexes = netCore.ObjectHelper.DeepCopy(panel.Vertexes);
             // The contour is always cut counter-clockwise, whatever the stored winding. A copy is
             // reversed, so the panel's outline stays as it is.
             if (!IsPolygonAntiClockWise(tmpVertexes))

@@ -70,7 +70,7 @@ namespace netHole
           
             // The feature is deep-copied, so every ID reset and coordinate shift below changes
             // only the copy and never the caller's object.
-            var camObj = (BaseCamObject)(ObjectHelper.DeepCopy(camObjectParam));
+            var camObj = ObjectHelper.DeepCopy(camObjectParam);
             switch (camObj.ObjectType)
             {
                 case CamObjectType.Hole:
@@ -342,9 +342,9 @@ namespace netHole
                         // A lamello with its own parameters is rebuilt as three feature sets:
                         // lamellos, holes and oblique holes. The new GuIdCode is passed so the
                         // generated parts share it as their owner.
-                        if (((BaseCamObject)lamelloClsObject).ParamSourceObj != null && ((BaseCamObject)lamelloClsObject).ParamSourceObj is LamelloParam)
+                        if (lamelloClsObject.ParamSourceObj != null && lamelloClsObject.ParamSourceObj is LamelloParam)
                         {
-                            var lamelloParam = (LamelloParam)((BaseCamObject)lamelloClsObject).ParamSourceObj;
+                            var lamelloParam = (LamelloParam)lamelloClsObject.ParamSourceObj;
                             lamelloParam.MachineId = "";
                             // A fresh list replaces the source's machine entries, so the
                             // regenerated parts do not append to the source's list.
@@ -352,7 +352,7 @@ namespace netHole
                             lamelloParam.HoleMachineId = "";
                             lamelloParam.ObliqueHoleMachineId = ("");
 
-                            var features = ParamToLamello.GetLamelloFeaturesFromParam(paramStation, panel, lamelloParam, ((BaseCamObject)lamelloClsObject).GuIdCode);
+                            var features = ParamToLamello.GetLamelloFeaturesFromParam(paramStation, panel, lamelloParam, lamelloClsObject.GuIdCode);
 
                             panel.Lamellos.AddRange(features.Item1);
                             panel.Holes.AddRange(features.Item2);
@@ -559,7 +559,7 @@ namespace netHole
                         // stored as null.
                         var cl = param.GetDoorClosersFromParamSub(panel);
 
-                        panel.DoorClosers.Add(cl as CBaseDoorCloser);
+                        panel.DoorClosers.Add(cl);
 
 
 

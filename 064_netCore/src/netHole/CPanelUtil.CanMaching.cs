@@ -42,7 +42,7 @@ namespace netHole
 
             // Works on a deep copy so the removals below only narrow this check and leave the
             // shared CTool.Tools list untouched.
-            List<CTool> tools = (List<CTool>)ObjectHelper.DeepCopy(CTool.Tools);
+            List<CTool> tools = ObjectHelper.DeepCopy(CTool.Tools);
 
             List<string> disableAxis = new List<string>();
             // Disabled axis IDs come as one space-separated string; an empty string yields one

@@ -224,7 +224,7 @@ namespace netHole
         {
             // Works on a deep copy so that the added vertex millings and the hinge hole marks do
             // not change the caller's panel.
-            CBasePanel panel = (CBasePanel)ObjectHelper.DeepCopy(parampanel);
+            CBasePanel panel = ObjectHelper.DeepCopy(parampanel);
             panel.Millings.AddRange(CMillingUtil.PanelVertexesToMillings(panel, paramStation, false));
             double score = 0;
 

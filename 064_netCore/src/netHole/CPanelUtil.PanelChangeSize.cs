@@ -124,7 +124,7 @@ namespace netHole
                     {
                         // Each hinge is rebuilt from a deep copy of its own parameters against the
                         // resized panel. It keeps its parent code and is passed the old hinge.
-                        CDoorHingeParam param = (CDoorHingeParam)netCore.ObjectHelper.DeepCopy(panelnew.DoorHinges[i].ParamObj);
+                        CDoorHingeParam param = netCore.ObjectHelper.DeepCopy(panelnew.DoorHinges[i].ParamObj);
 
                         panelnew.DoorHinges[i] = netCore.ParamHelper.ParamToDoorHinge.GetDoorHingeFromParamSub(
                             param, panelnew, panelnew.DoorHinges[i].ParentGuIdCode, panelnew.DoorHinges[i]);
@@ -134,7 +134,7 @@ namespace netHole
                 {
                     for (int i = 0; i < panelnew.DoorGemels.Count; i++)
                     {
-                        CDoorGemelParam param = (CDoorGemelParam)netCore.ObjectHelper.DeepCopy(panelnew.DoorGemels[i].ParamObj);
+                        CDoorGemelParam param = netCore.ObjectHelper.DeepCopy(panelnew.DoorGemels[i].ParamObj);
                         List<CBaseDoorGemel> lists =
                             netCore.ParamHelper.ParamToDoorGemel.GetEditDoorGemelFromParamSub(panelnew, param, panelnew.DoorGemels[i], panelnew.DoorGemels[i].ParentGuIdCode);
                         // When the rebuild returns an empty list, the old gemel stays in place.
@@ -341,7 +341,7 @@ namespace netHole
                 {
                     for (int i = 0; i < panelnew.Locks.Count; i++)
                     {
-                        CBaseLock oldLock = (CBaseLock)netCore.ObjectHelper.DeepCopy(panelnew.Locks[i]);
+                        CBaseLock oldLock = netCore.ObjectHelper.DeepCopy(panelnew.Locks[i]);
                         bool conflicted = true;
                         CBaseLock newLock = netCore.ParamHelper.ParamToLock.GetLockFromParam(panelnew, oldLock.ParamObj, oldLock, ref conflicted);
                         // The rebuilt lock replaces the old one only when the conflicted flag is
@@ -361,7 +361,7 @@ namespace netHole
                         //先判断是否是凹形槽铣，然后重新生成铣槽机械加工
                         if (panelnew.Millings[i].MillingParam != null)
                         {
-                            CPocketMillingParam millParam = (CPocketMillingParam)netCore.ObjectHelper.DeepCopy(panelnew.Millings[i].MillingParam);
+                            CPocketMillingParam millParam = netCore.ObjectHelper.DeepCopy(panelnew.Millings[i].MillingParam);
                             if (millParam.IsSide && millParam.IsDistanceMiddle)
                             {
                                 // A side pocket measured from the middle is re-centred at half the
@@ -394,7 +394,7 @@ namespace netHole
                         //成角隐藏在铣槽中的圆角，以后可能变化
                         if (panelnew.Millings[i].SideRCornerParam != null)
                         {
-                            CSideRCornerParam param = (CSideRCornerParam)netCore.ObjectHelper.DeepCopy(panelnew.Millings[i].SideRCornerParam);
+                            CSideRCornerParam param = netCore.ObjectHelper.DeepCopy(panelnew.Millings[i].SideRCornerParam);
                             // A rounded corner that sat on an old panel edge, within 5e-05, is
                             // snapped to the matching new edge. This keeps the corner on the edge
                             // of the resized panel. A position that is not on an edge is left as

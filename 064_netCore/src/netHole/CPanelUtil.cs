@@ -199,7 +199,7 @@ namespace netHole
                 {   
                     // The parameters are deep-copied before the group is removed, so the rebuild
                     // does not rely on objects that were just dropped from the list.
-                    var param = (CDoorHingeParam)netCore.ObjectHelper.DeepCopy(doorHinges[i].ParamObj);
+                    var param = netCore.ObjectHelper.DeepCopy(doorHinges[i].ParamObj);
                     // The whole group is removed and regenerated, so the hinge count can change.
                     // The collection is replaced by group rather than by index, which keeps the
                     // loop over the snapshot list valid.

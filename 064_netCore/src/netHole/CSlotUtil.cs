@@ -1272,13 +1272,13 @@ firstToolNos + " " + CTips.CannotFindToolForLimit);
             {
                 // 深度大于板厚 槽分裂 已结
                 // 处理自己
-                CBaseSlot item1 = ObjectHelper.DeepCopy(item) as CBaseSlot;
+                CBaseSlot item1 = ObjectHelper.DeepCopy(item);
                 // Each half is cut to half the thickness plus the extra depth, so the two halves
                 // overlap. Example: 18 thick with 1 extra gives 10 from each side, overlapping 2.
                 item1.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
                 item1.OperatePlane = OperatePlaneFlags.Top;
                 // 处理子槽
-                CBaseSlot item2 = ObjectHelper.DeepCopy(item) as CBaseSlot;
+                CBaseSlot item2 = ObjectHelper.DeepCopy(item);
                 item2.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
                 item2.OperatePlane = OperatePlaneFlags.Bottom;
                 // item1 keeps the copied GUID of the original, and the bottom half is marked by
@@ -1334,7 +1334,7 @@ firstToolNos + " " + CTips.CannotFindToolForLimit);
             {
                 // 深度大于板厚 槽分裂 已结
                 // 处理自己
-                CBaseSlot item1 = ObjectHelper.DeepCopy(item) as CBaseSlot;
+                CBaseSlot item1 = ObjectHelper.DeepCopy(item);
                 item1.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
                 item1.OperatePlane = OperatePlaneFlags.Top;
                 if (item1.ParamObj != null)
@@ -1347,7 +1347,7 @@ firstToolNos + " " + CTips.CannotFindToolForLimit);
                 var item1BaseGuidCode = Guid.NewGuid().ToString("N");
                 item1.GuIdCode = item1BaseGuidCode;
                 // 处理子槽
-                CBaseSlot item2 = ObjectHelper.DeepCopy(item) as CBaseSlot;
+                CBaseSlot item2 = ObjectHelper.DeepCopy(item);
                 item2.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
                 item2.OperatePlane = OperatePlaneFlags.Bottom;
                 if (item2.ParamObj != null)

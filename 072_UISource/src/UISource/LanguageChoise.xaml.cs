@@ -16,7 +16,7 @@ namespace UISource
         {
             // Skipped in the designer, where the resource folder and runtime settings are
             // unavailable; InitializeComponent is skipped there too.
-            if (DesignerProperties.GetIsInDesignMode((DependencyObject)this))
+            if (DesignerProperties.GetIsInDesignMode(this))
                 return;
             LanguageList = new LanguageChoiseViewModel();
             // The list binds straight to the language list, so the ListBox's

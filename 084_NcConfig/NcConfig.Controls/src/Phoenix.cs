@@ -262,7 +262,7 @@ end
                 }
                 if (c == '{' || c == '(' || c == '[')
                 {
-                    frames.Push(new[] { (int)c, 0 });
+                    frames.Push(new[] { c, 0 });
                     fieldStart = c == '{';
                 }
                 else if ((c == '}' || c == ')' || c == ']') && frames.Count > 0)

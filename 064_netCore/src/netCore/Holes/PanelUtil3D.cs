@@ -729,7 +729,7 @@ namespace netCore.Holes
                 }
                 else//处理++nexte的点
                 {
-                    addStart = (int)(targetIndex);
+                    addStart = targetIndex;
                     targetSide = (int)SidePosition.Pre;
                 }
             }

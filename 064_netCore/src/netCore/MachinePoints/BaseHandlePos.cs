@@ -87,7 +87,7 @@ namespace netCore.MachinePoints
     {
       List<LwPolylineVertex> lwPolylineVertexList = new List<LwPolylineVertex>();
       PanelSimpleForRotate panelSimpleForRotate = new PanelSimpleForRotate(this.panelSimple.Length, this.panelSimple.Width, this.panelSimple.Thickness, this.panelSimple.MaxX, this.panelSimple.MinX, this.panelSimple.MaxY, this.panelSimple.MinY);
-      CDoorHandleParam dupicateParam = (CDoorHandleParam)ObjectHelper.DeepCopy(this.camParamSource);
+      CDoorHandleParam dupicateParam = ObjectHelper.DeepCopy(this.camParamSource);
       // Non-bottom directions are rotated into the bottom-face frame first, so that all outline
       // code works in a single orientation. The faces of the duplicate are updated to match the
       // rotation.

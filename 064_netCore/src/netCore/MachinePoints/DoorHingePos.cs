@@ -175,7 +175,7 @@ namespace netCore.MachinePoints
             {
                 firstDepth = advanceSetting.FirstMachingDepth;
             }
-            var zslice=((netHole.BaseCamObject)slotBase).Depth;
+            var zslice= slotBase.Depth;
             // Depth layers are made only when the slot is deeper than one slice by more than 0.1;
             // otherwise the single-depth path built above is returned unchanged.
             if (zslice-sliceDepth>0.1)
@@ -307,7 +307,7 @@ namespace netCore.MachinePoints
             {
                 firstDepth = advanceSetting.FirstMachingDepth;
             }
-            var zslice = ((netHole.BaseCamObject)slotBase).Depth;
+            var zslice = slotBase.Depth;
             if (zslice - sliceDepth > 0.1)
             {
                 //2019 4.12

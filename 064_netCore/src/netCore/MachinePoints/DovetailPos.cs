@@ -1638,7 +1638,7 @@ namespace netCore.MachinePoints
             PanelSimpleForRotate camPanel = new PanelSimpleForRotate(panelSimple.Length, panelSimple.Width,
               panelSimple.Thickness, panelSimple.MaxX, panelSimple.MinX, panelSimple.MaxY, panelSimple.MinY);
 
-            DoorDovetailParam camParam = (DoorDovetailParam)ObjectHelper.DeepCopy(camParamSource);
+            DoorDovetailParam camParam = ObjectHelper.DeepCopy(camParamSource);
 
             if (camParamSource.Direction != OperatePlaneFlags.Left)
             {

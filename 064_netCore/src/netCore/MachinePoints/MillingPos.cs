@@ -47,7 +47,7 @@ namespace netCore.MachinePoints
             {
                 curZ = z;
             }
-            List<LwPolylineVertex> dataV = (List<LwPolylineVertex>)ObjectHelper.DeepCopy(vertexes);
+            List<LwPolylineVertex> dataV = ObjectHelper.DeepCopy(vertexes);
             List<MachiningSpeedPoint> machinePositions = new List<MachiningSpeedPoint>();
             //先计算中心点
             double maxY = dataV.Max(o => o.Position.Y);

@@ -114,7 +114,7 @@ namespace netCore.MachinePoints
             dicSide.Add(netToolLib.OperatePlaneFlags.Top, toolDia * 0.5 + avoidDistance);
             List<Vector3> pointsInRange = HandlesCommonUtil.GetPointsInPanelRange(offsetpoints, panelMaxX, panelMinX, panelMaxY, panelMinY, dicSide, toolRadio);
 
-            netToolLib.OperatePlaneFlags handleFace = ((netModel.netHole.BaseParam3D)doorhandleBase.ParamObj).CurFace;
+            netToolLib.OperatePlaneFlags handleFace = doorhandleBase.ParamObj.CurFace;
             // Z is the cut floor: on the front face it is thickness minus depth, otherwise the
             // depth itself. For example, with thickness 20 and depth 8, the front face gives 12
             // and any other face gives 8.

@@ -27,7 +27,7 @@ namespace netCore.MachinePoints
             //有没有可能有槽宽小于起步值，（前读预期是没有这种可能性，）如若有这种可能，运行这里走来的代码，会在GetMachingPointsNormal()方法里运行一样的数据，因为是磨槽宽走的是同一个方法。
             if (this.camParamSource.InnerSlotWidth <= 0)
             {
-                CDoorHandleParam tempDoorHandleBase = ((CDoorHandleParam)(this.camParamSource.DeepCopySelf()));
+                CDoorHandleParam tempDoorHandleBase = this.camParamSource.DeepCopySelf();
                 var temphandlepos = DoorHandle.HandlePosFactory.GetHandlePos(DoorHandlesType.OrdinaryHandle);
                 temphandlepos.camParamSource = tempDoorHandleBase;
                 temphandlepos.paramStation = this.paramStation;

@@ -135,14 +135,14 @@ namespace netCore.MachinePoints
                     if (enterReverse)
                     {
                         Vector3 adjustVector = adjustVector1;
-                        Vector3 tmpVector = (double)count * runExLine;
+                        Vector3 tmpVector = count * runExLine;
                         if (count == 1)
                         {
                             adjustVector = adjustVector4;
                         }
                         else
                         {
-                            tmpVector = (double)count * entity2D;
+                            tmpVector = count * entity2D;
                         }
                         arr.Add(new MachiningSpeedPoint(newLinePoints[i - 1] + depthVector + tmpVector + adjustVector, SpeedType.INBACK));
                         arr.Add(new MachiningSpeedPoint(newLinePoints[i] + depthVector + tmpVector + adjustVector, SpeedType.DOWN));
@@ -296,14 +296,14 @@ namespace netCore.MachinePoints
                     if (enterReverse)
                     {
                         Vector3 adjustVector = adjustVector1;
-                        Vector3 tmpVector = (double)count * runExLine;
+                        Vector3 tmpVector = count * runExLine;
                         if (count == 1)
                         {
                             adjustVector = adjustVector4;
                         }
                         else
                         {
-                            tmpVector = (double)count * entity2D;
+                            tmpVector = count * entity2D;
                         }
                         arr.Add(new MachiningSpeedPoint(newLinePoints[i] + depthVector + tmpVector + adjustVector, isSawOneStep ? SpeedType.LOW : SpeedType.DOWN));
                         enterReverse = false;

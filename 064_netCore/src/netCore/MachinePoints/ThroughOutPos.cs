@@ -821,7 +821,7 @@ namespace netCore.MachinePoints
 				this.panelSimple.MinY);
 
 			// A deep copy, so the rewritten face and direction fields stay local to this method.
-			CDoorHandleParam camParam = (CDoorHandleParam)ObjectHelper.DeepCopy(this.camParamSource);
+			CDoorHandleParam camParam = ObjectHelper.DeepCopy(this.camParamSource);
 
 			// The panel and the face and arrow flags are rotated into the Direction frame, so the
 			// four cases below only need to handle the rotated direction.
@@ -901,7 +901,7 @@ namespace netCore.MachinePoints
 			}
 
 			// 清边抬刀
-			Vector3 cleanEdgeCuttDepthval = ((netModel.netHole.BaseParam3D)this.doorhandleBase.ParamObj).CurFace == OperatePlaneFlags.Top ?
+			Vector3 cleanEdgeCuttDepthval = doorhandleBase.ParamObj.CurFace == OperatePlaneFlags.Top ?
 				new Vector3(0, 0, partThick - camParam.Depth) : new Vector3(0, 0, camParam.Depth);
 
 			machiningSpeedPoints.Add(new MachiningSpeedPoint(

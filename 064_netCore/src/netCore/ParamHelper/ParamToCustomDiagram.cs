@@ -30,7 +30,7 @@ namespace netCore.ParamHelper
             BaseCustomDiagram customDiagram = new BaseCustomDiagram();
 
             // 参数值拷贝，防止其他地方修改对参数值引起联动
-            CCustomDiagramParam paramCopy = (CCustomDiagramParam)ObjectHelper.DeepCopy(paramObj);
+            CCustomDiagramParam paramCopy = ObjectHelper.DeepCopy(paramObj);
 
             // The parameters are copied first so that later writes of guids and points go to the
             // copy stored on the diagram, not to the caller's object.

@@ -26,7 +26,7 @@ namespace netCore.ParamHelper
             // The parameters are deep-copied so the ID and tool fields written back below change
             // only the copy that ends up in ParamObj; the caller's object keeps its original
             // values.
-            var closerParm = (CDoorCloserParam)ObjectHelper.DeepCopy(closerPar);
+            var closerParm = ObjectHelper.DeepCopy(closerPar);
             var front = plane.Width;
             var back = plane.Length;
             var thick = plane.Thickness;

@@ -29,7 +29,7 @@ namespace netCore.ParamHelper
             // The parameters are deep-copied because the code below writes to TenonCount, Width,
             // Distance, IntervalDistance and MachineId. The caller's source object is left
             // untouched. The copy is stored as ParamObj and keeps those changes.
-            DoorDovetailParam dovetailParam = (DoorDovetailParam)ObjectHelper.DeepCopy(dovetailParamSource);
+            DoorDovetailParam dovetailParam = ObjectHelper.DeepCopy(dovetailParamSource);
             BaseDoorDovetail dovetail = new BaseDoorDovetail();
             // Slanted-tenon types D and E are cut from the slanted face. Other types are cut from
             // the edge for a male part or from the current face for a female part.

@@ -41,7 +41,7 @@ namespace netCore.ParamHelper
         {
             // Work on a deep copy so the caller's parameter object is never changed by the machine
             // ids and positions written below.
-            CDoorGemelParam gemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(gemelPar);
+            CDoorGemelParam gemelParam = ObjectHelper.DeepCopy(gemelPar);
             int index = 0;
             // Slot 0 of MachineListForCreate holds the ids of the first hinge; reusing them keeps
             // hole identities when a set is rebuilt, and empty ids make the sub method keep fresh
@@ -122,7 +122,7 @@ namespace netCore.ParamHelper
                     }
                     // Copy per hinge because the sub method writes the final ids back into the
                     // parameter, and gemelParam is reused in the next pass.
-                    CDoorGemelParam tempGemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(gemelParam);
+                    CDoorGemelParam tempGemelParam = ObjectHelper.DeepCopy(gemelParam);
                     result.AddRange(GetEditDoorGemelFromParamSub(panel, tempGemelParam, null, parentCode));
                     index++;
                 }
@@ -146,7 +146,7 @@ namespace netCore.ParamHelper
                         gemelParam.SmallHole1MachineId = "";
                         gemelParam.SmallHole2MachineId = "";
                     }
-                    CDoorGemelParam tempGemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(gemelParam);
+                    CDoorGemelParam tempGemelParam = ObjectHelper.DeepCopy(gemelParam);
                     result.AddRange(GetEditDoorGemelFromParamSub(panel, tempGemelParam, null, parentCode));
                     index++;
                 }
@@ -188,7 +188,7 @@ namespace netCore.ParamHelper
                 // land at 700 and 1300.
                 while (newDistance < rightMaxDistance)
                 {
-                    CDoorGemelParam newGemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(gemelPar);
+                    CDoorGemelParam newGemelParam = ObjectHelper.DeepCopy(gemelPar);
                     newGemelParam.DistanceXUp = newDistance;
                     if (newGemelParam.MachineListForCreate != null && newGemelParam.MachineListForCreate.Count > index)
                     {
@@ -215,7 +215,7 @@ namespace netCore.ParamHelper
             // one.
             if (gemelCount > 0 && gemelCount > index)
             {
-                CDoorGemelParam newGemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(gemelPar);
+                CDoorGemelParam newGemelParam = ObjectHelper.DeepCopy(gemelPar);
                 newGemelParam.DistanceXUp = panelLen - distance;
                 if (newGemelParam.MachineListForCreate != null && newGemelParam.MachineListForCreate.Count > index)
                 {
@@ -266,7 +266,7 @@ namespace netCore.ParamHelper
                 CDoorGemelParam editParam = orginDoorGemel.ParamObj;
                 foreach (var dp in gemelList)
                 {
-                    CDoorGemelParam newGemelParam = (CDoorGemelParam)ObjectHelper.DeepCopy(gemelParam);
+                    CDoorGemelParam newGemelParam = ObjectHelper.DeepCopy(gemelParam);
 
                     // Hinges measured from the same end as the edited one move by the same offset:
                     // new value plus (this hinge's old distance minus the edited hinge's old
@@ -494,8 +494,8 @@ namespace netCore.ParamHelper
                         gemel.ToolsList.Add(gemelParam.GuidedHoleToolNo);
                     }
                 }
-                CBaseHole smallHole1 = (CBaseHole)ObjectHelper.DeepCopy(gemelHole);
-                CBaseHole smallHole2 = (CBaseHole)ObjectHelper.DeepCopy(gemelHole);
+                CBaseHole smallHole1 = ObjectHelper.DeepCopy(gemelHole);
+                CBaseHole smallHole2 = ObjectHelper.DeepCopy(gemelHole);
 
                 smallHole1.GuIdCode = Guid.NewGuid().ToString("N");
                 smallHole1.ParentGuIdCode = gemel.GuIdCode;

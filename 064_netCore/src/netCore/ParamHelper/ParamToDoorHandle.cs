@@ -40,7 +40,7 @@ namespace netCore.ParamHelper
             // The settings are deep-copied because this method writes back into them (MachineId,
             // XCoor/YCoor, CenterVectorMapXY, Width, Length, the id maps). The caller's
             // doorhandleP keeps its original values.
-            CDoorHandleParam doorHandleParam = (CDoorHandleParam)ObjectHelper.DeepCopy(doorhandleP);
+            CDoorHandleParam doorHandleParam = ObjectHelper.DeepCopy(doorhandleP);
 
             doorHandle.OperatePlane = doorHandleParam.CurFace;
             doorHandle.ZReferenceFace = doorHandleParam.CurFace;
@@ -53,8 +53,8 @@ namespace netCore.ParamHelper
             doorHandle.ToolNo = doorHandleParam.ToolNo;
             // ToolsList holds each tool number once. Every add below checks Contains first, so
             // repeating a tool across roles does not duplicate it.
-            if (!string.IsNullOrEmpty((string)doorHandleParam.ToolNo)&& !doorHandle.ToolsList.Contains((string)doorHandleParam.ToolNo))
-                doorHandle.ToolsList.Add((string)doorHandleParam.ToolNo);
+            if (!string.IsNullOrEmpty(doorHandleParam.ToolNo) && !doorHandle.ToolsList.Contains(doorHandleParam.ToolNo))
+                doorHandle.ToolsList.Add(doorHandleParam.ToolNo);
             if (!string.IsNullOrEmpty(doorHandleParam.ToolNoInner) && !doorHandle.ToolsList.Contains(doorHandleParam.ToolNoInner))
                 doorHandle.ToolsList.Add(doorHandleParam.ToolNoInner);
             // The clear-edge tool only joins the list while IsClearEdgeToolValid is set, even if a
@@ -158,8 +158,8 @@ namespace netCore.ParamHelper
                 // The narrow and wide parts are copied after the centre and tool list are set, so
                 // they share both with the main handle. They then get their own id, style and
                 // parent links.
-                narrowHandle = (CBaseDoorHandle)ObjectHelper.DeepCopy(doorHandle);
-                wideHandle = (CBaseDoorHandle)ObjectHelper.DeepCopy(doorHandle);
+                narrowHandle = ObjectHelper.DeepCopy(doorHandle);
+                wideHandle = ObjectHelper.DeepCopy(doorHandle);
 
                 if (doorHandleParam.DoorHandleType== DoorHandlesType.FluteStickCutSide || doorHandleParam.DoorHandleType == DoorHandlesType.FluteStickSourceCutSide)
                 {
@@ -174,7 +174,7 @@ namespace netCore.ParamHelper
                     // Ring types machine the narrow part with the inner tool and the wide part
                     // with the main tool.
                     narrowHandle.ToolNo = doorHandleParam.ToolNoInner;
-                    wideHandle.ToolNo = doorHandleParam.ToolNo as string;
+                    wideHandle.ToolNo = doorHandleParam.ToolNo;
                 }
                 narrowHandle.BindParentCamObj = true;
                 narrowHandle.ParentGuIdCode = doorHandle.GuIdCode;
@@ -301,7 +301,7 @@ namespace netCore.ParamHelper
                 CBaseDoorHandle wideHandle = new CBaseDoorHandle();
                 CBaseDoorHandle narrowHandle = new CBaseDoorHandle();
 
-                wideHandle = (CBaseDoorHandle)ObjectHelper.DeepCopy(doorHandle);
+                wideHandle = ObjectHelper.DeepCopy(doorHandle);
                 // The wide part of this type cuts to NarrowDepth, and the narrow part cuts through
                 // the full thickness.
                 wideHandle.ParamObj.Depth = wideHandle.ParamObj.NarrowDepth;                
@@ -310,7 +310,7 @@ namespace netCore.ParamHelper
                 wideHandle.GuIdCode = Guid.NewGuid().ToString("N");                
                 wideHandle.SubHandleType = HandleSubType.Wide;
 
-                narrowHandle = (CBaseDoorHandle)ObjectHelper.DeepCopy(doorHandle);
+                narrowHandle = ObjectHelper.DeepCopy(doorHandle);
                 narrowHandle.ParamObj.Depth = height;
                 narrowHandle.BindParentCamObj = true;
                 narrowHandle.ParentGuIdCode = doorHandle.GuIdCode;                
@@ -360,7 +360,7 @@ namespace netCore.ParamHelper
             if (doorHandle.HasSideSlot)
             {
                 CBaseDoorHandle slotside = new CBaseDoorHandle();
-                slotside = (CBaseDoorHandle)ObjectHelper.DeepCopy(doorHandle);
+                slotside = ObjectHelper.DeepCopy(doorHandle);
                 slotside.ToolNo = doorHandleParam.ToolNoSlotSide;
                 slotside.BindParentCamObj = true;
                 slotside.ParentGuIdCode = doorHandle.GuIdCode;
@@ -604,7 +604,7 @@ namespace netCore.ParamHelper
             slot.Points = CamObjectHelper.GetSlotPoints(slot.OperatePlane, slot.SlotType, slot.StartPoint, slot.EndPoint, slot.Width);
             slot.Vertexes = GeoMapHelper.GetSlotCircleCornerVertexesFromParam(slot, false);
             slot.ProcessStatus = camParamSource.IsProcess ? netHoleModel.ProcessFlags.NotSet : netHoleModel.ProcessFlags.NotProcess;
-            slot.ToolNo = (string)camParamSource.ToolNoSlotInner;
+            slot.ToolNo = camParamSource.ToolNoSlotInner;
             if (!string.IsNullOrEmpty(camParamSource.ToolNoSlotInner))
                 slot.ToolsList.Add(camParamSource.ToolNoSlotInner);
             slot.ParentGuIdCode = doorhandle.GuIdCode;
@@ -1256,7 +1256,7 @@ namespace netCore.ParamHelper
         /// </summary>
         public static bool HasSelectedTools(CBaseDoorHandle doorhandle)
         {
-            if (string.IsNullOrEmpty((string)doorhandle.ToolNo))
+            if (string.IsNullOrEmpty(doorhandle.ToolNo))
             {
                 return false;
             }
@@ -1270,7 +1270,7 @@ namespace netCore.ParamHelper
         /// </summary>
         public static bool HasSelectedTools(CDoorHandleParam doorhandleParam)
         {
-            if (string.IsNullOrEmpty((string)doorhandleParam.ToolNo))
+            if (string.IsNullOrEmpty(doorhandleParam.ToolNo))
             {
                 return false;
             }

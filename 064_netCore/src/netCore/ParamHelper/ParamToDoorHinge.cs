@@ -186,7 +186,7 @@ namespace netCore.ParamHelper
         {
             // The copy is deep so that writing IDs into it never touches the caller's param or the
             // hinges made before it.
-            CDoorHingeParam hingeParam = (CDoorHingeParam)ObjectHelper.DeepCopy(hingeParamSource);
+            CDoorHingeParam hingeParam = ObjectHelper.DeepCopy(hingeParamSource);
 
             //用户调整过的铰参数，并且自动装配的总数要大于index
             if (hingeParam.MachineListForCreate != null && hingeParam.MachineListForCreate.Count > machineIdIndex)
@@ -230,7 +230,7 @@ namespace netCore.ParamHelper
         public static List<CBaseDoorHinge> GetDoorHingesFromParam(CBasePanel panel, CDoorHingeParam hingeParamSource, CBaseDoorHinge olddoorHinge = null)
         {
             List<CBaseDoorHinge> lstHinges = new List<CBaseDoorHinge>();
-            CDoorHingeParam hingeParam = (CDoorHingeParam)ObjectHelper.DeepCopy(hingeParamSource);
+            CDoorHingeParam hingeParam = ObjectHelper.DeepCopy(hingeParamSource);
             double width = panel.Width;
             double length = panel.Length;
             // Along faces E and F the hinge runs along the panel width; along C and D it runs
@@ -618,7 +618,7 @@ namespace netCore.ParamHelper
         {
             // The caller's param is copied deeply. Only HoleSubMachineId on the source is written
             // back, further down.
-            CDoorHingeParam hingeParam = (CDoorHingeParam)ObjectHelper.DeepCopy(hingeParamSource);
+            CDoorHingeParam hingeParam = ObjectHelper.DeepCopy(hingeParamSource);
             double width = plane.Width;
             double length = plane.Length;
             CBaseDoorHinge doorHinge = new CBaseDoorHinge();

@@ -35,7 +35,7 @@ namespace netCore.ParamHelper
             double holeZDepth = panel.Thickness;
             if (doorHolePSource is CDoorHoleParam hole)
             {
-                CDoorHoleParam curHoleParaam = (CDoorHoleParam)(ObjectHelper.DeepCopy(hole));
+                CDoorHoleParam curHoleParaam = ObjectHelper.DeepCopy(hole);
                 if (coldBaseDoorHole != null)
                 {
                     item.GuIdCode = coldBaseDoorHole.GuIdCode;

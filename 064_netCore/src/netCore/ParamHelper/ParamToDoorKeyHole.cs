@@ -49,7 +49,7 @@ namespace netCore.ParamHelper
             CBaseDoorKeyHole doorkehole = new CBaseDoorKeyHole();
             // Work on a deep copy, because GetXYCoor and the ID write-back below change the
             // parameter object; the caller's parameters stay untouched.
-            CDoorKeyHoleParam doorKeyHoleParam = (CDoorKeyHoleParam)ObjectHelper.DeepCopy(doorhandleP);
+            CDoorKeyHoleParam doorKeyHoleParam = ObjectHelper.DeepCopy(doorhandleP);
 
             doorkehole.ParamObj = doorKeyHoleParam;
             doorkehole.OperatePlane = doorKeyHoleParam.CurFace;
@@ -129,7 +129,7 @@ namespace netCore.ParamHelper
         public static CBaseDoorKeyHole GetEditDoorKeyHoleFromParam(CBasePanel panel, CDoorKeyHoleParam KeyHoleParam, CBaseDoorKeyHole oldkeyhole = null)
         {
             CBaseDoorKeyHole doorkehole = new CBaseDoorKeyHole();
-            CDoorKeyHoleParam doorKeyHoleParam = (CDoorKeyHoleParam)ObjectHelper.DeepCopy(KeyHoleParam);
+            CDoorKeyHoleParam doorKeyHoleParam = ObjectHelper.DeepCopy(KeyHoleParam);
             doorkehole.ParamObj = doorKeyHoleParam;
             doorkehole.OperatePlane = doorKeyHoleParam.CurFace;
             doorkehole.ToolNo = doorKeyHoleParam.ToolNo;

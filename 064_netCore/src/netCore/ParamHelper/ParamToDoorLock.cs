@@ -32,7 +32,7 @@ namespace netCore.ParamHelper
             double panelThickness = panel.Thickness;
             // Work is done on a deep copy. Identifiers written back below, such as MachineId and
             // OutMachineId, land on the copy that becomes ParamObj, not on the caller's object.
-            CDoorLockParam doorLockParam = (CDoorLockParam)ObjectHelper.DeepCopy(doorLock);
+            CDoorLockParam doorLockParam = ObjectHelper.DeepCopy(doorLock);
             CBaseDoorLock lockObj = new CBaseDoorLock();
             // Identifier priority keeps machined objects stable across edits: the previous
             // object's id comes first, then the id stored in the parameters, then the new object's
@@ -612,7 +612,7 @@ namespace netCore.ParamHelper
                 slot.ToolNoClearEdge = doorLockParam.ToolNoClearEdge;
                 // Only the outer pocket carries its own deep copy of the parameters, together with
                 // the clear-edge tool. The inner pocket takes the main tool only.
-                slot.ParamSourceObj = (CDoorLockParam)ObjectHelper.DeepCopy(doorLockParam);
+                slot.ParamSourceObj = ObjectHelper.DeepCopy(doorLockParam);
                 if (!string.IsNullOrEmpty(doorLockParam.ToolNoClearEdge) && !slot.ToolsList.Contains(doorLockParam.ToolNoClearEdge))
                 {
                     slot.ToolsList.Add(doorLockParam.ToolNoClearEdge);
@@ -1141,7 +1141,7 @@ namespace netCore.ParamHelper
         {
             // Works on a copy so the base slot's parameters stay unchanged. Returns null when no
             // inner tool is set or both heights are zero or below.
-            CSlotParam p = (CSlotParam)ObjectHelper.DeepCopy(baseSlot.ParamObj);
+            CSlotParam p = ObjectHelper.DeepCopy(baseSlot.ParamObj);
             if (string.IsNullOrEmpty(p.InnerToolNum))
             {
                 return null;

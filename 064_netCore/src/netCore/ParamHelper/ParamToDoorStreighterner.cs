@@ -92,7 +92,7 @@ namespace netCore.ParamHelper
         {
             // Work on a deep copy so the id fields written below do not change the caller's
             // parameter object.
-            CDoorStraightenerParam paramCopy = (CDoorStraightenerParam)ObjectHelper.DeepCopy(straightenerParamSource);
+            CDoorStraightenerParam paramCopy = ObjectHelper.DeepCopy(straightenerParamSource);
             CBaseDoorStraightener newStr = new CBaseDoorStraightener();
 
             if (strOld != null)
@@ -299,7 +299,7 @@ namespace netCore.ParamHelper
 
             // The slot keeps its own deep copy of the final parameters, so later edits to
             // paramCopy or to newStr.ParamObj do not reach it.
-            slot.ParamSourceObj = (CDoorStraightenerParam)ObjectHelper.DeepCopy(paramCopy);
+            slot.ParamSourceObj = ObjectHelper.DeepCopy(paramCopy);
 
             // Ids from an existing straightener take priority over the ids stored in the
             // parameters. This keeps the slot and its clear-edge part stable across regeneration.
@@ -436,7 +436,7 @@ namespace netCore.ParamHelper
                 for (int i = 1; i < straightenerParam.StraitenerHolesAmount; i++)
                 {
                     //孔的起始坐标根据弹开槽方向转换
-                    var holeCopy = (CBaseHole)ObjectHelper.DeepCopy(holeOne);
+                    var holeCopy = ObjectHelper.DeepCopy(holeOne);
                     switch (straightenerParam.ArrowFace)
                     {
                         case OperatePlaneFlags.Left:
@@ -473,7 +473,7 @@ namespace netCore.ParamHelper
                 var holeOffsetList = new List<CBaseHole>();
                 foreach (var hole in holesList)
                 {
-                    var tmpHole = (CBaseHole)ObjectHelper.DeepCopy(hole);
+                    var tmpHole = ObjectHelper.DeepCopy(hole);
                     switch (straightenerParam.ArrowFace)
                     {
                         //做个对称，超出板不算
@@ -606,7 +606,7 @@ namespace netCore.ParamHelper
         public static CDoorStraightenerParam GetStraightenerBySlot(CBasePanel panel, CBaseSlot slotSource)
         {
             CDoorStraightenerParam retStraightenerParam = new CDoorStraightenerParam();
-            CBaseSlot slot = (CBaseSlot)ObjectHelper.DeepCopy(slotSource);
+            CBaseSlot slot = ObjectHelper.DeepCopy(slotSource);
 
             //防止诧异表达退出
             if (slot.StartPoint.X < panel.MinX)

@@ -35,7 +35,7 @@ namespace netCore.ParamHelper
         {
             
             //深拷贝产生一个副本
-            var paramCopy = (LamelloParam)ObjectHelper.DeepCopy(param);
+            var paramCopy = ObjectHelper.DeepCopy(param);
 
             var lamelloLst = new List<CBaseLamello>();
 
@@ -215,7 +215,7 @@ namespace netCore.ParamHelper
             }
 
             //首个锁板
-            var firstParam = (LamelloParam)ObjectHelper.DeepCopy(param);
+            var firstParam = ObjectHelper.DeepCopy(param);
             firstParam.DistanceXUp = upDist;
             resLst.Add(firstParam);
 
@@ -244,7 +244,7 @@ namespace netCore.ParamHelper
                     while (curLength < endLength &&
                            !(createType == (int)LamelloCreateType.Amount && resLst.Count >= amount - 1))
                     {
-                        var subParam = (LamelloParam)ObjectHelper.DeepCopy(param);
+                        var subParam = ObjectHelper.DeepCopy(param);
                         subParam.DistanceXUp = curLength;
                         resLst.Add(subParam);
                         curLength += sep;
@@ -257,7 +257,7 @@ namespace netCore.ParamHelper
             if (createType == (int)LamelloCreateType.Amount)
             {
                 var fixedDistance = totalLength - downDist;
-                var subParam = (LamelloParam)ObjectHelper.DeepCopy(param);
+                var subParam = ObjectHelper.DeepCopy(param);
                 subParam.DistanceXUp = fixedDistance;
                 resLst.Add(subParam);
             }
@@ -300,7 +300,7 @@ namespace netCore.ParamHelper
             distanceX.AddRange(param.CustomerPosCoors.Select(c => c.Position));
             for (int i = 0; i < distanceX.Count; i++)
             {
-                var subParam = (LamelloParam)ObjectHelper.DeepCopy(param);
+                var subParam = ObjectHelper.DeepCopy(param);
                 subParam.DistanceXUp = distanceX[i];
                 resLst.Add(subParam);
             }
@@ -309,7 +309,7 @@ namespace netCore.ParamHelper
             distanceXDowns.AddRange(param.CustomerDownPosCoors.Select(c => c.PositionDown));
             for (int i = 0; i < distanceXDowns.Count; i++)
             {
-                var subParam = (LamelloParam)ObjectHelper.DeepCopy(param);
+                var subParam = ObjectHelper.DeepCopy(param);
                 subParam.isDownPos = true;
                 subParam.DistanceXDown = distanceXDowns[i];
                 resLst.Add(subParam);

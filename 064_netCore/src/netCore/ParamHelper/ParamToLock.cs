@@ -186,7 +186,7 @@ namespace netCore.ParamHelper
             // Works on a deep copy so the offset-to-distance conversion and the later MachineId
             // write-back never touch the caller's parameter object; the source is read again only
             // for CurFace and IsOblique.
-            CLockParam lockParam = (CLockParam)ObjectHelper.DeepCopy(lockParamSource);
+            CLockParam lockParam = ObjectHelper.DeepCopy(lockParamSource);
             var curLock = new CBaseLock();
             //得到锁位置其中一个方面的距离为0，则锁位在表面设置
             if (lockParam.CurFace == OperatePlaneFlags.窄边前面 || lockParam.CurFace == OperatePlaneFlags.窄边后面)

@@ -28,7 +28,7 @@ namespace netCore.ParamHelper
             newMilling.FromParamType = 1;
             // A copy of the parameters is stored, so later edits to millingParam do not change
             // this milling.
-            newMilling.MillingParam = (CPocketMillingParam)ObjectHelper.DeepCopy(millingParam);
+            newMilling.MillingParam = ObjectHelper.DeepCopy(millingParam);
             //开粗补偿没有选择，所以不存在限中心之类，就判断什么最终补偿类型
             if (millingParam.PocketMillingType == 0)//精铣
             {
@@ -132,7 +132,7 @@ namespace netCore.ParamHelper
 
             // The milling stores a copy of the corner parameters, independent of the caller's
             // object.
-            newMilling.SideRCornerParam = (CSideRCornerParam)ObjectHelper.DeepCopy(millingParam);
+            newMilling.SideRCornerParam = ObjectHelper.DeepCopy(millingParam);
 
             return newMilling;
         }

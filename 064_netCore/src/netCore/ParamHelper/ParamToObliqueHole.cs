@@ -174,7 +174,7 @@ namespace netCore.ParamHelper
             {
                 if (obliqueHoleParam.IsYMirror)
                 {
-                    CBaseObliqueHole newObliqueHole = (CBaseObliqueHole)ObjectHelper.DeepCopy(obliqueHole);
+                    CBaseObliqueHole newObliqueHole = ObjectHelper.DeepCopy(obliqueHole);
                     newObliqueHole.CenterPoint.Y = centerPointCopy.Y - (newObliqueHole.CenterPoint.Y - centerPointCopy.Y);
                     // A deep copy shares the source's id, so each copy needs a fresh id and its
                     // parent links reset to it.
@@ -185,7 +185,7 @@ namespace netCore.ParamHelper
                 }
                 if (obliqueHoleParam.IsXMirror)
                 {
-                    CBaseObliqueHole newObliqueHole = (CBaseObliqueHole)ObjectHelper.DeepCopy(obliqueHole);
+                    CBaseObliqueHole newObliqueHole = ObjectHelper.DeepCopy(obliqueHole);
                     newObliqueHole.CenterPoint.X = centerPointCopy.X - (newObliqueHole.CenterPoint.X - centerPointCopy.X);
                     newObliqueHole.GuIdCode = Guid.NewGuid().ToString("N");
                     newObliqueHole.ParentMainGuIdCode = newObliqueHole.GuIdCode;
@@ -195,7 +195,7 @@ namespace netCore.ParamHelper
 
                 if (obliqueHoleParam.IsYMirror && obliqueHoleParam.IsXMirror)
                 {
-                    CBaseObliqueHole newObliqueHole = (CBaseObliqueHole)ObjectHelper.DeepCopy(obliqueHole);
+                    CBaseObliqueHole newObliqueHole = ObjectHelper.DeepCopy(obliqueHole);
                     newObliqueHole.CenterPoint.X = centerPointCopy.X - (newObliqueHole.CenterPoint.X - centerPointCopy.X);
                     newObliqueHole.CenterPoint.Y = centerPointCopy.Y - (newObliqueHole.CenterPoint.Y - centerPointCopy.Y);
                     newObliqueHole.GuIdCode = Guid.NewGuid().ToString("N");
@@ -322,7 +322,7 @@ namespace netCore.ParamHelper
                 // and Down faces keep their face.
                 if (sideObliqueHoleParam.IsYMirror)
                 {
-                    CBaseObliqueHole newSideObliqueHole = (CBaseObliqueHole)ObjectHelper.DeepCopy(sideObliqueHole);
+                    CBaseObliqueHole newSideObliqueHole = ObjectHelper.DeepCopy(sideObliqueHole);
                     newSideObliqueHole.CenterPoint.Y = centerPointCopy.Y - (newSideObliqueHole.CenterPoint.Y - centerPointCopy.Y);
                     if (newSideObliqueHole.OperatePlane == OperatePlaneFlags.Left)
                     {
@@ -356,7 +356,7 @@ namespace netCore.ParamHelper
                 // An X-mirror swaps Up and Down, and Left and Right faces keep their face.
                 if (sideObliqueHoleParam.IsXMirror)
                 {
-                    CBaseObliqueHole newSideObliqueHole = (CBaseObliqueHole)ObjectHelper.DeepCopy(sideObliqueHole);
+                    CBaseObliqueHole newSideObliqueHole = ObjectHelper.DeepCopy(sideObliqueHole);
                     newSideObliqueHole.CenterPoint.X = centerPointCopy.X - (newSideObliqueHole.CenterPoint.X - centerPointCopy.X);
                     if (newSideObliqueHole.OperatePlane == OperatePlaneFlags.Up)
                     {
@@ -389,7 +389,7 @@ namespace netCore.ParamHelper
                 // always recomputes the oblique face.
                 if (sideObliqueHoleParam.IsYMirror && sideObliqueHoleParam.IsXMirror)
                 {
-                    CBaseObliqueHole newSideObliqueHole = (CBaseObliqueHole)ObjectHelper.DeepCopy(sideObliqueHole);
+                    CBaseObliqueHole newSideObliqueHole = ObjectHelper.DeepCopy(sideObliqueHole);
                     newSideObliqueHole.CenterPoint.X = centerPointCopy.X - (newSideObliqueHole.CenterPoint.X - centerPointCopy.X);
                     newSideObliqueHole.CenterPoint.Y = centerPointCopy.Y - (newSideObliqueHole.CenterPoint.Y - centerPointCopy.Y);
                     if (newSideObliqueHole.OperatePlane == OperatePlaneFlags.Up)
@@ -533,7 +533,7 @@ namespace netCore.ParamHelper
                 {
                     break;
                 }
-                var param = (CObliqueHoleParam)ObjectHelper.DeepCopy(obliqueHoleParam);
+                var param = ObjectHelper.DeepCopy(obliqueHoleParam);
                 param.DistanceRefPoint = disOnHypotenuse;
                 param.Count = 1;
                 var ifSuccess = false;

@@ -301,7 +301,7 @@ namespace netCore.ParamHelper
             var newEntity = new CBaseSkeletonDoorBoardL();
             // Works on a deep copy so the MachineId and MachineIdDic changes below do not reach
             // the caller's parameters.
-            var paramSource = (CSkeletonDoorBoardLParam)ObjectHelper.DeepCopy(doorParamSource);//深复制
+            var paramSource = ObjectHelper.DeepCopy(doorParamSource);//深复制
 
             // ToolsList holds each tool number once; an empty number is skipped.
             if (!string.IsNullOrEmpty(paramSource.ToolNo) && !newEntity.ToolsList.Contains(paramSource.ToolNo))

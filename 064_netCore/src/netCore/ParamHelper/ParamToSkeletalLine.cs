@@ -165,7 +165,7 @@ namespace netCore.ParamHelper
         /// </summary>
         public static netModel.netHole.CSkeletalLineParam ChangeParamFromTToF(netModel.netHole.CSkeletalLineParam skeletalLineP) 
         {
-            netModel.netHole.CSkeletalLineParam skeletalLineACopy = ObjectHelper.DeepCopy(skeletalLineP) as netModel.netHole.CSkeletalLineParam;
+            netModel.netHole.CSkeletalLineParam skeletalLineACopy = ObjectHelper.DeepCopy(skeletalLineP);
 
             // A LongSlotWidth of zero or less leaves the copy unchanged.
             if (skeletalLineP.SkeletalLineStyle == netModel.Enum.SkeletalLineStyleEnum.DoubleAreaLineSlot && skeletalLineP.LongSlotWidth > 0)
@@ -189,7 +189,7 @@ namespace netCore.ParamHelper
         /// </summary>
         public static netModel.netHole.CSkeletalLineParam ChangeParamFromFToT(netModel.netHole.CSkeletalLineParam skeletalLineP) 
         {
-            netModel.netHole.CSkeletalLineParam skeletalLineACopy = ObjectHelper.DeepCopy(skeletalLineP) as netModel.netHole.CSkeletalLineParam;
+            netModel.netHole.CSkeletalLineParam skeletalLineACopy = ObjectHelper.DeepCopy(skeletalLineP);
             if (skeletalLineP.SkeletalLineStyle == netModel.Enum.SkeletalLineStyleEnum.Rectangle && skeletalLineP.LineStyleSource == 1 && 
                 skeletalLineACopy.InnerSlotDepth == skeletalLineACopy.LineSlotDepth &&
                 skeletalLineACopy.InnerSlotWidth + skeletalLineACopy.InnerEdgeDis > skeletalLineP.LineWidth - 0.00005 && 

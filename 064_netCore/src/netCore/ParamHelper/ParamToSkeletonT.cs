@@ -36,7 +36,7 @@ namespace netCore.ParamHelper
             // The parameters are deep-copied so that the MachineId and MachineIdDic writes below
             // land only on the copy, which is stored as ParamObj, and never on the caller's
             // object.
-            CSkeletonDoorBoardTParam skeletonTParam = (CSkeletonDoorBoardTParam)ObjectHelper.DeepCopy(skeletonDoorBoardTP);
+            CSkeletonDoorBoardTParam skeletonTParam = ObjectHelper.DeepCopy(skeletonDoorBoardTP);
 
 
             skeletonDoorBoardT.OperatePlane = skeletonTParam.CurFace;

@@ -31,7 +31,7 @@ namespace netCore.ParamHelper
             canCreate = true;
             // The working copy lets the derived fields (margins, SlotLen, Offset, MachineId) be
             // rewritten without changing the caller's parameter object.
-            var slotParam = ObjectHelper.DeepCopy(slotParamSource) as CSlotParam;
+            var slotParam = ObjectHelper.DeepCopy(slotParamSource);
             //斜面槽 当做贯穿切割槽 但可以选择加工面
             if (slotParam.ObliqueFace == OperatePlaneFlags.U || slotParam.ObliqueFace == OperatePlaneFlags.D)
             {

@@ -26,7 +26,7 @@ namespace netCore.ParamHelper
         public static BaseTenonJointKnife GetTenonJointKnifeFromParam(netHole.CBasePanel panel, TenonJointKnifeParam tenonJointKnifeParamSource, BaseTenonJointKnife sourceTenonJointKnife = null)
         {
             //深拷贝参数对象
-            TenonJointKnifeParam tenonJointKnifeParam = (TenonJointKnifeParam)ObjectHelper.DeepCopy(tenonJointKnifeParamSource);
+            TenonJointKnifeParam tenonJointKnifeParam = ObjectHelper.DeepCopy(tenonJointKnifeParamSource);
 
             // The parameter object is deep-copied first, so the cut keeps its own copy and the
             // caller's parameters are never changed by the MachineId write-back at the end.

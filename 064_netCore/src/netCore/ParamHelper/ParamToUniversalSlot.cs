@@ -134,7 +134,7 @@ namespace netCore.ParamHelper
         public static CBaseUniversalSlot GetUniversalSlotFromParam (CBasePanel panel, CUniversalSlotParam paramUniversal, CBaseUniversalSlot oldSlot=null )
         {
             //深拷贝一份 参数
-            CUniversalSlotParam paramCopy = (CUniversalSlotParam)ObjectHelper.DeepCopy(paramUniversal);
+            CUniversalSlotParam paramCopy = ObjectHelper.DeepCopy(paramUniversal);
             CBaseUniversalSlot universalSlot = new CBaseUniversalSlot();
             universalSlot.ParamObj = paramCopy;
 

@@ -29,7 +29,7 @@ namespace netCore.ParamHelper
             CBaseWaistDowel newWaistDowel = new CBaseWaistDowel();
             // Work on a deep copy, so that the computed rotation normals and the
             // MachineId/ParentMachineId written at the end do not change the caller's parameter.
-            CWaistDowelParam waistDowelParam = (CWaistDowelParam)ObjectHelper.DeepCopy(waistDowelParamSource);
+            CWaistDowelParam waistDowelParam = ObjectHelper.DeepCopy(waistDowelParamSource);
             // The operate plane priority is: ObliquePlaneFace if set, then CurFace, then the edge
             // Direction.
             newWaistDowel.OperatePlane = waistDowelParam.Direction;

@@ -30,7 +30,7 @@ namespace netCore.ParamHelper
             // The settings are deep copied, so later writes (the axis vector and the machine ids)
             // go into the copy that is kept on the feature and leave the caller's object
             // untouched.
-            CWindowBlindParam windowBlindParam = (CWindowBlindParam)ObjectHelper.DeepCopy(windowBlindParamSource);
+            CWindowBlindParam windowBlindParam = ObjectHelper.DeepCopy(windowBlindParamSource);
 
             windowBlind.OperatePlane = windowBlindParam.Direction;
             windowBlind.IsUnprocessed = !windowBlindParam.IsProcess;

@@ -71,7 +71,7 @@ namespace netCore.RotatePanel
                     if (paramStation.IsAllowRotatePanelDuringProcessing && DeviceTypeHelper.IsDoorWallDevice(paramStation.DeviceTypeAll))
                     {
                         // 1 XZ轴 顺延Z轴旋转180度上面部分：对应标记枪的180度面 
-                        CBasePanel uprotatepanel180Xz180 = (CBasePanel)ObjectHelper.DeepCopy(panel.UpPartPanel);
+                        CBasePanel uprotatepanel180Xz180 = ObjectHelper.DeepCopy(panel.UpPartPanel);
                         Vector3 rotateAxisXz180 = Vector3.UnitZ;
                         Vector3 locationVectorXz180 = RotateCommon.GetDeltaPtvFromRotateAxis(rotateAxisXz180, uprotatepanel180Xz180.Length, uprotatepanel180Xz180.Width, uprotatepanel180Xz180.Thickness, paramStation.CoorQuadrantValue, Math.PI);
                         CommonHelper.GetCheckTimeContent("StartRotatePanel uprotatepanel180" + panel.PID, 3, false, true);
@@ -80,7 +80,7 @@ namespace netCore.RotatePanel
                         panel.SubPartRotatePanelDic.Add(RotatePanelEnum.DoorRotatePanelXz180, uprotatepanel180Xz180);
 
                         // 1 XZ轴 顺延Z轴旋转90度上面部分：对应标记枪的90度面
-                        CBasePanel uprotate90Xz90 = (CBasePanel)ObjectHelper.DeepCopy(panel.UpPartPanel);
+                        CBasePanel uprotate90Xz90 = ObjectHelper.DeepCopy(panel.UpPartPanel);
                         Vector3 rotateAxisXz90 = new Vector3(0, 0, 1);
                         Vector3 locationVectorXz90 = RotateCommon.GetDeltaPtvFromRotateAxis(rotateAxisXz90, uprotate90Xz90.Length, uprotate90Xz90.Width,
                                        uprotate90Xz90.Thickness, paramStation.CoorQuadrantValue, Math.PI * (3d / 2d));
@@ -93,7 +93,7 @@ namespace netCore.RotatePanel
                         panel.SubPartRotatePanelDic.Add(RotatePanelEnum.DoorRotatePanelXz90, uprotate90Xz90);
 
                         // 1 XZ轴 顺延Z轴旋转270度上面部分：对应标记枪的270度面
-                        CBasePanel uprotate270Xz270 = (CBasePanel)ObjectHelper.DeepCopy(panel.UpPartPanel);
+                        CBasePanel uprotate270Xz270 = ObjectHelper.DeepCopy(panel.UpPartPanel);
                         Vector3 rotateAxisXz270 = Vector3.UnitZ;
                         Vector3 locationVectorXz270 = RotateCommon.GetDeltaPtvFromRotateAxis(rotateAxisXz270, uprotate270Xz270.Length, uprotate270Xz270.Width,
                                         uprotate270Xz270.Thickness, paramStation.CoorQuadrantValue, Math.PI / 2d);
@@ -150,7 +150,7 @@ namespace netCore.RotatePanel
                         //  中间部分 绕Z轴旋转180度 下部板件
                         CommonHelper.GetCheckTimeContent("GetDeltaPtvFromRotateAxis1 " + panel.PID, 3, false, true);
                         Vector3 rotateAxis = Vector3.UnitZ; // 和XY平面相同
-                        CBasePanel downPanelSpecialface0 = (CBasePanel)ObjectHelper.DeepCopy(panel.DownPartPanel);
+                        CBasePanel downPanelSpecialface0 = ObjectHelper.DeepCopy(panel.DownPartPanel);
                         Vector3 locationVector = RotateCommon.GetDeltaPtvFromRotateAxis(rotateAxis, downPanelSpecialface0.Length, downPanelSpecialface0.Width,
                     downPanelSpecialface0.Thickness, paramStation.CoorQuadrantValue, Math.PI);// 半转所带的位置补偿
                         CHoleMath.RotatePanel(downPanelSpecialface0, Math.PI, rotateAxis, paramStation.CoorAngle, locationVector);
@@ -168,7 +168,7 @@ namespace netCore.RotatePanel
                         }
 
                         CommonHelper.GetCheckTimeContent("GetDeltaPtvFromRotateAxis3 " + panel.PID, 3, false, true);
-                        CBasePanel downPanelSpecialface1 = (CBasePanel)ObjectHelper.DeepCopy(panel.DownPartPanel);
+                        CBasePanel downPanelSpecialface1 = ObjectHelper.DeepCopy(panel.DownPartPanel);
                         Vector3 locationVectorFor2 = RotateCommon.GetDeltaPtvFromRotateAxis(rotateAxis, downPanelSpecialface1.Length,
                             downPanelSpecialface1.Width, downPanelSpecialface1.Thickness, paramStation.CoorQuadrantValue, Math.PI * (3d / 2d));
                         CHoleMath.RotatePanel(downPanelSpecialface1, (Math.PI * 3d) / 2, rotateAxis, paramStation.CoorAngle, locationVectorFor2);
@@ -190,7 +190,7 @@ namespace netCore.RotatePanel
                         }
 
                         CommonHelper.GetCheckTimeContent("GetDeltaPtvFromRotateAxis31 " + panel.PID, 3, false, true);
-                        CBasePanel downPanelSpecialface2 = (CBasePanel)ObjectHelper.DeepCopy(panel.DownPartPanel);
+                        CBasePanel downPanelSpecialface2 = ObjectHelper.DeepCopy(panel.DownPartPanel);
                         CommonHelper.GetCheckTimeContent("GetDeltaPtvFromRotateAxis32 " + panel.PID, 3, false, true);
                         Vector3 locationVector3 = RotateCommon.GetDeltaPtvFromRotateAxis(rotateAxis, downPanelSpecialface2.Length, downPanelSpecialface2.Width,
                             downPanelSpecialface2.Thickness, paramStation.CoorQuadrantValue, Math.PI / 2d);
@@ -239,7 +239,7 @@ namespace netCore.RotatePanel
                                         // This copy is taken before the quadrant change, so it
                                         // keeps the station quadrant. It is checked with the
                                         // ordinary limit instead of the symmetric one.
-                                        var subpanelToSymmetrical = (CBasePanel)ObjectHelper.DeepCopy(subpanel);
+                                        var subpanelToSymmetrical = ObjectHelper.DeepCopy(subpanel);
                                         var strGuIdSymtry = new List<string>();
                                         subpanel.IsSymmetrySubQuadrant = isSymmetrySubQuadrant;
                                         subpanel.SubQuadrant = CPanelUtil.GetQuadrantForSubPanel(paramStation.IsHasCoorCodesStationSym, paramStation.CoorQuadrant, paramStation.CoorAngle, paramStation.DoorWallStationType, rotatePanelEnum);
@@ -333,7 +333,7 @@ namespace netCore.RotatePanel
                                                     subpanel.CanNotMachineList.AddRange(canMachineAnchorTure);
                                                     subpanel.CanMachineList.RemoveAll(o => notAnchorGuId.Contains(o.GuIdCode));
 
-                                                    var subpanelToSym = (CBasePanel)ObjectHelper.DeepCopy(subpanel);
+                                                    var subpanelToSym = ObjectHelper.DeepCopy(subpanel);
                                                     subpanelToSym.IsSymmetrySubQuadrant = true;
                                                     // When the station itself is not symmetric but the
                                                     // anchors are split, a mirrored copy is made in the
@@ -710,9 +710,9 @@ namespace netCore.RotatePanel
             #region 筛选出可加工的数据
             var handles = new List<CBaseDoorHandle>();
             lamellos.AddRange(panel.Lamellos.FindAll(o => !o.IsUnprocessed));
-            locks.AddRange(panel.Locks.FindAll(o => ((BaseCamObject)o).IsUnprocessed == false));
-            keyholes.AddRange(panel.DoorKeyHoles.FindAll(o => ((BaseCamObject)o).IsUnprocessed == false));
-            handles.AddRange(panel.DoorHandles.FindAll(o => ((BaseCamObject)o).IsUnprocessed == false));
+            locks.AddRange(panel.Locks.FindAll(o => o.IsUnprocessed == false));
+            keyholes.AddRange(panel.DoorKeyHoles.FindAll(o => o.IsUnprocessed == false));
+            handles.AddRange(panel.DoorHandles.FindAll(o => o.IsUnprocessed == false));
             objObliqueslots.AddRange(panel.ObliqueSlots.FindAll(o => o.IsUnprocessed == false));
             objObliqueholes.AddRange(panel.ObliqueHoles.FindAll(o => o.IsUnprocessed == false));
             slots.AddRange(panel.Slots.FindAll(o => o.IsUnprocessed == false));
@@ -888,7 +888,7 @@ namespace netCore.RotatePanel
             // screw holes are handled as separate holes.
             if (paramStation.GemelHolesInOneTool)
             {
-                gemels.AddRange(panel.DoorGemels.FindAll(o => ((BaseCamObject)o).IsUnprocessed == false));
+                gemels.AddRange(panel.DoorGemels.FindAll(o => o.IsUnprocessed == false));
             }
             else
             {
@@ -982,7 +982,7 @@ namespace netCore.RotatePanel
             panel.SubPanelMachineSort.Clear();
             panel.SubPartRotatePanelDic.Clear();
             panel.PanelObjSubAll.Clear();
-            var uppanel = (CBasePanel)ObjectHelper.DeepCopy(panel);
+            var uppanel = ObjectHelper.DeepCopy(panel);
             panel.PanelObjSubAll.AddRange(tempHoles);
             // Output-shape millings go into PanelObjSubAll only when the station outputs shapes.
             panel.PanelObjSubAll.AddRange(tempMillings.FindAll(o => false == o.IsOutputShape || (o.IsOutputShape && true == paramStation.IsOutputShape)));
@@ -1015,7 +1015,7 @@ namespace netCore.RotatePanel
             uppanel.ObliqueHoles = objObliqueholes;
             // downpanel is copied from the filled uppanel before any up/down filtering, so each
             // half can be filtered on its own.
-            var downpanel = (CBasePanel)ObjectHelper.DeepCopy(uppanel);
+            var downpanel = ObjectHelper.DeepCopy(uppanel);
             #endregion
 
             #region 区分上下两面的结构

@@ -438,7 +438,7 @@ namespace netCore.RotatePanel
         {
             // The part-panel links and the sub-rotation table are cleared on the copy, so the
             // rotation moves only this panel and the copy does not drag related panels along.
-            CBasePanel clonePanel = (CBasePanel)ObjectHelper.DeepCopy(panel);
+            CBasePanel clonePanel = ObjectHelper.DeepCopy(panel);
             clonePanel.HasUpPartPanel = false;
             clonePanel.HasDownPartPanel = false;
             clonePanel.DownPanel = null;
@@ -483,7 +483,7 @@ namespace netCore.RotatePanel
                 default:
                     break;
             }
-            CBasePanel clonePanel = (CBasePanel)ObjectHelper.DeepCopy(panel);
+            CBasePanel clonePanel = ObjectHelper.DeepCopy(panel);
             clonePanel.HasUpPartPanel = false;
             clonePanel.HasDownPartPanel = false;
             clonePanel.DownPanel = null;
@@ -525,7 +525,7 @@ namespace netCore.RotatePanel
                 default:
                     break;
             }
-            CBasePanel clonePanel = (CBasePanel)ObjectHelper.DeepCopy(panel);
+            CBasePanel clonePanel = ObjectHelper.DeepCopy(panel);
             clonePanel.HasUpPartPanel = false;
             clonePanel.HasDownPartPanel = false;
             clonePanel.DownPanel = null;

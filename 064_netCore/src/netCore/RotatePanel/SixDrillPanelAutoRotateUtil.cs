@@ -51,7 +51,7 @@ namespace netCore.RotatePanel
 
             // The deep copy is taken before the part fields are cleared, so the copies still carry
             // the originals' sub-panel fields. Those fields are reset on each part below.
-            CBasePanel unprocessPanel = (CBasePanel)ObjectHelper.DeepCopy(panel);
+            CBasePanel unprocessPanel = ObjectHelper.DeepCopy(panel);
             //分离两个面板
             panel.HasUpPartPanel = false;
             panel.HasDownPartPanel = false;
@@ -63,7 +63,7 @@ namespace netCore.RotatePanel
             unprocessPanel.Slots = lstThroughFaceSlot;
             // A second copy is taken here, because the top part is pruned in place next and the
             // bottom part must start from the full through-split lists.
-            CBasePanel tempPanel=(CBasePanel)ObjectHelper.DeepCopy(unprocessPanel);
+            CBasePanel tempPanel= ObjectHelper.DeepCopy(unprocessPanel);
 
             //面板上半部分
             unprocessPanel.Holes.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);

@@ -90,7 +90,7 @@ namespace netCore.Util
                             // 配置JPEG质量参数
                             var jpgEncoderParams = new EncoderParameters(1);
                             // The quality value (0–100) applies only to JPEG output.
-                            jpgEncoderParams.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
+                            jpgEncoderParams.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
 
                             // 保存压缩后的图片
                             resizedImage.Save(outputPath, jpegEncoder, jpgEncoderParams);

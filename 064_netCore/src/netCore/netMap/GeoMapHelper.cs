@@ -1136,7 +1136,7 @@ namespace netCore.netMap
                 vertexes.RemoveAt(insertPointIndex);
                 vertexes.RemoveAt(vertexes.Count - 1);
                 vertexes.InsertRange(insertPointIndex, datumVertexes);
-                vertexes.Add((LwPolylineVertex)ObjectHelper.DeepCopy(vertexes[0]));
+                vertexes.Add(ObjectHelper.DeepCopy(vertexes[0]));
             }
             else
             {
@@ -1228,7 +1228,7 @@ namespace netCore.netMap
                 vertexes.RemoveAt(insertPointIndex);
                 vertexes.RemoveAt(vertexes.Count - 1);
                 vertexes.InsertRange(insertPointIndex, datumVertexes);
-                vertexes.Add((LwPolylineVertex)ObjectHelper.DeepCopy(vertexes[0]));
+                vertexes.Add(ObjectHelper.DeepCopy(vertexes[0]));
             }
             else
             {

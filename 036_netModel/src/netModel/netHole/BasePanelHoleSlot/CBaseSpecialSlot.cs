@@ -124,17 +124,17 @@ namespace netModel.netHole.BasePanelHoleSlot
                 // ParamObj is read through dynamic here, so it must expose CurMachiningFace,
                 // Direction and Depth at runtime. A null ParamObj, or one missing these members,
                 // throws at runtime rather than at compile time.
-                if (((dynamic)ParamObj).CurMachiningFace == OperatePlaneFlags.Up || ((dynamic)ParamObj).CurMachiningFace == OperatePlaneFlags.Down)
+                if (ParamObj.CurMachiningFace == OperatePlaneFlags.Up || ParamObj.CurMachiningFace == OperatePlaneFlags.Down)
                 {
                     // Top and bottom faces are reported by machining face; side faces fall back to
                     // Direction.
-                    Ret += Localizer.LS("netG.OperatePlane", "操作面：") + ((dynamic)ParamObj).CurMachiningFace.ToString() + " ";
+                    Ret += Localizer.LS("netG.OperatePlane", "操作面：") + ParamObj.CurMachiningFace.ToString() + " ";
                 }
                 else
                 {
-                    Ret += Localizer.LS("netG.OperatePlane", "操作面：") + ((dynamic)ParamObj).Direction.ToString() + " ";
+                    Ret += Localizer.LS("netG.OperatePlane", "操作面：") + ParamObj.Direction.ToString() + " ";
                 }
-                Ret += Localizer.LS("netMap.UI.Depth", "深度") + ":" + ((dynamic)ParamObj).Depth.ToString("0.00") + " ";
+                Ret += Localizer.LS("netMap.UI.Depth", "深度") + ":" + ParamObj.Depth.ToString("0.00") + " ";
                 if (MainPoints != null && MainPoints.Count > 0)
                 {
                     Ret += Localizer.LS("netG.StartPoint", "起点:") + ":" + MainPoints[0].ToString() + " ";

@@ -114,13 +114,13 @@ namespace netCore.MachinePoints.DoorHandle
             // This turns the edge-relative distances into panel coordinates. Left-front measures X
             // from MinX and right-back measures X back from MaxX. Both measure Y down from MaxY.
             // For any other face the values stay relative to the origin.
-            if (((BaseParam3D)tempParam).ArrowFace == OperatePlaneFlags.DirectionLeftFront)
+            if (tempParam.ArrowFace == OperatePlaneFlags.DirectionLeftFront)
             {
                 //左下角
                 specialCenterDistance = tempPanel.MinX + specialCenterDistance;
                 specialCenterToSideMaxDistance = tempPanel.MaxY - specialCenterToSideMaxDistance;
             }
-            else if (((BaseParam3D)tempParam).ArrowFace == OperatePlaneFlags.DirectionRightBack)
+            else if (tempParam.ArrowFace == OperatePlaneFlags.DirectionRightBack)
             {
                 //右上角
                 specialCenterDistance = tempPanel.MaxX - specialCenterDistance;

@@ -142,7 +142,7 @@ namespace netCore.MachinePoints.DoorHandle
             List<Vector3> outlineInPanel = HandlesCommonUtil.GetPointsInPanelRange(originalOutlineZig, maxX, minX, maxY, minY, rangeOffset, toolR);
 
             //加工深度
-            Vector3 zCoor = ((BaseParam3D)doorhandleBase.ParamObj).CurFace == OperatePlaneFlags.kPosiZ
+            Vector3 zCoor = doorhandleBase.ParamObj.CurFace == OperatePlaneFlags.kPosiZ
                 ? new Vector3(0, 0, panelThick - depth)
                 : new Vector3(0, 0, depth);
 

@@ -68,7 +68,7 @@ namespace netCore.MachinePoints.DoorHandle
             LwPolylineVertex L3in = new LwPolylineVertex();
             LwPolylineVertex L4in = new LwPolylineVertex();
             //判断左槽右槽，计算各顶点
-            if (((BaseParam3D)tempParam).ArrowFace == OperatePlaneFlags.Left)
+            if (tempParam.ArrowFace == OperatePlaneFlags.Left)
             {
                 // Left face: the groove starts specialX from minx and grows towards +X.
                 L1out = new LwPolylineVertex(minx + specialX, maxy - specialLine);

@@ -684,7 +684,7 @@ namespace netCore.MachinePoints.SpecialSlot
                 //是否是底面过来的 是的话 切换主轴对调
                 if (vertexFace != OperatePlaneFlags.顶面)
                 {
-                    double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.顶面, ((dynamic)slotBase.ParamObj).Direction);
+                    double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.顶面, slotBase.ParamObj.Direction);
                     var result = RotateCommon.GetRotateAngleForMachinePoints(angle, toolVertexRoutePV, machinePositionsResult);
                     machinePositionsResult = result.Item2;
                 }
@@ -788,9 +788,9 @@ namespace netCore.MachinePoints.SpecialSlot
             //加工参数
             CDoorHingeParam camDoorHingeParam = (CDoorHingeParam)tupleVertex.Item3;
             //进给速度
-            double rapidSpeed = ParamCommonHelper.GetFeedSpeed(((BaseTool)Tool).FeedSpeed, AdvanceEnable, AdvanceSetting);
+            double rapidSpeed = ParamCommonHelper.GetFeedSpeed(Tool.FeedSpeed, AdvanceEnable, AdvanceSetting);
             //加工速度
-            double machineSpeed = ParamCommonHelper.GetMachineSpeed(((BaseTool)Tool).MachingSpeed, AdvanceEnable, AdvanceSetting);
+            double machineSpeed = ParamCommonHelper.GetMachineSpeed(Tool.MachingSpeed, AdvanceEnable, AdvanceSetting);
 
             //刀直径
             double toolDia = Tool.Diameter;
@@ -1380,7 +1380,7 @@ namespace netCore.MachinePoints.SpecialSlot
                 //是否是底面过来的 是的话 切换主轴对调
                 if (vertexFace != OperatePlaneFlags.顶面)
                 {
-                    double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.顶面, ((dynamic)slotBase.ParamObj).Direction);
+                    double angle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.顶面, slotBase.ParamObj.Direction);
                     var result = RotateCommon.GetRotateAngleForMachinePoints(angle, toolVertexRoutePV, machinePositionsResult);
                     machinePositionsResult = result.Item2;
                 }

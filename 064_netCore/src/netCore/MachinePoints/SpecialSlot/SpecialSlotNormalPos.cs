@@ -78,7 +78,7 @@ namespace netCore.MachinePoints.SpecialSlot
                 }
                 if (targetFace == OperatePlaneFlags.ENM_POSITIVE_Y_AXIS)
                 {
-                    return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object>(tempPanel, lwPolylineVertices, (object)clonedParam);
+                    return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object>(tempPanel, lwPolylineVertices, clonedParam);
                 }
                 // Vertices are rotated back to the requested face only when the normalization
                 // above succeeded and there is something to rotate.
@@ -106,7 +106,7 @@ namespace netCore.MachinePoints.SpecialSlot
                 }
                 if (targetFace == OperatePlaneFlags.ENM_NEGATIVE_Y_AXIS)
                 {
-                    return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object>(tempPanel, lwPolylineVertices, (object)clonedParam);
+                    return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object>(tempPanel, lwPolylineVertices, clonedParam);
                 }
                 // Mirrors the top/bottom branch, with -Y as the reference face for side slots.
                 if (targetFace != OperatePlaneFlags.ENM_NEGATIVE_Y_AXIS&& (clonedParam.CurFace== OperatePlaneFlags.ENM_NEGATIVE_Y_AXIS) && lwPolylineVertices.Count > 0)
@@ -118,7 +118,7 @@ namespace netCore.MachinePoints.SpecialSlot
             }
             // Reached when the target face differs but the normalization did not land on the
             // reference face; the vertices are then returned in the normalized frame, not rotated.
-            return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object>(tempPanel, lwPolylineVertices, (object)clonedParam);
+            return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object>(tempPanel, lwPolylineVertices, clonedParam);
         }
         /// <summary>
         /// 获取加工视图点集合.
@@ -1569,7 +1569,7 @@ namespace netCore.MachinePoints.SpecialSlot
                 {
                     // The rotation is read from slotBase.ParamObj, not from the local direction.
                     // The test above still uses the local direction.
-                    double rotateAngle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.ENM_POSITIVE_Y_AXIS, ((dynamic)slotBase.ParamObj).Direction);
+                    double rotateAngle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.ENM_POSITIVE_Y_AXIS, slotBase.ParamObj.Direction);
                     Tuple<PanelSimpleForRotate, List<MachiningSpeedPoint>> rotateResult =
                         RotateCommon.GetRotateAngleForMachinePoints(rotateAngle, rotatedPanel, machinePositionsResult);
                     machinePositionsResult = rotateResult.Item2;

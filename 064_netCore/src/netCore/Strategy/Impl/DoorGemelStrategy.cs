@@ -157,7 +157,7 @@ namespace netCore.Strategy.Impl
 
             // The rebuilt hinges get a deep copy of the parameters, so they do not share one
             // parameter instance with the object being replaced.
-            var param = (CDoorGemelParam)ObjectHelper.DeepCopy(doorGemel.ParamObj);
+            var param = ObjectHelper.DeepCopy(doorGemel.ParamObj);
 
             //操作
             var results = netCore.ParamHelper.ParamToDoorGemel.GetEditDoorGemelFromParamSub(panel, param, doorGemel, doorGemel.ParentGuIdCode);
