@@ -513,7 +513,6 @@ namespace netCore.MachinePoints.DoorHandle
       var listresDown = new List<MachiningSpeedPoint>();
       var cutMidDownMaching = new List<MachiningSpeedPoint>();
 
-      var cutLoopListRaw = listCut;
       bool isZig = true;
       double curdepth = 0;
       double difftodepth = CommonPosUtil.GetCutDepthForTool(handleTool, paramStation, isZig, false, false);
@@ -534,7 +533,7 @@ namespace netCore.MachinePoints.DoorHandle
         // before, so there is no return move between layers.
         if (i > 0)
         {
-          cutLoopListRaw.Reverse();
+          listCut.Reverse();
           cutTopCoorList.Reverse();
           cutMidCoorList.Reverse();
         }
@@ -550,7 +549,7 @@ namespace netCore.MachinePoints.DoorHandle
         });
 
 
-        cutLoopListRaw.ForEach(p =>
+        listCut.ForEach(p =>
         {
           listres.Add(new MachiningSpeedPoint(p + vhere,
               SpeedType.FEED_SPEED, false, handleTool.MachingSpeed));
