@@ -992,9 +992,9 @@ namespace netCore.MachinePoints
                     ii.Insert(0, xvxv[tj1]);
                     ii.Add(xvxv[tj2]);
                     var ccv = new List<Vector2>();
-                    foreach (var vector2 in ii)
+                    foreach (var ringPoint in ii)
                     {
-                        var poc = vector2 - cen;
+                        var poc = ringPoint - cen;
                         // The trimmed ring is mirrored by π around the centre, appended, and
                         // closed back to its start to form a full loop.
                         ccv.Add(  MathHelper.RotateAboutAxis(poc, Vector3.UnitZ, Math.PI) + cen);
@@ -1015,9 +1015,9 @@ namespace netCore.MachinePoints
                 }
                 var tenonPointsAll2s = new List<Vector2>();
 
-                foreach (var vector3 in l)
+                foreach (var ring in l)
                 {
-                    tenonPointsAll2s.AddRange(vector3);
+                    tenonPointsAll2s.AddRange(ring);
                 }
                 tenonPointsAll.Add(tenonPointsAll2s);
             }
@@ -1107,8 +1107,8 @@ namespace netCore.MachinePoints
             var xNumTwo = (int)(Math.Ceiling(inCornerXTwo / cauc)) + 1;
             var yNumTwo = (int)Math.Ceiling(inCornerYTwo / cauc) + 1;
 
-            var num = Math.Max(Math.Max(Math.Max(yNumOne, yNumTwo), xNumOne), xNumTwo);
-            for (int j = 0; j < num; j++)
+            var stepCount = Math.Max(Math.Max(Math.Max(yNumOne, yNumTwo), xNumOne), xNumTwo);
+            for (int j = 0; j < stepCount; j++)
             {
                 // A margin under 0.1 is not stepped. The line sits at the raw gap instead.
                 if (outCornerXOne<0.1)
@@ -1192,7 +1192,7 @@ namespace netCore.MachinePoints
                 tempPointsInRange.AddRange(poinnv);
             }
 
-            var num3 = zk * Math.Sin(angleInRadian) - width;
+            var tenonGap = zk * Math.Sin(angleInRadian) - width;
 
             // Strip width along X: one tool diameter divided by sin of the angle. Example:
             // diameter 6 at 30° → 12.
@@ -1200,7 +1200,7 @@ namespace netCore.MachinePoints
 
             // Horizontal gap between neighbouring tenons after removing one tenon width, measured
             // along X.
-            var dis1 = num3/Math.Sin(angleInRadian);
+            var dis1 = tenonGap/Math.Sin(angleInRadian);
 
             var yyrw1 = (maY - miY) / 2 / Math.Sin(angleInRadian);
 
@@ -1612,18 +1612,18 @@ namespace netCore.MachinePoints
             var convertedDistanceToDownDirCutLen = 0.00;
             var convertedDistanceToUpDirCutLen = 0.00;
 
-            var bl1 = true;
+            var rightSideMoving = true;
 
-            var bl2 = true;
+            var upSideMoving = true;
 
-            var bl3 = true;
-            var bl4 = true;
+            var leftSideMoving = true;
+            var downSideMoving = true;
 
             // When there is no material at either end, the last ring on the left and right is
             // offset by a full diameter rather than a radius.
             var isRectangle = distanceToLeftEdge <= 0.00005
                               && distanceToRightEdge <= 0.00005;
-            while (bl1 == true || bl2 == true || bl3 == true || bl4 == true)
+            while (rightSideMoving == true || upSideMoving == true || leftSideMoving == true || downSideMoving == true)
             {
                 var cornerPoints = new List<Vector2>();
 
@@ -1638,14 +1638,14 @@ namespace netCore.MachinePoints
                 }
                 else if (distanceToRightEdge - convertedDistanceToRightDirCutLen < tool.Diameter)
                 {
-                    var num = isRectangle ? tool.Diameter : toolRadius;
+                    var lastRingOffset = isRectangle ? tool.Diameter : toolRadius;
                     cornerPoints.Add(new Vector2(
-                    RightCenterPoint.X - distanceToRightEdge + convertedDistanceToRightDirCutLen + num,
+                    RightCenterPoint.X - distanceToRightEdge + convertedDistanceToRightDirCutLen + lastRingOffset,
                         RightCenterPoint.Y));
                     cornerPoints.Add(new Vector2(
-                   RightDownPoint.X - distanceToRightEdge + convertedDistanceToRightDirCutLen + num,
+                   RightDownPoint.X - distanceToRightEdge + convertedDistanceToRightDirCutLen + lastRingOffset,
                         RightDownPoint.Y));
-                    bl1 = false;
+                    rightSideMoving = false;
                 }
 
                 //绘制底侧方向的点
@@ -1663,7 +1663,7 @@ namespace netCore.MachinePoints
                         RightDownPoint.Y + (distanceToDownEdge - convertedDistanceToDownDirCutLen - toolRadius)));
                     cornerPoints.Add(new Vector2(LeftDownPoint.X,
                         LeftDownPoint.Y + (distanceToDownEdge - convertedDistanceToDownDirCutLen - toolRadius)));
-                    bl4 = false;
+                    downSideMoving = false;
                 }
 
                 //绘制左侧方向的点
@@ -1677,15 +1677,15 @@ namespace netCore.MachinePoints
                 }
                 else if (distanceToLeftEdge - convertedDistanceToLeftDirCutLen < tool.Diameter)
                 {
-                    var num1 = isRectangle ? tool.Diameter : toolRadius;
+                    var lastRingOffset = isRectangle ? tool.Diameter : toolRadius;
 
                     cornerPoints.Add(new Vector2(
-                        LeftDownPoint.X + distanceToLeftEdge - convertedDistanceToLeftDirCutLen - num1,
+                        LeftDownPoint.X + distanceToLeftEdge - convertedDistanceToLeftDirCutLen - lastRingOffset,
                         cornerPoints.LastOrDefault().Y));
                     cornerPoints.Add(new Vector2(
-                       LeftUpPoint.X + distanceToLeftEdge - convertedDistanceToLeftDirCutLen - num1,
+                       LeftUpPoint.X + distanceToLeftEdge - convertedDistanceToLeftDirCutLen - lastRingOffset,
                         LeftUpPoint.Y));
-                    bl3 = false;
+                    leftSideMoving = false;
                 }
 
 
@@ -1707,7 +1707,7 @@ namespace netCore.MachinePoints
                         RightUpPoint.Y - (distanceToUpEdge - convertedDistanceToUpDirCutLen - toolRadius)));
                     cornerPoints.Add(new Vector2(cornerPoints.FirstOrDefault().X,
                         RightUpPoint.Y - (distanceToUpEdge - convertedDistanceToUpDirCutLen - toolRadius)));
-                    bl2 = false;
+                    upSideMoving = false;
                 }
 
                 // The next ring's top edge starts from this ring's first X.
