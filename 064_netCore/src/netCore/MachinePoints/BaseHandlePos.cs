@@ -955,12 +955,12 @@ namespace netCore.MachinePoints
       {
         // At most 10 extra rings are made even if toolNum is larger. The loop also stops once an
         // offset collapses to one point or fewer, or the ring has two points or fewer.
-        int num = 10;
-        while (num > 0)
+        int ringsLeft = 10;
+        while (ringsLeft > 0)
         {
           if (centerPoints.Count > 2 && toolNum > 0)
           {
-            --num;
+            --ringsLeft;
             --toolNum;
             centerPoints = GeoMathUtil.PoylinePtVsDoCrc(centerPoints, crcType, offset2, insert_t.LEFT, false);
             if (centerPoints.Count > 1)

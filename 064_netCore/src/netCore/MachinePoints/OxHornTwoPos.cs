@@ -77,7 +77,7 @@ namespace netCore.MachinePoints
 
             double diameter = handleTool.Diameter;
             double handleDiameter = diameter * 0.5;
-            int.TryParse(handleTool.Number, out int num);
+            int.TryParse(handleTool.Number, out int toolNumber);
             double safeDist = handleTool.SafeDist;
             double cutDepth = param.Depth;
             OperatePlaneFlags direction = param.Direction;
@@ -178,7 +178,7 @@ namespace netCore.MachinePoints
 
             double diameter = handleTool.Diameter;
             double handleDiameter = diameter * 0.5;
-            int.TryParse(handleTool.Number, out int num);
+            int.TryParse(handleTool.Number, out int toolNumber);
             double safeDist = handleTool.SafeDist;
             double cutDepth = param.Depth;
             OperatePlaneFlags direction = param.Direction;
