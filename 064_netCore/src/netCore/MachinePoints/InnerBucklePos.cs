@@ -1024,7 +1024,7 @@ namespace netCore.MachinePoints
                             }
 
                             bool end = false;
-                            List<Vector3> list22 = new List<Vector3>();
+                            List<Vector3> offsetContour = new List<Vector3>();
 
                             dicCleanSideDoVs.Clear();
                             dins.Clear();
@@ -1034,30 +1034,30 @@ namespace netCore.MachinePoints
                             {
                                 procecycount--;
 
-                                list22 = new List<Vector3>();
+                                offsetContour = new List<Vector3>();
                                 // A failed offset means self-intersection. It is retried with half
                                 // the stepover and then stopped after that pass.
-                                if (!GeoMathUtil.PoylinePtVsDoCrcJudgeException(listDoNow, ref list22, crcMode, processDistance2, NceCrcApi.insert_t.INSERT_CIRCLE))
+                                if (!GeoMathUtil.PoylinePtVsDoCrcJudgeException(listDoNow, ref offsetContour, crcMode, processDistance2, NceCrcApi.insert_t.INSERT_CIRCLE))
                                 {//出现自相交的情况 1车门车型导向块 2特殊形状的径铣
-                                    GeoMathUtil.PoylinePtVsDoCrcJudgeException(listDoNow, ref list22, crcMode, processDistance2 * 0.5, NceCrcApi.insert_t.INSERT_CIRCLE);
+                                    GeoMathUtil.PoylinePtVsDoCrcJudgeException(listDoNow, ref offsetContour, crcMode, processDistance2 * 0.5, NceCrcApi.insert_t.INSERT_CIRCLE);
                                     end = true;
                                 }
 
-                                if (list22.Count > 1)
+                                if (offsetContour.Count > 1)
                                 {
-                                    listDoNow = list22;
+                                    listDoNow = offsetContour;
                                 }
                                 manufacturingSafetyDistance = netCore.Util.DeviceHelper.GetDistanceToSideMax(listDoNow, directionFace, panelMaxX, panelMinX, panelMaxY, panelMinY);
                                 downendsafevalue = manufacturingSafetyDistance + levelHeiht;
                                 // A contour is kept only if it has points left in range after
                                 // trimming to radius plus avoid distance.
-                                if (list22.Count > 1 && downendsafevalue > 0 && HandlesCommonUtil.HasPointsInPanelRange(listDoNow, panelMaxX, panelMinX, panelMaxY, panelMinY, dins, toolRadius))
+                                if (offsetContour.Count > 1 && downendsafevalue > 0 && HandlesCommonUtil.HasPointsInPanelRange(listDoNow, panelMaxX, panelMinX, panelMaxY, panelMinY, dins, toolRadius))
                                 {
 
-                                    List<Vector3> list12 = HandlesCommonUtil.GetPointsInPanelRange(listDoNow, panelMaxX, panelMinX, panelMaxY, panelMinY, dicCleanSideDoVs, toolRadius);
-                                    if (list12.Count > 0)
+                                    List<Vector3> contourInRange = HandlesCommonUtil.GetPointsInPanelRange(listDoNow, panelMaxX, panelMinX, panelMaxY, panelMinY, dicCleanSideDoVs, toolRadius);
+                                    if (contourInRange.Count > 0)
                                     {
-                                        machinePositionsNext.Add(list12);
+                                        machinePositionsNext.Add(contourInRange);
                                     }
                                 }
 
