@@ -283,11 +283,11 @@ namespace netCore.MachinePoints
             }
 
             // 左右梯形开始进行加工
-            foreach (var vector3 in dowelCenterList)
+            foreach (var dowelCenter in dowelCenterList)
             {
                 List<MachiningSpeedPoint> maleLeftRightActPoints = new List<MachiningSpeedPoint>();
 
-                foreach (var item in GetMaleHeadMachinePoints(dovetailParam, vector3, tool))
+                foreach (var item in GetMaleHeadMachinePoints(dovetailParam, dowelCenter, tool))
                 {
                     maleLeftRightActPoints.Add(new MachiningSpeedPoint(item, SpeedType.Down, false, dovetailParam.MachiningSpeed));
                 }
@@ -725,9 +725,9 @@ namespace netCore.MachinePoints
             }
             List<MachiningSpeedPoint> tempMachiningSpeedPoints = new List<MachiningSpeedPoint>();
             List<Vector3> dowelCenterList = ParamToDoorDovetail.UpdateCenterPoint(dovetailParam, dovetailBase.CenterPointList, toolMinX);
-            foreach (var vector3 in dowelCenterList)
+            foreach (var dowelCenter in dowelCenterList)
             {
-                Vector3 actLeftPoint = GetFemalFirstPointFromCenter(vector3, dovetailParam, tool);
+                Vector3 actLeftPoint = GetFemalFirstPointFromCenter(dowelCenter, dovetailParam, tool);
                 double tempLen = 0;
                 int intForLen = 1;// 用什么的方式计算，这计算的就是单方向上的平行线的数量
                 List<Vector3> actPointList = new List<Vector3>();
@@ -736,14 +736,14 @@ namespace netCore.MachinePoints
                 if (dovetailParam.Length <= tool.Diameter)
                 {
                     actPointList.Add(actLeftPoint);
-                    actPointList.Add(vector3);
+                    actPointList.Add(dowelCenter);
                     actPointList.Add(actLeftPoint);
                 }
                 else if (dovetailParam.Length <= 2 * tool.Diameter)
                 {
                     double changedRadius = dovetailParam.Length / 2 - toolMinX;
                     List<Vector3> theFirstPointPathList = GetFemalVector3sFromParam
-                        (dovetailParam, vector3, changedRadius, panelSimple, tool);
+                        (dovetailParam, dowelCenter, changedRadius, panelSimple, tool);
                     actPointList.AddRange(theFirstPointPathList);
                 }
                 else
@@ -754,7 +754,7 @@ namespace netCore.MachinePoints
                     while (tempLen < dovetailParam.Length)
                     {
                         List<Vector3> theFirstPointPathList = GetFemalVector3sFromParam
-                            (dovetailParam, vector3, toolMinX * intForLen, panelSimple, tool);
+                            (dovetailParam, dowelCenter, toolMinX * intForLen, panelSimple, tool);
                         actPointList.AddRange(theFirstPointPathList);
                         tempLen += tool.Diameter * 2;
                         if (tempLen + tool.Diameter * 2 > dovetailParam.Length)
@@ -771,7 +771,7 @@ namespace netCore.MachinePoints
                     {
                         double radius = intForLen * toolMinX + tempForSecondValue / 2;
                         List<Vector3> theFirstPointPathList = GetFemalVector3sFromParam
-                            (dovetailParam, vector3, radius, panelSimple, tool);
+                            (dovetailParam, dowelCenter, radius, panelSimple, tool);
                         actPointList.AddRange(theFirstPointPathList);
                     }
                 }
@@ -1054,8 +1054,7 @@ namespace netCore.MachinePoints
                 Vector3 rotPoint = RotateCommon.RotatePointAroundAxis(item.Point + rotateA, rotateB, rotateC, angle, true);
                 machiningSpeedPoints.Add(new MachiningSpeedPoint(rotPoint, item.SpeedType, item.CanXYZGanged, item.MillingSpeed));
             }
-            retMachiningPoints = machiningSpeedPoints;
-            return retMachiningPoints;
+            return machiningSpeedPoints;
         }
 
         /// <summary>
