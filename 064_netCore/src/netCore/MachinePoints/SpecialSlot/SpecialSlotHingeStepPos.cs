@@ -505,19 +505,19 @@ namespace netCore.MachinePoints.SpecialSlot
 
 
             //获取方向
-            Vector2 vector = new Vector2(0, 1);
+            Vector2 openDirection = new Vector2(0, 1);
             // The outline opens towards +Y. It is flipped only for edge machining from the lower
             // face, matching the mirrored outline built for that case.
             if ((curMachiningFace != OperatePlaneFlags.上面 && curMachiningFace != OperatePlaneFlags.下面) && curFace == OperatePlaneFlags.下面)
             {
-                vector = new Vector2(0, -1);
+                openDirection = new Vector2(0, -1);
             }
 
 
             //前后延长
             diameterTool = CommonHelper.GetSideAvoidDistance(Tool, paramStation, false) + radiusToo;
-            Vector2 vectorHead = GeoMathUtil.MovePointAlongVector(headPosition, vector, diameterTool);
-            Vector2 vectorTaile = GeoMathUtil.MovePointAlongVector(tailPosition, vector, diameterTool);
+            Vector2 vectorHead = GeoMathUtil.MovePointAlongVector(headPosition, openDirection, diameterTool);
+            Vector2 vectorTaile = GeoMathUtil.MovePointAlongVector(tailPosition, openDirection, diameterTool);
 
             centerVertexes.Insert(0, new LwPolylineVertex(vectorHead));
             centerVertexes.Add(new LwPolylineVertex(vectorTaile));
@@ -675,8 +675,8 @@ namespace netCore.MachinePoints.SpecialSlot
                 for (int point = 0; point < machinePositionsResult.Count; point++)
                 {
                     MachiningSpeedPoint item = machinePositionsResult[point];
-                    Vector3 vector3 = item.Point;
-                    Vector3 newVector = new Vector3(vector3.X, vector3.Y, seatFlag * vector3.Z) + to1;
+                    Vector3 oldPoint = item.Point;
+                    Vector3 newVector = new Vector3(oldPoint.X, oldPoint.Y, seatFlag * oldPoint.Z) + to1;
 
                     machinePositionsResult[point] = new MachiningSpeedPoint(newVector, item.SpeedType, item.CanXYZGanged, item.MillingSpeed);
                 }
@@ -807,10 +807,10 @@ namespace netCore.MachinePoints.SpecialSlot
             Vector2 pointMidP = new Vector2((pointHeadP.X + pointTailP.X) / 2.0, (pointHeadP.Y + pointTailP.Y) / 2.0);
 
             //非机加工面时使用
-            Vector2 vector = new Vector2(0, 1);
+            Vector2 openDirection = new Vector2(0, 1);
             if ((curMachiningFace != OperatePlaneFlags.上面 && curMachiningFace != OperatePlaneFlags.下面) && curFace == OperatePlaneFlags.下面)
             {
-                vector = new Vector2(0, -1);
+                openDirection = new Vector2(0, -1);
             }
 
 
@@ -842,12 +842,12 @@ namespace netCore.MachinePoints.SpecialSlot
 
             //水平避让优化 只考虑切入切出的2端
             var avoidDist = offSet - radiusToo;
-            Vector2 pointHeadPExtend = GeoMathUtil.MovePointAlongVector(pointHeadP, vector, avoidDist);
-            Vector2 pointTailPExtend = GeoMathUtil.MovePointAlongVector(pointTailP, vector, avoidDist);
+            Vector2 pointHeadPExtend = GeoMathUtil.MovePointAlongVector(pointHeadP, openDirection, avoidDist);
+            Vector2 pointTailPExtend = GeoMathUtil.MovePointAlongVector(pointTailP, openDirection, avoidDist);
 
             avoidDist = CommonHelper.GetSideAvoidDistance(Tool, paramStation, false) + radiusToo;
-            Vector2 pointHeadXYExtend = GeoMathUtil.MovePointAlongVector(pointHeadP, vector, avoidDist);
-            Vector2 pointTailXYExtend = GeoMathUtil.MovePointAlongVector(pointTailP, vector, avoidDist);
+            Vector2 pointHeadXYExtend = GeoMathUtil.MovePointAlongVector(pointHeadP, openDirection, avoidDist);
+            Vector2 pointTailXYExtend = GeoMathUtil.MovePointAlongVector(pointTailP, openDirection, avoidDist);
 
 
 
@@ -901,8 +901,8 @@ namespace netCore.MachinePoints.SpecialSlot
                 // moves across to the other end and plunges there.
                 if (brokenLen > 0)
                 {
-                    Vector2 pointHeadPT = GeoMathUtil.MovePointAlongVector(pointHeadPExtend, -vector, brokenLen);
-                    Vector2 pointTailPT = GeoMathUtil.MovePointAlongVector(pointTailPExtend, -vector, brokenLen);
+                    Vector2 pointHeadPT = GeoMathUtil.MovePointAlongVector(pointHeadPExtend, -openDirection, brokenLen);
+                    Vector2 pointTailPT = GeoMathUtil.MovePointAlongVector(pointTailPExtend, -openDirection, brokenLen);
 
                     allLines.Add(new MachiningSpeedPoint(new Vector3(pointHeadPExtend.X, pointHeadPExtend.Y, 0), SpeedType.接近工进, false, 0));
                     allLines.Add(new MachiningSpeedPoint(new Vector3(pointHeadPT.X, pointHeadPT.Y, 0), SpeedType.钻孔工进, false, camDoorHingeParam.BrokenSkinSpeed));
@@ -966,8 +966,8 @@ namespace netCore.MachinePoints.SpecialSlot
                     brokenDist = camDoorHingeParam.ClearEdgeThickness;
                 }
 
-                Vector2 tempHeadP = GeoMathUtil.MovePointAlongVector(pointHeadPExtend, -vector, brokenDist);
-                Vector2 tempTailP = GeoMathUtil.MovePointAlongVector(pointTailPExtend, -vector, brokenDist);
+                Vector2 tempHeadP = GeoMathUtil.MovePointAlongVector(pointHeadPExtend, -openDirection, brokenDist);
+                Vector2 tempTailP = GeoMathUtil.MovePointAlongVector(pointTailPExtend, -openDirection, brokenDist);
 
                 Lines.Add(new MachiningSpeedPoint(new Vector3(tempHeadP.X, tempHeadP.Y, 0), SpeedType.普通进给工进, false, camDoorHingeParam.ClearEdgeSpeed));
                 Lines.Add(new MachiningSpeedPoint(new Vector3(tempTailP.X, tempTailP.Y, 0), SpeedType.普通进给工进, false, camDoorHingeParam.ClearEdgeSpeed));
@@ -983,7 +983,7 @@ namespace netCore.MachinePoints.SpecialSlot
             #region 雕铣用线条
             List<Vector3> interiorArea2 = new List<Vector3>();
             //生成雕铣用线条
-            bool result1 = GeoMathUtil.PoylinePtVsDoCrcJudgeException(CenterLines, ref interiorArea2, crc_t.外边, toolDia / 2, insert_t.线弧);
+            bool offsetSucceeded = GeoMathUtil.PoylinePtVsDoCrcJudgeException(CenterLines, ref interiorArea2, crc_t.外边, toolDia / 2, insert_t.线弧);
 
             List<Vector3> lines = interiorArea2;
 
@@ -1001,7 +1001,7 @@ namespace netCore.MachinePoints.SpecialSlot
             double maxY = CenterLines.Max(O => O.Y) - CenterLines.Min(O => O.Y) - toolDia;
             double longY = maxY;
 
-            if (result1)
+            if (offsetSucceeded)
             {
                 double cutFix = 0;
 
@@ -1372,8 +1372,8 @@ namespace netCore.MachinePoints.SpecialSlot
                 for (int point = 0; point < machinePositionsResult.Count; point++)
                 {
                     MachiningSpeedPoint item = machinePositionsResult[point];
-                    Vector3 vector3 = item.Point;
-                    Vector3 newVector = new Vector3(vector3.X, vector3.Y, seatFlag * vector3.Z) + to1;
+                    Vector3 oldPoint = item.Point;
+                    Vector3 newVector = new Vector3(oldPoint.X, oldPoint.Y, seatFlag * oldPoint.Z) + to1;
                     machinePositionsResult[point] = new MachiningSpeedPoint(newVector, item.SpeedType, item.CanXYZGanged, item.MillingSpeed);
                 }
 
