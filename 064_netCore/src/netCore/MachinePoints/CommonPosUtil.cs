@@ -1542,18 +1542,17 @@ namespace netCore.MachinePoints
 
             if (obliquePlane != OperatePlaneFlags.None)
             {
-                var blockdepth = thickness;
                 List<Vector2> twodot = new List<Vector2>();
                 List<MachiningSpeedPoint> childMachinePositions = new List<MachiningSpeedPoint>();
                 // Passes go in steps of the side cut depth until thickness/√2 is reached, and the
                 // last step is clamped. For example, a thickness of 18 gives about 12.73, which is
                 // 5, 10 and 12.73 with a step of 5.
-                while (blockdepthTemp < blockdepth - 5e-05)
+                while (blockdepthTemp < thickness - 5e-05)
                 {
                     blockdepthTemp += iteratedepth;
-                    if (blockdepthTemp > blockdepth)
+                    if (blockdepthTemp > thickness)
                     {
-                        blockdepthTemp = blockdepth;
+                        blockdepthTemp = thickness;
                     }
                     twodot.Clear();//创建图形，获得向量点集合
                     // The ring pattern is built at twice the block depth about a centre at half
