@@ -88,12 +88,11 @@ namespace netCore.MachinePoints
             //梯形钻形状切换到立直方向
             if (Math.Abs(xMax - xMin - slotToolRadius * 2) < 0.1)
             {
-                var a1 = (xMax + xMin) * 0.5;
-                var a2 = yMax;
-                pList.Add(new netG.MachiningSpeedPoint(new Vector3(a1, a2 - slotToolRadius, 0) + Safe_Tool, netG.SpeedType.SafeSpeed));
-                pList.Add(new netG.MachiningSpeedPoint(new Vector3(a1, a2 - slotToolRadius, 0) + zCoorMachiningDiff, netG.SpeedType.AirSpeed));
-                pList.Add(new netG.MachiningSpeedPoint(new Vector3(a1, yMin + slotToolRadius, 0) + zCoorMachiningDiff, netG.SpeedType.FeedSpeed));
-                pList.Add(new netG.MachiningSpeedPoint(new Vector3(a1, yMin + slotToolRadius, 0) + Safe_Tool, netG.SpeedType.AirSpeed));
+                var centerX = (xMax + xMin) * 0.5;
+                pList.Add(new netG.MachiningSpeedPoint(new Vector3(centerX, yMax - slotToolRadius, 0) + Safe_Tool, netG.SpeedType.SafeSpeed));
+                pList.Add(new netG.MachiningSpeedPoint(new Vector3(centerX, yMax - slotToolRadius, 0) + zCoorMachiningDiff, netG.SpeedType.AirSpeed));
+                pList.Add(new netG.MachiningSpeedPoint(new Vector3(centerX, yMin + slotToolRadius, 0) + zCoorMachiningDiff, netG.SpeedType.FeedSpeed));
+                pList.Add(new netG.MachiningSpeedPoint(new Vector3(centerX, yMin + slotToolRadius, 0) + Safe_Tool, netG.SpeedType.AirSpeed));
                 return pList;
             }
             //梯形钻形状切换到横向方向
