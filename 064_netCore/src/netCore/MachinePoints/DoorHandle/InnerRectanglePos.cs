@@ -359,7 +359,6 @@ namespace netCore.MachinePoints.DoorHandle
             }
             else if (styleEnum == MachineStyleEnum.Butt && tempParam.IsEmbeddedSideSlotActive)
             {//对接版内嵌钉
-                var handleLen = handleLength;
                 var handleWidth = tempParam.Width;
                 var narrowWidth = tempParam.Width;
                 var innerSlotWidth = tempParam.InnerSlotWidth;
@@ -555,8 +554,7 @@ namespace netCore.MachinePoints.DoorHandle
             }
             else
             {
-                var machZ = tubeMachiningZ;
-                var zCoor = new Vector3(0, 0, machZ);//依次往上加工
+                var zCoor = new Vector3(0, 0, tubeMachiningZ);//依次往上加工
                 ls.ForEach(o =>
                 {
                     machinePositions.Add(new MachiningSpeedPoint(o + zCoor, SpeedType.Cut,true, this.handleTool.MachingSpeed));
@@ -710,8 +708,7 @@ namespace netCore.MachinePoints.DoorHandle
             }
             else
             {
-                var machZ = tubeMachiningZ;
-                var zCoor = new Vector3(0, 0, machZ);//依次往上加工
+                var zCoor = new Vector3(0, 0, tubeMachiningZ);//依次往上加工
                 ls.ForEach(o =>
                 {
                     machinePositions.Add(new MachiningSpeedPoint(o + zCoor, SpeedType.Cut, true, this.handleTool.MachingSpeed));
