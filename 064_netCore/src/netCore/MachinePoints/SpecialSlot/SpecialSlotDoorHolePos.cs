@@ -197,8 +197,7 @@ namespace netCore.MachinePoints.SpecialSlot
         /// <returns></returns>
         private Vector3 GetCenterForDoorHole(PanelSimpleForRotate tempPanel, CDoorHoleParam doorHoleParam)
         {
-            Vector3 center = ParamToDoorHole.GetCenterForDoorHole(doorHoleParam, tempPanel.Thickness, tempPanel.MaxX, tempPanel.MinX, tempPanel.MaxY, tempPanel.MinY);
-            return center;
+            return ParamToDoorHole.GetCenterForDoorHole(doorHoleParam, tempPanel.Thickness, tempPanel.MaxX, tempPanel.MinX, tempPanel.MaxY, tempPanel.MinY);
         }
 
         /// <summary>
@@ -248,9 +247,8 @@ namespace netCore.MachinePoints.SpecialSlot
             double tmpWidth = (polylineMaxX - polylineMinX);
             double tmpLength = (polylineMaxY - polylineMinY);
 
-            var tmpPanel = tempPanel;
-            double thickness = tmpPanel.Thickness;
-            double centerSurfaceZ = tmpPanel.Thickness;
+            double thickness = tempPanel.Thickness;
+            double centerSurfaceZ = tempPanel.Thickness;
             if (tempParam.CurFace == OperatePlaneFlags.Top)
             {
                 centerSurfaceZ = panelSimple.Thickness;
@@ -339,10 +337,9 @@ namespace netCore.MachinePoints.SpecialSlot
             double length3D = (polylineMaxX - polylineMinX);
             double width3D = polylineMaxY - polylineMinY;
 
-            var tmpPanel = tempPanel;
-            double thickness = tmpPanel.Thickness;
+            double thickness = tempPanel.Thickness;
             bool isLeftRightFace = true;
-            double width2D = tmpPanel.Thickness;
+            double width2D = tempPanel.Thickness;
             // centerForDoorHole holds the hole centre in the outline plane. It is passed as it is, and the
             // exit point below uses its X and Y as the direction target.
             result = DeviceHelper.GetCircularMachingPointsForSide(centerForDoorHole, polyLine,  tempParam.Depth, Tool, length3D, width3D,
