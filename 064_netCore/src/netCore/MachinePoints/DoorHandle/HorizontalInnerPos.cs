@@ -151,7 +151,6 @@ namespace netCore.MachinePoints.DoorHandle
             var tempParam = panelInfoMapResult.Item3;
             List<LwPolylineVertex> fipVertexes = new List<LwPolylineVertex>();//设备刀盘逆时针的点
             var tempPoses = panelInfoMapResult.Item2;
-            var tempStation = paramStation;
 
             var t = tempPanel.Thickness;
             var xRightUp = tempPanel.MaxX;
@@ -170,7 +169,7 @@ namespace netCore.MachinePoints.DoorHandle
             {
                 fipPts.Reverse();
             }
-            double pointsExtendLenAfterCrc = CommonHelper.GetSideAvoidDistance(handleTool, tempStation,false);
+            double pointsExtendLenAfterCrc = CommonHelper.GetSideAvoidDistance(handleTool, paramStation,false);
             // The vertices are pushed out by the side-avoid distance so that the cut runs past the
             // panel edge.
             DeviceHelper.GetExtendMillingVertexByDistance(fipPts, pointsExtendLenAfterCrc, toolDia, xRightUp, xLeftDown, yRightUp, yLeftDown, 0, false);
