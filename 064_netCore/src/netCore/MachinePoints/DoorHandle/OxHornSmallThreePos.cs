@@ -309,11 +309,11 @@ namespace netCore.MachinePoints.DoorHandle
             List<MachiningSpeedPoint> result;
 
             //获取锁孔关键位置
-            var result1 = GetVertexesFromParam(true, MachineStyleEnum.DrillingNarrow, HandleViewType.NarrowSideHole);
-            var vList = GeoMapHelper.LwPolylineToPolyline(result1.Item2, false, true);
+            var narrowVertexesResult = GetVertexesFromParam(true, MachineStyleEnum.DrillingNarrow, HandleViewType.NarrowSideHole);
+            var vList = GeoMapHelper.LwPolylineToPolyline(narrowVertexesResult.Item2, false, true);
 
-            var tempPanel = result1.Item1;
-            var tempParam = result1.Item3;
+            var tempPanel = narrowVertexesResult.Item1;
+            var tempParam = narrowVertexesResult.Item3;
 
             // This is the back-side outline for the wide variant. It is normalised and extended in
             // the same way as the front outline.
