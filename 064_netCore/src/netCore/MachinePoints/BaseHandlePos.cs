@@ -85,8 +85,8 @@ namespace netCore.MachinePoints
 
     public Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, CDoorHandleParam> GetVertexesFromParam(bool backDirection = false, MachineStyleEnum styleEnum = MachineStyleEnum.未知, HandleViewType handleVertexType = HandleViewType.正面视图)
     {
-      List<LwPolylineVertex> lwPolylineVertexList = new List<LwPolylineVertex>();
-      PanelSimpleForRotate panelSimpleForRotate = new PanelSimpleForRotate(this.panelSimple.Length, this.panelSimple.Width, this.panelSimple.Thickness, this.panelSimple.MaxX, this.panelSimple.MinX, this.panelSimple.MaxY, this.panelSimple.MinY);
+      List<LwPolylineVertex> vertexes = new List<LwPolylineVertex>();
+      PanelSimpleForRotate tempPanel = new PanelSimpleForRotate(this.panelSimple.Length, this.panelSimple.Width, this.panelSimple.Thickness, this.panelSimple.MaxX, this.panelSimple.MinX, this.panelSimple.MaxY, this.panelSimple.MinY);
       CDoorHandleParam dupicateParam = ObjectHelper.DeepCopy(this.camParamSource);
       // Non-bottom directions are rotated into the bottom-face frame first, so that all outline
       // code works in a single orientation. The faces of the duplicate are updated to match the
@@ -94,8 +94,8 @@ namespace netCore.MachinePoints
       if (this.camParamSource.Direction != OperatePlaneFlags.铣刀平面底面)
       {
         double rotateAngle = RotateCommon.GetRangleFromDirection(this.camParamSource.Direction, OperatePlaneFlags.铣刀平面底面);
-        Tuple<PanelSimpleForRotate, List<LwPolylineVertex>> rotateResult = RotateCommon.GetRotateAngleForLwPolyline(rotateAngle, panelSimpleForRotate, null);
-        panelSimpleForRotate = rotateResult.Item1;
+        Tuple<PanelSimpleForRotate, List<LwPolylineVertex>> rotateResult = RotateCommon.GetRotateAngleForLwPolyline(rotateAngle, tempPanel, null);
+        tempPanel = rotateResult.Item1;
         // The face update always starts from the upper face, whatever face the panel shows.
         OperatePlaneFlags curFace = OperatePlaneFlags.铣刀平面上面;
         Tuple<OperatePlaneFlags, OperatePlaneFlags, OperatePlaneFlags> faceResult = CHoleMath.UpdateFaceArrowDirectionRotateResult(rotateAngle, curFace, dupicateParam.CurFace, dupicateParam.Direction, dupicateParam.ArrowFace);
@@ -106,29 +106,29 @@ namespace netCore.MachinePoints
       // The 无视图 view skips building an outline, and only the rotated panel and parameters are
       // returned.
       if (handleVertexType != HandleViewType.无视图)
-        lwPolylineVertexList = this.GetVertexesFromBackSide(panelSimpleForRotate, dupicateParam, styleEnum, handleVertexType);
+        vertexes = this.GetVertexesFromBackSide(tempPanel, dupicateParam, styleEnum, handleVertexType);
       // Callers that pass backDirection get the outline in the rotated bottom-face frame. They
       // must rotate their own results back, as the path builders do at their end.
       if (backDirection)
-        return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, CDoorHandleParam>(panelSimpleForRotate, lwPolylineVertexList, dupicateParam);
+        return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, CDoorHandleParam>(tempPanel, vertexes, dupicateParam);
       // The outline is rotated back only when a rotation was applied, the rotated direction really
       // is the bottom face, and there are vertices to rotate.
-      if (this.camParamSource.Direction != OperatePlaneFlags.铣刀平面底面 && dupicateParam.Direction == OperatePlaneFlags.铣刀平面底面 && lwPolylineVertexList.Count > 0)
+      if (this.camParamSource.Direction != OperatePlaneFlags.铣刀平面底面 && dupicateParam.Direction == OperatePlaneFlags.铣刀平面底面 && vertexes.Count > 0)
       {
         // The side view uses a separate rotation routine from the angle-based one used for the
         // other views.
         if (handleVertexType == HandleViewType.侧面视图)
         {
-          lwPolylineVertexList = RotateCommon.GetRotateAngleForLwPolylineForSide(panelSimpleForRotate, lwPolylineVertexList, OperatePlaneFlags.铣刀平面底面, this.camParamSource.Direction);
+          vertexes = RotateCommon.GetRotateAngleForLwPolylineForSide(tempPanel, vertexes, OperatePlaneFlags.铣刀平面底面, this.camParamSource.Direction);
         }
         else
         {
             double backAngle = RotateCommon.GetRangleFromDirection(OperatePlaneFlags.铣刀平面底面, this.camParamSource.Direction);
-            Tuple<PanelSimpleForRotate, List<LwPolylineVertex>> tuple = RotateCommon.GetRotateAngleForLwPolyline(backAngle, panelSimpleForRotate, lwPolylineVertexList);
-            lwPolylineVertexList = tuple.Item2;
+            Tuple<PanelSimpleForRotate, List<LwPolylineVertex>> tuple = RotateCommon.GetRotateAngleForLwPolyline(backAngle, tempPanel, vertexes);
+            vertexes = tuple.Item2;
         }
       }
-      return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, CDoorHandleParam>(panelSimpleForRotate, lwPolylineVertexList, dupicateParam);
+      return new Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, CDoorHandleParam>(tempPanel, vertexes, dupicateParam);
     }
     public virtual List<BaseCamObject> GetSubCamList(bool backDirection = false)
     {
