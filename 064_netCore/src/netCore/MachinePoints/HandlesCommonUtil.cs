@@ -1419,8 +1419,8 @@ namespace netCore.MachinePoints
             double panelMaxYOut = outPanelvalue.Item3;
             double panelMinYOut = outPanelvalue.Item4;
 
-            List<Vector3> vector3s1 = new List<Vector3>();
-            List<Vector3> vector3s2 = new List<Vector3>();
+            List<Vector3> boundaryLine = new List<Vector3>();
+            List<Vector3> segment = new List<Vector3>();
             for (int i = 0; i < millingPoints.Count; i++)
             {
                 if (millingPoints[i].Y >= panelMinYOut && millingPoints[i].Y <= panelMaxYOut && millingPoints[i].X >= panelMinXOut && millingPoints[i].X <= panelMaxXOut)
@@ -1433,42 +1433,42 @@ namespace netCore.MachinePoints
                 if (i < millingPoints.Count - 1)
                 {
                     bool boIntersection = false;
-                    vector3s1.Clear();
+                    boundaryLine.Clear();
                     if ((millingPoints[i].Y > panelMinYOut && millingPoints[i + 1].Y < panelMinYOut) || (millingPoints[i].Y < panelMinYOut && millingPoints[i + 1].Y > panelMinYOut))
                     {
                         boIntersection = true;
-                        vector3s1.Add(new Vector3(panelMinX - 100, panelMinYOut, 0));
-                        vector3s1.Add(new Vector3(panelMaxX + 100, panelMinYOut, 0));
+                        boundaryLine.Add(new Vector3(panelMinX - 100, panelMinYOut, 0));
+                        boundaryLine.Add(new Vector3(panelMaxX + 100, panelMinYOut, 0));
 
                     }
                     else if ((millingPoints[i].Y > panelMaxYOut && millingPoints[i + 1].Y < panelMaxYOut) || (millingPoints[i].Y < panelMaxYOut && millingPoints[i + 1].Y > panelMaxYOut))
                     {
                         boIntersection = true;
-                        vector3s1.Add(new Vector3(panelMinX - 100, panelMaxYOut, 0));
-                        vector3s1.Add(new Vector3(panelMaxX + 100, panelMaxYOut, 0));
+                        boundaryLine.Add(new Vector3(panelMinX - 100, panelMaxYOut, 0));
+                        boundaryLine.Add(new Vector3(panelMaxX + 100, panelMaxYOut, 0));
                     }
                     else if ((millingPoints[i].X > panelMinXOut && millingPoints[i + 1].X < panelMinXOut) || (millingPoints[i].X < panelMinXOut && millingPoints[i + 1].X > panelMinXOut))
                     {
                         boIntersection = true;
-                        vector3s1.Add(new Vector3(panelMinXOut, panelMinY - 100, 0));
-                        vector3s1.Add(new Vector3(panelMinXOut, panelMaxY + 100, 0));
+                        boundaryLine.Add(new Vector3(panelMinXOut, panelMinY - 100, 0));
+                        boundaryLine.Add(new Vector3(panelMinXOut, panelMaxY + 100, 0));
                     }
                     else if ((millingPoints[i].X > panelMaxXOut && millingPoints[i + 1].X < panelMaxXOut) || (millingPoints[i].X < panelMaxXOut && millingPoints[i + 1].X > panelMaxXOut))
                     {
                         boIntersection = true;
-                        vector3s1.Add(new Vector3(panelMaxXOut, panelMinY - 100, 0));
-                        vector3s1.Add(new Vector3(panelMaxXOut, panelMaxY + 100, 0));
+                        boundaryLine.Add(new Vector3(panelMaxXOut, panelMinY - 100, 0));
+                        boundaryLine.Add(new Vector3(panelMaxXOut, panelMaxY + 100, 0));
                     }
                     if (boIntersection)
                     {
-                        vector3s2.Clear();
-                        vector3s2.Add(millingPoints[i]);
-                        vector3s2.Add(millingPoints[i + 1]);
-                        var LineInter = netCore.netMap.GeoMathUtil.LineIntersect(vector3s2, vector3s1);
-                        if (LineInter.Count > 0)
+                        segment.Clear();
+                        segment.Add(millingPoints[i]);
+                        segment.Add(millingPoints[i + 1]);
+                        var intersections = netCore.netMap.GeoMathUtil.LineIntersect(segment, boundaryLine);
+                        if (intersections.Count > 0)
                         {
-                            Vector2 v2 = LineInter[0].Item2;
-                            runPointsTemp.Add(new Vector3(v2.X, v2.Y, millingPoints[i].Z));
+                            Vector2 crossing = intersections[0].Item2;
+                            runPointsTemp.Add(new Vector3(crossing.X, crossing.Y, millingPoints[i].Z));
                         }
                     }
                 }
