@@ -748,13 +748,13 @@ namespace netCore.MachinePoints
                 // come from what is left.
                 xlength = xlength - insuriToolDiameter;
                 var perrevise = oncecutlen;
-                int maxcunt1 = 100;
+                int triesLeft = 100;
                 List<Vector3> polygonCheck = new List<Vector3>();
                 // The loop runs at most 100 times and stops when the ring collapses or no width is
                 // left. The -5e-05 tolerance lets a pass that closes exactly still count.
-                while (maxcunt1 > 0 && polygonLine.Count > 2 && xlength > -5e-05)
+                while (triesLeft > 0 && polygonLine.Count > 2 && xlength > -5e-05)
                 {
-                    maxcunt1 -= 1;
+                    triesLeft -= 1;
                     perrevise = oncecutlen;
                     polygonCheck = GeoMathUtil.PoylinePtVsDoCrc(polygonLine, millCrcType, perrevise);
                     if (polygonCheck.Count <= 1)
@@ -879,8 +879,8 @@ namespace netCore.MachinePoints
 
             {
                 //图形化界线修边
-                var cnt1 = (int)Math.Ceiling(objDepth / perCutDepth);
-                for (int i = 0; i < cnt1; i++)
+                var passCount = (int)Math.Ceiling(objDepth / perCutDepth);
+                for (int i = 0; i < passCount; i++)
                 {
                     cutDepthTemp += perCutDepth;
                     if (cutDepthTemp > objDepth)
@@ -1707,7 +1707,7 @@ namespace netCore.MachinePoints
                 {
                     List<Vector3> polygonline = checkPointns;
                     allPoints.Add(polygonline);
-                    int maxcunt1 = 100;//加速最大尝试次数
+                    int triesLeft = 100;//加速最大尝试次数
                     var baoguangWidth = width - tool.Diameter;
                     var baoguangLen = length - tool.Diameter;
                     // The smaller of the two free spans limits how many rings fit, because the
@@ -1718,9 +1718,9 @@ namespace netCore.MachinePoints
                     var perCutlength = CommonPosUtil.GetCutLengthForDiameter(tool.Diameter, paramStation.SlotToolSpacing, true);//每次下刀距离
                     var perrevise = perCutlength;//每次下刀距离
                     List<Vector3> polygonCheck = new List<Vector3>();
-                    while (maxcunt1 > 0 && polygonline.Count > 2 && baoguang > -5e-05)
+                    while (triesLeft > 0 && polygonline.Count > 2 && baoguang > -5e-05)
                     {
-                        maxcunt1 -= 1;
+                        triesLeft -= 1;
                         perrevise = perCutlength;
                         bool dohaveoutcrc = GeoMathUtil.PoylinePtVsDoCrcJudgeException(polygonline, ref polygonCheck, millCrcType, perrevise);
                         if (!dohaveoutcrc)
@@ -1769,25 +1769,24 @@ namespace netCore.MachinePoints
                 }
                 else if (canCutOut)
                 {
-                    var yy = myPolygon.Max(O => O.Y) - myPolygon.Min(O => O.Y);
+                    var outlineHeight = myPolygon.Max(O => O.Y) - myPolygon.Min(O => O.Y);
                     GetCutLengthForDiameter(tool.Diameter, paramStation.SlotToolSpacing);
                     // The cut-out fallback offsets the whole outline by a quarter of its height. A
                     // 20-high outline gives an offset of 5.
-                    var xx = yy * 0.25;
-                    var perCutLen = xx;
-                    List<Vector3> diuqu = new List<Vector3>();
+                    var perCutLen = outlineHeight * 0.25;
+                    List<Vector3> offsetOutline = new List<Vector3>();
                     if (perCutLen > 0.001)
                     {
-                        if (GeoMathUtil.PoylinePtVsDoCrcJudgeException(myPolygon, ref diuqu, millCrcType, perCutLen))
+                        if (GeoMathUtil.PoylinePtVsDoCrcJudgeException(myPolygon, ref offsetOutline, millCrcType, perCutLen))
                         {
-                            if (diuqu.Count == 3)
+                            if (offsetOutline.Count == 3)
                             {
-                                if (Vector3.Equals(diuqu[0], diuqu[diuqu.Count - 1], 5e-05))
+                                if (Vector3.Equals(offsetOutline[0], offsetOutline[offsetOutline.Count - 1], 5e-05))
                                 {
-                                    diuqu.RemoveAt(diuqu.Count - 1);
+                                    offsetOutline.RemoveAt(offsetOutline.Count - 1);
                                 }
                             }
-                            allPoints.Add(diuqu);
+                            allPoints.Add(offsetOutline);
                         }
                         if (allPoints.Count > 0)
                         {
@@ -1822,9 +1821,9 @@ namespace netCore.MachinePoints
             {
                 List<Vector3> revisedList = polygonCheckInfo;
                 allrevItems.Add(revisedList);
-                int maxcunt1 = 100;//加速最大尝试次数
-                var yyy = revisedList.Max(O => O.Y) - revisedList.Min(O => O.Y) - toolDiameter;
-                var xxx = revisedList.Max(O => O.X) - revisedList.Min(O => O.X) - toolDiameter;
+                int triesLeft = 100;//加速最大尝试次数
+                var remainHeight = revisedList.Max(O => O.Y) - revisedList.Min(O => O.Y) - toolDiameter;
+                var remainWidth = revisedList.Max(O => O.X) - revisedList.Min(O => O.X) - toolDiameter;
                 var perCut = CommonPosUtil.GetCutLengthForDiameter(toolDiameter, paramStation.SlotToolSpacing);//每次下刀距离
                 var perrevise = perCut;//每次下刀距离
                 bool hasSuccess = false;
@@ -1832,19 +1831,19 @@ namespace netCore.MachinePoints
                 // The loop runs at most 100 times and stops as soon as either remaining width or
                 // height is no longer positive, so narrow shapes get only the first tool-radius
                 // ring.
-                while (maxcunt1 > 0 && revisedList.Count > 2 && xxx > 0 && yyy > 0)
+                while (triesLeft > 0 && revisedList.Count > 2 && remainWidth > 0 && remainHeight > 0)
                 {
-                    maxcunt1 -= 1;
+                    triesLeft -= 1;
                     perrevise = perCut;
                     bool dohaveoutcrc = GeoMathUtil.PoylinePtVsDoCrcJudgeException(revisedList, ref polygonCheck, millCrcType, perrevise);
                     if (!dohaveoutcrc)
                     {
-                        yyy = revisedList.Max(O => O.Y) - revisedList.Min(O => O.Y);
-                        xxx = revisedList.Max(O => O.X) - revisedList.Min(O => O.X);
+                        remainHeight = revisedList.Max(O => O.Y) - revisedList.Min(O => O.Y);
+                        remainWidth = revisedList.Max(O => O.X) - revisedList.Min(O => O.X);
 
                         // This fallback offset is a quarter of the current ring's smaller extent;
                         // for a 40 by 20 ring that is 5 per side, leaving about a 10 by 10 centre.
-                        perrevise = Math.Min(yyy, xxx) * 0.25;
+                        perrevise = Math.Min(remainHeight, remainWidth) * 0.25;
                         if (perrevise > 0.001)
                         {
                             dohaveoutcrc = GeoMathUtil.PoylinePtVsDoCrcJudgeException(revisedList, ref polygonCheck, millCrcType, perrevise);
@@ -1855,8 +1854,8 @@ namespace netCore.MachinePoints
                     {
                         break;
                     }
-                    yyy -= perrevise * 2;//迭代高度，多铣2个下刀量即可
-                    xxx -= perrevise * 2;//迭代宽度，多铣2个下刀量即可
+                    remainHeight -= perrevise * 2;//迭代高度，多铣2个下刀量即可
+                    remainWidth -= perrevise * 2;//迭代宽度，多铣2个下刀量即可
                     if (polygonCheck.Count == 3)
                     {
                         if (Vector3.Equals(polygonCheck[0], polygonCheck[polygonCheck.Count - 1], 5e-05))
