@@ -44,25 +44,25 @@ namespace netCore.MachinePoints
                 {
                     // A deep copy is taken so that switching the handle type does not change
                     // camParamSource, which the rest of this object still reads.
-                    CDoorHandleParam camParam1 = camParamSource.DeepCopySelf();
-                    camParam1.DoorHandleType = DoorHandlesType.门锁舌型;
-                    camParam1.Width = camParamSource.Width;
-                    camParam1.Depth = camParamSource.Depth;
-                    camParam1.ToolNo = camParamSource.ToolNo;
-                    camParam1.ToolNoClearEdge = camParamSource.ToolNoClearEdge;
+                    CDoorHandleParam lockTongueParam = camParamSource.DeepCopySelf();
+                    lockTongueParam.DoorHandleType = DoorHandlesType.门锁舌型;
+                    lockTongueParam.Width = camParamSource.Width;
+                    lockTongueParam.Depth = camParamSource.Depth;
+                    lockTongueParam.ToolNo = camParamSource.ToolNo;
+                    lockTongueParam.ToolNoClearEdge = camParamSource.ToolNoClearEdge;
 
                     // The delegate generator gets the same station, tool, machine style and panel.
                     // Only the handle type differs, so its output uses the same coordinates as
                     // this class would have.
-                    var speedPoints = DoorHandle.HandlePosFactory.GetHandlePos(DoorHandlesType.门锁舌型);
-                    speedPoints.camParamSource = camParam1;
-                    speedPoints.paramStation = paramStation;
-                    speedPoints.handleTool = handleTool;
-                    speedPoints.doorhandleBase = doorhandleBase;
-                    speedPoints.machineStyle = machineStyle;
-                    speedPoints.panelSimple = panelSimple;
+                    var lockTonguePos = DoorHandle.HandlePosFactory.GetHandlePos(DoorHandlesType.门锁舌型);
+                    lockTonguePos.camParamSource = lockTongueParam;
+                    lockTonguePos.paramStation = paramStation;
+                    lockTonguePos.handleTool = handleTool;
+                    lockTonguePos.doorhandleBase = doorhandleBase;
+                    lockTonguePos.machineStyle = machineStyle;
+                    lockTonguePos.panelSimple = panelSimple;
 
-                    return speedPoints.GetMachingPoints();
+                    return lockTonguePos.GetMachingPoints();
                 }
             }
             //门锁舌型暗面需要在反面加工清根，所以在静态机或者加工中心类型加工时，根据工具方向和加工面方向一致，进行正反面判断 
@@ -257,14 +257,14 @@ namespace netCore.MachinePoints
                 // vertex1..4 are used only when the returned depth is positive.
                 if (handleVertexType != HandleViewType.俯视图)
                 {
-                    var slotino = GetSideSlotInfo(tempPanel, tempParam, styleEnum, handleVertexType);
-                    cleanSideSlotDepth = slotino.Item1;
+                    var sideSlotInfo = GetSideSlotInfo(tempPanel, tempParam, styleEnum, handleVertexType);
+                    cleanSideSlotDepth = sideSlotInfo.Item1;
                     if (cleanSideSlotDepth > 0)
                     {
-                        vertex1 = slotino.Item2;
-                        vertex2 = slotino.Item3;
-                        vertex3 = slotino.Item4;
-                        vertex4 = slotino.Item5;
+                        vertex1 = sideSlotInfo.Item2;
+                        vertex2 = sideSlotInfo.Item3;
+                        vertex3 = sideSlotInfo.Item4;
+                        vertex4 = sideSlotInfo.Item5;
                     }
                 }
             }
