@@ -81,65 +81,65 @@ namespace netCore.ParamHelper
                 // regions use the parameter's Depth.
                 int index = 1;
                 Dictionary<int, Tuple<double, List<netDxf.Entities.LwPolylineVertex>>> dic = new Dictionary<int, Tuple<double, List<netDxf.Entities.LwPolylineVertex>>>();
-                netModel.netHole.CDoorHandleParam param1 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.FrontFace, panelLength, panelWidth);
-                netHole.CBaseDoorHandle doorHandle1 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param1);
+                netModel.netHole.CDoorHandleParam frontParam = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.FrontFace, panelLength, panelWidth);
+                netHole.CBaseDoorHandle frontHandle = ParamToDoorHandle.GetDoorHandleFromParam(panel, frontParam);
                 // Each handle is bound to this skeletal line through GuIdCode, which was already
                 // settled above, so the old id is used when regenerating.
-                doorHandle1.BindParentCamObj = true;
-                doorHandle1.ParentGuIdCode = returnLine.GuIdCode;
-                doorHandle1.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleFront;
-                doorHandle1.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
-                doorHandle1.ParentMainGuIdCode = returnLine.GuIdCode;
-                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle1.Vertexes));
-                netModel.netHole.CDoorHandleParam param2 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.BackFace, panelLength, panelWidth);
-                netHole.CBaseDoorHandle doorHandle2 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param2);
-                doorHandle2.BindParentCamObj = true;
-                doorHandle2.ParentGuIdCode = returnLine.GuIdCode;
-                doorHandle2.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleBack;
-                doorHandle2.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
-                doorHandle2.ParentMainGuIdCode = returnLine.GuIdCode;
-                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle2.Vertexes));
-                netModel.netHole.CDoorHandleParam param3 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.LeftFace, panelLength, panelWidth);
-                netHole.CBaseDoorHandle doorHandle3 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param3);
-                doorHandle3.BindParentCamObj = true;
-                doorHandle3.ParentGuIdCode = returnLine.GuIdCode;
-                doorHandle3.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleLeft;
-                doorHandle3.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
-                doorHandle3.ParentMainGuIdCode = returnLine.GuIdCode;
-                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle3.Vertexes));
-                netModel.netHole.CDoorHandleParam param4 = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.RightFace, panelLength, panelWidth);
-                netHole.CBaseDoorHandle doorHandle4 = ParamToDoorHandle.GetDoorHandleFromParam(panel, param4);
-                doorHandle4.BindParentCamObj = true;
-                doorHandle4.ParentGuIdCode = returnLine.GuIdCode;
-                doorHandle4.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleRight;
-                doorHandle4.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
-                doorHandle4.ParentMainGuIdCode = returnLine.GuIdCode;
-                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, doorHandle4.Vertexes));
-                returnLine.ThroughHandleFront = doorHandle1;
-                returnLine.ThroughHandleBack = doorHandle2;
-                returnLine.ThroughHandleLeft = doorHandle3;
-                returnLine.ThroughHandleRight = doorHandle4;
+                frontHandle.BindParentCamObj = true;
+                frontHandle.ParentGuIdCode = returnLine.GuIdCode;
+                frontHandle.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleFront;
+                frontHandle.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
+                frontHandle.ParentMainGuIdCode = returnLine.GuIdCode;
+                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, frontHandle.Vertexes));
+                netModel.netHole.CDoorHandleParam backParam = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.BackFace, panelLength, panelWidth);
+                netHole.CBaseDoorHandle backHandle = ParamToDoorHandle.GetDoorHandleFromParam(panel, backParam);
+                backHandle.BindParentCamObj = true;
+                backHandle.ParentGuIdCode = returnLine.GuIdCode;
+                backHandle.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleBack;
+                backHandle.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
+                backHandle.ParentMainGuIdCode = returnLine.GuIdCode;
+                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, backHandle.Vertexes));
+                netModel.netHole.CDoorHandleParam leftParam = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.LeftFace, panelLength, panelWidth);
+                netHole.CBaseDoorHandle leftHandle = ParamToDoorHandle.GetDoorHandleFromParam(panel, leftParam);
+                leftHandle.BindParentCamObj = true;
+                leftHandle.ParentGuIdCode = returnLine.GuIdCode;
+                leftHandle.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleLeft;
+                leftHandle.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
+                leftHandle.ParentMainGuIdCode = returnLine.GuIdCode;
+                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, leftHandle.Vertexes));
+                netModel.netHole.CDoorHandleParam rightParam = GetHandleParamFromKeletalLine(skeletalLineACopy, netToolLib.OperatePlaneFlags.RightFace, panelLength, panelWidth);
+                netHole.CBaseDoorHandle rightHandle = ParamToDoorHandle.GetDoorHandleFromParam(panel, rightParam);
+                rightHandle.BindParentCamObj = true;
+                rightHandle.ParentGuIdCode = returnLine.GuIdCode;
+                rightHandle.MachineStyle = netModel.Enum.MachineStyleEnum.DoorHandleRight;
+                rightHandle.ParentSourceType = netModel.netG.CamObjectType.DoorHandle;
+                rightHandle.ParentMainGuIdCode = returnLine.GuIdCode;
+                dic.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(skeletalLineACopy.Depth, rightHandle.Vertexes));
+                returnLine.ThroughHandleFront = frontHandle;
+                returnLine.ThroughHandleBack = backHandle;
+                returnLine.ThroughHandleLeft = leftHandle;
+                returnLine.ThroughHandleRight = rightHandle;
                 // The back handle's outline serves as this item's own vertex list.
-                returnLine.Vertexes = doorHandle2.Vertexes;
+                returnLine.Vertexes = backHandle.Vertexes;
                 returnLine.MachineStyle = netModel.Enum.MachineStyleEnum.SkeletalLine_Hole;
                 // Handle ids are recorded only when missing. On regeneration
                 // GetHandleParamFromKeletalLine reads them back through MachineIdDic, so each
                 // handle keeps the same id.
                 if (!skeletalLineACopy.MachineIdDic.ContainsKey(netModel.Enum.MachineStyleEnum.DoorHandleFront))
                 {
-                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleFront, doorHandle1.GuIdCode);
+                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleFront, frontHandle.GuIdCode);
                 }
                 if (!skeletalLineACopy.MachineIdDic.ContainsKey(netModel.Enum.MachineStyleEnum.DoorHandleBack))
                 {
-                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleBack, doorHandle2.GuIdCode);
+                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleBack, backHandle.GuIdCode);
                 }
                 if (!skeletalLineACopy.MachineIdDic.ContainsKey(netModel.Enum.MachineStyleEnum.DoorHandleLeft))
                 {
-                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleLeft, doorHandle3.GuIdCode);
+                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleLeft, leftHandle.GuIdCode);
                 }
                 if (!skeletalLineACopy.MachineIdDic.ContainsKey(netModel.Enum.MachineStyleEnum.DoorHandleRight))
                 {
-                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleRight, doorHandle4.GuIdCode);
+                    skeletalLineACopy.MachineIdDic.Add(netModel.Enum.MachineStyleEnum.DoorHandleRight, rightHandle.GuIdCode);
                 }
                 returnLine.DicVertexesForShow = dic;
                 if (!string.IsNullOrEmpty(skeletalLineACopy.ToolNo))
@@ -211,39 +211,39 @@ namespace netCore.ParamHelper
             double panelMaxX, double panelMinX, double panelMaxY, double panelMinY)
         {
             Dictionary<int, Tuple<double, List<netDxf.Entities.LwPolylineVertex>>> dicPolyLine = new Dictionary<int, Tuple<double, List<netDxf.Entities.LwPolylineVertex>>>();
-            List<List<netDxf.Entities.LwPolylineVertex>> vList = GetVertexListForLine(param, panelLength, panelWidth, panelMaxX, panelMinX, panelMaxY, panelMinY).Item2;
+            List<List<netDxf.Entities.LwPolylineVertex>> grooves = GetVertexListForLine(param, panelLength, panelWidth, panelMaxX, panelMinX, panelMaxY, panelMinY).Item2;
             int index = 1;
-            if (vList.Count > 0)
+            if (grooves.Count > 0)
             {
-                for (int i = 0; i < vList.Count; i++)
+                for (int i = 0; i < grooves.Count; i++)
                 {
-                    List<netDxf.Entities.LwPolylineVertex> list = vList[i];
+                    List<netDxf.Entities.LwPolylineVertex> groove = grooves[i];
                     // The groove list is ordered point0, point1, point2, point5, point4, point3.
                     // So index 5 is point3 and index 4 is point4, which is why the indices here
                     // are not sequential.
-                    netDxf.Entities.LwPolylineVertex startPointA = list[0];
-                    netDxf.Entities.LwPolylineVertex endPointA = list[1];
-                    netDxf.Entities.LwPolylineVertex endPointL1 = list[2];
-                    netDxf.Entities.LwPolylineVertex endPointB = list[5];
-                    netDxf.Entities.LwPolylineVertex startPointB = list[4];
-                    netDxf.Entities.LwPolylineVertex endPointL2 = list[3];
+                    netDxf.Entities.LwPolylineVertex startPointA = groove[0];
+                    netDxf.Entities.LwPolylineVertex endPointA = groove[1];
+                    netDxf.Entities.LwPolylineVertex endPointL1 = groove[2];
+                    netDxf.Entities.LwPolylineVertex endPointB = groove[5];
+                    netDxf.Entities.LwPolylineVertex startPointB = groove[4];
+                    netDxf.Entities.LwPolylineVertex endPointL2 = groove[3];
                     // The quadrilateral runs from point0 to point3 and point4 to point1, closed
                     // back to point0. It is the strip between the edge line and the slot line.
-                    List<netDxf.Entities.LwPolylineVertex> vList1 = new List<netDxf.Entities.LwPolylineVertex>();
-                    vList1.Add(startPointA);
-                    vList1.Add(endPointA);
-                    vList1.Add(startPointB);
-                    vList1.Add(endPointB);
-                    vList1.Add(startPointA);
-                    dicPolyLine.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(param.LineSlotDepth, vList1));
+                    List<netDxf.Entities.LwPolylineVertex> polyline = new List<netDxf.Entities.LwPolylineVertex>();
+                    polyline.Add(startPointA);
+                    polyline.Add(endPointA);
+                    polyline.Add(startPointB);
+                    polyline.Add(endPointB);
+                    polyline.Add(startPointA);
+                    dicPolyLine.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(param.LineSlotDepth, polyline));
                     // The region from point1 to point2, then point5 to point4, is given depth 0.
-                    vList1 = new List<netDxf.Entities.LwPolylineVertex>();
-                    vList1.Add(endPointA);
-                    vList1.Add(endPointL1);
-                    vList1.Add(endPointL2);
-                    vList1.Add(startPointB);
-                    vList1.Add(endPointA);
-                    dicPolyLine.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(0, vList1));
+                    polyline = new List<netDxf.Entities.LwPolylineVertex>();
+                    polyline.Add(endPointA);
+                    polyline.Add(endPointL1);
+                    polyline.Add(endPointL2);
+                    polyline.Add(startPointB);
+                    polyline.Add(endPointA);
+                    dicPolyLine.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(0, polyline));
                     if (param.SkeletalLineStyle == netModel.Enum.SkeletalLineStyleEnum.Rectangle)
                     {
                         // The vectors run from point0 to point2 and from point3 to point5. These
@@ -260,23 +260,23 @@ namespace netCore.ParamHelper
                         var newEnd = startPointA.Position + vecA / length * ((param.InnerEdgeDis + param.InnerSlotWidth) * Math.Sqrt(2));
                         var newStartB = endPointB.Position + vecB / length * (param.InnerEdgeDis * Math.Sqrt(2));
                         var newEndB = endPointB.Position + vecB / length * ((param.InnerEdgeDis + param.InnerSlotWidth) * Math.Sqrt(2));
-                        vList1 = new List<netDxf.Entities.LwPolylineVertex>();
-                        vList1.Add(new netDxf.Entities.LwPolylineVertex(newStart));
-                        vList1.Add(new netDxf.Entities.LwPolylineVertex(newEnd));
-                        vList1.Add(new netDxf.Entities.LwPolylineVertex(newEndB));
-                        vList1.Add(new netDxf.Entities.LwPolylineVertex(newStartB));
-                        vList1.Add(new netDxf.Entities.LwPolylineVertex(newStart));
-                        dicPolyLine.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(param.LineSlotDepth, vList1));
+                        polyline = new List<netDxf.Entities.LwPolylineVertex>();
+                        polyline.Add(new netDxf.Entities.LwPolylineVertex(newStart));
+                        polyline.Add(new netDxf.Entities.LwPolylineVertex(newEnd));
+                        polyline.Add(new netDxf.Entities.LwPolylineVertex(newEndB));
+                        polyline.Add(new netDxf.Entities.LwPolylineVertex(newStartB));
+                        polyline.Add(new netDxf.Entities.LwPolylineVertex(newStart));
+                        dicPolyLine.Add(index++, new Tuple<double, List<netDxf.Entities.LwPolylineVertex>>(param.LineSlotDepth, polyline));
                     }
-                    vList1 = new List<netDxf.Entities.LwPolylineVertex>();
-                    vList1.Add(startPointA);
-                    vList1.Add(endPointA);
-                    vList1.Add(endPointL1);
-                    vList1.Add(endPointL2);
-                    vList1.Add(startPointB);
-                    vList1.Add(endPointB);
-                    vList1.Add(startPointA);
-                    vectexList.AddRange(vList1);
+                    polyline = new List<netDxf.Entities.LwPolylineVertex>();
+                    polyline.Add(startPointA);
+                    polyline.Add(endPointA);
+                    polyline.Add(endPointL1);
+                    polyline.Add(endPointL2);
+                    polyline.Add(startPointB);
+                    polyline.Add(endPointB);
+                    polyline.Add(startPointA);
+                    vectexList.AddRange(polyline);
                 }
             }
             return dicPolyLine;
@@ -355,37 +355,37 @@ namespace netCore.ParamHelper
                     // Example: length 100, LineWidth 20, LineSlotWidth 8 give A = 60, B = 76, C =
                     // 100. The two 45° corners shorten the groove by the inward distance at each
                     // end.
-                    var tag1 = param.CustomerLengths[i].Position - 2 * lineWidth;
-                    var tag2 = param.CustomerLengths[i].Position - 2 * (lineWidth - lineSlotWidth);
-                    var tag3 = param.CustomerLengths[i].Position;
-                    lenA.Add(tag1);
-                    lenB.Add(tag2);
-                    lenC.Add(tag3);
+                    var lengthA = param.CustomerLengths[i].Position - 2 * lineWidth;
+                    var lengthB = param.CustomerLengths[i].Position - 2 * (lineWidth - lineSlotWidth);
+                    var lengthC = param.CustomerLengths[i].Position;
+                    lenA.Add(lengthA);
+                    lenB.Add(lengthB);
+                    lenC.Add(lengthC);
                 }
             }
             else
             {
-                double tag1 = param.LineLength - 2 * lineWidth;
-                double tag2 = param.LineLength - 2 * (lineWidth - lineSlotWidth);
-                double tag3 = param.LineLength;
+                double lengthA = param.LineLength - 2 * lineWidth;
+                double lengthB = param.LineLength - 2 * (lineWidth - lineSlotWidth);
+                double lengthC = param.LineLength;
                 // The pitch is the groove length plus one gap.
-                double glap = param.LineLength + param.LineGap;
+                double pitch = param.LineLength + param.LineGap;
                 // This counts how many grooves fit between the two FirstBias margins. The added
                 // LineGap accounts for the last groove needing no trailing gap. Example: panelLen
                 // 1000, FirstBias 50, LineGap 20, LineLength 200 give (1000 − 100 + 20) / 220 =
                 // 4.18, so 4 grooves.
-                int num = (int)Math.Floor((panelLen - param.FirstBias * 2 + param.LineGap) / glap);
+                int grooveCount = (int)Math.Floor((panelLen - param.FirstBias * 2 + param.LineGap) / pitch);
                 // At least one groove is always produced, even if it does not fit the panel.
-                if (num <= 0)
+                if (grooveCount <= 0)
                 {
-                    num = 1;
+                    grooveCount = 1;
                 }
-                for(int i = 0; i < num; i++)
+                for(int i = 0; i < grooveCount; i++)
                 {
-                    startLen.Add(i * glap);
-                    lenA.Add(tag1);
-                    lenB.Add(tag2);
-                    lenC.Add(tag3);
+                    startLen.Add(i * pitch);
+                    lenA.Add(lengthA);
+                    lenB.Add(lengthB);
+                    lenC.Add(lengthC);
                 }
             }
             return new Tuple<List<double>, List<double>, List<double>, List<double>>(startLen, lenA, lenB, lenC);
@@ -405,13 +405,13 @@ namespace netCore.ParamHelper
             {
                 panelLen = panelWidth;
             }
-            Tuple<List<double>, List<double>, List<double>, List<double>> lista = GetSkeletalLineAllLineGaps(param, panelLen);
-            List<double> startLen = lista.Item1;
+            Tuple<List<double>, List<double>, List<double>, List<double>> lineGaps = GetSkeletalLineAllLineGaps(param, panelLen);
+            List<double> startLen = lineGaps.Item1;
             double lineSlotWidth = param.LineSlotWidth;
             double lineWidth = param.LineWidth;
-            List<double> listA = lista.Item2;
-            List<double> listB = lista.Item3;
-            List<double> listC = lista.Item4;
+            List<double> listA = lineGaps.Item2;
+            List<double> listB = lineGaps.Item3;
+            List<double> listC = lineGaps.Item4;
             var lineWidthB = lineWidth;
             // Point0 sits LineWidth in from the groove start on the edge line, point1 sits
             // LineWidth − LineSlotWidth in on the slot line, and point2 sits at the start on the
