@@ -20,34 +20,34 @@ namespace netCore.Util
         /// </summary>
         public static void SetFirstPointInRectPanel(ref List<LwPolylineVertex> vertexes, double panelXMax, double panelXMin, double panelYMax, double panelYMin)
         {           
-            int i = vertexes.FindIndex(v => PointHelper.GetPointFaceInRectPanel(panelXMax, panelXMin, panelYMax, panelYMin, v.Position, 0));
-            if (i <= 0)
+            int startIndex = vertexes.FindIndex(v => PointHelper.GetPointFaceInRectPanel(panelXMax, panelXMin, panelYMax, panelYMin, v.Position, 0));
+            if (startIndex <= 0)
             {
                 return;
             }
 
-            List<LwPolylineVertex> v1 = new List<LwPolylineVertex>();
+            List<LwPolylineVertex> rotated = new List<LwPolylineVertex>();
             // Stops before Count - 1 because the last vertex is taken to repeat the first one.
-            for (int j = i; j < vertexes.Count - 1; j++)
+            for (int j = startIndex; j < vertexes.Count - 1; j++)
             {
-                v1.Add(vertexes[j]);
+                rotated.Add(vertexes[j]);
             }
 
-            for (int j = 0; j <= i; j++)
+            for (int j = 0; j <= startIndex; j++)
             {
-                if (j == i)
+                if (j == startIndex)
                 {
                     // The closing copy carries only the position, so no arc is drawn past the end
                     // of the outline.
-                    v1.Add(new LwPolylineVertex(vertexes[j].Position));
+                    rotated.Add(new LwPolylineVertex(vertexes[j].Position));
                 }
                 else
                 {
-                    v1.Add(vertexes[j]);
+                    rotated.Add(vertexes[j]);
                 }
             }
 
-            vertexes = v1;
+            vertexes = rotated;
         }
 
         /// <summary>
@@ -56,14 +56,14 @@ namespace netCore.Util
         /// </summary>
         public static Vector2 GetVectorInter(Vector2 startPos, Vector2 endPos, Vector2 cutstartPos, Vector2 cutendPos)
         {
-            netMapModel.CLine k1 = new netMapModel.CLine();
-            netMapModel.CLine k2 = new netMapModel.CLine();
-            k1 = GeoMathUtil.MakeLine(startPos, endPos);
-            k2 = GeoMathUtil.MakeLine(cutstartPos, cutendPos);
+            netMapModel.CLine entityLine = new netMapModel.CLine();
+            netMapModel.CLine cutLine = new netMapModel.CLine();
+            entityLine = GeoMathUtil.MakeLine(startPos, endPos);
+            cutLine = GeoMathUtil.MakeLine(cutstartPos, cutendPos);
             bool isSegmentWithEntity = false;
             bool isSegmentWithCutEntity = false;
             Vector2 interPnt = new Vector2();
-            bool interResult = GeoMathUtil.LineIntersect(k1, k2, ref interPnt);
+            bool interResult = GeoMathUtil.LineIntersect(entityLine, cutLine, ref interPnt);
             if (interResult)
             {
                 // The endpoints are tested explicitly so a crossing exactly at a segment end still
@@ -116,19 +116,16 @@ namespace netCore.Util
                 return endPos;
             }
 
-            Vector3 start = startPos;
-            Vector3 end = endPos;
             Vector3 ray = Vector3.NaN;
             // The start and end points must differ, or normalizing a zero vector gives no usable
             // direction.
-            ray = end - start;
+            ray = endPos - startPos;
             ray.Normalize();
             ray = ray * length;
 
             // For example, start (0,0,0), end (3,4,0) and length 2 give a unit direction
             // (0.6,0.8,0) and the result (1.2,1.6,0).
-            Vector3 vector = start + ray; // 计算终点坐标 = 起点坐标 + 微信向量
-            return vector;
+            return startPos + ray; // 计算终点坐标 = 起点坐标 + 微信向量
         }
 
         /// <summary>
@@ -146,15 +143,12 @@ namespace netCore.Util
                 return endPos;
             }
 
-            Vector2 start = startPos;
-            Vector2 end = endPos;
             Vector2 ray = Vector2.NaN;
-            ray = end - start;
+            ray = endPos - startPos;
             ray.Normalize();
             ray = ray * length;
 
-            Vector2 vector = start + ray; // 计算终点坐标 = 起点坐标 + 微信向量
-            return vector;
+            return startPos + ray; // 计算终点坐标 = 起点坐标 + 微信向量
         }
 
         /// <summary>
@@ -168,15 +162,12 @@ namespace netCore.Util
         {
             // Steps backwards from startPos, away from endPos; for example, start (0,0,0), end
             // (3,4,0) and length 5 give (-3,-4,0).
-            Vector3 start = startPos;
-            Vector3 end = endPos;
             Vector3 ray = Vector3.NaN;
-            ray = end - start;
+            ray = endPos - startPos;
             ray.Normalize();
             ray = ray * length;
 
-            Vector3 vector = start - ray; // 计算终点坐标 = 起点坐标 - 微信向量
-            return vector;
+            return startPos - ray; // 计算终点坐标 = 起点坐标 - 微信向量
         }
 
         /// <summary>
@@ -193,15 +184,15 @@ namespace netCore.Util
             point = netDxf.Vector2.NaN;
             // The 2D cross product of the two directions; it is exactly 0 only for parallel or
             // coincident lines, and no tolerance is applied.
-            double tmpleft = (P4.X - P3.X) * (P2.Y - P1.Y) - (P2.X - P1.X) * (P4.Y - P3.Y);
-            if (tmpleft == 0)
+            double denominator = (P4.X - P3.X) * (P2.Y - P1.Y) - (P2.X - P1.X) * (P4.Y - P3.Y);
+            if (denominator == 0)
             {
                 return false;                // 平行或重合
             }
-            double tmpright = (P3.X - P1.X) * (P3.Y - P4.Y) - (P3.Y - P1.Y) * (P3.X - P4.X);
+            double numerator = (P3.X - P1.X) * (P3.Y - P4.Y) - (P3.Y - P1.Y) * (P3.X - P4.X);
             // t is the parameter along P1→P2. It is not limited to 0..1, so the result may lie
             // outside both segments.
-            double t = tmpright / tmpleft;
+            double t = numerator / denominator;
             point = new Vector2(P1.X + t * (P2.X - P1.X), P1.Y + t * (P2.Y - P1.Y));
             return true;
         }
@@ -267,8 +258,7 @@ namespace netCore.Util
             double abxcxy = ax * ay;
             // Closed-form projection; for example, P1 (0,0), P2 (2,0) and P3 (1,5) give (1,0).
             double y = Math.Pow(ay, 2) * py + abxcxy * px - ax * adxbx + ax * adxcx;
-            Vector2 ret = new Vector2((Math.Pow(ax, 2) * px + abxcxy * py - ay * adxcx + ay * adxbx) / ab2, y / ab2);
-            return ret;
+            return new Vector2((Math.Pow(ax, 2) * px + abxcxy * py - ay * adxcx + ay * adxbx) / ab2, y / ab2);
         }
 
         /// <summary>
@@ -527,10 +517,9 @@ namespace netCore.Util
             // for NaN as well as the result for null.
             if (intersectionResult != null)
             {
-                Vector2 pot = intersectionResult.Item1;
                 if (!Vector2.IsNaN(intersectionResult.Item1))
                 {
-                    Vector2 intersection = pot;
+                    Vector2 intersection = intersectionResult.Item1;
 
                     // 计算交点处的法向量和切向量
                     Vector2 currentNormalVector = CalculateAndDisplayNormalAndTangentVectors(intersection, intersectionResult.Item2, intersectionResult.Item3);
@@ -571,8 +560,7 @@ namespace netCore.Util
                 return Vector2.NaN;
             }
 
-            var index = vertexIndex;
-            LwPolylineVertex refLwpolylineVertex = sideVertexList[index];
+            LwPolylineVertex refLwpolylineVertex = sideVertexList[vertexIndex];
 
             // LeftLine and RightLine return fixed axis directions whatever the vertex.
             if (vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.LeftLine)
@@ -586,27 +574,27 @@ namespace netCore.Util
 
             // Tangent directions need a neighbouring vertex; at the first or last index, or with a
             // zero bulge, the method falls through to NaN.
-            if (index > 0 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.InLineTangent)
+            if (vertexIndex > 0 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.InLineTangent)
             {
-                LwPolylineVertex lwpolylineVertexIn = sideVertexList[index - 1];
+                LwPolylineVertex lwpolylineVertexIn = sideVertexList[vertexIndex - 1];
 
                 Vector2 rayVector = new Vector2(refLwpolylineVertex.Position.X - lwpolylineVertexIn.Position.X, refLwpolylineVertex.Position.Y - lwpolylineVertexIn.Position.Y);
                 rayVector.Normalize();
 
                 return rayVector;
             }
-            else if (index < sideVertexList.Count - 1 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.OutLineTangent)
+            else if (vertexIndex < sideVertexList.Count - 1 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.OutLineTangent)
             {
-                LwPolylineVertex lwpolylineVertexOut = sideVertexList[index + 1];
+                LwPolylineVertex lwpolylineVertexOut = sideVertexList[vertexIndex + 1];
 
                 Vector2 rayVector = new Vector2(lwpolylineVertexOut.Position.X - refLwpolylineVertex.Position.X, lwpolylineVertexOut.Position.Y - refLwpolylineVertex.Position.Y);
                 rayVector.Normalize();
 
                 return rayVector;
             }
-            else if (index > 0 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.InArcTangent)
+            else if (vertexIndex > 0 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.InArcTangent)
             {
-                LwPolylineVertex lwpolylineVertexIn = sideVertexList[index - 1];
+                LwPolylineVertex lwpolylineVertexIn = sideVertexList[vertexIndex - 1];
 
                 if (lwpolylineVertexIn.Bulge != 0)
                 {
@@ -618,11 +606,11 @@ namespace netCore.Util
                     return rayVector;
                 }
             }
-            else if (index < sideVertexList.Count - 1 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.OutArcTangent)
+            else if (vertexIndex < sideVertexList.Count - 1 && vertexDirectionType == netModel.Enum.VertexLineDirectionEnum.OutArcTangent)
             {
                 if (refLwpolylineVertex.Bulge != 0)
                 {
-                    LwPolylineVertex lwpolylineVertexOut = sideVertexList[index + 1];
+                    LwPolylineVertex lwpolylineVertexOut = sideVertexList[vertexIndex + 1];
                     Vector2 arcStartV2 = CMathHelper.GetInTangentPoint(refLwpolylineVertex.Position, lwpolylineVertexOut.Position, refLwpolylineVertex.Bulge, 10);
                     // The ray points from the helper's point back toward the vertex; the helper's
                     // point lies behind the vertex, so this is the outgoing arc direction.
