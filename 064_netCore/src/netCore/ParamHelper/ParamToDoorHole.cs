@@ -27,7 +27,7 @@ namespace netCore.ParamHelper
         /// <returns></returns>
         public static CBaseDoorHole GetDoorHoleFromParam(CBasePanel panel, BaseParam3D doorHolePSource, CBaseDoorHole coldBaseDoorHole = null)
         {
-            CBaseDoorHole item = new CBaseDoorHole();
+            CBaseDoorHole doorHole = new CBaseDoorHole();
             double curMinPosX = panel.MinX;
             double curMinPosY = panel.MinY;
             double curMaxPosX = panel.MaxX;
@@ -38,13 +38,13 @@ namespace netCore.ParamHelper
                 CDoorHoleParam curHoleParaam = ObjectHelper.DeepCopy(hole);
                 if (coldBaseDoorHole != null)
                 {
-                    item.GuIdCode = coldBaseDoorHole.GuIdCode;
-                    item.DustCoverDisabled = coldBaseDoorHole.DustCoverDisabled;
+                    doorHole.GuIdCode = coldBaseDoorHole.GuIdCode;
+                    doorHole.DustCoverDisabled = coldBaseDoorHole.DustCoverDisabled;
                 }
                 else
                 {
                     if (!string.IsNullOrEmpty(curHoleParaam.MachineId))
-                        item.GuIdCode = curHoleParaam.MachineId;
+                        doorHole.GuIdCode = curHoleParaam.MachineId;
                 }
                 if (coldBaseDoorHole != null && coldBaseDoorHole.ParamObj != null)
                 {
@@ -54,21 +54,21 @@ namespace netCore.ParamHelper
                         curHoleParaam.MillingId = baseParam.MillingId;
                     }
                 }
-                curHoleParaam.MachineId = item.GuIdCode;
+                curHoleParaam.MachineId = doorHole.GuIdCode;
                 // OperatePlane is taken from the face before any bounds are set, because the
                 // bounds and outline branches below read it to pick between the Top/Bottom path
                 // and the side-face path.
-                item.OperatePlane = curHoleParaam.CurFace;
+                doorHole.OperatePlane = curHoleParaam.CurFace;
                 // The centre is computed from the panel extents and the copied parameters; a
                 // Direction or ArrowFace distance overrides the face's own coordinate on that
                 // axis.
-                Vector3 admin = GetCenterForDoorHole(curHoleParaam, holeZDepth, curMaxPosX,
+                Vector3 center = GetCenterForDoorHole(curHoleParaam, holeZDepth, curMaxPosX,
                     curMinPosX, curMaxPosY, curMinPosY);
-                item.MachineStyle = MachineStyleEnum.DoorHole;
-                item.ParentMainGuIdCode = item.GuIdCode;
-                item.ParentGuIdCode = item.GuIdCode;
-                item.ParentSourceType = CamObjectType.DoorHoleKindHC;
-                item.MachineStyle = MachineStyleEnum.DoorHole;
+                doorHole.MachineStyle = MachineStyleEnum.DoorHole;
+                doorHole.ParentMainGuIdCode = doorHole.GuIdCode;
+                doorHole.ParentGuIdCode = doorHole.GuIdCode;
+                doorHole.ParentSourceType = CamObjectType.DoorHoleKindHC;
+                doorHole.MachineStyle = MachineStyleEnum.DoorHole;
 
                 double halfLength = curHoleParaam.Length * 0.5;
                 double halfWidth = curHoleParaam.Width * 0.5;
@@ -86,46 +86,46 @@ namespace netCore.ParamHelper
                 // value leaves the bounds unset.
                 if (curHoleParaam.CurFace == OperatePlaneFlags.Top || curHoleParaam.CurFace == OperatePlaneFlags.Bottom)
                 {
-                    item.YMax = admin.Y + halfWidth; item.YMin = admin.Y - halfWidth;
-                    item.XMax = admin.X + halfLength; item.XMin = admin.X - halfLength;
+                    doorHole.YMax = center.Y + halfWidth; doorHole.YMin = center.Y - halfWidth;
+                    doorHole.XMax = center.X + halfLength; doorHole.XMin = center.X - halfLength;
 
                 }
                 else if (curHoleParaam.CurFace == OperatePlaneFlags.Left)
                 {
                     // On the Left face the centre Y sits at MinY, so the box grows towards +Y by
                     // Depth, e.g. MinY 0 and Depth 12 give Y from 0 to 12.
-                    item.YMin = admin.Y;
-                    item.YMax = admin.Y + curHoleParaam.Depth;
-                    item.XMax = admin.X + halfLength; item.XMin = admin.X - halfLength;
+                    doorHole.YMin = center.Y;
+                    doorHole.YMax = center.Y + curHoleParaam.Depth;
+                    doorHole.XMax = center.X + halfLength; doorHole.XMin = center.X - halfLength;
                 }
                 else if (curHoleParaam.CurFace == OperatePlaneFlags.Right)
                 {
                     // On the Right face the centre Y sits at MaxY, so the box grows towards -Y by
                     // Depth.
-                    item.YMin = admin.Y - curHoleParaam.Depth;
-                    item.YMax = admin.Y;
-                    item.XMax = admin.X + halfLength; item.XMin = admin.X - halfLength;
+                    doorHole.YMin = center.Y - curHoleParaam.Depth;
+                    doorHole.YMax = center.Y;
+                    doorHole.XMax = center.X + halfLength; doorHole.XMin = center.X - halfLength;
                 }
                 else if (curHoleParaam.CurFace == OperatePlaneFlags.Front)
                 {
                     // On the Front face the centre X sits at MinX, so the box grows towards +X by
                     // Depth.
-                    item.XMin = admin.X;
-                    item.XMax = admin.X + curHoleParaam.Depth;
-                    item.YMax = admin.Y + halfLength; item.YMin = admin.Y - halfLength;
+                    doorHole.XMin = center.X;
+                    doorHole.XMax = center.X + curHoleParaam.Depth;
+                    doorHole.YMax = center.Y + halfLength; doorHole.YMin = center.Y - halfLength;
                 }
                 else if (curHoleParaam.CurFace == OperatePlaneFlags.Rear)
                 {
                     // On the Rear face the centre X sits at MaxX, so the box grows towards -X by
                     // Depth.
-                    item.XMin = admin.X - curHoleParaam.Depth; item.XMax = admin.X;
-                    item.YMax = admin.Y + halfLength; item.YMin = admin.Y - halfLength;
+                    doorHole.XMin = center.X - curHoleParaam.Depth; doorHole.XMax = center.X;
+                    doorHole.YMax = center.Y + halfLength; doorHole.YMin = center.Y - halfLength;
                 }
                 #endregion
 
                 // This is set before the 3D edge step so that, when no edge is picked or no
                 // intersection is found, the computed centre still stands.
-                curHoleParaam.CenterVectorMapXY = admin;
+                curHoleParaam.CenterVectorMapXY = center;
 
                 // A picked 3D edge needs both the edge info and the panel's 3D data. When it
                 // applies, the distances stored in the parameters are recomputed from the edge
@@ -139,7 +139,7 @@ namespace netCore.ParamHelper
                         curHoleParaam.CenterVectorMapXY = new Vector3(curHoleParaam.SelectLineVertexInfo.BaseCenterInSolid.X, curHoleParaam.SelectLineVertexInfo.BaseCenterInSolid.Y, 0);
                     }
                 }
-                item.ToolNo = curHoleParaam.ToolNo;
+                doorHole.ToolNo = curHoleParaam.ToolNo;
                 // A separate simplified panel holds only the sizes and extents that the outline
                 // helpers read.
                 PanelSimpleForRotate tempPanel = new PanelSimpleForRotate(panel.Length, panel.Width, panel.Thickness, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY);
@@ -147,44 +147,44 @@ namespace netCore.ParamHelper
 
                 List<Vector3> points = new List<Vector3>();
 
-                item.DicVertexesForShow = new Dictionary<MachineStyleEnum, Tuple<double, List<LwPolylineVertex>>>();
-                if (item.OperatePlane == OperatePlaneFlags.Bottom || item.OperatePlane == OperatePlaneFlags.Top)
+                doorHole.DicVertexesForShow = new Dictionary<MachineStyleEnum, Tuple<double, List<LwPolylineVertex>>>();
+                if (doorHole.OperatePlane == OperatePlaneFlags.Bottom || doorHole.OperatePlane == OperatePlaneFlags.Top)
                 {
                     // Top and Bottom holes take their outline from the special-slot helper, with
                     // Direction as the target face. No MainPoints or Points are built on this
                     // path, so both lists stay empty.
-                    Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object> t = ParamToDoorHole.GetVertexesFromBackSide(tempPanel, curHoleParaam, MachineStyleEnum.DoorHole, SpacialSlotViewVertexType.BackSide, targetFace: curHoleParaam.Direction);
+                    Tuple<PanelSimpleForRotate, List<LwPolylineVertex>, object> backSideOutline = ParamToDoorHole.GetVertexesFromBackSide(tempPanel, curHoleParaam, MachineStyleEnum.DoorHole, SpacialSlotViewVertexType.BackSide, targetFace: curHoleParaam.Direction);
 
 
-                    item.Vertexes.AddRange(t.Item2);
-                    // The display entry uses item.Depth, which is never set from the parameters in
+                    doorHole.Vertexes.AddRange(backSideOutline.Item2);
+                    // The display entry uses doorHole.Depth, which is never set from the parameters in
                     // this method.
-                    item.DicVertexesForShow.Add(MachineStyleEnum.DoorHole, new Tuple<double, List<LwPolylineVertex>>(item.Depth, t.Item2));
+                    doorHole.DicVertexesForShow.Add(MachineStyleEnum.DoorHole, new Tuple<double, List<LwPolylineVertex>>(doorHole.Depth, backSideOutline.Item2));
                 }
 
                 else
                 {
                     // The centre is computed again from the simplified panel. Its extents are
                     // copied from the same panel, so it matches the first centre.
-                    Vector3 cuAdmin = GetCenterForDoorHole(curHoleParaam, tempPanel.Thickness, tempPanel.MaxX,
+                    Vector3 simpleCenter = GetCenterForDoorHole(curHoleParaam, tempPanel.Thickness, tempPanel.MaxX,
                     tempPanel.MinX, tempPanel.MaxY, tempPanel.MinY);
                     // The full Length and Width are passed here, not the halves, so the outline
                     // helper gets the whole sizes.
-                    double halfLengtha = curHoleParaam.Length;
-                    double halfWidtha = curHoleParaam.Width;
+                    double outlineLength = curHoleParaam.Length;
+                    double outlineWidth = curHoleParaam.Width;
                     // A side face is drawn in its own plane: Left/Right map (X, Z) to the 2D
                     // outline and Front/Rear map (Y, Z).
-                    Vector3 curAdmin = new Vector3(cuAdmin.X, cuAdmin.Z, 0);
+                    Vector3 planeCenter = new Vector3(simpleCenter.X, simpleCenter.Z, 0);
                     if (curHoleParaam.CurFace == OperatePlaneFlags.Front ||
                         curHoleParaam.CurFace == OperatePlaneFlags.Rear)
                     {
-                        curAdmin = new Vector3(cuAdmin.Y, cuAdmin.Z, 0);
+                        planeCenter = new Vector3(simpleCenter.Y, simpleCenter.Z, 0);
                     }
-                    var curverList = LineHelper.GetLwPolylineVertex(halfLengtha, halfWidtha, rRadius,
-                        curAdmin);
+                    var curverList = LineHelper.GetLwPolylineVertex(outlineLength, outlineWidth, rRadius,
+                        planeCenter);
 
-                    item.Vertexes.AddRange(curverList);
-                    item.DicVertexesForShow.Add(MachineStyleEnum.DoorHole, new Tuple<double, List<LwPolylineVertex>>(item.Depth, curverList));
+                    doorHole.Vertexes.AddRange(curverList);
+                    doorHole.DicVertexesForShow.Add(MachineStyleEnum.DoorHole, new Tuple<double, List<LwPolylineVertex>>(doorHole.Depth, curverList));
 
                     #region Calpoints
                     // The 2D outline is flattened to points and then lifted back into 3D on the
@@ -196,12 +196,12 @@ namespace netCore.ParamHelper
                     {
                         if (curHoleParaam.CurFace == OperatePlaneFlags.Front || curHoleParaam.CurFace == OperatePlaneFlags.Rear)
                         {
-                            pointsList[i] = new Vector3(cuAdmin.X, pointsList[i].X, pointsList[i].Y);
+                            pointsList[i] = new Vector3(simpleCenter.X, pointsList[i].X, pointsList[i].Y);
 
                         }
                         else
                         {
-                            pointsList[i] = new Vector3(pointsList[i].X, cuAdmin.Y, pointsList[i].Y);
+                            pointsList[i] = new Vector3(pointsList[i].X, simpleCenter.Y, pointsList[i].Y);
                         }
                     }
                     points.AddRange(pointsList);
@@ -209,32 +209,32 @@ namespace netCore.ParamHelper
                     // The corner box uses half sizes that are not raised to the radius, so for a
                     // small hole these corners can lie inside the rounded bounds set above.
                     double curXLength = curHoleParaam.Length * 0.5; double curYWidth = curHoleParaam.Width * 0.5; double curZDepth = curHoleParaam.Depth;
-                    List<Vector3> list = new List<Vector3>();
+                    List<Vector3> corners = new List<Vector3>();
                     // The four corners go in order round the rectangle on the face plane, starting
                     // at low-low and ending at low-high.
                     if (curHoleParaam.CurFace == OperatePlaneFlags.Left || curHoleParaam.CurFace == OperatePlaneFlags.Right)
                     {
                         Vector3 v1, v2, v3, v4;
-                        v1 = new Vector3(cuAdmin.X - curXLength, cuAdmin.Y, cuAdmin.Z - curYWidth);
-                        v2 = new Vector3(cuAdmin.X + curXLength, cuAdmin.Y, cuAdmin.Z - curYWidth);
-                        v3 = new Vector3(cuAdmin.X + curXLength, cuAdmin.Y, cuAdmin.Z + curYWidth);
-                        v4 = new Vector3(cuAdmin.X - curXLength, cuAdmin.Y, cuAdmin.Z + curYWidth);
-                        list.Add(v1);
-                        list.Add(v2);
-                        list.Add(v3);
-                        list.Add(v4);
+                        v1 = new Vector3(simpleCenter.X - curXLength, simpleCenter.Y, simpleCenter.Z - curYWidth);
+                        v2 = new Vector3(simpleCenter.X + curXLength, simpleCenter.Y, simpleCenter.Z - curYWidth);
+                        v3 = new Vector3(simpleCenter.X + curXLength, simpleCenter.Y, simpleCenter.Z + curYWidth);
+                        v4 = new Vector3(simpleCenter.X - curXLength, simpleCenter.Y, simpleCenter.Z + curYWidth);
+                        corners.Add(v1);
+                        corners.Add(v2);
+                        corners.Add(v3);
+                        corners.Add(v4);
                     }
                     else if (curHoleParaam.CurFace == OperatePlaneFlags.Front || curHoleParaam.CurFace == OperatePlaneFlags.Rear)
                     {
                         Vector3 v1, v2, v3, v4;
-                        v1 = new Vector3(cuAdmin.X, cuAdmin.Y - curXLength, cuAdmin.Z - curYWidth);
-                        v2 = new Vector3(cuAdmin.X, cuAdmin.Y + curXLength, cuAdmin.Z - curYWidth);
-                        v3 = new Vector3(cuAdmin.X, cuAdmin.Y + curXLength, cuAdmin.Z + curYWidth);
-                        v4 = new Vector3(cuAdmin.X, cuAdmin.Y - curXLength, cuAdmin.Z + curYWidth);
-                        list.Add(v1);
-                        list.Add(v2);
-                        list.Add(v3);
-                        list.Add(v4);
+                        v1 = new Vector3(simpleCenter.X, simpleCenter.Y - curXLength, simpleCenter.Z - curYWidth);
+                        v2 = new Vector3(simpleCenter.X, simpleCenter.Y + curXLength, simpleCenter.Z - curYWidth);
+                        v3 = new Vector3(simpleCenter.X, simpleCenter.Y + curXLength, simpleCenter.Z + curYWidth);
+                        v4 = new Vector3(simpleCenter.X, simpleCenter.Y - curXLength, simpleCenter.Z + curYWidth);
+                        corners.Add(v1);
+                        corners.Add(v2);
+                        corners.Add(v3);
+                        corners.Add(v4);
                     }
                     // Each face corner is followed by its copy pushed Depth into the panel, so
                     // MainPoints alternates face point and inner point, giving 8 points for a side
@@ -242,31 +242,31 @@ namespace netCore.ParamHelper
                     switch (curHoleParaam.CurFace)
                     {
                         case OperatePlaneFlags.Left:
-                            foreach (var item2 in list)
+                            foreach (var corner in corners)
                             {
-                                vertexes.Add(item2);
-                                vertexes.Add(new Vector3(item2.X, item2.Y + curZDepth, item2.Z));
+                                vertexes.Add(corner);
+                                vertexes.Add(new Vector3(corner.X, corner.Y + curZDepth, corner.Z));
                             }
                             break;
                         case OperatePlaneFlags.Right:
-                            foreach (var item3 in list)
+                            foreach (var corner in corners)
                             {
-                                vertexes.Add(item3);
-                                vertexes.Add(new Vector3(item3.X, item3.Y - curZDepth, item3.Z));
+                                vertexes.Add(corner);
+                                vertexes.Add(new Vector3(corner.X, corner.Y - curZDepth, corner.Z));
                             }
                             break;
                         case OperatePlaneFlags.Front:
-                            foreach (var item4 in list)
+                            foreach (var corner in corners)
                             {
-                                vertexes.Add(item4);
-                                vertexes.Add(new Vector3(item4.X + curZDepth, item4.Y, item4.Z));
+                                vertexes.Add(corner);
+                                vertexes.Add(new Vector3(corner.X + curZDepth, corner.Y, corner.Z));
                             }
                             break;
                         case OperatePlaneFlags.Rear:
-                            foreach (var item5 in list)
+                            foreach (var corner in corners)
                             {
-                                vertexes.Add(item5);
-                                vertexes.Add(new Vector3(item5.X - curZDepth, item5.Y, item5.Z));
+                                vertexes.Add(corner);
+                                vertexes.Add(new Vector3(corner.X - curZDepth, corner.Y, corner.Z));
                             }
                             break;
                         default:
@@ -276,21 +276,21 @@ namespace netCore.ParamHelper
                 }
 
 
-                item.MainPoints = vertexes;
+                doorHole.MainPoints = vertexes;
 
-                item.Points = points;
+                doorHole.Points = points;
 
 
 
                 // IsUnprocessed is the inverse of IsProcess, and ProcessStatus maps IsProcess true
                 // to Unprocessed and false to NoProcessed.
-                item.IsUnprocessed = !curHoleParaam.IsProcess;
-                item.ProcessStatus = curHoleParaam.IsProcess ? ProcessFlags.Unprocessed : ProcessFlags.NoProcessed;
+                doorHole.IsUnprocessed = !curHoleParaam.IsProcess;
+                doorHole.ProcessStatus = curHoleParaam.IsProcess ? ProcessFlags.Unprocessed : ProcessFlags.NoProcessed;
                 // The stored parameters are the deep copy, so edits made here, such as MachineId,
                 // MillingId and the 3D distances, never reach the caller's object.
-                item.ParamObj = curHoleParaam;
+                doorHole.ParamObj = curHoleParaam;
             }
-            return item;
+            return doorHole;
         }
 
         /// <summary>
@@ -309,8 +309,7 @@ namespace netCore.ParamHelper
             // parameter object is passed as dynamic, so its runtime type must fit that
             // positioner's ParamSource.
             BaseSpecialSlotPos spPos = SpecialPosFactory.GetSpecialSlotPos(SpecialSlotEnum.SaoBiao);
-            BaseSpecialSlotPos tool = spPos;
-            tool.ParamSource = (dynamic)tempParam;
+            spPos.ParamSource = (dynamic)tempParam;
             spPos.machineStyle = styleEnum;
             spPos.panelSimple = tempPanel;
             return spPos.GetVertexesFromParam(VertexType, targetFace: targetFace);
@@ -447,30 +446,30 @@ namespace netCore.ParamHelper
         {
             // Each face first fixes the coordinate it lies on: Bottom at the rounded thickness,
             // Top at 0, and the side faces at their panel extent.
-            Vector3 admin = new Vector3(0);
+            Vector3 center = new Vector3(0);
             if (doorHoleParam.CurFace == OperatePlaneFlags.Bottom)
             {
-                admin.Z = Math.Round(Math.Abs(panelHeight), 3);
+                center.Z = Math.Round(Math.Abs(panelHeight), 3);
             }
             else if (doorHoleParam.CurFace == OperatePlaneFlags.Top)
             {
-                admin.Z = 0;
+                center.Z = 0;
             }
             else if (doorHoleParam.CurFace == OperatePlaneFlags.Left)
             {
-                admin.Y = panelMinY;
+                center.Y = panelMinY;
             }
             else if (doorHoleParam.CurFace == OperatePlaneFlags.Right)
             {
-                admin.Y = panelMaxY;
+                center.Y = panelMaxY;
             }
             else if (doorHoleParam.CurFace == OperatePlaneFlags.Front)
             {
-                admin.X = panelMinX;
+                center.X = panelMinX;
             }
             else if (doorHoleParam.CurFace == OperatePlaneFlags.Rear)
             {
-                admin.X = panelMaxX;
+                center.X = panelMaxX;
             }
             // Direction and then ArrowFace can overwrite any axis, so ArrowFace wins when both
             // name the same axis. For example, on the Left face with MinY 0, ArrowFace Left and
@@ -479,24 +478,24 @@ namespace netCore.ParamHelper
             {
 
                 case OperatePlaneFlags.Left:
-                    admin.Y = panelMinY + doorHoleParam.DistanceToDirection;
+                    center.Y = panelMinY + doorHoleParam.DistanceToDirection;
                     break;
                 case OperatePlaneFlags.Right:
-                    admin.Y = panelMaxY - doorHoleParam.DistanceToDirection;
+                    center.Y = panelMaxY - doorHoleParam.DistanceToDirection;
                     break;
                 case OperatePlaneFlags.Front:
-                    admin.X = panelMinX + doorHoleParam.DistanceToDirection;
+                    center.X = panelMinX + doorHoleParam.DistanceToDirection;
                     break;
                 case OperatePlaneFlags.Rear:
-                    admin.X = panelMaxX - doorHoleParam.DistanceToDirection;
+                    center.X = panelMaxX - doorHoleParam.DistanceToDirection;
                     break;
                 case OperatePlaneFlags.Bottom:
                     // Bottom is measured down from the thickness without the rounding or Abs used
                     // above, so a negative thickness gives different results here.
-                    admin.Z = panelHeight - doorHoleParam.DistanceToDirection;
+                    center.Z = panelHeight - doorHoleParam.DistanceToDirection;
                     break;
                 case OperatePlaneFlags.Top:
-                    admin.Z = 0 + doorHoleParam.DistanceToDirection;
+                    center.Z = 0 + doorHoleParam.DistanceToDirection;
                     break;
                 default:
                     break;
@@ -505,27 +504,27 @@ namespace netCore.ParamHelper
             {
 
                 case OperatePlaneFlags.Left:
-                    admin.Y = panelMinY + doorHoleParam.DistanceToArrowFace;
+                    center.Y = panelMinY + doorHoleParam.DistanceToArrowFace;
                     break;
                 case OperatePlaneFlags.Right:
-                    admin.Y = panelMaxY - doorHoleParam.DistanceToArrowFace;
+                    center.Y = panelMaxY - doorHoleParam.DistanceToArrowFace;
                     break;
                 case OperatePlaneFlags.Front:
-                    admin.X = panelMinX + doorHoleParam.DistanceToArrowFace;
+                    center.X = panelMinX + doorHoleParam.DistanceToArrowFace;
                     break;
                 case OperatePlaneFlags.Rear:
-                    admin.X = panelMaxX - doorHoleParam.DistanceToArrowFace;
+                    center.X = panelMaxX - doorHoleParam.DistanceToArrowFace;
                     break;
                 case OperatePlaneFlags.Bottom:
-                    admin.Z = panelHeight - doorHoleParam.DistanceToArrowFace;
+                    center.Z = panelHeight - doorHoleParam.DistanceToArrowFace;
                     break;
                 case OperatePlaneFlags.Top:
-                    admin.Z = 0 + doorHoleParam.DistanceToArrowFace;
+                    center.Z = 0 + doorHoleParam.DistanceToArrowFace;
                     break;
                 default:
                     break;
             }
-            return admin;
+            return center;
         }
         /// <summary>
         /// A tool counts as chosen only when ToolNo is neither null nor empty; whitespace still
