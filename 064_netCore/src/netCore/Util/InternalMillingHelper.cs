@@ -238,7 +238,7 @@ namespace netCore.Util
                     currentValue = maxFlag ? (lengthFlag ? pointXMin : pointYMin) : (lengthFlag ? pointXMax : pointYMax);
                     // Each inner list is one connected chain of passes. Passes that cannot join an
                     // existing chain without leaving the contour start a new chain.
-                    var currentMachinePositions1 = new List<List<MachiningSpeedPoint>>();
+                    var passChains = new List<List<MachiningSpeedPoint>>();
                     if (!differenceValueFlag)
                     {
                         while (maxFlag ? (lengthFlag ? (currentValue <= pointXMax) : currentValue <= pointYMax) : (lengthFlag ? currentValue >= pointXMin : currentValue >= pointYMin))
@@ -293,10 +293,10 @@ namespace netCore.Util
                                                 // The pass is joined to the first chain whose last
                                                 // pass lies over this span (±0.1), or whose end can
                                                 // reach the pass start without crossing the contour.
-                                                for (var n = 0; n < currentMachinePositions1.Count; n++)
+                                                for (var n = 0; n < passChains.Count; n++)
                                                 {
                                                     var currentMachinePointY = double.MinValue;
-                                                    var currentMachinePoints = currentMachinePositions1[n];
+                                                    var currentMachinePoints = passChains[n];
                                                     //计算上一条线最后两个点经过间隙点的坐标
 
                                                     if (currentMachinePoints.Count > 1)
@@ -315,7 +315,7 @@ namespace netCore.Util
                                                         index = n;
                                                         break;
                                                     }
-                                                    Vector3 curMachinePoint = currentMachinePositions1[n][currentMachinePositions1[n].Count - 1].Point;
+                                                    Vector3 curMachinePoint = passChains[n][passChains[n].Count - 1].Point;
                                                     //添加点位与线不发生碰撞时，接在该路径之后
                                                     bool isLineKnife = CheckIsKnife(curMachinePoint, new Vector3(currentValue, addShort ? maxPointValue - dis : minPointValue + dis, 0), points3d, 0, addShort ? -0.1 : 0.1);
                                                     if (!isLineKnife)
@@ -327,23 +327,23 @@ namespace netCore.Util
                                                 }
                                                 // No chain fits, so a new one is opened. When no
                                                 // chain exists yet, index 0 is created just below.
-                                                if (index == -1 && currentMachinePositions1.Count > 0)
+                                                if (index == -1 && passChains.Count > 0)
                                                 {
-                                                    currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
-                                                    index = currentMachinePositions1.Count - 1;
+                                                    passChains.Add(new List<MachiningSpeedPoint>());
+                                                    index = passChains.Count - 1;
                                                 }
                                                 else if (index == -1)
                                                 {
                                                     index = 0;
                                                 }
-                                                if (currentMachinePositions1.Count < 1)
+                                                if (passChains.Count < 1)
                                                 {
-                                                    currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
+                                                    passChains.Add(new List<MachiningSpeedPoint>());
                                                 }
                                                 var isKnife = false;
-                                                if (currentMachinePositions1[index].Count > 0)
+                                                if (passChains[index].Count > 0)
                                                 {
-                                                    Vector3 previousEndPoint = currentMachinePositions1[index][currentMachinePositions1[index].Count - 1].Point;
+                                                    Vector3 previousEndPoint = passChains[index][passChains[index].Count - 1].Point;
                                                     Vector3 currentEndPoint = new Vector3(currentValue, addShort ? maxPointValue - dis : minPointValue + dis, 0);
                                                     //来刀判断
                                                     isKnife = CheckIsKnife(previousEndPoint, currentEndPoint, points3d, 0, addShort ? -0.1 : 0.1);
@@ -365,13 +365,13 @@ namespace netCore.Util
                                                             for (int m = 0; m < collection.Count; m++)
                                                             {
                                                                 Vector3 midPoint = collection[m];
-                                                                currentMachinePositions1[index].Add(new MachiningSpeedPoint(midPoint + zCoor, SpeedType.Cut, false, 0));
+                                                                passChains[index].Add(new MachiningSpeedPoint(midPoint + zCoor, SpeedType.Cut, false, 0));
                                                             }
                                                         }
                                                         else
                                                         {
-                                                            currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(previousEndPoint.X, previousEndPoint.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
-                                                            currentMachinePositions1[index].Add(new MachiningSpeedPoint(currentEndPoint + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
+                                                            passChains[index].Add(new MachiningSpeedPoint(new Vector3(previousEndPoint.X, previousEndPoint.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
+                                                            passChains[index].Add(new MachiningSpeedPoint(currentEndPoint + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
                                                         }
                                                     }
                                                 }
@@ -380,14 +380,14 @@ namespace netCore.Util
                                                 // LargeSpeedCut.
                                                 if (isKnife)
                                                 {
-                                                    currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? maxPointValue - dis : minPointValue + dis, 0) + zCoor, SpeedType.LargeSpeedCut, false, 0));
+                                                    passChains[index].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? maxPointValue - dis : minPointValue + dis, 0) + zCoor, SpeedType.LargeSpeedCut, false, 0));
                                                 }
                                                 else
                                                 {
-                                                    currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? maxPointValue - dis : minPointValue + dis, 0) + zCoor, SpeedType.Cut, false, 0));
+                                                    passChains[index].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? maxPointValue - dis : minPointValue + dis, 0) + zCoor, SpeedType.Cut, false, 0));
                                                 }
 
-                                                currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? minPointValue + dis : maxPointValue - dis, 0) + zCoor, SpeedType.Cut, false, 0));
+                                                passChains[index].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? minPointValue + dis : maxPointValue - dis, 0) + zCoor, SpeedType.Cut, false, 0));
                                             }
                                             else//删除短边
                                             {
@@ -395,8 +395,8 @@ namespace netCore.Util
                                                 // single point. The merge below only takes chains
                                                 // with more than one point, so this point is never
                                                 // cut. The j-- again shifts the pairing by one hit.
-                                                currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
-                                                currentMachinePositions1[currentMachinePositions1.Count - 1].Add(new MachiningSpeedPoint(new Vector3(currentValue, minPointValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                                passChains.Add(new List<MachiningSpeedPoint>());
+                                                passChains[passChains.Count - 1].Add(new MachiningSpeedPoint(new Vector3(currentValue, minPointValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                                 j--;
                                                 continue;
                                             }
@@ -407,22 +407,22 @@ namespace netCore.Util
                                 {
                                     // A single hit means the line only touches the contour. That
                                     // one point goes onto the first chain.
-                                    if (currentMachinePositions1.Count < 1)
+                                    if (passChains.Count < 1)
                                     {
-                                        currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
+                                        passChains.Add(new List<MachiningSpeedPoint>());
                                     }
-                                    currentMachinePositions1[0].Add(new MachiningSpeedPoint(new Vector3(currentValue, currentlineIntersect[0].Item2.Y, 0) + zCoor, SpeedType.Cut, false, 0));
+                                    passChains[0].Add(new MachiningSpeedPoint(new Vector3(currentValue, currentlineIntersect[0].Item2.Y, 0) + zCoor, SpeedType.Cut, false, 0));
                                 }
                                 else
                                 {
                                     // With no hits, the whole line between the shrunk limits is
                                     // added to the first chain.
-                                    if (currentMachinePositions1.Count < 1)
+                                    if (passChains.Count < 1)
                                     {
-                                        currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
+                                        passChains.Add(new List<MachiningSpeedPoint>());
                                     }
-                                    currentMachinePositions1[0].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? maxPointValue : minPointValue, 0) + zCoor, SpeedType.Cut, false, 0));
-                                    currentMachinePositions1[0].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? minPointValue : maxPointValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                    passChains[0].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? maxPointValue : minPointValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                    passChains[0].Add(new MachiningSpeedPoint(new Vector3(currentValue, addShort ? minPointValue : maxPointValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                 }
                             }
                             else
@@ -457,10 +457,10 @@ namespace netCore.Util
                                             if (GeoMathUtil.PointInPolygon((minValue + maxValue) / 2, currentValue, points3d))
                                             {
                                                 int index = -1;
-                                                for (int n = 0; n < currentMachinePositions1.Count; n++)
+                                                for (int n = 0; n < passChains.Count; n++)
                                                 {
                                                     var currentMachinePointX = double.MinValue;
-                                                    var currentMachinePoints = currentMachinePositions1[n];
+                                                    var currentMachinePoints = passChains[n];
                                                     //计算上一条线最后两个点经过间隙点的坐标
 
                                                     if (currentMachinePoints.Count > 1)
@@ -477,7 +477,7 @@ namespace netCore.Util
                                                         break;
                                                     }
                                                     //添加点位与线不发生碰撞时，接在该路径之后
-                                                    Vector3 curMachinePoint = currentMachinePositions1[n][currentMachinePositions1[n].Count - 1].Point;
+                                                    Vector3 curMachinePoint = passChains[n][passChains[n].Count - 1].Point;
                                                     bool isLineKnife = CheckIsKnife(curMachinePoint, new Vector3(addShort ? maxValue - dis : minValue + dis, currentValue, 0), points3d, addShort ? -0.1 : 0.1, 0);
                                                     if (!isLineKnife)
                                                     {
@@ -485,23 +485,23 @@ namespace netCore.Util
                                                         break;
                                                     }
                                                 }
-                                                if (index == -1 && currentMachinePositions1.Count > 0)
+                                                if (index == -1 && passChains.Count > 0)
                                                 {
-                                                    currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
-                                                    index = currentMachinePositions1.Count - 1;
+                                                    passChains.Add(new List<MachiningSpeedPoint>());
+                                                    index = passChains.Count - 1;
                                                 }
                                                 else if (index == -1)
                                                 {
                                                     index = 0;
                                                 }
-                                                if (currentMachinePositions1.Count < 1)
+                                                if (passChains.Count < 1)
                                                 {
-                                                    currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
+                                                    passChains.Add(new List<MachiningSpeedPoint>());
                                                 }
                                                 var isKnife = false;
-                                                if (currentMachinePositions1[index].Count > 0)
+                                                if (passChains[index].Count > 0)
                                                 {
-                                                    Vector3 previousEndPoint = currentMachinePositions1[index][currentMachinePositions1[index].Count - 1].Point;
+                                                    Vector3 previousEndPoint = passChains[index][passChains[index].Count - 1].Point;
                                                     Vector3 currentEndPoint = new Vector3(addShort ? maxValue - dis : minValue + dis, currentValue, 0);
                                                     //来刀判断
                                                     isKnife = CheckIsKnife(previousEndPoint, currentEndPoint, points3d, addShort ? -0.1 : 0.1, 0);
@@ -516,31 +516,31 @@ namespace netCore.Util
                                                             for (int m = 0; m < collection.Count; m++)
                                                             {
                                                                 Vector3 midPoint = collection[m];
-                                                                currentMachinePositions1[index].Add(new MachiningSpeedPoint(midPoint + zCoor, SpeedType.Cut, false, 0));
+                                                                passChains[index].Add(new MachiningSpeedPoint(midPoint + zCoor, SpeedType.Cut, false, 0));
                                                             }
                                                         }
                                                         else
                                                         {
-                                                            currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(previousEndPoint.X, previousEndPoint.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
-                                                            currentMachinePositions1[index].Add(new MachiningSpeedPoint(currentEndPoint + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
+                                                            passChains[index].Add(new MachiningSpeedPoint(new Vector3(previousEndPoint.X, previousEndPoint.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
+                                                            passChains[index].Add(new MachiningSpeedPoint(currentEndPoint + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
                                                         }
                                                     }
                                                 }
                                                 if (isKnife)
                                                 {
-                                                    currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(addShort ? maxValue - dis : minValue + dis, currentValue, 0) + zCoor, SpeedType.LargeSpeedCut, false, 0));
+                                                    passChains[index].Add(new MachiningSpeedPoint(new Vector3(addShort ? maxValue - dis : minValue + dis, currentValue, 0) + zCoor, SpeedType.LargeSpeedCut, false, 0));
                                                 }
                                                 else
                                                 {
-                                                    currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(addShort ? maxValue - dis : minValue + dis, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                                    passChains[index].Add(new MachiningSpeedPoint(new Vector3(addShort ? maxValue - dis : minValue + dis, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                                 }
-                                                currentMachinePositions1[index].Add(new MachiningSpeedPoint(new Vector3(addShort ? minValue + dis : maxValue - dis, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                                passChains[index].Add(new MachiningSpeedPoint(new Vector3(addShort ? minValue + dis : maxValue - dis, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                             }
                                             else
                                             {
                                                 //删除短边
-                                                currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
-                                                currentMachinePositions1[currentMachinePositions1.Count - 1].Add(new MachiningSpeedPoint(new Vector3(minValue, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                                passChains.Add(new List<MachiningSpeedPoint>());
+                                                passChains[passChains.Count - 1].Add(new MachiningSpeedPoint(new Vector3(minValue, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                                 j--;
                                                 continue;
                                             }
@@ -549,20 +549,20 @@ namespace netCore.Util
                                 }
                                 else if (currentlineIntersect.Count == 1)
                                 {
-                                    if (currentMachinePositions1.Count < 1)
+                                    if (passChains.Count < 1)
                                     {
-                                        currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
+                                        passChains.Add(new List<MachiningSpeedPoint>());
                                     }
-                                    currentMachinePositions1[0].Add(new MachiningSpeedPoint(new Vector3(currentlineIntersect[0].Item2.X, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                    passChains[0].Add(new MachiningSpeedPoint(new Vector3(currentlineIntersect[0].Item2.X, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                 }
                                 else
                                 {
-                                    if (currentMachinePositions1.Count < 1)
+                                    if (passChains.Count < 1)
                                     {
-                                        currentMachinePositions1.Add(new List<MachiningSpeedPoint>());
+                                        passChains.Add(new List<MachiningSpeedPoint>());
                                     }
-                                    currentMachinePositions1[0].Add(new MachiningSpeedPoint(new Vector3(addShort ? maxValue : minValue, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
-                                    currentMachinePositions1[0].Add(new MachiningSpeedPoint(new Vector3(addShort ? minValue : maxValue, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                    passChains[0].Add(new MachiningSpeedPoint(new Vector3(addShort ? maxValue : minValue, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
+                                    passChains[0].Add(new MachiningSpeedPoint(new Vector3(addShort ? minValue : maxValue, currentValue, 0) + zCoor, SpeedType.Cut, false, 0));
                                 }
                             }
                             //判断移动点是不是起点和终点中的一点、如果是、就结束生成路径、否则就进行值变换
@@ -586,17 +586,17 @@ namespace netCore.Util
                             }
                         }
                     }
-                    if (currentMachinePositions1.Count > 0)
+                    if (passChains.Count > 0)
                     {
                         // The contour pass ends at the last point of currentMachinePositions, so
                         // each chain is linked from where the contour finished.
                         Vector3 firstvector3 = currentMachinePositions[currentMachinePositions.Count - 1].Point;
-                        for (int l = 0; l < currentMachinePositions1.Count; l++)
+                        for (int l = 0; l < passChains.Count; l++)
                         {
                             // Chains with a single point, the discarded short spans, are skipped.
-                            if (currentMachinePositions1[l].Count > 1)
+                            if (passChains[l].Count > 1)
                             {
-                                Vector3 endVector3 = currentMachinePositions1[l][0].Point;
+                                Vector3 endVector3 = passChains[l][0].Point;
 
                                 //来刀判断
                                 bool isKnife = CheckIsKnife(firstvector3, endVector3, points3d);
@@ -621,13 +621,13 @@ namespace netCore.Util
                                         currentMachinePositions.Add(new MachiningSpeedPoint(new Vector3(firstvector3.X, firstvector3.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
                                         // After lifting, firstvector3 moves to the chain start so
                                         // the rapid and plunge land there.
-                                        firstvector3 = currentMachinePositions1[l][0].Point;
+                                        firstvector3 = passChains[l][0].Point;
                                         currentMachinePositions.Add(new MachiningSpeedPoint(new Vector3(firstvector3.X, firstvector3.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove, false, 0));
-                                        currentMachinePositions.Add(new MachiningSpeedPoint(firstvector3, SpeedType.LargeSpeedCut, currentMachinePositions1[l][0].CanXYZGanged));
+                                        currentMachinePositions.Add(new MachiningSpeedPoint(firstvector3, SpeedType.LargeSpeedCut, passChains[l][0].CanXYZGanged));
                                     }
                                 }
-                                currentMachinePositions.AddRange(currentMachinePositions1[l]);
-                                firstvector3 = currentMachinePositions1[l][currentMachinePositions1[l].Count - 1].Point;
+                                currentMachinePositions.AddRange(passChains[l]);
+                                firstvector3 = passChains[l][passChains[l].Count - 1].Point;
                             }
                         }
                     }
@@ -718,11 +718,11 @@ namespace netCore.Util
             // 0.1.
             if (depth - toolCutNumber > 0.1)
             {
-                List<MachiningSpeedPoint> twoMachinePositions = new List<MachiningSpeedPoint>();
+                List<MachiningSpeedPoint> passPositions = new List<MachiningSpeedPoint>();
                 //开始判断直线上升和直线下降
                 List<MachiningSpeedPoint> firstMachinePositions = new List<MachiningSpeedPoint>();
                 //倒序
-                List<MachiningSpeedPoint> lastMachinePositions1 = new List<MachiningSpeedPoint>();
+                List<MachiningSpeedPoint> trailingSafePositions = new List<MachiningSpeedPoint>();
                 double currentDepth = 0;
                 int firstIndex = 0;
                 int lastIndex = machinePositions.Count;
@@ -753,7 +753,7 @@ namespace netCore.Util
                     }
                     else
                     {
-                        lastMachinePositions1.Add(machinePositions[i]);
+                        trailingSafePositions.Add(machinePositions[i]);
                         lastIndex = i;
                     }
                 }
@@ -779,21 +779,21 @@ namespace netCore.Util
                                 // Every point not at the safe plane is rewritten at the pass depth
                                 // as a plain Cut, so plunge speed types and cut speeds are lost in
                                 // the multi-pass output.
-                                twoMachinePositions.Add(new MachiningSpeedPoint(new Vector3(point.X, point.Y, 0) + finalCoorPoint, SpeedType.Cut, false, 0));
+                                passPositions.Add(new MachiningSpeedPoint(new Vector3(point.X, point.Y, 0) + finalCoorPoint, SpeedType.Cut, false, 0));
                             }
                             else
                             {
                                 // Points exactly at the safe plane are copied unchanged, so lifts
                                 // and rapid moves repeat in every pass.
-                                twoMachinePositions.Add(machinePositions[i]);
+                                passPositions.Add(machinePositions[i]);
                             }
                         }
                     }
                 }
                 
-                twoMachinePositions.InsertRange(0, firstMachinePositions);
-                twoMachinePositions.AddRange(lastMachinePositions1);
-                return twoMachinePositions;
+                passPositions.InsertRange(0, firstMachinePositions);
+                passPositions.AddRange(trailingSafePositions);
+                return passPositions;
             }
 
             return machinePositions;
@@ -899,7 +899,7 @@ namespace netCore.Util
             }
 
 
-            List<int> cs = new List<int>();
+            List<int> ringCounts = new List<int>();
 
             for (int i = 0; i < millingVertexs.Count; i++)
             {
@@ -917,26 +917,26 @@ namespace netCore.Util
                 // anticlockwise path, are measured.
                 if (nodeCur.Bulge == 0 && nodePre.Bulge == 0 && IsNeedCalCrc(nodePre.Position, nodeCur.Position, nodeNext.Position))
                 {
-                    Vector2 v1 = nodePre.Position - nodeCur.Position;
-                    Vector2 v2 = nodeNext.Position - nodeCur.Position;
-                    double angle = Vector2.AngleBetween(v1, v2);
+                    Vector2 toPre = nodePre.Position - nodeCur.Position;
+                    Vector2 toNext = nodeNext.Position - nodeCur.Position;
+                    double angle = Vector2.AngleBetween(toPre, toNext);
                     // r1 and r2 are the gaps from the corner point to an inscribed arc of each
                     // radius. For a 90° corner with Radius 30 and radius 3: r1 = 12.43, r2 = 1.24,
-                    // temp = 12.43 − 1.24 − 6 = 5.19, and ceil(5.19 / 6) = 1 ring.
+                    // shortfall = 12.43 − 1.24 − 6 = 5.19, and ceil(5.19 / 6) = 1 ring.
                     double r1 = Radius / Math.Sin(angle / 2.0) - Radius;
                     double r2 = radius / Math.Sin(angle / 2.0) - radius;
 
-                    double temp = r1 - r2 - radius * 2.0;
-                    // temp zero or below means the first ring already reaches far enough. For
-                    // Radius 10 and radius 3 at 90°, temp is about −3.1.
-                    int nTemp = temp > 0 ? (int)Math.Ceiling(temp / (radius * 2.0)) : 0;
-                    cs.Add(nTemp);
+                    double shortfall = r1 - r2 - radius * 2.0;
+                    // shortfall zero or below means the first ring already reaches far enough. For
+                    // Radius 10 and radius 3 at 90°, shortfall is about −3.1.
+                    int ringCount = shortfall > 0 ? (int)Math.Ceiling(shortfall / (radius * 2.0)) : 0;
+                    ringCounts.Add(ringCount);
                 }
             }
 
-            if (cs.Count > 0)
+            if (ringCounts.Count > 0)
             {
-                max = cs.Max();
+                max = ringCounts.Max();
             }
 
             return max;
@@ -949,14 +949,14 @@ namespace netCore.Util
         /// <returns></returns>
         public static bool IsPolygonAntiClockWise(List<MachiningSpeedPoint> ptV)
         {
-            List<Vector3> pv = new List<Vector3>();
+            List<Vector3> points = new List<Vector3>();
 
             foreach (MachiningSpeedPoint p in ptV)
             {
-                pv.Add(p.Point);
+                points.Add(p.Point);
             }
 
-            return GeoMathUtil.IsPolygonAntiClockWise(pv);
+            return GeoMathUtil.IsPolygonAntiClockWise(points);
         }
 
         /// <summary>
@@ -970,13 +970,13 @@ namespace netCore.Util
         {
             // The three points are closed back to the first, so the orientation test sees a
             // triangle. Anticlockwise means a left turn.
-            List<Vector2> ls = new List<Vector2>();
-            ls.Add(preP);
-            ls.Add(curP);
-            ls.Add(nextP);
-            ls.Add(preP);
+            List<Vector2> triangle = new List<Vector2>();
+            triangle.Add(preP);
+            triangle.Add(curP);
+            triangle.Add(nextP);
+            triangle.Add(preP);
 
-            if (!GeoMathUtil.IsPolygonAntiClockWise(ls))
+            if (!GeoMathUtil.IsPolygonAntiClockWise(triangle))
             {
                 return false;
             }
@@ -1579,26 +1579,26 @@ namespace netCore.Util
 
             if (!isKnife)
             {
-                List<Tuple<int, Vector2>> lst = GeoMathUtil.LineIntersect(new List<Vector3>() { curPoint, nextPosint }, points);
-                for (int i = lst.Count - 1; i >= 0; i--)
+                List<Tuple<int, Vector2>> crossings = GeoMathUtil.LineIntersect(new List<Vector3>() { curPoint, nextPosint }, points);
+                for (int i = crossings.Count - 1; i >= 0; i--)
                 {
                     // Intersections within 0.1 of either end point are removed. Only crossings
                     // strictly between the ends count.
-                    if (Math.Abs(lst[i].Item2.X - curPoint.X) > 0.1 || Math.Abs(lst[i].Item2.Y - curPoint.Y) > 0.1)
+                    if (Math.Abs(crossings[i].Item2.X - curPoint.X) > 0.1 || Math.Abs(crossings[i].Item2.Y - curPoint.Y) > 0.1)
                     {
-                        if (Math.Abs(lst[i].Item2.X - nextPosint.X) > 0.1)
+                        if (Math.Abs(crossings[i].Item2.X - nextPosint.X) > 0.1)
                         {
                             continue;
                         }
-                        if (Math.Abs(lst[i].Item2.Y - nextPosint.Y) > 0.1)
+                        if (Math.Abs(crossings[i].Item2.Y - nextPosint.Y) > 0.1)
                         {
                             continue;
                         }
                     }
 
-                    lst.RemoveAt(i);
+                    crossings.RemoveAt(i);
                 }
-                isKnife = lst.Count() > 0;
+                isKnife = crossings.Count() > 0;
             }
             return isKnife;
 
@@ -1649,9 +1649,9 @@ namespace netCore.Util
             PathsD pathsD = new PathsD(points.Count);
             for (int i = 0; i < points.Count; i++)
             {
-                int indexOfPoints = points[i].Count;
-                PathD pathD = new PathD(indexOfPoints);
-                for (int j = 0; j < indexOfPoints; j++)
+                int pointCount = points[i].Count;
+                PathD pathD = new PathD(pointCount);
+                for (int j = 0; j < pointCount; j++)
                 {
                     pathD.Add(new PointD(points[i][j].X, points[i][j].Y));
                 }
@@ -1725,7 +1725,7 @@ namespace netCore.Util
                     intersectionPoint.Reverse();
                 }
                 int index = -1;
-                List<Vector3> nevPoints = new List<Vector3>();
+                List<Vector3> runPoints = new List<Vector3>();
                 for (int i = 0; i < intersectionPoint.Count - 1; i++)
                 {
                     var curr = intersectionPoint[i];
@@ -1739,23 +1739,23 @@ namespace netCore.Util
                            (Math.Abs(next.X - left) > 0.00005 && Math.Abs(next.X - right) > 0.00005 && Math.Abs(next.Y - top) > 0.00005 && Math.Abs(next.Y - bottom) > 0.00005))
                         {
                             index = i;
-                            nevPoints.Add(intersectionPoint[i]);
+                            runPoints.Add(intersectionPoint[i]);
                         }
                     }
                     else
                     {
-                        nevPoints.Add(intersectionPoint[i]);
+                        runPoints.Add(intersectionPoint[i]);
                     }
                 }
                 if (index == -1)
                 {
                     // Without such a vertex the run starts from the last point.
                     index = intersectionPoint.Count - 1;
-                    nevPoints.Add(intersectionPoint[index]);
+                    runPoints.Add(intersectionPoint[index]);
                 }
                 else
                 {
-                    nevPoints.Add(intersectionPoint[intersectionPoint.Count - 1]);
+                    runPoints.Add(intersectionPoint[intersectionPoint.Count - 1]);
                 }
                 for (int i = 0; i < index; i++)
                 {
@@ -1766,32 +1766,32 @@ namespace netCore.Util
                     {
                         // The wrap stops at the first segment lying fully on the edge, so the part
                         // along the board edge is not traced twice.
-                        if (nevPoints.Count > 0 && (Math.Abs(nevPoints[nevPoints.Count - 1].X - left) < 0.00005 ||
-                            Math.Abs(nevPoints[nevPoints.Count - 1].X - right) < 0.00005 ||
-                            Math.Abs(nevPoints[nevPoints.Count - 1].Y - top) < 0.00005 ||
-                            Math.Abs(nevPoints[nevPoints.Count - 1].Y - bottom) < 0.00005))
+                        if (runPoints.Count > 0 && (Math.Abs(runPoints[runPoints.Count - 1].X - left) < 0.00005 ||
+                            Math.Abs(runPoints[runPoints.Count - 1].X - right) < 0.00005 ||
+                            Math.Abs(runPoints[runPoints.Count - 1].Y - top) < 0.00005 ||
+                            Math.Abs(runPoints[runPoints.Count - 1].Y - bottom) < 0.00005))
                         {
                             break;
                         }
-                        nevPoints.Add(intersectionPoint[i]);
+                        runPoints.Add(intersectionPoint[i]);
                         break;
                     }
-                    nevPoints.Add(intersectionPoint[i]);
+                    runPoints.Add(intersectionPoint[i]);
                 }
-                var nevPoints1 = GeoMathUtil.PoylinePtVsDoCrc(nevPoints, crc_t.DoubleGLeft, tooldiam / 2, insert_t.No_Corner, false);
-                if (nevPoints1.Count > 1)//判断生成后的点大于一个点的情况下只排板件边缘一个点
+                var offsetRunPoints = GeoMathUtil.PoylinePtVsDoCrc(runPoints, crc_t.DoubleGLeft, tooldiam / 2, insert_t.No_Corner, false);
+                if (offsetRunPoints.Count > 1)//判断生成后的点大于一个点的情况下只排板件边缘一个点
                 {
-                    var newCurrentPoint = nevPoints1.FirstOrDefault();
+                    var newCurrentPoint = offsetRunPoints.FirstOrDefault();
                     // Both ends of the run get an extra point gaplen outside the board, so the
                     // tool enters and leaves in the air beside the edge.
                     if (getAvoidancePoint(ref newCurrentPoint, gaplen, left, right, bottom, top))
                     {
-                        nevPoints1.Insert(0, newCurrentPoint);
+                        offsetRunPoints.Insert(0, newCurrentPoint);
                     }
-                    newCurrentPoint = nevPoints1.LastOrDefault();
+                    newCurrentPoint = offsetRunPoints.LastOrDefault();
                     if (getAvoidancePoint(ref newCurrentPoint, gaplen, left, right, bottom, top))
                     {
-                        nevPoints1.Add(newCurrentPoint);
+                        offsetRunPoints.Add(newCurrentPoint);
                     }
                     if (boardEdgeMillingPositions.Count > 0)
                     {
@@ -1801,10 +1801,10 @@ namespace netCore.Util
                         // The link to the previous run is tested against the panel box grown by
                         // the radius. A link inside that box would pass over the board.
                         List<Vector3> outLineList = GetPanelOutAndInnrLinePoints(left, right, bottom, top, tooldiam / 2);
-                        bool isKnife = CheckIsKnife(nevPoints1[0], point, outLineList, isOutLine:true);
+                        bool isKnife = CheckIsKnife(offsetRunPoints[0], point, outLineList, isOutLine:true);
                         if (isKnife)
                         {
-                            List<Vector3> collection = GeoMathUtil.GetMidVectForInter(point, nevPoints1[0], outLineList);
+                            List<Vector3> collection = GeoMathUtil.GetMidVectForInter(point, offsetRunPoints[0], outLineList);
 
                             if (collection.Count > 0)
                             {
@@ -1819,21 +1819,21 @@ namespace netCore.Util
                                 boardEdgeMillingPositions.Add(new MachiningSpeedPoint(new Vector3(point.X, point.Y, 0) + upZCoorForO, SpeedType.LargeSpeedMove));
                             }
 
-                            boardEdgeMillingPositions.Add(new MachiningSpeedPoint(nevPoints1[0] + upZCoorForO, SpeedType.LargeSpeedMove));
+                            boardEdgeMillingPositions.Add(new MachiningSpeedPoint(offsetRunPoints[0] + upZCoorForO, SpeedType.LargeSpeedMove));
                         }
                         else
                         {
                             // The link to the previous run stays at cutting depth as a rapid move
                             // when it runs clear of the board.
-                            boardEdgeMillingPositions.Add(new MachiningSpeedPoint(nevPoints1[0] + zCoor, SpeedType.LargeSpeedMove));
+                            boardEdgeMillingPositions.Add(new MachiningSpeedPoint(offsetRunPoints[0] + zCoor, SpeedType.LargeSpeedMove));
                         }
 
                         #endregion
                     }
-                    for (int i = 0; i < nevPoints1.Count; i++)
+                    for (int i = 0; i < offsetRunPoints.Count; i++)
                     {
 
-                        boardEdgeMillingPositions.Add(new MachiningSpeedPoint(nevPoints1[i] + zCoor, SpeedType.Cut, false, cutSpeed));
+                        boardEdgeMillingPositions.Add(new MachiningSpeedPoint(offsetRunPoints[i] + zCoor, SpeedType.Cut, false, cutSpeed));
 
                     }
                 }
@@ -1869,7 +1869,7 @@ namespace netCore.Util
                     intersectionPoint.Reverse();
                 }
                 int index = -1;
-                List<Vector3> nevPoints = new List<Vector3>();
+                List<Vector3> runPoints = new List<Vector3>();
                 for (int i = 0; i < intersectionPoint.Count - 1; i++)
                 {
                     var curr = intersectionPoint[i];
@@ -1880,22 +1880,22 @@ namespace netCore.Util
                            (Math.Abs(next.X - left) > 0.00005 && Math.Abs(next.X - right) > 0.00005 && Math.Abs(next.Y - top) > 0.00005 && Math.Abs(next.Y - bottom) > 0.00005))
                         {
                             index = i;
-                            nevPoints.Add(intersectionPoint[i]);
+                            runPoints.Add(intersectionPoint[i]);
                         }
                     }
                     else
                     {
-                        nevPoints.Add(intersectionPoint[i]);
+                        runPoints.Add(intersectionPoint[i]);
                     }
                 }
                 if (index == -1)
                 {
                     index = intersectionPoint.Count - 1;
-                    nevPoints.Add(intersectionPoint[index]);
+                    runPoints.Add(intersectionPoint[index]);
                 }
                 else
                 {
-                    nevPoints.Add(intersectionPoint[intersectionPoint.Count - 1]);
+                    runPoints.Add(intersectionPoint[intersectionPoint.Count - 1]);
                 }
                 for (int i = 0; i < index; i++)
                 {
@@ -1904,26 +1904,26 @@ namespace netCore.Util
                     if ((Math.Abs(curr.X - left) < 0.00005 || Math.Abs(curr.X - right) < 0.00005 || Math.Abs(curr.Y - top) < 0.00005 || Math.Abs(curr.Y - bottom) < 0.00005) &&
                         (Math.Abs(next.X - left) < 0.00005 || Math.Abs(next.X - right) < 0.00005 || Math.Abs(next.Y - top) < 0.00005 || Math.Abs(next.Y - bottom) < 0.00005))
                     {
-                        if (nevPoints.Count > 0 && (Math.Abs(nevPoints[nevPoints.Count - 1].X - left) < 0.00005 ||
-                            Math.Abs(nevPoints[nevPoints.Count - 1].X - right) < 0.00005 ||
-                            Math.Abs(nevPoints[nevPoints.Count - 1].Y - top) < 0.00005 ||
-                            Math.Abs(nevPoints[nevPoints.Count - 1].Y - bottom) < 0.00005))
+                        if (runPoints.Count > 0 && (Math.Abs(runPoints[runPoints.Count - 1].X - left) < 0.00005 ||
+                            Math.Abs(runPoints[runPoints.Count - 1].X - right) < 0.00005 ||
+                            Math.Abs(runPoints[runPoints.Count - 1].Y - top) < 0.00005 ||
+                            Math.Abs(runPoints[runPoints.Count - 1].Y - bottom) < 0.00005))
                         {
                             break;
                         }
-                        nevPoints.Add(intersectionPoint[i]);
+                        runPoints.Add(intersectionPoint[i]);
                         break;
                     }
-                    nevPoints.Add(intersectionPoint[i]);
+                    runPoints.Add(intersectionPoint[i]);
                 }
-                var nevPoints1 = GeoMathUtil.PoylinePtVsDoCrc(nevPoints, crc_t.DoubleGLeft, tooldiam / 2, insert_t.No_Corner, false);
+                var offsetRunPoints = GeoMathUtil.PoylinePtVsDoCrc(runPoints, crc_t.DoubleGLeft, tooldiam / 2, insert_t.No_Corner, false);
                 // Points within 0.1 of a panel corner are dropped. A corner point would be pushed
                 // out on both axes.
-                nevPoints1 = FilterBrokenPoints(nevPoints1, left, right, bottom, top);
-                if (nevPoints1.Count > 1)//判断生成后的点大于一个点的情况下只排板件边缘一个点
+                offsetRunPoints = FilterBrokenPoints(offsetRunPoints, left, right, bottom, top);
+                if (offsetRunPoints.Count > 1)//判断生成后的点大于一个点的情况下只排板件边缘一个点
                 {
                     List<List<MachiningSpeedPoint>> bps = new List<List<MachiningSpeedPoint>>();
-                    foreach (var point in nevPoints1)
+                    foreach (var point in offsetRunPoints)
                     {
                         List<MachiningSpeedPoint> tempList = new List<MachiningSpeedPoint>();
                         Vector3 curr = point;
@@ -1967,7 +1967,7 @@ namespace netCore.Util
         /// <returns></returns>
         private static List<Vector3> FilterBrokenPoints(List<Vector3> points, double left, double right, double bottom, double top)
         {
-            List<Vector3> list = new List<Vector3>();
+            List<Vector3> keptPoints = new List<Vector3>();
             foreach (var point in points)
             {
                 if (GeoMathUtil.CompareDouble(point.X, left, 0.1) && GeoMathUtil.CompareDouble(point.Y, top, 0.1))
@@ -1986,9 +1986,9 @@ namespace netCore.Util
                 {
                     continue;
                 }
-                list.Add(point);
+                keptPoints.Add(point);
             }
-            return list;
+            return keptPoints;
         }
 
 
