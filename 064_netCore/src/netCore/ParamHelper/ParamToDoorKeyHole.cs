@@ -217,45 +217,45 @@ namespace netCore.ParamHelper
         /// </summary>
         public static List<LwPolylineVertex> GetKeyHoleVertexesFromParam(CDoorKeyHoleParam doorHandleParam, bool isformaching = false)
         {
-            double i = doorHandleParam.CircleGreatDiameter / 2;
-            double j = doorHandleParam.CircleSmallDiameter / 2;
+            double bigRadius = doorHandleParam.CircleGreatDiameter / 2;
+            double smallRadius = doorHandleParam.CircleSmallDiameter / 2;
             // A zero diameter is raised to a radius of 0.1 so the arcs and the square root below
             // still produce a finite outline.
-            if (i == 0)
+            if (bigRadius == 0)
             {
-                i = 0.1;
+                bigRadius = 0.1;
             }
-            if (j == 0)
+            if (smallRadius == 0)
             {
-                j = 0.1;
+                smallRadius = 0.1;
             }
             // A bulge of tan(22.5°) makes each segment a 90° arc, since bulge is tan of a quarter
             // of the included angle; four such arcs close a full circle.
             double Bulge_0h = Math.Tan(22.5 * Math.PI / 180.0);
             // Half-height of the chord where the small circle's sides meet the big circle; needs
             // the big diameter to be at least the small one, otherwise the square root is NaN and
-            // every joint vertex becomes NaN. Example: diameters 10 and 6 give i=5, j=3, y=4.
-            double y = Math.Sqrt(i * i - j * j);
-            Vector2 Ptemp = new Vector2((i), (0));
-            Vector2 Ctemp = new Vector2((j), (y));
+            // every joint vertex becomes NaN. Example: diameters 10 and 6 give bigRadius=5, smallRadius=3, y=4.
+            double y = Math.Sqrt(bigRadius * bigRadius - smallRadius * smallRadius);
+            Vector2 Ptemp = new Vector2((bigRadius), (0));
+            Vector2 Ctemp = new Vector2((smallRadius), (y));
             Vector2 Cptemp = new Vector2(0, 0);
             List<LwPolylineVertex> Vertexes = new List<LwPolylineVertex>();
 
             // Point1 and Point24 are the same spot, the left top of the neck at the centre of the
             // small circle; listing both closes the outline when the list is not closed by the
             // caller.
-            LwPolylineVertex Point1 = new LwPolylineVertex(doorHandleParam.XCoor - j, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles);
-            // The bulge is tan of a quarter of the angle between (i,0) and (j,y), so the arc from
+            LwPolylineVertex Point1 = new LwPolylineVertex(doorHandleParam.XCoor - smallRadius, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles);
+            // The bulge is tan of a quarter of the angle between (bigRadius,0) and (smallRadius,y), so the arc from
             // the joint down round the big circle spans the big circle's part outside the neck.
-            // With i=5, j=3, y=4 that angle is about 53.13°, giving a bulge near 0.236.
-            LwPolylineVertex Point1_Reference = new LwPolylineVertex(doorHandleParam.XCoor - j, doorHandleParam.YCoor + y, Math.Tan(Vector2.AngleBetween(Ptemp - Cptemp, Ctemp - Cptemp) / 4));
-            LwPolylineVertex Point5 = new LwPolylineVertex(doorHandleParam.XCoor - i, doorHandleParam.YCoor, Bulge_0h);
-            LwPolylineVertex Point9 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor - i, Bulge_0h);
-            LwPolylineVertex Point13 = new LwPolylineVertex(doorHandleParam.XCoor + i, doorHandleParam.YCoor, Math.Tan(Vector2.AngleBetween(Ptemp - Cptemp, Ctemp - Cptemp) / 4));
-            LwPolylineVertex Point13_Reference = new LwPolylineVertex(doorHandleParam.XCoor + j, doorHandleParam.YCoor + y);
-            LwPolylineVertex Point17 = new LwPolylineVertex(doorHandleParam.XCoor + j, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles, Bulge_0h);
-            LwPolylineVertex Point21 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles + j, Bulge_0h);
-            LwPolylineVertex Point24 = new LwPolylineVertex(doorHandleParam.XCoor - j, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles);
+            // With bigRadius=5, smallRadius=3, y=4 that angle is about 53.13°, giving a bulge near 0.236.
+            LwPolylineVertex Point1_Reference = new LwPolylineVertex(doorHandleParam.XCoor - smallRadius, doorHandleParam.YCoor + y, Math.Tan(Vector2.AngleBetween(Ptemp - Cptemp, Ctemp - Cptemp) / 4));
+            LwPolylineVertex Point5 = new LwPolylineVertex(doorHandleParam.XCoor - bigRadius, doorHandleParam.YCoor, Bulge_0h);
+            LwPolylineVertex Point9 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor - bigRadius, Bulge_0h);
+            LwPolylineVertex Point13 = new LwPolylineVertex(doorHandleParam.XCoor + bigRadius, doorHandleParam.YCoor, Math.Tan(Vector2.AngleBetween(Ptemp - Cptemp, Ctemp - Cptemp) / 4));
+            LwPolylineVertex Point13_Reference = new LwPolylineVertex(doorHandleParam.XCoor + smallRadius, doorHandleParam.YCoor + y);
+            LwPolylineVertex Point17 = new LwPolylineVertex(doorHandleParam.XCoor + smallRadius, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles, Bulge_0h);
+            LwPolylineVertex Point21 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles + smallRadius, Bulge_0h);
+            LwPolylineVertex Point24 = new LwPolylineVertex(doorHandleParam.XCoor - smallRadius, doorHandleParam.YCoor + doorHandleParam.DistanceBetweenCircles);
             //酷家乐加工数据预览算法有问题，需进行反相处理，确保预览结果与实际加工一致
             if (doorHandleParam.PlacementDirection == 1)
             {
@@ -333,19 +333,19 @@ namespace netCore.ParamHelper
         /// </summary>
         public static List<LwPolylineVertex> GetKeyHoleVertexesFromParamBig(CDoorKeyHoleParam doorHandleParam, bool isformaching = false)
         {
-            double i = doorHandleParam.CircleGreatDiameter / 2;
+            double radius = doorHandleParam.CircleGreatDiameter / 2;
 
-            if (i == 0)
+            if (radius == 0)
             {
-                i = 0.1;
+                radius = 0.1;
             }
             double Bulge_0h = Math.Tan(22.5 * Math.PI / 180.0);
             List<LwPolylineVertex> Vertexes = new List<LwPolylineVertex>();
 
-            LwPolylineVertex point1 = new LwPolylineVertex(doorHandleParam.XCoor - i, doorHandleParam.YCoor, Bulge_0h);
-            LwPolylineVertex point2 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor - i, Bulge_0h);
-            LwPolylineVertex point3 = new LwPolylineVertex(doorHandleParam.XCoor + i, doorHandleParam.YCoor, Bulge_0h);
-            LwPolylineVertex point4 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor + i, Bulge_0h);
+            LwPolylineVertex point1 = new LwPolylineVertex(doorHandleParam.XCoor - radius, doorHandleParam.YCoor, Bulge_0h);
+            LwPolylineVertex point2 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor - radius, Bulge_0h);
+            LwPolylineVertex point3 = new LwPolylineVertex(doorHandleParam.XCoor + radius, doorHandleParam.YCoor, Bulge_0h);
+            LwPolylineVertex point4 = new LwPolylineVertex(doorHandleParam.XCoor, doorHandleParam.YCoor + radius, Bulge_0h);
             //酷家乐加工数据预览算法有问题，需进行反相处理，确保预览结果与实际加工一致
             if (doorHandleParam.PlacementDirection == 1)
             {
