@@ -135,10 +135,10 @@ namespace netCore.ParamHelper
                 // the display slot, not always the style passed to the calculator: the front flute
                 // view is stored under ClearEdge and the back view under Top. Each Tuple's double
                 // is the cut depth shown with that outline.
-                var resultR = GetOxhornTwoFromParamInBack(doorHandleParam, panelS, false, MachineStyleEnum.DoorHandleFlute, HandleViewType.FrontView);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleClearEdge, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.InnerSlotHeight, resultR.Item2));
-                resultR = GetOxhornTwoFromParamInBack(doorHandleParam, panelS, false, MachineStyleEnum.DoorHandleFlute, HandleViewType.BackView);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleTop, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.InnerSlotHeight, resultR.Item2));
+                var fluteOutline = GetOxhornTwoFromParamInBack(doorHandleParam, panelS, false, MachineStyleEnum.DoorHandleFlute, HandleViewType.FrontView);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleClearEdge, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.InnerSlotHeight, fluteOutline.Item2));
+                fluteOutline = GetOxhornTwoFromParamInBack(doorHandleParam, panelS, false, MachineStyleEnum.DoorHandleFlute, HandleViewType.BackView);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleTop, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.InnerSlotHeight, fluteOutline.Item2));
                 var result = GetOxhornTwoFromParamInBack(doorHandleParam, panelS, false,MachineStyleEnum.DoorHandlePreSide,HandleViewType.FrontView);
                 newvertexes = result.Item2;
                 doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandlePreSide, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, result.Item2));
@@ -319,23 +319,23 @@ namespace netCore.ParamHelper
               
                 //获取顶点坐标值   
                 PanelSimpleForRotate panelS = new PanelSimpleForRotate(panel.Length, panel.Width, panel.Thickness, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY);
-                var hanldePos = HandlePosFactory.GetHandlePos(doorHandleParam.DoorHandleType);
-                hanldePos.camParamSource = doorHandleParam;
+                var handlePos = HandlePosFactory.GetHandlePos(doorHandleParam.DoorHandleType);
+                handlePos.camParamSource = doorHandleParam;
                 // Unknow is passed as the style so the calculator returns the whole outline.
                 // PreSide and Bottom below return the wide and narrow parts.
-                hanldePos.machineStyle = MachineStyleEnum.Unknow;
-                hanldePos.panelSimple = panelS;                
-                var result2 = hanldePos.GetVertexesFromParam(false, MachineStyleEnum.Unknow, HandleViewType.FrontView);                
-                doorHandle.Vertexes.AddRange(result2.Item2);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleClearEdge, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth,result2.Item2));
-                result2 = hanldePos.GetVertexesFromParam(false, MachineStyleEnum.Unknow, HandleViewType.BackView);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleTop, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, result2.Item2));
-                var result = hanldePos.GetVertexesFromParam(false, MachineStyleEnum.DoorHandlePreSide, HandleViewType.FrontView);
-                wideHandle.Vertexes.AddRange(result.Item2);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandlePreSide, new Tuple<double, List<LwPolylineVertex>>(wideHandle.ParamObj.NarrowDepth, result.Item2));                
-                result = hanldePos.GetVertexesFromParam(false, MachineStyleEnum.DoorHandleBottom, HandleViewType.FrontView);
-                narrowHandle.Vertexes.AddRange(result.Item2);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleBottom, new Tuple<double, List<LwPolylineVertex>>(height, result.Item2));
+                handlePos.machineStyle = MachineStyleEnum.Unknow;
+                handlePos.panelSimple = panelS;                
+                var wholeOutline = handlePos.GetVertexesFromParam(false, MachineStyleEnum.Unknow, HandleViewType.FrontView);                
+                doorHandle.Vertexes.AddRange(wholeOutline.Item2);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleClearEdge, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth,wholeOutline.Item2));
+                wholeOutline = handlePos.GetVertexesFromParam(false, MachineStyleEnum.Unknow, HandleViewType.BackView);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleTop, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, wholeOutline.Item2));
+                var partOutline = handlePos.GetVertexesFromParam(false, MachineStyleEnum.DoorHandlePreSide, HandleViewType.FrontView);
+                wideHandle.Vertexes.AddRange(partOutline.Item2);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandlePreSide, new Tuple<double, List<LwPolylineVertex>>(wideHandle.ParamObj.NarrowDepth, partOutline.Item2));                
+                partOutline = handlePos.GetVertexesFromParam(false, MachineStyleEnum.DoorHandleBottom, HandleViewType.FrontView);
+                narrowHandle.Vertexes.AddRange(partOutline.Item2);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleBottom, new Tuple<double, List<LwPolylineVertex>>(height, partOutline.Item2));
                 doorHandle.NarrowHandle = narrowHandle;
                 doorHandle.WideHandle = wideHandle;
 
@@ -343,14 +343,14 @@ namespace netCore.ParamHelper
             else
             {//不是铣件，不需要加工上面和两角拉手孔中心,关键没有设相关加工刀具                
                 PanelSimpleForRotate panelS = new PanelSimpleForRotate(panel.Length, panel.Width, panel.Thickness, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY);
-                var result1 = GetDoorHandleVertexesFromParamInBack(doorHandleParam, panelS, 0,false, MachineStyleEnum.Unknow, HandleViewType.FrontView);
-                doorHandle.Vertexes.AddRange(result1.Item2);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleClearEdge, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, result1.Item2));                
+                var frontOutline = GetDoorHandleVertexesFromParamInBack(doorHandleParam, panelS, 0,false, MachineStyleEnum.Unknow, HandleViewType.FrontView);
+                doorHandle.Vertexes.AddRange(frontOutline.Item2);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleClearEdge, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, frontOutline.Item2));                
                 // A fresh panel box is built for the back view in case the front-view calculation
                 // changed the first one.
                 panelS = new PanelSimpleForRotate(panel.Length, panel.Width, panel.Thickness, panel.MaxX, panel.MinX, panel.MaxY, panel.MinY);
-                var result2 = GetDoorHandleVertexesFromParamInBack(doorHandleParam, panelS, 0,false, MachineStyleEnum.Unknow, HandleViewType.BackView);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleTop, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, result2.Item2));
+                var backOutline = GetDoorHandleVertexesFromParamInBack(doorHandleParam, panelS, 0,false, MachineStyleEnum.Unknow, HandleViewType.BackView);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleTop, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.Depth, backOutline.Item2));
             }
 
             #region 侧面槽
@@ -372,8 +372,8 @@ namespace netCore.ParamHelper
                 hps.camParamSource = doorHandleParam;
                 hps.machineStyle = MachineStyleEnum.Unknow;
                 hps.panelSimple = panelS;
-                var result3 = hps.GetVertexesFromParam(false,MachineStyleEnum.Unknow,HandleViewType.FrontView);
-                slotside.Vertexes = result3.Item2;
+                var slotOutline = hps.GetVertexesFromParam(false,MachineStyleEnum.Unknow,HandleViewType.FrontView);
+                slotside.Vertexes = slotOutline.Item2;
                 slotside.MachineStyle = MachineStyleEnum.DoorHandleSide;
                 // If the side slot has an outline, its tool is recorded with the slot's XY
                 // bounding box and limited to that region. Otherwise the tool is added to the
@@ -399,8 +399,8 @@ namespace netCore.ParamHelper
                 }
                 doorHandle.HandleSideSlot = slotside;
                 // The top view of the side slot is shown with SlotSideThickness as its depth.
-                var result4 = hps.GetVertexesFromParam(false, MachineStyleEnum.Unknow, HandleViewType.TopView);
-                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleSide, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.SlotSideThickness, result4.Item2));
+                var slotTopOutline = hps.GetVertexesFromParam(false, MachineStyleEnum.Unknow, HandleViewType.TopView);
+                doorHandle.DicVertexesForShow.Add(MachineStyleEnum.DoorHandleSide, new Tuple<double, List<LwPolylineVertex>>(doorHandleParam.SlotSideThickness, slotTopOutline.Item2));
             }
             #endregion
 
@@ -554,47 +554,47 @@ namespace netCore.ParamHelper
                 slot.EndPoint.Z = panel.Thickness - camParamSource.InnerSlotZCoor;
             }
             Vector3 doorCenter = doorhandle.CenterPoint;
-            double val = camParamSource.Width / 2.0;
+            double halfWidth = camParamSource.Width / 2.0;
 
             // The slot length follows the adapted handle length plus InnerSlotLengthen at each
             // end. For example, a 300 handle with lengthen 10 gives halflen 160, so the slot is
             // 320 long.
-            double len2 = GetSpecialLength(camParamSource, panel.Length, panel.Width);
-            double halflen = len2 * 0.5 + camParamSource.InnerSlotLengthen;
+            double handleLength = GetSpecialLength(camParamSource, panel.Length, panel.Width);
+            double halflen = handleLength * 0.5 + camParamSource.InnerSlotLengthen;
 
             // On Left/Right faces the slot runs along Y (type W). On Front/Back faces it runs
             // along X (type L). Any other Direction leaves the start and end points at their
             // defaults.
             if (camParamSource.Direction == OperatePlaneFlags.Left)
             {
-                slot.StartPoint.X = doorCenter.X + val;
+                slot.StartPoint.X = doorCenter.X + halfWidth;
                 slot.StartPoint.Y = doorCenter.Y + halflen;
-                slot.EndPoint.X = doorCenter.X + val;
+                slot.EndPoint.X = doorCenter.X + halfWidth;
                 slot.EndPoint.Y = doorCenter.Y - halflen;
                 slot.SlotType = SlotTypeFlags.W;
             }
             else if (camParamSource.Direction == OperatePlaneFlags.Right)
             {
-                slot.StartPoint.X = doorCenter.X - val;
+                slot.StartPoint.X = doorCenter.X - halfWidth;
                 slot.StartPoint.Y = doorCenter.Y + halflen;
-                slot.EndPoint.X = doorCenter.X - val;
+                slot.EndPoint.X = doorCenter.X - halfWidth;
                 slot.EndPoint.Y = doorCenter.Y - halflen;
                 slot.SlotType = SlotTypeFlags.W;
             }
             else if (camParamSource.Direction == OperatePlaneFlags.Front)
             {
                 slot.StartPoint.X = doorCenter.X + halflen;
-                slot.StartPoint.Y = doorCenter.Y + val;
+                slot.StartPoint.Y = doorCenter.Y + halfWidth;
                 slot.EndPoint.X = doorCenter.X - halflen;
-                slot.EndPoint.Y = doorCenter.Y + val;
+                slot.EndPoint.Y = doorCenter.Y + halfWidth;
                 slot.SlotType = SlotTypeFlags.L;
             }
             else if (camParamSource.Direction == OperatePlaneFlags.Back)
             {
                 slot.StartPoint.X = doorCenter.X + halflen;
-                slot.StartPoint.Y = doorCenter.Y - val;
+                slot.StartPoint.Y = doorCenter.Y - halfWidth;
                 slot.EndPoint.X = doorCenter.X - halflen;
-                slot.EndPoint.Y = doorCenter.Y - val;
+                slot.EndPoint.Y = doorCenter.Y - halfWidth;
                 slot.SlotType = SlotTypeFlags.L;
             }
 
@@ -744,11 +744,11 @@ namespace netCore.ParamHelper
         /// </summary>
         private static Tuple<PanelSimpleForRotate, List<LwPolylineVertex>,CDoorHandleParam> GetOxhornTwoFromParamInBack(CDoorHandleParam camParamSource, PanelSimpleForRotate panelSimple, bool backDirection = false, MachineStyleEnum styleEnum = MachineStyleEnum.Unknow, HandleViewType handleVertexType=HandleViewType.FrontView)
         {
-            var hanldePos = HandlePosFactory.GetHandlePos(camParamSource.DoorHandleType);
-            hanldePos.camParamSource = camParamSource;
-            hanldePos.machineStyle = styleEnum;
-            hanldePos.panelSimple = panelSimple;
-            return hanldePos.GetVertexesFromParam(backDirection, styleEnum, handleVertexType);
+            var handlePos = HandlePosFactory.GetHandlePos(camParamSource.DoorHandleType);
+            handlePos.camParamSource = camParamSource;
+            handlePos.machineStyle = styleEnum;
+            handlePos.panelSimple = panelSimple;
+            return handlePos.GetVertexesFromParam(backDirection, styleEnum, handleVertexType);
         }
         
         /// <summary>
@@ -769,15 +769,15 @@ namespace netCore.ParamHelper
             if (doorHandleParam.DoorHandleType == DoorHandlesType.ObliqueHandle)
             {
                 halfLength = specialDis + specialLength / 2;
-                double y = doorHandleParam.DistanceY;
-                double a = doorHandleParam.SideAngle * (Math.PI / 180);
-                double b = doorHandleParam.SideDownAngle * (Math.PI / 180);
+                double distanceY = doorHandleParam.DistanceY;
+                double sideAngle = doorHandleParam.SideAngle * (Math.PI / 180);
+                double sideDownAngle = doorHandleParam.SideDownAngle * (Math.PI / 180);
                 // The oblique handle width comes from the two angles. For example, length 100,
                 // DistanceY 10 and both angles 45° give (100 − 10)·1·1/2 + 10 = 55. The result
                 // overwrites Width in the settings.
-                double w = (specialLength - y / (Math.Tan(a))) * (Math.Tan(a)) * Math.Tan(b) / (Math.Tan(a) + Math.Tan(b)) + y;
+                double obliqueWidth = (specialLength - distanceY / (Math.Tan(sideAngle))) * (Math.Tan(sideAngle)) * Math.Tan(sideDownAngle) / (Math.Tan(sideAngle) + Math.Tan(sideDownAngle)) + distanceY;
 
-                doorHandleParam.Width = w;
+                doorHandleParam.Width = obliqueWidth;
                 halfWidth = doorHandleParam.Width / 2;
 
             }
@@ -942,12 +942,12 @@ namespace netCore.ParamHelper
         /// </summary>
         private static Tuple<PanelSimpleForRotate, List<LwPolylineVertex>,CDoorHandleParam> GetDoorHandleVertexesFromParamInBack(CDoorHandleParam doorHandleParam, PanelSimpleForRotate panelSimple, double toolradius = 0f, bool backDirection = false, MachineStyleEnum styleEnum = MachineStyleEnum.Unknow, HandleViewType handleVertexType = HandleViewType.FrontView)
         {
-            var hanldePos = HandlePosFactory.GetHandlePos(doorHandleParam.DoorHandleType);
-            hanldePos.camParamSource = doorHandleParam;
-            hanldePos.machineStyle = MachineStyleEnum.Unknow;
-            hanldePos.panelSimple = panelSimple;
+            var handlePos = HandlePosFactory.GetHandlePos(doorHandleParam.DoorHandleType);
+            handlePos.camParamSource = doorHandleParam;
+            handlePos.machineStyle = MachineStyleEnum.Unknow;
+            handlePos.panelSimple = panelSimple;
             
-            return hanldePos.GetVertexesFromParam(backDirection, styleEnum, handleVertexType);
+            return handlePos.GetVertexesFromParam(backDirection, styleEnum, handleVertexType);
 
         }
 
@@ -1085,7 +1085,7 @@ namespace netCore.ParamHelper
         /// </summary>
         public static List<CamObjectMachineType> GetMachineTypeList(CBaseDoorHandle baseobjEntity, GlobalProcessParamUtil paramStation, List<MachineStyleEnum> listMachineStyle)
         {
-            List<CamObjectMachineType> vertype = new List<CamObjectMachineType>();
+            List<CamObjectMachineType> machineTypes = new List<CamObjectMachineType>();
             if (baseobjEntity.ParentSourceType == CamObjectType.Panel)
             {
                 #region 设置了清角和小面槽的拉手清角和清角刀作为清角刀处理
@@ -1093,8 +1093,8 @@ namespace netCore.ParamHelper
                 // clear-edge styles.
                 if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                 {
-                    vertype.Add(CamObjectMachineType.DoorHandle);
-                    vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                    machineTypes.Add(CamObjectMachineType.DoorHandle);
+                    machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
 
                     listMachineStyle.Add(MachineStyleEnum.PanelSideInner);
                     listMachineStyle.Add(MachineStyleEnum.PanelSideClearEdge);
@@ -1103,14 +1103,14 @@ namespace netCore.ParamHelper
                 
                 else if(baseobjEntity.MachineStyle==MachineStyleEnum.DoorHandleSideHole)
                 {
-                    vertype.Add(CamObjectMachineType.DoorHandle);                    
+                    machineTypes.Add(CamObjectMachineType.DoorHandle);                    
                     listMachineStyle.Add(MachineStyleEnum.DoorHandleSideHole);
                 }
                 #endregion
                 // 板件小面造型和拉手小面造型是同一个加工工艺
                 else
                 {
-                    vertype.Add(CamObjectMachineType.DoorHandle);
+                    machineTypes.Add(CamObjectMachineType.DoorHandle);
                     listMachineStyle.Add(MachineStyleEnum.PanelSideInner);
                 }
                 #endregion
@@ -1140,26 +1140,26 @@ namespace netCore.ParamHelper
                         // A covering side slot adds the side pass ahead of the others.
                         if (baseobjEntity.HasSideSlot)
                         {
-                            vertype.Add(CamObjectMachineType.DoorHandleSide);
-                            vertype.Add(CamObjectMachineType.DoorHandle);
+                            machineTypes.Add(CamObjectMachineType.DoorHandleSide);
+                            machineTypes.Add(CamObjectMachineType.DoorHandle);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleSide);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleTop);
                             #region 原来小面槽设置后，小面拉手造型用清角刀
                             if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                             {
-                                vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                                machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                                 listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                             }
                             #endregion
                         }
                         else
                         {
-                            vertype.Add(CamObjectMachineType.DoorHandle);
+                            machineTypes.Add(CamObjectMachineType.DoorHandle);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleTop);
                             #region
                             if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                             {
-                                vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                                machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                                 listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                             }
                             #endregion
@@ -1171,27 +1171,27 @@ namespace netCore.ParamHelper
                         //如果设置了包围顶面槽的小面槽
                         if (baseobjEntity.HasSideSlot)
                         {
-                            vertype.Add(CamObjectMachineType.DoorHandleSide);//单个小面机枪头造型
-                            vertype.Add(CamObjectMachineType.DoorHandleInnerRec);
-                            vertype.Add(CamObjectMachineType.DoorHandleInnerRecClear);
+                            machineTypes.Add(CamObjectMachineType.DoorHandleSide);//单个小面机枪头造型
+                            machineTypes.Add(CamObjectMachineType.DoorHandleInnerRec);
+                            machineTypes.Add(CamObjectMachineType.DoorHandleInnerRecClear);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleSide);//单个小面机枪头造型
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleInnerRec);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleInnerRecClear);
                             if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                             {
-                                vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                                machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                                 listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                             }
                         }
                         else
                         {
-                            vertype.Add(CamObjectMachineType.DoorHandleInnerRec);
-                            vertype.Add(CamObjectMachineType.DoorHandleInnerRecClear);
+                            machineTypes.Add(CamObjectMachineType.DoorHandleInnerRec);
+                            machineTypes.Add(CamObjectMachineType.DoorHandleInnerRecClear);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleInnerRec);
                             listMachineStyle.Add(MachineStyleEnum.DoorHandleInnerRecClear);
                             if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                             {
-                                vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                                machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                                 listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                             }
                         }
@@ -1200,7 +1200,7 @@ namespace netCore.ParamHelper
                     // The inner slot of an embedded side slot is added after the other passes.
                     if (baseobjEntity.ParamObj.DoorHandleType == DoorHandlesType.EmbeddedSideSlot && baseobjEntity.ParamObj.IsEmbeddedSideSlotActive)
                     {
-                        vertype.Add(CamObjectMachineType.DoorHandleInnerSlot);
+                        machineTypes.Add(CamObjectMachineType.DoorHandleInnerSlot);
                         listMachineStyle.Add(MachineStyleEnum.DoorHandleInner);
                     }
                 }
@@ -1212,42 +1212,42 @@ namespace netCore.ParamHelper
                     // added first when present.
                     if (baseobjEntity.HasSideSlot)
                     {
-                        vertype.Add(CamObjectMachineType.DoorHandleSide);
+                        machineTypes.Add(CamObjectMachineType.DoorHandleSide);
                         listMachineStyle.Add(MachineStyleEnum.DoorHandleSide);
                     }
-                    vertype.Add(CamObjectMachineType.DoorHandleInnerRec);
-                    vertype.Add(CamObjectMachineType.DoorHandleInnerRecClear);
+                    machineTypes.Add(CamObjectMachineType.DoorHandleInnerRec);
+                    machineTypes.Add(CamObjectMachineType.DoorHandleInnerRecClear);
                     listMachineStyle.Add(MachineStyleEnum.DoorHandleInnerRec);
                     listMachineStyle.Add(MachineStyleEnum.DoorHandleInnerRecClear);
                     if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                     {
-                        vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                        machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                         listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                     }
                 }
                 else if(baseobjEntity.ParamObj.DoorHandleType == DoorHandlesType.ReverseFilletBottomStraightCutSide)
                 {
-                    vertype.Add(CamObjectMachineType.DoorHandle);
+                    machineTypes.Add(CamObjectMachineType.DoorHandle);
                     listMachineStyle.Add(MachineStyleEnum.DoorHandleTop);
                     if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                     {
-                        vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                        machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                         listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                     }
                 }
                 else
                 {
-                    vertype.Add(CamObjectMachineType.DoorHandle);//初步判断采用门板机枪头
+                    machineTypes.Add(CamObjectMachineType.DoorHandle);//初步判断采用门板机枪头
                     listMachineStyle.Add(MachineStyleEnum.DoorHandleTop);
                     if (!string.IsNullOrEmpty(baseobjEntity.ParamObj.ToolNoClearEdge))
                     {
-                        vertype.Add(CamObjectMachineType.DoorHandleClearEdge);
+                        machineTypes.Add(CamObjectMachineType.DoorHandleClearEdge);
                         listMachineStyle.Add(MachineStyleEnum.DoorHandleClearEdge);
                     }
                 }
                 #endregion
             }
-            return vertype;
+            return machineTypes;
 
         }
 
@@ -1314,14 +1314,14 @@ namespace netCore.ParamHelper
         /// </summary>
         public static double GetSpecialSlotSideLength(CDoorHandleParam camParam, double panelLength, double panelWidth)
         {
-            double len2 = camParam.SlotSideLength;
+            double slotSideLength = camParam.SlotSideLength;
             if (camParam.AdaptForPanel == (int)DoorhandleAdaptPanelType.ShortAligned)
             {
                var specialLen = GetSpecialLength(camParam, panelLength, panelWidth);
 
-                len2 = specialLen + (len2 - camParam.Length);
+                slotSideLength = specialLen + (slotSideLength - camParam.Length);
             }
-            return len2;
+            return slotSideLength;
         }
         /// <summary>
         /// 指定与排手长度包边共同作用于左右排手的情况
@@ -1435,33 +1435,33 @@ namespace netCore.ParamHelper
         /// </summary>
         public static CDoorHandleParam GetHandleParamByVertexs(CBasePanel panel, CBaseMilling milling)
         {
-            List<Vector2> dirVect2 = new List<Vector2>();
+            List<Vector2> outline = new List<Vector2>();
             #region 转换顶点，将顶点修整为和板件边线平齐，保持5个顶点
             // Vertices are read in reverse and clamped onto the panel bounds, so edges that
             // overrun the panel line up exactly with its sides for the comparisons below.
             for (int i = milling.Vertexes.Count - 1; i >= 0; i--)
             {
-                var vex = milling.Vertexes[i];
+                var vertex = milling.Vertexes[i];
 
-                Vector2 modifyvex = new Vector2(vex.Position.X, vex.Position.Y);
-                if (vex.Position.X < panel.MinX)
+                Vector2 clamped = new Vector2(vertex.Position.X, vertex.Position.Y);
+                if (vertex.Position.X < panel.MinX)
                 {
-                    modifyvex = new Vector2(panel.MinX, modifyvex.Y);
+                    clamped = new Vector2(panel.MinX, clamped.Y);
                 }
-                if (vex.Position.Y < panel.MinY)
+                if (vertex.Position.Y < panel.MinY)
                 {
-                    modifyvex = new Vector2(modifyvex.X, panel.MinY);
+                    clamped = new Vector2(clamped.X, panel.MinY);
                 }
-                if (vex.Position.X > panel.MaxX)
+                if (vertex.Position.X > panel.MaxX)
                 {
-                    modifyvex = new Vector2(panel.MaxX, modifyvex.Y);
+                    clamped = new Vector2(panel.MaxX, clamped.Y);
                 }
-                if (vex.Position.Y > panel.MaxY)
+                if (vertex.Position.Y > panel.MaxY)
                 {
-                    modifyvex = new Vector2(modifyvex.X, panel.MaxY);
+                    clamped = new Vector2(clamped.X, panel.MaxY);
                 }
 
-                dirVect2.Add(modifyvex);
+                outline.Add(clamped);
             }
             #endregion
 
@@ -1470,36 +1470,36 @@ namespace netCore.ParamHelper
             #region 判断顶点方向
             // The outline is forced anticlockwise, because the index arithmetic for corner types
             // assumes that winding.
-            if (!GeoMathUtil.IsPolygonAntiClockWise(dirVect2))
+            if (!GeoMathUtil.IsPolygonAntiClockWise(outline))
             {
-                dirVect2.Reverse();
+                outline.Reverse();
             }
             #endregion
 
             #region 计算拉手参数
-            if (dirVect2.Count == 5)
+            if (outline.Count == 5)
             {
                 // Exact equality is required between the first and last points. After clamping
                 // they match only if the outline was stored closed.
-                if (dirVect2[0].X == dirVect2[dirVect2.Count - 1].X)
+                if (outline[0].X == outline[outline.Count - 1].X)
                 {
-                    if (dirVect2[0].Y == dirVect2[dirVect2.Count - 1].Y)
+                    if (outline[0].Y == outline[outline.Count - 1].Y)
                     {
                         CDoorHandleParam doorHandleParam = new CDoorHandleParam();
                         doorHandleParam.Depth = milling.Depth;
                         double len = 0, width = 0;
                         int istartpoint = -1;
                         //先判斷是否為兩角
-                        for (int i = 0; i < dirVect2.Count - 1; i++)
+                        for (int i = 0; i < outline.Count - 1; i++)
                         {
-                            if ((CMathHelper.CompareDouble(dirVect2[i].X, panel.MinX)
-                                && CMathHelper.CompareDouble(dirVect2[i].Y, panel.MinY))
-                                || (CMathHelper.CompareDouble(dirVect2[i].X, panel.MinX)
-                                && CMathHelper.CompareDouble(dirVect2[i].Y, panel.MaxY))
-                                || (CMathHelper.CompareDouble(dirVect2[i].X, panel.MaxX)
-                                && CMathHelper.CompareDouble(dirVect2[i].Y, panel.MinY))
-                                || (CMathHelper.CompareDouble(dirVect2[i].X, panel.MaxX)
-                                && CMathHelper.CompareDouble(dirVect2[i].Y, panel.MaxY)))
+                            if ((CMathHelper.CompareDouble(outline[i].X, panel.MinX)
+                                && CMathHelper.CompareDouble(outline[i].Y, panel.MinY))
+                                || (CMathHelper.CompareDouble(outline[i].X, panel.MinX)
+                                && CMathHelper.CompareDouble(outline[i].Y, panel.MaxY))
+                                || (CMathHelper.CompareDouble(outline[i].X, panel.MaxX)
+                                && CMathHelper.CompareDouble(outline[i].Y, panel.MinY))
+                                || (CMathHelper.CompareDouble(outline[i].X, panel.MaxX)
+                                && CMathHelper.CompareDouble(outline[i].Y, panel.MaxY)))
 
                             {
                                 istartpoint = i;
@@ -1515,97 +1515,97 @@ namespace netCore.ParamHelper
                         if (doorHandleParam.DoorHandleType == DoorHandlesType.FluteStick)
                         {
                             //获得长度
-                            for (int i = 0; i < dirVect2.Count - 1; i++)
+                            for (int i = 0; i < outline.Count - 1; i++)
                             {
                                 // Length is the first edge lying along a panel side. DistanceX is
                                 // measured from the max end of that side to the nearer end of the
                                 // edge.
-                                if (CMathHelper.CompareDouble(dirVect2[i].X, panel.MinX))
+                                if (CMathHelper.CompareDouble(outline[i].X, panel.MinX))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[i + 1].X, panel.MinX))
+                                    if (CMathHelper.CompareDouble(outline[i + 1].X, panel.MinX))
                                     {
-                                        len = Math.Abs(dirVect2[i].Y - dirVect2[i + 1].Y);
+                                        len = Math.Abs(outline[i].Y - outline[i + 1].Y);
                                         doorHandleParam.Length = len;
 
                                         doorHandleParam.Direction = OperatePlaneFlags.Left;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Front;
-                                        if (dirVect2[i].Y > dirVect2[i + 1].Y)
+                                        if (outline[i].Y > outline[i + 1].Y)
 
 
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxY - dirVect2[i].Y;
+                                            doorHandleParam.DistanceX = panel.MaxY - outline[i].Y;
                                             break;
                                         }
                                         else
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxY - dirVect2[i + 1].Y;
+                                            doorHandleParam.DistanceX = panel.MaxY - outline[i + 1].Y;
                                             break;
                                         }
                                     }
                                 }
-                                if (CMathHelper.CompareDouble(dirVect2[i].X, panel.MaxX))
+                                if (CMathHelper.CompareDouble(outline[i].X, panel.MaxX))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[i + 1].X, panel.MaxX))
+                                    if (CMathHelper.CompareDouble(outline[i + 1].X, panel.MaxX))
                                     {
-                                        len = Math.Abs(dirVect2[i].Y - dirVect2[i + 1].Y);
+                                        len = Math.Abs(outline[i].Y - outline[i + 1].Y);
                                         doorHandleParam.Length = len;
 
                                         doorHandleParam.Direction = OperatePlaneFlags.Right;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Front;
-                                        if (dirVect2[i].Y > dirVect2[i + 1].Y)
+                                        if (outline[i].Y > outline[i + 1].Y)
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxY - dirVect2[i].Y;
+                                            doorHandleParam.DistanceX = panel.MaxY - outline[i].Y;
                                             break;
                                         }
                                         else
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxY - dirVect2[i + 1].Y;
+                                            doorHandleParam.DistanceX = panel.MaxY - outline[i + 1].Y;
                                             break;
                                         }
                                     }
                                 }
-                                if (CMathHelper.CompareDouble(dirVect2[i].Y, panel.MaxY))
+                                if (CMathHelper.CompareDouble(outline[i].Y, panel.MaxY))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[i + 1].Y, panel.MaxY))
+                                    if (CMathHelper.CompareDouble(outline[i + 1].Y, panel.MaxY))
                                     {
 
-                                        len = Math.Abs(dirVect2[i].X - dirVect2[i + 1].X);
+                                        len = Math.Abs(outline[i].X - outline[i + 1].X);
                                         doorHandleParam.Length = len;
 
                                         doorHandleParam.Direction = OperatePlaneFlags.Back;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Left;
 
-                                        if (dirVect2[i].X > dirVect2[i + 1].X)
+                                        if (outline[i].X > outline[i + 1].X)
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxX - dirVect2[i].X;
+                                            doorHandleParam.DistanceX = panel.MaxX - outline[i].X;
                                             break;
                                         }
                                         else
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxX - dirVect2[i + 1].X;
+                                            doorHandleParam.DistanceX = panel.MaxX - outline[i + 1].X;
                                             break;
                                         }
                                     }
                                 }
-                                if (CMathHelper.CompareDouble(dirVect2[i].Y, panel.MinY))
+                                if (CMathHelper.CompareDouble(outline[i].Y, panel.MinY))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[i + 1].Y, panel.MinY))
+                                    if (CMathHelper.CompareDouble(outline[i + 1].Y, panel.MinY))
                                     {
 
-                                        len = Math.Abs(dirVect2[i].X - dirVect2[i + 1].X);
+                                        len = Math.Abs(outline[i].X - outline[i + 1].X);
                                         doorHandleParam.Length = len;
 
                                         doorHandleParam.Direction = OperatePlaneFlags.Front;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Left;
 
-                                        if (dirVect2[i].X > dirVect2[i + 1].X)
+                                        if (outline[i].X > outline[i + 1].X)
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxX - dirVect2[i].X;
+                                            doorHandleParam.DistanceX = panel.MaxX - outline[i].X;
                                             break;
                                         }
                                         else
                                         {
-                                            doorHandleParam.DistanceX = panel.MaxX - dirVect2[i + 1].X;
+                                            doorHandleParam.DistanceX = panel.MaxX - outline[i + 1].X;
 
                                             break;
                                         }
@@ -1613,40 +1613,40 @@ namespace netCore.ParamHelper
                                 }
                             }
                             //获得宽度
-                            for (int i = 0; i < dirVect2.Count - 1; i++)
+                            for (int i = 0; i < outline.Count - 1; i++)
                             {
-                                if (CMathHelper.CompareDouble(dirVect2[i].X, panel.MinX))
+                                if (CMathHelper.CompareDouble(outline[i].X, panel.MinX))
                                 {
-                                    if (!CMathHelper.CompareDouble(dirVect2[i + 1].X, panel.MinX))
+                                    if (!CMathHelper.CompareDouble(outline[i + 1].X, panel.MinX))
                                     {
-                                        width = Math.Abs(dirVect2[i].X - dirVect2[i + 1].X);
+                                        width = Math.Abs(outline[i].X - outline[i + 1].X);
                                         doorHandleParam.Width = width;
                                         break;
                                     }
                                 }
-                                if (CMathHelper.CompareDouble(dirVect2[i].X, panel.MaxX))
+                                if (CMathHelper.CompareDouble(outline[i].X, panel.MaxX))
                                 {
-                                    if (!CMathHelper.CompareDouble(dirVect2[i + 1].X, panel.MaxX))
+                                    if (!CMathHelper.CompareDouble(outline[i + 1].X, panel.MaxX))
                                     {
-                                        width = Math.Abs(dirVect2[i].X - dirVect2[i + 1].X);
+                                        width = Math.Abs(outline[i].X - outline[i + 1].X);
                                         doorHandleParam.Width = width;
                                         break;
                                     }
                                 }
-                                if (CMathHelper.CompareDouble(dirVect2[i].Y, panel.MinY))
+                                if (CMathHelper.CompareDouble(outline[i].Y, panel.MinY))
                                 {
-                                    if (!CMathHelper.CompareDouble(dirVect2[i + 1].Y, panel.MinY))
+                                    if (!CMathHelper.CompareDouble(outline[i + 1].Y, panel.MinY))
                                     {
-                                        width = Math.Abs(dirVect2[i].Y - dirVect2[i + 1].Y);
+                                        width = Math.Abs(outline[i].Y - outline[i + 1].Y);
                                         doorHandleParam.Width = width;
                                         break;
                                     }
                                 }
-                                if (CMathHelper.CompareDouble(dirVect2[i].Y, panel.MaxY))
+                                if (CMathHelper.CompareDouble(outline[i].Y, panel.MaxY))
                                 {
-                                    if (!CMathHelper.CompareDouble(dirVect2[i + 1].Y, panel.MaxY))
+                                    if (!CMathHelper.CompareDouble(outline[i + 1].Y, panel.MaxY))
                                     {
-                                        width = Math.Abs(dirVect2[i].Y - dirVect2[i + 1].Y);
+                                        width = Math.Abs(outline[i].Y - outline[i + 1].Y);
                                         doorHandleParam.Width = width;
                                         break;
                                     }
@@ -1661,91 +1661,91 @@ namespace netCore.ParamHelper
                             var idis = (istartpoint + 3) % 4;
                             var iwid = (istartpoint + 1) % 4;
                             var innermost = (istartpoint + 2) % 4;
-                            if (CMathHelper.CompareDouble(dirVect2[istartpoint].X, panel.MinX))
+                            if (CMathHelper.CompareDouble(outline[istartpoint].X, panel.MinX))
                             {
-                                if (CMathHelper.CompareDouble(dirVect2[istartpoint].Y, panel.MinY))
+                                if (CMathHelper.CompareDouble(outline[istartpoint].Y, panel.MinY))
                                 {
                                     // If the next two points share X, the notch runs along Y,
                                     // which decides which edge the handle sits on.
-                                    if (CMathHelper.CompareDouble(dirVect2[iwid].X, dirVect2[innermost].X))
+                                    if (CMathHelper.CompareDouble(outline[iwid].X, outline[innermost].X))
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Left;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Back;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].X - dirVect2[iwid].X);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].Y - dirVect2[idis].Y);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].X - outline[iwid].X);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].Y - outline[idis].Y);
                                     }
                                     else
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Front;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Right;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].Y - dirVect2[idis].Y);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].X - dirVect2[iwid].X);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].Y - outline[idis].Y);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].X - outline[iwid].X);
                                     }
                                     return doorHandleParam;
                                 }
 
                             }
-                            if (CMathHelper.CompareDouble(dirVect2[istartpoint].X, panel.MinX))
+                            if (CMathHelper.CompareDouble(outline[istartpoint].X, panel.MinX))
                             {
-                                if (CMathHelper.CompareDouble(dirVect2[istartpoint].Y, panel.MaxY))
+                                if (CMathHelper.CompareDouble(outline[istartpoint].Y, panel.MaxY))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[iwid].Y, dirVect2[innermost].Y))
+                                    if (CMathHelper.CompareDouble(outline[iwid].Y, outline[innermost].Y))
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Back;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Right;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].Y - dirVect2[iwid].Y);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].X - dirVect2[idis].X);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].Y - outline[iwid].Y);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].X - outline[idis].X);
                                     }
                                     else
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Left;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Front;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].X - dirVect2[idis].X);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].Y - dirVect2[iwid].Y);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].X - outline[idis].X);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].Y - outline[iwid].Y);
                                     }
                                     return doorHandleParam;
                                 }
                             }
 
-                            if (CMathHelper.CompareDouble(dirVect2[istartpoint].X, panel.MaxX))
+                            if (CMathHelper.CompareDouble(outline[istartpoint].X, panel.MaxX))
                             {
-                                if (CMathHelper.CompareDouble(dirVect2[istartpoint].Y, panel.MinY))
+                                if (CMathHelper.CompareDouble(outline[istartpoint].Y, panel.MinY))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[iwid].Y, dirVect2[innermost].Y))
+                                    if (CMathHelper.CompareDouble(outline[iwid].Y, outline[innermost].Y))
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Front;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Left;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].Y - dirVect2[iwid].Y);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].X - dirVect2[idis].X);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].Y - outline[iwid].Y);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].X - outline[idis].X);
                                     }
                                     else
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Right;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Back;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].X - dirVect2[idis].X);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].Y - dirVect2[iwid].Y);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].X - outline[idis].X);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].Y - outline[iwid].Y);
                                     }
                                     return doorHandleParam;
                                 }
                             }
 
-                            if (CMathHelper.CompareDouble(dirVect2[istartpoint].X, panel.MaxX))
+                            if (CMathHelper.CompareDouble(outline[istartpoint].X, panel.MaxX))
                             {
-                                if (CMathHelper.CompareDouble(dirVect2[istartpoint].Y, panel.MaxY))
+                                if (CMathHelper.CompareDouble(outline[istartpoint].Y, panel.MaxY))
                                 {
-                                    if (CMathHelper.CompareDouble(dirVect2[iwid].X, dirVect2[innermost].X))
+                                    if (CMathHelper.CompareDouble(outline[iwid].X, outline[innermost].X))
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Right;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Front;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].X - dirVect2[iwid].X);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].Y - dirVect2[idis].Y);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].X - outline[iwid].X);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].Y - outline[idis].Y);
                                     }
                                     else
                                     {
                                         doorHandleParam.Direction = OperatePlaneFlags.Back;
                                         doorHandleParam.ArrowFace = OperatePlaneFlags.Left;
-                                        doorHandleParam.Width = Math.Abs(dirVect2[istartpoint].Y - dirVect2[idis].Y);
-                                        doorHandleParam.Length = Math.Abs(dirVect2[istartpoint].X - dirVect2[iwid].X);
+                                        doorHandleParam.Width = Math.Abs(outline[istartpoint].Y - outline[idis].Y);
+                                        doorHandleParam.Length = Math.Abs(outline[istartpoint].X - outline[iwid].X);
                                     }
                                 }
                             }
