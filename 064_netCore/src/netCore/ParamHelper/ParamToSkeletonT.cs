@@ -165,31 +165,31 @@ namespace netCore.ParamHelper
             // The inner line ring starts inside the outer ring plus the face strip. With outer 3
             // and face 2 it starts 5 in from each side, so 330 shrinks to 320.
             double lineInnerOffset = param.TLineOuterWidth + param.TLineFaceWidth;
-            var allXLen2 = allXLen - 2 * lineInnerOffset;
-            var allYLen2 = allYLen - 2 * lineInnerOffset;
+            var lineInnerXLen = allXLen - 2 * lineInnerOffset;
+            var lineInnerYLen = allYLen - 2 * lineInnerOffset;
             //第一步原点偏移
-            var newStart2 = new Vector2(leftDownXYLineOuter.X + lineInnerOffset, leftDownXYLineOuter.Y + lineInnerOffset);
-            var lineInnerList = GetSlotFourVertexes(allXLen2, allYLen2, newStart2, param.TLineInnerWidth);
+            var lineInnerStart = new Vector2(leftDownXYLineOuter.X + lineInnerOffset, leftDownXYLineOuter.Y + lineInnerOffset);
+            var lineInnerList = GetSlotFourVertexes(lineInnerXLen, lineInnerYLen, lineInnerStart, param.TLineInnerWidth);
             ret.Add(2, new Tuple<double, List<LwPolylineVertex>>((panelThickness - param.TLineSlotInnerHeight), lineInnerList));
             // The board slot sits inside all line rings, the cutter band and the board edge. For
             // example, 3+2+4+6+edge 10 = 25 in from each side.
             double boardOffset = param.TLineOuterWidth + param.TLineFaceWidth + param.TLineInnerWidth +
                        param.CutToolDiameter + param.TBoardEdgeWidth;
-            var allXLen3 = allXLen - 2 * boardOffset;
-            var allYLen3 = allYLen - 2 * boardOffset;
+            var boardXLen = allXLen - 2 * boardOffset;
+            var boardYLen = allYLen - 2 * boardOffset;
             //第一步原点偏移
-            var newStart3 = new Vector2(leftDownXYLineOuter.X + boardOffset, leftDownXYLineOuter.Y + boardOffset);
-            var boardList = GetSlotFourVertexes(allXLen3, allYLen3, newStart3, param.TBoardSlotWidth);
+            var boardStart = new Vector2(leftDownXYLineOuter.X + boardOffset, leftDownXYLineOuter.Y + boardOffset);
+            var boardList = GetSlotFourVertexes(boardXLen, boardYLen, boardStart, param.TBoardSlotWidth);
             ret.Add(3, new Tuple<double, List<LwPolylineVertex>>((panelThickness - param.TBoardSlotHeight), boardList));
 
             // Key 4 is the band cut with the cutter diameter, directly inside the inner line ring.
             // Its width is CutToolDiameter.
             double leftOffset = param.TLineOuterWidth + param.TLineFaceWidth + param.TLineInnerWidth;
-            var allXLen4 = allXLen - 2 * leftOffset;
-            var allYLen4 = allYLen - 2 * leftOffset;
+            var leftXLen = allXLen - 2 * leftOffset;
+            var leftYLen = allYLen - 2 * leftOffset;
             //第一步原点偏移
-            var newStart4 = new Vector2(leftDownXYLineOuter.X + leftOffset, leftDownXYLineOuter.Y + leftOffset);
-            var leftList = GetSlotFourVertexes(allXLen4, allYLen4, newStart4, param.CutToolDiameter);
+            var leftStart = new Vector2(leftDownXYLineOuter.X + leftOffset, leftDownXYLineOuter.Y + leftOffset);
+            var leftList = GetSlotFourVertexes(leftXLen, leftYLen, leftStart, param.CutToolDiameter);
             ret.Add(4, new Tuple<double, List<LwPolylineVertex>>((panelThickness - param.TLeftHeight), leftList));
 
 
@@ -245,7 +245,7 @@ namespace netCore.ParamHelper
            // top.
            List <List<LwPolylineVertex>>  ret=new List<List<LwPolylineVertex>>();
 
-            var list = new List<LwPolylineVertex>();
+            var strip = new List<LwPolylineVertex>();
 
             /// <summary>
             /// 四个外角
@@ -272,38 +272,38 @@ namespace netCore.ParamHelper
             LwPolylineVertex p12 = new LwPolylineVertex(leftDownXYLineOuter.X + allXLen, leftDownXYLineOuter.Y + width);
 
             /// 左右边合并
-            list.Add(p1);
-            list.Add(p6);
-            list.Add(p7);
-            list.Add(p4);
-            list.Add(p1);
-            ret.Add(list);
+            strip.Add(p1);
+            strip.Add(p6);
+            strip.Add(p7);
+            strip.Add(p4);
+            strip.Add(p1);
+            ret.Add(strip);
 
             /// 下上边合并
-            list = new List<LwPolylineVertex>();
-            list.Add(p1);
-            list.Add(p5);
-            list.Add(p12);
-            list.Add(p2);
-            list.Add(p1);
-            ret.Add(list);
+            strip = new List<LwPolylineVertex>();
+            strip.Add(p1);
+            strip.Add(p5);
+            strip.Add(p12);
+            strip.Add(p2);
+            strip.Add(p1);
+            ret.Add(strip);
 
             /// 右左边合并
-            list = new List<LwPolylineVertex>();
-            list.Add(p2);
-            list.Add(p11);
-            list.Add(p10);
-            list.Add(p3);
-            list.Add(p2);
-            ret.Add(list);
+            strip = new List<LwPolylineVertex>();
+            strip.Add(p2);
+            strip.Add(p11);
+            strip.Add(p10);
+            strip.Add(p3);
+            strip.Add(p2);
+            ret.Add(strip);
             /// 上下边合并
-            list = new List<LwPolylineVertex>();
-            list.Add(p3);
-            list.Add(p9);
-            list.Add(p8);
-            list.Add(p4);
-            list.Add(p3);
-            ret.Add(list);
+            strip = new List<LwPolylineVertex>();
+            strip.Add(p3);
+            strip.Add(p9);
+            strip.Add(p8);
+            strip.Add(p4);
+            strip.Add(p3);
+            ret.Add(strip);
 
             return ret;
 
