@@ -32,13 +32,13 @@ namespace netCore.HolesHelper
         /// </summary>
         public static DoubleRange GetLimitAxis(CBasePanel panel, GlobalProcessParamUtil paramStation, double axisMinLimit, double axisMaxLimit)
         {
-            // Despite the names, biasMinX holds the largest vertex X and biasMaxX the smallest, so
-            // below xRight is the upper bound and xLeft the lower bound. Example: vertices X
-            // 0..800 with a move bias of 50 give lower -50 and upper 750.
-            double biasMinX = panel.Vertexes.Max(o => o.Position.X);
-            double biasMaxX = panel.Vertexes.Min(o => o.Position.X);
-            double biasMinY = panel.Vertexes.Max(o => o.Position.Y);
-            double biasMaxY = panel.Vertexes.Min(o => o.Position.Y);
+            // Below, xRight (from the largest vertex X) is the upper bound and xLeft (from the
+            // smallest) the lower bound. Example: vertices X 0..800 with a move bias of 50 give
+            // lower -50 and upper 750.
+            double vertexMaxX = panel.Vertexes.Max(o => o.Position.X);
+            double vertexMinX = panel.Vertexes.Min(o => o.Position.X);
+            double vertexMaxY = panel.Vertexes.Max(o => o.Position.Y);
+            double vertexMinY = panel.Vertexes.Min(o => o.Position.Y);
             
 
             // Start from the machine limits and only ever tighten them, so the result is the
@@ -55,8 +55,8 @@ namespace netCore.HolesHelper
             }
             if (paramStation.PressBeamMoveDirection == 1)
             {
-                double xRight = biasMinX - paramStation.DoorWalletPressMoveBias;
-                double xLeft = biasMaxX - paramStation.DoorWalletPressMoveBias;
+                double xRight = vertexMaxX - paramStation.DoorWalletPressMoveBias;
+                double xLeft = vertexMinX - paramStation.DoorWalletPressMoveBias;
                 // Tighten only: the lower bound rises to the panel edge, and the upper bound falls
                 // to the far edge.
                 if (xLeft > rMin) { rMin = xLeft; }
@@ -65,8 +65,8 @@ namespace netCore.HolesHelper
             if (paramStation.PressBeamMoveDirection == 2)
             {
                 
-                double yRight = biasMinY - paramStation.DoorWalletPressMoveBias;
-                double yLeft = biasMaxY - paramStation.DoorWalletPressMoveBias;
+                double yRight = vertexMaxY - paramStation.DoorWalletPressMoveBias;
+                double yLeft = vertexMinY - paramStation.DoorWalletPressMoveBias;
                 if (bForward)
                 {
                     if (yLeft > rMin) { rMin = yLeft; }
