@@ -662,25 +662,25 @@ namespace netCore.netMap
              *  Item2: 后一个圆弧圆角的坐标
              *  Item3: 圆弧的突度值
              * */
-            var line4Pts = prePtV - curPtV;
-            var line5Pts = nextPtV - curPtV;
-            var distance2 = prePtV.X - curPtV.X;
-            var distance3 = prePtV.Y - curPtV.Y;
-            var distancePts2 = Math.Sqrt(distance2 * distance2 + distance3 * distance3);
-            var distance4 = nextPtV.X - curPtV.X;
-            var distance5 = nextPtV.Y - curPtV.Y;
-            var distancePts3 = Math.Sqrt(distance4 * distance4 + distance5 * distance5);
+            var toPre = prePtV - curPtV;
+            var toNext = nextPtV - curPtV;
+            var dxPre = prePtV.X - curPtV.X;
+            var dyPre = prePtV.Y - curPtV.Y;
+            var preLength = Math.Sqrt(dxPre * dxPre + dyPre * dyPre);
+            var dxNext = nextPtV.X - curPtV.X;
+            var dyNext = nextPtV.Y - curPtV.Y;
+            var nextLength = Math.Sqrt(dxNext * dxNext + dyNext * dyNext);
             //求两条线段之间的夹角
-            var angle = Vector2.AngleBetween(line4Pts, line5Pts);
+            var angle = Vector2.AngleBetween(toPre, toNext);
             // The angle must be strictly between 0 and π. An angle of 0 divides by tan(0), and an
             // angle of π gives a zero offset.
-            var V3XPJ = (radius / Math.Tan(angle / 2.00));
+            var cornerOffset = (radius / Math.Tan(angle / 2.00));
             // 求出两条边上离交点相同距离的点
-            var unitVec2 = (V3XPJ / distancePts2) * line4Pts;
-            var unitVec3 = (V3XPJ / distancePts3) * line5Pts;
+            var preOffset = (cornerOffset / preLength) * toPre;
+            var nextOffset = (cornerOffset / nextLength) * toNext;
             //偏移交点到真实的转角点
-            var point1 = curPtV + unitVec2;
-            var point2 = curPtV + unitVec3;
+            var point1 = curPtV + preOffset;
+            var point2 = curPtV + nextOffset;
             var bulge = Math.Tan((CoreConstants.PI - angle) / 4);
             bulge *= -1;
             return new Tuple<Vector2, Vector2, double>(point1, point2, bulge);
@@ -693,22 +693,21 @@ namespace netCore.netMap
         private static Vector2 GetLineAndCircularPoint(Vector2 curPtV,
             Vector2 prePtV, Vector2 centerPtV, double radius)
         {
-            var line4Pts = prePtV - curPtV;
-            var line5Pts = centerPtV - curPtV;
-            var distance2 = prePtV.X - curPtV.X;
-            var distance3 = prePtV.Y - curPtV.Y;
-            var distancePts2 = Math.Sqrt(distance2 * distance2 + distance3 * distance3);
-            var distance4 = centerPtV.X - curPtV.X;
-            var distance5 = centerPtV.Y - curPtV.Y;
-            var distancePts3 = Math.Sqrt(distance4 * distance4 + distance5 * distance5);
+            var toPre = prePtV - curPtV;
+            var toCenter = centerPtV - curPtV;
+            var dxPre = prePtV.X - curPtV.X;
+            var dyPre = prePtV.Y - curPtV.Y;
+            var preLength = Math.Sqrt(dxPre * dxPre + dyPre * dyPre);
+            var dxCenter = centerPtV.X - curPtV.X;
+            var dyCenter = centerPtV.Y - curPtV.Y;
+            var centerDistance = Math.Sqrt(dxCenter * dxCenter + dyCenter * dyCenter);
             //求两条线段之间的夹角
-            var angle = Vector2.AngleBetween(line4Pts, line5Pts);
-            var V3XPJ = (radius / Math.Tan(angle) / distancePts2);
+            var angle = Vector2.AngleBetween(toPre, toCenter);
+            var scale = (radius / Math.Tan(angle) / preLength);
             // 求出两条边上离交点相同距离的点
-            var unitVec2 = V3XPJ * line4Pts;
+            var offset = scale * toPre;
             //偏移交点到真实的转角点
-            var point1 = curPtV + unitVec2;
-            return point1;
+            return curPtV + offset;
         }
 
         /// <summary>
@@ -809,15 +808,15 @@ namespace netCore.netMap
             }
             Vector2 pt1 = new Vector2(x1, y1);
             Vector2 pt2 = new Vector2(x2, y2);
-            var line4Pts = pt1 - curPtV;
-            var line5Pts = pt2 - curPtV;
-            var distance2 = pt1.X - curPtV.X;
-            var distance3 = pt1.Y - curPtV.Y;
-            var distancePts2 = Math.Sqrt(distance2 * distance2 + distance3 * distance3);
-            var distance4 = pt2.X - curPtV.X;
-            var distance5 = pt2.Y - curPtV.Y;
-            var distancePts3 = Math.Sqrt(distance4 * distance4 + distance5 * distance5);
-            if (distancePts2 > distancePts3)
+            var toPt1 = pt1 - curPtV;
+            var toPt2 = pt2 - curPtV;
+            var dx1 = pt1.X - curPtV.X;
+            var dy1 = pt1.Y - curPtV.Y;
+            var distance1 = Math.Sqrt(dx1 * dx1 + dy1 * dy1);
+            var dx2 = pt2.X - curPtV.X;
+            var dy2 = pt2.Y - curPtV.Y;
+            var distance2 = Math.Sqrt(dx2 * dx2 + dy2 * dy2);
+            if (distance1 > distance2)
             {
                 return pt2;
             }
@@ -874,15 +873,15 @@ namespace netCore.netMap
             }
             Vector2 pt1 = new Vector2(x1, y1);
             Vector2 pt2 = new Vector2(x2, y2);
-            var line4Pts = pt1 - curPtV;
-            var line5Pts = pt2 - curPtV;
-            var distance2 = pt1.X - curPtV.X;
-            var distance3 = pt1.Y - curPtV.Y;
-            var distancePts2 = Math.Sqrt(distance2 * distance2 + distance3 * distance3);
-            var distance4 = pt2.X - curPtV.X;
-            var distance5 = pt2.Y - curPtV.Y;
-            var distancePts3 = Math.Sqrt(distance4 * distance4 + distance5 * distance5);
-            if (distancePts2 > distancePts3)
+            var toPt1 = pt1 - curPtV;
+            var toPt2 = pt2 - curPtV;
+            var dx1 = pt1.X - curPtV.X;
+            var dy1 = pt1.Y - curPtV.Y;
+            var distance1 = Math.Sqrt(dx1 * dx1 + dy1 * dy1);
+            var dx2 = pt2.X - curPtV.X;
+            var dy2 = pt2.Y - curPtV.Y;
+            var distance2 = Math.Sqrt(dx2 * dx2 + dy2 * dy2);
+            if (distance1 > distance2)
             {
                 return pt2;
             }
@@ -952,11 +951,11 @@ namespace netCore.netMap
 
             //第一个点和第二个点相减之后，获得新的向量，再次通过反正切函数，获得角度信息。
 
-            var line45Pts = linePoint - intersectionPoint;
+            var toLinePoint = linePoint - intersectionPoint;
 
-            var line56Pts = nextNewPoint - intersectionPoint;
+            var toArcPoint = nextNewPoint - intersectionPoint;
 
-            var radianAngle = Vector2.AngleBetween(line45Pts, line56Pts);
+            var radianAngle = Vector2.AngleBetween(toLinePoint, toArcPoint);
 
             // A bulge is tan(sweep/4), taken from the angle between the two radii of the fillet.
             // It is negated so the fillet turns the same way as the line-to-line fillet.
@@ -1024,11 +1023,11 @@ namespace netCore.netMap
 
             //第一个点和第二个点相减之后，获得新的向量，再次通过反正切函数，获得角度信息。
 
-            var line45Pts = linePoint - intersectionPoint;
+            var toLinePoint = linePoint - intersectionPoint;
 
-            var line56Pts = nextNewPoint - intersectionPoint;
+            var toArcPoint = nextNewPoint - intersectionPoint;
 
-            var radianAngle = Vector2.AngleBetween(line45Pts, line56Pts);
+            var radianAngle = Vector2.AngleBetween(toLinePoint, toArcPoint);
 
             var newCenterBulge = Math.Tan((radianAngle) / 4);
 
