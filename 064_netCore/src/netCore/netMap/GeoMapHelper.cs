@@ -1412,12 +1412,12 @@ namespace netCore.netMap
 
             // Arcs are broken into points, open and in machining direction, before the points are
             // lifted back into 3D.
-            List<Vector3> test = LwPolylineToPolyline(datumVertex, false, true);
+            List<Vector3> flatPoints = LwPolylineToPolyline(datumVertex, false, true);
 
 
-            var getResult = test.ToList();
+            var getResult = flatPoints.ToList();
 
-            List<Vector3> siziValue = new List<Vector3>();
+            List<Vector3> points3D = new List<Vector3>();
 
             foreach (Vector3 item in getResult)
             {
@@ -1425,19 +1425,19 @@ namespace netCore.netMap
 
                 // The 2D Y coordinate becomes Z again, and every point is placed at the centre's Y
                 // before being rotated back.
-                var val = new Vector3(item.X, midLineStartPt2.Y, item.Y);
+                var liftedPoint = new Vector3(item.X, midLineStartPt2.Y, item.Y);
 
-                siziValue.Add(val);
+                points3D.Add(liftedPoint);
             }
 
             var angleZX = GeoMathUtil.CalculateAngle(new Vector2(0, 1), slot.HypotenuseVector, true, 2);
 
-            for (int i = 0; i < siziValue.Count; i++)
+            for (int i = 0; i < points3D.Count; i++)
             {
-                siziValue[i] = GeoMathUtil.RotatePointClockwise3(siziValue[i], new Vector3(midLineStartPt2.X, midLineStartPt2.Y, siziValue[i].Z), angleZX);
+                points3D[i] = GeoMathUtil.RotatePointClockwise3(points3D[i], new Vector3(midLineStartPt2.X, midLineStartPt2.Y, points3D[i].Z), angleZX);
             }
 
-            return siziValue;
+            return points3D;
         }
         #region 倾斜镜像铣抽取
         //根据工艺库参数获取工件侧面法向圆弧槽孔坐标
@@ -1948,11 +1948,11 @@ namespace netCore.netMap
             // If every bulge is zero, only the order changes.
             if (vertexes.Count(v => v.Bulge != 0) > 0)
             {
-                var bug = vertexes[0].Bulge;
+                var firstBulge = vertexes[0].Bulge;
                 for (int i = 0; i < vertexes.Count; i++)
                 {
                     if (i == vertexes.Count - 1)
-                        vertexes[i].Bulge = -bug;
+                        vertexes[i].Bulge = -firstBulge;
                     else
                         vertexes[i].Bulge = -vertexes[i + 1].Bulge;
                 }
