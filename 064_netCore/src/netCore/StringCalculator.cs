@@ -19,8 +19,8 @@ namespace netCore
         public static void Errorchecking(string s, double d)
         {
             // Evaluated without variables, so a malformed formula prints NaN rather than throwing.
-            double reulst = Calculation(s);
-            System.Console.WriteLine(string.Format("{0}        计算结果{1}  正确结果{2}   ", s, reulst, d));
+            double result = Calculation(s);
+            System.Console.WriteLine(string.Format("{0}        计算结果{1}  正确结果{2}   ", s, result, d));
         }
 
         /// <summary>
@@ -69,8 +69,8 @@ namespace netCore
                 // Function names are shortened and unary minus rewritten before tokenizing,
                 // because ToPostfix reads one character at a time.
                 StrPreprocessing(ref str);
-                var nums = ToPostfix(str);
-                return CalculationPostfix(nums);
+                var postfix = ToPostfix(str);
+                return CalculationPostfix(postfix);
             }
             catch (Exception)
             {
@@ -226,9 +226,9 @@ namespace netCore
                             break;
 
                         case "t":
-                            var minumberOfTan = nums.Last();
+                            var numberOfTan = nums.Last();
                             nums.RemoveAt(nums.Count - 1);
-                            nums.Add(Math.Tan(minumberOfTan * Math.PI / 180));
+                            nums.Add(Math.Tan(numberOfTan * Math.PI / 180));
                             break;
 
                         case "as":
@@ -308,9 +308,9 @@ namespace netCore
                 }
                 else
                 {
-                    var num = infix.Substring(lastIndex, index);
-                    if (num.Length > 0)
-                        postfix.Add(ParseNum(num));
+                    var numberText = infix.Substring(lastIndex, index);
+                    if (numberText.Length > 0)
+                        postfix.Add(ParseNum(numberText));
 
                     // The next number can start only after this non-digit character.
                     lastIndex = i + 1;
@@ -457,23 +457,23 @@ namespace netCore
                         continue;
                     }
 
-                    var tmp = infix.Substring(i - 1, 1);
-                    if (IsNum(tmp) || tmp == ")")
+                    var previous = infix.Substring(i - 1, 1);
+                    if (IsNum(previous) || previous == ")")
                     {
                         sb.Append(str);
                     }
-                    else if (tmp == "^")
+                    else if (previous == "^")
                     {
                         // A minus right after "^" becomes "_", which IsNum treats as part of the
                         // number and ParseNum reads as a negative sign. So 4^-2 is 4 to the power
                         // of -2, which is 0.0625.
                         sb.Append("_");
                     }
-                    else if (tmp == "*" || tmp == "/")
+                    else if (previous == "*" || previous == "/")
                     {
                         // A minus right after "*" or "/" becomes a factor -1 and the same operator
                         // again, so 2*-3 is 2*_1*3 = -6 and 6/-(1+2) is 6/_1/(1+2) = -2.
-                        sb.Append("_1" + tmp);
+                        sb.Append("_1" + previous);
                     }
                     else
                     {
