@@ -140,10 +140,10 @@ namespace netCore.ParamHelper
                     // This extra outline is built one pitch before the first tenon, with type 0.
                     // It is the large end slot reaching back to the panel corner, and it is put
                     // first so the list stays in order along the edge.
-                    List<LwPolylineVertex> list1 = GetVertexesFromUp(panel, dovetailParam,
+                    List<LwPolylineVertex> endSlot = GetVertexesFromUp(panel, dovetailParam,
                             -(dovetailParam.IntervalDistance - dovetailParam.Distance - 0.5 * dovetailParam.Length),
                             panelMinX, panelMinY, panelMaxX, panelMaxY, 0);
-                    dovetail.Vertexes.Insert(0, list1);
+                    dovetail.Vertexes.Insert(0, endSlot);
 
                     i = 0;
                     // The side outlines and center points use a looser bound than the top outlines

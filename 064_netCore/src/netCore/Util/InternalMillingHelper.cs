@@ -1336,7 +1336,7 @@ namespace netCore.Util
         /// <returns></returns>
         private static List<Vector2> ReorderPointsToSetFirstPointInPanelEdge(List<Vector2> vector2s, double left, double right, double top, double bottom, double toolDiam)
         {
-            List<Vector2> tempVector2s = new List<Vector2>();
+            List<Vector2> reducedPoints = new List<Vector2>();
             int tempIndex = 0;
             int pointCountInEdge = 0;
             //判断点是否在板件边缘上
@@ -1350,15 +1350,15 @@ namespace netCore.Util
                     //如果之前没有确定在当前位置，并且之前的点不是一个边上点，且下一个点是边上的点，就把这个点和下一个点添加进去，说明遇到了在同一条边上的第一个和第二个点
                     if (tempIndex == 0 && i < vector2s.Count - 1 && IsPointInPanelEdge(vector2s[i + 1], left, right, top, bottom))
                     {
-                        tempVector2s.Add(vector2s[i]);
-                        tempVector2s.Add(vector2s[i + 1]);
+                        reducedPoints.Add(vector2s[i]);
+                        reducedPoints.Add(vector2s[i + 1]);
                         tempIndex = 2;
                         continue;
                     }
                     //如果是当前在该边上的第一个点，就把该点添加进去
                     if (tempIndex == 1)
                     {
-                        tempVector2s.Add(vector2s[i]);
+                        reducedPoints.Add(vector2s[i]);
                         tempIndex += 1;
                         //判断当前点和之前点是不是在同一条直线上，如果在同一条直线上就把点替换即可，不需要添加点
                     }
@@ -1366,26 +1366,26 @@ namespace netCore.Util
                     {
                         // Three points on one line along the same edge are reduced to the two ends
                         // by replacing the last one.
-                        if (LineHelper.IsPointInLine(tempVector2s[tempVector2s.Count - 1], tempVector2s[tempVector2s.Count - 2], vector2s[i]))
+                        if (LineHelper.IsPointInLine(reducedPoints[reducedPoints.Count - 1], reducedPoints[reducedPoints.Count - 2], vector2s[i]))
                         {
-                            tempVector2s.RemoveAt(tempVector2s.Count - 1);
-                            tempVector2s.Add(vector2s[i]);
+                            reducedPoints.RemoveAt(reducedPoints.Count - 1);
+                            reducedPoints.Add(vector2s[i]);
                         }
                         else
                         {
-                            tempVector2s.Add(vector2s[i]);
+                            reducedPoints.Add(vector2s[i]);
                             tempIndex = 1;
                         }
                     }
                     else
                     {
-                        tempVector2s.Add(vector2s[i]);
+                        reducedPoints.Add(vector2s[i]);
                     }
                 }
                 else
                 {
                     //添加末尾至以后，在边上的点结束，需要把定标重置为0，说明接下来的点要重排了
-                    tempVector2s.Add(vector2s[i]);
+                    reducedPoints.Add(vector2s[i]);
                     tempIndex = 0;
                 }
             }
@@ -1401,22 +1401,22 @@ namespace netCore.Util
             //定义一个集合，该集合中的数据是最后面的连续的数据
             List<Vector2> continuousPointsInPanelEdgeVector2s = new List<Vector2>();
             //遍历
-            for (int i = 0; i < tempVector2s.Count - 1; i++)
+            for (int i = 0; i < reducedPoints.Count - 1; i++)
             {
                 //如果第一个点和第二个点都在板件的边上，且重新排序以后第一个点的不等于最后一个点
-                if (IsLineSegmentInPanelEdgeAndAllowExitTool(tempVector2s[i], tempVector2s[i + 1], toolDiam, left, right, top, bottom, false))
+                if (IsLineSegmentInPanelEdgeAndAllowExitTool(reducedPoints[i], reducedPoints[i + 1], toolDiam, left, right, top, bottom, false))
                 {
                     // The stretch already leads back to the original start, so no rotation is
                     // needed.
-                    if (Vector2.Equals(vector2s.FirstOrDefault(), tempVector2s[i + 1]))
+                    if (Vector2.Equals(vector2s.FirstOrDefault(), reducedPoints[i + 1]))
                     {
-                        return tempVector2s;
+                        return reducedPoints;
                     }
-                    lastPointsInPanelEdgeVector2s.Add(tempVector2s[i]);
-                    continuousPointsInPanelEdgeVector2s.AddRange(tempVector2s.Skip(i + 1));
+                    lastPointsInPanelEdgeVector2s.Add(reducedPoints[i]);
+                    continuousPointsInPanelEdgeVector2s.AddRange(reducedPoints.Skip(i + 1));
                     break;
                 }
-                lastPointsInPanelEdgeVector2s.Add(tempVector2s[i]);
+                lastPointsInPanelEdgeVector2s.Add(reducedPoints[i]);
             }
             // The closing duplicate is dropped before the rotation, then the new first point is
             // added again at the end to keep the list closed.
@@ -1536,12 +1536,12 @@ namespace netCore.Util
             // Keyed on exact distance. Of several points at the same distance the first one wins.
             // An empty list throws at Min.
             Dictionary<double, Vector2> distancePointDic = new Dictionary<double, Vector2>();
-            foreach (Vector2 tempVector2 in vector2s)
+            foreach (Vector2 candidate in vector2s)
             {
-                double distance = Vector2.Distance(vector2, tempVector2);
+                double distance = Vector2.Distance(vector2, candidate);
                 if (!distancePointDic.ContainsKey(distance))
                 {
-                    distancePointDic.Add(distance, tempVector2);
+                    distancePointDic.Add(distance, candidate);
                 }
             }
             return distancePointDic[distancePointDic.Keys.Min()];
