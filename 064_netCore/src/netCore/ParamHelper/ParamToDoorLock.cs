@@ -1127,8 +1127,7 @@ namespace netCore.ParamHelper
             }
             p.ForwardOrBackwardMilling = param.ForwardOrBackwardMilling;
             bool slotFlag = true;
-            CBaseSlot slot = ParamToSlot.GetSlotFromParam(p, null, panel, ref slotFlag);
-            return slot;
+            return ParamToSlot.GetSlotFromParam(p, null, panel, ref slotFlag);
         }
 
         /// <summary>

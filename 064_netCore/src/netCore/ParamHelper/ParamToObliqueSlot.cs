@@ -676,8 +676,7 @@ namespace netCore.ParamHelper
         {
             // canCreate is set inside the callee; a false value means the returned object is
             // incomplete.
-            CBaseObliqueSlot slot = GetObliqueSlotBasicInfoFromParam(param, panel, ref canCreate, oldObliqueSlot);
-            return slot;
+            return GetObliqueSlotBasicInfoFromParam(param, panel, ref canCreate, oldObliqueSlot);
         }
     }
 }
