@@ -311,151 +311,151 @@ namespace netHole
             var limitEntity = PhoenixHelper.GetLimitEntity(paramStation, false);
 
             // Types with no case stay true, so they are treated as machinable.
-            bool flag = true;
+            bool canMachine = true;
             switch (entity.ObjectType)
             {
                 case CamObjectType.孔:
                     {
-                        flag = CHoleUtil.CanMachingForDoor((CBaseHole)entity, paramStation, panel, limitEntity);
+                        canMachine = CHoleUtil.CanMachingForDoor((CBaseHole)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.锁孔:
                     {
-                        flag = CLockUtil.CanMachingForDoor((CBaseLock)entity, paramStation, panel, limitEntity);
+                        canMachine = CLockUtil.CanMachingForDoor((CBaseLock)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.暗销:
                     {
-                        flag = CLamelloUtil.CanMachingForDoor((CBaseLamello)entity, paramStation, panel, limitEntity);
+                        canMachine = CLamelloUtil.CanMachingForDoor((CBaseLamello)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.槽:
                     {
-                        flag = CSlotUtil.CanMachingForDoor((CBaseSlot)entity, paramStation, panel, limitEntity);
+                        canMachine = CSlotUtil.CanMachingForDoor((CBaseSlot)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.铣:
                     {
-                        flag = CMillingUtil.CanMachingForDoor((CBaseMilling)entity, paramStation, panel, limitEntity);
+                        canMachine = CMillingUtil.CanMachingForDoor((CBaseMilling)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.斜槽:
                     {
-                        flag = ObliqueSlotUtil.CanMachingForDoor((CBaseObliqueSlot)entity, paramStation, panel, limitEntity);
+                        canMachine = ObliqueSlotUtil.CanMachingForDoor((CBaseObliqueSlot)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.斜孔:
                     {
-                        flag = ObliqueHoleUtil.CanMachingForDoor((CBaseObliqueHole)entity, paramStation, panel, limitEntity);
+                        canMachine = ObliqueHoleUtil.CanMachingForDoor((CBaseObliqueHole)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.小门把手:
                     {
-                        flag = CDoorHandleUtil.CanMachingForDoor((CBaseDoorHandle)entity, paramStation, panel, limitEntity, MachineStyleEnum.小门把手);
+                        canMachine = CDoorHandleUtil.CanMachingForDoor((CBaseDoorHandle)entity, paramStation, panel, limitEntity, MachineStyleEnum.小门把手);
                     }
                     break;
                 case CamObjectType.钥匙孔:
                     {
-                        flag = DoorKeyHoleUtil.CanMachingForDoor((CBaseDoorKeyHole)entity, paramStation, panel, limitEntity);
+                        canMachine = DoorKeyHoleUtil.CanMachingForDoor((CBaseDoorKeyHole)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.特殊槽:
                     {
-                        flag = SpecialSlotUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.CBaseSpecialSlot)entity, paramStation, panel, limitEntity, MachineStyleEnum.特殊槽);
+                        canMachine = SpecialSlotUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.CBaseSpecialSlot)entity, paramStation, panel, limitEntity, MachineStyleEnum.特殊槽);
                     }
                     break;
                 case CamObjectType.骨架门:
                     {
-                        flag = CSkeletalLineUtil.CanMachingForDoor((netModel.netHole.CBaseSkeletalLine)entity, paramStation, panel, limitEntity);
+                        canMachine = CSkeletalLineUtil.CanMachingForDoor((netModel.netHole.CBaseSkeletalLine)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.骨架门T:
                     {
-                        flag = CSkeletonTUtil.CanMachingForDoor((netModel.netHole.CBaseSkeletonDoorBoardT)entity, paramStation, panel, limitEntity);
+                        canMachine = CSkeletonTUtil.CanMachingForDoor((netModel.netHole.CBaseSkeletonDoorBoardT)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.骨架门L:
                     {
-                        flag = CSkeletonLUtil.CanMachingForDoor((netModel.netHole.CBaseSkeletonDoorBoardL)entity, paramStation, panel, limitEntity);
+                        canMachine = CSkeletonLUtil.CanMachingForDoor((netModel.netHole.CBaseSkeletonDoorBoardL)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.万用槽:
                     {
-                        flag = CUniversalSlotUtil.CanMachingForDoor((CBaseUniversalSlot)entity, paramStation, panel, limitEntity);
+                        canMachine = CUniversalSlotUtil.CanMachingForDoor((CBaseUniversalSlot)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.门窗扣:
                     {
-                        flag = CWindowBlindUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.CBaseWindowBlind)entity, paramStation, panel, limitEntity, MachineStyleEnum.门窗扣);
+                        canMachine = CWindowBlindUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.CBaseWindowBlind)entity, paramStation, panel, limitEntity, MachineStyleEnum.门窗扣);
                     }
                     break;
                 case CamObjectType.腰圆销:
                     {
-                        flag = CWaistDowelUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.CBaseWaistDowel)entity, paramStation, panel, limitEntity, MachineStyleEnum.腰圆销);
+                        canMachine = CWaistDowelUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.CBaseWaistDowel)entity, paramStation, panel, limitEntity, MachineStyleEnum.腰圆销);
                     }
                     break;
                 case CamObjectType.小门燕尾:
                     {
-                        flag = CDovetailUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.BaseDoorDovetail)entity, paramStation, panel, limitEntity, MachineStyleEnum.小门燕尾);
+                        canMachine = CDovetailUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.BaseDoorDovetail)entity, paramStation, panel, limitEntity, MachineStyleEnum.小门燕尾);
                     }
                     break;
                 case CamObjectType.插榫刀:
                     {
-                        flag = TenonJointKnifeUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.BaseTenonJointKnife)entity, paramStation, panel, limitEntity, MachineStyleEnum.插榫刀);
+                        canMachine = TenonJointKnifeUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.BaseTenonJointKnife)entity, paramStation, panel, limitEntity, MachineStyleEnum.插榫刀);
                     }
                     break;
                 case CamObjectType.异形图形:
                     {
-                        flag = CCustomDiagramUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.BaseCustomDiagram)entity, paramStation, panel, limitEntity, MachineStyleEnum.异形图形);
+                        canMachine = CCustomDiagramUtil.CanMachingForDoor((netModel.netHole.BasePanelHoleSlot.BaseCustomDiagram)entity, paramStation, panel, limitEntity, MachineStyleEnum.异形图形);
                     }
                     break;
                 case CamObjectType.背板圆孔:
                     {
-                        flag = CDoorHoleUtil.CanMachingForDoor((netModel.netHole.CBaseDoorHole)entity, paramStation, panel, limitEntity);
+                        canMachine = CDoorHoleUtil.CanMachingForDoor((netModel.netHole.CBaseDoorHole)entity, paramStation, panel, limitEntity);
                     }
                     break;
                 case CamObjectType.小门铰链:
                     {
-                        // A hinge passes only if every part passes. The flag checks stop the later
+                        // A hinge passes only if every part passes. The canMachine checks stop the later
                         // parts from being tested once one part has failed.
-                        CBaseDoorHinge tmp = (CBaseDoorHinge)entity;
-                        if (tmp.ParamObj.HingeType == HingeTypeEnum.衣柜铰链)
+                        CBaseDoorHinge doorHinge = (CBaseDoorHinge)entity;
+                        if (doorHinge.ParamObj.HingeType == HingeTypeEnum.衣柜铰链)
                         {
                             // For this hinge type, HingeSlotInner and HingeSlotOut are passed on
                             // without a null check here.
-                            flag = CSlotUtil.CanMachingForDoor(tmp.HingeSlotInner, paramStation, panel, limitEntity);
-                            if (tmp.ParamObj.IsInner2Enable)
+                            canMachine = CSlotUtil.CanMachingForDoor(doorHinge.HingeSlotInner, paramStation, panel, limitEntity);
+                            if (doorHinge.ParamObj.IsInner2Enable)
                             {
-                                if (flag)
-                                    flag = CSlotUtil.CanMachingForDoor(tmp.HingeSlotInner2, paramStation, panel, limitEntity);
+                                if (canMachine)
+                                    canMachine = CSlotUtil.CanMachingForDoor(doorHinge.HingeSlotInner2, paramStation, panel, limitEntity);
                             }
-                            if (flag)
-                                flag = CSlotUtil.CanMachingForDoor(tmp.HingeSlotOut, paramStation, panel, limitEntity);
+                            if (canMachine)
+                                canMachine = CSlotUtil.CanMachingForDoor(doorHinge.HingeSlotOut, paramStation, panel, limitEntity);
                         }
-                        else if (tmp.ParamObj.HingeType == HingeTypeEnum.大门铰链 || tmp.ParamObj.HingeType == HingeTypeEnum.未定义)
+                        else if (doorHinge.ParamObj.HingeType == HingeTypeEnum.大门铰链 || doorHinge.ParamObj.HingeType == HingeTypeEnum.未定义)
                         {
                             // The pre-slot handle is checked only when it is needed and present.
-                            // Without it, flag stays true going into the special slot check.
-                            if (tmp.ParamObj.NeedPreSlot && tmp.HingeDoorHandlePre != null)
+                            // Without it, canMachine stays true going into the special slot check.
+                            if (doorHinge.ParamObj.NeedPreSlot && doorHinge.HingeDoorHandlePre != null)
                             {
-                                flag = CDoorHandleUtil.CanMachingForDoor(tmp.HingeDoorHandlePre, paramStation, panel, limitEntity, MachineStyleEnum.小门把手);
+                                canMachine = CDoorHandleUtil.CanMachingForDoor(doorHinge.HingeDoorHandlePre, paramStation, panel, limitEntity, MachineStyleEnum.小门把手);
                             }
-                            if (flag)
+                            if (canMachine)
                             {
-                                flag = SpecialSlotUtil.CanMachingForDoor(tmp.HingeSpecialSlot, paramStation, panel, limitEntity, MachineStyleEnum.特殊槽);
+                                canMachine = SpecialSlotUtil.CanMachingForDoor(doorHinge.HingeSpecialSlot, paramStation, panel, limitEntity, MachineStyleEnum.特殊槽);
                             }
                         }
                         // Sub holes are checked for every hinge type, after the slots. They only
-                        // run while flag is still true.
-                        foreach (var item in tmp.SubHoleList)
+                        // run while canMachine is still true.
+                        foreach (var item in doorHinge.SubHoleList)
                         {
-                            if (flag)
-                                flag = CHoleUtil.CanMachingForDoor(item, paramStation, panel, limitEntity);
+                            if (canMachine)
+                                canMachine = CHoleUtil.CanMachingForDoor(item, paramStation, panel, limitEntity);
                         }
                     }
                     break;
             }
-            return flag;
+            return canMachine;
         }
 
 
@@ -865,19 +865,19 @@ namespace netHole
                     break;
                 case CamObjectType.骨架门:
                     {
-                        netModel.netHole.CBaseSkeletalLine tmp = (netModel.netHole.CBaseSkeletalLine)camObjectBase;
-                        guids.Add(tmp.GuIdCode);
+                        netModel.netHole.CBaseSkeletalLine skeletalLine = (netModel.netHole.CBaseSkeletalLine)camObjectBase;
+                        guids.Add(skeletalLine.GuIdCode);
                         // The four through-handle parts are linked only for the 带锁带把手 style.
-                        if (tmp.ParamObj.SkeletalLineStyle == SkeletalLineStyleEnum.带锁带把手)
+                        if (skeletalLine.ParamObj.SkeletalLineStyle == SkeletalLineStyleEnum.带锁带把手)
                         {
-                            if (tmp.ThroughHandleFront != null)
-                                guids.Add(tmp.ThroughHandleFront.GuIdCode);
-                            if (tmp.ThroughHandleBack != null)
-                                guids.Add(tmp.ThroughHandleBack.GuIdCode);
-                            if (tmp.ThroughHandleLeft != null)
-                                guids.Add(tmp.ThroughHandleLeft.GuIdCode);
-                            if (tmp.ThroughHandleRight != null)
-                                guids.Add(tmp.ThroughHandleRight.GuIdCode);
+                            if (skeletalLine.ThroughHandleFront != null)
+                                guids.Add(skeletalLine.ThroughHandleFront.GuIdCode);
+                            if (skeletalLine.ThroughHandleBack != null)
+                                guids.Add(skeletalLine.ThroughHandleBack.GuIdCode);
+                            if (skeletalLine.ThroughHandleLeft != null)
+                                guids.Add(skeletalLine.ThroughHandleLeft.GuIdCode);
+                            if (skeletalLine.ThroughHandleRight != null)
+                                guids.Add(skeletalLine.ThroughHandleRight.GuIdCode);
                         }
                     }
                     break;
@@ -968,18 +968,18 @@ namespace netHole
                     break;
                 case CamObjectType.斜槽:
                     {
-                        CBaseObliqueSlot camObjectBase1 = (CBaseObliqueSlot)camObjectBase;
-                        camObjectBase1.ProcessStatus = tmpProcessFlag;
-                        camObjectBase1.ParamObj.IsProcess = !camObjectBase1.IsUnprocessed;
+                        CBaseObliqueSlot obliqueSlot = (CBaseObliqueSlot)camObjectBase;
+                        obliqueSlot.ProcessStatus = tmpProcessFlag;
+                        obliqueSlot.ParamObj.IsProcess = !obliqueSlot.IsUnprocessed;
                     }
                     break;
                 case CamObjectType.斜孔:
                     {
-                        CBaseObliqueHole tmp = (CBaseObliqueHole)camObjectBase;
-                        tmp.ProcessStatus = tmpProcessFlag;
-                        if (tmp.ParamObj == null)
+                        CBaseObliqueHole obliqueHole = (CBaseObliqueHole)camObjectBase;
+                        obliqueHole.ProcessStatus = tmpProcessFlag;
+                        if (obliqueHole.ParamObj == null)
                             break;
-                        tmp.ParamObj.IsProcess = !tmp.IsUnprocessed;
+                        obliqueHole.ParamObj.IsProcess = !obliqueHole.IsUnprocessed;
                     }
                     break;
                 case CamObjectType.小门把手:
@@ -1007,9 +1007,9 @@ namespace netHole
                     break;
                 case CamObjectType.骨架门:
                     {
-                        netModel.netHole.CBaseSkeletalLine camObjectBase1 = (netModel.netHole.CBaseSkeletalLine)camObjectBase;
-                        camObjectBase1.ProcessStatus = tmpProcessFlag;
-                        camObjectBase1.ParamObj.IsProcess = !camObjectBase1.IsUnprocessed;
+                        netModel.netHole.CBaseSkeletalLine skeletalLine = (netModel.netHole.CBaseSkeletalLine)camObjectBase;
+                        skeletalLine.ProcessStatus = tmpProcessFlag;
+                        skeletalLine.ParamObj.IsProcess = !skeletalLine.IsUnprocessed;
                     }
                     break;
                 case CamObjectType.骨架门T:
@@ -1066,11 +1066,11 @@ namespace netHole
                     break;
                 case CamObjectType.骨架门大直槽:
                     {
-                        CBaseDoorStraightener DoorStraightener = (CBaseDoorStraightener)camObjectBase;
-                        DoorStraightener.ProcessStatus = tmpProcessFlag;
-                        DoorStraightener.Slot.ProcessStatus = tmpProcessFlag;
-                        DoorStraightener.ParamObj.IsProcess = !DoorStraightener.IsUnprocessed;
-                        DoorStraightener.Holes.ForEach(h => { h.ProcessStatus = tmpProcessFlag; });
+                        CBaseDoorStraightener doorStraightener = (CBaseDoorStraightener)camObjectBase;
+                        doorStraightener.ProcessStatus = tmpProcessFlag;
+                        doorStraightener.Slot.ProcessStatus = tmpProcessFlag;
+                        doorStraightener.ParamObj.IsProcess = !doorStraightener.IsUnprocessed;
+                        doorStraightener.Holes.ForEach(h => { h.ProcessStatus = tmpProcessFlag; });
                     }
                     break;
                 case CamObjectType.门B扣顶部孔:
@@ -1093,9 +1093,9 @@ namespace netHole
                     break;
                 case CamObjectType.门窗扣:
                     {
-                        netModel.netHole.BasePanelHoleSlot.CBaseWindowBlind windowBlink = (netModel.netHole.BasePanelHoleSlot.CBaseWindowBlind)camObjectBase;
-                        windowBlink.ProcessStatus = tmpProcessFlag;
-                        windowBlink.ParamObj.IsProcess = !windowBlink.IsUnprocessed;
+                        netModel.netHole.BasePanelHoleSlot.CBaseWindowBlind windowBlind = (netModel.netHole.BasePanelHoleSlot.CBaseWindowBlind)camObjectBase;
+                        windowBlind.ProcessStatus = tmpProcessFlag;
+                        windowBlind.ParamObj.IsProcess = !windowBlind.IsUnprocessed;
                     }
                     break;
                 case CamObjectType.腰圆销:
