@@ -1272,20 +1272,20 @@ firstToolNos + " " + CTips.CannotFindToolForLimit);
             {
                 // 深度大于板厚 槽分裂 已结
                 // 处理自己
-                CBaseSlot item1 = ObjectHelper.DeepCopy(item);
+                CBaseSlot topHalf = ObjectHelper.DeepCopy(item);
                 // Each half is cut to half the thickness plus the extra depth, so the two halves
                 // overlap. Example: 18 thick with 1 extra gives 10 from each side, overlapping 2.
-                item1.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
-                item1.OperatePlane = OperatePlaneFlags.Top;
+                topHalf.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
+                topHalf.OperatePlane = OperatePlaneFlags.Top;
                 // 处理子槽
-                CBaseSlot item2 = ObjectHelper.DeepCopy(item);
-                item2.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
-                item2.OperatePlane = OperatePlaneFlags.Bottom;
-                // item1 keeps the copied GUID of the original, and the bottom half is marked by
+                CBaseSlot bottomHalf = ObjectHelper.DeepCopy(item);
+                bottomHalf.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
+                bottomHalf.OperatePlane = OperatePlaneFlags.Bottom;
+                // topHalf keeps the copied GUID of the original, and the bottom half is marked by
                 // adding "D" to it.
-                item2.GuIdCode = item1.GuIdCode + "D";
-                slotsChilds.Add(item1);
-                slotsChilds.Add(item2);
+                bottomHalf.GuIdCode = topHalf.GuIdCode + "D";
+                slotsChilds.Add(topHalf);
+                slotsChilds.Add(bottomHalf);
             }
             else
             {
@@ -1334,32 +1334,30 @@ firstToolNos + " " + CTips.CannotFindToolForLimit);
             {
                 // 深度大于板厚 槽分裂 已结
                 // 处理自己
-                CBaseSlot item1 = ObjectHelper.DeepCopy(item);
-                item1.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
-                item1.OperatePlane = OperatePlaneFlags.Top;
-                if (item1.ParamObj != null)
+                CBaseSlot topHalf = ObjectHelper.DeepCopy(item);
+                topHalf.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
+                topHalf.OperatePlane = OperatePlaneFlags.Top;
+                if (topHalf.ParamObj != null)
                 {
-                    item1.ParamObj.CurFace = OperatePlaneFlags.Top;
+                    topHalf.ParamObj.CurFace = OperatePlaneFlags.Top;
                 }
                 // Each half gets a fresh GUID and points back to the through slot as its parent.
-                item1.ParentGuIdCode = item.GuIdCode;
-                item1.ParentMainGuIdCode = item.ParentMainGuIdCode;
-                var item1BaseGuidCode = Guid.NewGuid().ToString("N");
-                item1.GuIdCode = item1BaseGuidCode;
+                topHalf.ParentGuIdCode = item.GuIdCode;
+                topHalf.ParentMainGuIdCode = item.ParentMainGuIdCode;
+                topHalf.GuIdCode = Guid.NewGuid().ToString("N");
                 // 处理子槽
-                CBaseSlot item2 = ObjectHelper.DeepCopy(item);
-                item2.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
-                item2.OperatePlane = OperatePlaneFlags.Bottom;
-                if (item2.ParamObj != null)
+                CBaseSlot bottomHalf = ObjectHelper.DeepCopy(item);
+                bottomHalf.Depth = panel.Thickness / 2 + paramStation.ThroughHoleAddDepth;
+                bottomHalf.OperatePlane = OperatePlaneFlags.Bottom;
+                if (bottomHalf.ParamObj != null)
                 {
-                    item2.ParamObj.CurFace = OperatePlaneFlags.Bottom;
+                    bottomHalf.ParamObj.CurFace = OperatePlaneFlags.Bottom;
                 }
-                item2.ParentGuIdCode = item.GuIdCode;
-                item2.ParentMainGuIdCode = item.ParentMainGuIdCode;
-                var item2BaseGuidCode = Guid.NewGuid().ToString("N");
-                item2.GuIdCode = item2BaseGuidCode;
-                slotsChilds.Add(item1);
-                slotsChilds.Add(item2);
+                bottomHalf.ParentGuIdCode = item.GuIdCode;
+                bottomHalf.ParentMainGuIdCode = item.ParentMainGuIdCode;
+                bottomHalf.GuIdCode = Guid.NewGuid().ToString("N");
+                slotsChilds.Add(topHalf);
+                slotsChilds.Add(bottomHalf);
                 item.SlotChildren = slotsChilds;
             }
             else
