@@ -26,10 +26,10 @@ namespace netHole
             , double ZPlusLimit, ref bool hasneartop, bool canrepeat = true)
         {
             Dictionary<PanelRotateScoreType, List<CBaseMilling>> dic = new Dictionary<PanelRotateScoreType, List<CBaseMilling>>();
-            List<CBaseMilling> millings1 = new List<CBaseMilling>();
-            List<CBaseMilling> millings2 = new List<CBaseMilling>();
-            List<CBaseMilling> millings3 = new List<CBaseMilling>();
-            List<CBaseMilling> millings4 = new List<CBaseMilling>();
+            List<CBaseMilling> forceReverseMillings = new List<CBaseMilling>();
+            List<CBaseMilling> connectPressMillings = new List<CBaseMilling>();
+            List<CBaseMilling> notConnectPressMillings = new List<CBaseMilling>();
+            List<CBaseMilling> forcePositiveMillings = new List<CBaseMilling>();
 
             // The clamp edge lies at -pawwidth when pawFace is Right and at +pawwidth otherwise.
             // All the Y comparisons below mirror on this sign, so the clamp side is always
@@ -56,7 +56,7 @@ namespace netHole
                         // from the clamps.
                         if (item.Depth - downSsdrillzOff > ZPlusLimit)
                         {
-                            millings1.Add(item);
+                            forceReverseMillings.Add(item);
                             if (!canrepeat)
                             {
                                 continue;
@@ -80,7 +80,7 @@ namespace netHole
                         // be added here twice if it also passed the depth test above.
                         if (maxy < pawwidth + pressSafeDistance1 + downSpinderBias)
                         {
-                            millings1.Add(item);
+                            forceReverseMillings.Add(item);
 
                             if (!canrepeat)
                             {
@@ -101,7 +101,7 @@ namespace netHole
                         {
                             if (yf > yvalpaw - safeDistance)
                             {
-                                millings2.Add(item);
+                                connectPressMillings.Add(item);
                                 if (!canrepeat)
                                 {
                                     continue;
@@ -110,7 +110,7 @@ namespace netHole
                         }
                         else if (yf > yvalpaw - downYSafeDistance)
                         {
-                            millings2.Add(item);
+                            connectPressMillings.Add(item);
                             if (!canrepeat)
                             {
                                 continue;
@@ -124,7 +124,7 @@ namespace netHole
                         {
                             if (yf < yvalpaw + safeDistance)
                             {
-                                millings2.Add(item);
+                                connectPressMillings.Add(item);
                                 if (!canrepeat)
                                 {
                                     continue;
@@ -134,7 +134,7 @@ namespace netHole
                         }
                         else if (yf < yvalpaw + downYSafeDistance)
                         {
-                            millings2.Add(item);
+                            connectPressMillings.Add(item);
                             if (!canrepeat)
                             {
                                 continue;
@@ -156,7 +156,7 @@ namespace netHole
                         // from the clamp edge at -Y. For other faces the test is mirrored.
                         if (ybalance > dpcenter)
                         {
-                            millings3.Add(panel.Millings[i]);
+                            notConnectPressMillings.Add(panel.Millings[i]);
                             if (!canrepeat)
                             {
                                 continue;
@@ -167,7 +167,7 @@ namespace netHole
                     {
                         if (ybalance < dpcenter)
                         {
-                            millings3.Add(panel.Millings[i]);
+                            notConnectPressMillings.Add(panel.Millings[i]);
                             if (!canrepeat)
                             {
                                 continue;
@@ -179,7 +179,7 @@ namespace netHole
                 {
                     if (panel.Millings[i].OperatePlane == netToolLib.OperatePlaneFlags.Back)
                     {
-                        millings4.Add(panel.Millings[i]);
+                        forcePositiveMillings.Add(panel.Millings[i]);
                         if (!canrepeat)
                         {
                             continue;
@@ -203,10 +203,10 @@ namespace netHole
                 }
 
             }
-            dic.Add(PanelRotateScoreType.OutPutForceReverse, millings1);
-            dic.Add(PanelRotateScoreType.YConnectPress, millings2);
-            dic.Add(PanelRotateScoreType.YNotConnectPress, millings3);
-            dic.Add(PanelRotateScoreType.OutPutForcePositive, millings4);
+            dic.Add(PanelRotateScoreType.OutPutForceReverse, forceReverseMillings);
+            dic.Add(PanelRotateScoreType.YConnectPress, connectPressMillings);
+            dic.Add(PanelRotateScoreType.YNotConnectPress, notConnectPressMillings);
+            dic.Add(PanelRotateScoreType.OutPutForcePositive, forcePositiveMillings);
             return dic;
         }
 
@@ -327,7 +327,7 @@ namespace netHole
                         millingItem.Vertexes.Add(tmpVertexes[i]);
                     }
                     //最后一根线的开始点坐标不在大板内
-                    bool flag1 = false;
+                    bool endsAtNextVertex = false;
                     // This looks ahead: the piece ends at the next vertex if that vertex is also
                     // the start of an arc and lies outside the panel. The check only runs while at
                     // least one more segment follows the next one.
@@ -336,10 +336,10 @@ namespace netHole
                         if (!CPanelUtil.IsInPanel(panel, tmpVertexes[i + 1].Position.X, tmpVertexes[i + 1].Position.Y, 0.1) &&
                             !netCore.netMap.GeoMathUtil.CompareDouble(tmpVertexes[i + 1].Bulge, 0))
                         {
-                            flag1 = true;
+                            endsAtNextVertex = true;
                         }
                     }
-                    if (flag1)
+                    if (endsAtNextVertex)
                     {
                         if (isStartMilling)
                         {
@@ -379,7 +379,7 @@ namespace netHole
                 else
                 {
                     //如果是切线连接，则不出外形
-                    bool flag = false;
+                    bool isCutOutSegment = false;
                     // A vertical segment counts as cut-out only when its X is neither 0 nor
                     // ±Length, within 0.1. In other words, it must not lie on the left or right
                     // panel edge.
@@ -389,7 +389,7 @@ namespace netHole
                         {
                             if (!netCore.netMap.GeoMathUtil.CompareDouble(Math.Abs(tmpVertexes[i].Position.X), panel.Length, 0.1))
                             {
-                                flag = true;
+                                isCutOutSegment = true;
                             }
                         }
                     }
@@ -399,7 +399,7 @@ namespace netHole
                         {
                             if (!netCore.netMap.GeoMathUtil.CompareDouble(tmpVertexes[i].Position.Y, maxy, 0.1))
                             {
-                                flag = true;
+                                isCutOutSegment = true;
                             }
                         }
                     }
@@ -407,9 +407,9 @@ namespace netHole
                     {
                         // A slanted straight segment is always part of a cut-out piece. If its
                         // start lies outside the panel, the piece collected so far is closed
-                        // first. The segment is then added to the same object through the flag
-                        // path below.
-                        flag = true;
+                        // first. The segment is then added to the same object through the
+                        // isCutOutSegment path below.
+                        isCutOutSegment = true;
                         if (millingItem != null && millingItem.Vertexes.Count > 0)
                         {
                             if (!CPanelUtil.IsInPanel(panel, tmpVertexes[i].Position.X, tmpVertexes[i].Position.Y, 0.1))
@@ -439,7 +439,7 @@ namespace netHole
 
                     // An edge-aligned segment ends the current piece. Because of this, a single
                     // outline can produce several separate millings.
-                    if (flag)
+                    if (isCutOutSegment)
                     {
                         //如果线段不在大板边线上，走外形
                         if (!isStartMilling)
@@ -1187,19 +1187,19 @@ namespace netHole
         public static void IsNeedDustCoverDisabled(CBaseMilling itemObj, Dictionary<netModel.netG.CamObjectType, List<netModel.Param.DustCoverDistableInfo>> dustCoverDistableDic)
         {
             itemObj.DustCoverDisabled = false;
-            List<netModel.Param.DustCoverDistableInfo> obj = new List<netModel.Param.DustCoverDistableInfo>();
+            List<netModel.Param.DustCoverDistableInfo> distableInfos = new List<netModel.Param.DustCoverDistableInfo>();
             if (itemObj.ParentSourceType != netModel.netG.CamObjectType.None)
             {
                 if (dustCoverDistableDic.ContainsKey(itemObj.ParentSourceType))
                 {
-                    obj = dustCoverDistableDic[itemObj.ParentSourceType];
+                    distableInfos = dustCoverDistableDic[itemObj.ParentSourceType];
                 }
             }
             else if (itemObj.ObjectType != netModel.netG.CamObjectType.None)
             {
                 if (dustCoverDistableDic.ContainsKey(itemObj.ObjectType))
                 {
-                    obj = dustCoverDistableDic[itemObj.ObjectType];
+                    distableInfos = dustCoverDistableDic[itemObj.ObjectType];
                 }
             }
             bool oblique = false;
@@ -1213,7 +1213,7 @@ namespace netHole
             {
                 intobliques = netCore.DustCoverObjTypeDic.DicObliqueContainTypes[oblique];
             }
-            if (obj.Exists(o => intFaces.Contains(o.FaceType) && intobliques.Contains(o.ObliqueContain)))
+            if (distableInfos.Exists(o => intFaces.Contains(o.FaceType) && intobliques.Contains(o.ObliqueContain)))
             {
                 itemObj.DustCoverDisabled = true;
             }
