@@ -30,36 +30,36 @@ namespace netHole
             get
             {
                 // Any other hinge type reports 0, not a real bound.
-                double num = 0.0;
+                double xMax = 0.0;
                 if ((this.ParamObj.HingeType == HingeTypeEnum.Step) || (this.ParamObj.HingeType == HingeTypeEnum.Normal))
                 {
                     // HingeSpecialSlot is not initialised here, so it must be assigned before the
                     // extents are read for the Step or Normal types.
-                    num = this.HingeSpecialSlot.XMax;
+                    xMax = this.HingeSpecialSlot.XMax;
                 }
                 else if (this.ParamObj.HingeType == HingeTypeEnum.Invisible)
                 {
-                    double xMax = this.HingeSlotOut.XMax;
-                    double num3 = this.HingeSlotInner.XMax;
-                    num = (xMax > num3) ? xMax : num3;
+                    double outXMax = this.HingeSlotOut.XMax;
+                    double innerXMax = this.HingeSlotInner.XMax;
+                    xMax = (outXMax > innerXMax) ? outXMax : innerXMax;
                     // The Count check is needed because Max throws on an empty list. Without
                     // sub-holes, the slots alone define the bound.
                     if (this.SubHoleList.Count > 0)
                     {
-                        double num4 = this.SubHoleList.Max<CBaseHole>(o => o.XMax);
-                        if (num4 > num)
+                        double subHoleXMax = this.SubHoleList.Max<CBaseHole>(o => o.XMax);
+                        if (subHoleXMax > xMax)
                         {
-                            num = num4;
+                            xMax = subHoleXMax;
                         }
                     }
                     // HingeSlotInner2 always exists, but it counts toward the bound only when
                     // IsInner2Enable is set, so stale values in it are ignored otherwise.
-                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.XMax > num))
+                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.XMax > xMax))
                     {
-                        num = this.HingeSlotInner2.XMax;
+                        xMax = this.HingeSlotInner2.XMax;
                     }
                 }
-                return num;
+                return xMax;
             }
             set
             {
@@ -71,31 +71,31 @@ namespace netHole
         {
             get
             {
-                double num = 0.0;
+                double xMin = 0.0;
                 if ((this.ParamObj.HingeType == HingeTypeEnum.Step) || (this.ParamObj.HingeType == HingeTypeEnum.Normal))
                 {
-                    num = this.HingeSpecialSlot.XMin;
+                    xMin = this.HingeSpecialSlot.XMin;
                 }
                 else if (this.ParamObj.HingeType == HingeTypeEnum.Invisible)
                 {
-                    double xMin = this.HingeSlotOut.XMin;
-                    double num3 = this.HingeSlotInner.XMin;
+                    double outXMin = this.HingeSlotOut.XMin;
+                    double innerXMin = this.HingeSlotInner.XMin;
                     // This mirrors XMax, taking the smallest value over the same parts.
-                    num = (xMin < num3) ? xMin : num3;
+                    xMin = (outXMin < innerXMin) ? outXMin : innerXMin;
                     if (this.SubHoleList.Count > 0)
                     {
-                        double num4 = this.SubHoleList.Min<CBaseHole>(o => o.XMin);
-                        if (num4 < num)
+                        double subHoleXMin = this.SubHoleList.Min<CBaseHole>(o => o.XMin);
+                        if (subHoleXMin < xMin)
                         {
-                            num = num4;
+                            xMin = subHoleXMin;
                         }
                     }
-                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.XMin < num))
+                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.XMin < xMin))
                     {
-                        num = this.HingeSlotInner2.XMin;
+                        xMin = this.HingeSlotInner2.XMin;
                     }
                 }
-                return num;
+                return xMin;
             }
             set
             {
@@ -107,30 +107,30 @@ namespace netHole
         {
             get
             {
-                double num = 0.0;
+                double yMax = 0.0;
                 if ((this.ParamObj.HingeType == HingeTypeEnum.Step) || (this.ParamObj.HingeType == HingeTypeEnum.Normal))
                 {
-                    num = this.HingeSpecialSlot.YMax;
+                    yMax = this.HingeSpecialSlot.YMax;
                 }
                 else if (this.ParamObj.HingeType == HingeTypeEnum.Invisible)
                 {
-                    double yMax = this.HingeSlotOut.YMax;
-                    double num3 = this.HingeSlotInner.YMax;
-                    num = (yMax > num3) ? yMax : num3;
+                    double outYMax = this.HingeSlotOut.YMax;
+                    double innerYMax = this.HingeSlotInner.YMax;
+                    yMax = (outYMax > innerYMax) ? outYMax : innerYMax;
                     if (this.SubHoleList.Count > 0)
                     {
-                        double num4 = this.SubHoleList.Max<CBaseHole>(o => o.YMax);
-                        if (num4 > num)
+                        double subHoleYMax = this.SubHoleList.Max<CBaseHole>(o => o.YMax);
+                        if (subHoleYMax > yMax)
                         {
-                            num = num4;
+                            yMax = subHoleYMax;
                         }
                     }
-                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.YMax > num))
+                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.YMax > yMax))
                     {
-                        num = this.HingeSlotInner2.YMax;
+                        yMax = this.HingeSlotInner2.YMax;
                     }
                 }
-                return num;
+                return yMax;
             }
             set
             {
@@ -142,30 +142,30 @@ namespace netHole
         {
             get
             {
-                double num = 0.0;
+                double yMin = 0.0;
                 if ((this.ParamObj.HingeType == HingeTypeEnum.Step) || (this.ParamObj.HingeType == HingeTypeEnum.Normal))
                 {
-                    num = this.HingeSpecialSlot.YMin;
+                    yMin = this.HingeSpecialSlot.YMin;
                 }
                 else if (this.ParamObj.HingeType == HingeTypeEnum.Invisible)
                 {
-                    double yMin = this.HingeSlotOut.YMin;
-                    double num3 = this.HingeSlotInner.YMin;
-                    num = (yMin < num3) ? yMin : num3;
+                    double outYMin = this.HingeSlotOut.YMin;
+                    double innerYMin = this.HingeSlotInner.YMin;
+                    yMin = (outYMin < innerYMin) ? outYMin : innerYMin;
                     if (this.SubHoleList.Count > 0)
                     {
-                        double num4 = this.SubHoleList.Min<CBaseHole>(o => o.YMin);
-                        if (num4 < num)
+                        double subHoleYMin = this.SubHoleList.Min<CBaseHole>(o => o.YMin);
+                        if (subHoleYMin < yMin)
                         {
-                            num = num4;
+                            yMin = subHoleYMin;
                         }
                     }
-                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.YMin < num))
+                    if (this.ParamObj.IsInner2Enable && (this.HingeSlotInner2.YMin < yMin))
                     {
-                        num = this.HingeSlotInner2.YMin;
+                        yMin = this.HingeSlotInner2.YMin;
                     }
                 }
-                return num;
+                return yMin;
             }
             set
             {
@@ -202,33 +202,33 @@ namespace netHole
 
         public override string ToString()
         {
-            string str = "";
+            string label = "";
             if (this.ParamObj.HingeType == HingeTypeEnum.Normal)
             {
-                str = str + Localizer.LS("NcMatrix.UI.DoorHingeNomal", "普通合页");
+                label = label + Localizer.LS("NcMatrix.UI.DoorHingeNomal", "普通合页");
             }
             else if (this.ParamObj.HingeType == HingeTypeEnum.Invisible)
             {
-                str = str + Localizer.LS("NcMatrix.UI.DoorHingeInvisible", "隐形合页");
+                label = label + Localizer.LS("NcMatrix.UI.DoorHingeInvisible", "隐形合页");
             }
             else if (this.ParamObj.HingeType == HingeTypeEnum.Step)
             {
-                str = str + Localizer.LS("NcMatrix.UI.DoorHingeStep", "台阶合页");
+                label = label + Localizer.LS("NcMatrix.UI.DoorHingeStep", "台阶合页");
             }
             // The label is the localised hinge type, then the face, then one reference point for
             // each type.
-            str = str + Localizer.LS("netG.OperatePlane", "操作面：") + base.OperatePlane.ToString();
+            label = label + Localizer.LS("netG.OperatePlane", "操作面：") + base.OperatePlane.ToString();
             if (this.ParamObj.HingeType == HingeTypeEnum.Invisible)
             {
-                return (str + " " + this.HingeSlotOut.StartPoint.ToString());
+                return (label + " " + this.HingeSlotOut.StartPoint.ToString());
             }
             if ((this.ParamObj.HingeType == HingeTypeEnum.Step) || (this.ParamObj.HingeType == HingeTypeEnum.Normal))
             {
                 // This reads the first vertex, so it throws if the special slot's outline is
                 // empty.
-                return (str + " " + this.HingeSpecialSlot.Vertexes[0].Position.ToString());
+                return (label + " " + this.HingeSpecialSlot.Vertexes[0].Position.ToString());
             }
-            return str;
+            return label;
         }
     }
 }
