@@ -37,7 +37,7 @@ namespace netHole
             get
             {
                 // Vertexes must be non-empty, and ParamObj must be set, before any extent is read.
-                double num = this.Vertexes.Max<LwPolylineVertex>(o => o.Position.X);
+                double xMax = this.Vertexes.Max<LwPolylineVertex>(o => o.Position.X);
                 if (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.InnerRectangle)
                 {
                     // When a narrow width is set, the outline is the narrow part, so the
@@ -45,33 +45,33 @@ namespace netHole
                     // Width 40 and NarrowWidth 25 add 15.
                     if ((this.ParamObj.NarrowWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left))
                     {
-                        num += this.ParamObj.Width - this.ParamObj.NarrowWidth;
+                        xMax += this.ParamObj.Width - this.ParamObj.NarrowWidth;
                     }
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left))
                     {
-                        num += this.ParamObj.InnerSlotWidth;
+                        xMax += this.ParamObj.InnerSlotWidth;
                     }
                     // For the Front and Back directions, the lengthening extends along X, so it
                     // widens both XMax and XMin by the same amount.
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back)))
                     {
-                        num += this.ParamObj.InnerSlotLengthen;
+                        xMax += this.ParamObj.InnerSlotLengthen;
                     }
                 }
                 else if ((this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornThree2) || (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornSmallThree2))
                 {
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left))
                     {
-                        num += this.ParamObj.InnerSlotWidth;
+                        xMax += this.ParamObj.InnerSlotWidth;
                     }
                     // For this handle type the lengthening check adds InnerSlotWidth, not
                     // InnerSlotLengthen; the min side mirrors this exactly.
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back)))
                     {
-                        num += this.ParamObj.InnerSlotWidth;
+                        xMax += this.ParamObj.InnerSlotWidth;
                     }
                 }
-                return num;
+                return xMax;
             }
             set
             {
@@ -84,34 +84,34 @@ namespace netHole
             get
             {
                 // This mirrors XMax: the growth applies on the low side when Direction is Right.
-                double num = this.Vertexes.Min<LwPolylineVertex>(o => o.Position.X);
+                double xMin = this.Vertexes.Min<LwPolylineVertex>(o => o.Position.X);
                 if (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.InnerRectangle)
                 {
                     if ((this.ParamObj.NarrowWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right))
                     {
-                        num -= this.ParamObj.Width - this.ParamObj.NarrowWidth;
+                        xMin -= this.ParamObj.Width - this.ParamObj.NarrowWidth;
                     }
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right))
                     {
-                        num -= this.ParamObj.InnerSlotWidth;
+                        xMin -= this.ParamObj.InnerSlotWidth;
                     }
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back)))
                     {
-                        num -= this.ParamObj.InnerSlotLengthen;
+                        xMin -= this.ParamObj.InnerSlotLengthen;
                     }
                 }
                 else if ((this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornThree2) || (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornSmallThree2))
                 {
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right))
                     {
-                        num -= this.ParamObj.InnerSlotWidth;
+                        xMin -= this.ParamObj.InnerSlotWidth;
                     }
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back)))
                     {
-                        num -= this.ParamObj.InnerSlotWidth;
+                        xMin -= this.ParamObj.InnerSlotWidth;
                     }
                 }
-                return num;
+                return xMin;
             }
             set
             {
@@ -125,34 +125,34 @@ namespace netHole
             {
                 // Same rules as the X extents, with Front and Back taking the roles of Left and
                 // Right.
-                double num = this.Vertexes.Max<LwPolylineVertex>(o => o.Position.Y);
+                double yMax = this.Vertexes.Max<LwPolylineVertex>(o => o.Position.Y);
                 if (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.InnerRectangle)
                 {
                     if ((this.ParamObj.NarrowWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front))
                     {
-                        num += this.ParamObj.Width - this.ParamObj.NarrowWidth;
+                        yMax += this.ParamObj.Width - this.ParamObj.NarrowWidth;
                     }
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front))
                     {
-                        num += this.ParamObj.InnerSlotWidth;
+                        yMax += this.ParamObj.InnerSlotWidth;
                     }
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right)))
                     {
-                        num += this.ParamObj.InnerSlotLengthen;
+                        yMax += this.ParamObj.InnerSlotLengthen;
                     }
                 }
                 else if ((this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornThree2) || (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornSmallThree2))
                 {
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Front))
                     {
-                        num += this.ParamObj.InnerSlotWidth;
+                        yMax += this.ParamObj.InnerSlotWidth;
                     }
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right)))
                     {
-                        num += this.ParamObj.InnerSlotWidth;
+                        yMax += this.ParamObj.InnerSlotWidth;
                     }
                 }
-                return num;
+                return yMax;
             }
             set
             {
@@ -164,36 +164,36 @@ namespace netHole
         {
             get
             {
-                double num = this.Vertexes.Min<LwPolylineVertex>(o => o.Position.Y);
+                double yMin = this.Vertexes.Min<LwPolylineVertex>(o => o.Position.Y);
                 if (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.InnerRectangle)
                 {
                     if ((this.ParamObj.NarrowWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back))
                     {
-                        num -= this.ParamObj.Width - this.ParamObj.NarrowWidth;
+                        yMin -= this.ParamObj.Width - this.ParamObj.NarrowWidth;
                     }
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back))
                     {
-                        num -= this.ParamObj.InnerSlotWidth;
+                        yMin -= this.ParamObj.InnerSlotWidth;
                     }
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right)))
                     {
-                        num -= this.ParamObj.InnerSlotLengthen;
+                        yMin -= this.ParamObj.InnerSlotLengthen;
                     }
                 }
                 else if ((this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornThree2) || (this.ParamObj.DoorHandleType == netModel.netHole.EnumFlags.DoorHandlesType.OxHornSmallThree2))
                 {
                     if ((this.ParamObj.InnerSlotWidth > 0.0) && (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Back))
                     {
-                        num -= this.ParamObj.InnerSlotWidth;
+                        yMin -= this.ParamObj.InnerSlotWidth;
                     }
                     // As in YMax, this condition tests InnerSlotLengthen, so the two Y bounds
                     // grow under the same conditions.
                     if ((this.ParamObj.InnerSlotLengthen > 0.0) && ((this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Left) || (this.ParamObj.Direction == netToolLib.OperatePlaneFlags.Right)))
                     {
-                        num -= this.ParamObj.InnerSlotWidth;
+                        yMin -= this.ParamObj.InnerSlotWidth;
                     }
                 }
-                return num;
+                return yMin;
             }
             set
             {
@@ -243,20 +243,20 @@ namespace netHole
         public override string ToString()
         {
             // The label prefix follows the parent feature type. Any other parent gets no prefix.
-            string str = "";
+            string label = "";
             if (this.ParentSourceType == netModel.netG.CamObjectType.DoorHandle)
             {
-                str = str + Localizer.LS("netG.DoorHandleName", "拉手 ");
+                label = label + Localizer.LS("netG.DoorHandleName", "拉手 ");
             }
             else if (this.ParentSourceType == netModel.netG.CamObjectType.DoorHinge)
             {
-                str = str + Localizer.LS("NcMatrix.UI.DoorHingeNomal", "普通合页");
+                label = label + Localizer.LS("NcMatrix.UI.DoorHingeNomal", "普通合页");
             }
             else if (this.ParentSourceType == netModel.netG.CamObjectType.SkeletalLine)
             {
-                str = str + Localizer.LS("NcMatrix.UI.SkeletalLine", "骨骼线");
+                label = label + Localizer.LS("NcMatrix.UI.SkeletalLine", "骨骼线");
             }
-            return (str + Localizer.LS("netG.OperatePlane", "操作面：") + base.OperatePlane.ToString() + " " + this.CenterPoint.ToString());
+            return (label + Localizer.LS("netG.OperatePlane", "操作面：") + base.OperatePlane.ToString() + " " + this.CenterPoint.ToString());
         }
     }
 }
