@@ -170,12 +170,12 @@ namespace netHole
                         // face gives (0.707, 0, 0.707), which is 45 degrees.
                         if (!base.IsSide)
                         {
-                            netDxf.Vector3 vector = new netDxf.Vector3(0.0, 0.0, 1.0);
+                            netDxf.Vector3 faceNormal = new netDxf.Vector3(0.0, 0.0, 1.0);
                             if (base.OperatePlane == netToolLib.OperatePlaneFlags.Down)
                             {
-                                vector = new netDxf.Vector3(0.0, 0.0, -1.0);
+                                faceNormal = new netDxf.Vector3(0.0, 0.0, -1.0);
                             }
-                            netDxf.Vector3 normal = new netDxf.Vector3(this.inclinedVector.X, this.inclinedVector.Y, 0.0) + vector;
+                            netDxf.Vector3 normal = new netDxf.Vector3(this.inclinedVector.X, this.inclinedVector.Y, 0.0) + faceNormal;
                             normal.Normalize();
                             this.obliqueNormal = normal;
                         }
@@ -183,13 +183,13 @@ namespace netHole
                         {
                             // Side face: the inclined vector is negated before any tilt or turn is
                             // applied.
-                            netDxf.Vector3 vector2 = new netDxf.Vector3(-this.inclinedVector.X, -this.inclinedVector.Y, 0.0);
+                            netDxf.Vector3 direction = new netDxf.Vector3(-this.inclinedVector.X, -this.inclinedVector.Y, 0.0);
                             if (this.IsFromObliquePlane)
                             {
                                 // This tilts toward +Z, the same as the matching
                                 // BottomCenterPoint branch, so both yield the same normal.
                                 netDxf.Vector3 targetDir = new netDxf.Vector3(0.0, 0.0, 1.0);
-                                vector2 = netDxf.VectorRotateHelper.RotateVectorTowards(vector2, targetDir, 45.0);
+                                direction = netDxf.VectorRotateHelper.RotateVectorTowards(direction, targetDir, 45.0);
                             }
                             if (this.IsClockWiseBottom == 1)
                             {
@@ -197,16 +197,15 @@ namespace netHole
                                 // 0.785… radians is the same 45 degrees, given in radians because
                                 // RotateVectorAroundAxis takes radians while RotateVectorTowards
                                 // is given degrees.
-                                vector2 = netDxf.VectorRotateHelper.RotateVectorAroundAxis(vector2, axis, 0.78539816339744828);
+                                direction = netDxf.VectorRotateHelper.RotateVectorAroundAxis(direction, axis, 0.78539816339744828);
                             }
                             else if (this.IsClockWiseBottom == 2)
                             {
                                 netDxf.Vector3 axis = new netDxf.Vector3(0.0, 0.0, 1.0);
-                                vector2 = netDxf.VectorRotateHelper.RotateVectorAroundAxis(vector2, axis, 0.78539816339744828);
+                                direction = netDxf.VectorRotateHelper.RotateVectorAroundAxis(direction, axis, 0.78539816339744828);
                             }
-                            netDxf.Vector3 vector5 = vector2;
-                            vector5.Normalize();
-                            this.obliqueNormal = vector5;
+                            direction.Normalize();
+                            this.obliqueNormal = direction;
                         }
                     }
                 }
@@ -235,15 +234,15 @@ namespace netHole
                     {
                         if (!base.IsSide)
                         {
-                            netDxf.Vector3 vector = new netDxf.Vector3(0.0, 0.0, 1.0);
+                            netDxf.Vector3 faceNormal = new netDxf.Vector3(0.0, 0.0, 1.0);
                             if (base.OperatePlane == netToolLib.OperatePlaneFlags.Down)
                             {
-                                vector = new netDxf.Vector3(0.0, 0.0, -1.0);
+                                faceNormal = new netDxf.Vector3(0.0, 0.0, -1.0);
                             }
                             // Unlike the ObliqueNormal getter, this branch does not check
                             // inclinedVector for NaN, so a NaN vector gives a NaN bottom point.
-                            netDxf.Vector3 vector2 = new netDxf.Vector3(this.inclinedVector.X, this.inclinedVector.Y, 0.0);
-                            this.obliqueNormal = vector2 + vector;
+                            netDxf.Vector3 inclined = new netDxf.Vector3(this.inclinedVector.X, this.inclinedVector.Y, 0.0);
+                            this.obliqueNormal = inclined + faceNormal;
                             this.obliqueNormal.Normalize();
                             // Bottom = top - normal * Depth. For example, with normal (0,0,1) and
                             // Depth 10, the bottom point sits 10 below CenterPoint in Z.
@@ -251,23 +250,23 @@ namespace netHole
                         }
                         else
                         {
-                            netDxf.Vector3 vector3 = new netDxf.Vector3(-this.inclinedVector.X, -this.inclinedVector.Y, 0.0);
+                            netDxf.Vector3 direction = new netDxf.Vector3(-this.inclinedVector.X, -this.inclinedVector.Y, 0.0);
                             if (this.IsFromObliquePlane)
                             {
                                 netDxf.Vector3 targetDir = new netDxf.Vector3(0.0, 0.0, 1.0);
-                                vector3 = netDxf.VectorRotateHelper.RotateVectorTowards(vector3, targetDir, 45.0);
+                                direction = netDxf.VectorRotateHelper.RotateVectorTowards(direction, targetDir, 45.0);
                             }
                             if (this.IsClockWiseBottom == 1)
                             {
                                 netDxf.Vector3 axis = new netDxf.Vector3(0.0, 0.0, -1.0);
-                                vector3 = netDxf.VectorRotateHelper.RotateVectorAroundAxis(vector3, axis, 0.78539816339744828);
+                                direction = netDxf.VectorRotateHelper.RotateVectorAroundAxis(direction, axis, 0.78539816339744828);
                             }
                             else if (this.IsClockWiseBottom == 2)
                             {
                                 netDxf.Vector3 axis = new netDxf.Vector3(0.0, 0.0, 1.0);
-                                vector3 = netDxf.VectorRotateHelper.RotateVectorAroundAxis(vector3, axis, 0.78539816339744828);
+                                direction = netDxf.VectorRotateHelper.RotateVectorAroundAxis(direction, axis, 0.78539816339744828);
                             }
-                            this.obliqueNormal = vector3;
+                            this.obliqueNormal = direction;
                             this.obliqueNormal.Normalize();
                             this.bottomCenterPoint = this.CenterPoint - (this.obliqueNormal * this.Depth);
                         }
