@@ -195,7 +195,7 @@ namespace netHole
 
                 // The concatenation order fixes the order of the combined list. The obsolete
                 // DoorLocks list is not included, and the setter's value is not used by reads.
-                var result = new List<BaseCamObject>()
+                return new List<BaseCamObject>()
                      .Concat(Holes)
                      .Concat(ObliqueHoles)
                      .Concat(Slots)
@@ -209,8 +209,6 @@ namespace netHole
                      .Concat(ObjCollection)
                      .Concat(Lamellos)
                      .Concat(Locks).ToList();
-
-                return result;
             }
             // The assigned list is kept in the shared static list, which reads do not use.
             set { camObjects = value; }
@@ -224,39 +222,39 @@ namespace netHole
         {
             get
             {
-                var list = new List<double>();
+                var edges = new List<double>();
                 
                 // Takes up to four comma-separated values from EdgeFBLR; text that does not parse
                 // becomes 0, and a short or empty string is padded with zeros.
-                var ss = this.EdgeFBLR.Split(',').ToList();
-                foreach (var st in ss)
+                var parts = this.EdgeFBLR.Split(',').ToList();
+                foreach (var part in parts)
                 {
                     double val;
-                    double.TryParse(st, out val);
-                    list.Add(val);
-                    if (list.Count == 4)
+                    double.TryParse(part, out val);
+                    edges.Add(val);
+                    if (edges.Count == 4)
                         break;
                 }
                 
                 for (int i = 0; i < 4; i++)
                 {
-                    if (i == list.Count)
-                        list.Add(0);
+                    if (i == edges.Count)
+                        edges.Add(0);
                 }
 
                 // The two swaps and the reverse turn input order a,b,c,d into d,a,c,b; for example
                 // "1,2,3,4" yields 4,1,3,2.
-                double da = list[2];
-                list[2] = list[3];
-                list[3] = da;
+                double da = edges[2];
+                edges[2] = edges[3];
+                edges[3] = da;
 
-                da = list[1];
-                list[1] = list[2];
-                list[2] = da;
+                da = edges[1];
+                edges[1] = edges[2];
+                edges[2] = da;
 
-                list.Reverse();
+                edges.Reverse();
 
-                return list;
+                return edges;
             }
         }
 
