@@ -518,83 +518,82 @@ namespace netG
                 return false;
             }
 
-            var obj2 = obj as Position;
-            var isEquals = true;
+            var other = obj as Position;
 
-            if (IsValueEquals(this.X1, obj2.X1) == false)
+            if (IsValueEquals(this.X1, other.X1) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.X2, obj2.X2) == false)
+            if (IsValueEquals(this.X2, other.X2) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.X1Up, obj2.X1Up) == false)
+            if (IsValueEquals(this.X1Up, other.X1Up) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.X2Down, obj2.X2Down) == false)
+            if (IsValueEquals(this.X2Down, other.X2Down) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Y1, obj2.Y1) == false)
+            if (IsValueEquals(this.Y1, other.Y1) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Y2, obj2.Y2) == false)
+            if (IsValueEquals(this.Y2, other.Y2) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Y3, obj2.Y3) == false)
+            if (IsValueEquals(this.Y3, other.Y3) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Y4, obj2.Y4) == false)
+            if (IsValueEquals(this.Y4, other.Y4) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Z1, obj2.Z1) == false)
+            if (IsValueEquals(this.Z1, other.Z1) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Z2, obj2.Z2) == false)
+            if (IsValueEquals(this.Z2, other.Z2) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Z3, obj2.Z3) == false)
+            if (IsValueEquals(this.Z3, other.Z3) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.Z4, obj2.Z4) == false)
+            if (IsValueEquals(this.Z4, other.Z4) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.V1, obj2.V1) == false)
+            if (IsValueEquals(this.V1, other.V1) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.V2, obj2.V2) == false)
+            if (IsValueEquals(this.V2, other.V2) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.W1, obj2.W1) == false)
+            if (IsValueEquals(this.W1, other.W1) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.C, obj2.C) == false)
+            if (IsValueEquals(this.C, other.C) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.B, obj2.B) == false)
+            if (IsValueEquals(this.B, other.B) == false)
             {
                 return false;
             }
-            if (IsValueEquals(this.A, obj2.A) == false)
+            if (IsValueEquals(this.A, other.A) == false)
             {
                 return false;
             }
             
-            return isEquals;
+            return true;
         }
 
         public override int GetHashCode()
