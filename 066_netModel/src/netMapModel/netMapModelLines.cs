@@ -59,15 +59,15 @@ namespace netMapModel
         public static CLine MakeLine(Vector2 pt1, Vector2 pt2)
         {
             CLine line = new CLine();
-            int flag = 1;
+            int sign = 1;
             line.a = pt2.Y - pt1.Y;
             if (line.a < 0)
             {
-                flag = -1;
-                line.a = flag * line.a;
+                sign = -1;
+                line.a = sign * line.a;
             }
-            line.b = flag * (pt1.X - pt2.X);
-            line.c = flag * (pt1.Y * pt2.X - pt1.X * pt2.Y);
+            line.b = sign * (pt1.X - pt2.X);
+            line.c = sign * (pt1.Y * pt2.X - pt1.X * pt2.Y);
             return line;
         }
     }
