@@ -924,12 +924,12 @@ namespace netHole
         {
             // The process parameters are read dynamically. A missing key among the first three, or
             // in CoorQuadrant, throws at run time.
-            dynamic temp = sixSideDrillGlobalParams.ProcessParames;
-            bool IsOutputVerHoles = temp["IsOutputVerHoles"] == 1;
-            bool IsOutputVerHolesBack = temp["IsOutputVerHolesBack"] == 1;
-            bool IsOutputHorHoles = temp["IsOutputHorHoles"] == 1;
+            dynamic processParams = sixSideDrillGlobalParams.ProcessParames;
+            bool IsOutputVerHoles = processParams["IsOutputVerHoles"] == 1;
+            bool IsOutputVerHolesBack = processParams["IsOutputVerHolesBack"] == 1;
+            bool IsOutputHorHoles = processParams["IsOutputHorHoles"] == 1;
             // The concave-corner safe distance defaults to 21 when the key is absent.
-            double coorMinus = temp.ContainsKey("HorHoleCenterToPanelConcaveAngelSafeDistance") ? temp["HorHoleCenterToPanelConcaveAngelSafeDistance"] : 21;
+            double coorMinus = processParams.ContainsKey("HorHoleCenterToPanelConcaveAngelSafeDistance") ? processParams["HorHoleCenterToPanelConcaveAngelSafeDistance"] : 21;
 
             // Deleted holes, vertical holes of disabled faces, horizontal cylinders when those are
             // disabled, and holes shallower than HolesFilterDepth are left out of the check.
@@ -958,7 +958,7 @@ namespace netHole
             }
 
             bool coorQuadrantPuls360b = false;
-            if ((int)temp["CoorQuadrant"] == (int)CoorQuadrantEnum.PlusForth || temp["CoorQuadrant"] == (int)CoorQuadrantEnum.PlusThird)
+            if ((int)processParams["CoorQuadrant"] == (int)CoorQuadrantEnum.PlusForth || processParams["CoorQuadrant"] == (int)CoorQuadrantEnum.PlusThird)
             {
                 coorQuadrantPuls360b = true;
             }
