@@ -63,10 +63,10 @@ namespace netHole
                 // The outer and inner slots start the bound. Both are created by the field
                 // initializers, so they are non-null unless a caller replaces them with null.
                 var curMax = LockOutSlot.XMax;
-                var curTemp = LockInsideSlot.XMax;
-                if (curMax < curTemp)
+                var insideMax = LockInsideSlot.XMax;
+                if (curMax < insideMax)
                 {
-                    curMax = curTemp;
+                    curMax = insideMax;
                 }
 
                 // Labels are included, so the extent covers side-face markings as well as the cut
@@ -137,10 +137,10 @@ namespace netHole
             get
             {
                 var curMin = LockOutSlot.XMin;
-                var curTemp = LockInsideSlot.XMin;
-                if (curMin > curTemp)
+                var insideMin = LockInsideSlot.XMin;
+                if (curMin > insideMin)
                 {
-                    curMin = curTemp;
+                    curMin = insideMin;
                 }
 
                 if (SideLabelSlot.Count > 0)
@@ -205,10 +205,10 @@ namespace netHole
             get
             {
                 var curMax = LockOutSlot.YMax;
-                var curTemp = LockInsideSlot.YMax;
-                if (curMax < curTemp)
+                var insideMax = LockInsideSlot.YMax;
+                if (curMax < insideMax)
                 {
-                    curMax = curTemp;
+                    curMax = insideMax;
                 }
 
                 if (SideLabelSlot.Count > 0)
@@ -272,10 +272,10 @@ namespace netHole
             get
             {
                 var curMin = LockOutSlot.YMin;
-                var curTemp = LockInsideSlot.YMin;
-                if (curMin > curTemp)
+                var insideMin = LockInsideSlot.YMin;
+                if (curMin > insideMin)
                 {
-                    curMin = curTemp;
+                    curMin = insideMin;
                 }
 
                 if (SideLabelSlot.Count > 0)
