@@ -106,23 +106,23 @@ namespace CompatibleInstall
             }
 
             Dictionary<string, List<ParamInfo>> dic = new Dictionary<string, List<ParamInfo>>();
-            foreach (XElement item in categoryXEle.Elements("CategoryOne"))
+            foreach (XElement catOneEle in categoryXEle.Elements("CategoryOne"))
             {
                 // A missing Name falls back to a fixed label. This keeps every ParamInfo with a
                 // non-null category name for rebuilding nodes later.
-                string catOneName = item.Attribute("Name")?.Value ;
+                string catOneName = catOneEle.Attribute("Name")?.Value ;
                 if (catOneName==null)
                 {
                     catOneName = "Category One";
                 }
-                foreach (XElement item2 in item.Elements("CategoryTwo"))
+                foreach (XElement catTwoEle in catOneEle.Elements("CategoryTwo"))
                 {
-                    string catTwoName = item2.Attribute("Name")?.Value;
+                    string catTwoName = catTwoEle.Attribute("Name")?.Value;
                     if (catTwoName == null)
                     {
                         catTwoName = "Category Two";
                     }
-                    string mainNo = item2.Attribute("MainNo")?.Value;
+                    string mainNo = catTwoEle.Attribute("MainNo")?.Value;
                     if (mainNo == null)
                     {
                         // A single CategoryTwo without MainNo discards the whole file, not just
@@ -130,7 +130,7 @@ namespace CompatibleInstall
                         return null;
                     }
                     List<ParamInfo> paramList = new List<ParamInfo>();
-                    foreach (XElement pathItem in item2.Elements("Item"))
+                    foreach (XElement pathItem in catTwoEle.Elements("Item"))
                     {
                         string path = pathItem.Attribute("Path")?.Value;
                         // An Item without Path is dropped, so it never takes part in the add or
@@ -222,11 +222,11 @@ namespace CompatibleInstall
             // The result is the new default with the recorded differences applied. Defaults that
             // are new in this release survive unless the customer removed them earlier.
             XElement categoryXEle = xEle.Element("Category");
-            foreach (XElement item in categoryXEle.Elements("CategoryOne"))
+            foreach (XElement catOneEle in categoryXEle.Elements("CategoryOne"))
             {
-                foreach (XElement item2 in item.Elements("CategoryTwo"))
+                foreach (XElement catTwoEle in catOneEle.Elements("CategoryTwo"))
                 {
-                    string mainNo = item2.Attribute("MainNo")?.Value;
+                    string mainNo = catTwoEle.Attribute("MainNo")?.Value;
                     if (mainNo==null)
                     {
                         continue;
@@ -237,10 +237,10 @@ namespace CompatibleInstall
                     {
                         foreach (ParamInfo param in delParamDic[mainNo])
                         {
-                            foreach (XElement item3 in item2.Elements("Item").Where(p=>p.Attribute("Path")?.Value!=null
+                            foreach (XElement pathItem in catTwoEle.Elements("Item").Where(p=>p.Attribute("Path")?.Value!=null
                             && p.Attribute("Path")?.Value== param.Path))
                             {
-                                item3.Remove();
+                                pathItem.Remove();
                             }
                         }
                     }
@@ -250,7 +250,7 @@ namespace CompatibleInstall
                         {
                             // Items whose Path already exists in the new default are skipped, so
                             // no duplicate Path is added.
-                            if (!item2.Elements("Item").Any(p => p.Attribute("Path").Value == param.Path))
+                            if (!catTwoEle.Elements("Item").Any(p => p.Attribute("Path").Value == param.Path))
                             {
                                 XElement itemEle = new XElement("Item");
                                 foreach (XAttribute attr in param.Attributes.Where(p => p.Name != "Path"))
@@ -260,7 +260,7 @@ namespace CompatibleInstall
                                 // Path is excluded in the loop above and set afterwards, so it
                                 // becomes the last attribute of the new Item.
                                 itemEle.SetAttributeValue("Path", param.Path);
-                                item2.Add(itemEle);
+                                catTwoEle.Add(itemEle);
                             }
                         }
                         // Removing the handled key leaves addParamDic holding only MainNos that
