@@ -1034,19 +1034,19 @@ namespace ToolLifeManagement
                 {
                     if (tempViewModel is ToolLifeManagementViewModel)
                     {
-                        ObservableCollection<ToolModel> temptempTools = (tempViewModel as ToolLifeManagementViewModel).Tools;
-                        foreach (ToolModel item in Tools)
+                        ObservableCollection<ToolModel> initTools = (tempViewModel as ToolLifeManagementViewModel).Tools;
+                        foreach (ToolModel tool in Tools)
                         {
-                            foreach (ToolModel item2 in temptempTools)
+                            foreach (ToolModel initTool in initTools)
                             {
-                                if (item.ToolID == item2.ToolID)
+                                if (tool.ToolID == initTool.ToolID)
                                 {
-                                    item.ToolManageType = item2.ToolManageType;
-                                    item.ToolType = item2.ToolType;
-                                    item.StatisticalMethods = item2.StatisticalMethods;
-                                    item.WarningLife = item2.WarningLife;
-                                    item.MaxLife = item2.MaxLife;
-                                    item.TIdentifying = item2.TIdentifying;
+                                    tool.ToolManageType = initTool.ToolManageType;
+                                    tool.ToolType = initTool.ToolType;
+                                    tool.StatisticalMethods = initTool.StatisticalMethods;
+                                    tool.WarningLife = initTool.WarningLife;
+                                    tool.MaxLife = initTool.MaxLife;
+                                    tool.TIdentifying = initTool.TIdentifying;
                                     break;
                                 }
                             }
