@@ -402,11 +402,11 @@ namespace BoardConfig
 					{
 						// Any existing entry with the same L is removed before the new one is
 						// appended, so each logic address appears at most once.
-						foreach (XmlNode item1 in xmlNodeList)
+						foreach (XmlNode existingNode in xmlNodeList)
 						{
-							if (item1.Attributes["L"].Value == newNode.Attributes["L"].Value)
+							if (existingNode.Attributes["L"].Value == newNode.Attributes["L"].Value)
 							{
-								ioXmlDoc["IO"].RemoveChild(item1);
+								ioXmlDoc["IO"].RemoveChild(existingNode);
 							}
 						}
 					}
@@ -459,11 +459,11 @@ namespace BoardConfig
 						XmlNodeList xmlNodeList = xmlNode.ChildNodes;
 						if (xmlNodeList.Count > 0)
 						{
-							foreach (XmlNode item1 in xmlNodeList)
+							foreach (XmlNode existingNode in xmlNodeList)
 							{
-								if (item1.Attributes["L"].Value == newNode.Attributes["L"].Value)
+								if (existingNode.Attributes["L"].Value == newNode.Attributes["L"].Value)
 								{
-									item1.Attributes["P"].Value = newNode.Attributes["P"].Value;
+									existingNode.Attributes["P"].Value = newNode.Attributes["P"].Value;
 								}
 							}
 						}
