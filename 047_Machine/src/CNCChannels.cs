@@ -211,29 +211,29 @@ namespace Machine
             string newName = servoAxis.Name;
 
             //如果伺服旋转轴名称和旋转轴名称重复，规则如下，按顺序判断，选取第一个不与旋转轴重复的名称
-            bool flag = false;
+            bool servoNameUsedByRotary = false;
             foreach (var item in RotaryAxisDic)
             {
                 if (servoAxis.Name == item.Value.Name)
                 {
-                    flag = true;
+                    servoNameUsedByRotary = true;
                     break;
                 }
             }
-            if (flag)   //新伺服旋转轴 与 旋转轴重复，则修改伺服旋转轴
+            if (servoNameUsedByRotary)   //新伺服旋转轴 与 旋转轴重复，则修改伺服旋转轴
             {
                 foreach (string name in ServoAxisNameList)
                 {
-                    bool flag2 = false;
+                    bool nameUsedByRotary = false;
                     foreach (var item in RotaryAxisDic)
                     {
                         if (name == item.Value.Name)
                         {
-                            flag2 = true;
+                            nameUsedByRotary = true;
                             break;
                         }
                     }
-                    if (!flag2)
+                    if (!nameUsedByRotary)
                     {
                         newName = name;
                         break;
