@@ -23,17 +23,17 @@ namespace MatrixControl
             for (int i = 0; i < polyline.Count; i++)
             {
                 List<netDxf.Vector3> linePoints = null;
-                var item = polyline[i].Shape as CPolyline;
-                if (item != null)
+                var polylineShape = polyline[i].Shape as CPolyline;
+                if (polylineShape != null)
                 {
-                    linePoints = item.Points;
+                    linePoints = polylineShape.Points;
                 }
                 else
                 {
-                    var item1 = polyline[i].Shape as CLwPolyLine;
-                    if (item1 != null)
+                    var lwPolylineShape = polyline[i].Shape as CLwPolyLine;
+                    if (lwPolylineShape != null)
                     {
-                        linePoints = item1.Points;
+                        linePoints = lwPolylineShape.Points;
                     }
                 }
                 if (linePoints != null)
@@ -70,17 +70,17 @@ namespace MatrixControl
             for (int i = 0; i < polyline.Count; i++)
             {
                 List<netDxf.Vector3> linePoints = null;
-                var item = polyline[i].Shape as CPolyline;
-                if (item != null)
+                var polylineShape = polyline[i].Shape as CPolyline;
+                if (polylineShape != null)
                 {
-                    linePoints = item.Points;
+                    linePoints = polylineShape.Points;
                 }
                 else
                 {
-                    var item1 = polyline[i].Shape as CLwPolyLine;
-                    if (item1 != null)
+                    var lwPolylineShape = polyline[i].Shape as CLwPolyLine;
+                    if (lwPolylineShape != null)
                     {
-                        linePoints = item1.Points;
+                        linePoints = lwPolylineShape.Points;
                     }
                 }
                 if (linePoints != null)
