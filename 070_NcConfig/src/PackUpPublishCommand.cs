@@ -65,14 +65,14 @@ namespace NcConfig
         public override void Run()
         {
             string sPath = new DirectoryInfo(BootDirPath).FullName;
-            bool flag = false;
+            bool hasDefaultConfig = false;
             // A folder counts when its full path contains "DefaultConfig_" anywhere, not only at
             // the start of its name.
             foreach (string directorie in Directory.GetDirectories(sPath))
             {
                 if (directorie.Contains("DefaultConfig_"))
                 {
-                    flag = true;
+                    hasDefaultConfig = true;
                     break;
                 }
             }
@@ -82,7 +82,7 @@ namespace NcConfig
                 MessageBox.Show(ResourceService.GetString("NcConfigAddins.PackUpPublish.NoPackUp"));
                 return;
             }
-            if (flag == true)
+            if (hasDefaultConfig == true)
             {
                 if (MessageBox.Show(ResourceService.GetString("NcConfigAddins.PackUpPublish.CustomerPackUp"), "NcConfig",
                     MessageBoxButton.YesNo) != MessageBoxResult.Yes) return;
@@ -96,9 +96,9 @@ namespace NcConfig
                     computer.FileSystem.RenameFile(path, "Config.cfg.org");
                 }
             }
-            Process process1 = new Process();
-            process1.StartInfo = new ProcessStartInfo(PackUpPath, PackUpArgs);
-            process1.Start();
+            Process packUpProcess = new Process();
+            packUpProcess.StartInfo = new ProcessStartInfo(PackUpPath, PackUpArgs);
+            packUpProcess.Start();
 
             // Runs on a separate thread so the UI is not blocked. The loop exits only after a pass
             // over the process list finds no process named PackUp, compared case-insensitively.
@@ -106,19 +106,19 @@ namespace NcConfig
             Thread thread = new Thread(() =>
             {
             
-                bool flag2 = true;
+                bool packUpRunning = true;
                 do
                 {
                     foreach (Process process in Process.GetProcesses())
                     {
                         if (process.ProcessName.ToUpper() == "PackUp".ToUpper())
                         {
-                            flag2 = true;
+                            packUpRunning = true;
                             break;
                         }
-                        flag2 = false;
+                        packUpRunning = false;
                     }
-                } while (flag2);
+                } while (packUpRunning);
                 // Renames Config.cfg.org back to Config.cfg in every DefaultConfig_ folder. This
                 // undoes the hiding done before the tool started.
                 foreach (string directorie in Directory.GetDirectories(sPath))
@@ -179,17 +179,17 @@ namespace NcConfig
         public override void Run()
         {
             string sPath = new DirectoryInfo(BootDirPath).FullName;
-            bool flag = false;
+            bool hasDefaultConfig = false;
             foreach (string directorie in Directory.GetDirectories(sPath))
             {
                 if (directorie.Contains("DefaultConfig_"))
                 {
-                    flag = true;
+                    hasDefaultConfig = true;
                     break;
                 }
             }
 
-            if (flag == false) {
+            if (hasDefaultConfig == false) {
                 MessageBox.Show(ResourceService.GetString("NcConfigAddins.PackUpPublish.MultiConfigPackUpTips"),
                     "NcConfig",MessageBoxButton.OK);
                 return; 
@@ -214,9 +214,9 @@ namespace NcConfig
                 return;
             }
 
-            Process process1 = new Process();
-            process1.StartInfo = new ProcessStartInfo(PackUpPath,PackUpArgs);
-            process1.Start();
+            Process packUpProcess = new Process();
+            packUpProcess.StartInfo = new ProcessStartInfo(PackUpPath,PackUpArgs);
+            packUpProcess.Start();
         }
 
         /// <summary>
@@ -379,17 +379,17 @@ namespace NcConfig
                 foreach (string content in strSource) {
                     var match = System.Text.RegularExpressions.Regex.Match(content, @"^[^=]*(?==)");
                     if (match.Success) {
-                        bool flag = false;
+                        bool keyFound = false;
                         string left = match.Value;
                         for(int p=0;p < strTarget.Count; p++)
                         {
                             var matchTarget = System.Text.RegularExpressions.Regex.Match(strTarget[p], @"^[^=]*(?==)");
                             if (matchTarget.Success && matchTarget.Value.Equals(left)) {
                                 strTarget[p] = content;
-                                flag = true;
+                                keyFound = true;
                             }
                         }
-                        if (!flag){
+                        if (!keyFound){
                             strTarget.Add(content); 
                         }
                     }
