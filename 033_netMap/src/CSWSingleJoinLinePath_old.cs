@@ -353,10 +353,10 @@ namespace netMap
             foreach (var f in newFeats)
             {
                 // Vertex sharing is tested with exact Vector3 equality.
-                var tmp1 = from p in tmpList where p.Type == FeatureType.CUTTERPATH && p.getPoints().ToList().Intersect(f.Select(v=>v.Vecter).ToList()).ToList().Count != 0 select p;
-                var tmp2 = from p in tmpList where p.Type == FeatureType.INFEED_LINE && p.getPoints().ToList().Intersect(f.Select(v=>v.Vecter).ToList()).ToList().Count != 0 select p;
-                var tmp3 = from p in tmpList where p.Type == FeatureType.RETREAT_LINE && p.getPoints().ToList().Intersect(f.Select(v => v.Vecter).ToList()).ToList().Count != 0 select p;
-                if (tmp1.ToList().Count == 0)
+                var touchingCutterPaths = from p in tmpList where p.Type == FeatureType.CUTTERPATH && p.getPoints().ToList().Intersect(f.Select(v=>v.Vecter).ToList()).ToList().Count != 0 select p;
+                var touchingInfeedLines = from p in tmpList where p.Type == FeatureType.INFEED_LINE && p.getPoints().ToList().Intersect(f.Select(v=>v.Vecter).ToList()).ToList().Count != 0 select p;
+                var touchingRetreatLines = from p in tmpList where p.Type == FeatureType.RETREAT_LINE && p.getPoints().ToList().Intersect(f.Select(v => v.Vecter).ToList()).ToList().Count != 0 select p;
+                if (touchingCutterPaths.ToList().Count == 0)
                 {
                     // Feed "0" with a blank Retreat means no lead lines are wanted.
                     if (sWParam["Feed"].ToString() == "0" && string.IsNullOrWhiteSpace(sWParam["Retreat"].ToString()))
@@ -367,7 +367,7 @@ namespace netMap
                     {
                         // A path already touched by more than one infeed or retreat line gets no
                         // new ones.
-                        if (tmp2.ToList().Count() > 1 || tmp3.ToList().Count() > 1)
+                        if (touchingInfeedLines.ToList().Count() > 1 || touchingRetreatLines.ToList().Count() > 1)
                         {   //当前下料特征，已经有下料导入/回退线，那就无需再增加新的
                         }
                         else
@@ -593,14 +593,14 @@ namespace netMap
                     }
                     else
                     {
-                        bool flag1 = prePoint == joinF[0].getStart();
-                        bool flag2 = false;
-                        if (!flag1)
+                        bool atFirstStart = prePoint == joinF[0].getStart();
+                        bool atFirstEnd = false;
+                        if (!atFirstStart)
                         {
-                            flag2 = prePoint == joinF[0].getEnd();
+                            atFirstEnd = prePoint == joinF[0].getEnd();
                         }
 
-                        if (flag1 || flag2)
+                        if (atFirstStart || atFirstEnd)
                         {
                             tmpf = joinF;
                         }
