@@ -127,17 +127,17 @@ namespace NcConfig
                         var names = node.InnerText.Split('|');
                         foreach (var item in names)
                         {
-                            var temp = item.Split(':');
-                            if (temp.Length >= 2 && !string.IsNullOrEmpty(temp[0])
-                                && !string.IsNullOrEmpty(temp[1]))
+                            var langAndName = item.Split(':');
+                            if (langAndName.Length >= 2 && !string.IsNullOrEmpty(langAndName[0])
+                                && !string.IsNullOrEmpty(langAndName[1]))
                             {
-                                if (temp[0] == "zh")
+                                if (langAndName[0] == "zh")
                                 {
-                                    mModel.ChineseName = temp[1];
+                                    mModel.ChineseName = langAndName[1];
                                 }
-                                else if (temp[0] == "en")
+                                else if (langAndName[0] == "en")
                                 {
-                                    mModel.EnglishName = temp[1];
+                                    mModel.EnglishName = langAndName[1];
                                 }
                             }
                         }
@@ -377,22 +377,22 @@ namespace NcConfig
                     MessageBox.Show(ResourceService.GetString("NcConfigAddins.ConfigManagement.ChooseConfigFirst"), ResourceService.GetString("NcConfigAddins.ConfigManagement.ConfigDelete"), MessageBoxButton.OK);
                     return;
                 }
-                string str = " ";
-                bool flag = false;
+                string configNames = " ";
+                bool hasActiveConfig = false;
                 foreach (ConfigInfo item in configList)
                 {
-                    str += item.ConfigName + " ";
+                    configNames += item.ConfigName + " ";
                     if (item.IsActive)
                     {
-                        flag = true;
+                        hasActiveConfig = true;
                     }
                 }
-                if (flag == true)
+                if (hasActiveConfig == true)
                 {
                     MessageBox.Show(ResourceService.GetString("NcConfigAddins.ConfigManagement.DeleteCurConfig"), ResourceService.GetString("NcConfigAddins.ConfigManagement.ConfigDelete"), MessageBoxButton.OK);
                     return;
                 }
-                MessageBoxResult result = MessageBox.Show(string.Format(ResourceService.GetString("NcConfigAddins.ConfigManagement.MakeSureDelete"), str), ResourceService.GetString("NcConfigAddins.ConfigManagement.ConfigDelete"), MessageBoxButton.YesNo);
+                MessageBoxResult result = MessageBox.Show(string.Format(ResourceService.GetString("NcConfigAddins.ConfigManagement.MakeSureDelete"), configNames), ResourceService.GetString("NcConfigAddins.ConfigManagement.ConfigDelete"), MessageBoxButton.YesNo);
                 if(result != MessageBoxResult.Yes)
                     return;
                 
@@ -686,10 +686,10 @@ namespace NcConfig
                 {
                     // Values are cast to string, so a non-string entry throws and is only logged.
                     // Paths that start with "SpecialDir" are left out.
-                    foreach (string item2 in ((Dictionary<object, object>)Phoenix.Instance.GetTableItems(item)).Values)
+                    foreach (string tocPath in ((Dictionary<object, object>)Phoenix.Instance.GetTableItems(item)).Values)
                     {
-                        if (!item2.StartsWith("SpecialDir"))
-                            results.Add(item2);
+                        if (!tocPath.StartsWith("SpecialDir"))
+                            results.Add(tocPath);
                     }
                 }
                 var componentsDic = GetComponentDesc("Component");
@@ -919,37 +919,37 @@ namespace NcConfig
                     foreach (string file in files)
                     {
                         DirectoryInfo t = new DirectoryInfo(file);                                          
-                        string temp = destDirName + Path.GetFileName(file);
+                        string destFile = destDirName + Path.GetFileName(file);
                         // When merging, any file whose name contains "ncstudio.dyn" is skipped and
                         // never copied. IOMap.cfg, Bitport.cfg and the NC config files are merged
                         // only when the destination already has them. Every other file is
                         // overwritten.
                         if (!margeFile)
                         {
-                            File.Copy(file, temp, true);
+                            File.Copy(file, destFile, true);
                         }
                         else if(!t.Name.Contains("ncstudio.dyn"))
                         {
-                            bool flag = true;
-                            if (File.Exists(temp) && temp.Contains("IOMap.cfg"))
+                            bool mergeOk = true;
+                            if (File.Exists(destFile) && destFile.Contains("IOMap.cfg"))
                             {                                
-                                flag = MargeIOMapCfg(file, temp);
+                                mergeOk = MargeIOMapCfg(file, destFile);
                             }
-                            else if (File.Exists(temp) && temp.Contains("BitPort.cfg"))
+                            else if (File.Exists(destFile) && destFile.Contains("BitPort.cfg"))
                             {
-                                flag = MargeBitPortCfg(file, temp);
+                                mergeOk = MargeBitPortCfg(file, destFile);
                             }
-                            else if (File.Exists(temp) && IsNcConfigFiles(temp))
+                            else if (File.Exists(destFile) && IsNcConfigFiles(destFile))
                             {
-                                flag = MargeNcConfigFiles(file, temp);
+                                mergeOk = MargeNcConfigFiles(file, destFile);
                             }
                             else
                             {
-                                File.Copy(file, temp, true);
+                                File.Copy(file, destFile, true);
                             }
                             // One failed merge stops the copy at once and returns false. Later
                             // files and all subdirectories are then left uncopied.
-                            if (!flag)
+                            if (!mergeOk)
                             {
                                 return false;
                             }
@@ -960,11 +960,11 @@ namespace NcConfig
                     string[] dirs = Directory.GetDirectories(sourceDirName);
                     foreach (string sourceChildDir in dirs)
                     {
-                        DirectoryInfo temp = new DirectoryInfo(sourceChildDir);
+                        DirectoryInfo childDir = new DirectoryInfo(sourceChildDir);
                         // Subfolders whose names contain "_DAC", "_Diagnostics" or "Machine" are
                         // never copied. Subfolders are always copied without merging, even when
                         // the caller asked for a merge.
-                        if (!temp.Name.Contains("_DAC") && !temp.Name.Contains("_Diagnostics") && !temp.Name.Contains("Machine"))
+                        if (!childDir.Name.Contains("_DAC") && !childDir.Name.Contains("_Diagnostics") && !childDir.Name.Contains("Machine"))
                         {
                             string destChildDir = destDirName;
                             sourceDirName = sourceChildDir;
