@@ -1066,10 +1066,10 @@ namespace MultiFilesBasic
         {
             get
             {
-                var temp = FirstWaitFileIndexArea1;
-                if (temp >= 0)
+                var index = FirstWaitFileIndexArea1;
+                if (index >= 0)
                 {
-                    return FilterFiles[temp];
+                    return FilterFiles[index];
                 }
                 return new FileItem();
             }
@@ -1080,10 +1080,10 @@ namespace MultiFilesBasic
         {
             get
             {
-                var temp = FirstWaitFileIndexArea2;
-                if (temp >= 0)
+                var index = FirstWaitFileIndexArea2;
+                if (index >= 0)
                 {
-                    return FilterFiles[temp];
+                    return FilterFiles[index];
                 }
                 return new FileItem();
             }
@@ -1132,10 +1132,10 @@ namespace MultiFilesBasic
                 // =-1时，取第一个准备状态的位置位置
                 if (CurProcessIndex < 0 || CurProcessFile.CurState == StateType.Completed)
                 {
-                    int temp = GetFirstWaitFileIndex();
-                    if (temp > -1 && temp < FilterFiles.Count)
+                    int waitIndex = GetFirstWaitFileIndex();
+                    if (waitIndex > -1 && waitIndex < FilterFiles.Count)
                     {
-                        return FilterFiles[temp].PositionStr;
+                        return FilterFiles[waitIndex].PositionStr;
                     }
                     return Placement.None.ToString();
                 }
@@ -2342,22 +2342,22 @@ namespace MultiFilesBasic
                     return;
                 }
 
-                // temp is a deferred query, so each Count() and the foreach walk the folder again.
-                var temp = from s in Directory.GetFiles(path, "*.*", SearchOption.AllDirectories)
+                // addableFiles is a deferred query, so each Count() and the foreach walk the folder again.
+                var addableFiles = from s in Directory.GetFiles(path, "*.*", SearchOption.AllDirectories)
                            where CanAddFile(s) == true
                            select s;
-                if (temp.Count() > 0)
+                if (addableFiles.Count() > 0)
                 {
                     // The cap is all-or-nothing for the folder. Each file then goes through
                     // AddFileInLast, which still skips duplicates one by one with a warning.
-                    if (temp.Count() + Files.Count > FilesCountUpperLimit)
+                    if (addableFiles.Count() + Files.Count > FilesCountUpperLimit)
                     {
                         Log.Warning(string.Format(Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.FileCountUpperLimit", "请注意，任务列表中限制刀路文件个数最多为{0}。"), FilesCountUpperLimit), Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.PromptMessage", "提示信息"));
                         return;
                     }
-                    foreach (string str in temp)
+                    foreach (string filePath in addableFiles)
                     {
-                        AddFileInLast = str;
+                        AddFileInLast = filePath;
                     }
                     if (AutoSortEnable)
                     {
@@ -2433,27 +2433,27 @@ namespace MultiFilesBasic
             set
             {
                 Log.Inner(string.Format("多任务外部接口,更新当前文件的状态,UpdateCurFileState,value={0}", value), null);
-                StateType temp = StateType.NoProcess;
-                if (!Enum.TryParse(value, out temp))
+                StateType state = StateType.NoProcess;
+                if (!Enum.TryParse(value, out state))
                 {
                     Log.Warning(string.Format(Obledex.Phoenix.Localization.Localizer.LS("MultiFilesTask.StateInvaild", "{0}加工状态不存在"), value), null);
                     return;
                 }
                 if (CurProcessIndex >= 0 && CurProcessIndex < FilterFiles.Count)
                 {
-                    if (CurProcessFile.CurState == temp)
+                    if (CurProcessFile.CurState == state)
                     {
                         return;
                     }
-                    CurProcessFile.CurState = temp;
+                    CurProcessFile.CurState = state;
                 }
                 else
                 {
-                    if (CurFile.CurState == temp)
+                    if (CurFile.CurState == state)
                     {
                         return;
                     }
-                    CurFile.CurState = temp;
+                    CurFile.CurState = state;
                 }
             }
         }
@@ -2692,11 +2692,11 @@ namespace MultiFilesBasic
             // Saved first, so AddFileInLast can restore PTPFixPlacement from it when a later add
             // is refused.
             LastPTPFixPlacement = PTPFixPlacement;
-            Placement temp;
+            Placement placement;
             // 有指定工位时取指定的工位位置
-            if (PTPFixPlacement != string.Empty && Enum.TryParse(PTPFixPlacement, out temp))
+            if (PTPFixPlacement != string.Empty && Enum.TryParse(PTPFixPlacement, out placement))
             {
-                fileItem.Position = temp;
+                fileItem.Position = placement;
             }
             else
             {
