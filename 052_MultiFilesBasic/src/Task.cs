@@ -128,8 +128,7 @@ namespace MultiFilesBasic
                 {
                     if (filesView != null)
                     {
-                        var temp = FilesView.Cast<FileItem>();
-                        filesFiles = temp.ToList();
+                        filesFiles = FilesView.Cast<FileItem>().ToList();
                     }
                     else
                     {
