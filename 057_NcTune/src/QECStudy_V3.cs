@@ -432,10 +432,10 @@ namespace NcTune
                 double disTemp = 9999999;
                 for (int i = 0; i < count; i++)
                 {
-                    double tmp = Math.Pow((radius - _vecQECParamGroupEx[i].Radius) / (double)radius, 2.0) + Math.Pow((speed - _vecQECParamGroupEx[i].Speed) / (double)speed, 2.0);
-                    if (tmp < disTemp)
+                    double distance = Math.Pow((radius - _vecQECParamGroupEx[i].Radius) / (double)radius, 2.0) + Math.Pow((speed - _vecQECParamGroupEx[i].Speed) / (double)speed, 2.0);
+                    if (distance < disTemp)
                     {
-                        disTemp = tmp;
+                        disTemp = distance;
                         activeIndex = i;
                     }
                 }
@@ -456,24 +456,24 @@ namespace NcTune
             double distanceDown = 9999999;
             int indexDown = -1;
             double temRateF = 0.0;
-            bool flag = false;
+            bool sameRadiusOrSpeed = false;
 
             for (int i = 0; i < _vecQECParamGroupEx.Count; i++)
             {
                 temRateF = Math.Pow(_vecQECParamGroupEx[i].Speed / 60.0, 2.0) / _vecQECParamGroupEx[i].Radius;
-                flag = false;
+                sameRadiusOrSpeed = false;
 
                 switch (type)
                 {
                     case SelfAdaptionType.RADIUS: //相同半径点
                         {
-                            flag = DoubleEqual(_vecQECParamGroupEx[i].Radius, radius);
+                            sameRadiusOrSpeed = DoubleEqual(_vecQECParamGroupEx[i].Radius, radius);
                             break;
                         }
                     case SelfAdaptionType.SPEED:
                         {
                             //相同速度点
-                            flag = DoubleEqual(_vecQECParamGroupEx[i].Speed, speed);
+                            sameRadiusOrSpeed = DoubleEqual(_vecQECParamGroupEx[i].Speed, speed);
                             break;
                         }
                     default:
@@ -483,13 +483,13 @@ namespace NcTune
                 // indexUp ends as the matching entry with the largest rate not above curRate, and
                 // indexDown as the one with the smallest rate not below it. With <=, the later
                 // entry wins among equal distances.
-                if ((flag) && (curRate >= temRateF) && (curRate - temRateF <= distanceUp))
+                if ((sameRadiusOrSpeed) && (curRate >= temRateF) && (curRate - temRateF <= distanceUp))
                 {
                     distanceUp = curRate - temRateF;
                     indexUp = i;
                 }
 
-                if ((flag) && (curRate <= temRateF) && (temRateF - curRate <= distanceDown))
+                if ((sameRadiusOrSpeed) && (curRate <= temRateF) && (temRateF - curRate <= distanceDown))
                 {
                     distanceDown = temRateF - curRate;
                     indexDown = i;
@@ -970,7 +970,7 @@ namespace NcTune
                 return QECDATAINFO.NoError;
             }
 
-            bool flag = false;
+            bool stored = false;
             for (int i = 0; i < cout; i++)
             {
                 if (radius == _vecQECParamGroupEx[i].Radius)
@@ -984,19 +984,19 @@ namespace NcTune
                         }
                         else if (speed == _vecQECParamGroupEx[index].Speed)
                         {
-                            flag = true;
+                            stored = true;
                             qecParamValue.CopyTo(_vecQECParamGroupEx[index].ParamGroup, 0);
                             break;
                         }
                         else if (speed < _vecQECParamGroupEx[index].Speed)
                         {
-                            flag = true;
+                            stored = true;
                             _vecQECParamGroupEx.Insert(index, curParam);
                             break;
                         }
                     }
 
-                    if (flag)
+                    if (stored)
                     {
                         break;
                     }
@@ -1004,22 +1004,22 @@ namespace NcTune
                     {
                         // The run of equal radius ended without a larger speed, so the new entry
                         // goes right after it, at the position where index stopped.
-                        flag = true;
+                        stored = true;
                         _vecQECParamGroupEx.Insert(index, curParam);
                         break;
                     }
                 }
                 else if (radius < _vecQECParamGroupEx[i].Radius)
                 {
-                    flag = true;
+                    stored = true;
                     _vecQECParamGroupEx.Insert(i, curParam);
                     break;
                 }
             }
 
-            if (!flag)
+            if (!stored)
             {
-                flag = true;
+                stored = true;
                 _vecQECParamGroupEx.Insert(cout, curParam);
             }
             return QECDATAINFO.NoError;
@@ -1097,7 +1097,7 @@ namespace NcTune
             // match replacing the entry.
             double radius = arcQuadrantsError.CurRadius;
             double speed = arcQuadrantsError.CurSpeed;
-            bool flag = false;
+            bool stored = false;
             for (int i = 0; i < Count; i++)
             {
                 if (radius == _arcQuadrantsErrorGroups[i].CurRadius)
@@ -1111,40 +1111,40 @@ namespace NcTune
                         }
                         else if (speed == _arcQuadrantsErrorGroups[index].CurSpeed)
                         {
-                            flag = true;
+                            stored = true;
                             _arcQuadrantsErrorGroups[index] = arcQuadrantsError;
                             break;
                         }
                         else if (speed < _arcQuadrantsErrorGroups[index].CurSpeed)
                         {
-                            flag = true;
+                            stored = true;
                             _arcQuadrantsErrorGroups.Insert(index, arcQuadrantsError);
                             break;
                         }
                     }
 
-                    if (flag)
+                    if (stored)
                     {
                         break;
                     }
                     else
                     {
-                        flag = true;
+                        stored = true;
                         _arcQuadrantsErrorGroups.Insert(index, arcQuadrantsError);
                         break;
                     }
                 }
                 else if (radius < _arcQuadrantsErrorGroups[i].CurRadius)
                 {
-                    flag = true;
+                    stored = true;
                     _arcQuadrantsErrorGroups.Insert(i, arcQuadrantsError);
                     break;
                 }
             }
 
-            if (!flag)
+            if (!stored)
             {
-                flag = true;
+                stored = true;
                 _arcQuadrantsErrorGroups.Insert(Count, arcQuadrantsError);
             }
 
