@@ -329,20 +329,20 @@ namespace NcTune
 				else if (type == typeof(Double) ||			//浮点型
 				         type == typeof(Single))
 				{
-					double temp = double.Parse(paramValue);
-					if (!DoCheck(temp, ref msg)) return false;
+					double parsed = double.Parse(paramValue);
+					if (!DoCheck(parsed, ref msg)) return false;
 				}
                 else if (type == typeof(Int32))				//整型
                 {
                     // "1.5" throws FormatException (reported as TypeError), and a value beyond
                     // Int32 range throws OverflowException (reported as Overflow).
-                    Int32 temp = Int32.Parse(paramValue);
-                    if (!DoCheck(temp, ref msg)) return false;
+                    Int32 parsed = Int32.Parse(paramValue);
+                    if (!DoCheck(parsed, ref msg)) return false;
                 }
                 else if (type == typeof(UInt32))
                 {
-                    UInt32 temp = UInt32.Parse(paramValue);
-                    if (!DoCheck(temp, ref msg)) return false;
+                    UInt32 parsed = UInt32.Parse(paramValue);
+                    if (!DoCheck(parsed, ref msg)) return false;
                 }
                 else if (type.IsEnum)							//枚举
                 {
@@ -574,8 +574,8 @@ namespace NcTune
                 }
                 else
                 {
-                    string str = format.Substring(2, length - 2);
-                    FormatValue = Int32.Parse(str);
+                    string digits = format.Substring(2, length - 2);
+                    FormatValue = Int32.Parse(digits);
                 }
                 FormatString = "{0:f" + FormatValue + "}";
             }
