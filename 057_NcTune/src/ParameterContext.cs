@@ -346,13 +346,11 @@ namespace NcTune
                 }
                 else if (type.IsEnum)							//枚举
                 {
-                    var temp = paramValue;
-                    if (!DoCheck(temp, ref msg)) return false;
+                    if (!DoCheck(paramValue, ref msg)) return false;
                 }
                 else if (type == typeof(String))				//字符串型
                 {
-                    var temp = paramValue;
-                    if (!DoCheck(temp, ref msg)) return false;
+                    if (!DoCheck(paramValue, ref msg)) return false;
                 }
             }
             catch (FormatException)
