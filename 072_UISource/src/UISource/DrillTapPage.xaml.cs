@@ -382,11 +382,11 @@ namespace UISource
             // 清空数据
             if (!data.IsEmpty)
             {
-                int[,] temp = null;
+                int[,] frame = null;
                 // Drop frames left from an earlier run so they are not mixed into the new curves.
                 while (data.Count > 0)
                 {
-                    data.TryDequeue(out temp);
+                    data.TryDequeue(out frame);
                 }
             }
 
@@ -480,8 +480,8 @@ namespace UISource
             // before the stop are still processed.
             while (calcTaskFlag || !data.IsEmpty)
             {
-                int[,] temp = null;
-                if (data.TryDequeue(out temp))
+                int[,] frame = null;
+                if (data.TryDequeue(out frame))
                 {
                     int k = -1;
                     foreach (var s2z in s2zMap)
@@ -489,8 +489,8 @@ namespace UISource
                         k++;
                         // Frame rows are indexed by the axis's Index; column 0 is read as the
                         // pulse count.
-                        int zPulse = temp[Channel.Axes[s2z.Value].Index, 0];
-                        int sPulse = temp[Channel.Axes[s2z.Key].Index, 0];
+                        int zPulse = frame[Channel.Axes[s2z.Value].Index, 0];
+                        int sPulse = frame[Channel.Axes[s2z.Key].Index, 0];
 
                         // 是否是第一个点
                         if (isFirst[s2z.Key])

@@ -126,14 +126,14 @@ namespace UISource
         private void ClearPoint(object sender, RoutedEventArgs e)
         {
             if (this.SampleData.PointList.Count <= 2) return;
-            var temp = this.SampleData.PointList[0];
-            var temp1 = this.SampleData.PointList[this.SampleData.PointList.Count - 1];
+            var firstPoint = this.SampleData.PointList[0];
+            var lastPoint = this.SampleData.PointList[this.SampleData.PointList.Count - 1];
             this.SampleData.PointList.Clear();
-            this.SampleData.PointList.Add(temp);
-            this.SampleData.PointList.Add(temp1);
+            this.SampleData.PointList.Add(firstPoint);
+            this.SampleData.PointList.Add(lastPoint);
             // The selection survives only if it is one of the kept end points. Otherwise (-1, -1)
             // marks no selection, the same as in FpGrid_OnSelectionChanged.
-            if (!this.SampleData.SelectedPoint.Equals(temp) && !this.SampleData.SelectedPoint.Equals(temp1))
+            if (!this.SampleData.SelectedPoint.Equals(firstPoint) && !this.SampleData.SelectedPoint.Equals(lastPoint))
             {
                 this.SampleData.SelectedPoint = new Point(-1, -1);
             }

@@ -251,15 +251,15 @@ namespace PhoenixWood.Project
                     }
                     else
                     {
-                        var temp = nLua.FindTable(res, tempPath);
+                        var child = nLua.FindTable(res, tempPath);
                         int index;
                         // A numeric segment is first tried as a string key and only then as an
                         // integer index, so both t["2"] and t[2] resolve.
-                        if (temp == null && int.TryParse(tempPath, out index))
+                        if (child == null && int.TryParse(tempPath, out index))
                         {
-                            temp = nLua.FindTable(res, index);
+                            child = nLua.FindTable(res, index);
                         }
-                        res = temp;
+                        res = child;
                         // Any missing link ends the walk, and the result becomes default(T), for
                         // example false or 0.
                         if (res == null)

@@ -209,14 +209,14 @@ namespace PhoenixWood.Project
             // Untitled2.nc present gives Untitled3.nc.
             try
             {
-                string temp = "Untitled";
+                string name = "Untitled";
                 int i = 1;
-                while (File.Exists(System.IO.Path.Combine(path, temp + i + ".nc")))
+                while (File.Exists(System.IO.Path.Combine(path, name + i + ".nc")))
                 {
                     i++;
                 }
-                temp = temp + i + ".nc";
-                return temp;
+                name = name + i + ".nc";
+                return name;
             }
             catch
             {

@@ -26,10 +26,10 @@ namespace PhoenixWood.Project
             get { return this.effecttime.ToString(); }
             set
             {
-                EffectTimes temp;
-                if (Enum.TryParse<EffectTimes>(value, out temp))
+                EffectTimes parsed;
+                if (Enum.TryParse<EffectTimes>(value, out parsed))
                 {
-                    this.effecttime = temp;
+                    this.effecttime = parsed;
                 }
             }
         }
@@ -379,13 +379,13 @@ namespace PhoenixWood.Project
             // The index is taken from the last "[n]" in the path; for example, "Axis[2].Speed"
             // gives 2. If the text after it is not an integer, the result is 0, because TryParse
             // sets 0 on failure.
-            int num = this.Path.LastIndexOf('[');
-            if (num == -1)
+            int bracketPos = this.Path.LastIndexOf('[');
+            if (bracketPos == -1)
             {
-                return num;
+                return bracketPos;
             }
 
-            var indexs = this.Path.Substring(num + 1).Split(']');
+            var indexs = this.Path.Substring(bracketPos + 1).Split(']');
             var index = -1;
             int.TryParse(indexs[0], out index);
             return index;
