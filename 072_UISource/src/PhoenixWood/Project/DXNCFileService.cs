@@ -116,9 +116,8 @@ namespace PhoenixWood.Project
         public static string GetErrorMessage(int code)
         {
             IntPtr intPtr = GetErrMessage(code);
-            bool flag = intPtr == IntPtr.Zero;
             string result;
-            if (flag)
+            if (intPtr == IntPtr.Zero)
             {
                 result = Localizer.LS("MonitoringDiagnosis.Unknown", "未知错误!");
             }
