@@ -412,11 +412,11 @@ namespace netMap
 
                     var sign1 = feat.GetLeftRightSplitPosition(leftIntersection.X, RomLoc.First);
 
-                    var temp1 = sign1.GetLowestPoint();
-                    var temp2 = leftIntersections.GetLowestPoint();
+                    var featLowest = sign1.GetLowestPoint();
+                    var leftLowest = leftIntersections.GetLowestPoint();
 
                     // 比边界图元左边或者重叠的不被计算
-                    if (temp1.X <= temp2.X)
+                    if (featLowest.X <= leftLowest.X)
                     {
                         break;
                     }
