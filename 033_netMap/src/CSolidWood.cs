@@ -2152,8 +2152,7 @@ namespace netMap
                             var linepath = Points_To_Paths64(layerFeature.featurePoints.Where(p2 => line1.IsOnLine(p2)).ToList());
                             // A non-zero Y bound of the points on this segment marks the feature
                             // that overlaps the clipped area.
-                            var flag = linepath?.CalBoundsD(subpath)?.Y != 0;
-                            if (flag)
+                            if (linepath?.CalBoundsD(subpath)?.Y != 0)
                             {
                                 f = true;
                                 feature = layerFeature;
