@@ -120,7 +120,7 @@ namespace Diagnosis
 
             string sharp = string.Empty;
 
-            string str = preKey;
+            string keyPath = preKey;
 
             // A lone "#" is kept whole so that it resolves to the '#' node. A longer key has its
             // '#' looked up first, and each dotted segment is then followed below it. For "#A.B"
@@ -130,11 +130,11 @@ namespace Diagnosis
                 if (preKey != SHARPTAG.ToString())
                 {
                     sharp = preKey.Substring(0, 1);
-                    str = preKey.Substring(1);
+                    keyPath = preKey.Substring(1);
                 }
             }
 
-            string[] array = str.Split(new char[] { dot });
+            string[] segments = keyPath.Split(new char[] { dot });
 
             CompleteEntity complateRoot = this.CompleteRoot;
             if (!string.IsNullOrEmpty(sharp))
@@ -142,14 +142,14 @@ namespace Diagnosis
                 complateRoot = complateRoot.FindItems(sharp);
             }
 
-            foreach (string current in array)
+            foreach (string segment in segments)
             {
                 // A null from any lookup ends the walk with no suggestions.
                 if (complateRoot == null)
                 {
                     return null;
                 }
-                complateRoot = complateRoot.FindItems(current);
+                complateRoot = complateRoot.FindItems(segment);
             }
             if (complateRoot != null)
             {
@@ -158,8 +158,8 @@ namespace Diagnosis
                 {
                     while (enumerator.MoveNext())
                     {
-                        CompleteEntity current2 = enumerator.Current;
-                        list.Add(current2.Content);
+                        CompleteEntity child = enumerator.Current;
+                        list.Add(child.Content);
                     }
                 }
                 return list;
@@ -237,14 +237,14 @@ namespace Diagnosis
         private void TextBoxTextChanged(object sender, TextChangedEventArgs e)
         {
             this.comboBox.IsDropDownOpen = false;
-            string str = this.textBox.Text;
-            if (str.Length > 0 && e.Changes.Count >= 0)
+            string text = this.textBox.Text;
+            if (text.Length > 0 && e.Changes.Count >= 0)
             {
                 // Only the first change is checked. If it added nothing, as with a deletion, the
                 // method returns so the list stays closed.
-                foreach (TextChange current in e.Changes)
+                foreach (TextChange change in e.Changes)
                 {
-                    if (current.AddedLength != 0)
+                    if (change.AddedLength != 0)
                     {
                         break;
                     }
@@ -253,8 +253,8 @@ namespace Diagnosis
                 int selectionStart = this.textBox.SelectionStart;
                 if (selectionStart >= 1)
                 {
-                    char k = str[selectionStart - 1];
-                    this.TextChanged(str, selectionStart, k);
+                    char k = text[selectionStart - 1];
+                    this.TextChanged(text, selectionStart, k);
                 }
             }
         }
