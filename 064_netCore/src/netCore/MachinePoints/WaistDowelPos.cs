@@ -261,21 +261,21 @@ namespace netCore.MachinePoints
                 if (waistDowelParam.ObliquePlaneFace != OperatePlaneFlags.None)
                 {
                     // The oblique pre-cut removes the depth band between the configured tenon
-                    // depth and the diagonal depth. If Depth is not smaller than depthTemp, y ≤ 0
+                    // depth and the diagonal depth. If Depth is not smaller than depthTemp, preCutDepth ≤ 0
                     // and no pre-cut pass runs.
-                    double y = depthTemp - waistDowelParam.MaleTenonParam.Depth;
+                    double preCutDepth = depthTemp - waistDowelParam.MaleTenonParam.Depth;
                     var cornerPoints2 = new List<Vector2>();
 
                     var childMachinePositions=new List<MachiningSpeedPoint>(); 
                     // The 0.00005 tolerance stops floating-point residue from producing an extra
                     // near-zero pass. The following clamp makes the last pass land exactly on the
                     // target depth.
-                    while (cutDepthTemp < y - 0.00005)
+                    while (cutDepthTemp < preCutDepth - 0.00005)
                     {
                         cutDepthTemp += cutDepth;
-                        if (cutDepthTemp > y)
+                        if (cutDepthTemp > preCutDepth)
                         {
-                            cutDepthTemp = y;
+                            cutDepthTemp = preCutDepth;
                         }
 
                         cornerPoints2.Clear();
@@ -580,42 +580,42 @@ namespace netCore.MachinePoints
                 // The female pocket depth adds the male depth when the male is enabled, so the
                 // pocket receives the whole male tenon. On an oblique face it also adds the
                 // diagonal thickness/√2.
-                var all = waistDowelParam.FemaleTenonParam.Depth;
+                var totalDepth = waistDowelParam.FemaleTenonParam.Depth;
 
-                var y = 0.0;
+                var startDepth = 0.0;
                 if (waistDowelParam.IsEnableForMale)
                 {
-                    all += waistDowelParam.MaleTenonParam.Depth;
+                    totalDepth += waistDowelParam.MaleTenonParam.Depth;
                     if (waistDowelParam.ObliquePlaneFace!=OperatePlaneFlags.None)
                     {
-                        all += panelSimple.Thickness / Math.Sqrt(2);
-                        // Passes start at y, so on an oblique face the first thickness/√2 of
+                        totalDepth += panelSimple.Thickness / Math.Sqrt(2);
+                        // Passes start at startDepth, so on an oblique face the first thickness/√2 of
                         // depth, already opened by the oblique cut, is not cut again.
-                        y = panelSimple.Thickness / Math.Sqrt(2);
+                        startDepth = panelSimple.Thickness / Math.Sqrt(2);
                     }
                 }
                 //大板的安全面-大板在机械坐标系的位置
                 if (waistDowelParam.Direction == OperatePlaneFlags.Left)
                 {
-                    outPanelVector3 = new Vector3(0, -(all + tool.SafeDist), 0);
+                    outPanelVector3 = new Vector3(0, -(totalDepth + tool.SafeDist), 0);
                 }
                 else if (waistDowelParam.Direction == OperatePlaneFlags.Down)
                 {
-                    outPanelVector3 = new Vector3(0, (all + tool.SafeDist), 0);
+                    outPanelVector3 = new Vector3(0, (totalDepth + tool.SafeDist), 0);
                 }
                 else if (waistDowelParam.Direction == OperatePlaneFlags.Front)
                 {
-                    outPanelVector3 = new Vector3(-(all + tool.SafeDist), 0, 0);
+                    outPanelVector3 = new Vector3(-(totalDepth + tool.SafeDist), 0, 0);
                 }
                 else if (waistDowelParam.Direction == OperatePlaneFlags.Back)
                 {
-                    outPanelVector3 = new Vector3((all + tool.SafeDist), 0, 0);
+                    outPanelVector3 = new Vector3((totalDepth + tool.SafeDist), 0, 0);
                 }
                 // A female cut on a face rather than an edge retracts along Z, away from the
                 // machined face, overriding the edge offset chosen above.
                 if (waistDowelParam.CurFace != OperatePlaneFlags.None)
                 {
-                    outPanelVector3 = new Vector3(0, 0, waistDowelParam.CurFace == OperatePlaneFlags.BottomOut ? -(all + tool.SafeDist) : (all + tool.SafeDist));
+                    outPanelVector3 = new Vector3(0, 0, waistDowelParam.CurFace == OperatePlaneFlags.BottomOut ? -(totalDepth + tool.SafeDist) : (totalDepth + tool.SafeDist));
                 }
                 //铣槽方向
                 var clockwise = waistDowelParam.FemaleTenonParam.MachiningDirection == 1;
@@ -659,23 +659,23 @@ namespace netCore.MachinePoints
                     var width = waistDowelParam.FemaleTenonParam.Width;
                     var angleInRadian = waistDowelParam.FemaleTenonParam.RotateAngle * (Math.PI / 180.0);
 
-                    double lengthk = length;
-                    double  widthk= width;
+                    double pocketLength = length;
+                    double  pocketWidth= width;
                     if (waistDowelParam.CurFace != OperatePlaneFlags.None)
                     {
                         // On a face cut with Front or Back, length and width are swapped so the
                         // pocket lies along the other panel axis.
                         if (waistDowelParam.Direction == OperatePlaneFlags.Front || waistDowelParam.Direction == OperatePlaneFlags.Back)
                         {
-                            lengthk = width;
-                            widthk = length;
+                            pocketLength = width;
+                            pocketWidth = length;
                         }
                     }
 
                     // Each pass set is an inner rectangle pocket with rounded corners at the given
                     // radius, rotated by the female angle.
                     indataPoints =
-                        CommonPosUtil.GetInnerRectangleMachiningPoints(lengthk, widthk, radius, angleInRadian,
+                        CommonPosUtil.GetInnerRectangleMachiningPoints(pocketLength, pocketWidth, radius, angleInRadian,
                             centerPoints[i], tool, paramStation, true, false);
                     for (int j = 0; j < indataPoints.Count; j++)
                     {
@@ -696,13 +696,13 @@ namespace netCore.MachinePoints
                     // Depth layers repeat the same pocket outline at increasing depth, all in one
                     // list per centre. The tool therefore does not retract between layers of one
                     // pocket.
-                    var cutDepthTemp = y;
-                    while (cutDepthTemp < all - 0.00005)
+                    var cutDepthTemp = startDepth;
+                    while (cutDepthTemp < totalDepth - 0.00005)
                     {
                         cutDepthTemp += cutDepth;
-                        if (cutDepthTemp > all)
+                        if (cutDepthTemp > totalDepth)
                         {
-                            cutDepthTemp = all;
+                            cutDepthTemp = totalDepth;
                         }
 
                         if (waistDowelParam.CurFace == OperatePlaneFlags.None)
@@ -784,24 +784,24 @@ namespace netCore.MachinePoints
             var normal = waistDowelParam.MaleTenonParam.RotateAngleNormal;
             // The normal must be unit length. It scales every offset along the tenon axis below.
             normal.Normalize();
-            var kkvtemp = new Vector2(normal.X, normal.Y);
+            var tenonAxis = new Vector2(normal.X, normal.Y);
             // For edge cuts the normal is projected into the unrolled edge plane, the same (along
             // edge, Z) frame used for the centres.
             if(waistDowelParam.CurFace == OperatePlaneFlags.None)
             {
-                kkvtemp.Y = normal.Z;
+                tenonAxis.Y = normal.Z;
                 if (waistDowelParam.Direction == OperatePlaneFlags.Front|| waistDowelParam.Direction == OperatePlaneFlags.Back)
                 {
-                    kkvtemp.X = normal.Y;
+                    tenonAxis.X = normal.Y;
                 }
             }
 
 
-            var zk = waistDowelParam.MaleTenonParam.SpaceBetweenHole;
+            var centerSpacing = waistDowelParam.MaleTenonParam.SpaceBetweenHole;
             // The centre spacing is split into its component across the tenon axis (x) and along
             // it (y). Example: spacing 50 at 30° → x 25, y about 43.3.
-            var x = zk*Math.Sin(angleInRadian);
-            var y = zk*Math.Cos(angleInRadian);
+            var x = centerSpacing*Math.Sin(angleInRadian);
+            var y = centerSpacing*Math.Cos(angleInRadian);
             // If neighbouring tenons overlap across their width but stand apart along their
             // length, the tenon is turned 90°. Length and width are swapped and the axis is
             // rotated, toward the side given by the sign of y.
@@ -817,7 +817,7 @@ namespace netCore.MachinePoints
                 }
 
                 angleInRadian = waistDowelParam.MaleTenonParam.RotateAngle * (Math.PI / 180.0) +  addWidthAngle;
-                kkvtemp = MathHelper.RotateAboutAxis(kkvtemp, Vector3.UnitZ, addWidthAngle);
+                tenonAxis = MathHelper.RotateAboutAxis(tenonAxis, Vector3.UnitZ, addWidthAngle);
             }
 
             var center = new Vector2(panelSimple.PanelCenter.X, panelSimple.PanelCenter.Y);
@@ -858,13 +858,13 @@ namespace netCore.MachinePoints
                 }
                 centerPoints.Add(cen);
                 //正交
-                var stopb = MathHelper.RotateAboutAxis(kkvtemp, Vector3.UnitZ, Math.PI / 2);
+                var crossAxis = MathHelper.RotateAboutAxis(tenonAxis, Vector3.UnitZ, Math.PI / 2);
                 //左下角点
-                var LeftDown = cen - stopb * cutManger;
+                var LeftDown = cen - crossAxis * cutManger;
 
-                var maxLineP1 = LeftDown + kkvtemp * (length / 2 + toolRadius);
-                var maxLineP2 = maxLineP1 + stopb * cutManger * 2;
-                var minLineP2 = cen + stopb * cutManger;
+                var maxLineP1 = LeftDown + tenonAxis * (length / 2 + toolRadius);
+                var maxLineP2 = maxLineP1 + crossAxis * cutManger * 2;
+                var minLineP2 = cen + crossAxis * cutManger;
 
                 var maxLineVertex1 = new LwPolylineVertex(maxLineP1);
                 var maxLineVertex2 = new LwPolylineVertex(maxLineP2);
@@ -876,156 +876,156 @@ namespace netCore.MachinePoints
                     new LwPolylineVertex(minLineP2)
                 };
 
-                var rr = waistDowelParam.MaleTenonParam.Radius;
-                if (rr>0)
+                var cornerRadius = waistDowelParam.MaleTenonParam.Radius;
+                if (cornerRadius>0)
                 {
                     // End corners are rounded at the tenon radius plus the tool radius, because
                     // the outline is the tool-centre path.
-                    GeoMapHelper.InsertRCornerToVertexes(tenonPointsAll1, maxLineVertex2, rr+toolRadius);
-                    GeoMapHelper.InsertRCornerToVertexes(tenonPointsAll1, maxLineVertex1, rr + toolRadius);
+                    GeoMapHelper.InsertRCornerToVertexes(tenonPointsAll1, maxLineVertex2, cornerRadius+toolRadius);
+                    GeoMapHelper.InsertRCornerToVertexes(tenonPointsAll1, maxLineVertex1, cornerRadius + toolRadius);
                 }
                 var tenonPointsAll2New = GeoMapHelper.LwPolylineToPolyline(tenonPointsAll1, false, true);
 
                 var tenonPointsAll2 = new List<Vector2>();
-                foreach (var sefe in tenonPointsAll2New)
+                foreach (var outlinePoint in tenonPointsAll2New)
                 {
-                    tenonPointsAll2.Add(new Vector2(sefe.X,sefe.Y));
+                    tenonPointsAll2.Add(new Vector2(outlinePoint.X,outlinePoint.Y));
                 }
                 var tenonII = new List<Vector2>();
                 for (int i = 0; i < tenonPointsAll2.Count; i++)
                 {
-                    var poi = tenonPointsAll2[i] - cen;
+                    var outlineOffset = tenonPointsAll2[i] - cen;
                     // The tenon is symmetric about its centre, so rotating the half outline by π
                     // gives the opposite half.
-                    tenonII.Add(MathHelper.RotateAboutAxis(poi, Vector3.UnitZ, Math.PI) + cen);
+                    tenonII.Add(MathHelper.RotateAboutAxis(outlineOffset, Vector3.UnitZ, Math.PI) + cen);
                 }
                 var tenonBothSides = new List<Vector2>();
                 tenonBothSides.AddRange(tenonPointsAll2);
                 tenonBothSides.AddRange(tenonII);
-               var miXdfdj = tenonBothSides.Min(a => a.X);
-                var maXdfdj = tenonBothSides.Max(a => a.X);
+               var outlineMinX = tenonBothSides.Min(a => a.X);
+                var outlineMaxX = tenonBothSides.Max(a => a.X);
 
-                var miYdfdj = tenonBothSides.Min(a => a.Y);
-                var maYdfdj = tenonBothSides.Max(a => a.Y);
+                var outlineMinY = tenonBothSides.Min(a => a.Y);
+                var outlineMaxY = tenonBothSides.Max(a => a.Y);
 
                 // The bounding box grows across all centres. It limits the outer clearing
                 // rectangle computed after the loop.
-                if (miXdfdj<miX)
+                if (outlineMinX<miX)
                 {
-                    miX = miXdfdj;
+                    miX = outlineMinX;
                 }
-                if (maXdfdj > maX)
+                if (outlineMaxX > maX)
                 {
-                    maX = maXdfdj;
+                    maX = outlineMaxX;
                 }
-                if (miYdfdj < miY)
+                if (outlineMinY < miY)
                 {
-                    miY = miYdfdj;
+                    miY = outlineMinY;
                 }
-                if (maYdfdj > maY)
+                if (outlineMaxY > maY)
                 {
-                    maY = maYdfdj;
+                    maY = outlineMaxY;
                 }
 
                 var yyrw = (maY - miY) / 2 / Math.Sin(angleInRadian);
                 //添加等腰梯形的切割扣除
                 var cutManger1 = Math.Abs(bot*Math.Cos(angleInRadian));
                 var cutManger2 = yyrw + cutManger1;
-                var upLeft1 = cen + cutManger2 * kkvtemp;
+                var upLeft1 = cen + cutManger2 * tenonAxis;
 
-                var downLeft2 = cen - cutManger2 * kkvtemp;
-                var upLeft22 = upLeft1 + stopb * cutManger;
-                var upLeft21 = downLeft2 + stopb * cutManger;
+                var downLeft2 = cen - cutManger2 * tenonAxis;
+                var upLeft22 = upLeft1 + crossAxis * cutManger;
+                var upLeft21 = downLeft2 + crossAxis * cutManger;
 
-                var downLeft22 = upLeft1 - stopb * cutManger;
-                var downLeft21 = downLeft2 - stopb * cutManger;
+                var downLeft22 = upLeft1 - crossAxis * cutManger;
+                var downLeft21 = downLeft2 - crossAxis * cutManger;
 
                 var centerPoints1 = new List<Vector2> {upLeft22, upLeft21};
                 var centerPoints2 = new List<Vector2> {downLeft22, downLeft21};
 
-                var tool1 = tool.Diameter;
-                var dd = NceCrcApi.crc_t.RIGHT;
+                var offsetDistance = tool.Diameter;
+                var offsetSide = NceCrcApi.crc_t.RIGHT;
                 // The half outline is offset to the right by one tool diameter at a time. Each
                 // offset ring that still crosses both flank lines becomes another clearing loop.
-                var tenonPointsAll2ss = GeoMathUtil.PoylinePtVsDoCrc(tenonPointsAll2, dd, tool1);
-                var yjzz = new List<Tuple<int, Vector2>>();
-                yjzz.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints1));
-                yjzz.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints2));
+                var tenonPointsAll2ss = GeoMathUtil.PoylinePtVsDoCrc(tenonPointsAll2, offsetSide, offsetDistance);
+                var flankIntersections = new List<Tuple<int, Vector2>>();
+                flankIntersections.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints1));
+                flankIntersections.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints2));
 
-                var tj1 = -1;
-                var tj2 = -1;
+                var firstSegment = -1;
+                var lastSegment = -1;
 
-                var l = new List<List<Vector2>>();
+                var tenonRings = new List<List<Vector2>>();
                 if (waistDowelParam.MaleTenonParam.MachiningDirection == 0)
                 {
                     tenonBothSides.Reverse();
                 }
-                l.Add(tenonBothSides);
+                tenonRings.Add(tenonBothSides);
                 // The loop continues only while exactly two intersections are found. Any other
                 // count ends the trimming rings.
-                while (yjzz.Count==2)
+                while (flankIntersections.Count==2)
                 {
-                    tj1 = yjzz.Min(i => i.Item1);
-                    tj2 = yjzz.Max(i => i.Item1);
+                    firstSegment = flankIntersections.Min(i => i.Item1);
+                    lastSegment = flankIntersections.Max(i => i.Item1);
 
                     // Duplicate segment indexes are dropped, keeping the first intersection point
                     // for each index.
-                    var xvxv = new Dictionary<int, Vector2>();
-                    foreach (var tuple in yjzz)
+                    var intersectionBySegment = new Dictionary<int, Vector2>();
+                    foreach (var tuple in flankIntersections)
                     {
-                        if (!xvxv.ContainsKey(tuple.Item1))
+                        if (!intersectionBySegment.ContainsKey(tuple.Item1))
                         {
-                            xvxv.Add(tuple.Item1, tuple.Item2);
+                            intersectionBySegment.Add(tuple.Item1, tuple.Item2);
                         }
                     }
 
-                    var ii = new List<Vector2>();
+                    var ringPoints = new List<Vector2>();
                     for (int j = 0; j < tenonPointsAll2ss.Count; j++)
                     {
                         // The ring is trimmed to the segments between the two flank intersections,
                         // and those intersection points become its ends.
-                        if (j>tj1 && j<=tj2)
+                        if (j>firstSegment && j<=lastSegment)
                         {
-                            ii.Add(tenonPointsAll2ss[j]);
+                            ringPoints.Add(tenonPointsAll2ss[j]);
                         }
                     }
-                    ii.Insert(0, xvxv[tj1]);
-                    ii.Add(xvxv[tj2]);
-                    var ccv = new List<Vector2>();
-                    foreach (var ringPoint in ii)
+                    ringPoints.Insert(0, intersectionBySegment[firstSegment]);
+                    ringPoints.Add(intersectionBySegment[lastSegment]);
+                    var mirroredPoints = new List<Vector2>();
+                    foreach (var ringPoint in ringPoints)
                     {
-                        var poc = ringPoint - cen;
+                        var ringOffset = ringPoint - cen;
                         // The trimmed ring is mirrored by π around the centre, appended, and
                         // closed back to its start to form a full loop.
-                        ccv.Add(  MathHelper.RotateAboutAxis(poc, Vector3.UnitZ, Math.PI) + cen);
+                        mirroredPoints.Add(  MathHelper.RotateAboutAxis(ringOffset, Vector3.UnitZ, Math.PI) + cen);
                     }
-                    ii.AddRange(ccv);
-                    ii.Add(ii[0]);
+                    ringPoints.AddRange(mirroredPoints);
+                    ringPoints.Add(ringPoints[0]);
                     if (waistDowelParam.MaleTenonParam.MachiningDirection == 0)
                     {
-                        ii.Reverse();
+                        ringPoints.Reverse();
                     }
-                    l.Add(ii);
+                    tenonRings.Add(ringPoints);
                     // Each further ring is one more diameter away from the tenon.
-                    tool1 += tool.Diameter;
-                    tenonPointsAll2ss = GeoMathUtil.PoylinePtVsDoCrc(tenonPointsAll2, dd, tool1);
-                    yjzz.Clear();
-                    yjzz.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints1));
-                    yjzz.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints2));
+                    offsetDistance += tool.Diameter;
+                    tenonPointsAll2ss = GeoMathUtil.PoylinePtVsDoCrc(tenonPointsAll2, offsetSide, offsetDistance);
+                    flankIntersections.Clear();
+                    flankIntersections.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints1));
+                    flankIntersections.AddRange(GeoMathUtil.LineIntersect(tenonPointsAll2ss, centerPoints2));
                 }
                 var tenonPointsAll2s = new List<Vector2>();
 
-                foreach (var ring in l)
+                foreach (var ring in tenonRings)
                 {
                     tenonPointsAll2s.AddRange(ring);
                 }
                 tenonPointsAll.Add(tenonPointsAll2s);
             }
             var tempPointsInRange = new List<Vector2>();
-            Vector2 up = new Vector2();
-            Vector2 center1 = new Vector2();
-            Vector2 down = new Vector2();
-            Vector2 up2 = new Vector2();
+            Vector2 topLeft = new Vector2();
+            Vector2 topRight = new Vector2();
+            Vector2 bottomLeft = new Vector2();
+            Vector2 bottomRight = new Vector2();
 
             if (waistDowelParam.CurFace == OperatePlaneFlags.None)
             {
@@ -1033,79 +1033,79 @@ namespace netCore.MachinePoints
                 if (waistDowelParam.Direction == OperatePlaneFlags.Front ||
                     waistDowelParam.Direction == OperatePlaneFlags.Back)
                 {
-                    up = new Vector2(panelSimple.MinY, curpanelThickness);
-                    center1 = new Vector2(panelSimple.MaxY, curpanelThickness);
-                    down = new Vector2(panelSimple.MinY, 0);
-                    up2 = new Vector2(panelSimple.MaxY, 0);
+                    topLeft = new Vector2(panelSimple.MinY, curpanelThickness);
+                    topRight = new Vector2(panelSimple.MaxY, curpanelThickness);
+                    bottomLeft = new Vector2(panelSimple.MinY, 0);
+                    bottomRight = new Vector2(panelSimple.MaxY, 0);
                 }
                 else if (waistDowelParam.Direction == OperatePlaneFlags.Left ||
                          waistDowelParam.Direction == OperatePlaneFlags.Down)
                 {
-                    up = new Vector2(panelSimple.MinX, curpanelThickness);
-                    center1 = new Vector2(panelSimple.MaxX, curpanelThickness);
-                    down = new Vector2(panelSimple.MinX, 0);
-                    up2 = new Vector2(panelSimple.MaxX, 0);
+                    topLeft = new Vector2(panelSimple.MinX, curpanelThickness);
+                    topRight = new Vector2(panelSimple.MaxX, curpanelThickness);
+                    bottomLeft = new Vector2(panelSimple.MinX, 0);
+                    bottomRight = new Vector2(panelSimple.MaxX, 0);
                 }
             }
             else
             {
-                up = new Vector2(panelSimple.MinX, panelSimple.MaxY);
-                center1 = new Vector2(panelSimple.MaxX, panelSimple.MaxY);
-                down = new Vector2(panelSimple.MinX, panelSimple.MinY);
-                up2 = new Vector2(panelSimple.MaxX, panelSimple.MinY);
+                topLeft = new Vector2(panelSimple.MinX, panelSimple.MaxY);
+                topRight = new Vector2(panelSimple.MaxX, panelSimple.MaxY);
+                bottomLeft = new Vector2(panelSimple.MinX, panelSimple.MinY);
+                bottomRight = new Vector2(panelSimple.MaxX, panelSimple.MinY);
                 if (waistDowelParam.Direction == OperatePlaneFlags.Front ||
                     waistDowelParam.Direction == OperatePlaneFlags.Back)
                 {
-                    var up5 = up - center;
-                    var center115 = center1 - center;
-                    var down57 = down - center;
-                    var down2567 = up2 - center;
-                    down = MathHelper.RotateAboutAxis(up5, Vector3.UnitZ, Math.PI / 2) + center;
-                    up = MathHelper.RotateAboutAxis(center115, Vector3.UnitZ, Math.PI / 2) + center;
-                    up2 = MathHelper.RotateAboutAxis(down57, Vector3.UnitZ, Math.PI / 2) + center;
-                    center1 = MathHelper.RotateAboutAxis(down2567, Vector3.UnitZ, Math.PI / 2) + center;
+                    var topLeftFromCenter = topLeft - center;
+                    var topRightFromCenter = topRight - center;
+                    var bottomLeftFromCenter = bottomLeft - center;
+                    var bottomRightFromCenter = bottomRight - center;
+                    bottomLeft = MathHelper.RotateAboutAxis(topLeftFromCenter, Vector3.UnitZ, Math.PI / 2) + center;
+                    topLeft = MathHelper.RotateAboutAxis(topRightFromCenter, Vector3.UnitZ, Math.PI / 2) + center;
+                    bottomRight = MathHelper.RotateAboutAxis(bottomLeftFromCenter, Vector3.UnitZ, Math.PI / 2) + center;
+                    topRight = MathHelper.RotateAboutAxis(bottomRightFromCenter, Vector3.UnitZ, Math.PI / 2) + center;
                 }
             }
             // Margins between the tenons' bounding box and the panel rectangle, clamped to 0 when
             // the tenons reach the edge.
-            var outCornerXOne = miX - up.X;
+            var outCornerXOne = miX - topLeft.X;
             if (outCornerXOne < 0)
             {
                 outCornerXOne = 0;
             }
-            var outCornerYOne = up.Y - maY;
+            var outCornerYOne = topLeft.Y - maY;
             if (outCornerYOne < 0)
             {
                 outCornerYOne = 0;
             }
-            var inCornerXTwo = up2.X - maX;
+            var inCornerXTwo = bottomRight.X - maX;
             if (inCornerXTwo < 0)
             {
                 inCornerXTwo = 0;
             }
-            var inCornerYTwo = miY - up2.Y;
+            var inCornerYTwo = miY - bottomRight.Y;
             if (inCornerYTwo < 0)
             {
                 inCornerYTwo = 0;
             }
             // Step between clearing loops: radius + radius/√2. With radius 3 this is about 5.12,
             // and the first loop is inset by 5.12 − 3 ≈ 2.12.
-            var cauc = toolRadius + toolRadius/Math.Sqrt(2);
+            var loopStep = toolRadius + toolRadius/Math.Sqrt(2);
             //X之间的间隔
-            var spaceX = cauc - toolRadius;
+            var spaceX = loopStep - toolRadius;
 
-            var spaceY = cauc - toolRadius;
+            var spaceY = loopStep - toolRadius;
 
-            var xxOne = cauc - toolRadius;
+            var xxOne = loopStep - toolRadius;
 
-            var yyOne = cauc - toolRadius;
+            var yyOne = loopStep - toolRadius;
             // Loop count per side is ceil(margin / step) + 1, so it is always at least 1.
             // tempPointsInRange is therefore never empty when it is indexed later.
-            var xNumOne = (int)(Math.Ceiling(outCornerXOne / cauc)) + 1;
-            var yNumOne = (int)Math.Ceiling(outCornerYOne / cauc) + 1;
+            var xNumOne = (int)(Math.Ceiling(outCornerXOne / loopStep)) + 1;
+            var yNumOne = (int)Math.Ceiling(outCornerYOne / loopStep) + 1;
 
-            var xNumTwo = (int)(Math.Ceiling(inCornerXTwo / cauc)) + 1;
-            var yNumTwo = (int)Math.Ceiling(inCornerYTwo / cauc) + 1;
+            var xNumTwo = (int)(Math.Ceiling(inCornerXTwo / loopStep)) + 1;
+            var yNumTwo = (int)Math.Ceiling(inCornerYTwo / loopStep) + 1;
 
             var stepCount = Math.Max(Math.Max(Math.Max(yNumOne, yNumTwo), xNumOne), xNumTwo);
             for (int j = 0; j < stepCount; j++)
@@ -1113,7 +1113,7 @@ namespace netCore.MachinePoints
                 // A margin under 0.1 is not stepped. The line sits at the raw gap instead.
                 if (outCornerXOne<0.1)
                 {
-                    spaceX = miX - up.X;
+                    spaceX = miX - topLeft.X;
                 }
                 else if (j >= xNumOne-1 || spaceX > outCornerXOne)
                 {
@@ -1122,14 +1122,14 @@ namespace netCore.MachinePoints
 
                 var leftXradius = new List<Vector2>()
                 {
-                    new Vector2(up.X + spaceX, down.Y - 100),
-                    new Vector2(up.X + spaceX, up.Y + 100)
+                    new Vector2(topLeft.X + spaceX, bottomLeft.Y - 100),
+                    new Vector2(topLeft.X + spaceX, topLeft.Y + 100)
                 };
-                spaceX += cauc;
+                spaceX += loopStep;
 
                 if (outCornerYOne < 0.1)
                 {
-                    spaceY = up.Y - maY;
+                    spaceY = topLeft.Y - maY;
                 }
                 else if (j >= yNumOne - 1 || spaceY > outCornerYOne)
                 {
@@ -1137,13 +1137,13 @@ namespace netCore.MachinePoints
                 }
                 var rightXradius = new List<Vector2>()
                 {
-                    new Vector2(up.X - 100, up.Y - spaceY),
-                    new Vector2(center1.X + 100, up.Y - spaceY)
+                    new Vector2(topLeft.X - 100, topLeft.Y - spaceY),
+                    new Vector2(topRight.X + 100, topLeft.Y - spaceY)
                 };
-                spaceY += cauc;
+                spaceY += loopStep;
                 if (inCornerXTwo < 0.1)
                 {
-                    xxOne = center1.X - maX;
+                    xxOne = topRight.X - maX;
                 }
                 else if (j >= xNumTwo - 1 || xxOne > inCornerXTwo)
                 {
@@ -1151,14 +1151,14 @@ namespace netCore.MachinePoints
                 }
                 var upYYLine = new List<Vector2>()
                 {
-                    new Vector2(center1.X - xxOne, center1.Y + 100),
-                    new Vector2(center1.X - xxOne, up2.Y - 100)
+                    new Vector2(topRight.X - xxOne, topRight.Y + 100),
+                    new Vector2(topRight.X - xxOne, bottomRight.Y - 100)
                 };
-                xxOne += cauc;
+                xxOne += loopStep;
 
                 if (inCornerYTwo < 0.1)
                 {
-                    yyOne = miY - up2.Y;
+                    yyOne = miY - bottomRight.Y;
                 }
                 else if (j >= yNumTwo - 1 || yyOne > inCornerYTwo)
                 {
@@ -1166,10 +1166,10 @@ namespace netCore.MachinePoints
                 }
                 var downYYLine = new List<Vector2>()
                 {
-                    new Vector2(up2.X + 100, up2.Y + yyOne),
-                    new Vector2(down.X - 100, up2.Y + yyOne)
+                    new Vector2(bottomRight.X + 100, bottomRight.Y + yyOne),
+                    new Vector2(bottomLeft.X - 100, bottomRight.Y + yyOne)
                 };
-                yyOne += cauc;
+                yyOne += loopStep;
 
 
                 var r1 = leftXradius[0];
@@ -1182,17 +1182,17 @@ namespace netCore.MachinePoints
                 GeoMathUtil.LineIntersect(upYYLine, downYYLine, ref r3);
                 // The corners are joined into a closed rectangle r1 → r3 → r4 → r2 → r1.
                 // MachiningDirection 0 reverses it.
-                var poinnv = new List<Vector2> { r1, r3, r4, r2, r1 };
+                var rectangleLoop = new List<Vector2> { r1, r3, r4, r2, r1 };
 
                 if (waistDowelParam.MaleTenonParam.MachiningDirection == 0)
                 {
-                    poinnv.Reverse();
+                    rectangleLoop.Reverse();
                 }
 
-                tempPointsInRange.AddRange(poinnv);
+                tempPointsInRange.AddRange(rectangleLoop);
             }
 
-            var tenonGap = zk * Math.Sin(angleInRadian) - width;
+            var tenonGap = centerSpacing * Math.Sin(angleInRadian) - width;
 
             // Strip width along X: one tool diameter divided by sin of the angle. Example:
             // diameter 6 at 30° → 12.
@@ -1208,22 +1208,22 @@ namespace netCore.MachinePoints
 
             var tempVector2List = new List<Vector2>();
 
-            var aax = false;
+            var isAscendingX = false;
             if (centerPoints.Count>1)
             {
-                aax = centerPoints[1].X > centerPoints[0].X;
+                isAscendingX = centerPoints[1].X > centerPoints[0].X;
             }
             // Centres are put in ascending X so that j = 0 is the leftmost and the last is the
             // rightmost. For three or more centres only a descending order is corrected.
-            if(aax == false)
+            if(isAscendingX == false)
             {
                 centerPoints.Reverse();
             }
 
             for (int j = 0; j < centerPoints.Count; j++)
             {
-                var upLeft = centerPoints[j] + yyrw1 * kkvtemp;
-                var upLeft2 = centerPoints[j] - yyrw1 * kkvtemp;
+                var upLeft = centerPoints[j] + yyrw1 * tenonAxis;
+                var upLeft2 = centerPoints[j] - yyrw1 * tenonAxis;
 
                 var bot1 = Math.Abs(yyrw1 * Math.Cos(angleInRadian));
 
@@ -1245,29 +1245,29 @@ namespace netCore.MachinePoints
                         xNumOne1 = 0;
                     }
                     
-                    var cuttttc = alpha / 2;
-                    var upYYLine2 = miX1;
+                    var strokeOffset = alpha / 2;
+                    var remainingWidth = miX1;
 
                     for (int i = 0; i < xNumOne1; i++)
                     {
                         // Once the remaining width is under alpha, the stroke moves to the band's
                         // middle.
-                        if (upYYLine2 < alpha)
+                        if (remainingWidth < alpha)
                         {
-                            cuttttc = miX1 / 2;
+                            strokeOffset = miX1 / 2;
                         }
-                        var poinnv = new List<Vector2>();
-                        poinnv.Add(outCornerXOne1 + new Vector2(cuttttc, 0));
-                        poinnv.Add(inCornerXTwo1 + new Vector2(cuttttc, 0));
-                        poinnv.Add(downYYLine2 - new Vector2(cuttttc, 0));
-                        poinnv.Add(upYYLine1 - new Vector2(cuttttc, 0));
+                        var strokePoints = new List<Vector2>();
+                        strokePoints.Add(outCornerXOne1 + new Vector2(strokeOffset, 0));
+                        strokePoints.Add(inCornerXTwo1 + new Vector2(strokeOffset, 0));
+                        strokePoints.Add(downYYLine2 - new Vector2(strokeOffset, 0));
+                        strokePoints.Add(upYYLine1 - new Vector2(strokeOffset, 0));
                         if (waistDowelParam.MaleTenonParam.MachiningDirection == 0)
                         {
-                            poinnv.Reverse();
+                            strokePoints.Reverse();
                         }
-                        tempVector2List.AddRange(poinnv);
-                        cuttttc += alpha;
-                        upYYLine2 -= alpha * 2;
+                        tempVector2List.AddRange(strokePoints);
+                        strokeOffset += alpha;
+                        remainingWidth -= alpha * 2;
                     }
                 }
 
@@ -1275,20 +1275,20 @@ namespace netCore.MachinePoints
                 {
                     if (dis1 > 0)
                     {
-                        var downLeft2 = centerPoints[j + 1] + yyrw1 * kkvtemp;
-                        var downLeft22 = centerPoints[j + 1] - yyrw1 * kkvtemp;
+                        var downLeft2 = centerPoints[j + 1] + yyrw1 * tenonAxis;
+                        var downLeft22 = centerPoints[j + 1] - yyrw1 * tenonAxis;
 
                         // A gap narrower than one slanted tool width gets a single stroke through
                         // the midpoints between the two tenons.
                         if (dis1<alpha)
                         {
-                            var poinnv = new List<Vector2>();
-                            poinnv.Add(Vector2.MidPoint(upLeft, downLeft2));
-                            poinnv.Add(Vector2.MidPoint(upLeft2, downLeft22));
-                            poinnv.Add(Vector2.MidPoint(upLeft2, downLeft22));
-                            poinnv.Add(Vector2.MidPoint(upLeft, downLeft2));
+                            var strokePoints = new List<Vector2>();
+                            strokePoints.Add(Vector2.MidPoint(upLeft, downLeft2));
+                            strokePoints.Add(Vector2.MidPoint(upLeft2, downLeft22));
+                            strokePoints.Add(Vector2.MidPoint(upLeft2, downLeft22));
+                            strokePoints.Add(Vector2.MidPoint(upLeft, downLeft2));
 
-                            tempVector2List.AddRange(poinnv);
+                            tempVector2List.AddRange(strokePoints);
                         }
                         else
                         {
@@ -1301,28 +1301,28 @@ namespace netCore.MachinePoints
                             // tenon flanks.
                             var xNumTwo2 = (int)(Math.Ceiling(dis1 / alpha /2));
                             
-                            var cuttttc = alpha / 2;
-                            var upYYLine2 = dis1;
+                            var strokeOffset = alpha / 2;
+                            var remainingWidth = dis1;
                             for (int i = 0; i < xNumTwo2; i++)
                             {
-                                if (upYYLine2 < alpha)
+                                if (remainingWidth < alpha)
                                 {
-                                    cuttttc = dis1 / 2;
+                                    strokeOffset = dis1 / 2;
                                 }
 
-                                var poinnv = new List<Vector2>();
-                                poinnv.Add(upLeft1 + new Vector2(cuttttc, 0));
-                                poinnv.Add(upLeft21 + new Vector2(cuttttc, 0));
-                                poinnv.Add(downLeft221 - new Vector2(cuttttc, 0));
-                                poinnv.Add(downLeft21 - new Vector2(cuttttc, 0));
+                                var strokePoints = new List<Vector2>();
+                                strokePoints.Add(upLeft1 + new Vector2(strokeOffset, 0));
+                                strokePoints.Add(upLeft21 + new Vector2(strokeOffset, 0));
+                                strokePoints.Add(downLeft221 - new Vector2(strokeOffset, 0));
+                                strokePoints.Add(downLeft21 - new Vector2(strokeOffset, 0));
 
                                 if (waistDowelParam.MaleTenonParam.MachiningDirection == 0)
                                 {
-                                    poinnv.Reverse();
+                                    strokePoints.Reverse();
                                 }
-                                tempVector2List.AddRange(poinnv);
-                                cuttttc += alpha;
-                                upYYLine2 -= alpha * 2;
+                                tempVector2List.AddRange(strokePoints);
+                                strokeOffset += alpha;
+                                remainingWidth -= alpha * 2;
                             }
                         }
                     }
@@ -1343,27 +1343,27 @@ namespace netCore.MachinePoints
                     {
                         xNumOne1 = 0;
                     }
-                    var cuttttc = alpha / 2;
-                    var upYYLine2 = miX1;
+                    var strokeOffset = alpha / 2;
+                    var remainingWidth = miX1;
 
                     for (int i = 0; i < xNumOne1; i++)
                     {
-                        if (upYYLine2 < alpha)
+                        if (remainingWidth < alpha)
                         {
-                            cuttttc = miX1 / 2;
+                            strokeOffset = miX1 / 2;
                         }
-                        var poinnv = new List<Vector2>();
-                        poinnv.Add(outCornerXOne1 + new Vector2(cuttttc, 0));
-                        poinnv.Add(inCornerXTwo1 + new Vector2(cuttttc, 0));
-                        poinnv.Add(downYYLine2 - new Vector2(cuttttc, 0));
-                        poinnv.Add(upYYLine1 - new Vector2(cuttttc, 0));
+                        var strokePoints = new List<Vector2>();
+                        strokePoints.Add(outCornerXOne1 + new Vector2(strokeOffset, 0));
+                        strokePoints.Add(inCornerXTwo1 + new Vector2(strokeOffset, 0));
+                        strokePoints.Add(downYYLine2 - new Vector2(strokeOffset, 0));
+                        strokePoints.Add(upYYLine1 - new Vector2(strokeOffset, 0));
                         if (waistDowelParam.MaleTenonParam.MachiningDirection == 0)
                         {
-                            poinnv.Reverse();
+                            strokePoints.Reverse();
                         }
-                        tempVector2List.AddRange(poinnv);
-                        cuttttc += alpha;
-                        upYYLine2 -= alpha * 2;
+                        tempVector2List.AddRange(strokePoints);
+                        strokeOffset += alpha;
+                        remainingWidth -= alpha * 2;
                     }
                 }
             }
@@ -1380,11 +1380,11 @@ namespace netCore.MachinePoints
             double cutDepthTemp = 0;
 
             // Positive offsets in SetCorrectPointV3ByV2 lie outside the panel surface, and
-            // negative values are depths into it. mm is the safe height and −cutDepthTemp is the
+            // negative values are depths into it. safeHeight is the safe height and −cutDepthTemp is the
             // cutting depth.
-            var mm = tool.SafeDist;
+            var safeHeight = tool.SafeDist;
 
-            var massgim = tool.FeedSpeed;
+            var feedSpeed = tool.FeedSpeed;
             // Every depth layer repeats three groups: the outer rectangle loops, then each tenon's
             // loops, then the strips. Each group plunges at its first point and lifts at its last.
             while (cutDepthTemp < cutDepthAll - 0.00005)
@@ -1396,8 +1396,8 @@ namespace netCore.MachinePoints
                 }
                 var outConvertedDepthFromZInsertPoint = tempPointsInRange[0];
                 cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint,
-                        mm, panelSimple), SpeedType.ToolSafeToolProcess, false, 0.0));
-                cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam,outConvertedDepthFromZInsertPoint, -cutDepthTemp, panelSimple),SpeedType.ProcessZFace,true, massgim));
+                        safeHeight, panelSimple), SpeedType.ToolSafeToolProcess, false, 0.0));
+                cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam,outConvertedDepthFromZInsertPoint, -cutDepthTemp, panelSimple),SpeedType.ProcessZFace,true, feedSpeed));
 
                 tempPointsInRange.ForEach(
                          point =>
@@ -1407,15 +1407,15 @@ namespace netCore.MachinePoints
 
                 outConvertedDepthFromZInsertPoint = tempPointsInRange[tempPointsInRange.Count - 1];
                     cuttingPoints.Add( new MachiningSpeedPoint(
-                               SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, mm,
-                                   panelSimple), SpeedType.ProcessZFace, true, massgim));
+                               SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, safeHeight,
+                                   panelSimple), SpeedType.ProcessZFace, true, feedSpeed));
 
                 foreach (var points in tenonPointsAll)
                 {
                     outConvertedDepthFromZInsertPoint = points[0];
                     cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint,
-                            mm, panelSimple), SpeedType.ToolSafeToolProcess, false, 0.0));
-                    cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, -cutDepthTemp, panelSimple), SpeedType.ProcessZFace, true, massgim));
+                            safeHeight, panelSimple), SpeedType.ToolSafeToolProcess, false, 0.0));
+                    cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, -cutDepthTemp, panelSimple), SpeedType.ProcessZFace, true, feedSpeed));
                     points.ForEach(
                         point =>
                             cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, point,
@@ -1424,24 +1424,24 @@ namespace netCore.MachinePoints
 
                         outConvertedDepthFromZInsertPoint = points[points.Count - 1];
                         cuttingPoints.Add(new MachiningSpeedPoint(
-                                SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, mm,
-                                    panelSimple), SpeedType.ProcessZFace, true, massgim));
+                                SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, safeHeight,
+                                    panelSimple), SpeedType.ProcessZFace, true, feedSpeed));
                 }
 
                 if (tempVector2List.Count > 0)
                 {
                     outConvertedDepthFromZInsertPoint = tempVector2List[0];
-                    cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, mm, panelSimple),
+                    cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, safeHeight, panelSimple),
                         SpeedType.ToolSafeToolProcess, false, 0.0));
-                    cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, -cutDepthTemp, panelSimple), SpeedType.ProcessZFace, true, massgim));
+                    cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, -cutDepthTemp, panelSimple), SpeedType.ProcessZFace, true, feedSpeed));
                     tempVector2List.ForEach(
                         point =>
                             cuttingPoints.Add(new MachiningSpeedPoint(SetCorrectPointV3ByV2(waistDowelParam, point,
                                     -cutDepthTemp, panelSimple), SpeedType.ProcessWFace, true, waistDowelParam.MaleTenonParam.MachiningSpeed)));
                     outConvertedDepthFromZInsertPoint = tempVector2List[tempVector2List.Count - 1];
                     cuttingPoints.Add(new MachiningSpeedPoint(
-                            SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, mm,
-                                panelSimple), SpeedType.ProcessZFace, true, massgim));
+                            SetCorrectPointV3ByV2(waistDowelParam, outConvertedDepthFromZInsertPoint, safeHeight,
+                                panelSimple), SpeedType.ProcessZFace, true, feedSpeed));
                 }
             }
             // The first safe-height move and the last lift are replaced by points at the panel
@@ -1450,10 +1450,10 @@ namespace netCore.MachinePoints
             cuttingPoints.RemoveAt(0);
             cuttingPoints.RemoveAt(cuttingPoints.Count - 1);
 
-            var bucffff = cuttingPoints[0].Point;
-            cuttingPoints.Insert(0, new MachiningSpeedPoint(GetPanelSurfacePointV3(waistDowelParam, bucffff, mm, panelSimple), SpeedType.ToolSafeToolProcess, false, 0.0));
-            var bucffffbucffff = cuttingPoints[cuttingPoints.Count - 1].Point;
-            cuttingPoints.Add(new MachiningSpeedPoint(GetPanelSurfacePointV3(waistDowelParam, bucffffbucffff, mm, panelSimple), SpeedType.ProcessZFace, true, tool.FeedSpeed));
+            var firstCutPoint = cuttingPoints[0].Point;
+            cuttingPoints.Insert(0, new MachiningSpeedPoint(GetPanelSurfacePointV3(waistDowelParam, firstCutPoint, safeHeight, panelSimple), SpeedType.ToolSafeToolProcess, false, 0.0));
+            var lastCutPoint = cuttingPoints[cuttingPoints.Count - 1].Point;
+            cuttingPoints.Add(new MachiningSpeedPoint(GetPanelSurfacePointV3(waistDowelParam, lastCutPoint, safeHeight, panelSimple), SpeedType.ProcessZFace, true, tool.FeedSpeed));
             return cuttingPoints;
         }
 
