@@ -192,7 +192,7 @@ namespace netCore.MachinePoints
 
             // Only the outer slot passes true for the flag after cutDirection. The face, inner and
             // board passes pass false.
-            List<MachiningSpeedPoint> a = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, clearEdge, panelheight,
+            List<MachiningSpeedPoint> outerSlotPoints = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, clearEdge, panelheight,
             panelMaxX, panelMinX, panelMaxY, panelMinY,
                 outerSlotWidth, depth, tool, cutDirection, true, camParam.ClearEdgeThickness, camParam.ClearEdgeSpeed);
 
@@ -217,7 +217,7 @@ namespace netCore.MachinePoints
             bias = camParam.TLineFaceWidth + camParam.TLineOuterWidth + camParam.TTrimming;
             depth = panelheight - camParam.TLineSlotInnerHeight;//刀具切削深度
 
-            List<MachiningSpeedPoint> b = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, 0, panelheight,
+            List<MachiningSpeedPoint> innerSlotPoints = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, 0, panelheight,
             panelMaxX, panelMinX, panelMaxY, panelMinY,
                 camParam.TLineInnerWidth, depth, tool, cutDirection, false, camParam.ClearEdgeThickness, camParam.ClearEdgeSpeed);
 
@@ -251,26 +251,26 @@ namespace netCore.MachinePoints
             // offset is 35.
             bias = camParam.TLineFaceWidth + camParam.TLineInnerWidth + camParam.TLineOuterWidth + camParam.TBoardEdgeWidth + camParam.TTrimming + toolCutR;//偏移量
 
-            List<MachiningSpeedPoint> c = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, clearEdge, panelheight,
+            List<MachiningSpeedPoint> boardSlotPoints = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, clearEdge, panelheight,
             panelMaxX, panelMinX, panelMaxY, panelMinY,
                 camParam.TBoardSlotWidth, depth, tool, cutDirection, false, camParam.ClearEdgeThickness, camParam.ClearEdgeSpeed, true);
 
 
             //  斜角
             Vector3 safeP = new Vector3(0, 0, tool.SafeDist + panelheight);
-            List<MachiningSpeedPoint> ddd = new List<MachiningSpeedPoint>();
+            List<MachiningSpeedPoint> chamferPoints = new List<MachiningSpeedPoint>();
             bias = camParam.TLineFaceWidth + camParam.TLineInnerWidth + camParam.TLineOuterWidth + camParam.TTrimming;
             // In line mode the chamfer is cut only when IsCornerFirst is set. The cut mode uses
             // the opposite test, so the chamfer is generated in exactly one of the two modes.
             if (camParam.IsCornerFirst)
             {
-                ddd.AddRange(SkeletonDoorBoardLPos.GetMachingPointsCutDiagonalByVec((paramStation), pos, yOp, xOp, panelWidth, panelDepth, bias,
+                chamferPoints.AddRange(SkeletonDoorBoardLPos.GetMachingPointsCutDiagonalByVec((paramStation), pos, yOp, xOp, panelWidth, panelDepth, bias,
                     camParam.TChamferBias, camParam.TTrimming, camParam.SlowType, tool, camParam.TLeftHeight, camParam.CutSpeed, cutDirection,
                     camParam.SlowLen, camParam.SlowSpeed, panelheight, panelMaxX, panelMinX, panelMaxY, panelMinY));
             }
             // The chamfer is added first. This order sets the point that every later lift starts
             // from.
-            if (ddd.Count > 0)
+            if (chamferPoints.Count > 0)
             {
                 // Between groups the tool rises to safe height above the last point, then travels
                 // to safe height above the next group's first point. The move type depends on
@@ -281,7 +281,7 @@ namespace netCore.MachinePoints
                     Vector3 startP = new Vector3(p1.X, p1.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(startP, SpeedType.Fast, true,
                     tool.FeedSpeed));
-                    var p2 = ddd[0].Point;
+                    var p2 = chamferPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     // A travel that leaves the panel is emitted as an Up move with the flag false
                     // and speed 0. A travel inside the panel is emitted as a slow move at
@@ -298,16 +298,16 @@ namespace netCore.MachinePoints
                 }
                 else
                 {
-                    var p2 = ddd[0].Point;
+                    var p2 = chamferPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(endP, SpeedType.Fast, true,
                     tool.FeedSpeed));
                 }
-                machiningSpeeds.AddRange(ddd);
+                machiningSpeeds.AddRange(chamferPoints);
             }
 
             //  拷贝面
-            if (a.Count > 0)
+            if (outerSlotPoints.Count > 0)
             {
                 if (machiningSpeeds.Count > 0)
                 {
@@ -315,7 +315,7 @@ namespace netCore.MachinePoints
                     Vector3 startP = new Vector3(p1.X, p1.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(startP, SpeedType.Fast, true,
                      tool.FeedSpeed));
-                    var p2 = a[0].Point;
+                    var p2 = outerSlotPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     // 判断一下是否工具会移动出去板外
                     if (CommonHelper.GetToolMoveIsOutPanel(startP, endP, tool, panelMaxX, panelMinX, panelMaxY, panelMinY, panelheight, OperatePlaneFlags.Front))
@@ -333,12 +333,12 @@ namespace netCore.MachinePoints
                     // When the outer slot is the first group, the approach to its start is a
                     // SlowSpeed move at MachingSpeed. The other groups approach as a Fast move at
                     // FeedSpeed.
-                    var p2 = a[0].Point;
+                    var p2 = outerSlotPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(endP, SpeedType.SlowSpeed, true,
                      tool.MachingSpeed));
                 }
-                machiningSpeeds.AddRange(a);
+                machiningSpeeds.AddRange(outerSlotPoints);
             }
 
             //  厂家外槽面
@@ -374,7 +374,7 @@ namespace netCore.MachinePoints
             }
 
             //  内槽
-            if (b.Count > 0)
+            if (innerSlotPoints.Count > 0)
             {
                 if (machiningSpeeds.Count > 0)
                 {
@@ -382,7 +382,7 @@ namespace netCore.MachinePoints
                     Vector3 startP = new Vector3(p1.X, p1.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(startP, SpeedType.Fast, true,
                      tool.FeedSpeed));
-                    var p2 = b[0].Point;
+                    var p2 = innerSlotPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     // 判断一下是否工具会移动出去板外
                     if (CommonHelper.GetToolMoveIsOutPanel(startP, endP, tool, panelMaxX, panelMinX, panelMaxY, panelMinY, panelheight, OperatePlaneFlags.Front))
@@ -397,16 +397,16 @@ namespace netCore.MachinePoints
                 }
                 else
                 {
-                    var p2 = b[0].Point;
+                    var p2 = innerSlotPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(endP, SpeedType.Fast, true,
                      tool.FeedSpeed));
                 }
-                machiningSpeeds.AddRange(b);
+                machiningSpeeds.AddRange(innerSlotPoints);
             }
 
             //  拷贝板槽
-            if (c.Count > 0)
+            if (boardSlotPoints.Count > 0)
             {
                 if (machiningSpeeds.Count > 0)
                 {
@@ -414,7 +414,7 @@ namespace netCore.MachinePoints
                     Vector3 startP = new Vector3(p1.X, p1.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(startP, SpeedType.Fast, true,
                      tool.FeedSpeed));
-                    var p2 = c[0].Point;
+                    var p2 = boardSlotPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     // 判断一下是否工具会移动出去板外
                     if (CommonHelper.GetToolMoveIsOutPanel(startP, endP, tool, panelMaxX, panelMinX, panelMaxY, panelMinY, panelheight, OperatePlaneFlags.Front))
@@ -429,12 +429,12 @@ namespace netCore.MachinePoints
                 }
                 else
                 {
-                    var p2 = c[0].Point;
+                    var p2 = boardSlotPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(endP, SpeedType.Fast, true,
                      tool.FeedSpeed));
                 }
-                machiningSpeeds.AddRange(c);
+                machiningSpeeds.AddRange(boardSlotPoints);
             }
 
             // A final lift to safe height above the last point ends the toolpath. An empty result
@@ -577,7 +577,7 @@ namespace netCore.MachinePoints
 
             #region TLeftHeight==0
             //  第一刀
-            List<MachiningSpeedPoint> a = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, 0, panelheight,
+            List<MachiningSpeedPoint> firstPassPoints = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, 0, panelheight,
             panelMaxX, panelMinX, panelMaxY, panelMinY,
                 toolRadius * 2, depth, tool, cutDirection, false, camParam.ClearEdgeThickness, camParam.ClearEdgeSpeed, false, 0, camParam.CutSpeed);
 
@@ -587,22 +587,22 @@ namespace netCore.MachinePoints
             depth = panelheight + paramStation.AdditionalDepth;
 
             //  第二刀
-            List<MachiningSpeedPoint> maching2 = new List<MachiningSpeedPoint>();
+            List<MachiningSpeedPoint> secondPassPoints = new List<MachiningSpeedPoint>();
             // The second pass exists only when TLeftHeight is positive. Otherwise the first pass
             // already reached full depth.
             if (camParam.TLeftHeight > 0)
             {
-                maching2 = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, 0, panelheight,
+                secondPassPoints = SkeletonDoorBoardLPos.GetMachingPointsByVec(paramStation, pos, yOp, xOp, panelWidth, panelDepth, bias, 0, panelheight,
                 panelMaxX, panelMinX, panelMaxY, panelMinY,
                     toolRadius * 2, depth, tool, cutDirection, false, camParam.ClearEdgeThickness, camParam.ClearEdgeSpeed, false, lastTlefHeight, camParam.CutSpeed);
             }
             //  切割斜角
-            List<MachiningSpeedPoint> ddd = new List<MachiningSpeedPoint>();
+            List<MachiningSpeedPoint> chamferPoints = new List<MachiningSpeedPoint>();
             // The chamfer is cut here only when IsCornerFirst is false, which complements the line
             // mode.
             if (!camParam.IsCornerFirst)
             {
-                ddd.AddRange(SkeletonDoorBoardLPos.GetMachingPointsCutDiagonalByVec((paramStation), pos, yOp, xOp, panelWidth, panelDepth, bias,
+                chamferPoints.AddRange(SkeletonDoorBoardLPos.GetMachingPointsCutDiagonalByVec((paramStation), pos, yOp, xOp, panelWidth, panelDepth, bias,
                     slotDepth, width, camParam.SlowType, tool, camParam.TLeftHeight, camParam.CutSpeed, cutDirection,
                     camParam.SlowLen, camParam.SlowSpeed, panelheight, panelMaxX, panelMinX, panelMaxY, panelMinY));
             }
@@ -612,13 +612,13 @@ namespace netCore.MachinePoints
             // In cut mode the chamfer goes first. It starts with a fast move to safe height above
             // its first point and ends with a lift, so any following group begins from safe
             // height.
-            if (ddd.Count > 0)
+            if (chamferPoints.Count > 0)
             {
-                var p2 = ddd[0].Point;
+                var p2 = chamferPoints[0].Point;
                 Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                 machiningSpeeds.Add(new MachiningSpeedPoint(endP, SpeedType.Fast, true,
                     tool.FeedSpeed));
-                machiningSpeeds.AddRange(ddd);
+                machiningSpeeds.AddRange(chamferPoints);
 
                 var p1 = machiningSpeeds[machiningSpeeds.Count - 1].Point;
                 Vector3 startP = new Vector3(p1.X, p1.Y, 0) + safeP;
@@ -627,7 +627,7 @@ namespace netCore.MachinePoints
             }
 
 
-            if (a.Count > 0)
+            if (firstPassPoints.Count > 0)
             {
                 if (machiningSpeeds.Count > 0)
                 {
@@ -635,7 +635,7 @@ namespace netCore.MachinePoints
                     Vector3 startP = new Vector3(p1.X, p1.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(startP, SpeedType.Fast, true,
                     tool.FeedSpeed));
-                    var p2 = a[0].Point;
+                    var p2 = firstPassPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     // 判断一下是否工具会移动出去板外
                     if (CommonHelper.GetToolMoveIsOutPanel(startP, endP, tool, panelMaxX, panelMinX, panelMaxY, panelMinY, panelheight, OperatePlaneFlags.Front))
@@ -650,18 +650,18 @@ namespace netCore.MachinePoints
                 }
                 else
                 {
-                    var p2 = a[0].Point;
+                    var p2 = firstPassPoints[0].Point;
                     Vector3 endP = new Vector3(p2.X, p2.Y, 0) + safeP;
                     machiningSpeeds.Add(new MachiningSpeedPoint(endP, SpeedType.Fast, true,
                     tool.FeedSpeed));
                 }
 
-                machiningSpeeds.AddRange(a);
+                machiningSpeeds.AddRange(firstPassPoints);
                 // The second pass is appended right after the first with no lift between them. The
                 // tool stays in the cut while continuing deeper along the same path.
-                if (maching2.Count > 0)
+                if (secondPassPoints.Count > 0)
                 {
-                    machiningSpeeds.AddRange(maching2);
+                    machiningSpeeds.AddRange(secondPassPoints);
                 }
             }
 
