@@ -522,9 +522,9 @@ namespace netCore.MachinePoints
 									}
 									else
 									{
-										for (int iii = clearEdgePositions[ii].Item2.Count - 1; iii >= 0; iii--)
+										for (int pointIndex = clearEdgePositions[ii].Item2.Count - 1; pointIndex >= 0; pointIndex--)
 										{
-											tempPositions.Add(new MachiningSpeedPoint(clearEdgePositions[ii].Item2[iii] + cuttDepthval, SpeedType.ClearEdgeSpeed, false, camParam.ClearEdgeSpeed));
+											tempPositions.Add(new MachiningSpeedPoint(clearEdgePositions[ii].Item2[pointIndex] + cuttDepthval, SpeedType.ClearEdgeSpeed, false, camParam.ClearEdgeSpeed));
 										}
 									}
 
@@ -571,9 +571,9 @@ namespace netCore.MachinePoints
 										tempPositionsSub.Add(new MachiningSpeedPoint(
 											clearEdgePositions[ii].Item3 + cuttDepthval, SpeedType.ClearEdgeSpeed, false, camParam.ClearEdgeSpeed));
 
-										for (int iii = clearEdgePositions[ii].Item2.Count - 1; iii >= 0; iii--)
+										for (int pointIndex = clearEdgePositions[ii].Item2.Count - 1; pointIndex >= 0; pointIndex--)
 										{
-											tempPositionsSub.Add(new MachiningSpeedPoint(clearEdgePositions[ii].Item2[iii] + cuttDepthval, SpeedType.ClearEdgeSpeed, false, camParam.ClearEdgeSpeed));
+											tempPositionsSub.Add(new MachiningSpeedPoint(clearEdgePositions[ii].Item2[pointIndex] + cuttDepthval, SpeedType.ClearEdgeSpeed, false, camParam.ClearEdgeSpeed));
 										}
 
 										tempPositionsSub.Add(new MachiningSpeedPoint(
