@@ -27,10 +27,10 @@ namespace netCore.MapGObj
                         // fits the width. Face and axis settings are not consulted.
                         if (paramStation.IsRotatingSpindle)
                         {
-                            var ss = AvailableTools.FindAll(t => t.IsForLamello &&
+                            var lamelloSaws = AvailableTools.FindAll(t => t.IsForLamello &&
                             Math.Abs(t.ObliqueAngle - objAngle) < 0.001 &&
                             t.SawThickness > 0 && t.SawThickness <= width && t.ToolType == DrillService.VisualType.VISUAL_TYPE_SAW.ToString());
-                            return ss;
+                            return lamelloSaws;
                         }
                         else
                         {
@@ -121,16 +121,16 @@ namespace netCore.MapGObj
                     else
                     {
                         var GZSaw1 = new List<CTool>();
-                        var sss = GetObliqueFaceSawToolsGaiZao(paramStation.ObliqueFaceToolNumber, paramStation, obliqueFace, AvailableTools,
+                        var obliqueFaceSaws = GetObliqueFaceSawToolsGaiZao(paramStation.ObliqueFaceToolNumber, paramStation, obliqueFace, AvailableTools,
                             objAngle, isSelectMode);
-                        sss = sss.FindAll(t => t.IsDefaultCraftTool);
+                        obliqueFaceSaws = obliqueFaceSaws.FindAll(t => t.IsDefaultCraftTool);
                         if (ToolHasForbidden(isSelectMode, paramStation, obliqueFace, panelWidth, panelLength))
                         {
                             return GZSaw1;
                         }
                         foreach (var item in AvailableTools)
                         {
-                            if (sss.Contains(item))
+                            if (obliqueFaceSaws.Contains(item))
                             {
                                 GZSaw1.Add(item);
                                 continue;
@@ -196,16 +196,16 @@ namespace netCore.MapGObj
                 else
                 {
                     var GZSaw2 = new List<CTool>();
-                    var sss = GetObliqueFaceSawToolsGaiZao(paramStation.ObliqueFaceToolNumber, paramStation, obliqueFace, AvailableTools,
+                    var obliqueFaceSaws = GetObliqueFaceSawToolsGaiZao(paramStation.ObliqueFaceToolNumber, paramStation, obliqueFace, AvailableTools,
                         objAngle, isSelectMode);
-                    sss = sss.FindAll(t => t.IsDefaultCraftTool);
+                    obliqueFaceSaws = obliqueFaceSaws.FindAll(t => t.IsDefaultCraftTool);
                     if (ToolHasForbidden(isSelectMode, paramStation, obliqueFace, panelWidth, panelLength))
                     {
                         return GZSaw2;
                     }
                     foreach (var item in AvailableTools)
                     {
-                        if (sss.Contains(item))
+                        if (obliqueFaceSaws.Contains(item))
                         {
                             GZSaw2.Add(item);
                             continue;
@@ -306,11 +306,11 @@ namespace netCore.MapGObj
             {
                 if (paramStation.MinZForToolsDic.ContainsKey(resultTools[i].Number))
                 {
-                    var ss = paramStation.MinZForToolsDic[resultTools[i].Number];
-                    if (ss.ContainsKey(machineface))
+                    var minZByFace = paramStation.MinZForToolsDic[resultTools[i].Number];
+                    if (minZByFace.ContainsKey(machineface))
                     {
                         //刀具最底部高度限制
-                        var toolsBottomZ = ss[machineface];
+                        var toolsBottomZ = minZByFace[machineface];
                         //刀具最底部高度
                         var toolBottom = minZ;
                         // This is a substring match, so any tool type whose name contains SAW is
@@ -374,15 +374,15 @@ namespace netCore.MapGObj
                     double objAngle = 45.0;
                     if (IsRotatingSpindle)
                     {
-                        var ss = tools.FindAll(t => t.IsForLamello && t.Diameter < width + 0.1 && t.MachingDepth > depth);
+                        var lamelloTools = tools.FindAll(t => t.IsForLamello && t.Diameter < width + 0.1 && t.MachingDepth > depth);
                         // With AB rotation, the angle and side-milling checks are skipped, since
                         // the head can tilt to the slot.
                         if (!isABRotate)
                         {
-                            ss = ss.FindAll(t => Math.Abs(t.ObliqueAngle - objAngle) < 0.001);
-                            ss = ss.FindAll(t => ToolsUtil.IsSideMillingTool(t.ToolType, operatePlane));
+                            lamelloTools = lamelloTools.FindAll(t => Math.Abs(t.ObliqueAngle - objAngle) < 0.001);
+                            lamelloTools = lamelloTools.FindAll(t => ToolsUtil.IsSideMillingTool(t.ToolType, operatePlane));
                         }
-                        return ss;
+                        return lamelloTools;
                     }
                     else
                     {
