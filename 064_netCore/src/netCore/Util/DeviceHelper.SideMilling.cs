@@ -543,8 +543,8 @@ namespace netCore.Util
             List<List<Vector3>> points = new List<List<Vector3>>();
             double toolDiameter = machiningTool.Diameter;
             List<Vector2> millingVertexsV2 = new List<Vector2>();
-            List<Vector2> pt1 = new List<Vector2>();
-            List<Vector2> pt2 = new List<Vector2>();
+            List<Vector2> lowerCutLine = new List<Vector2>();
+            List<Vector2> upperCutLine = new List<Vector2>();
             millingVertexs.ForEach(v => { millingVertexsV2.Add(new Vector2(v.X, v.Y)); });
             // The two cut lines are extended 100 past the contour's X range. This makes sure they
             // cross every edge.
@@ -552,16 +552,16 @@ namespace netCore.Util
             double xmax = millingVertexsV2.Max(v => v.X);
             double xDis = xmax - xmin;
             // The lines lie 0.1 inside the panel's Y extent, at 0.1 and at panelHeight - 0.1.
-            pt1.Add(new Vector2(xmin - 100, 0.1));
-            pt1.Add(new Vector2(xmax + 100, 0.1));
-            pt2.Add(new Vector2(xmin - 100, panelHeight - 0.1));
-            pt2.Add(new Vector2(xmax + 100, panelHeight - 0.1));
+            lowerCutLine.Add(new Vector2(xmin - 100, 0.1));
+            lowerCutLine.Add(new Vector2(xmax + 100, 0.1));
+            upperCutLine.Add(new Vector2(xmin - 100, panelHeight - 0.1));
+            upperCutLine.Add(new Vector2(xmax + 100, panelHeight - 0.1));
 
             // Stroke points are kept at least one tool radius inside the contour's Y range.
             double maxylimit = millingVertexsV2.Max(o => o.Y) - toolDiameter * 0.5;
             double minylimit = millingVertexsV2.Min(o => o.Y) + toolDiameter * 0.5;
             //加竖线
-            List<Tuple<int, Vector2>> inter1 = GeoMathUtil.LineIntersect(millingVertexsV2, pt1);
+            List<Tuple<int, Vector2>> inter1 = GeoMathUtil.LineIntersect(millingVertexsV2, lowerCutLine);
             // Intersections are taken in pairs as entry and exit of the contour. An odd one left
             // over at the end is dropped.
             for (int i = 0; i < inter1.Count; i += 2)
@@ -576,59 +576,59 @@ namespace netCore.Util
                      continue;
                 }
 
-                double lastX = (inter1[i].Item2.X + inter1[i + 1].Item2.X) / 2;
-                double xx = Math.Abs(inter1[i].Item2.X - inter1[i + 1].Item2.X);
+                double spanMidX = (inter1[i].Item2.X + inter1[i + 1].Item2.X) / 2;
+                double spanWidth = Math.Abs(inter1[i].Item2.X - inter1[i + 1].Item2.X);
                 // Each end is moved one radius toward the span middle. The tool edge then stops on
                 // the contour. For example, a span from X 0 to 40 with a 10 tool gives 5 and 35.
-                double deta1 = inter1[i].Item2.X < lastX ? toolDiameter / 2d : -toolDiameter / 2d;
-                double deta2 = inter1[i + 1].Item2.X < lastX ? toolDiameter / 2d : -toolDiameter / 2d;
+                double deta1 = inter1[i].Item2.X < spanMidX ? toolDiameter / 2d : -toolDiameter / 2d;
+                double deta2 = inter1[i + 1].Item2.X < spanMidX ? toolDiameter / 2d : -toolDiameter / 2d;
                 // A span covering nearly the full contour width (within 0.1) gets an extra radius
-                // step in Y at each end. Otherwise ttt is 0 and the repeated points coincide.
-                double ttt = xx > xDis - 0.1 ? toolDiameter / 2d : 0;
+                // step in Y at each end. Otherwise endStepY is 0 and the repeated points coincide.
+                double endStepY = spanWidth > xDis - 0.1 ? toolDiameter / 2d : 0;
                 List<Vector3> arcs1 = new List<Vector3>();
                 // The stroke goes down, out, and back at the first end, then across, then out at
                 // the second end. Each Y is clamped to maxylimit.
-                double zz = inter1[i].Item2.Y - 0.1;
-                if (zz >  maxylimit)
+                double strokeY = inter1[i].Item2.Y - 0.1;
+                if (strokeY >  maxylimit)
                 {
-                    zz = maxylimit;
+                    strokeY = maxylimit;
                 }
 
-                arcs1.Add(new Vector3(inter1[i].Item2.X + deta1, zz, 0));
-                zz = inter1[i].Item2.Y - 0.1 + ttt;
-                if (zz > maxylimit)
+                arcs1.Add(new Vector3(inter1[i].Item2.X + deta1, strokeY, 0));
+                strokeY = inter1[i].Item2.Y - 0.1 + endStepY;
+                if (strokeY > maxylimit)
                 {
-                    zz = maxylimit;
+                    strokeY = maxylimit;
                 }
 
-                arcs1.Add(new Vector3(inter1[i].Item2.X + deta1, zz, 0));
-                zz = inter1[i].Item2.Y - 0.1;
-                if (zz > maxylimit)
+                arcs1.Add(new Vector3(inter1[i].Item2.X + deta1, strokeY, 0));
+                strokeY = inter1[i].Item2.Y - 0.1;
+                if (strokeY > maxylimit)
                 {
-                    zz = maxylimit;
+                    strokeY = maxylimit;
                 }
 
-                arcs1.Add(new Vector3(inter1[i].Item2.X + deta1, zz, 0));
-                zz = inter1[i + 1].Item2.Y - 0.1;
-                if (zz > maxylimit)
+                arcs1.Add(new Vector3(inter1[i].Item2.X + deta1, strokeY, 0));
+                strokeY = inter1[i + 1].Item2.Y - 0.1;
+                if (strokeY > maxylimit)
                 {
-                    zz = maxylimit;
+                    strokeY = maxylimit;
                 }
 
-                arcs1.Add(new Vector3(inter1[i + 1].Item2.X + deta2, zz, 0));
-                zz = inter1[i + 1].Item2.Y - 0.1 + ttt;
-                if (zz > maxylimit)
+                arcs1.Add(new Vector3(inter1[i + 1].Item2.X + deta2, strokeY, 0));
+                strokeY = inter1[i + 1].Item2.Y - 0.1 + endStepY;
+                if (strokeY > maxylimit)
                 {
-                    zz = maxylimit;
+                    strokeY = maxylimit;
                 }
 
-                arcs1.Add(new Vector3(inter1[i + 1].Item2.X + deta2, zz, 0));
+                arcs1.Add(new Vector3(inter1[i + 1].Item2.X + deta2, strokeY, 0));
 
                 points.Add(arcs1);
             }
 
             //加竖线
-            List<Tuple<int, Vector2>> inter2 = GeoMathUtil.LineIntersect(millingVertexsV2, pt2);
+            List<Tuple<int, Vector2>> inter2 = GeoMathUtil.LineIntersect(millingVertexsV2, upperCutLine);
             for (int i = 0; i < inter2.Count; i += 2)
             {
                 if (i + 1 >= inter2.Count)
@@ -641,48 +641,48 @@ namespace netCore.Util
                      continue;
                 }
 
-                double lastX = (inter2[i].Item2.X + inter2[i + 1].Item2.X) / 2;
-                double xx = Math.Abs(inter2[i].Item2.X - inter2[i + 1].Item2.X);
-                double deta1 = inter2[i].Item2.X < lastX ? toolDiameter / 2d : -toolDiameter / 2d;
-                double deta2 = inter2[i + 1].Item2.X < lastX ? toolDiameter / 2d : -toolDiameter / 2d;
-                double ttt = xx > xDis - 0.1 ? toolDiameter / 2d : 0;
+                double spanMidX = (inter2[i].Item2.X + inter2[i + 1].Item2.X) / 2;
+                double spanWidth = Math.Abs(inter2[i].Item2.X - inter2[i + 1].Item2.X);
+                double deta1 = inter2[i].Item2.X < spanMidX ? toolDiameter / 2d : -toolDiameter / 2d;
+                double deta2 = inter2[i + 1].Item2.X < spanMidX ? toolDiameter / 2d : -toolDiameter / 2d;
+                double endStepY = spanWidth > xDis - 0.1 ? toolDiameter / 2d : 0;
                 List<Vector3> arcs1 = new List<Vector3>();
 
-                double zz = inter2[i].Item2.Y + 0.1;
-                if (zz < minylimit)
+                double strokeY = inter2[i].Item2.Y + 0.1;
+                if (strokeY < minylimit)
                 {
-                    zz = minylimit;
+                    strokeY = minylimit;
                 }
 
-                arcs1.Add(new Vector3(inter2[i].Item2.X + deta1, zz, 0));
-                zz = inter2[i].Item2.Y + 0.1 - ttt;
-                if (zz < minylimit)
+                arcs1.Add(new Vector3(inter2[i].Item2.X + deta1, strokeY, 0));
+                strokeY = inter2[i].Item2.Y + 0.1 - endStepY;
+                if (strokeY < minylimit)
                 {
-                    zz = minylimit;
+                    strokeY = minylimit;
                 }
 
-                arcs1.Add(new Vector3(inter2[i].Item2.X + deta1, zz, 0));
-                zz = inter2[i].Item2.Y + 0.1;
-                if (zz < minylimit)
+                arcs1.Add(new Vector3(inter2[i].Item2.X + deta1, strokeY, 0));
+                strokeY = inter2[i].Item2.Y + 0.1;
+                if (strokeY < minylimit)
                 {
-                    zz = minylimit;
+                    strokeY = minylimit;
                 }
 
-                arcs1.Add(new Vector3(inter2[i].Item2.X + deta1, zz, 0));
-                zz = inter2[i + 1].Item2.Y + 0.1;
-                if (zz < minylimit)
+                arcs1.Add(new Vector3(inter2[i].Item2.X + deta1, strokeY, 0));
+                strokeY = inter2[i + 1].Item2.Y + 0.1;
+                if (strokeY < minylimit)
                 {
-                    zz = minylimit;
+                    strokeY = minylimit;
                 }
 
-                arcs1.Add(new Vector3(inter2[i + 1].Item2.X + deta2, zz, 0));
-                zz = inter2[i + 1].Item2.Y + 0.1 - ttt;
-                if (zz < minylimit)
+                arcs1.Add(new Vector3(inter2[i + 1].Item2.X + deta2, strokeY, 0));
+                strokeY = inter2[i + 1].Item2.Y + 0.1 - endStepY;
+                if (strokeY < minylimit)
                 {
-                    zz = minylimit;
+                    strokeY = minylimit;
                 }
 
-                arcs1.Add(new Vector3(inter2[i + 1].Item2.X + deta2, zz, 0));
+                arcs1.Add(new Vector3(inter2[i + 1].Item2.X + deta2, strokeY, 0));
 
                 points.Add(arcs1);
             }
