@@ -43,7 +43,7 @@ namespace netCore
 		public static double GetArcSmallSweepBugle(Vector2 prePoint, Vector2 point, double radius,
 			CornerDirection direction)
 		{
-			Vector2 cencter = new Vector2(0);
+			Vector2 center = new Vector2(0);
 			double xk = prePoint.X;// 起点
 			double yk = prePoint.Y;
 			double xl = point.X;  //终点
@@ -90,9 +90,9 @@ namespace netCore
 			}
 
 			//--------------计算圆心------------------
-			cencter.X = arc1.X;
-			cencter.Y = arc1.Y;
-			double thetaArc = Vector2.AngleBetween(prePoint - cencter, point - cencter);
+			center.X = arc1.X;
+			center.Y = arc1.Y;
+			double thetaArc = Vector2.AngleBetween(prePoint - center, point - center);
 
 			double bulge = 0;
 			// R1 and R2 take tan(θ/4), while R3 and R4 take the long arc, 2π − θ. R1 and R3 negate the
@@ -114,7 +114,7 @@ namespace netCore
 		/// </summary>
 		public static double GetArcSmallSweepAngle(Vector2 prePoint, Vector2 point, double radius)
 		{
-			Vector2 cencter = new Vector2(0);
+			Vector2 center = new Vector2(0);
 			double xk = prePoint.X;// 起点
 			double yk = prePoint.Y;
 			double xl = point.X;  //终点
@@ -157,9 +157,9 @@ namespace netCore
 			}
 
 			//--------------计算圆心------------------
-			cencter.X = arc1.X;
-			cencter.Y = arc1.Y;
-			return Vector2.AngleBetween(prePoint - cencter, point - cencter);
+			center.X = arc1.X;
+			center.Y = arc1.Y;
+			return Vector2.AngleBetween(prePoint - center, point - center);
 		}
 
 		/// <summary>
@@ -170,13 +170,13 @@ namespace netCore
 		{
 			double thetaArc = Vector2.AngleBetween(prePoint - center, point - center);
 
-			double startThete = GeoMathUtil.GetTheta(prePoint, center);
+			double startTheta = GeoMathUtil.GetTheta(prePoint, center);
 			double endTheta = GeoMathUtil.GetTheta(point, center);
 			double theta = 0;
 			if (direction)
-				theta = (endTheta - startThete + 360) % 360;
+				theta = (endTheta - startTheta + 360) % 360;
 			else
-				theta = (360 - (endTheta - startThete)) % 360;
+				theta = (360 - (endTheta - startTheta)) % 360;
 
 			if (theta > 180)
 				thetaArc = Math.PI * 2 - thetaArc;
@@ -344,7 +344,7 @@ namespace netCore
 			double transX = vertex.X;
 			double transY = vertex.Y;
 
-			double transBubge = vertexBulge;
+			double transBulge = vertexBulge;
 
 			// Normals -X and +Y mirror X and flip the bulge sign, since a mirror reverses the turn
 			// direction. Every other normal, including +Z, leaves the vertex unchanged.
@@ -354,19 +354,19 @@ namespace netCore
 			else if (normal == -Vector3.UnitX)
 			{
 				transX = vertex.X * -1;
-				transBubge = transBubge * -1;
+				transBulge = transBulge * -1;
 			}
 			else if (normal == Vector3.UnitY)
 			{
 				transX = vertex.X * -1;
-				transBubge = transBubge * -1;
+				transBulge = transBulge * -1;
 			}
 			else if (normal == -Vector3.UnitY)
 			{
 
 			}
 
-			return new LwPolylineVertex(transX, transY, transBubge);
+			return new LwPolylineVertex(transX, transY, transBulge);
 		}
 
 		public static CArc GetArcFromBulge(Vector3 prePointV, Vector3 pointV, double bulge, Vector3 normal)
@@ -423,20 +423,20 @@ namespace netCore
 			// diameter not above 0.02 returns an empty list.
 			if (GetCurvePointsCount(startAngle, 360, diameter, diameter, ref dAngle, ref intersectNum, ref remainder))
 			{
-				double raii = diameter / 2.0;
+				double radius = diameter / 2.0;
 				//最开始与逼近直线的置点
-				vector3Lists.Add(new Vector3(raii * Math.Cos(startAngle * (Math.PI / 180)), raii * Math.Sin(startAngle * (Math.PI / 180)), 0.0) + center);
+				vector3Lists.Add(new Vector3(radius * Math.Cos(startAngle * (Math.PI / 180)), radius * Math.Sin(startAngle * (Math.PI / 180)), 0.0) + center);
 				// There is one point at 0°, then intersectNum full steps, then a final partial
 				// step that lands at 360° on the first point. That makes intersectNum + 2 points,
 				// e.g. 51 for the 49.7-step case.
 				for (int i = 0; i < intersectNum; i++)
 				{
 					startAngle += dAngle * (180 / Math.PI);
-					vector3Lists.Add(new Vector3(raii * Math.Cos(startAngle * (Math.PI / 180)), raii * Math.Sin(startAngle * (Math.PI / 180)), 0.0) + center);
+					vector3Lists.Add(new Vector3(radius * Math.Cos(startAngle * (Math.PI / 180)), radius * Math.Sin(startAngle * (Math.PI / 180)), 0.0) + center);
 				}
 				//最后离起始点与终点的剩余
 				startAngle += remainder * dAngle * (180 / Math.PI);
-				vector3Lists.Add(new Vector3(raii * Math.Cos(startAngle * (Math.PI / 180)), raii * Math.Sin(startAngle * (Math.PI / 180)), 0.0) + center);
+				vector3Lists.Add(new Vector3(radius * Math.Cos(startAngle * (Math.PI / 180)), radius * Math.Sin(startAngle * (Math.PI / 180)), 0.0) + center);
 			}
 
 			return vector3Lists;
@@ -726,17 +726,17 @@ namespace netCore
 		internal static CLine MakeLine(Vector2 pt1, Vector2 pt2)
 		{
 			CLine line = new CLine();
-			int flag = 1;
+			int sign = 1;
 			// The coefficients satisfy a·x + b·y + c = 0 for both points. a is made non-negative
 			// by flipping all three signs together, which keeps the same line.
 			line.a = pt2.Y - pt1.Y;
 			if (line.a < 0)
 			{
-				flag = -1;
-				line.a = flag * line.a;
+				sign = -1;
+				line.a = sign * line.a;
 			}
-			line.b = flag * (pt1.X - pt2.X);
-			line.c = flag * (pt1.Y * pt2.X - pt1.X * pt2.Y);
+			line.b = sign * (pt1.X - pt2.X);
+			line.c = sign * (pt1.Y * pt2.X - pt1.X * pt2.Y);
 			return line;
 		}
 
@@ -1033,11 +1033,11 @@ namespace netCore
 
 				// Contour indices are walked forward, and adding vertNum lets the range wrap.
 				// Example: with 6 vertices, from 4 to 1 becomes 4..7, visiting 4, 5, 0, 1.
-				int hn = inInIndex.Item2;
-				int in1 = outInIndex.Item1;
-				if (hn > in1)
+				int walkStart = inInIndex.Item2;
+				int walkEnd = outInIndex.Item1;
+				if (walkStart > walkEnd)
 				{
-					in1 += vertNum;
+					walkEnd += vertNum;
 				}
 				// inLineVecsBack runs from the lead-in point to the lead-out point along the
 				// contour. A point on an edge is added here, while a vertex is already covered by
@@ -1047,7 +1047,7 @@ namespace netCore
 					inLineVecsBack.Add(inInPt);
 				}
 
-				for (int i = hn; i <= in1; i++)
+				for (int i = walkStart; i <= walkEnd; i++)
 				{
 					int targetIndex = i % vertNum;
 					inLineVecsBack.Add(polyVecs[targetIndex]);
