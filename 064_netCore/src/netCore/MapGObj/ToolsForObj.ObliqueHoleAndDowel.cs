@@ -204,19 +204,19 @@ namespace netCore.MapGObj
                 // The setting holds up to four tool numbers, one per side face, in the order
                 // right, left, up, down. "0,0,0,0" and an empty string both fall into the
                 // automatic branch above. Any other value is read positionally.
-                List<string> collection2 = paramStation.ObliqueHoleToolNumber.Split(new char[] { ',' }).ToList<string>();
+                List<string> toolNumbers = paramStation.ObliqueHoleToolNumber.Split(new char[] { ',' }).ToList<string>();
                 string selectedToolNumberStr = "T";
                 if (paramStation.IsSideObjChooseSideTool && isSelectTool)
                 {
                     // In side-tool mode only the first two entries are consulted. An entry
                     // beginning with "0" counts as unset, so the second is used instead. A list
                     // with no second entry keeps the first.
-                    string str3 = collection2[0];
-                    if (str3.StartsWith("0") && (collection2.Count > 1))
+                    string sideToolNumber = toolNumbers[0];
+                    if (sideToolNumber.StartsWith("0") && (toolNumbers.Count > 1))
                     {
-                        str3 = collection2[1];
+                        sideToolNumber = toolNumbers[1];
                     }
-                    selectedToolNumberStr = selectedToolNumberStr + str3;
+                    selectedToolNumberStr = selectedToolNumberStr + sideToolNumber;
                 }
                 else
                 {
@@ -226,30 +226,30 @@ namespace netCore.MapGObj
                     switch (obliqueFace)
                     {
                         case OperatePlaneFlags.CLOSE_RIGHT:
-                            if (collection2.Count > 0)
+                            if (toolNumbers.Count > 0)
                             {
-                                selectedToolNumberStr = selectedToolNumberStr + collection2[0];
+                                selectedToolNumberStr = selectedToolNumberStr + toolNumbers[0];
                             }
                             break;
 
                         case OperatePlaneFlags.CLOSE_LEFT:
-                            if (collection2.Count > 1)
+                            if (toolNumbers.Count > 1)
                             {
-                                selectedToolNumberStr = selectedToolNumberStr + collection2[1];
+                                selectedToolNumberStr = selectedToolNumberStr + toolNumbers[1];
                             }
                             break;
 
                         case OperatePlaneFlags.LINE_UP:
-                            if (collection2.Count > 2)
+                            if (toolNumbers.Count > 2)
                             {
-                                selectedToolNumberStr = selectedToolNumberStr + collection2[2];
+                                selectedToolNumberStr = selectedToolNumberStr + toolNumbers[2];
                             }
                             break;
 
                         case OperatePlaneFlags.LINE_DOWN:
-                            if (collection2.Count > 3)
+                            if (toolNumbers.Count > 3)
                             {
-                                selectedToolNumberStr = selectedToolNumberStr + collection2[3];
+                                selectedToolNumberStr = selectedToolNumberStr + toolNumbers[3];
                             }
                             break;
                     }
