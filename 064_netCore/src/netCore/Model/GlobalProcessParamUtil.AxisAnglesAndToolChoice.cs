@@ -162,12 +162,12 @@ namespace netCore.Model
                 // other part count gives 0, and so does a part that does not parse.
                 if (!string.IsNullOrEmpty(paramEntity.LocationXDirectionLenWidth))
                 {
-                    var tempL = paramEntity.LocationXDirectionLenWidth.Split(new char[1] { ',' });
-                    if (tempL != null && tempL.Length == 2)
+                    var lengthWidthParts = paramEntity.LocationXDirectionLenWidth.Split(new char[1] { ',' });
+                    if (lengthWidthParts != null && lengthWidthParts.Length == 2)
                     {
-                        double lenth = 0;
-                        double.TryParse(tempL[0], out lenth);
-                        return lenth;
+                        double length = 0;
+                        double.TryParse(lengthWidthParts[0], out length);
+                        return length;
                     }
                 }
                 return 0;
@@ -184,11 +184,11 @@ namespace netCore.Model
                 // 600.
                 if (!string.IsNullOrEmpty(paramEntity.LocationXDirectionLenWidth))
                 {
-                    var tempL = paramEntity.LocationXDirectionLenWidth.Split(new char[1] { ',' });
-                    if (tempL != null && tempL.Length == 2)
+                    var lengthWidthParts = paramEntity.LocationXDirectionLenWidth.Split(new char[1] { ',' });
+                    if (lengthWidthParts != null && lengthWidthParts.Length == 2)
                     {
                         double width = 0;
-                        double.TryParse(tempL[1], out width);
+                        double.TryParse(lengthWidthParts[1], out width);
                         return width;
                     }
                 }
@@ -207,12 +207,12 @@ namespace netCore.Model
                 // parse, gives 0.
                 if (!string.IsNullOrEmpty(paramEntity.LocationYDirectionLenWidth))
                 {
-                    var tempL = paramEntity.LocationYDirectionLenWidth.Split(new char[1] { ',' });
-                    if (tempL != null && tempL.Length == 2)
+                    var lengthWidthParts = paramEntity.LocationYDirectionLenWidth.Split(new char[1] { ',' });
+                    if (lengthWidthParts != null && lengthWidthParts.Length == 2)
                     {
-                        double lenth = 0;
-                        double.TryParse(tempL[0], out lenth);
-                        return lenth;
+                        double length = 0;
+                        double.TryParse(lengthWidthParts[0], out length);
+                        return length;
                     }
                 }
                 return 0;
@@ -229,11 +229,11 @@ namespace netCore.Model
                 // exactly two parts.
                 if (!string.IsNullOrEmpty(paramEntity.LocationYDirectionLenWidth))
                 {
-                    var tempL = paramEntity.LocationYDirectionLenWidth.Split(new char[1] { ',' });
-                    if (tempL != null && tempL.Length == 2)
+                    var lengthWidthParts = paramEntity.LocationYDirectionLenWidth.Split(new char[1] { ',' });
+                    if (lengthWidthParts != null && lengthWidthParts.Length == 2)
                     {
                         double width = 0;
-                        double.TryParse(tempL[1], out width);
+                        double.TryParse(lengthWidthParts[1], out width);
                         return width;
                     }
                 }
@@ -1005,17 +1005,17 @@ namespace netCore.Model
                     _ToolsMaxDepthSingleTimeDic.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.ToolsMaxDepthSingleTime))
                     {
-                        var combs = paramEntity.ToolsMaxDepthSingleTime.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.ToolsMaxDepthSingleTime.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
+                            var entryParts = entries[i].Split(new char[] { '_' });
                             // Entries without exactly two parts are skipped. A depth that does not
                             // parse becomes 0.
-                            if (drits.Length == 2)
+                            if (entryParts.Length == 2)
                             {
-                                string itemKey = drits[0];
+                                string itemKey = entryParts[0];
                                 double itemValue;
-                                double.TryParse(drits[1], out itemValue);
+                                double.TryParse(entryParts[1], out itemValue);
                                 // If a tool is listed twice, the first depth wins.
                                 if (!_ToolsMaxDepthSingleTimeDic.ContainsKey(itemKey))
                                 {
@@ -1166,15 +1166,15 @@ namespace netCore.Model
                     _AppointToolNoList.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoBySlotDepth))
                     {
-                        var combs = paramEntity.AppointToolNoBySlotDepth.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoBySlotDepth.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
-                            if (drits.Length == 2)
+                            var entryParts = entries[i].Split(new char[] { '_' });
+                            if (entryParts.Length == 2)
                             {
                                 // Width entries with a "min-max" range also contribute their tool
                                 // here, because only the second part is read.
-                                string itemValue = drits[1];
+                                string itemValue = entryParts[1];
                                 if (!_AppointToolNoList.Contains(itemValue))
                                 {
                                     _AppointToolNoList.Add(itemValue);
@@ -1185,13 +1185,13 @@ namespace netCore.Model
                     }
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoBySlotWidth))
                     {
-                        var combs = paramEntity.AppointToolNoBySlotWidth.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoBySlotWidth.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
-                            if (drits.Length == 2)
+                            var entryParts = entries[i].Split(new char[] { '_' });
+                            if (entryParts.Length == 2)
                             {
-                                string itemValue = drits[1];
+                                string itemValue = entryParts[1];
                                 if (!_AppointToolNoList.Contains(itemValue))
                                 {
                                     _AppointToolNoList.Add(itemValue);
@@ -1202,13 +1202,13 @@ namespace netCore.Model
                     }
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoBySlotWidthDepth))
                     {
-                        var combs = paramEntity.AppointToolNoBySlotWidthDepth.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoBySlotWidthDepth.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
-                            if (drits.Length == 3)
+                            var entryParts = entries[i].Split(new char[] { '_' });
+                            if (entryParts.Length == 3)
                             {
-                                string itemValue = drits[2];
+                                string itemValue = entryParts[2];
                                 if (!_AppointToolNoList.Contains(itemValue))
                                 {
                                     _AppointToolNoList.Add(itemValue);
@@ -1239,27 +1239,27 @@ namespace netCore.Model
                     AppointToolNoBySlotMinAndMaxWidthList.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoBySlotWidth))
                     {
-                        var combs = paramEntity.AppointToolNoBySlotWidth.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoBySlotWidth.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
-                            if (drits.Length == 2)
+                            var entryParts = entries[i].Split(new char[] { '_' });
+                            if (entryParts.Length == 2)
                             {
 
-                                string itemValue = drits[1];
+                                string itemValue = entryParts[1];
                                 // Any '-' makes the key a range, so a negative width such as "-5"
                                 // is read as a range with min 0 and max 5.
-                                if (drits[0].Contains('-'))
+                                if (entryParts[0].Contains('-'))
                                 {
-                                    var dritKeys = drits[0].Split(new char[] { '-' });
+                                    var rangeBounds = entryParts[0].Split(new char[] { '-' });
                                     double itemkeyMin = 0, itemkeyMax = 0;
-                                    if(dritKeys.Length > 1)
+                                    if(rangeBounds.Length > 1)
                                     {
-                                        double.TryParse(dritKeys[1], out itemkeyMax);
+                                        double.TryParse(rangeBounds[1], out itemkeyMax);
                                     }
-                                    if(dritKeys.Length > 0)
+                                    if(rangeBounds.Length > 0)
                                     {
-                                        double.TryParse(dritKeys[0], out itemkeyMin);
+                                        double.TryParse(rangeBounds[0], out itemkeyMin);
                                     }        
                                     // Ranges are keyed by tool, so the first range listed for a
                                     // tool wins.
@@ -1274,7 +1274,7 @@ namespace netCore.Model
                                 {
                                     double itemKey;
                                     // A width that does not parse is keyed as 0.
-                                    double.TryParse(drits[0], out itemKey);
+                                    double.TryParse(entryParts[0], out itemKey);
                                     if (!_AppointToolNoBySlotWidthDic.ContainsKey(itemKey))
                                     {
                                         _AppointToolNoBySlotWidthDic.Add(itemKey, new List<string>());
@@ -1309,25 +1309,25 @@ namespace netCore.Model
                     AppointToolNoByHoleDiaMinAndMaxList.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoByHoleDia))
                     {
-                        var combs = paramEntity.AppointToolNoByHoleDia.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoByHoleDia.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
-                            if (drits.Length == 2)
+                            var entryParts = entries[i].Split(new char[] { '_' });
+                            if (entryParts.Length == 2)
                             {
 
-                                string itemValue = drits[1];
-                                if (drits[0].Contains('-'))
+                                string itemValue = entryParts[1];
+                                if (entryParts[0].Contains('-'))
                                 {
-                                    var dritKeys = drits[0].Split(new char[] { '-' });
+                                    var rangeBounds = entryParts[0].Split(new char[] { '-' });
                                     double itemkeyMin = 0, itemkeyMax = 0;
-                                    if (dritKeys.Length > 1)
+                                    if (rangeBounds.Length > 1)
                                     {
-                                        double.TryParse(dritKeys[1], out itemkeyMax);
+                                        double.TryParse(rangeBounds[1], out itemkeyMax);
                                     }
-                                    if (dritKeys.Length > 0)
+                                    if (rangeBounds.Length > 0)
                                     {
-                                        double.TryParse(dritKeys[0], out itemkeyMin);
+                                        double.TryParse(rangeBounds[0], out itemkeyMin);
                                     }
                                     if (!AppointToolNoByHoleDiaMinAndMaxList.ContainsKey(itemValue))
                                     {
@@ -1339,7 +1339,7 @@ namespace netCore.Model
                                 else
                                 {
                                     double itemKey;
-                                    double.TryParse(drits[0], out itemKey);
+                                    double.TryParse(entryParts[0], out itemKey);
                                     if (!_AppointToolNoByHoleDiaDic.ContainsKey(itemKey))
                                     {
                                         _AppointToolNoByHoleDiaDic.Add(itemKey, new List<string>());
@@ -1370,18 +1370,18 @@ namespace netCore.Model
                     _AppointToolNoBySlotWidthDepthDic.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoBySlotWidthDepth))
                     {
-                        var combs = paramEntity.AppointToolNoBySlotWidthDepth.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoBySlotWidthDepth.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
+                            var entryParts = entries[i].Split(new char[] { '_' });
                             double tempdoubleWidth, tempdoubleDepth;
-                            if (drits.Length == 3)
+                            if (entryParts.Length == 3)
                             {
                                 AppointToolForSlotEntity tempEntity = new AppointToolForSlotEntity();
 
-                                double.TryParse(drits[0], out tempdoubleWidth);
-                                double.TryParse(drits[1], out tempdoubleDepth);
-                                string tempToolNo = drits[2];
+                                double.TryParse(entryParts[0], out tempdoubleWidth);
+                                double.TryParse(entryParts[1], out tempdoubleDepth);
+                                string tempToolNo = entryParts[2];
                                 // Only an exact repeat of width, depth and tool together is
                                 // dropped. The same tool with a different size is kept.
                                 if(!_AppointToolNoBySlotWidthDepthDic.Exists(o =>
@@ -1432,16 +1432,16 @@ namespace netCore.Model
                     _AppointToolNoBySlotDepthDic.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.AppointToolNoBySlotDepth))
                     {
-                        var combs = paramEntity.AppointToolNoBySlotDepth.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.AppointToolNoBySlotDepth.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
-                            var drits = combs[i].Split(new char[] { '_' });
-                            if (drits.Length == 2)
+                            var entryParts = entries[i].Split(new char[] { '_' });
+                            if (entryParts.Length == 2)
                             {
 
                                 double itemKey;
-                                double.TryParse(drits[0], out itemKey);
-                                string itemValue = drits[1];
+                                double.TryParse(entryParts[0], out itemKey);
+                                string itemValue = entryParts[1];
                                 if (!_AppointToolNoBySlotDepthDic.ContainsKey(itemKey))
                                 {
                                     _AppointToolNoBySlotDepthDic.Add(itemKey, new List<string>());
@@ -1469,11 +1469,11 @@ namespace netCore.Model
                     _HoleNeedUpDoneInDiametersDic.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.HoleNeedUpDoneInDiameters))
                     {
-                        var combs = paramEntity.HoleNeedUpDoneInDiameters.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < combs.Count; i++)
+                        var entries = paramEntity.HoleNeedUpDoneInDiameters.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < entries.Count; i++)
                         {
                             double itemKey;
-                            double.TryParse(combs[i], out itemKey);
+                            double.TryParse(entries[i], out itemKey);
                             if (!_HoleNeedUpDoneInDiametersDic.Contains(itemKey))
                             {
                                 _HoleNeedUpDoneInDiametersDic.Add(itemKey);
@@ -1509,21 +1509,21 @@ namespace netCore.Model
                     _GemelHoleToolGroupDic.Clear();
                     if (!string.IsNullOrEmpty(paramEntity.GemelHoleToolGroup))
                     {
-                        var drits = paramEntity.GemelHoleToolGroup.Split(new char[] { ';' }).ToList();
-                        for (int i = 0; i < drits.Count; i++)
+                        var groups = paramEntity.GemelHoleToolGroup.Split(new char[] { ';' }).ToList();
+                        for (int i = 0; i < groups.Count; i++)
                         {
-                            List<CTool> tlist = new List<CTool>();
-                            var d2 = drits[i].Split(new char[] { '_' }).ToList();
-                            foreach (var item in d2)
+                            List<CTool> groupTools = new List<CTool>();
+                            var groupToolNumbers = groups[i].Split(new char[] { '_' }).ToList();
+                            foreach (var item in groupToolNumbers)
                             {
                                 // Tool numbers not found in CTool.Tools are dropped. A group in
                                 // which no tool matches is still added as an empty list, so group
                                 // positions are kept.
                                 CTool ctool = CTool.Tools.FirstOrDefault(t => t.Number == item);
                                 if (ctool != null)
-                                    tlist.Add(ctool);
+                                    groupTools.Add(ctool);
                             }
-                            _GemelHoleToolGroupDic.Add(tlist);
+                            _GemelHoleToolGroupDic.Add(groupTools);
                         }
                     }
                     isNeedGemelHoleToolGroupDicUpdate = false;
