@@ -176,8 +176,8 @@ namespace Diagnosis
         /// <returns>StateSnapShort代表值</returns>
         public static string GetStateSnapShort()
         {
-            var sss = GetObject(Prefix_Sharp + "Ch0.StateSnapShort");
-            return sss == null ? null : sss.ToString();
+            var snapShot = GetObject(Prefix_Sharp + "Ch0.StateSnapShort");
+            return snapShot == null ? null : snapShot.ToString();
         }
 
         #region =============================变量检查===================
