@@ -508,7 +508,7 @@ namespace netG
                         }
 
 
-                        string zzz = "";
+                        string moveSuffix = "";
                         if (Step == 0)
                         {
                             AllVectorsCmd.Add(frag[n]);
@@ -516,20 +516,20 @@ namespace netG
                             double workDepth2 = getCoor2(isSlotMaxWorkingDepthZ3, workDepth1);
                             if (processMethod == 1)
                             {
-                                zzz = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
+                                moveSuffix = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
                             }
                             else if (processMethod == 2)
                             {
-                                zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
+                                moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
                             }
                             else if (processMethod == 3)
                             {
-                                zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
+                                moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
                             }
                             if (processMethod != 4)
                             {
-                                zzz += string.Format(" F{0:0}", SlotSpeedZ * 60);
-                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                                moveSuffix += string.Format(" F{0:0}", SlotSpeedZ * 60);
+                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                             }
 
                             Step = 1;
@@ -549,17 +549,17 @@ namespace netG
                                 double workDepth2 = getCoor2(isSlotMaxWorkingDepthZ3, workDepth1);
                                 if (processMethod == 1 || processMethod == 4)
                                 {
-                                    zzz = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
+                                    moveSuffix = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
                                 }
                                 else if (processMethod == 2)
                                 {
-                                    zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
+                                    moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
                                 }
                                 else
                                 {
-                                    zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
+                                    moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
                                 }
-                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                                 Step = 2;
                             }
                             else if ((dicingDepth + Dicing) > dicingLength)
@@ -571,24 +571,24 @@ namespace netG
                                 double workDepth2 = getCoor2(isSlotMaxWorkingDepthZ3, workDepth1);
                                 if (processMethod == 1 || processMethod == 4)
                                 {
-                                    zzz = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
+                                    moveSuffix = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
                                 }
                                 else if (processMethod == 2)
                                 {
-                                    zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
+                                    moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
                                 }
                                 else
                                 {
-                                    zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
+                                    moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
                                 }
                                 Vector3 direction = frag[n] - frag[n - 1];
                                 Vector3 newcord = new Vector3(frag[n - 1].X + direction.X * scale, frag[n - 1].Y + direction.Y * scale, 0);
                                 AllVectorsCmd.Add(newcord);
-                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, newcord.X, newcord.Y, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
-                                // After the ramp the feed changes back to the XY slot speed. Step
-                                // 3 reuses this zzz on every later point.
-                                zzz = "F" + Math.Round(SlotSpeed * 60);
-                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, newcord.X, newcord.Y, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                                // After the ramp the feed changes back to the XY slot speed. Later
+                                // points (step 3) start again from an empty moveSuffix.
+                                moveSuffix = "F" + Math.Round(SlotSpeed * 60);
+                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                                 Step = 3;
 
                             }
@@ -601,29 +601,29 @@ namespace netG
                                 double workDepth2 = getCoor2(isSlotMaxWorkingDepthZ3, workDepth1);
                                 if (processMethod == 1 || processMethod == 4)
                                 {
-                                    zzz = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
+                                    moveSuffix = string.Format(" {0}{1:0.####} {2}{3:0.####}", this.AxisNameZ, workDepth1, this.AxisNameZ2, workDepth2);
                                 }
                                 else if (processMethod == 2)
                                 {
-                                    zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
+                                    moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ2, workDepth2);
                                 }
                                 else
                                 {
-                                    zzz = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
+                                    moveSuffix = string.Format(" {0}{1:0.####}", this.AxisNameZ, workDepth1);
                                 }
-                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                                SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                             }
                         }
                         else if (Step == 2)
                         {
-                            zzz = "F" + Math.Round(SlotSpeed * 60);
-                            SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                            moveSuffix = "F" + Math.Round(SlotSpeed * 60);
+                            SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                             Step = 3;
 
                         }
                         else if (Step == 3)
                         {
-                            SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                            SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, line, colm, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                         }
                        
 
@@ -633,10 +633,10 @@ namespace netG
                             // depth, which clears the material left sloping by the ramp.
                             if (cFeatureInfo.Layers.IndexOf(layer) == cFeatureInfo.Layers.Count - 1)
                             {
-                                zzz = string.Format("");
+                                moveSuffix = string.Format("");
                                 foreach (var i in AllVectorsCmd)
                                 {
-                                    SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, i.X, i.Y, zzz, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
+                                    SolidWoodRightDownOriginNc.NcCodeXYWithW("G01", currentToolUpperLimitY, i.X, i.Y, moveSuffix, this.DrillSlotAxisNameX, this.AxisNameV, ref stringBuilder, ref LineNumber, ref this.SlotCurX, ref this.SlotCurY);
                                 }
                             }
                             if ((lastLayer && layer.Steps.Count == 1) || layer.Steps.Count > 1)
