@@ -358,21 +358,21 @@ namespace NcTune.QEC
             // IsCheckTypeDone records the outcome of the last attempt before any throw.
             var tmpValue = value;
 
-            double tmppp = 0;
-            if (!double.TryParse(tmpValue.ToString(), out tmppp))
+            double inputNumber = 0;
+            if (!double.TryParse(tmpValue.ToString(), out inputNumber))
             {
                 IsCheckTypeDone = false;
                 throw new NotSupportedException(ResourceService.GetString("NcTune.QEC.TypeError"));
             }
 
             // Metric input is rounded to three decimals away from zero, e.g. 1.2345 becomes 1.235.
-            tmpValue = Math.Round(tmppp, 3, MidpointRounding.AwayFromZero);
+            tmpValue = Math.Round(inputNumber, 3, MidpointRounding.AwayFromZero);
 
             if (UnitService.NeedToSLU(actualUnit) && UnitService.UnitSystem == 1)
             {
                 // Imperial input is converted from the unrounded number and stored as a string,
                 // whereas the metric path stores a double.
-                tmpValue = UnitService.MetricFromSLU(tmppp, actualUnit).ToString();
+                tmpValue = UnitService.MetricFromSLU(inputNumber, actualUnit).ToString();
             }
 
             string message;
