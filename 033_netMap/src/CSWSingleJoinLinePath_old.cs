@@ -549,7 +549,7 @@ namespace netMap
                     }
 
                     //更改优先选择的进退刀线路反向刀路
-                    var tmptmp = tmpf.ConvertAll(p => p.getStart()).OrderBy(p => p.X).First();
+                    var leftmostOtherStart = tmpf.ConvertAll(p => p.getStart()).OrderBy(p => p.X).First();
                     // && binds tighter than ||. joinF[1] goes first when it ends at curPoint while
                     // moving right, or starts there while moving left.
                     if (prePoint.X < curPoint.X && joinF[1].getEnd() == curPoint || prePoint.X > curPoint.X && joinF[1].getStart() == curPoint)
@@ -565,7 +565,7 @@ namespace netMap
 
                     // Features starting left of curPoint are appended only when the leftmost start
                     // among the two others lies at or right of curPoint.
-                    if (tmptmp.X >= curPoint.X)
+                    if (leftmostOtherStart.X >= curPoint.X)
                     {
                         tmpf.AddRange(from p in intersectF where p != joinF[0] && p != joinF[1] && p != joinF[0] && p != joinF[1] && p.getStart().X < curPoint.X select p);
                     }
@@ -586,8 +586,8 @@ namespace netMap
                 }
                 else
                 {
-                    var tmpff = from p in joinF where p.getEnd() == joinF[1].getStart() select p;
-                    if (tmpff.ToList().Count == 0)
+                    var endingAtSecondStart = from p in joinF where p.getEnd() == joinF[1].getStart() select p;
+                    if (endingAtSecondStart.ToList().Count == 0)
                     {
                         tmpf = joinF;
                     }
