@@ -560,10 +560,10 @@ namespace Machine
                         //Name属性值改为新轴名称
                         pmt.SetAttribute("Name", newAxisName);
 
-                        string yyyPmtx = ActivePath + pathPmtsOrMachine + "\\" + newAxisName + ".pmtx.bak";
+                        string newAxisPmtxBak = ActivePath + pathPmtsOrMachine + "\\" + newAxisName + ".pmtx.bak";
                         // The backup holds the merged Default, OEM and Active values, so the new
                         // name starts with everything the old one had.
-                        xmlPmtxAll.Save(yyyPmtx);
+                        xmlPmtxAll.Save(newAxisPmtxBak);
                     }
                 }
                 catch (Exception ex)
@@ -574,14 +574,14 @@ namespace Machine
 
             void _deletePmtxBak(string pathPmtsOrMachine, string oldAxisName, string newAxisName)
             {
-                string aaaaPmtx = ActivePath + pathPmtsOrMachine + "\\" + oldAxisName + ".pmtx";
+                string oldAxisPmtx = ActivePath + pathPmtsOrMachine + "\\" + oldAxisName + ".pmtx";
 
                 try
                 {
                     //删除存在ActiveConfigPath下的AAAA.pmtx
-                    if (File.Exists(aaaaPmtx) && File.Exists(ActivePath + pathPmtsOrMachine + "\\" + newAxisName + ".pmtx.bak"))
+                    if (File.Exists(oldAxisPmtx) && File.Exists(ActivePath + pathPmtsOrMachine + "\\" + newAxisName + ".pmtx.bak"))
                     {
-                        File.Delete(aaaaPmtx);
+                        File.Delete(oldAxisPmtx);
                     }
                 }
                 catch (Exception ex)
@@ -592,19 +592,19 @@ namespace Machine
 
             void _renamePmtxBak(string pathPmtsOrMachine, string oldAxisName, string newAxisName)
             {
-                string Activepath = ActivePath + pathPmtsOrMachine + "\\";
-                string yyyPmtxBak = Activepath + newAxisName + ".pmtx.bak";
-                string yyyPmtx = Activepath + newAxisName + ".pmtx";
+                string pmtxFolder = ActivePath + pathPmtsOrMachine + "\\";
+                string newAxisPmtxBak = pmtxFolder + newAxisName + ".pmtx.bak";
+                string newAxisPmtx = pmtxFolder + newAxisName + ".pmtx";
 
                 try
                 {
                     //将ActiveConfigPath\YYYY.pmtx.bak-->ActiveConfigPath\YYYY.pmtx
-                    if (File.Exists(yyyPmtxBak))
+                    if (File.Exists(newAxisPmtxBak))
                     {
                         // File.Move fails when the target exists. That happens when the new name's
                         // Active file was not deleted in the pass before. The error is only
                         // logged, leaving the .bak behind.
-                        File.Move(yyyPmtxBak, yyyPmtx);
+                        File.Move(newAxisPmtxBak, newAxisPmtx);
                     }
                 }
                 catch (Exception ex)
