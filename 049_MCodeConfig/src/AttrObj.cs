@@ -100,15 +100,15 @@ namespace MCodeConfig
             get
             {
                 string message = string.Empty;
-                var flag = CheckKeyIsValid(this.Key, ref message);
-                if(!flag)
+                var isValid = CheckKeyIsValid(this.Key, ref message);
+                if(!isValid)
                 {
                     this.KeyIsInvalidMessage = message;
-                    return flag;
+                    return isValid;
                 }
 
                 this.KeyIsInvalidMessage = string.Empty;
-                return flag;
+                return isValid;
             }
         }
 
@@ -118,26 +118,26 @@ namespace MCodeConfig
         /// </summary>
         internal bool CheckKeyIsValid(string inputKey, ref string message)
         {
-            bool flag = true;
+            bool isValid = true;
             StringBuilder str = new StringBuilder();
             if (string.IsNullOrWhiteSpace(inputKey))
             {
                 str.Append(ResourceService.GetString("NcConfig.ModEditor.AttrCheck.AttrKeyNotNull"));
-                flag = false;
+                isValid = false;
             }
             else if (!ModHelper.Instance.XmlKeyIsEffective(inputKey))
             {
                 str.Append(ResourceService.GetString("NcConfig.ModEditor.AttrCheck.AttrKeyNotEffective"));
-                flag = false;
+                isValid = false;
             }
             else if (!ModHelper.Instance.CheckAttrKeyIsValid(inputKey, this))
             {
                 str.Append(ResourceService.GetString("NcConfig.ModEditor.AttrCheck.AttrKeyRepeat"));
-                flag = false;
+                isValid = false;
             }
 
             message = str.ToString().Trim();
-            return flag;
+            return isValid;
         }
 
         public IModModel Parent

@@ -106,9 +106,9 @@ namespace MCodeConfig
             get
             {
                 string message = string.Empty;
-                bool flag = CheckValueIsValid(Value, ref message);
+                bool isValid = CheckValueIsValid(Value, ref message);
                 ValueInvalidMessage = message;
-                return flag;
+                return isValid;
             }
         }
 
@@ -118,9 +118,9 @@ namespace MCodeConfig
             get
             {
                 string message = string.Empty;
-                bool flag = CheckNameIsValid(Name, ref message);
+                bool isValid = CheckNameIsValid(Name, ref message);
                 NameInvalidMessage = message;
-                return flag;
+                return isValid;
             }
         }
 
@@ -130,26 +130,26 @@ namespace MCodeConfig
         /// </summary>
         public bool CheckValueIsValid(string value, ref string message)
         {
-            bool flag = true;
+            bool isValid = true;
             switch (DataType)
             {
                 case MCodeConfig.DataType.Boolean:
                 case MCodeConfig.DataType.Bool:
                     bool b;
-                    flag = bool.TryParse(value, out b);
+                    isValid = bool.TryParse(value, out b);
                     break;
                 case MCodeConfig.DataType.Int:
                     int i;
-                    flag = int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i);
+                    isValid = int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i);
                     break;
                 case MCodeConfig.DataType.Double:
                     double d;
-                    flag = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
+                    isValid = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
                     break;
             }
-            if (!flag)
+            if (!isValid)
                 message = string.Format(ResourceService.GetString("NcConfig.ModEditor.MemberCheck.ValueInvalid"), value, DataType);
-            return flag;
+            return isValid;
         }
 
         /// <summary>The name must not be empty, must be an identifier (letters, digits, '_', not starting with a digit) and unique in its module.</summary>
