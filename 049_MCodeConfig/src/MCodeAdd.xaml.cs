@@ -78,10 +78,10 @@ namespace MCodeConfig
             MCodeManager.Instance.SaveMod();
             MCodeManager.Instance.ModView.Save();
 
-            int num = 0;
+            int mCodeNumber = 0;
             // A non-numeric or empty name parses to 0, so for such names the lookup tests key 0.
-            int.TryParse(tbMCodeName.Text, out num);
-            if (MCodeViewModel.Instance.DefaultAndOemConfigBindings.ContainsKey(num))
+            int.TryParse(tbMCodeName.Text, out mCodeNumber);
+            if (MCodeViewModel.Instance.DefaultAndOemConfigBindings.ContainsKey(mCodeNumber))
             {
                 MessageBox.Show(ResourceService.GetString("NcConfigAddins.MCodeConfig.MCodeExist"), "NcConfig", MessageBoxButton.OK, MessageBoxImage.Warning);
                 this.tbMCodeName.Focus();
@@ -158,10 +158,10 @@ namespace MCodeConfig
         /// </summary>
         public void LoadMCode()
         {
-            int num = 0;
-            int.TryParse(this.tbMCodeName.Text, out num);
+            int mCodeNumber = 0;
+            int.TryParse(this.tbMCodeName.Text, out mCodeNumber);
 
-            if (num != 0)
+            if (mCodeNumber != 0)
                 this.tbMCodeDescribe.Text = "M" + this.tbMCodeName.Text.Trim();
             else
                 this.tbMCodeDescribe.Text = this.tbMCodeName.Text.Trim();
@@ -191,7 +191,7 @@ namespace MCodeConfig
                 // {0} is the prefix, {1} the name, {2} the body. For "100" this yields "M100 =
                 // function()\r\nend", then a commented-out "--M100IsChecked = function()" stub.
                 string funcTemp = "{0}{1} = function()\r\n{2}end";
-                if (num != 0)
+                if (mCodeNumber != 0)
                 {
                     codeEditor.Document.Text = string.Format(funcTemp, "M", mCode, "")
                    + string.Format(funcTemp, "\r\n\r\n--M", mCode + "IsChecked", "--\treturn true\r\n--");

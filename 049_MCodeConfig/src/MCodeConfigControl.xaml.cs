@@ -97,13 +97,13 @@ namespace MCodeConfig
                 File.Delete(selected.MCodePath);
                 MCodeManager.Instance.DeleteMFunctionDescriptions(selected.MCodeValue);
 
-                int num = 0;
-                int.TryParse(selected.MCodeName, out num);
+                int mCodeNumber = 0;
+                int.TryParse(selected.MCodeName, out mCodeNumber);
                 // Names that are not numeric, or are "0", parse to 0 and remove no
                 // NcStudioBindings entry.
-                if (num!=0)
+                if (mCodeNumber!=0)
                 {
-                    MCodeViewModel.Instance.NcStudioBindings.Remove(num);
+                    MCodeViewModel.Instance.NcStudioBindings.Remove(mCodeNumber);
                 }
                 
 
@@ -150,8 +150,8 @@ namespace MCodeConfig
                     {
                         if (MCodeManager.Instance.MCodeAdds[i].MCodeName.ToString() == oldValue)
                         {
-                            int num = 0;
-                            int.TryParse(newAddress, out num);
+                            int newMCodeNumber = 0;
+                            int.TryParse(newAddress, out newMCodeNumber);
 
                             MCodeManager.Instance.MCodeAdds[i].MCodeName = newAddress;
 
