@@ -67,14 +67,14 @@ namespace MCodeConfig
                     // name,describe,value,path. Commas inside the description are kept, a comma
                     // inside another field shifts the fields, and lines with fewer than four fields
                     // are skipped.
-                    var tmps = item.Split(',');
-                    if (tmps.Length > 3)
+                    var fields = item.Split(',');
+                    if (fields.Length > 3)
                     {
                         MCodeAddViewModel model = new MCodeAddViewModel();
-                        model.MCodeName = tmps[0];
-                        model.MCodeDescribe = string.Join(",", tmps, 1, tmps.Length - 3);
-                        model.MCodeValue = tmps[tmps.Length - 2];
-                        model.MCodePath = tmps[tmps.Length - 1];
+                        model.MCodeName = fields[0];
+                        model.MCodeDescribe = string.Join(",", fields, 1, fields.Length - 3);
+                        model.MCodeValue = fields[fields.Length - 2];
+                        model.MCodePath = fields[fields.Length - 1];
                         mCodeAdds.Add(model);
                     }
                 }
@@ -208,11 +208,11 @@ namespace MCodeConfig
                             mcode.Describe = attr.Value;
                             break;
                         case "Tag":
-                            PermissionsFlag flag;
-                            // When parsing fails, flag stays at its default value. Text holding
+                            PermissionsFlag permissions;
+                            // When parsing fails, permissions stays at its default value. Text holding
                             // both role names becomes All, matching what SaveMod writes.
-                            Enum.TryParse<PermissionsFlag>(attr.Value, true, out flag);
-                            mcode.Permissions = (attr.Value.Contains("Operator") && attr.Value.Contains("Manufacturer")) ? PermissionsFlag.All : flag;
+                            Enum.TryParse<PermissionsFlag>(attr.Value, true, out permissions);
+                            mcode.Permissions = (attr.Value.Contains("Operator") && attr.Value.Contains("Manufacturer")) ? PermissionsFlag.All : permissions;
                             break;
                         case "Unit":
                             mcode.Unit = attr.Value;
