@@ -391,21 +391,21 @@ namespace ECTTool
         {
             get
             {
-                int num = 0;
+                int checkedCount = 0;
                 foreach (var item in PDORxItems)
                 {
                     if (item.IsChecked)
                     {
-                        num++;
+                        checkedCount++;
                     }
                 }
 
                 // The remaining count is the limit minus the checked entries. For example, a limit
                 // of 8 with 3 checked shows 5. Once more than the limit are checked, the
                 // over-capacity text is shown instead of a negative number.
-                if (rxLimitCount >= num)
+                if (rxLimitCount >= checkedCount)
                 {
-                    return string.Format(SD.ResourceService.GetString("NcConfig.ECTTool.CheckPDO.LastSelectCount"),(rxLimitCount - num).ToString());
+                    return string.Format(SD.ResourceService.GetString("NcConfig.ECTTool.CheckPDO.LastSelectCount"),(rxLimitCount - checkedCount).ToString());
                 }
                 else
                 {
@@ -417,18 +417,18 @@ namespace ECTTool
         {
             get
             {
-                int num = 0;
+                int checkedCount = 0;
                 foreach (var item in PDOTxItems)
                 {
                     if (item.IsChecked)
                     {
-                        num++;
+                        checkedCount++;
                     }
                 }
 
-                if (txLimitCount >= num)
+                if (txLimitCount >= checkedCount)
                 {
-                    return string.Format(SD.ResourceService.GetString("NcConfig.ECTTool.CheckPDO.LastSelectCount"), (txLimitCount - num).ToString());
+                    return string.Format(SD.ResourceService.GetString("NcConfig.ECTTool.CheckPDO.LastSelectCount"), (txLimitCount - checkedCount).ToString());
                 }
                 else
                 {
@@ -578,14 +578,14 @@ namespace ECTTool
         private void PdoCountCheck(object o)
         {
             string rxOrTx = o.ToString();
-            int num = 0;
+            int checkedCount = 0;
             if (rxOrTx == Rx_TreeView)
             {
                 foreach (var item in PDORxItems)
                 {
                     if (item.IsChecked)
                     {
-                        num++;
+                        checkedCount++;
                     }
                 }
                 RaisePropertyChanged("RxCBIsChecked");
@@ -597,7 +597,7 @@ namespace ECTTool
                 {
                     if (item.IsChecked)
                     {
-                        num++;
+                        checkedCount++;
                     }
                 }
                 RaisePropertyChanged("TxCBIsChecked");
