@@ -737,22 +737,22 @@ namespace Obledex.Phoenix.MotionControl.Channel
 
             var zdigit = 1 << zAxis.EncodeDigit;
 
-            var num_d = pitch * zdigit * zAxis.GearRatioNum * sAxis.GearRatioDen;
+            var rawNumerator = pitch * zdigit * zAxis.GearRatioNum * sAxis.GearRatioDen;
 
-            var den = zAxis.ThreadPitch * sdigit * sAxis.GearRatioNum * zAxis.GearRatioDen;
+            var rawDenominator = zAxis.ThreadPitch * sdigit * sAxis.GearRatioNum * zAxis.GearRatioDen;
 
             // Both terms are truncated to int before reduction, so any fractional part is lost.
             // For example, a feed of 1.5 per spindle rev, EncodeDigit 17 (131072 counts), 1:1
             // gears, ThreadPitch 10 and EncoderPPR 10000 give 196608/100000, which reduces by 32
             // to 6144/3125.
-            var num = (int)num_d;
-            var den1 = (int)den;
+            var numerator = (int)rawNumerator;
+            var denominator = (int)rawDenominator;
 
-            FractionReduction(ref num, ref den1);
+            FractionReduction(ref numerator, ref denominator);
 
-            fnum = num;
+            fnum = numerator;
 
-            fden = den1;
+            fden = denominator;
         }
         /// <summary>
         /// 计算补偿倍率
@@ -766,18 +766,18 @@ namespace Obledex.Phoenix.MotionControl.Channel
 
             var zdigit = 1 << zAxis.EncodeDigit;
 
-            var num_d = pitch * zdigit * zAxis.GearRatioNum * sAxis.GearRatioDen;
+            var rawNumerator = pitch * zdigit * zAxis.GearRatioNum * sAxis.GearRatioDen;
 
-            var den = zAxis.ThreadPitch * sdigit * sAxis.GearRatioNum * zAxis.GearRatioDen;
+            var rawDenominator = zAxis.ThreadPitch * sdigit * sAxis.GearRatioNum * zAxis.GearRatioDen;
 
-            var num = (int)num_d;
-            var den1 = (int)den;
+            var numerator = (int)rawNumerator;
+            var denominator = (int)rawDenominator;
 
-            FractionReduction(ref num, ref den1);
+            FractionReduction(ref numerator, ref denominator);
 
-            cnum = num;
+            cnum = numerator;
 
-            cden = den1;
+            cden = denominator;
         }
         #endregion
     }
