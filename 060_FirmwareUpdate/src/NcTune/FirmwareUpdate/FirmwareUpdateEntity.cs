@@ -453,7 +453,7 @@ namespace NcTune.FirmwareUpdate
         /// </returns>
         private bool CheckEntityStatus()
         {
-            int num = 0;
+            int readyCount = 0;
             String msg = String.Empty;
             FirmwareUpdateEntity ent = this;
             // When an earlier result has disabled this row, it returns false without logging
@@ -478,7 +478,7 @@ namespace NcTune.FirmwareUpdate
                     return false;
                 }
 
-                num += 1;
+                readyCount += 1;
             }
             else
             {
@@ -491,7 +491,7 @@ namespace NcTune.FirmwareUpdate
                 return false;
             }
 
-            if (num == 0)
+            if (readyCount == 0)
             {
                 Log.Warning(ResourceService.GetString("NcTune.FirmwareUpdate.SelectNull"), null);
                 return false;
