@@ -330,9 +330,9 @@ namespace ModBus
 
                         DeviceViewModel device = new DeviceViewModel();
                         device.DeviceName = deviceName;
-                        int num = 0;
-                        int.TryParse(sArray[0].Trim(), out num);
-                        device.DeviceNo = num;
+                        int deviceNo = 0;
+                        int.TryParse(sArray[0].Trim(), out deviceNo);
+                        device.DeviceNo = deviceNo;
                         bool enable = false;
                         bool.TryParse(sArray[8].Trim(), out enable);
                         device.Enable = enable;
