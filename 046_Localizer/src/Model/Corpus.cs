@@ -479,10 +479,10 @@ namespace Localizer.Model
             }
             foreach (var tag in tagSet)
             {
-                var flag = ResourceCollections.ContainsKey(tag);
+                var hasCollection = ResourceCollections.ContainsKey(tag);
                 if (originCollections.ContainsKey(tag))
                 {
-                    if (flag)
+                    if (hasCollection)
                     {
                         var temp = ResourceCollection.Merge(ResourceCollections[tag], originCollections[tag]);
                         ResourceCollections[tag] = temp;
