@@ -121,12 +121,12 @@ namespace Obledex.Laser.NcConfig.Services
 
                     // An attribute that fails to parse falls back to the port's own value, and to
                     // 1 when there is no port.
-                    bool flag = ushort.TryParse(item.Attribute("SampleInterval")?.Value, out var result);
+                    bool hasSampleInterval = ushort.TryParse(item.Attribute("SampleInterval")?.Value, out var sampleInterval);
                     mapItem.AttachInfo = new InputBitPortAttachInfo
                     {
                         Polarity = polarity,
                         IsFilter = isFilter,
-                        SampleInterval = flag ? result : (ushort?)availablePort?.SampleInterval ?? 1
+                        SampleInterval = hasSampleInterval ? sampleInterval : (ushort?)availablePort?.SampleInterval ?? 1
                     };
                 }
                 else if (mapItem.PortType.HasFlag(PortTypes.OutputBitPort))
