@@ -438,21 +438,21 @@ namespace Obledex.Wood.EngTool
             this.Version = string.Format("{0}.{1}",
                 ((header.Signature.nVersion & 0xFF00) >> 8).ToString("X"),
                 (header.Signature.nVersion & 0x00ff).ToString("X2"));
-            int num = header.Tools.Count;
+            int toolCount = header.Tools.Count;
 
-            this.ToolsNum = num;
+            this.ToolsNum = toolCount;
             //重置HasAnalysisTools，在分析文件时使用到，
             //这样在分析完成后通知UI更新
             this.HasAnalysisTools = false;
-            if (num > this.maxToolNum)
+            if (toolCount > this.maxToolNum)
             {
                 // Reset sets ToolsNum back to 0, so no code indexes past the pool.
                 this.Reset();
-                Log.Warning(string.Format(Localizer.LS("EngTools.MaxToolNumInfo", "文件刀具数量({0})超过上限({1})！"), num, this.maxToolNum));
+                Log.Warning(string.Format(Localizer.LS("EngTools.MaxToolNumInfo", "文件刀具数量({0})超过上限({1})！"), toolCount, this.maxToolNum));
                 return;
             }
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < toolCount; i++)
             {
                 ToolEntity tool = this.Tools[i];
                 tool.IsCheck = false;
@@ -464,7 +464,7 @@ namespace Obledex.Wood.EngTool
             //如果def有自动修改刀具号的功能，初始化一下刀具号
             if (header.Signature.nVersion >= 0x550 && IsUseToolModify && isAutoToolModify)
             {
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < toolCount; i++)
                 {
                     Tools[i].ModifyToolNo = (uint)(i + 1);
                 }
