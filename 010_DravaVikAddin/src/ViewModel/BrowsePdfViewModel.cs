@@ -107,7 +107,7 @@ namespace DravaVik.Addin.ViewModel
         {
             if (!Directory.Exists(fileInfo.RequestUriString))
             { return; }
-            var flag = false;
+            var anySkipped = false;
             // Example: an unresolved name for node 3 gives "<nodeName> 3", matching the caption
             // the tree builds for that folder.
             var lsName = FileHelper.TryGetLsNodeName(fileInfo.RequestUriString, out string nodeName) ? nodeName : $"{nodeName} {Node?.NodeID}";
@@ -132,11 +132,11 @@ namespace DravaVik.Addin.ViewModel
                 }
                 else
                 {
-                    flag = true;
+                    anySkipped = true;
                 }
             }
 
-            if (flag)
+            if (anySkipped)
             {
                 System.Windows.MessageBox.Show(Localizer.LS("DravaVik.Addin.ExistCopyFiles", "下载文件已存在，可删除后重新下载"), "NcConfig", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
