@@ -129,25 +129,25 @@ Phoenix = {
                     // quotes keep an empty name and are copied as new default lines.
                     innerVariable = line.Split(new char[] { '"' })[1];
                 }
-                bool flag = false;
+                bool isDeleted = false;
                 //1. 如果在删除的项里面就不处理
                 foreach (var pair in DelDic)
                 {
                     if (innerVariable.Equals(pair.Key))
                     {
-                        flag = true;
+                        isDeleted = true;
                         break;
                     }
                 }
-                if (!flag)//如果该行不是删除项，则继续处理
+                if (!isDeleted)//如果该行不是删除项，则继续处理
                 {
                     //2. 如果是已经修改的项，则替换成OEM_Config中的值
-                    bool ModFlag = false;
+                    bool isModified = false;
                     foreach (var pair in ModifiedDic)
                     {
                         if (innerVariable.Equals(pair.Key))
                         {
-                            ModFlag = true;
+                            isModified = true;
                             // The customised line is rebuilt in this form, so other text on the
                             // new default line is lost.
                             res.Add("\t{\"" + pair.Key+"\", " + pair.Value +"};");
@@ -155,7 +155,7 @@ Phoenix = {
                         }
                     }
                     //3. 未修改的项保留新默认值，在 CNCPort 行处补充新增项
-                    if (!ModFlag)
+                    if (!isModified)
                     {
                         // Added entries are written only here, so a new default file without a
                         // CNCPort line drops them. A line already containing the key text is
