@@ -55,11 +55,11 @@ namespace CompatibleInstall
         // 获取字符串的Ascii码之和
         private int GetAsciiCode(string str)
         {
-            byte[] array = Encoding.ASCII.GetBytes(str);
+            byte[] asciiBytes = Encoding.ASCII.GetBytes(str);
             int asciiVal = 0;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < asciiBytes.Length; i++)
             {
-                asciiVal += array[i];
+                asciiVal += asciiBytes[i];
             }
             return asciiVal;
         }
