@@ -634,15 +634,15 @@ namespace netMap
             IGeometry nextF = null;
             while (true)
             {
-                var tmpfl = from p in tmpList where p.getStart().Y > curPoint.Y && p.getStart().X == curPoint.X select p;
-                if (tmpfl.ToList().Count == 0)
+                var startsAbove = from p in tmpList where p.getStart().Y > curPoint.Y && p.getStart().X == curPoint.X select p;
+                if (startsAbove.ToList().Count == 0)
                 {
                     //此时到达了终止刀路
                     break;
                 }
                 else //找到当前点的下个后续点
                 {
-                    nextF = tmpfl.OrderBy(p => p.getStart().Y).First();
+                    nextF = startsAbove.OrderBy(p => p.getStart().Y).First();
                     curPoint = nextF.getStart();
                     firstLine.Add(new SSWVector(curPoint,WorkInOutFlag.Through));
                 }
