@@ -356,7 +356,7 @@ namespace netHole.OrderHelper
 							// and rounded. Bulge 1 gives atan 0.7854, times 4 is π, so "-180.00".
 							// Bulge -0.414214 gives "90.00". Bulge 0 gives "0.00" for a straight
 							// line. The sign is the reverse of the bulge's sign.
-							lineElement.SetAttribute("Angle", Math.Round(-Math.Atan(baseMilling.Vertexes[j - 1].Bulge) * 4.0 * 57.29577951308232, 0).ToString("0.00"));
+							lineElement.SetAttribute("Angle", Math.Round(-Math.Atan(baseMilling.Vertexes[j - 1].Bulge) * 4.0 * MathHelper.RadToDeg, 0).ToString("0.00"));
 							linesElement.AppendChild(lineElement);
 						}
 						millingElement.SetAttribute("FromParamType", baseMilling.FromParamType.ToString());
@@ -843,7 +843,7 @@ namespace netHole.OrderHelper
 						// Same bulge-to-angle rule as for millings: the segment from vertex k-1 to
 						// vertex k uses vertex k-1's bulge, so the last vertex's bulge is never
 						// read.
-						outlineLineElement.SetAttribute("Angle", Math.Round(-Math.Atan(panel.Vertexes[k - 1].Bulge) * 4.0 * 57.29577951308232, 0).ToString("0.00"));
+						outlineLineElement.SetAttribute("Angle", Math.Round(-Math.Atan(panel.Vertexes[k - 1].Bulge) * 4.0 * MathHelper.RadToDeg, 0).ToString("0.00"));
 						outlineLinesElement.AppendChild(outlineLineElement);
 					}
 					outlineElement.AppendChild(outlineLinesElement);

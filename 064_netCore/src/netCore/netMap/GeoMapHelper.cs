@@ -73,7 +73,7 @@ namespace netCore.netMap
             }
 
             // Converts degrees to radians (π/180). For example, 90 becomes 1.5708.
-            angle = angle * 0.017453292519943295;
+            angle = angle * MathHelper.DegToRad;
 
             foreach (var vertex in vertexes)
             {
@@ -203,7 +203,7 @@ namespace netCore.netMap
             if (pocketMillingParam.CurFace == OperatePlaneFlags.TopDirected
                 || pocketMillingParam.CurFace == OperatePlaneFlags.BottomDirected)
             {
-                double angle = pocketMillingParam.Angle * 0.017453292519943295;
+                double angle = pocketMillingParam.Angle * MathHelper.DegToRad;
                 foreach (var vertex in vertexes)
                 {
                     Vector3 newVector = MathHelper.RotateAboutAxis(new Vector3(vertex.Position.X, vertex.Position.Y, 0.00F) - centerOfAll, Vector3.UnitZ, angle);
@@ -514,7 +514,7 @@ namespace netCore.netMap
             if (curFace == OperatePlaneFlags.TopDirected ||
                 curFace == OperatePlaneFlags.BottomDirected)
             {
-                double angle1 = angle * 0.017453292519943295;
+                double angle1 = angle * MathHelper.DegToRad;
                 foreach (var vertex in vertexes)
                 {
                     Vector3 newVector = MathHelper.RotateAboutAxis(new Vector3(vertex.Position.X, vertex.Position.Y, 0.00F) - centerOfAll, Vector3.UnitZ, angle1);

@@ -1187,13 +1187,13 @@ namespace netCore.MachinePoints.SpecialSlot
                     Vector3 sidePoint2;
                     if (remainLength > remainWidth)
                     {
-                        sidePoint1 = new Vector3(point1.X + Math.Cos(camAngle * 0.017453292519943295) * remainLength / 2, point1.Y + Math.Sin(camAngle * 0.017453292519943295) * remainLength / 2, 0);
-                        sidePoint2 = new Vector3(point1.X + Math.Cos((camAngle + 180) * 0.017453292519943295) * remainLength / 2, point1.Y + Math.Sin((camAngle + 180) * 0.017453292519943295) * remainLength / 2, 0);
+                        sidePoint1 = new Vector3(point1.X + Math.Cos(camAngle * MathHelper.DegToRad) * remainLength / 2, point1.Y + Math.Sin(camAngle * MathHelper.DegToRad) * remainLength / 2, 0);
+                        sidePoint2 = new Vector3(point1.X + Math.Cos((camAngle + 180) * MathHelper.DegToRad) * remainLength / 2, point1.Y + Math.Sin((camAngle + 180) * MathHelper.DegToRad) * remainLength / 2, 0);
                     }
                     else
                     {
-                        sidePoint1 = new Vector3(point1.X + Math.Cos((camAngle + 90) * 0.017453292519943295) * remainWidth / 2, point1.Y + Math.Sin((camAngle + 90) * 0.017453292519943295) * remainWidth / 2, 0);
-                        sidePoint2 = new Vector3(point1.X + Math.Cos((camAngle - 90) * 0.017453292519943295) * remainWidth / 2, point1.Y + Math.Sin((camAngle - 90) * 0.017453292519943295) * remainWidth / 2, 0);
+                        sidePoint1 = new Vector3(point1.X + Math.Cos((camAngle + 90) * MathHelper.DegToRad) * remainWidth / 2, point1.Y + Math.Sin((camAngle + 90) * MathHelper.DegToRad) * remainWidth / 2, 0);
+                        sidePoint2 = new Vector3(point1.X + Math.Cos((camAngle - 90) * MathHelper.DegToRad) * remainWidth / 2, point1.Y + Math.Sin((camAngle - 90) * MathHelper.DegToRad) * remainWidth / 2, 0);
                     }
                     Vector3 lastPathPoint = lstCutPaths.LastOrDefault().LastOrDefault();
                     if (Vector3.DistanceXY(lastPathPoint, sidePoint1) < Vector3.DistanceXY(lastPathPoint, sidePoint2))
