@@ -238,9 +238,9 @@ namespace netCore.HolesHelper
             List<int> intobliques = new List<int>();
             if (itemObj.ParamObj != null)
             {
-                // For faces 5 and 6 the current face picks the face group; otherwise the machining
+                // For the Up and Down faces the current face picks the face group; otherwise the machining
                 // direction does, and OperatePlane is used when there is no ParamObj.
-                if ((itemObj.ParamObj.CurFace == (OperatePlaneFlags)5 || itemObj.ParamObj.CurFace == (OperatePlaneFlags)6) && DustCoverObjTypeDic.DicFaceTypes.ContainsKey(itemObj.ParamObj.CurFace))
+                if ((itemObj.ParamObj.CurFace == OperatePlaneFlags.Up || itemObj.ParamObj.CurFace == OperatePlaneFlags.Down) && DustCoverObjTypeDic.DicFaceTypes.ContainsKey(itemObj.ParamObj.CurFace))
                 {
                     intFaces = DustCoverObjTypeDic.DicFaceTypes[itemObj.ParamObj.CurFace];
                 }
