@@ -185,7 +185,7 @@ namespace netCore.MachinePoints
             }
             addLeadInOut = true;
             // ptCrc is the centre of the outline's bounding box, taken before compensation. It is
-            // used for the lead-in and lead-out points added at line 225.
+            // used for the lead-in and lead-out points added after the passes.
             ptCrc.X = (slotOutline.Min((Vector3 o) => o.X) + slotOutline.Max((Vector3 o) => o.X)) * 0.5;
             ptCrc.Y = (slotOutline.Min((Vector3 o) => o.Y) + slotOutline.Max((Vector3 o) => o.Y)) * 0.5;
 
@@ -370,7 +370,7 @@ namespace netCore.MachinePoints
             {
                 // The first step may use the shallower FirstMachingDepth, and every later step
                 // uses the tool's cut depth. With depth 18, first step 5 and step 6: 1 + ceil(13 /
-                // 6) = 4 levels at 5, 11, 17 and 18. The last level is clamped at line 344.
+                // 6) = 4 levels at 5, 11, 17 and 18. The last level is clamped to the depth.
                 levelCount += (int)Math.Ceiling((depth - newCutDeepth) / cutDepthForTool);
             }
             for (int i = 0; i < levelCount; i++)

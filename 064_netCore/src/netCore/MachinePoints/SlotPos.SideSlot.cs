@@ -53,7 +53,7 @@ namespace netCore.MachinePoints
                 double remainingSlotDepth = slotdepth;
                 double layerDepth = 0.0;
                 double lastLayersTotalDepth = 0.0;
-                // Layers are cut at the step depth and the last one is clamped at line 154. For
+                // Layers are cut at the step depth and the last one is clamped to the slot depth. For
                 // example, depth 18 with step 8 gives 3 layers at 8, 16 and 18.
                 int totalLayers = (int)Math.Ceiling(remainingSlotDepth / maxDepth);
                

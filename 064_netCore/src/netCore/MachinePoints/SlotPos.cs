@@ -34,7 +34,7 @@ namespace netCore.MachinePoints
 
             // Gets the angle between +Y and the hypotenuse direction. The slot ends and the
             // hypotenuse ends are rotated by it about the slot midpoint (center), so the same
-            // angle and centre must be used at lines 409 and 413.
+            // angle and centre must be used when the points are rotated back at the end.
             double angleInSlot = GeoMathUtil.CalculateAngle(refVector, slotBase.HypotenuseVector, false, 2);
             pointStartTemp = GeoMathUtil.RotatePointClockwise3(pointStartTemp, new Vector3(center.X, center.Y, pointStartTemp.Z), angleInSlot);
             // The end point uses the start point's Z for its rotation centre. With a rotation
@@ -128,7 +128,7 @@ namespace netCore.MachinePoints
                     XMove = dis1;
                 }
             }
-            // XOffset and YMove are kept so the shift can be undone at line 405.
+            // XOffset and YMove are kept so the shift can be undone at the end.
             double XOffset = center.X - XMove;
 
             pointStartTemp = new Vector3(pointStartTemp.X - XOffset, pointStartTemp.Y - YMove, pointStartTemp.Z);
@@ -264,7 +264,7 @@ namespace netCore.MachinePoints
             bool finalIsMinPointInPanelEdge = false;
             bool finalIsMaxPointInPanelEdge = false;
 
-            // When not reversed, the final flags are set only by the checks at lines 253 and 259.
+            // When not reversed, the final flags are set only by the BuckleLenL and BuckleLenR checks above.
             if (IsNeedReverse)
             {
                 finalIsMaxPointInPanelEdge = isMaxValueInPanelEdge;
@@ -455,16 +455,16 @@ namespace netCore.MachinePoints
             //记得还原平移缩放
             for (int i = 0; i < resultPoints.Count; i++)
             {
-                // Undoes the shift from line 117 before the rotation back. Reversing this order
+                // Undoes the XOffset/YMove shift before the rotation back. Reversing this order
                 // would rotate about the slot midpoint while the points are still shifted, and
                 // they would land in the wrong place.
                 resultPoints[i] = new MachiningSpeedPoint(new Vector3(resultPoints[i].Point.X + XOffset, resultPoints[i].Point.Y + YMove, resultPoints[i].Point.Z), resultPoints[i].SpeedType, resultPoints[i].CanXYZGanged, resultPoints[i].MillingSpeed);
             }
 
 
-            // This is the same angle as line 33 but with the flag set to true, so it should rotate
-            // the points back around the same midpoint. MillingSpeed is kept here, as at
-            // line 405.
+            // This is the same angle as angleInSlot but with the flag set to true, so it should rotate
+            // the points back around the same midpoint. MillingSpeed is kept here, as in
+            // the shift loop above.
             double angle_b = GeoMathUtil.CalculateAngle(refVector, slotBase.HypotenuseVector, true, 2);
             var results2 = new List<MachiningSpeedPoint>();
             for (int i = 0; i < resultPoints.Count; i++)
@@ -614,7 +614,7 @@ namespace netCore.MachinePoints
                 double width = Tool.SawThickness;
                 // The loop runs exceCount + 1 passes, one saw thickness apart. For example, a
                 // width of 18 with a saw of 4 gives an interval of 14, a count of 4, and 5 passes.
-                // The last pass is clamped at line 556 so it does not step beyond the interval.
+                // The last pass is clamped below so it does not step beyond the interval.
                 exceCount = (int)Math.Ceiling(interval / width);
                 for (int i = 0; i <= exceCount; i++)
                 {

@@ -69,7 +69,7 @@ namespace netCore.RotatePanel
             unprocessPanel.Holes.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
             unprocessPanel.Slots.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM);
             // Milling that outputs the contour stays on the top part even when it belongs to the
-            // bottom side. The bottom part also receives it at line 102, so contour milling goes
+            // bottom side. The bottom part also receives it below, so contour milling goes
             // to both parts.
             unprocessPanel.Millings.RemoveAll(o => o.OperatePlane == OperatePlaneFlags.BOTTOM&&!o.IsOutputShape);
             // ObliqueSlots, ObliqueHoles and the door collections are pruned for the top part as
