@@ -313,9 +313,9 @@ namespace netCore.MachinePoints
             if (slotBase.OperatePlane == OperatePlaneFlags.ZNegative ||
                     slotBase.OperatePlane == OperatePlaneFlags.ZPositive)
             {
-                // Each value is compared with itself, so this test is always true and the Y branch
-                // below never runs.
-                if (MathHelper.IsEqual(slotBase.StartPoint.X, slotBase.StartPoint.X, 0.1))
+                // A slot running along Y is tested against the X edges, one running along X
+                // against the Y edges.
+                if (MathHelper.IsEqual(slotBase.StartPoint.X, slotBase.EndPoint.X, 0.1))
                 {
                     if (MathHelper.IsEqual(slotBase.StartPoint.X + offset, panelMaxX, 0.1))
                     {
@@ -326,7 +326,7 @@ namespace netCore.MachinePoints
                         listResult.Add(OperatePlaneFlags.XPositive);
                     }
                 }
-                else if (MathHelper.IsEqual(slotBase.StartPoint.Y, slotBase.StartPoint.Y, 0.1))
+                else if (MathHelper.IsEqual(slotBase.StartPoint.Y, slotBase.EndPoint.Y, 0.1))
                 {
                     if (MathHelper.IsEqual(slotBase.StartPoint.Y + offset, panelMaxY, 0.1))
                     {
