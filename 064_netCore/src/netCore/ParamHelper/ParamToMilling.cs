@@ -122,13 +122,12 @@ namespace netCore.ParamHelper
             // stay in agreement.
             newMilling.IsUnprocessed = !millingParam.IsProcess;
             newMilling.ProcessStatus = millingParam.IsProcess ? newMilling.ProcessStatus : ProcessFlags.NoProcessing;
+            if (!string.IsNullOrEmpty(guid))
+                newMilling.GuIdCode = guid;
             newMilling.ParentMainGuIdCode = newMilling.GuIdCode;
             newMilling.ParentGuIdCode = newMilling.GuIdCode;
 
             newMilling.MachineStyle = MachineStyleEnum.FivePointCenter;
-
-            if (!string.IsNullOrEmpty(guid))
-                newMilling.GuIdCode = guid;
 
             // The milling stores a copy of the corner parameters, independent of the caller's
             // object.

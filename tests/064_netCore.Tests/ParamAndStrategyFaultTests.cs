@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using netCore.ParamHelper;
+using netCore.Util;
+using netDxf;
+using netDxf.Entities;
+using netHole;
+using netToolLib;
+using Xunit;
+
+namespace NetCoreTests
+{
+    public class ParamAndStrategyFaultTests
+    {
+        // Job: a side R-corner milling created with a given guid links to itself as its parent, so
+        // both parent codes carry that guid, as for a pocket milling.
+        [Fact]
+        public void SideRCornerMilling_WithGuid_ParentCodesMatchTheGuid()
+        {
+            var panel = new CBasePanel { Length = 600, Width = 400, Thickness = 18 };
+            panel.Vertexes = new List<LwPolylineVertex>
+            {
+                new LwPolylineVertex(0, 0), new LwPolylineVertex(600, 0),
+                new LwPolylineVertex(600, 400), new LwPolylineVertex(0, 400)
+            };
+            var param = new CSideRCornerParam
+            {
+                Direction = OperatePlaneFlags.Right, Position = new Vector3(600, 400, 18), Radius = 5, Depth = 10,
+            };
+
+            CBaseMilling milling = ParamToMilling.GetRCornerMillingFromParam(panel, param, "corner-1");
+
+            Assert.Equal("corner-1", milling.GuIdCode);
+            Assert.Equal("corner-1", milling.ParentGuIdCode);
+            Assert.Equal("corner-1", milling.ParentMainGuIdCode);
+        }
+    }
+}
