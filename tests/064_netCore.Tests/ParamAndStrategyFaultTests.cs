@@ -33,5 +33,21 @@ namespace NetCoreTests
             Assert.Equal("corner-1", milling.ParentGuIdCode);
             Assert.Equal("corner-1", milling.ParentMainGuIdCode);
         }
+
+        // Job: a path whose start leaves the left edge at 45 degrees and whose end meets the right
+        // edge square is lengthened at both ends in one call; the square end grows by the plain
+        // length plus tool diameter (10 + 6), not by the start's slanted length.
+        [Fact]
+        public void ExtendMillingPath_BothEnds_SquareEndGetsPlainLength()
+        {
+            var path = new List<Vector3> { new Vector3(0, 100, 0), new Vector3(100, 200, 0), new Vector3(600, 200, 0) };
+
+            DeviceHelper.GetExtendMillingVertexByDistance(path, 10, 6, 600, 0, 400, 0, 0, false, OperatePlaneFlags.None);
+
+            Assert.Equal(-16, path[0].X, 6);
+            Assert.Equal(84, path[0].Y, 6);
+            Assert.Equal(616, path[path.Count - 1].X, 6);
+            Assert.Equal(200, path[path.Count - 1].Y, 6);
+        }
     }
 }

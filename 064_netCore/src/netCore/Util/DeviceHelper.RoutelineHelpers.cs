@@ -794,6 +794,7 @@ namespace netCore.Util
                 Vector3 secondV = millingVertexs[millingVertexs.Count - 2];
                 Vector3 firstV = millingVertexs[millingVertexs.Count - 1];
                 IsAddTwoPoint = false;
+                addlength = reallength;
                 double wangu_Dis = Vector3.Distance(firstV, secondV);
                 double xishu = 0;
                 if (MathHelper.IsEqual(firstV.X, panelMaxX, 0.1) || MathHelper.IsEqual(firstV.X, panelMinX, 0.1))
