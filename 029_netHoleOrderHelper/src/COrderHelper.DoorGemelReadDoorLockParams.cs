@@ -319,32 +319,32 @@ namespace netHole.OrderHelper
 
             // Core lock dimensions are required, and a missing one throws. Attributes tested with
             // HasAttribute were added later as optional and default when absent.
-            doorLockParam.DistanceOutXDown = double.Parse(eachLock.GetAttribute("DistanceOutXDown"));
-            doorLockParam.InsideDepth = double.Parse(eachLock.GetAttribute("InsideDepth"));
-            doorLockParam.InsideDownDistance = double.Parse(eachLock.GetAttribute("InsideDownDistance"));
-            doorLockParam.InsideLength = double.Parse(eachLock.GetAttribute("InsideLength"));
+            doorLockParam.DistanceOutXDown = ParseSavedDouble(eachLock.GetAttribute("DistanceOutXDown"));
+            doorLockParam.InsideDepth = ParseSavedDouble(eachLock.GetAttribute("InsideDepth"));
+            doorLockParam.InsideDownDistance = ParseSavedDouble(eachLock.GetAttribute("InsideDownDistance"));
+            doorLockParam.InsideLength = ParseSavedDouble(eachLock.GetAttribute("InsideLength"));
             if (eachLock.HasAttribute("InsideLengthExt")) //内锁附加长度
-                doorLockParam.InsideLengthExt = double.Parse(eachLock.GetAttribute("InsideLengthExt"));
+                doorLockParam.InsideLengthExt = ParseSavedDouble(eachLock.GetAttribute("InsideLengthExt"));
             if (eachLock.HasAttribute("LabelHoleShapeType")) //贴孔形状
                 doorLockParam.LabelHoleShapeType = int.Parse(eachLock.GetAttribute("LabelHoleShapeType"));
             if (eachLock.HasAttribute("ForwardOrBackwardMilling")) //正铣反铣
                 doorLockParam.ForwardOrBackwardMilling = int.Parse(eachLock.GetAttribute("ForwardOrBackwardMilling"));
 
-            doorLockParam.InsideWidth = double.Parse(eachLock.GetAttribute("InsideWidth"));
-            doorLockParam.OutDepth = double.Parse(eachLock.GetAttribute("OutDepth"));
-            doorLockParam.OutDownDistanceZ = double.Parse(eachLock.GetAttribute("OutDownDistanceZ"));
-            doorLockParam.OutLength = double.Parse(eachLock.GetAttribute("OutLength"));
+            doorLockParam.InsideWidth = ParseSavedDouble(eachLock.GetAttribute("InsideWidth"));
+            doorLockParam.OutDepth = ParseSavedDouble(eachLock.GetAttribute("OutDepth"));
+            doorLockParam.OutDownDistanceZ = ParseSavedDouble(eachLock.GetAttribute("OutDownDistanceZ"));
+            doorLockParam.OutLength = ParseSavedDouble(eachLock.GetAttribute("OutLength"));
             if (eachLock.HasAttribute("OutLengthExt")) //外锁附加长度
-                doorLockParam.OutLengthExt = double.Parse(eachLock.GetAttribute("OutLengthExt"));
-            doorLockParam.OutWidth = double.Parse(eachLock.GetAttribute("OutWidth"));
+                doorLockParam.OutLengthExt = ParseSavedDouble(eachLock.GetAttribute("OutLengthExt"));
+            doorLockParam.OutWidth = ParseSavedDouble(eachLock.GetAttribute("OutWidth"));
             if (eachLock.HasAttribute("OutRadius")) //外锁半径
-                doorLockParam.OutRadius = double.Parse(eachLock.GetAttribute("OutRadius"));
+                doorLockParam.OutRadius = ParseSavedDouble(eachLock.GetAttribute("OutRadius"));
 
             if (eachLock.HasAttribute("InsideRadius")) //内锁半径
-                doorLockParam.InsideRadius = double.Parse(eachLock.GetAttribute("InsideRadius"));
+                doorLockParam.InsideRadius = ParseSavedDouble(eachLock.GetAttribute("InsideRadius"));
 
             if (eachLock.HasAttribute("InnerToOutDistance")) //内锁外锁的距离
-                doorLockParam.InnerToOutDistance = double.Parse(eachLock.GetAttribute("InnerToOutDistance"));
+                doorLockParam.InnerToOutDistance = ParseSavedDouble(eachLock.GetAttribute("InnerToOutDistance"));
             if (eachLock.HasAttribute("IsNotSymmetry")) //假单头锁
                 doorLockParam.IsNotSymmetry = bool.Parse(eachLock.GetAttribute("IsNotSymmetry"));
             if (eachLock.HasAttribute("IsInMiddleZ")) //是否中心布锁
@@ -379,9 +379,9 @@ namespace netHole.OrderHelper
                     //门锁孔信息
                     var doorLockHoleParam = new CDoorLockHoleParam
                     {
-                        DistanceD1 = double.Parse(eachChild.GetAttribute("DistanceD1")),
-                        DistanceD2 = double.Parse(eachChild.GetAttribute("DistanceD2")),
-                        Diameter = double.Parse(eachChild.GetAttribute("Diameter")),
+                        DistanceD1 = ParseSavedDouble(eachChild.GetAttribute("DistanceD1")),
+                        DistanceD2 = ParseSavedDouble(eachChild.GetAttribute("DistanceD2")),
+                        Diameter = ParseSavedDouble(eachChild.GetAttribute("Diameter")),
                         ToolNo = eachChild.GetAttribute("ToolNo")
                     };
                     // A child hole without its own CurFace inherits the lock's CurFace. If the
@@ -398,7 +398,7 @@ namespace netHole.OrderHelper
                     }
 
                     if (eachChild.HasAttribute("Depth")) //有该属性,读出来
-                        doorLockHoleParam.Depth = double.Parse(eachChild.GetAttribute("Depth"));
+                        doorLockHoleParam.Depth = ParseSavedDouble(eachChild.GetAttribute("Depth"));
                     // Both the outer and inner test must hold before MachineId is read; without
                     // either, the hole keeps its default.
                     if (needMachineId)
@@ -410,11 +410,11 @@ namespace netHole.OrderHelper
                 {
                     var doorLockKeyHoleParam = new CDoorLockKeyHoleParam
                     {
-                        DistanceD1 = double.Parse(eachChild.GetAttribute("DistanceD1")),
-                        DistanceD2 = double.Parse(eachChild.GetAttribute("DistanceD2")),
-                        DiameterBig = double.Parse(eachChild.GetAttribute("DiameterBig")),
-                        DiameterSmall = double.Parse(eachChild.GetAttribute("DiameterSmall")),
-                        LengthBetweenCenter = double.Parse(eachChild.GetAttribute("LengthBetweenCenter")),
+                        DistanceD1 = ParseSavedDouble(eachChild.GetAttribute("DistanceD1")),
+                        DistanceD2 = ParseSavedDouble(eachChild.GetAttribute("DistanceD2")),
+                        DiameterBig = ParseSavedDouble(eachChild.GetAttribute("DiameterBig")),
+                        DiameterSmall = ParseSavedDouble(eachChild.GetAttribute("DiameterSmall")),
+                        LengthBetweenCenter = ParseSavedDouble(eachChild.GetAttribute("LengthBetweenCenter")),
                         PlacementDirection = int.Parse(eachChild.GetAttribute("PlacementDirection")),
                         ToolNo = eachChild.GetAttribute("ToolNo")
                     };
@@ -430,7 +430,7 @@ namespace netHole.OrderHelper
                     }
 
                     if (eachChild.HasAttribute("Depth")) //有该属性,读出来
-                        doorLockKeyHoleParam.Depth = double.Parse(eachChild.GetAttribute("Depth"));
+                        doorLockKeyHoleParam.Depth = ParseSavedDouble(eachChild.GetAttribute("Depth"));
                     if (needMachineId)
                         if (eachChild.HasAttribute("MachineId"))
                             doorLockKeyHoleParam.MachineId = eachChild.GetAttribute("MachineId");
@@ -441,11 +441,11 @@ namespace netHole.OrderHelper
                     //门锁孔信息
                     var doorLockCricleSlotParam = new CDoorLockCircleSlotParam
                     {
-                        DistanceD1 = double.Parse(eachChild.GetAttribute("DistanceD1")),
-                        DistanceD2 = double.Parse(eachChild.GetAttribute("DistanceD2")),
-                        Diameter = double.Parse(eachChild.GetAttribute("Diameter")),
+                        DistanceD1 = ParseSavedDouble(eachChild.GetAttribute("DistanceD1")),
+                        DistanceD2 = ParseSavedDouble(eachChild.GetAttribute("DistanceD2")),
+                        Diameter = ParseSavedDouble(eachChild.GetAttribute("Diameter")),
         
-                        LengthBetweenCenter = double.Parse(eachChild.GetAttribute("LengthBetweenCenter")),
+                        LengthBetweenCenter = ParseSavedDouble(eachChild.GetAttribute("LengthBetweenCenter")),
                         PlacementDirection = int.Parse(eachChild.GetAttribute("PlacementDirection")),
                         ToolNo = eachChild.GetAttribute("ToolNo")
                     };
@@ -461,7 +461,7 @@ namespace netHole.OrderHelper
                     }
 
                     if (eachChild.HasAttribute("Depth")) //有该属性,读出来
-                        doorLockCricleSlotParam.Depth = double.Parse(eachChild.GetAttribute("Depth"));
+                        doorLockCricleSlotParam.Depth = ParseSavedDouble(eachChild.GetAttribute("Depth"));
                     if (needMachineId)
                         if (eachChild.HasAttribute("MachineId"))
                             doorLockCricleSlotParam.MachineId = eachChild.GetAttribute("MachineId");
@@ -473,11 +473,11 @@ namespace netHole.OrderHelper
                     //门锁孔信息
                     var rectInnerSlotsParam = new CDoorLockCircleSlotParam
                     {
-                        DistanceD1 = double.Parse(eachChild.GetAttribute("DistanceD1")),
-                        DistanceD2 = double.Parse(eachChild.GetAttribute("DistanceD2")),
-                        Diameter = double.Parse(eachChild.GetAttribute("Diameter")),
+                        DistanceD1 = ParseSavedDouble(eachChild.GetAttribute("DistanceD1")),
+                        DistanceD2 = ParseSavedDouble(eachChild.GetAttribute("DistanceD2")),
+                        Diameter = ParseSavedDouble(eachChild.GetAttribute("Diameter")),
 
-                        LengthBetweenCenter = double.Parse(eachChild.GetAttribute("LengthBetweenCenter")),
+                        LengthBetweenCenter = ParseSavedDouble(eachChild.GetAttribute("LengthBetweenCenter")),
                         PlacementDirection = int.Parse(eachChild.GetAttribute("PlacementDirection")),
                         ToolNo = eachChild.GetAttribute("ToolNo")
                     };
@@ -492,7 +492,7 @@ namespace netHole.OrderHelper
                         rectInnerSlotsParam.CurFace = eachLockCurFace;
                     }
                     if (eachChild.HasAttribute("Depth")) //有该属性,读出来
-                        rectInnerSlotsParam.Depth = double.Parse(eachChild.GetAttribute("Depth"));
+                        rectInnerSlotsParam.Depth = ParseSavedDouble(eachChild.GetAttribute("Depth"));
                     if (needMachineId)
                     {
                         if (eachChild.HasAttribute("MachineId"))
@@ -500,13 +500,13 @@ namespace netHole.OrderHelper
                         if (eachChild.HasAttribute("InnerSlotMachineId"))
                             rectInnerSlotsParam.InnerSlotMachineId = eachChild.GetAttribute("InnerSlotMachineId");
                     }
-                    rectInnerSlotsParam.Length = double.Parse(eachChild.GetAttribute("Length"));
-                    rectInnerSlotsParam.Width = double.Parse(eachChild.GetAttribute("Width"));
-                    rectInnerSlotsParam.Radius = double.Parse(eachChild.GetAttribute("Radius"));
-                    rectInnerSlotsParam.InnerSlotH1 = double.Parse(eachChild.GetAttribute("InnerSlotH1"));
-                    rectInnerSlotsParam.InnerSlotH2 = double.Parse(eachChild.GetAttribute("InnerSlotH2"));
-                    rectInnerSlotsParam.InnerSlotS1 = double.Parse(eachChild.GetAttribute("InnerSlotS1"));
-                    rectInnerSlotsParam.InnerSlotS2 = double.Parse(eachChild.GetAttribute("InnerSlotS2"));
+                    rectInnerSlotsParam.Length = ParseSavedDouble(eachChild.GetAttribute("Length"));
+                    rectInnerSlotsParam.Width = ParseSavedDouble(eachChild.GetAttribute("Width"));
+                    rectInnerSlotsParam.Radius = ParseSavedDouble(eachChild.GetAttribute("Radius"));
+                    rectInnerSlotsParam.InnerSlotH1 = ParseSavedDouble(eachChild.GetAttribute("InnerSlotH1"));
+                    rectInnerSlotsParam.InnerSlotH2 = ParseSavedDouble(eachChild.GetAttribute("InnerSlotH2"));
+                    rectInnerSlotsParam.InnerSlotS1 = ParseSavedDouble(eachChild.GetAttribute("InnerSlotS1"));
+                    rectInnerSlotsParam.InnerSlotS2 = ParseSavedDouble(eachChild.GetAttribute("InnerSlotS2"));
                     // InnerSlotToolsNo is read regardless of needMachineId, unlike
                     // InnerSlotMachineId.
                     rectInnerSlotsParam.InnerSlotToolsNo = eachChild.GetAttribute("InnerSlotToolsNo");
@@ -529,17 +529,17 @@ namespace netHole.OrderHelper
                // result is reused for each dimension, and every TryParse overwrites it. A failed
                // parse therefore stores 0, not the previous value.
                double result;
-               double.TryParse(eachLock.GetAttribute("LabelHoleLength"), out result);
+               TryParseSavedDouble(eachLock.GetAttribute("LabelHoleLength"), out result);
                doorLockParam.LabelHoleLength = result;
-               double.TryParse(eachLock.GetAttribute("LabelHoleWidth"), out result);
+               TryParseSavedDouble(eachLock.GetAttribute("LabelHoleWidth"), out result);
                doorLockParam.LabelHoleWidth = result;
-               double.TryParse(eachLock.GetAttribute("LabelHoleDepth"), out result);
+               TryParseSavedDouble(eachLock.GetAttribute("LabelHoleDepth"), out result);
                doorLockParam.LabelHoleDepth = result;
-                double.TryParse(eachLock.GetAttribute("LabelHoleRadius"), out result);
+                TryParseSavedDouble(eachLock.GetAttribute("LabelHoleRadius"), out result);
                doorLockParam.LabelHoleRadius = result;
-               double.TryParse(eachLock.GetAttribute("LabelHoleDistanceXDown"), out result);
+               TryParseSavedDouble(eachLock.GetAttribute("LabelHoleDistanceXDown"), out result);
                doorLockParam.LabelHoleDistanceXDown = result;
-               double.TryParse(eachLock.GetAttribute("LabelHoleOutDownDistanceZ"), out result);
+               TryParseSavedDouble(eachLock.GetAttribute("LabelHoleOutDownDistanceZ"), out result);
                doorLockParam.LabelHoleOutDownDistanceZ = result;
                if (needMachineId)
                {

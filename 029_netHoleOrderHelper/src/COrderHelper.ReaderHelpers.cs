@@ -139,6 +139,24 @@ namespace netHole.OrderHelper
             return sExpression.All(c => (c >= '0' && c <= '9') || char.IsWhiteSpace(c) || "+-*/%().eE".IndexOf(c) >= 0);
         }
 
+        /// <summary>
+        /// Reads a number that was saved with ToString under the culture of whichever computer
+        /// wrote it. ToString writes no group separator, so a comma or a period is always the
+        /// decimal separator: "12,5" and "12.5" both give 12.5 on any computer.
+        /// </summary>
+        private static double ParseSavedDouble(string text)
+        {
+            return double.Parse(text.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// As ParseSavedDouble, but gives false and 0 instead of throwing.
+        /// </summary>
+        private static bool TryParseSavedDouble(string text, out double value)
+        {
+            return double.TryParse(text.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
+        }
+
         public static List<LwPolylineVertex> ProcessPanelOutlineAndMilling(List<LwPolylineVertex> panelVertexes, List<CEdge> panelEdges, double panelLength, double panelWidth)
         {
             var newVertexList = new List<LwPolylineVertex>();

@@ -186,7 +186,7 @@ namespace netHole.OrderHelper
             // caller must append the returned element.
             XmlElement xmlDoorLockParam = xmlDoc.CreateElement("DoorLockParam");
             // Enums and numbers are written with ToString, so enums appear by name and numbers in
-            // the current culture. Readers must parse with the same conventions.
+            // the current culture. The reader takes a comma or a period as the decimal separator.
             xmlDoorLockParam.SetAttribute("CurFace", doorLockParam.CurFace.ToString());
             xmlDoorLockParam.SetAttribute("ArrowFace", doorLockParam.ArrowFace.ToString());
             xmlDoorLockParam.SetAttribute("Direction", doorLockParam.Direction.ToString());

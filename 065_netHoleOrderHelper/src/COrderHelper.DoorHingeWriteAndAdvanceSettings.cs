@@ -279,16 +279,14 @@ namespace netHole.OrderHelper
                     settingEntity.Sort = int.Parse(xmlAdv.GetAttribute("Sort"));
                     settingEntity.ToolNo = xmlAdv.GetAttribute("ToolNo");
                     settingEntity.SettingGuIdCode = xmlAdv.GetAttribute("SettingGuIdCode");
-                    // These double.Parse calls throw on a missing attribute. They also use the
-                    // current culture, the same way ToString wrote the values, so files should be
-                    // read under a culture with the same decimal separator. For example, 2.5 is
-                    // written as "2,5" under a comma culture, and that text does not parse back
-                    // under a dot culture.
-                    settingEntity.FirstMachingDepth = double.Parse(xmlAdv.GetAttribute("FirstMachingDepth"));
-                    settingEntity.FeedSpeed = double.Parse(xmlAdv.GetAttribute("FeedSpeed"));
-                    settingEntity.SpindleSpeed = double.Parse(xmlAdv.GetAttribute("SpindleSpeed"));
-                    settingEntity.SingleMaxMachingDepth = double.Parse(xmlAdv.GetAttribute("SingleMaxMachingDepth"));
-                    settingEntity.MachingSpeed = double.Parse(xmlAdv.GetAttribute("MachingSpeed"));
+                    // These calls throw on a missing attribute. ToString wrote the values in the
+                    // writer's culture, so a comma or a period is read as the decimal separator:
+                    // 2.5 written as "2,5" under a comma culture reads back as 2.5 anywhere.
+                    settingEntity.FirstMachingDepth = ParseSavedDouble(xmlAdv.GetAttribute("FirstMachingDepth"));
+                    settingEntity.FeedSpeed = ParseSavedDouble(xmlAdv.GetAttribute("FeedSpeed"));
+                    settingEntity.SpindleSpeed = ParseSavedDouble(xmlAdv.GetAttribute("SpindleSpeed"));
+                    settingEntity.SingleMaxMachingDepth = ParseSavedDouble(xmlAdv.GetAttribute("SingleMaxMachingDepth"));
+                    settingEntity.MachingSpeed = ParseSavedDouble(xmlAdv.GetAttribute("MachingSpeed"));
 
                     result.Add(settingEntity);
                 }

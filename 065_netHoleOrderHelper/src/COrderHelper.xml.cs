@@ -64,17 +64,17 @@ namespace netHole.OrderHelper
                 paramDoorLock.LockShapeType = shapeTypePara;
             }
 
-            // These dimensions are required. double.Parse throws on a missing (empty) attribute
-            // and uses the current culture, so the file must use the same decimal separator as the
-            // ToString calls that wrote it.
-            paramDoorLock.DistanceOutXDown = double.Parse(elementDoorLock.GetAttribute("DistanceOutXDown"));
-            paramDoorLock.InsideDepth = double.Parse(elementDoorLock.GetAttribute("InsideDepth"));
-            paramDoorLock.InsideDownDistance = double.Parse(elementDoorLock.GetAttribute("InsideDownDistance"));
-            paramDoorLock.InsideLength = double.Parse(elementDoorLock.GetAttribute("InsideLength"));
+            // These dimensions are required. ParseSavedDouble throws on a missing (empty)
+            // attribute, and reads a comma or a period as the decimal separator, so a file saved
+            // under either kind of culture reads back the same.
+            paramDoorLock.DistanceOutXDown = ParseSavedDouble(elementDoorLock.GetAttribute("DistanceOutXDown"));
+            paramDoorLock.InsideDepth = ParseSavedDouble(elementDoorLock.GetAttribute("InsideDepth"));
+            paramDoorLock.InsideDownDistance = ParseSavedDouble(elementDoorLock.GetAttribute("InsideDownDistance"));
+            paramDoorLock.InsideLength = ParseSavedDouble(elementDoorLock.GetAttribute("InsideLength"));
 
             if (elementDoorLock.HasAttribute("InsideLengthExt"))
             {
-                paramDoorLock.InsideLengthExt = double.Parse(elementDoorLock.GetAttribute("InsideLengthExt"));
+                paramDoorLock.InsideLengthExt = ParseSavedDouble(elementDoorLock.GetAttribute("InsideLengthExt"));
             }
             if (elementDoorLock.HasAttribute("LabelHoleShapeType"))
             {
@@ -85,30 +85,30 @@ namespace netHole.OrderHelper
             {
                 paramDoorLock.ForwardOrBackwardMilling = int.Parse(elementDoorLock.GetAttribute("ForwardOrBackwardMilling"));
             }
-            paramDoorLock.InsideWidth = double.Parse(elementDoorLock.GetAttribute("InsideWidth"));
-            paramDoorLock.OutDepth = double.Parse(elementDoorLock.GetAttribute("OutDepth"));
-            paramDoorLock.OutDownDistanceZ = double.Parse(elementDoorLock.GetAttribute("OutDownDistanceZ"));
-            paramDoorLock.OutLength = double.Parse(elementDoorLock.GetAttribute("OutLength"));
+            paramDoorLock.InsideWidth = ParseSavedDouble(elementDoorLock.GetAttribute("InsideWidth"));
+            paramDoorLock.OutDepth = ParseSavedDouble(elementDoorLock.GetAttribute("OutDepth"));
+            paramDoorLock.OutDownDistanceZ = ParseSavedDouble(elementDoorLock.GetAttribute("OutDownDistanceZ"));
+            paramDoorLock.OutLength = ParseSavedDouble(elementDoorLock.GetAttribute("OutLength"));
             if (elementDoorLock.HasAttribute("OutLengthExt"))
             {
-                paramDoorLock.OutLengthExt = double.Parse(elementDoorLock.GetAttribute("OutLengthExt"));
+                paramDoorLock.OutLengthExt = ParseSavedDouble(elementDoorLock.GetAttribute("OutLengthExt"));
             }
 
-            paramDoorLock.OutWidth = double.Parse(elementDoorLock.GetAttribute("OutWidth"));
+            paramDoorLock.OutWidth = ParseSavedDouble(elementDoorLock.GetAttribute("OutWidth"));
 
             if (elementDoorLock.HasAttribute("OutRadius"))
             {
-                paramDoorLock.OutRadius = double.Parse(elementDoorLock.GetAttribute("OutRadius"));
+                paramDoorLock.OutRadius = ParseSavedDouble(elementDoorLock.GetAttribute("OutRadius"));
             }
             if (elementDoorLock.HasAttribute("InsideRadius"))
             {
-                paramDoorLock.InsideRadius = double.Parse(elementDoorLock.GetAttribute("InsideRadius"));
+                paramDoorLock.InsideRadius = ParseSavedDouble(elementDoorLock.GetAttribute("InsideRadius"));
             }
 
 
             if (elementDoorLock.HasAttribute("InnerToOutDistance"))
             {
-                paramDoorLock.InnerToOutDistance = double.Parse(elementDoorLock.GetAttribute("InnerToOutDistance"));
+                paramDoorLock.InnerToOutDistance = ParseSavedDouble(elementDoorLock.GetAttribute("InnerToOutDistance"));
             }
             if (elementDoorLock.HasAttribute("IsNotSymmetry"))
             {
@@ -163,9 +163,9 @@ namespace netHole.OrderHelper
                 if (node.Name == "DoorLockHoleParam")
                 {
                     CDoorLockHoleParam tempHole = new CDoorLockHoleParam();
-                    tempHole.DistanceD1 = double.Parse(node.GetAttribute("DistanceD1"));
-                    tempHole.DistanceD2 = double.Parse(node.GetAttribute("DistanceD2"));
-                    tempHole.Diameter = double.Parse(node.GetAttribute("Diameter"));
+                    tempHole.DistanceD1 = ParseSavedDouble(node.GetAttribute("DistanceD1"));
+                    tempHole.DistanceD2 = ParseSavedDouble(node.GetAttribute("DistanceD2"));
+                    tempHole.Diameter = ParseSavedDouble(node.GetAttribute("Diameter"));
                     tempHole.ToolNo = node.GetAttribute("ToolNo");
                     if (node.HasAttribute("CurFace"))
                     {
@@ -186,7 +186,7 @@ namespace netHole.OrderHelper
                     }
                     if (node.HasAttribute("Depth"))
                     {
-                        tempHole.Depth = double.Parse(node.GetAttribute("Depth"));
+                        tempHole.Depth = ParseSavedDouble(node.GetAttribute("Depth"));
                     }
 
                     if (node.HasAttribute("UnProcessed"))
@@ -217,11 +217,11 @@ namespace netHole.OrderHelper
                 else if (node.Name == "DoorLockKeyHoleParam")
                 {
                     CDoorLockKeyHoleParam tempHole = new CDoorLockKeyHoleParam();
-                    tempHole.DistanceD1 = double.Parse(node.GetAttribute("DistanceD1"));
-                    tempHole.DistanceD2 = double.Parse(node.GetAttribute("DistanceD2"));
-                    tempHole.DiameterBig = double.Parse(node.GetAttribute("DiameterBig"));
-                    tempHole.DiameterSmall = double.Parse(node.GetAttribute("DiameterSmall"));
-                    tempHole.LengthBetweenCenter = double.Parse(node.GetAttribute("LengthBetweenCenter"));
+                    tempHole.DistanceD1 = ParseSavedDouble(node.GetAttribute("DistanceD1"));
+                    tempHole.DistanceD2 = ParseSavedDouble(node.GetAttribute("DistanceD2"));
+                    tempHole.DiameterBig = ParseSavedDouble(node.GetAttribute("DiameterBig"));
+                    tempHole.DiameterSmall = ParseSavedDouble(node.GetAttribute("DiameterSmall"));
+                    tempHole.LengthBetweenCenter = ParseSavedDouble(node.GetAttribute("LengthBetweenCenter"));
                     tempHole.PlacementDirection = int.Parse(node.GetAttribute("PlacementDirection"));
                     tempHole.ToolNo = node.GetAttribute("ToolNo");
                     if (node.HasAttribute("CurFace"))
@@ -240,7 +240,7 @@ namespace netHole.OrderHelper
                     }
                     if (node.HasAttribute("Depth"))
                     {
-                        tempHole.Depth = double.Parse(node.GetAttribute("Depth"));
+                        tempHole.Depth = ParseSavedDouble(node.GetAttribute("Depth"));
                     }
 
                     if (node.HasAttribute("UnProcessed"))
@@ -261,10 +261,10 @@ namespace netHole.OrderHelper
                 else if (node.Name == "DoorLockCircleSlotParam")
                 {
                     CDoorLockCircleSlotParam tempHole = new CDoorLockCircleSlotParam();
-                    tempHole.DistanceD1 = double.Parse(node.GetAttribute("DistanceD1"));
-                    tempHole.DistanceD2 = double.Parse(node.GetAttribute("DistanceD2"));
-                    tempHole.Diameter = double.Parse(node.GetAttribute("Diameter"));
-                    tempHole.LengthBetweenCenter = double.Parse(node.GetAttribute("LengthBetweenCenter"));
+                    tempHole.DistanceD1 = ParseSavedDouble(node.GetAttribute("DistanceD1"));
+                    tempHole.DistanceD2 = ParseSavedDouble(node.GetAttribute("DistanceD2"));
+                    tempHole.Diameter = ParseSavedDouble(node.GetAttribute("Diameter"));
+                    tempHole.LengthBetweenCenter = ParseSavedDouble(node.GetAttribute("LengthBetweenCenter"));
                     tempHole.PlacementDirection = int.Parse(node.GetAttribute("PlacementDirection"));
                     tempHole.ToolNo = node.GetAttribute("ToolNo");
                     if (node.HasAttribute("CurFace"))
@@ -283,7 +283,7 @@ namespace netHole.OrderHelper
                     }
                     if (node.HasAttribute("Depth"))
                     {
-                        tempHole.Depth = double.Parse(node.GetAttribute("Depth"));
+                        tempHole.Depth = ParseSavedDouble(node.GetAttribute("Depth"));
                     }
 
                     if (node.HasAttribute("UnProcessed"))
@@ -306,10 +306,10 @@ namespace netHole.OrderHelper
                     // rectangle-only fields, such as Length, Width, Radius, H1/H2 and S1/S2. They
                     // are still kept in their own RectInnerSlots list.
                     CDoorLockCircleSlotParam tempHole = new CDoorLockCircleSlotParam();
-                    tempHole.DistanceD1 = double.Parse(node.GetAttribute("DistanceD1"));
-                    tempHole.DistanceD2 = double.Parse(node.GetAttribute("DistanceD2"));
-                    tempHole.Diameter = double.Parse(node.GetAttribute("Diameter"));
-                    tempHole.LengthBetweenCenter = double.Parse(node.GetAttribute("LengthBetweenCenter"));
+                    tempHole.DistanceD1 = ParseSavedDouble(node.GetAttribute("DistanceD1"));
+                    tempHole.DistanceD2 = ParseSavedDouble(node.GetAttribute("DistanceD2"));
+                    tempHole.Diameter = ParseSavedDouble(node.GetAttribute("Diameter"));
+                    tempHole.LengthBetweenCenter = ParseSavedDouble(node.GetAttribute("LengthBetweenCenter"));
                     tempHole.PlacementDirection = int.Parse(node.GetAttribute("PlacementDirection"));
                     tempHole.ToolNo = node.GetAttribute("ToolNo");
                     if (node.HasAttribute("CurFace"))
@@ -328,7 +328,7 @@ namespace netHole.OrderHelper
                     }
                     if (node.HasAttribute("Depth"))
                     {
-                        tempHole.Depth = double.Parse(node.GetAttribute("Depth"));
+                        tempHole.Depth = ParseSavedDouble(node.GetAttribute("Depth"));
                     }
                     if (needMachineId)
                     {
@@ -350,14 +350,14 @@ namespace netHole.OrderHelper
                     }
 
                     // These rectangle attributes are required. A missing one gives an empty
-                    // string, and double.Parse throws FormatException.
-                    tempHole.Length = double.Parse(node.GetAttribute("Length"));
-                    tempHole.Width = double.Parse(node.GetAttribute("Width"));
-                    tempHole.Radius = double.Parse(node.GetAttribute("Radius"));
-                    tempHole.InnerSlotH1 = double.Parse(node.GetAttribute("InnerSlotH1"));
-                    tempHole.InnerSlotH2 = double.Parse(node.GetAttribute("InnerSlotH2"));
-                    tempHole.InnerSlotS1 = double.Parse(node.GetAttribute("InnerSlotS1"));
-                    tempHole.InnerSlotS2 = double.Parse(node.GetAttribute("InnerSlotS2"));
+                    // string, and ParseSavedDouble throws FormatException.
+                    tempHole.Length = ParseSavedDouble(node.GetAttribute("Length"));
+                    tempHole.Width = ParseSavedDouble(node.GetAttribute("Width"));
+                    tempHole.Radius = ParseSavedDouble(node.GetAttribute("Radius"));
+                    tempHole.InnerSlotH1 = ParseSavedDouble(node.GetAttribute("InnerSlotH1"));
+                    tempHole.InnerSlotH2 = ParseSavedDouble(node.GetAttribute("InnerSlotH2"));
+                    tempHole.InnerSlotS1 = ParseSavedDouble(node.GetAttribute("InnerSlotS1"));
+                    tempHole.InnerSlotS2 = ParseSavedDouble(node.GetAttribute("InnerSlotS2"));
                     tempHole.InnerSlotToolsNo = node.GetAttribute("InnerSlotToolsNo");
 
                     paramDoorLock.RectInnerSlots.Add(tempHole);
@@ -376,17 +376,17 @@ namespace netHole.OrderHelper
                 bool.TryParse(elementDoorLock.GetAttribute("IsLabelHoleMiddle"), out enable);
                 paramDoorLock.IsLabelHoleMiddle = enable;
                 paramDoorLock.LabelHoleToolNumber = elementDoorLock.GetAttribute("LabelHoleToolNumber");
-                double.TryParse(elementDoorLock.GetAttribute("LabelHoleLength"), out var para);
+                TryParseSavedDouble(elementDoorLock.GetAttribute("LabelHoleLength"), out var para);
                 paramDoorLock.LabelHoleLength = para;
-                double.TryParse(elementDoorLock.GetAttribute("LabelHoleWidth"), out para);
+                TryParseSavedDouble(elementDoorLock.GetAttribute("LabelHoleWidth"), out para);
                 paramDoorLock.LabelHoleWidth = para;
-                double.TryParse(elementDoorLock.GetAttribute("LabelHoleDepth"), out para);
+                TryParseSavedDouble(elementDoorLock.GetAttribute("LabelHoleDepth"), out para);
                 paramDoorLock.LabelHoleDepth = para;
-                double.TryParse(elementDoorLock.GetAttribute("LabelHoleRadius"), out para);
+                TryParseSavedDouble(elementDoorLock.GetAttribute("LabelHoleRadius"), out para);
                 paramDoorLock.LabelHoleRadius = para;
-                double.TryParse(elementDoorLock.GetAttribute("LabelHoleDistanceXDown"), out para);
+                TryParseSavedDouble(elementDoorLock.GetAttribute("LabelHoleDistanceXDown"), out para);
                 paramDoorLock.LabelHoleDistanceXDown = para;
-                double.TryParse(elementDoorLock.GetAttribute("LabelHoleOutDownDistanceZ"), out para);
+                TryParseSavedDouble(elementDoorLock.GetAttribute("LabelHoleOutDownDistanceZ"), out para);
                 paramDoorLock.LabelHoleOutDownDistanceZ = para;
                 if (needMachineId && elementDoorLock.HasAttribute("LabelHoleMachineId"))
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using netDxf;
@@ -116,6 +117,37 @@ namespace NetHoleOrderHelperTests
             var panel = new CBasePanel();
             panel.HasMachinedObjectGuIds.AddRange(new[] { "a1", "b2" });
             Assert.Equal(new[] { "a1", "b2" }, COrderHelper.GetMachinedObjIdList(COrderHelper.GetHasMachinedIdsXml(doc, panel)));
+        }
+        // A door lock saved where the decimal separator is a comma reads back with the same sizes
+        // where it is a period, the other way round, and where it was saved; this covers the
+        // lock's own sizes, a child hole, the label hole and the advance settings.
+        [Theory]
+        [InlineData("de-DE", "en-US")]
+        [InlineData("en-US", "de-DE")]
+        [InlineData("de-DE", "de-DE")]
+        public void DoorLockParam_SavedUnderOneDecimalSeparator_ReadsBackUnderTheOther(string savedUnder, string readUnder)
+        {
+            var param = new CDoorLockParam { OutLength = 100.5, InsideLength = 80.25, OutWidth = 10.5, LabelHoleEnable = true, LabelHoleLength = 20.5, AdvanceSettingEnable = true };
+            param.Holes.Add(new CDoorLockHoleParam { DistanceD1 = 9.5, DistanceD2 = 8, Diameter = 6.5, ToolNo = "T1" });
+            param.AdvanceSettings.Add(new AdvanceSettingEntity { ShowName = "rough", ToolNo = "T3", SettingGuIdCode = "g1", Sort = 1, FirstMachingDepth = 2.5, FeedSpeed = 3000 });
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo(savedUnder);
+                XmlElement element = COrderHelper.GetDoorLockParamXmlElementFromParam(new XmlDocument(), param);
+                CultureInfo.CurrentCulture = new CultureInfo(readUnder);
+                CDoorLockParam read = COrderHelper.GetDoorLockParamFromXmlElement(element, false);
+
+                Assert.Equal(new[] { 100.5, 80.25, 10.5, 20.5 }, new[] { read.OutLength, read.InsideLength, read.OutWidth, read.LabelHoleLength });
+                CDoorLockHoleParam hole = Assert.Single(read.Holes);
+                Assert.Equal(new[] { 9.5, 8, 6.5 }, new[] { hole.DistanceD1, hole.DistanceD2, hole.Diameter });
+                AdvanceSettingEntity setting = Assert.Single(read.AdvanceSettings);
+                Assert.Equal(new[] { 2.5, 3000 }, new[] { setting.FirstMachingDepth, setting.FeedSpeed });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
