@@ -300,12 +300,11 @@ namespace netHole.OrderHelper
                     {
                         var slotParamXmlNode = GetSlotParamXmlElementFromParam(document, slot.ParamObj, slot.ParentGuIdCode);
                         slotNode.AppendChild(slotParamXmlNode);
+                        slotNode.SetAttribute(nameof(slot.ParamObj.ChangeableFactor), slot.ParamObj.ChangeableFactor.ToString());
+                        slotNode.SetAttribute(nameof(slot.ParamObj.SlotLen), slot.ParamObj.SlotLen.ToString());
+                        slotNode.SetAttribute(nameof(slot.ParamObj.IsDistanceMiddle), slot.ParamObj.IsDistanceMiddle.ToString());
+                        slotNode.SetAttribute(nameof(slot.ParamObj.DepthLeave), slot.ParamObj.DepthLeave.ToString());
                     }
-
-                    slotNode.SetAttribute(nameof(slot.ParamObj.ChangeableFactor), slot.ParamObj.ChangeableFactor.ToString());
-                    slotNode.SetAttribute(nameof(slot.ParamObj.SlotLen), slot.ParamObj.SlotLen.ToString());
-                    slotNode.SetAttribute(nameof(slot.ParamObj.IsDistanceMiddle), slot.ParamObj.IsDistanceMiddle.ToString());
-                    slotNode.SetAttribute(nameof(slot.ParamObj.DepthLeave), slot.ParamObj.DepthLeave.ToString());
 
                     slotNode.SetAttribute(nameof(slot.StartPoint.X), s.X.ToString("0.00"));
                     slotNode.SetAttribute(nameof(slot.StartPoint.Y), s.Y.ToString("0.00"));
