@@ -671,7 +671,7 @@ namespace MultiFilesTask
             var fileStream = AtomicFileService.AtomicReadEx(fileTotalPath, true);
             try
             {
-                object taskTmp = new BinaryFormatter().Deserialize(fileStream);
+                object taskTmp = new BinaryFormatter { Binder = new TaskFileBinder() }.Deserialize(fileStream);
                 var encodedVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 var task = taskTmp as MultiFilesBasic.Task;
                 if (CurrentTask.GetType().Equals(taskTmp.GetType()) == false ||
@@ -713,6 +713,40 @@ namespace MultiFilesTask
                 return fileDialog.FileName;
             }
             return null;
+        }
+
+        /// <summary>
+        /// Reads task and collection files with only the types they are saved with: the task and its file
+        /// items (the assemblies of T and of MultiFilesBasic), the lists holding them, and the values in them.
+        /// Any other type fails the load as a damaged file does.
+        /// </summary>
+        private sealed class TaskFileBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsSavedType(type))
+                {
+                    throw new System.Runtime.Serialization.SerializationException($"{typeName} is not saved in a task file");
+                }
+                return type;
+            }
+
+            private static bool IsSavedType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsSavedType(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    Type definition = type.GetGenericTypeDefinition();
+                    return (definition == typeof(List<>) || definition == typeof(ObservableCollection<>) || definition.DeclaringType == typeof(ObservableCollection<>))
+                        && type.GetGenericArguments().All(IsSavedType);
+                }
+                return type.IsPrimitive || type == typeof(string) || type == typeof(DateTime)
+                    || type.Assembly == typeof(T).Assembly || type.Assembly == typeof(MultiFilesBasic.Task).Assembly;
+            }
         }
 
         /// <summary>

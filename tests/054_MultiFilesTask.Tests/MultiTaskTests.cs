@@ -93,5 +93,35 @@ namespace MultiFilesTask.Tests
             Assert.Same(current, vm.CurrentTask);
             Assert.Contains(Log.RecentItems, i => i.Text.Contains("检测到多任务组件版本升级"));
         }
+
+        [Serializable]
+        public class OtherProgramsData
+        {
+            public static bool Created;
+
+            [System.Runtime.Serialization.OnDeserialized]
+            void OnDeserialized(System.Runtime.Serialization.StreamingContext context) => Created = true;
+        }
+
+        string OtherProgramsFile()
+        {
+            var other = Path.Combine(boot, "other.tsk");
+            using (var stream = File.Create(other))
+                new BinaryFormatter().Serialize(stream, new OtherProgramsData());
+            OtherProgramsData.Created = false;
+            return other;
+        }
+
+        [Fact]
+        public void TaskFileHoldingAnotherTypeIsRefusedUnread()
+        {
+            var vm = Start();
+            vm.CurrentTask.AddFileInLast = NcFile("door.nc");
+            var current = vm.CurrentTask;
+            vm.LoadTask = OtherProgramsFile();
+            Assert.False(OtherProgramsData.Created);
+            Assert.Same(current, vm.CurrentTask);
+            Assert.Contains(Log.RecentItems, i => i.Text.Contains("多任务列表装载.tsk文件失败"));
+        }
     }
 }
