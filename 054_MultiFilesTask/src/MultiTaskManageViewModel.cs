@@ -1149,7 +1149,7 @@ namespace MultiFilesTask
             FileStream fileStream = new FileStream(fileTotalPath, FileMode.Open);
             try
             {
-                object taskCollectionTmp = new BinaryFormatter().Deserialize(fileStream);
+                object taskCollectionTmp = new BinaryFormatter { Binder = new TaskFileBinder() }.Deserialize(fileStream);
                 string encodedVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 var task = (taskCollectionTmp as ObservableCollection<T>)[0];
                 if (CurrentTask.GetType().Equals((taskCollectionTmp as ObservableCollection<T>)[0].GetType()) == false ||

@@ -94,6 +94,23 @@ namespace MultiFilesTask.Tests
             Assert.Contains(Log.RecentItems, i => i.Text.Contains("检测到多任务组件版本升级"));
         }
 
+        [Fact]
+        public void SavedTaskCollectionIsLoadedByTheNextStart()
+        {
+            var vm = Start();
+            vm.CurrentTask.AddFileInLast = NcFile("door.nc");
+            vm.AddTask = true;
+            vm.SaveTaskCollection = true;
+            var saved = Path.Combine(tasks, "Task_C.tsk");
+            Assert.True(File.Exists(saved));
+            runtime.Terminate();
+
+            vm = Start();
+            vm.LoadTaskCollection = saved;
+            Assert.Equal(2, vm.TaskCollection.Count);
+            Assert.Equal(new[] { "door" }, vm.TaskCollection[0].Files.Select(f => Path.GetFileNameWithoutExtension(f.Path)));
+        }
+
         [Serializable]
         public class OtherProgramsData
         {
@@ -119,6 +136,18 @@ namespace MultiFilesTask.Tests
             vm.CurrentTask.AddFileInLast = NcFile("door.nc");
             var current = vm.CurrentTask;
             vm.LoadTask = OtherProgramsFile();
+            Assert.False(OtherProgramsData.Created);
+            Assert.Same(current, vm.CurrentTask);
+            Assert.Contains(Log.RecentItems, i => i.Text.Contains("多任务列表装载.tsk文件失败"));
+        }
+
+        [Fact]
+        public void TaskCollectionFileHoldingAnotherTypeIsRefusedUnread()
+        {
+            var vm = Start();
+            vm.CurrentTask.AddFileInLast = NcFile("door.nc");
+            var current = vm.CurrentTask;
+            vm.LoadTaskCollection = OtherProgramsFile();
             Assert.False(OtherProgramsData.Created);
             Assert.Same(current, vm.CurrentTask);
             Assert.Contains(Log.RecentItems, i => i.Text.Contains("多任务列表装载.tsk文件失败"));
