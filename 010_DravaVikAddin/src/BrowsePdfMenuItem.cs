@@ -11,13 +11,13 @@ namespace DravaVik.Addin
         {
             foreach (IViewContent vc in SD.Workbench.ViewContentCollection.ToArray())
             {
-                if (vc is DravaVikUseCasesViewContent)
+                if (vc is BrowsePdfViewContent)
                 {
                     vc.WorkbenchWindow.SelectWindow();
                     return;
                 }
             }
-            IViewContent view = new DravaVikUseCasesViewContent() { TitleName = ResourceService.GetString("DravaVik.Addin.BrowsePdf") };
+            IViewContent view = new BrowsePdfViewContent() { TitleName = ResourceService.GetString("DravaVik.Addin.BrowsePdf") };
             SD.Workbench.ShowView(view);
         }
     }

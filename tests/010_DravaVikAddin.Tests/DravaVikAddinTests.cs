@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Workbench;
 using Xunit;
 
@@ -57,6 +58,27 @@ namespace DravaVik.Addin.Tests
             Assert.True(zua.IsPreferredBindingForFile(FileName.Create("/x/DravaVik.ncprog")));
             Assert.True(zua.IsPreferredBindingForFile(FileName.Create("/x/Main.LUA")));
             Assert.False(zua.IsPreferredBindingForFile(FileName.Create("/x/DravaVik.plc")));
+        }
+
+        [Fact]
+        public void TheBrowsePdfCommandShowsThePdfViewOnce()
+        {
+            var command = new BrowsePdfMenuItem();
+            command.Run();
+            var shown = SD.Workbench.ActiveViewContent;
+            try
+            {
+                Assert.IsType<BrowsePdfViewContent>(shown);
+                Assert.IsType<View.BrowsePdfView>(shown.Control);
+
+                command.Run();
+                Assert.Same(shown, SD.Workbench.ActiveViewContent);
+                Assert.Single(SD.Workbench.ViewContentCollection, v => v is BrowsePdfViewContent);
+            }
+            finally
+            {
+                SD.Workbench.CloseView(shown, true);
+            }
         }
     }
 }
