@@ -57,11 +57,9 @@ namespace netCore.Holes
                 Vector2 vecV = new Vector2(0, thickNess);
                 if (closeDirection == 1)
                 {
-                    // The inner list holds the original line, and the outer list starts as a copy
-                    // of it. The shifted vertices are then appended to the outer list, so it ends
-                    // with twice as many vertices as the inner list.
+                    // The inner list holds the original line, and the outer list holds the same
+                    // line moved up by thickNess.
                     PanelBottomInnerTemp.AddRange(LwPolylineOut);
-                    PanelBottomOutTemp.AddRange(LwPolylineOut);
                     foreach (var item in LwPolylineOut)
                     {
                         PanelBottomOutTemp.Add(new LwPolylineVertex(item.Position + vecV));
