@@ -561,7 +561,7 @@ namespace netCore.MachinePoints
             DoorHandlePos.GetBrokenPointsForDistance(millingPointsTotal, panelMaxX, panelMinX, panelMaxY, panelMinY, paramStation, handleTool, camParam,
                  millingPointsList1, millingPointsList3, millingPointsList5, millingPointsList4, millingPointsList6, millingPointsListTBroken, 1);
             speedpoints = new List<MachiningSpeedPoint>();
-            bool canStartFromMinSide = true;
+            bool canStartFromMinSide = false;
             // Only in the direction 0 mode, when a previous path exists and the recess has more
             // than two points, does the start side depend on which broken-edge start is closer to
             // the previous end point.
@@ -593,9 +593,9 @@ namespace netCore.MachinePoints
                 }
                 if (!Vector3.IsNaN(minFromSide) && !Vector3.IsNaN(maxFromSide) && !Vector3.IsNaN(lastpos))
                 {
-                    if (Vector3.DistanceXY(lastpos, minFromSide)> Vector3.DistanceXY(lastpos, maxFromSide))
+                    if (Vector3.DistanceXY(lastpos, minFromSide) < Vector3.DistanceXY(lastpos, maxFromSide))
                     {
-                        canStartFromMinSide = false;
+                        canStartFromMinSide = true;
                     }
                 }
             }
@@ -820,11 +820,11 @@ namespace netCore.MachinePoints
                 // nearer to it.
                 if (canStartFromMinSide)
                 {
-                    return new Tuple<List<MachiningSpeedPoint>, List<MachiningSpeedPoint>>(speedpoints2, speedpoints1);
+                    return new Tuple<List<MachiningSpeedPoint>, List<MachiningSpeedPoint>>(speedpoints1, speedpoints2);
                 }
                 else
                 {
-                    return new Tuple<List<MachiningSpeedPoint>, List<MachiningSpeedPoint>>(speedpoints1, speedpoints2);
+                    return new Tuple<List<MachiningSpeedPoint>, List<MachiningSpeedPoint>>(speedpoints2, speedpoints1);
                 }
             }
             return new Tuple<List<MachiningSpeedPoint>, List<MachiningSpeedPoint>>(speedpoints1, speedpoints2);
