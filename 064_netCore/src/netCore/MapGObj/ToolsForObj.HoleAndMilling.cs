@@ -312,8 +312,9 @@ namespace netCore.MapGObj
 
         /// <summary>
         /// Milling filter for doors. Every branch applies the same size rules: diameter below 2 ×
-        /// maxRadius + 0.1, and a width under 0.1 means no width limit. Otherwise the diameter must
-        /// be below width + 0.1, so a width of 6 allows diameters under 6.1.
+        /// maxRadius + 0.1 (a maxRadius of zero or less means no radius limit), and a width under
+        /// 0.1 means no width limit. Otherwise the diameter must be below width + 0.1, so a width
+        /// of 6 allows diameters under 6.1.
         /// </summary>
         public static List<CTool> GetDoorToolsForMilling(List<CTool> availableTools,
            GlobalProcessParamUtil paramStation,
@@ -360,7 +361,7 @@ namespace netCore.MapGObj
                     {
                         // Same-face tools are tested first. One that fails the width test is not
                         // dropped; it can still match a later rule.
-                        if (tool.OperatePlane == millingFace && tool.Diameter < maxRadius * 2 + 0.1)
+                        if (tool.OperatePlane == millingFace && (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1))
                         {
                             if (width < 0.1)
                             {
@@ -381,7 +382,7 @@ namespace netCore.MapGObj
                               millingFace == OperatePlaneFlags.YSmaller)
                                 )
                             {
-                                if (tool.Diameter < maxRadius * 2 + 0.1)
+                                if (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1)
                                 {
                                     if (width < 0.1)
                                     {
@@ -402,7 +403,7 @@ namespace netCore.MapGObj
                             if (millingFace == OperatePlaneFlags.XBottomSmaller ||
                                 (millingFace == OperatePlaneFlags.XTopSmaller))
                             {
-                                if (tool.Diameter < maxRadius * 2 + 0.1)
+                                if (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1)
                                 {
                                     if (width < 0.1)
                                     {
@@ -427,7 +428,7 @@ namespace netCore.MapGObj
                            millingFace == OperatePlaneFlags.YSmaller) &&
                            isSelectTool &&
                            paramStation.IsSideObjChooseSideTool &&
-                                tool.Diameter < maxRadius * 2 + 0.1)
+                                (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1))
                         {
                             if (width < 0.1)
                             {
@@ -448,7 +449,7 @@ namespace netCore.MapGObj
                            millingFace == OperatePlaneFlags.YSmaller) &&
                            isSelectTool &&
                            paramStation.IsSideObjChooseSideTool &&
-                                tool.Diameter < maxRadius * 2 + 0.1)
+                                (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1))
                         {
                             if (width < 0.1)
                             {
@@ -461,7 +462,7 @@ namespace netCore.MapGObj
                                 continue;
                             }
                         }
-                        if (isthrough && tool.OperatePlane == OperatePlaneFlags.ZBottomSmaller && millingFace == OperatePlaneFlags.ZTopBigger && tool.Diameter < maxRadius * 2 + 0.1)
+                        if (isthrough && tool.OperatePlane == OperatePlaneFlags.ZBottomSmaller && millingFace == OperatePlaneFlags.ZTopBigger && (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1))
                         {
                             if (width < 0.1)
                             {
@@ -528,7 +529,7 @@ namespace netCore.MapGObj
                             }
                             // Same as for holes: a top tool may mill the bottom face only in
                             // selection mode with DownObjCanUseUpTool set.
-                            if (isSelectTool && paramStation.DownObjCanUseUpTool && millingFace == OperatePlaneFlags.ZBottomSmaller && tool.OperatePlane == OperatePlaneFlags.ZTopBigger && tool.Diameter < maxRadius * 2 + 0.1)
+                            if (isSelectTool && paramStation.DownObjCanUseUpTool && millingFace == OperatePlaneFlags.ZBottomSmaller && tool.OperatePlane == OperatePlaneFlags.ZTopBigger && (maxRadius <= 0 || tool.Diameter < maxRadius * 2 + 0.1))
                             {
                                 if (width < 0.1)
                                 {
