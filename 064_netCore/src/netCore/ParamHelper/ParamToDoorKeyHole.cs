@@ -53,8 +53,11 @@ namespace netCore.ParamHelper
 
             doorkehole.ParamObj = doorKeyHoleParam;
             doorkehole.OperatePlane = doorKeyHoleParam.CurFace;
-            // The parent ID is taken before MachineId may replace GuIdCode below, so with a stored
-            // MachineId the parent keeps the newly created GUID.
+            // A stored MachineId replaces GuIdCode before the parent IDs are taken from it.
+            if (!string.IsNullOrEmpty(doorKeyHoleParam.MachineId))
+            {
+                doorkehole.GuIdCode = doorKeyHoleParam.MachineId;
+            }
             doorkehole.ParentGuIdCode = doorkehole.GuIdCode;
             doorkehole.ParentMainGuIdCode = baseCamObj == null ?
                                             doorkehole.GuIdCode :  //如果父铣刷为空，则父铣刷ID=钥匙孔ID
@@ -67,10 +70,6 @@ namespace netCore.ParamHelper
             }
             doorkehole.IsUnprocessed = !doorKeyHoleParam.IsProcess;
             doorkehole.ProcessStatus = doorKeyHoleParam.IsProcess ? ProcessFlags.Processed : ProcessFlags.Disabled;
-            if (!string.IsNullOrEmpty(doorKeyHoleParam.MachineId))
-            {
-                doorkehole.GuIdCode = doorKeyHoleParam.MachineId;
-            }
             // Write the final ID back into the copied parameters so that rebuilding from them
             // reuses the same GUID.
             doorKeyHoleParam.MachineId = doorkehole.GuIdCode;
