@@ -9,6 +9,7 @@ using netDxf;
 using netDxf.Entities;
 using netHole;
 using netModel;
+using netModel.Attachment;
 using netModel.Enum;
 using netModel.netHole;
 using netModel.netHole.EnumFlags;
@@ -33,6 +34,29 @@ namespace NetCoreTests
             Assert.Equal(2, side.DxfLwPolylineOut.Count);
             Assert.All(side.DxfLwPolylineOut, v => Assert.Equal(18, v.Position.Y, 6));
             Assert.Equal(500, side.DxfVectorInfoList.Last().PreAllLength, 6);
+        }
+
+        // Job: a flat point path mapped onto a straight edge profile with vertices at X 0, 10, 20
+        // and 30, centred at X 5: a point 15 from the centre lands exactly on the vertex at 20.
+        // The mapping stops there and emits the passed vertices 10 and 20, rather than spinning.
+        [Fact]
+        public void EdgeProfileMapping_PointExactlyOnAFartherVertex_Finishes()
+        {
+            var profile = new List<VectorExpandForDxf3D>();
+            for (int i = 0; i < 4; i++)
+            {
+                profile.Add(new VectorExpandForDxf3D
+                {
+                    Index = i, VectorPoint = new Vector2(10 * i, 0), PreLength = i == 0 ? 0 : 10, NextLength = i == 3 ? 0 : 10,
+                    VectorPointNormalPre = new Vector2(0, 1), VectorPointNormalNext = new Vector2(0, 1),
+                });
+            }
+            var points = new List<Vector3> { new Vector3(100, 0, 0), new Vector3(85, 0, 0) };
+
+            var mapping = System.Threading.Tasks.Task.Run(() => PanelUtil3D.GetArcPointFromXOY(points, profile, new Vector3(100, 0, 0), new Vector3(5, 0, 0), 1));
+
+            Assert.True(mapping.Wait(System.TimeSpan.FromSeconds(10)));
+            Assert.Equal(new[] { 5d, 10d, 20d }, mapping.Result.Select(p => p.Item1.X).ToArray());
         }
 
         // Job: a recess cut in from the left edge, entering at Y 100 and leaving at Y 200, with

@@ -433,6 +433,7 @@ namespace netCore.Holes
                         if (Math.Abs(distanceTwoPoint + dsctxoy) < 0.00005)
                         {
                             resultList.AddRange(AddDxfVertexToObj(DxfVerterex, itemObjEntity, ref hasAddIndex, centerIndexn, centerIndex, 0, rateStepXY, preVec, 1));
+                            break;
                         }
                         else if ((distanceTwoPoint + dsctxoy) < 0)
                         {
@@ -495,6 +496,7 @@ namespace netCore.Holes
                         if (Math.Abs(distanceTwoPoint - dsctxoy) < 0.00005)
                         {
                             resultList.AddRange(AddDxfVertexToObj(DxfVerterex, itemObjEntity, ref hasAddIndex, centerIndexn, centerIndex, 0, rateStepXY, preVec, 1));
+                            break;
                         }
                         else if ((distanceTwoPoint - dsctxoy) < 0)
                         {
@@ -581,6 +583,7 @@ namespace netCore.Holes
                         if (Math.Abs(distanceTwoPoint + dsctxoy) < 0.00005)
                         {
                             resultList.AddRange(AddDxfVertexToObj(DxfVerterex, itemObjEntity, ref hasAddIndex, centerIndexn, centerIndex, 0, rateStepXY, preVec, 2));
+                            break;
                         }
                         else if ((distanceTwoPoint + dsctxoy) < 0)
                         {
@@ -637,6 +640,7 @@ namespace netCore.Holes
                         if (Math.Abs(distanceTwoPoint - dsctxoy) < 0.00005)
                         {
                             resultList.AddRange(AddDxfVertexToObj(DxfVerterex, itemObjEntity, ref hasAddIndex, centerIndexn, centerIndex, 0, rateStepXY, preVec, 2));
+                            break;
                         }
                         else if ((distanceTwoPoint - dsctxoy) < 0)
                         {
