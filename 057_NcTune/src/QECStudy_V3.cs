@@ -964,10 +964,22 @@ namespace NcTune
             curParam.ParamGroup = new QECParamGroup[Quardrants];
             qecParamValue.CopyTo(curParam.ParamGroup, 0);
             int cout = _vecQECParamGroupEx.Count;
+            // The stored table is loaded first when the list is empty, so the new entry merges
+            // with it instead of replacing the file's contents.
             if (0 == cout)
             {
-                _vecQECParamGroupEx.Add(curParam);
-                return QECDATAINFO.NoError;
+                QECDATAINFO error = ReadParamGroupAll();
+                if (QECDATAINFO.NoError != error)
+                {
+                    return error;
+                }
+
+                cout = _vecQECParamGroupEx.Count;
+                if (0 == cout)
+                {
+                    _vecQECParamGroupEx.Add(curParam);
+                    return QECDATAINFO.NoError;
+                }
             }
 
             bool stored = false;

@@ -302,6 +302,37 @@ namespace NcTune.Tests
         }
 
         [Fact]
+        public void ACircleSavedInALaterSessionKeepsTheCirclesLearntBefore()
+        {
+            var qec = Ch0Qec();
+            qec.Study.SetRecordFilePath(qec.QecDataPath);
+            qec.Study.SetRecordErrorFilePath(qec.ErrorDataPath);
+            var err = new double[4];
+            Assert.Equal(QECDATAINFO.NoError, qec.Study.SaveCurParamGroup(10, 1000, Groups(0.5, 2), err));
+
+            // The next session saves a new circle before anything has looked the tables up.
+            var later = new QECStudy_V3(qec);
+            later.SetRecordFilePath(qec.QecDataPath);
+            later.SetRecordErrorFilePath(qec.ErrorDataPath);
+            Assert.Equal(QECDATAINFO.NoError, later.SaveCurParamGroup(20, 1000, Groups(1.0, 10), err));
+
+            var read = new QECStudy_V3(qec);
+            read.SetRecordFilePath(qec.QecDataPath);
+            read.SetRecordErrorFilePath(qec.ErrorDataPath);
+            var area = new StudyDataArea();
+            Assert.Equal(QECDATAINFO.NoError, read.GetStudyDataArea(ref area));
+            Assert.Equal(10, area.MinRadius);
+            Assert.Equal(20, area.MaxRadius);
+            var errors = new List<ArcQuadrantsError>();
+            int count = 0;
+            read.GetQuandrantsErrorGroups(ref errors, ref count);
+            Assert.Equal(new double[] { 10, 20 }, errors.Select(e => e.CurRadius));
+            var first = new QECParamGroup[4];
+            Assert.Equal(QECDATAINFO.NoError, read.GetParamGroup(10, 1000, first));
+            Assert.Equal(0.5, first.Min(g => g.CompValue));
+        }
+
+        [Fact]
         public void ParamGroupIsInterpolatedBetweenLearntRadii()
         {
             var qec = Ch0Qec();
