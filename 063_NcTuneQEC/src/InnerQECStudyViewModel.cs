@@ -579,7 +579,8 @@ namespace NcTune.QEC
 
                     //生成学习条件
                     StudyCondition studyCondition = new StudyCondition();
-                    bool hasConditionPass = GenerateQecStudyCondition(radiusList, speedList, ref studyCondition);
+                    GCHandle runCircles;
+                    bool hasConditionPass = GenerateQecStudyCondition(radiusList, speedList, ref studyCondition, out runCircles);
                     if (!hasConditionPass)
                     {
                         return;
@@ -601,11 +602,19 @@ namespace NcTune.QEC
                     qecStudy.SetRefMaxSpeed(refMaxSpeed, GxxSpeed, abs1GxxSpeed, abs2GxxSpeed);
 
                     // The work-coordinate origin on the two selected axes is the point passed as
-                    // the learning origin.
-                    if (!qecStudy.StartStudy(studyCondition, point2D, StudyMode.StudyMode_Fast))
+                    // the learning origin. StartStudy copies the circles, so they stay pinned only
+                    // for the call.
+                    try
                     {
-                        Log.Warning(ICSharpCode.Core.ResourceService.GetString("NcTune.QEC.StartFailed"));
-                        return;
+                        if (!qecStudy.StartStudy(studyCondition, point2D, StudyMode.StudyMode_Fast))
+                        {
+                            Log.Warning(ICSharpCode.Core.ResourceService.GetString("NcTune.QEC.StartFailed"));
+                            return;
+                        }
+                    }
+                    finally
+                    {
+                        runCircles.Free();
                     }
                     ProgressVisible = Visibility.Visible;
                 }, () =>
@@ -752,10 +761,11 @@ namespace NcTune.QEC
         /// Builds the fixed-circle group by pairing radiusList[i] with speedList[i]. speedList must
         /// be at least as long as radiusList. Returns false with a warning when no usable row
         /// remains, or as soon as one row is out of range; any single bad row rejects the whole
-        /// set.
+        /// set. On success runCircles pins the array that RunCircles points at; the caller frees it.
         /// </summary>
-        private bool GenerateQecStudyCondition(double[] radiusList, double[] speedList, ref StudyCondition studyCondition)
+        private bool GenerateQecStudyCondition(double[] radiusList, double[] speedList, ref StudyCondition studyCondition, out GCHandle runCircles)
         {
+            runCircles = default(GCHandle);
             FixedCircleGroup fixedCircleGroup = new FixedCircleGroup() { Count = 0, RunCircles = IntPtr.Zero };
             RunCircle runCircle;
             //封装下层需求的数据结构
@@ -783,7 +793,8 @@ namespace NcTune.QEC
                 Log.Warning(ICSharpCode.Core.ResourceService.GetString("NcTune.QEC.FixedCycleSetError"));
                 return false;
             }
-            IntPtr intPtr = Marshal.UnsafeAddrOfPinnedArrayElement(runCircleList.ToArray(), 0);
+            runCircles = GCHandle.Alloc(runCircleList.ToArray(), GCHandleType.Pinned);
+            IntPtr intPtr = runCircles.AddrOfPinnedObject();
             //设置
             fixedCircleGroup.Count = count;
             fixedCircleGroup.RunCircles = intPtr;

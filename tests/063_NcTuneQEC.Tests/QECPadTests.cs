@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using ControllerApp;
@@ -135,6 +137,60 @@ namespace NcTune.QEC.Tests
                 vm.StopStudyCommand.Execute(null);
                 Assert.Equal(StudyState_V3.StudyState_Accomplished, qec.Study.State);
                 Assert.Equal(ChannelState.Idle, qec.Channel.State);
+            }
+        }
+
+        /// <summary>A collection, and new objects in the space it freed.</summary>
+        static object CollectAndAllocate()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            return Enumerable.Range(0, 200000).Select(i => new[] { new RunCircle { Radius = -1, Speed = -1 }, new RunCircle { Radius = -2, Speed = -2 } }).ToList();
+        }
+
+        /// <summary>The study condition the start command makes from the circle rows.</summary>
+        static bool Generate(InnerQECStudyViewModel vm, object[] args)
+        {
+            var generate = typeof(InnerQECStudyViewModel).GetMethod("GenerateQecStudyCondition", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (bool)generate.Invoke(vm, args);
+        }
+
+        [Fact]
+        public void StudyCirclesStayWhereTheConditionPointsThroughACollection()
+        {
+            Auto auto;
+            Monitor monitor;
+            ManualApplication app;
+            var qec = Ch0Qec(1, out auto, out monitor, out app);
+            using (var vm = new InnerQECStudyViewModel(qec.Channel))
+            {
+                var args = new object[] { new double[] { 5, 10, 0, 0, 0, 0 }, new double[] { 3000, 2000, 0, 0, 0, 0 }, new StudyCondition(), null };
+                // The condition is made on a thread of its own, so no stack of this one holds the circles' address
+                // while the collector runs.
+                bool generated = false;
+                var thread = new System.Threading.Thread(() => generated = Generate(vm, args));
+                thread.Start();
+                thread.Join();
+                Assert.True(generated);
+                try
+                {
+                    // The study reads the circles after a collection.
+                    var others = CollectAndAllocate();
+                    var circles = ((StudyCondition)args[2]).FixedCircleGroup;
+                    int size = Marshal.SizeOf(typeof(RunCircle));
+                    var read = Enumerable.Range(0, circles.Count)
+                        .Select(i => (RunCircle)Marshal.PtrToStructure(new IntPtr(circles.RunCircles.ToInt64() + i * size), typeof(RunCircle))).ToList();
+                    Assert.Equal(new double[] { 5, 10 }, read.Select(c => c.Radius));
+                    Assert.Equal(new double[] { 3000, 2000 }, read.Select(c => c.Speed));
+                    GC.KeepAlive(others);
+                }
+                finally
+                {
+                    var pinned = (GCHandle)args[3];
+                    if (pinned.IsAllocated)
+                        pinned.Free();
+                }
             }
         }
 
