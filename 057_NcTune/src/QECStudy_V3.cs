@@ -1060,9 +1060,17 @@ namespace NcTune
         private QECDATAINFO RecordArcQuandrantsError()
         {
             QECEigenValueGroup[] curEigenValue = new QECEigenValueGroup[4];
-            IntPtr curEigenValue2 = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(curEigenValue, 0);
+            GCHandle pinnedEigenValue = GCHandle.Alloc(curEigenValue, GCHandleType.Pinned);
+            IntPtr curEigenValue2 = pinnedEigenValue.AddrOfPinnedObject();
 
-            _algorithmNative.GetCurEigenValue(curEigenValue2);
+            try
+            {
+                _algorithmNative.GetCurEigenValue(curEigenValue2);
+            }
+            finally
+            {
+                pinnedEigenValue.Free();
+            }
 
             Array.Copy(curEigenValue, _curEigenValue, Quardrants);
 
