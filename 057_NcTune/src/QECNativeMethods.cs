@@ -55,11 +55,12 @@ namespace NcTune
 
         /// <summary>
         /// 获取四象限面积误差
+        /// The native side fills pnAngle_ and pnError, which must hold nCount values each.
         /// </summary>
         [DllImport(DLLNAME, BestFitMapping = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "C_GetQuadrantsAreaError")]
         [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool C_GetQuadrantsAreaError(IntPtr handle, IntPtr pnSendPos, IntPtr pnFeedPos,
-                                                          Int32 nCount, double nRadius, ref Point3D nStartPos, ref List<double> pnAngle_, ref List<double> pnError, ref Int32 nDataCount);
+                                                          Int32 nCount, double nRadius, ref Point3D nStartPos, [Out] double[] pnAngle_, [Out] double[] pnError, ref Int32 nDataCount);
 
         /// <summary>
         /// 获取一组自学习代码

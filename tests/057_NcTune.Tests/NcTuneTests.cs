@@ -332,6 +332,38 @@ namespace NcTune.Tests
             Assert.Equal(0.5, first.Min(g => g.CompValue));
         }
 
+        class DoubleTolerance : IEqualityComparer<double>
+        {
+            readonly double tolerance;
+            public DoubleTolerance(double tolerance) { this.tolerance = tolerance; }
+            public bool Equals(double x, double y) { return Math.Abs(x - y) <= tolerance; }
+            public int GetHashCode(double obj) { return 0; }
+        }
+
+        [Fact]
+        public void QuadrantsAreaErrorGivesTheAngleAndRadialErrorOfEachFeedPoint()
+        {
+            IntPtr handle = QECNativeMethods.C_GetQECAlgorithm();
+            // x, y pairs round the centre (100, 50): on a circle of radius 5, 0.01 outside it, 0.02 inside it.
+            var feed = new double[] { 105, 50, 100, 55.01, 95.02, 50 };
+            var pinnedFeed = GCHandle.Alloc(feed, GCHandleType.Pinned);
+            try
+            {
+                var start = new Point3D { LeftCoor = 100, RightCoor = 50 };
+                var angle = new double[3];
+                var error = new double[3];
+                int dataCount = 0;
+                Assert.True(QECNativeMethods.C_GetQuadrantsAreaError(handle, IntPtr.Zero, pinnedFeed.AddrOfPinnedObject(), 3, 5, ref start, angle, error, ref dataCount));
+                Assert.Equal(3, dataCount);
+                Assert.Equal(new[] { 0, Math.PI / 2, Math.PI }, angle, new DoubleTolerance(1e-9));
+                Assert.Equal(new[] { 0, 0.01, -0.02 }, error, new DoubleTolerance(1e-9));
+            }
+            finally
+            {
+                pinnedFeed.Free();
+            }
+        }
+
         [Fact]
         public void ParamGroupIsInterpolatedBetweenLearntRadii()
         {
