@@ -48,10 +48,8 @@ namespace netMap
                         break;
                     }
 
-                    // The moved line is looked up again from map.Features by type, so the returned
-                    // feature can differ from the one passed in. The cast that follows throws if
-                    // that result is not a CLine.
-                    feature = CUtility.GetFeature(map.Features, HoleSlice.CONST_LINE);
+                    // The line passed in is the one moved and returned. The cast throws if it is
+                    // not a CLine.
                     CLine line = (CLine) feature;
 
                     // The delta is the drag vector, end minus start. Dragging from (1,1) to (4,5)

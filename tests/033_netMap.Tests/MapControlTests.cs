@@ -65,6 +65,37 @@ namespace NetMapTests
             Assert.True(map.CanRedo);
         }
 
+        /// <summary>A two-point line whose geometry type is the editor's line type.</summary>
+        private class LineShape : CPolyline, IGeometry
+        {
+            GeometryTypeFlags IGeometry.GeoType => (GeometryTypeFlags)HoleSlice.CONST_LINE;
+        }
+
+        private static netMap.CLine Line(Vector3 start, Vector3 end)
+        {
+            var line = new netMap.CLine(start, end);
+            line.Shape = new LineShape { Points = new List<Vector3> { start, end } };
+            return line;
+        }
+
+        // Dragging one of two lines moves that line and returns it; the other line stays put.
+        [Fact]
+        public void DraggingALineMovesThatLineOnly()
+        {
+            var map = new IxneNia();
+            var first = Line(new Vector3(0, 0, 0), new Vector3(10, 0, 0));
+            var second = Line(new Vector3(0, 20, 0), new Vector3(10, 20, 0));
+            map.AddFeatures(new CFeature[] { first, second });
+
+            var delta = new Vector3();
+            var moved = new CGeoEdit().GetFeatureMoveToPt(map, first, new Vector3(1, 1, 0), new Vector3(4, 5, 0), ref delta);
+
+            Assert.Same(first, moved);
+            Assert.Equal(new Vector3(3, 4, 0), delta);
+            Assert.Equal(new[] { new Vector3(3, 4, 0), new Vector3(13, 4, 0) }, first.Points);
+            Assert.Equal(new[] { new Vector3(0, 20, 0), new Vector3(10, 20, 0) }, second.Points);
+        }
+
         // Job 1: the canvas draws the rectangle's edge in the layer colour on the background.
         [Fact]
         public void CanvasDrawsTheRectangleEdge()
