@@ -819,28 +819,28 @@ namespace netMap
 
         public static void DrawPoint(Graphics g, GraphicDisplayControl map, CFeature feature)
         {
-            CCircle circle = feature.Shape as CCircle;
+            CPoint point = feature.Shape as CPoint;
 
             // 画图对象
-            Color fillColor = Color.FromArgb(circle.FillColor.A,
-                circle.FillColor.R,
-                circle.FillColor.G,
-                circle.FillColor.B); //定义扇形内颜色
-            Color lineColor = Color.FromArgb(circle.LineColor.A,
-                circle.LineColor.R,
-                circle.LineColor.G,
-                circle.LineColor.B); //定义轮廓线颜色
+            Color fillColor = Color.FromArgb(point.FillColor.A,
+                point.FillColor.R,
+                point.FillColor.G,
+                point.FillColor.B); //定义扇形内颜色
+            Color lineColor = Color.FromArgb(point.LineColor.A,
+                point.LineColor.R,
+                point.LineColor.G,
+                point.LineColor.B); //定义轮廓线颜色
 
             int lineWidth = 1;
             Pen pen = new Pen(lineColor, lineWidth);
             SolidBrush brush = new SolidBrush(fillColor);
 
-            float currentCenterX = (float) (circle.CenterPt.X);
-            float currentCenterY = (float) (circle.CenterPt.Y);
+            float currentCenterX = (float) (point.Position.X);
+            float currentCenterY = (float) (point.Position.Y);
 
-            // The drawn circle is 2 units larger than Radius: center (0,0), Radius 3, MapWidth
-            // 100, MapHeight 50 give the box (45,-30,10,10) around the screen point (50,-25).
-            float radius = (float) (circle.Radius + 2);
+            // A point has no radius, so the drawn circle has radius 2: position (0,0), MapWidth
+            // 100, MapHeight 50 give the box (48,-27,4,4) around the screen point (50,-25).
+            float radius = 2;
 
             float startX = currentCenterX - radius + map.MapWidth * 0.5f;
             float startY = currentCenterY - radius + map.MapHeight * 0.5f;
@@ -854,12 +854,12 @@ namespace netMap
                 -(currentCenterY + map.MapHeight * 0.5f) + 2 * lineWidth + 4);
 
             // 是否显示名称
-            if (circle.ShowName == DisplayRule.Show)
+            if (point.ShowName == DisplayRule.Show)
             {
                 Font objectFont = new Font("SimSun", 8, FontStyle.Regular);
                 StringFormat format = new StringFormat();
                 format.Alignment = StringAlignment.Center;
-                g.DrawString(circle.Name, objectFont, brush, currentCenterX + map.MapWidth * 0.5f - 1,
+                g.DrawString(point.Name, objectFont, brush, currentCenterX + map.MapWidth * 0.5f - 1,
                     -(currentCenterY + map.MapHeight * 0.5f + 13), format);
             }
 

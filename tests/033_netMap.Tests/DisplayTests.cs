@@ -118,6 +118,32 @@ namespace NetMapTests
             }
         }
 
+        // A point is drawn as a small cross at its position, and the features after it are drawn too.
+        [Fact]
+        public void DrawRealTime_DrawsAPointAndTheFeaturesAfterIt()
+        {
+            using (var control = new GraphicDisplayControl { Size = new Size(400, 300) })
+            {
+                control.MapWidth = 400;
+                control.MapHeight = 300;
+                control.Zoom = 1;
+                var point = new CPoint { Position = new Vector3(-50, 40, 0) }; // white (the default line colour)
+                var rect = new CRectangle(100, -100, 50, -50);
+
+                control.DrawRealTime(new List<CFeature> { new CFeature { Shape = point }, new CFeature { Shape = rect } });
+
+                var canvas = (PictureBox)control.Controls[0];
+                var bmp = (Bitmap)canvas.Image;
+                int cx = canvas.Width / 2, cy = canvas.Height / 2;
+                var background = bmp.GetPixel(cx, cy).ToArgb();
+                Assert.Equal(Color.Black.ToArgb(), background);
+                Assert.NotEqual(background, bmp.GetPixel(cx - 50 + 5, cy - 40).ToArgb()); // the cross's horizontal arm
+                Assert.NotEqual(background, bmp.GetPixel(cx - 50, cy - 40 + 5).ToArgb()); // the cross's vertical arm
+                Assert.Equal(background, bmp.GetPixel(cx - 50 + 8, cy - 40 + 8).ToArgb());
+                Assert.NotEqual(background, bmp.GetPixel(cx, cy - 50).ToArgb()); // rectangle top edge (map y = 50)
+            }
+        }
+
         // Job 9: the dialog loads the shipped settings, and Confirm writes what it shows back to both files.
         [Fact]
         public void AttributesDialog_LoadsAndSavesTheSettingsFiles()
