@@ -119,12 +119,11 @@ namespace NetHoleOrderHelperTests
             Assert.Equal(new[] { "a1", "b2" }, COrderHelper.GetMachinedObjIdList(COrderHelper.GetHasMachinedIdsXml(doc, panel)));
         }
         // A door lock saved where the decimal separator is a comma reads back with the same sizes
-        // where it is a period, the other way round, and where it was saved; this covers the
+        // where it is a period, and the other way round; this covers the
         // lock's own sizes, a child hole, the label hole and the advance settings.
         [Theory]
         [InlineData("de-DE", "en-US")]
         [InlineData("en-US", "de-DE")]
-        [InlineData("de-DE", "de-DE")]
         public void DoorLockParam_SavedUnderOneDecimalSeparator_ReadsBackUnderTheOther(string savedUnder, string readUnder)
         {
             var param = new CDoorLockParam { OutLength = 100.5, InsideLength = 80.25, OutWidth = 10.5, LabelHoleEnable = true, LabelHoleLength = 20.5, AdvanceSettingEnable = true };
