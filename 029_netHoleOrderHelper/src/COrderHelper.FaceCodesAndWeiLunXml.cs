@@ -113,8 +113,8 @@ namespace netHole.OrderHelper
                     }
 
                     panel.Name = xe1.GetAttribute("Name");
-                    // double.Parse throws on a missing or malformed number. The catch below then
-                    // ends the whole import, and the panels read so far are returned.
+                    // double.Parse throws on a missing or malformed number. The catch below logs
+                    // it and rethrows, so the import fails rather than returning the panels read so far.
                     panel.Width = double.Parse(xe1.GetAttribute("Width"));
                     panel.Length = double.Parse(xe1.GetAttribute("Length"));
                     panel.Thickness = double.Parse(xe1.GetAttribute("Thickness"));
@@ -398,6 +398,7 @@ namespace netHole.OrderHelper
             catch (Exception ex)
             {
                 Log.Information(id + "：" + ex.Message);
+                throw;
             }
             return dt_panels;
         }

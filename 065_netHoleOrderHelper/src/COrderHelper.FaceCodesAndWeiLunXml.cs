@@ -108,8 +108,8 @@ namespace netHole.OrderHelper
                     }
                     panel.Name = panelNode.GetAttribute("Name");
                     // Width, Length and Thickness use double.Parse, so a missing or bad value
-                    // throws. The outer catch then stops the whole import, and only the panels
-                    // already added are returned.
+                    // throws. The outer catch logs it and rethrows, so the import fails rather
+                    // than returning only the panels already added.
                     panel.Width = double.Parse(panelNode.GetAttribute("Width"));
                     panel.Length = double.Parse(panelNode.GetAttribute("Length"));
                     panel.Thickness = double.Parse(panelNode.GetAttribute("Thickness"));
@@ -484,9 +484,10 @@ namespace netHole.OrderHelper
             }
             catch (Exception ex)
             {
-                // Any exception is logged with the ID of the panel being read, and the panels read
-                // so far are still returned, so a failure never reaches the caller.
+                // Any exception is logged with the ID of the panel being read and rethrown, so the
+                // caller never takes the panels read so far for the whole file.
                 Log.Information(pID + "：" + ex.Message, null);
+                throw;
             }
 
             return panels;

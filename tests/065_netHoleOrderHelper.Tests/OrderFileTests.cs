@@ -98,6 +98,19 @@ namespace NetHoleOrderHelperTests
             Assert.Equal(9, side.Z);
         }
 
+        // A WeiLun file whose second panel has a malformed Width fails the import instead of
+        // returning the first panel as if it were the whole file.
+        [Fact]
+        public void GetPanelsFromWeiLunXml_BadWidthFailsInsteadOfTruncating()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<Root><Project><Panels><Panel ID=\"W1\" Width=\"400\" Length=\"700\" Thickness=\"18\"/>" +
+                "<Panel ID=\"W2\" Width=\"4OO\" Length=\"700\" Thickness=\"18\"/></Panels></Project></Root>");
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object> { { "ToolMatchInfoes", null } });
+
+            Assert.Throws<FormatException>(() => COrderHelper.GetPanelsFromWeiLunXml(xml, station));
+        }
+
         // Job 1 (EVLADOR, formerly KDT): panel parameters stand in the coordinates as expressions,
         // and the "B" panel drills its type-1 holes from the back.
         [Fact]
