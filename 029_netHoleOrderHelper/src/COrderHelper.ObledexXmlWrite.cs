@@ -564,8 +564,8 @@ namespace netHole.OrderHelper
                         machinesNode.AppendChild(xmlNode);
                     }
 
-                    //板件-门铰
-                    if (obj.ObjectType == CamObjectType.BaseDoorHinge)
+                    //板件-拉手
+                    if (obj.ObjectType == CamObjectType.DoorHandle)
                     {
                         var handle = (CBaseDoorHandle)obj;
                         var xmlHandleNode = document.CreateElement("Machining");
