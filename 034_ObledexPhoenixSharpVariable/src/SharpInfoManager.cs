@@ -224,18 +224,17 @@ namespace Obledex.Phoenix.SharpVariable
                 Monitor.Exit(lockobject);
             }
 
-            try
+            foreach (var saveSharp in saveSharpSeta)
             {
-                foreach (var saveSharp in saveSharpSeta)
+                // A failing path is logged and skipped, so the rest of the batch is still saved.
+                try
                 {
-                    // One failing path ends the loop, and the paths not yet saved in this batch
-                    // are lost because the queue was already cleared.
                     Framework.Phoenix.SetObject(saveSharp, true);
                 }
-            }
-            catch
-            {
-                Log.Inner("保存变量失败2");
+                catch
+                {
+                    Log.Inner("保存变量失败2");
+                }
             }
             saving = false;
             t.Stop();

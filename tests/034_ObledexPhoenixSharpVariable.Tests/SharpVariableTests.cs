@@ -103,6 +103,16 @@ namespace SharpVariable.Tests
         }
 
         [Fact]
+        public void PathFailingToSaveDoesNotLoseTheRestOfTheBatch()
+        {
+            Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.Vars[140].Value", 14.5);
+            Manager.CollectionSave = "Phoenix.G.Channels[7].SharpVar.Save";
+            Manager.CollectionSave = "Phoenix.G.Channels[0].SharpVar.Save";
+            Manager.SaveSharp = true;
+            Assert.Contains("14.5", File.ReadAllText(Path.Combine(runtime.Setting.PmtDir, "Ch0SharpVar.pmtx")));
+        }
+
+        [Fact]
         public void Variables100To199AreClearedAtStartWhenNotKept()
         {
             Phoenix.SetObject("Phoenix.G.Channels[0].SharpVar.SaveSharp100To199", false);
