@@ -2029,7 +2029,7 @@ namespace MultiFilesBasic
                     Log.Warning(string.Format(Obledex.Phoenix.Localization.Localizer.LS("MultiFiles.CopyDirectoryFaild", "文件夹{0}未完成拷贝，请重试。"), System.IO.Path.GetDirectoryName(sourceFilePath)), null);
                     return items;
                 }
-                xmlPath = System.IO.Path.Combine(System.IO.Path.Combine(ListPath, info.Parent.ToString()), System.IO.Path.GetFileName(sourceFilePath));
+                xmlPath = System.IO.Path.Combine(System.IO.Path.Combine(ListPath, info.Parent.Name), System.IO.Path.GetFileName(sourceFilePath));
 
                 List<XElement> cs = XElement.Load(xmlPath).Elements("Cycle").ToList();
                 for (int i = 0; i < cs.Count(); i++)

@@ -66,6 +66,18 @@ namespace MultiFilesBasic.Tests
         }
 
         [Fact]
+        public void ListXmlFilesAreTakenFromTheCopyInListPath()
+        {
+            string list = File("Batch3/list.xml", "<List><Cycle><Field Name=\"LabelName\" Value=\"a.g\"/></Cycle></List>");
+            File("Batch3/a.g");
+            var task = new Task { ListPath = Path.Combine(Dir, "lists") };
+
+            task.AddFilesByListXml(new[] { list });
+
+            Assert.Equal(Path.Combine(Dir, "lists", "Batch3", "a.g").Replace("\\", "/"), task.Files.Single().SourcePath);
+        }
+
+        [Fact]
         public void FolderLoadTakesOnlyLabelFilesAndFolderRemovalDropsThem()
         {
             File("in/a_Label.g");
