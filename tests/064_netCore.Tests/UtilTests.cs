@@ -54,6 +54,20 @@ namespace NetCoreTests
             Assert.Equal(5, spline.Max(p => p.Y), 1);
         }
 
+        // Job: automatic lead lines on a 40 x 20 pocket leave a gap of 60 along the contour,
+        // centred on the first long edge: half-gaps of 30 run 20 to each corner and 10 on up the
+        // short sides, so the gap path is (0,10), (0,0), (40,0), (40,10).
+        [Fact]
+        public void AutoLineVector_GapLongerThanTheEdge_WalksOnAlongTheContour()
+        {
+            var contour = new List<Vector3> { new Vector3(0, 0, 0), new Vector3(40, 0, 0), new Vector3(40, 20, 0), new Vector3(0, 20, 0) };
+            var inLine = new List<Vector3>(); var outLine = new List<Vector3>(); var inBack = new List<Vector3>(); var gap = new List<Vector3>();
+            string msg = "";
+
+            Assert.True(CMathHelper.GetAutoLineVector(contour, 60, 90, 3, 90, 3, inLine, outLine, inBack, gap, ref msg), msg);
+            Assert.Equal(new[] { (0d, 10d), (0d, 0d), (40d, 0d), (40d, 10d) }, gap.Select(v => (Math.Round(v.X, 6), Math.Round(v.Y, 6))).ToArray());
+        }
+
         // Job: a parameter formula with a negative factor, an inverse sine or a decimal point
         // evaluates as written: 2*-3 = -6, 6/-(1+2) = -2, arcsin(1) = 90 degrees, and 1.5*2 = 3 also
         // where the decimal separator of the culture is a comma.

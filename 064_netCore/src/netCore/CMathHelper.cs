@@ -818,14 +818,15 @@ namespace netCore
 				{
 					// Half the start-to-end gap goes to each side of the midpoint, the lead-out
 					// point toward minIndex and the lead-in point toward maxIndex. When the
-					// half-edge is within 0.1 of too short, both snap to the edge's end vertices.
+					// half-edge is within 0.1 of that half, both snap to the edge's end vertices;
+					// when it is shorter, each point walks on along the contour.
 					double distance = startToEndDistance * 0.5;
-					if (Vector3.Distance(startPt, polyVecs[minIndex]) > distance - 0.1)
+					if (Vector3.Distance(startPt, polyVecs[minIndex]) > distance + 0.1)
 					{
 						outInPt = LineHelper.GetVectorFromStartByLenth(startPt, polyVecs[minIndex], distance);
 						inInPt = LineHelper.GetVectorFromStartByLenth(startPt, polyVecs[maxIndex], distance);
 					}
-					else if (Vector3.Distance(startPt, polyVecs[minIndex]) < distance + 0.1)
+					else if (Vector3.Distance(startPt, polyVecs[minIndex]) > distance - 0.1)
 					{
 						outInPt = polyVecs[minIndex];
 						inInPt = polyVecs[maxIndex];
@@ -843,15 +844,17 @@ namespace netCore
 						{
 							int low = minLowIndex - 1;
 							low = (low + vertNum) % vertNum;
-							if (Vector3.Distance(preVec, polyVecs[low]) > len - 0.1)
+							if (Vector3.Distance(preVec, polyVecs[low]) > len + 0.1)
 							{
 								outInPt = LineHelper.GetVectorFromStartByLenth(preVec, polyVecs[low], len);
 								outInIndex = new Tuple<int, int>(low, minLowIndex);
+								break;
 							}
-							else if (Vector3.Distance(preVec, polyVecs[low]) < len + 0.1)
+							else if (Vector3.Distance(preVec, polyVecs[low]) > len - 0.1)
 							{
 								outInPt = polyVecs[low];
 								outInIndex = new Tuple<int, int>(low, low);
+								break;
 							}
 							else
 							{
@@ -860,7 +863,7 @@ namespace netCore
 								inLineVecs1.Add(polyVecs[low]);
 							}
 
-							minLowIndex--;
+							minLowIndex = low;
 						}
 
 						len = distance;
@@ -871,15 +874,17 @@ namespace netCore
 						for (int i = 0; i < polyVecs.Count - 1; i++)
 						{
 							int maxLower = (maxLowIndex + 1 + vertNum) % vertNum;
-							if (Vector3.Distance(preVec, polyVecs[maxLower]) > len - 0.1)
+							if (Vector3.Distance(preVec, polyVecs[maxLower]) > len + 0.1)
 							{
-								outInPt = LineHelper.GetVectorFromStartByLenth(preVec, polyVecs[maxLower], len);
-								outInIndex = new Tuple<int, int>(maxLowIndex, maxLower);
+								inInPt = LineHelper.GetVectorFromStartByLenth(preVec, polyVecs[maxLower], len);
+								inInIndex = new Tuple<int, int>(maxLowIndex, maxLower);
+								break;
 							}
-							else if (Vector3.Distance(preVec, polyVecs[maxLower]) < len + 0.1)
+							else if (Vector3.Distance(preVec, polyVecs[maxLower]) > len - 0.1)
 							{
-								outInPt = polyVecs[maxLower];
-								outInIndex = new Tuple<int, int>(maxLower, maxLower);
+								inInPt = polyVecs[maxLower];
+								inInIndex = new Tuple<int, int>(maxLower, maxLower);
+								break;
 							}
 							else
 							{
@@ -888,7 +893,7 @@ namespace netCore
 								inLineVecs2.Add(polyVecs[maxLower]);
 							}
 
-							maxLowIndex++;
+							maxLowIndex = maxLower;
 						}
 					}
 				}
