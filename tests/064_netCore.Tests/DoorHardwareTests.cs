@@ -28,6 +28,22 @@ namespace NetCoreTests
             Assert.Single(hinges.Select(h => h.ParentGuIdCode).Distinct());
         }
 
+        // Job: a normal hinge recess milled from the door edge with face A chosen sits like its
+        // holes, measured down from face A at the top: 3 from the face plus half the 10 width
+        // puts its centre line 8 below the top of an 18 door, at 10.
+        [Fact]
+        public void DoorHinge_EdgeSlotOnFaceA_IsMeasuredFromTheTop()
+        {
+            var hinge = ParamToDoorHinge.GetDoorHingesFromParam(HoleFamilyTests.Panel(600, 400, 18), new CDoorHingeParam
+            {
+                CurMachiningFace = OperatePlaneFlags.Up, CurFace = OperatePlaneFlags.OperateFaceA, Direction = OperatePlaneFlags.OperateFaceC,
+                ArrowFace = OperatePlaneFlags.OperateFaceE, CreateType = 1, Amount = 1, DistanceXUp = 100, DistanceXDown = 100,
+                Length = 35, Width = 10, SideToDownPanel = 3, Depth = 12,
+            }).Single();
+
+            Assert.Equal(10, hinge.HingeSlotOut.StartPoint.Z, 6);
+        }
+
         // Job: four hinge cups (35 mm) along a 2000 mm door, 100 from each end: the run
         // 2000 - 200 splits into 600 steps (100, 700, 1300, 1900), 22.5 in from the edge; each
         // cup has two 3 mm screw holes 24 to either side and 9.5 nearer the edge (y 13).

@@ -1059,11 +1059,11 @@ namespace netCore.ParamHelper
                 switch (curFace)
                 {
                     case OperatePlaneFlags.OperateFaceA:
-                        slot.StartPoint.Z = slotThick;
+                        slot.StartPoint.Z = panel.Thickness - slotThick;
                         slot.EndPoint.Z = slot.StartPoint.Z;
                         break;
                     case OperatePlaneFlags.OperateFaceB:
-                        slot.StartPoint.Z = panel.Thickness - slotThick;
+                        slot.StartPoint.Z = slotThick;
                         slot.EndPoint.Z = slot.StartPoint.Z;
                         break;
                 }
