@@ -5,8 +5,10 @@ using netCore.MachinePoints;
 using netCore.MapGObj;
 using netCore.Model;
 using netCore.ParamHelper;
+using netCore.Util;
 using netDxf;
 using netDxf.Entities;
+using netG;
 using netHole;
 using netModel;
 using netModel.Attachment;
@@ -99,6 +101,22 @@ namespace NetCoreTests
 
             Assert.Equal(new[] { "1" }, withLimit.Select(t => t.Number).ToArray());
             Assert.Equal(new[] { "1" }, noLimit.Select(t => t.Number).ToArray());
+        }
+
+        // Job: a broken-skin outer milling that crosses a 600 x 400 panel along Y 100, then runs
+        // outside it up to Y 300 and on to X 700: the split falls on the first segment, and the
+        // working part still runs to the path's last point (700, 300).
+        [Fact]
+        public void BrokenSkinOuterMilling_SplitOnAnEarlierSegment_KeepsThePathEnd()
+        {
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            var path = new List<Vector3> { new Vector3(-20, 100, 0), new Vector3(650, 100, 0), new Vector3(650, 300, 0), new Vector3(700, 300, 0) };
+            var points = new List<MachiningSpeedPoint>();
+
+            DeviceHelper.AddBrokenSkinStyle1Or2MachingPoints(path, new Vector3(0, 0, 5), new Vector3(0, 0, 20), points,
+                600, 0, 400, 0, 600, 400, new Vector3(300, 200, 9), station, 6, MillingMachingType.BrokenSkin1PCX);
+
+            Assert.Equal(new Vector3(700, 300, 5), points.Last().Point);
         }
 
         // Job: rebuilding a key hole from parameters saved with its machine ID: the key hole, its

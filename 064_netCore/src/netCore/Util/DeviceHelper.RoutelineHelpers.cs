@@ -402,13 +402,13 @@ namespace netCore.Util
                     IsAddSecondPoint = true; 
                     SmallerMillignPoints.Add(tempintersectPoint);
                     BiggerMillignPoints.Add(tempintersectPoint);
-                    // The loop stops before the final vertex. When the split falls on the last
-                    // segment, the end vertex is added here so the working part does not end at
-                    // the split point.
-                    if (IsAddSecondPoint && i == (singleMillingLeftPoints.Count - 2))
-                    {
-                        BiggerMillignPoints.Add(singleMillingLeftPoints[i + 1]); 
-                    }
+                }
+                // The loop stops before the final vertex. Once the split is found, on the last
+                // segment or an earlier one, the end vertex is added here so the working part
+                // does not stop short of the path's end.
+                if (IsAddSecondPoint && i == (singleMillingLeftPoints.Count - 2))
+                {
+                    BiggerMillignPoints.Add(singleMillingLeftPoints[i + 1]); 
                 }
             } 
             SmallerMillignPoints.ForEach(p => {
