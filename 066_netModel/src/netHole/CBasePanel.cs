@@ -210,7 +210,7 @@ namespace netHole
                      .Concat(Lamellos)
                      .Concat(Locks).ToList();
             }
-            // The assigned list is kept in the shared static list, which reads do not use.
+            // The assigned list is kept for this board only, and reads do not use it.
             set { camObjects = value; }
         }
 
@@ -464,10 +464,9 @@ namespace netHole
         public List<string> HasMachinedObjectGuIds = new List<string>();
 
         /// <summary>
-        /// Static and therefore shared across every board and thread; only the CamObjects setter
-        /// writes it.
+        /// This board's list as last assigned; only the CamObjects setter writes it.
         /// </summary>
-        private static List<BaseCamObject> camObjects { get; set; } = new List<BaseCamObject>();
+        private List<BaseCamObject> camObjects { get; set; } = new List<BaseCamObject>();
 
         public object cuttingProfile { get; set; }
 
