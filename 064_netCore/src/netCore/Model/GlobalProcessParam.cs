@@ -2543,6 +2543,8 @@ namespace netCore.Model
 
         public int ShowSubPanelMapInMachine { get; set; }
 
+        public int ShowObjectHasMachined { get; set; }
+
         /// <summary>
         /// Sub-panel run codes that start as null.
         /// </summary>

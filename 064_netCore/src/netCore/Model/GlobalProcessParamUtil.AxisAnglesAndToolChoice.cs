@@ -1046,7 +1046,7 @@ namespace netCore.Model
         {
             get
             {
-                return paramEntity.ShowSubPanelMapInMachine == 1;
+                return paramEntity.ShowObjectHasMachined == 1;
             }
         }
         /// <summary>
