@@ -1462,7 +1462,12 @@ namespace NcConfig {
                 {
                     string portName = attr.Value;
                     bool.TryParse(item.Attribute("IsVisible")?.Value, out bool isvisible);
+                    bool.TryParse(item.Attribute("Polarity")?.Value, out bool polarity);
                     var port = bitPorts.FirstOrDefault(x1 => x1.Name == portName);
+                    if (port != null)
+                    {
+                        port.polarity = polarity;
+                    }
                 }
             }
 

@@ -98,6 +98,29 @@ namespace NcConfig.Tests
         }
 
         [Fact]
+        public void AnOutputPolaritySavedToTheBitPortFileIsReadBackOnTheNextLoad()
+        {
+            var file = tree.Active + "BitPort.cfg";
+            var before = File.Exists(file) ? File.ReadAllText(file) : null;
+            try
+            {
+                DeviceConfigViewModel.CurrentControllers["LD5E"].Ports.Single(p => p.Name == "OUT2").Polarity = true;
+                Assert.True(DeviceConfigViewModel.Save());
+                DeviceConfigViewModel.Load();
+                Assert.True(DeviceConfigViewModel.CurrentControllers["LD5E"].Ports.Single(p => p.Name == "OUT2").Polarity);
+            }
+            finally
+            {
+                if (before == null)
+                    File.Delete(file);
+                else
+                    File.WriteAllText(file, before);
+                DeviceConfigViewModel.Load();
+                DeviceConfigViewModel.CreateTreeItem();
+            }
+        }
+
+        [Fact]
         public void PortProtectionLoadsTheOemFileFollowsAddedAndRemovedOutputMappingsAndSavesTheEnabledOnes()
         {
             var protection = PortProtectionViewModelEx.Instance;
