@@ -364,6 +364,10 @@ namespace Machine
 						for (int i = 0; i < xn.ChildNodes.Count; i++)
 						{
 							XmlNode xn_t = xn.ChildNodes[i];
+							if (xn_t.NodeType != XmlNodeType.Element)
+							{
+								continue;
+							}
 							PortType pType;
 							if (string.Compare(xn_t.Name, "I") == 0)
 							{

@@ -140,6 +140,16 @@ namespace Machine.Tests
         }
 
         [Fact]
+        public void AComponentsPortFileReadsThePortsAfterAComment()
+        {
+            var dir = tree.Dir("Components", "Clamp047");
+            tree.Write(dir + "Port.xml", "<IO><I L=\"#G.Clamp047.Closed\" /><!-- outputs --><O L=\"#G.Clamp047.Close\" /></IO>");
+            var clamp = new FolderAddin("Clamp047", dir);
+
+            Assert.Equal(new[] { "#G.Clamp047.Closed", "#G.Clamp047.Close" }, clamp.PrivatePortMappings.Select(p => p.LogicAddress));
+        }
+
+        [Fact]
         public void APortWithoutItsOwnTextShowsThePortsGeneralText()
         {
             var port = new ComponentMappingPort("#G.Probe.Lamp", "", PortType.PortOutput);
