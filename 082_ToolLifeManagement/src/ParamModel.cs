@@ -138,11 +138,11 @@ namespace ToolLifeManagement
                 ParamModel model = obj as ParamModel;
                 if (this.ToolID > model.ToolID)
                 {
-                    result = 0;
-                }
-                else
-                {
                     result = 1;
+                }
+                else if (this.ToolID < model.ToolID)
+                {
+                    result = -1;
                 }
             }
             return result;

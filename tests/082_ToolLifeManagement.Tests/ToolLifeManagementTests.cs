@@ -134,5 +134,16 @@ namespace ToolLifeManagement.Tests
             Tool(5).StatisticalMethods = 150;
             Assert.Equal(0, vm.GetCurrentUseTi);
         }
+
+        [Fact]
+        public void ParamModelsSortByToolId()
+        {
+            var models = new[] { 3, 1, 2, 1 }.Select(id => new ParamModel { ToolID = id }).ToList();
+            models.Sort();
+
+            Assert.Equal(new[] { 1, 1, 2, 3 }, models.Select(m => m.ToolID));
+            Assert.True(models[0].CompareTo(models[3]) < 0);
+            Assert.Equal(0, models[0].CompareTo(models[1]));
+        }
     }
 }
