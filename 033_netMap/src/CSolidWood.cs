@@ -750,10 +750,11 @@ namespace netMap
                 }
             }
 
-            var map = features.First().Layer.ParentMap;
-
-            // 删除原始图层中的所有数据
-            map.RemoveFeatures(map.Layers[features.First().LayerIndex], f => true);
+            // 删除原始图层中已转换的圆和椭圆, 未转换的图形留在图层上
+            foreach (var feat in features.Where(f => f.Type == CFeatureType.Circle || f.Type == CFeatureType.Ellipse))
+            {
+                feat.Layer.ParentMap.RemoveFeatures(feat.Layer, f => f == feat);
+            }
 
             return toolFeats;
         }

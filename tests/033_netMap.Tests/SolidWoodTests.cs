@@ -155,6 +155,21 @@ namespace NetMapTests
             AssertPoints(paths[0].Points, 40, 0, 50, 0, 60, 0, 60, 10, 50, 10, 50, 0, 50, -10);
         }
 
+        // FeatureToPolyline by layer name: the circle is converted and taken off its layer, the polyline beside it stays.
+        [Fact]
+        public void FeatureToPolylineByLayerKeepsUnconvertedPolylines()
+        {
+            var map = Map("0", "切割");
+            var line = Poly(1, 1, 0, 0, 10, 0);
+            var circle = new CFeature { Shape = new CCircle { Center = new Vector3(5, 5, 0), Radius = 3, LayerIndex = 1, GenID = 2 } };
+            map.AddFeatures(new[] { line, circle });
+
+            Assert.Single(CSolidWood.FeatureToPolyline(map, "切割"));
+
+            Assert.Equal(new[] { line }, map.GetLayerValueFeatures(1));
+            Assert.Empty(CSolidWood.FeatureToPolyline(map, "切割"));   // nothing left to convert
+        }
+
         // Translate2Circle (048's Polyline2Circle setting): a fine closed polygon becomes its circle, a rectangle stays.
         [Fact]
         public void Translate2CircleReplacesRoundPolygonsOnly()
