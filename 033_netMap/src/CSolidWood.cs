@@ -2411,7 +2411,7 @@ namespace netMap
                 MessageBox.Show(e.Message);
             }
 
-            return true;
+            return false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
