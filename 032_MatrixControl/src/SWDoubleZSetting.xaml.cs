@@ -214,7 +214,9 @@ namespace MatrixControl
         {
             bool hasWarning = false;
 
-            for (int i = 0; i < ZCoordinateDatas.Count; i++)
+            // The last row is not checked: its Z2 is the lift position, which the NC moves to in
+            // machine coordinates (G53) before Z1, so it is no depth paired with Z1.
+            for (int i = 0; i < ZCoordinateDatas.Count - 1; i++)
             {
                 // Z1 + Z2 must reach the minimum distance, e.g. (40, -10) gives 30. Each failing
                 // row logs a warning, and the window stays open.

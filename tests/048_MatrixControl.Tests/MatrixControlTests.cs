@@ -326,6 +326,21 @@ namespace MatrixControlTests
             Assert.Equal("-10,-20,-1", dialog.Z2CoordinatesString);
         }
 
+        // Job 7, one layer: Z1 cuts through while Z2 stays at its lift position (a machine coordinate), so OK takes the row.
+        [Fact]
+        public void DoubleZSingleLayerIsAccepted()
+        {
+            var dialog = (SWDoubleZSetting)FormatterServices.GetUninitializedObject(typeof(SWDoubleZSetting));
+            Set(dialog, "stackPanelParam", new System.Windows.Controls.StackPanel());
+            Set(dialog, "dataGridDoubleZPosition", new System.Windows.Controls.DataGrid());
+            typeof(SWDoubleZSetting).GetConstructors()[0].Invoke(dialog, new object[] { 50.0, 1, "", "" });
+
+            Click(dialog, "BtnGenerateParam_Click");
+            Click(dialog, "BtnOK_Click");
+            Assert.Equal("-5", dialog.Z1CoordinatesString);
+            Assert.Equal("-1", dialog.Z2CoordinatesString);
+        }
+
         private static void Click(object window, string handler)
         {
             window.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, null });
