@@ -704,8 +704,9 @@ namespace netMap
                 }
             }
 
-            // The source layer is only edited when asked; the default leaves the map unchanged.
-            if (isChangeOrig == false)
+            // The source layer is only edited when asked and when something was converted; the
+            // default leaves the map unchanged.
+            if (isChangeOrig == false || remveList.Count == 0)
             {
                 return toolFeats;
             }

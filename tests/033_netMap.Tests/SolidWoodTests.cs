@@ -168,6 +168,7 @@ namespace NetMapTests
 
             Assert.Equal(new[] { line }, map.GetLayerValueFeatures(1));
             Assert.Empty(CSolidWood.FeatureToPolyline(map, "切割"));   // nothing left to convert
+            Assert.Empty(CSolidWood.FeatureToPolyline(new List<CFeature>(), 0.02, true));
         }
 
         // Translate2Circle (048's Polyline2Circle setting): a fine closed polygon becomes its circle, a rectangle stays.
