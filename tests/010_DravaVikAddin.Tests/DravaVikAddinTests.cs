@@ -80,5 +80,13 @@ namespace DravaVik.Addin.Tests
                 SD.Workbench.CloseView(shown, true);
             }
         }
+
+        [Fact]
+        public void TheUncheckedRadioButtonLeavesTheModeTheCheckedOneSet()
+        {
+            var converter = new Converter.CheckConverter();
+            Assert.Equal("Auto", converter.ConvertBack(true, typeof(string), "Auto", null));
+            Assert.Same(System.Windows.Data.Binding.DoNothing, converter.ConvertBack(false, typeof(string), "Manual", null));
+        }
     }
 }

@@ -25,12 +25,12 @@ namespace DravaVik.Addin.Converter
                 return null;
             }
             bool result = (bool)value;
-            // An unchecked button returns null instead of clearing the binding to another mode.
+            // An unchecked button leaves the source alone, so it can't clear the mode another button set.
             if (result == true)
             {
                 return parameter.ToString();
             }
-            return null;
+            return Binding.DoNothing;
         }
     }
 }
