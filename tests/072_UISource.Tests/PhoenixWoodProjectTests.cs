@@ -1,11 +1,15 @@
 using System;
+using System.Data.SQLite;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Obledex.Phoenix.Framework;
+using Obledex.Phoenix.MotionControl.Channel.Motions;
 using PhoenixWood.Project;
+using ProcessStatistic;
+using ProcessStatistic.DataService;
 using TestSupport;
 using Xunit;
 
@@ -102,6 +106,48 @@ namespace UISource.Tests
             Assert.Equal(90, e.Rotation, 6);          // the major axis on Y: 50 high, 30 wide
             Assert.Equal(50, e.MajorAxis, 6);
             Assert.Equal(30, e.MinorAxis, 6);
+        }
+
+        static void Sql(string text)
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + ProcessDataService.DbFilePath))
+            {
+                connection.Open();
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = text;
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
+        public void ARunTheStoreRefusedIsInsertedByTheNextWorker()
+        {
+            var db = ProcessDataService.DbFilePath;
+            ProcessDataService.DbFilePath = Path.Combine(work, "ProcessStatistic.db");
+            try
+            {
+                new ProcessDataService();
+                Sql("CREATE TRIGGER Refuse BEFORE INSERT ON ProcessRecord BEGIN SELECT RAISE(ABORT, 'store unavailable'); END");
+                var auto = new Auto { LoadFile = Path.Combine(work, "Door.nc") };
+                var statistics = new ProcessStatistics(auto);
+                auto.StartOrContinue = true;
+                auto.ProgramEnd();
+                var tick = typeof(ProcessStatistics).GetMethod("Timer_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
+                tick.Invoke(statistics, new object[] { null, EventArgs.Empty });
+                Thread.Sleep(1000);         // the worker's insert is refused and the worker ends
+                Sql("DROP TRIGGER Refuse");
+                tick.Invoke(statistics, new object[] { null, EventArgs.Empty });
+                ProcessPara[] runs = null;
+                for (int i = 0; i < 50 && (runs = new ProcessDataService().Query("", "", DateTime.MinValue, DateTime.MaxValue)).Length == 0; i++)
+                    Thread.Sleep(100);
+                Assert.Equal(new[] { "Door.nc" }, runs.Select(p => p.Name));
+            }
+            finally
+            {
+                ProcessDataService.DbFilePath = db;
+            }
         }
     }
 }

@@ -75,9 +75,10 @@ namespace PhoenixWood.Project
                     {
                         if (!queuedTaskItems.IsEmpty)
                         {
-                            if (queuedTaskItems.TryDequeue(out ProcessPara item))
+                            if (queuedTaskItems.TryPeek(out ProcessPara item))
                             {
                                 dataService.Insert(item);
+                                queuedTaskItems.TryDequeue(out item);
                             }
                         }
 
