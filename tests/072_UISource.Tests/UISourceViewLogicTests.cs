@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Controls;
+using Obledex.Phoenix.UI.Interactions;
 using Obledex.Phoenix.Framework;
 using Xunit;
 
@@ -30,6 +33,18 @@ namespace UISource.Tests
                 Runtime.Reset(AppDomain.CurrentDomain.BaseDirectory);
                 Directory.Delete(boot, true);
             }
+        }
+
+        [Fact]
+        public void UpDownKeysMoveInAGridWhoseChildrenAreTheScriptButtons()
+        {
+            var grid = new Grid();
+            grid.Children.Add(new ScriptButton());
+            grid.Children.Add(new ScriptButton());
+            var args = new object[] { grid };
+            var find = typeof(UpDownKeyToScriptButtonBehavior).GetMethod("FindAndUpdateGrid", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)find.Invoke(new UpDownKeyToScriptButtonBehavior(), args));
+            Assert.Same(grid, args[0]);
         }
     }
 }

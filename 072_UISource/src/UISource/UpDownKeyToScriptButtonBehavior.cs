@@ -120,8 +120,8 @@ namespace UISource
             var obj = AssociatedObject;
             if (obj == null)
                 return;
-            // Changes obj to the first grid that holds ScriptButtons directly, or stops when none
-            // is found.
+            // Keeps obj when it holds ScriptButtons directly, else changes it to the first grid that
+            // does, or stops when none is found.
             if (!FindAndUpdateGrid(ref obj))
                 return;
             if (!obj.IsVisible)
@@ -179,8 +179,8 @@ namespace UISource
         }
 
         /// <summary>
-        /// Continues only when the grid given has no ScriptButton as a direct child (see
-        /// ContainScriptButton), and then picks the first grid that does.
+        /// Keeps the grid given when it has a ScriptButton as a direct child (see
+        /// ContainScriptButton); otherwise picks the first grid that does.
         /// </summary>
         private bool FindAndUpdateGrid(ref Grid grid)
         {
@@ -194,8 +194,9 @@ namespace UISource
                         return true;
                     }
                 }
+                return false;
             }
-            return false;
+            return true;
         }
 
         /// <summary>
