@@ -474,10 +474,10 @@ namespace ProcessStatistic
                     days.Add(i.ToString());
                 }
             }
-            // The day selection is reset to "" before the list is replaced, so the new list opens
-            // on the whole-month entry.
-            this.dayComboBox.SelectedItem = "";
+            // The list is replaced before the day selection is reset to "", so the new list opens
+            // on the whole-month entry (an item absent from the list would leave it null).
             this.dayComboBox.ItemsSource = days;
+            this.dayComboBox.SelectedItem = "";
             refreshData();
         }
 
