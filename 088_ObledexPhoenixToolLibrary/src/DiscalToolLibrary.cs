@@ -691,10 +691,12 @@ namespace Obledex.Phoenix.ToolLibrary
         {
             // 如果没有实际的进行换刀则直接更改刀具号
             object deviceIsPhysical = Phoenix.GetObject("Phoenix.G.Device0.IsPhysicalDevice");
-            // A non-physical device reports success without driving ports and without changing
-            // ToolNo. If the object is missing or not a bool, the device is treated as physical.
+            // A non-physical device drives no port: ToolNo moves by rotateTime around the disc
+            // (e.g. Capacity 8, 2 by -3 gives 7) and success is reported. If the object is
+            // missing or not a bool, the device is treated as physical.
             if (deviceIsPhysical is bool && (bool) deviceIsPhysical == false)
             {
+                ToolNo = (ToolNo - StartToolNo + rotateTime%Capacity + Capacity)%Capacity + StartToolNo;
                 IsSuccessed = true;
                 return true;
             }

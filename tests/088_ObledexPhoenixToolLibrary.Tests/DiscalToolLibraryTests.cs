@@ -59,8 +59,12 @@ namespace ToolLibrary.Tests
             lib.ToolNo = 3;
             Phoenix.SetObject("#DiscalToolLibrary.M815", 2);
             Assert.True(lib.IsSuccessed);
-            Assert.Equal(3, lib.ToolNo);
+            // the tool number is changed directly, around the disc of 8
+            Assert.Equal(5, lib.ToolNo);
+            Phoenix.SetObject("#DiscalToolLibrary.M815", -6);
+            Assert.Equal(7, lib.ToolNo);
             Assert.Equal(0, disc.CwPulses);
+            Assert.Equal(0, disc.CcwPulses);
             // #Device0: the device the device manager opened, the stand-in's, which is not physical
             Assert.Equal(false, Phoenix.GetObject("#Device0.IsPhysicalDevice"));
         }
