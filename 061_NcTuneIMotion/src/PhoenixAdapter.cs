@@ -35,25 +35,32 @@ namespace NcTune.IMotion
                     var servoIDs = (int[])Phoenix.GetObject("#Servos.ServoIDs");
                     for (int i = 0; i < servoIDs.Length; i++)
                     {
-                        ServoServices servoServices = Phoenix.GetObject(string.Format("#Servos[{0}]", i)) as ServoServices;
-
-                        // Skips invalid, lost, already collected or unmapped drives, so each servo
-                        // ID gives at most one entry.
-                        if (servoServices != null && servoServices.ServoType != ServoTypeCode.INVALID && !baseIds.Contains(servoIDs[i]) && !servoServices.IsServoLost && !string.IsNullOrEmpty(GetDriverModel(servoServices.ServoModel)))
+                        // A drive whose query throws is skipped; the drives already found are kept.
+                        try
                         {
-                            // The transmitter is opened here before its reads, which go through the
-                            // IsOpen check.
-                            EtherCATTransmitter transmitter = new PhoenixTransmitter(servoServices, i);
-                            transmitter.Open();
-                            EtherCATChannel etherCATChannel = new EtherCATChannel(transmitter);
-                            DeviceInfo deviceInfo = etherCATChannel.GetDeviceInfo(null);
-                            // Only drives that return a model are recorded, letting a later pass
-                            // retry the rest.
-                            if (!String.IsNullOrEmpty(deviceInfo.OriginalModel))
+                            ServoServices servoServices = Phoenix.GetObject(string.Format("#Servos[{0}]", i)) as ServoServices;
+
+                            // Skips invalid, lost, already collected or unmapped drives, so each servo
+                            // ID gives at most one entry.
+                            if (servoServices != null && servoServices.ServoType != ServoTypeCode.INVALID && !baseIds.Contains(servoIDs[i]) && !servoServices.IsServoLost && !string.IsNullOrEmpty(GetDriverModel(servoServices.ServoModel)))
                             {
-                                baseIds.Add(servoIDs[i]);
-                                deviceInfos.Add(deviceInfo);
+                                // The transmitter is opened here before its reads, which go through the
+                                // IsOpen check.
+                                EtherCATTransmitter transmitter = new PhoenixTransmitter(servoServices, i);
+                                transmitter.Open();
+                                EtherCATChannel etherCATChannel = new EtherCATChannel(transmitter);
+                                DeviceInfo deviceInfo = etherCATChannel.GetDeviceInfo(null);
+                                // Only drives that return a model are recorded, letting a later pass
+                                // retry the rest.
+                                if (!String.IsNullOrEmpty(deviceInfo.OriginalModel))
+                                {
+                                    baseIds.Add(servoIDs[i]);
+                                    deviceInfos.Add(deviceInfo);
+                                }
                             }
+                        }
+                        catch (Exception)
+                        {
                         }
                     }
                     if (deviceInfos.Count > 0)
@@ -64,7 +71,7 @@ namespace NcTune.IMotion
             }
             catch (Exception e)
             {
-                // Any exception discards partial results, so the caller gets all drives or none.
+                // Only the servo list itself failing gets here, before any drive was found.
                 deviceInfos.Clear();
             }
             return deviceInfos.ToArray();
