@@ -40,6 +40,8 @@ namespace UISource
                 window.Closed -= OnWindowClosed;
                 window.Closed += OnWindowClosed;
             }
+            if (this.Command == null)
+                return;
             // Command must be a UICommand here, or the cast fails.
             UICommand cmd = (UICommand)this.Command;
             this.Content = cmd.Text;
