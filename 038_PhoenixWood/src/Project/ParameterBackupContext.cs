@@ -381,7 +381,7 @@ namespace PhoenixWood.Project {
                         int digits;
                         // When the format cannot be read, the input is rejected before any number
                         // parsing is tried.
-                        if (!GetFormatInfo(s, out type, out digits)) {
+                        if (!GetFormatInfo(FormatString, out type, out digits)) {
                             errorMsg += "请选择有效格式, 检查编辑框类型属性尾部格式项";
                             return false;
                         }
