@@ -95,7 +95,7 @@ namespace NcTmkRegister
         {
             byte[] content = Encoding.Default.GetBytes(obj);
             if (content.Length > 117)
-                MessageBox.Show(obj + "\n" + "长度过长。");
+                throw new ArgumentException(obj + "\n" + "长度过长。");
 
             string value = string.Empty;
             using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider())

@@ -60,6 +60,29 @@ namespace NcTmkRegister.Tests
         }
 
         [Fact]
+        public void ANameTooLongToEncryptStopsTheWorkerWithItsOwnMessage()
+        {
+            var tmk = Loaded();
+            tmk.TrademarkName = new string('A', 118);
+            var e = new DoWorkEventArgs(null);
+            var error = new StringWriter();
+            var console = Console.Error;
+            Console.SetError(error);
+            try
+            {
+                tmk.DoWork(null, e);
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+
+            Assert.Equal(false, e.Result);
+            Assert.Contains("长度过长", error.ToString());
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "bin")));
+        }
+
+        [Fact]
         public void ImagesBecomeOneResourceFilePerLanguageAndTheIconGoesToBin()
         {
             var tmk = Loaded();
