@@ -148,6 +148,25 @@ namespace NetCoreTests
             Assert.Equal(5 + station.AdditionalDepth, path.Max(p => p.Point.Z), 9);
         }
 
+        // Job: rounding the first corner of a closed clockwise outline 100 x 50 (its last vertex a
+        // copy of the first) by 10 puts the fillet from (10,0) to (0,10) at the start and closes
+        // the outline again on (10,0).
+        [Fact]
+        public void MprLoadCorner_FirstVertexOfClosedOutline_IsRounded()
+        {
+            var outline = new List<LwPolylineVertex>
+            {
+                new LwPolylineVertex(0, 0), new LwPolylineVertex(0, 50), new LwPolylineVertex(100, 50),
+                new LwPolylineVertex(100, 0), new LwPolylineVertex(0, 0)
+            };
+
+            netCore.netMap.GeoMapHelper.InsertRCornerForMprLoad(outline, outline[0], 10);
+
+            Assert.Equal(new[] { new Vector2(10, 0), new Vector2(0, 10), new Vector2(0, 50), new Vector2(100, 50), new Vector2(100, 0), new Vector2(10, 0) },
+                outline.Select(v => new Vector2(Math.Round(v.Position.X, 6), Math.Round(v.Position.Y, 6))).ToArray());
+            Assert.Equal(-Math.Tan(Math.PI / 8), outline[0].Bulge, 9);
+        }
+
         // Job: a missing order file gives no panel nodes instead of an exception.
         [Fact]
         public void OrderXml_MissingFile_GivesNoNodes()

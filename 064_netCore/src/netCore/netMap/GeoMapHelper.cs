@@ -1060,9 +1060,10 @@ namespace netCore.netMap
             var datumVertexes = new List<LwPolylineVertex>();
 
             Tuple<Vector2, Vector2, double> rCornerTuple = null;
-            // Both neighbours are read, so the corner must have a vertex before it and after it in
-            // the list.
-            var preBulge = vertexes[insertPointIndex - 1].Bulge;
+            // Both neighbours are read. The first vertex of a closed outline takes its previous
+            // neighbour from before the closing copy at the end.
+            var preIndex = insertPointIndex == 0 ? vertexes.Count - 2 : insertPointIndex - 1;
+            var preBulge = vertexes[preIndex].Bulge;
             var nextBulge = vertexes[insertPointIndex + 1].Bulge;
             var curBulge = vertexes[insertPointIndex].Bulge;
 
@@ -1071,7 +1072,7 @@ namespace netCore.netMap
             if (Math.Abs(preBulge) < CoreConstants.PrecisionFloat
                 && Math.Abs(curBulge) < CoreConstants.PrecisionFloat)
             {
-                rCornerTuple = GetRCornerPointsFromLineToLine(curPoint, vertexes[insertPointIndex - 1].Position,
+                rCornerTuple = GetRCornerPointsFromLineToLine(curPoint, vertexes[preIndex].Position,
                     vertexes[insertPointIndex + 1].Position, radius);
 
                 datumVertexes.Add(new LwPolylineVertex(rCornerTuple.Item1, rCornerTuple.Item3));
@@ -1091,7 +1092,7 @@ namespace netCore.netMap
                 var arcCurToNext = CMathHelper.GetArcFromBulge(insertPoint.Position,
                     vertexes[insertPointIndex + 1].Position, insertPoint.Bulge, Vector3.UnitZ);
 
-                rCornerTuple = GetRCornerPointsFromLineToCircular(curPoint, vertexes[insertPointIndex - 1].Position,
+                rCornerTuple = GetRCornerPointsFromLineToCircular(curPoint, vertexes[preIndex].Position,
                     vertexes[insertPointIndex + 1].Position, arcCurToNext.Radius, radius);
 
                 datumVertexes.Add(new LwPolylineVertex(rCornerTuple.Item1, rCornerTuple.Item3));
@@ -1108,21 +1109,21 @@ namespace netCore.netMap
             }
             else
             {
-                var arcPrePreToCur = CMathHelper.GetArcFromBulge(vertexes[insertPointIndex - 1].Position,
+                var arcPrePreToCur = CMathHelper.GetArcFromBulge(vertexes[preIndex].Position,
                    insertPoint.Position, preBulge, Vector3.UnitZ);
 
-                rCornerTuple = GetRCornerPointsFromCircularToLine(curPoint, vertexes[insertPointIndex - 1].Position,
+                rCornerTuple = GetRCornerPointsFromCircularToLine(curPoint, vertexes[preIndex].Position,
                    vertexes[insertPointIndex + 1].Position, arcPrePreToCur.Radius, radius);
 
                 // The incoming arc now ends at the fillet's start point, so the previous vertex's
                 // bulge is recomputed for the shorter arc.
-                var preSweepAngle = CMathHelper.GetArcSmallSweepAngle(vertexes[insertPointIndex - 1].Position,
+                var preSweepAngle = CMathHelper.GetArcSmallSweepAngle(vertexes[preIndex].Position,
                     rCornerTuple.Item1, arcPrePreToCur.Radius);
 
                 var newTanForPre = Math.Tan(preSweepAngle / 4);
 
                 //重新设置弧度值
-                vertexes[insertPointIndex - 1].Bulge = -newTanForPre;
+                vertexes[preIndex].Bulge = -newTanForPre;
 
                 datumVertexes.Add(new LwPolylineVertex(rCornerTuple.Item1, rCornerTuple.Item3));
                 datumVertexes.Add(new LwPolylineVertex(rCornerTuple.Item2));
