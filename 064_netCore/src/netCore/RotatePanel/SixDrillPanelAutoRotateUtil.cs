@@ -496,9 +496,9 @@ namespace netCore.RotatePanel
                     }
                 }
             }
-            // With fewer than two accepted states there is nothing to choose between, so the input
-            // panel is returned unrotated even when the one accepted state is a rotation.
-            if (RotateResultDicList.Count < 2)
+            // If no orientation passes the filters, the panel is returned unchanged. A single
+            // accepted state is returned as it stands.
+            if (RotateResultDicList.Count == 0)
             {
                 return panel;
             }
