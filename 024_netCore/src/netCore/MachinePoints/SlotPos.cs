@@ -375,8 +375,8 @@ namespace netCore.MachinePoints
 			List<MachiningSpeedPoint> list4 = new List<MachiningSpeedPoint>();
 			for (int i = 0; i < result.Count; i++)
 			{
-				// MillingSpeed is reset to 0 on output, while SpeedType and CanXYZGanged are kept.
-				list4.Add(new MachiningSpeedPoint(GeoMathUtil.RotatePointClockwise3(result[i].Point, new Vector3(center.X, center.Y, result[i].Point.Z), angle2), result[i].SpeedType, result[i].CanXYZGanged, 0.0));
+				// MillingSpeed, SpeedType and CanXYZGanged are kept, as in the shift loop above.
+				list4.Add(new MachiningSpeedPoint(GeoMathUtil.RotatePointClockwise3(result[i].Point, new Vector3(center.X, center.Y, result[i].Point.Z), angle2), result[i].SpeedType, result[i].CanXYZGanged, result[i].MillingSpeed));
 			}
 			return list4;
 		}
