@@ -42,6 +42,25 @@ namespace NetCoreTests
             Assert.Equal(SpeedType.MS_Cut, path.First(p => Math.Abs(p.Point.Z - 10) < 1e-6).SpeedType);
         }
 
+        // Job: a side slot on the front face running out of the left edge has its edge break-out
+        // milled at the broken-skin feed 3000; the front-face height correction of 2 lifts every
+        // point by 2 and keeps each point's feed.
+        [Fact]
+        public void SideSlotHeightCorrection_KeepsTheBreakOutFeed()
+        {
+            var station = new GlobalProcessParamUtil(1, new Dictionary<string, object>());
+            GlobalProcessParamUtil.SetPropertyValue(station, new Dictionary<string, object> { { "InBrokenSkinSlotSpeed", 3000d }, { "SideSlotZCompDiff", "0_0_0_2" } });
+            var tool = new CTool { Number = "1", ToolType = "MILLING_TOOL", Diameter = 6, MachingDepth = 30, SafeDist = 10, OperatePlane = OperatePlaneFlags.Front };
+            var path = SlotPos.GetMachiningSpeedPointsSlotSide(new Vector3(0, 0, 9), new Vector3(100, 0, 9), 6, 10, station,
+                new Vector3(0, 1, 0), tool, 600, 0, 400, 0);
+            Assert.Contains(path, p => p.MillingSpeed == 3000);
+
+            var corrected = SlotPos.ChangePointsZCompForSideSlot(path, OperatePlaneFlags.Front, station);
+
+            Assert.Equal(path.Select(p => p.Point.Z + 2), corrected.Select(p => p.Point.Z));
+            Assert.Equal(path.Select(p => p.MillingSpeed), corrected.Select(p => p.MillingSpeed));
+        }
+
         // Job: a 30 x 10 door hole on the left edge, 100 from the front and 9 up, gets a tool path
         // whose every point, the exit and retract included, has real coordinates.
         [Fact]

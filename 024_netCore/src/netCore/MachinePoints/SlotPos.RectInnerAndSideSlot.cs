@@ -419,13 +419,13 @@ namespace netCore.MachinePoints
                 ZComp = paramStation.SideSlotZCompDiffRight;
             }
             // With no offset for this face, the caller gets back the same list. Otherwise new
-            // points are made, and each gets speed 0 whatever speed it had before.
+            // points are made, and each keeps the speed it had before.
             if (ZComp != 0)
             {
                 List<MachiningSpeedPoint> newmachinePositions = new List<MachiningSpeedPoint>();
                 foreach (MachiningSpeedPoint p1 in machingPointsList)
                 {
-                    newmachinePositions.Add(new MachiningSpeedPoint(new Vector3(p1.Point.X, p1.Point.Y, p1.Point.Z + ZComp), p1.SpeedType, p1.CanXYZGanged, 0));
+                    newmachinePositions.Add(new MachiningSpeedPoint(new Vector3(p1.Point.X, p1.Point.Y, p1.Point.Z + ZComp), p1.SpeedType, p1.CanXYZGanged, p1.MillingSpeed));
                 }
                 machingPointsList = newmachinePositions;
             }

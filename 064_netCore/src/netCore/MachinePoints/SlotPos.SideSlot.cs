@@ -560,10 +560,9 @@ namespace netCore.MachinePoints
                 var newPoss = new List<MachiningSpeedPoint>();
                 foreach (var o in machingPointsList)
                 {
-                    // The rebuilt points set MillingSpeed to 0 and keep the speed type and gang
-                    // flag.
+                    // The rebuilt points keep the speed type, gang flag and milling speed.
                     newPoss.Add(new MachiningSpeedPoint(new netDxf.Vector3(o.Point.X, o.Point.Y,
-                       o.Point.Z + compZ), o.SpeedType, o.CanXYZGanged, 0.0));
+                       o.Point.Z + compZ), o.SpeedType, o.CanXYZGanged, o.MillingSpeed));
                 }
                 machingPointsList = newPoss;
             }
