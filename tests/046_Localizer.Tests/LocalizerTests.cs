@@ -103,7 +103,7 @@ namespace Localizer.Tests
             foreach (var old in Directory.GetFiles(manager.LocalizerCacheFolder, "*.xlsx"))
                 File.Delete(old);
 
-            // The import window's OK: match by key, Merge (its values win for shared keys, its extra keys are added), report.
+            // The import window's OK: match by key, Merge (it fills only blank local values and adds its extra keys, a differing local text is kept), report.
             Localizer.ViewModel.ImportFileWindowViewModel.Instance.Import(book, HandleStrategy.Merge);
             var record = manager.Report.MatchRecord;
             Assert.Equal(MatchResult.Match, record["Axis"]);
@@ -114,7 +114,7 @@ namespace Localizer.Tests
             Assert.True(manager.Report.NeedHandle);
 
             var zh = manager.LocalCorpus.ResourceCollections["zh-CN"].Resources;
-            Assert.Equal("好", zh["Ok"]);
+            Assert.Equal("确定", zh["Ok"]);
             Assert.Equal("保存", zh["Save"]);
             Assert.Equal("退出", zh["Exit"]);
 
@@ -123,7 +123,7 @@ namespace Localizer.Tests
             Assert.Equal("ValueMismatch", report["Ok"]);
             Assert.Equal("LostValueInLocal", report["Save"]);
             var mismatch = new Corpus(Directory.GetFiles(manager.LocalizerCacheFolder, manager.ResourceName + "_*.xlsx").Single());
-            Assert.Equal("好", mismatch.ResourceCollections["zh-CN"].Resources["Ok"]);
+            Assert.Equal("确定", mismatch.ResourceCollections["zh-CN"].Resources["Ok"]);
         }
 
         [Fact]

@@ -841,16 +841,19 @@ namespace Localizer.Model
                 }
                 else
                 {
-                    // 合并两个ResourceCollection，先把原有的所有键添加进去，然后重复的键直接赋值。
+                    // 合并两个ResourceCollection，先把原有的所有键添加进去，然后重复的键只填补空值。
                     foreach (var key in newResourceCollection.Resources.Keys.Except(localResourceCollection.Resources.Keys))
                     {
                         localResourceCollection.Resources[key] = newResourceCollection.Resources[key];
                     }
-                    // Shared keys take the new value, so for overlapping keys the incoming corpus
-                    // wins.
+                    // Shared keys take the new value only where the local one is null or empty, so
+                    // local texts are kept.
                     foreach (var key in newResourceCollection.Resources.Keys.Intersect(localResourceCollection.Resources.Keys))
                     {
-                        localResourceCollection.Resources[key] = newResourceCollection.Resources[key];
+                        if (string.IsNullOrEmpty(localResourceCollection.Resources[key]))
+                        {
+                            localResourceCollection.Resources[key] = newResourceCollection.Resources[key];
+                        }
                     }
                 }
             }
