@@ -150,6 +150,38 @@ namespace Localizer.Tests
         }
 
         [Fact]
+        public void ACheckThatFailsShowsItsErrorInsteadOfThePreviousCheck()
+        {
+            LoadLocal();
+            LocalizerManager.Instance.LocalCorpus.ResourceCollections["zh-CN"].Resources["Axis"] = "轴";
+            var languages = Localizer.ViewModel.SetCheckLanguageViewModel.Instance;
+            var check = new Localizer.ViewModel.CheckViewModel();
+            var done = new System.Threading.AutoResetEvent(false);
+            check.InitialDone += () => done.Set();
+            try
+            {
+                languages.BaseSelectedLanguage = "en-US";
+                languages.CheckSelectedLanguage = "zh-CN";
+                check.Initialize();
+                Assert.True(done.WaitOne(10000));
+                Assert.Equal("Axis", check.ResourceItems.Single().Key);
+
+                // No base language chosen: the check throws on the worker.
+                languages.BaseSelectedLanguage = null;
+                WpfTestSupport.WpfStandIn.ClearMessages();
+                check.Initialize();
+                Assert.True(done.WaitOne(10000));
+                Assert.Empty(check.ResourceItems);
+                Assert.Single(WpfTestSupport.WpfStandIn.MessageTexts());
+            }
+            finally
+            {
+                languages.BaseSelectedLanguage = null;
+                languages.CheckSelectedLanguage = null;
+            }
+        }
+
+        [Fact]
         public void AnAddedLanguageIsSavedAsResxAndDeletingItRemovesItsFiles()
         {
             LoadLocal();

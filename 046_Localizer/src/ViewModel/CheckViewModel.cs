@@ -191,6 +191,12 @@ namespace Localizer.ViewModel
                 ProgressBarVisibility = Visibility.Collapsed;
                 CanEdit = true;
                 IsDirty = false;
+                // A failed check shows its error and an empty list, not the previous check's entries.
+                if (e.Error != null)
+                {
+                    originalResourceItems.Clear();
+                    MessageBox.Show(e.Error.Message);
+                }
                 // PreCheck has filled originalResourceItems by now, so the list is rebuilt before
                 // InitialDone runs.
                 InitializeResourceItems();
