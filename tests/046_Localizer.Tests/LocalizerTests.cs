@@ -182,6 +182,15 @@ namespace Localizer.Tests
         }
 
         [Fact]
+        public void AnEditedEntryPassesTheRecheckOnlyWithTheBasePlaceholdersAndItsExtraWords()
+        {
+            // Localizer.addin beside the assembly names "${" as the word a translation must keep.
+            var check = new Localizer.ViewModel.CheckViewModel();
+            Assert.True(check.ReCheck("Axis {0} ${x}", "轴 {0} ${x}"));
+            Assert.False(check.ReCheck("Axis {0} ${x}", "轴 {1} ${x}"));
+        }
+
+        [Fact]
         public void AnAddedLanguageIsSavedAsResxAndDeletingItRemovesItsFiles()
         {
             LoadLocal();

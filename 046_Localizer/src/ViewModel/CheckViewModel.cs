@@ -208,28 +208,24 @@ namespace Localizer.ViewModel
         }
 
         /// <summary>
-        /// True as soon as the first pattern present in the base compares equal in the target.
-        /// Otherwise true only if the base holds at least one extra word and the target holds all
-        /// of them, even after a placeholder mismatch.
+        /// The test PreCheck makes: the first pattern present in the base decides, and it must
+        /// compare equal in the target; then the target must hold every extra word the base holds.
         /// </summary>
         public bool ReCheck(string baseLanguage, string targetLanguage)
         {
-            bool result = false;
+            bool result = true;
             foreach (var pattern in patterns)
             {
                 var baseMatchs = Regex.Matches(baseLanguage, pattern);
                 if (baseMatchs.Count > 0)
                 {
                     var targetMatchs = Regex.Matches(targetLanguage, pattern);
-                    if (LanguageCheck(baseMatchs, targetMatchs))
-                    {
-                        result = true;
-                        break;
-                    }
+                    result = LanguageCheck(baseMatchs, targetMatchs);
+                    break;
                 }
             }
 
-            if (!result)
+            if (result)
             {
                 List<string> foundWords = new List<string>();
                 foreach (var extraWord in extraWords)
@@ -251,9 +247,9 @@ namespace Localizer.ViewModel
                         }
                     }
 
-                    if (!bfound)
+                    if (bfound)
                     {
-                        result = true;
+                        result = false;
                     }
                 }
             }
