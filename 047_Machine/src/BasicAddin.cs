@@ -701,9 +701,7 @@ namespace Machine
 				isEnabled = value;
 				IsModified = true;
 				MachineComponentsViewModel.Instance.IsModified = true;
-				// BeginInvoke runs the handlers asynchronously, so they may see the state after
-				// the port merge below.
-				IsEnabledChanged?.BeginInvoke(this, new EventArgs(), null, null);
+				IsEnabledChanged?.Invoke(this, new EventArgs());
 
 				//这要放在下面两语句之前，不然会出现连带更改的bug。
 				UpdateToCompletePortMappings(false);

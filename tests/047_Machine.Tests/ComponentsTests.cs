@@ -150,6 +150,21 @@ namespace Machine.Tests
         }
 
         [Fact]
+        public void SwitchingAComponentTellsEveryEnabledChangedHandlerBeforeTheSetterReturns()
+        {
+            var lamp = new FolderAddin("Lamp047", tree.Dir("Components", "Lamp047"));
+            Assert.False(lamp.IsEnabled);
+            var seen = new List<string>();
+            lamp.IsEnabledChanged += (s, e) => seen.Add("view " + lamp.IsEnabled);
+            lamp.IsEnabledChanged += (s, e) => seen.Add("list " + lamp.IsEnabled);
+
+            lamp.IsEnabled = true;
+            lamp.IsEnabled = false;
+
+            Assert.Equal(new[] { "view True", "list True", "view False", "list False" }, seen);
+        }
+
+        [Fact]
         public void APortWithoutItsOwnTextShowsThePortsGeneralText()
         {
             var port = new ComponentMappingPort("#G.Probe.Lamp", "", PortType.PortOutput);
