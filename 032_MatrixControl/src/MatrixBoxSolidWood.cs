@@ -133,7 +133,7 @@ namespace MatrixControl
                 }
                 // Only the last item of a group can carry a lead-out, so only its OutLines are
                 // checked against the remaining open lines.
-                if (items.Last().OutLines == null)
+                if (items.Count == 0 || items.Last().OutLines == null)
                 {
                     continue;
                 }
@@ -309,7 +309,7 @@ namespace MatrixControl
                         int j = hitFeature1 == null ? -1 : items.FindIndex(t => t.Polyline.Shape.GenID == hitFeature1.Shape.GenID);
                         if (j == -1)
                             hitFeature1 = null;
-                        var item = items.Last();
+                        var item = items.LastOrDefault();
                         // Only a line with exactly one end on the last item of the group qualifies
                         // here.
                         if (hitFeature != null && hitFeature1 == null && i == items.Count - 1 ||

@@ -210,7 +210,7 @@ namespace MatrixControl
                     if (inindex != -1)
                         unClosedLines.RemoveAt(inindex);
                 }
-                if (group.Last().OutLines != null)
+                if (group.Count != 0 && group.Last().OutLines != null)
                 {
                     List<Vector3> outpoints = group.Last().OutLines.ToList();
                     int outindex = unClosedLines.FindIndex(t =>
@@ -399,7 +399,7 @@ namespace MatrixControl
                         int endHitIndex = endHit == null ? -1 : group.FindIndex(t => { return t.Polyline.Shape.GenID == endHit.Shape.GenID; });
                         if (endHitIndex == -1) endHit = null;
 
-                        var lastitem = group.Last();
+                        var lastitem = group.LastOrDefault();
                         // Only a single-ended touch on the last path of the group qualifies.
                         if (startHit != null && endHit == null && startHitIndex == group.Count - 1 ||
                             startHit == null && endHit != null && endHitIndex == group.Count - 1)

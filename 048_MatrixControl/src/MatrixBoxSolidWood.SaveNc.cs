@@ -193,8 +193,8 @@ namespace MatrixControl
                                     sortNoGroup.Add(item);
                                 }
                                 // A single leftover polyline becomes the lead-out of the last
-                                // entry, but only if that entry has none yet.
-                                if (curPolylineList.Count() == 1 && sortNoGroup.Last().OutLines == null)
+                                // entry, if there is one and it has none yet.
+                                if (curPolylineList.Count() == 1 && sortNoGroup.Count() != 0 && sortNoGroup.Last().OutLines == null)
                                 {
                                     sortNoGroup.Last().OutLines = (curPolylineList[0].Shape as CPolyline).Points.ToList();
                                 }
@@ -212,7 +212,7 @@ namespace MatrixControl
                             {
                                 tempFeatures = pelviToCtrl.Features.FindAll(feature => feature.Shape.LayerIndex == 0).ToList();
                             }
-                            tempFeatures.RemoveAll(feature => (feature.Shape as CLwPolyLine).LineSortNo == null);
+                            tempFeatures.RemoveAll(feature => (feature.Shape as CLwPolyLine)?.LineSortNo == null);
                             rect = CSolidWood.FindFeatureRegion(CSolidWood.FeatureToPolyline(tempFeatures, 0.02), 1);
                             // Storing MachingSortFeature here also makes later saves skip the
                             // grouping above.

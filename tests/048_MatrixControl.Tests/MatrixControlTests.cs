@@ -142,6 +142,30 @@ namespace MatrixControlTests
             Assert.Equal(new Vector3(380, 20, 0), entry.OutLines.Last());
         }
 
+        // Job 3: a sort number held by a single line makes an empty group, and a circle on layer 0 (no sort number) is left
+        // out of the sorted region; the grouping and the line matching after it go through.
+        [Fact]
+        public void ALoneSortedLineAndACircleDoNotStopTheGrouping()
+        {
+            var control = NewControl(dir, "WelleTia");
+            control.ImportDxfFullFileName = WriteBoardDxf();
+            var map = Get<IxneNia>(control, "pelviToCtrl");
+            var board = (CLwPolyLine)map.Features[0].Shape;
+            board.GenID = 2;
+            board.LineSortNo = "0";
+            map.AddFeature(Line(1, "0", 0, 0, 20, 40, 20));
+            map.AddFeature(Line(3, "0", 0, 340, 20, 380, 20));
+            map.AddFeature(Line(5, "1", 0, 100, 20, 100, 120));
+            map.AddFeature(new CFeature { Shape = new CCircle { GenID = 6, LayerIndex = 0, Center = new Vector3(500, 300, 0), Radius = 10, Normal = Vector3.UnitZ } });
+            map.AddFeature(Line(4, null, CSolidWood.RawFeaturesLayerIndex, 40, 20, 340, 20));
+
+            control.SaveNc = true;
+            var groups = (List<List<AutoLineFeatrue>>)map.ProcessParams["MachingSortFeature"];
+            Assert.Equal(2, groups.Count);
+            Assert.Equal(2, Assert.Single(groups[0]).Polyline.ShapeIndex);
+            Assert.Empty(groups[1]);
+        }
+
         // Job 3 for the double-Z (RalriRex), default (RenteRel) and XY (GenTwoAxes) customers: a 500 x 80 board on a tool path
         // layer with a cutting line across it goes through the solid-wood transfer, and each generator cuts the lower side left
         // to right and comes back over the top (double Z: once for each Z1/Z2 pair).
