@@ -115,7 +115,7 @@ namespace netG
 						// One flag per sorted feature group, true when its last feature has
 						// out-lines. Below it is read as machinOutLeadLine[i], so the groups must
 						// line up with downLines by index.
-						machinOutLeadLine.Add(autolinefeatrues.Last().OutLines != null);
+						machinOutLeadLine.Add(autolinefeatrues.LastOrDefault()?.OutLines != null);
 					}
 				}
 

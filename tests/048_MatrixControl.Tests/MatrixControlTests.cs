@@ -164,6 +164,7 @@ namespace MatrixControlTests
             Assert.Equal(2, groups.Count);
             Assert.Equal(2, Assert.Single(groups[0]).Polyline.ShapeIndex);
             Assert.Empty(groups[1]);
+            Assert.True(control.SaveNcSuccess, control.SaveNcMsg);
         }
 
         // Job 3 for the double-Z (RalriRex), default (RenteRel) and XY (GenTwoAxes) customers: a 500 x 80 board on a tool path
