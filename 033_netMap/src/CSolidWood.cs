@@ -1853,6 +1853,12 @@ namespace netMap
                             }
                         }
                     }
+                    // No line was found on this pass: with no start to take the closing lead lines,
+                    // the search of this layer ends here.
+                    if (start == null)
+                    {
+                        break;
+                    }
                     introFeatures = inFeatures.Where(p => p.maxY != -splitDist &&
                            !(inFeatures.Count == 1 && inFeatures[0].featurePoints.Count == 1)).ToList();
 
