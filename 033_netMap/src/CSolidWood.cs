@@ -1778,6 +1778,8 @@ namespace netMap
             foreach (var features in needCutLayerFeats)
             {
                 SortedFeatures.Add(new List<AutoLineFeatrue>());
+                // Each layer is searched from its own lowest uncut feature.
+                lowestY = GetLowestUnlineFeatureYPos(features);
                 var cutofflines = new List<Vector3>();
                 var unioPath = new PathsD();
                 var forbidenFeatures = new List<AutoLineFeatrue>();

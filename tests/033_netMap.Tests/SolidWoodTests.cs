@@ -104,6 +104,29 @@ namespace NetMapTests
             Assert.Equal(FeatureStatus.Cutoff, layer[1].status);
         }
 
+        // Two tool path layers: the one taken second (names run descending) lies below the first one's last cut,
+        // and its contour still gets its lead lines.
+        [Fact]
+        public void AutoAddLeadLineToFeaturesSearchesEachLayerFromItsOwnBottom()
+        {
+            var map = Map("0", "ToolPath&A", "ToolPath&B");
+            map.SolidWoodParam["FeedLength"] = 8.0;
+            map.SolidWoodParam["RetreatLength"] = 6.0;
+            var low = Rect(1, 1, 0, 0, 100, 50);
+            var high = Rect(2, 2, 20, 100, 60, 140);
+            map.AddFeature(low);
+            map.AddFeature(high);
+
+            CSolidWood.AutoAddLeadLineToFeatures(map, 10, out var sorted, out _);
+
+            Assert.Equal(2, sorted.Count);
+            Assert.Same(high, Assert.Single(sorted[0]).Polyline);
+            var cut = Assert.Single(sorted[1]);
+            Assert.Same(low, cut.Polyline);
+            AssertPoints(cut.InLines, -8, 0, 0, 0);
+            Assert.Equal(FeatureStatus.Cutoff, cut.status);
+        }
+
         // Job 5: the feature queries 048/026 use: by layer name, largest plane, region, circle to polyline.
         [Fact]
         public void FeatureQueriesFindLayersPlanesAndPolylines()
