@@ -1085,10 +1085,10 @@ namespace netMap
             // 然后再生成躲缝锯，过程相同
             if (directionIndex == 2 || directionIndex == 3)
             {
-                geoLRPoints.ForEach(p =>
+                geoLRPoints.Where(p => p.Sign == CSolidWoodGeoLeftRightPoint.SplitPatterns.CenterPattern).ToList().ForEach(p =>
                 {
-                    // All points are moved onto the default center layer before the first one is
-                    // picked.
+                    // The center-pattern points, which make up the sawing layer, are moved onto the
+                    // default center layer before the first one is picked.
                     p.LayerIndex = solidWoodParam.GetString(CSolidWoodKeys.DefCenterLayerKey).ToInt();
                 });
 
@@ -1126,8 +1126,9 @@ namespace netMap
                             return allOrders;
                         case CSolidWoodVerticalRouterParam.SolidWoodCutType.SawingOfAvoidingTheSeam:
                             // Avoid-seam sawing repeats the whole ordering on the points left
-                            // after the center cut was removed.
-                            return GeoOrders(geoLRPoints, solidWoodParam);
+                            // after the center cut was removed; its orders follow the center order.
+                            allOrders.AddRange(GeoOrders(geoLRPoints, solidWoodParam));
+                            return allOrders;
                         case CSolidWoodVerticalRouterParam.SolidWoodCutType.Sawing:
                         default:
                             break;

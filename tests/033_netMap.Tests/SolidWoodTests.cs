@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using netDxf;
+using netHole;
 using netMap;
 using netMapModel;
 using Xunit;
@@ -125,6 +127,32 @@ namespace NetMapTests
             Assert.Same(low, cut.Polyline);
             AssertPoints(cut.InLines, -8, 0, 0, 0);
             Assert.Equal(FeatureStatus.Cutoff, cut.status);
+        }
+
+        private static T CallPrivate<T>(string name, params object[] args)
+            => (T)typeof(CSolidWood).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+
+        private static CSolidWoodGeoLeftRightPoint Span(int id, double left, double right, double y)
+            => new CSolidWoodGeoLeftRightPoint { GenId = id, LeftPoint = new Vector3(left, y, 0), RightPoint = new Vector3(right, y, 0), Center = new Vector3((left + right) / 2, y, 0) };
+
+        // Cut orders for avoid-seam sawing from the top (direction 3): the center cut at the configured center
+        // comes first, then the avoid-seam order of what is left.
+        [Fact]
+        public void GeoOrdersKeepsCenterCutBeforeAvoidSeamOrders()
+        {
+            var param = new Dictionary<string, object>
+            {
+                [CSolidWoodKeys.GeoDirectionKey] = "3",
+                [CSolidWoodKeys.GeoStartXPatternKey] = "1000",
+                [CSolidWoodKeys.DefCenterLayerKey] = "5",
+                [CSolidWoodKeys.CenterCoordinates] = new Vector3(0, 0, 0),
+                [CSolidWoodKeys.MinorKey] = CSolidWoodVerticalRouterParam.SolidWoodCutType.SawingOfAvoidingTheSeam,
+            };
+            var points = new List<CSolidWoodGeoLeftRightPoint> { Span(1, -10, 10, 0), Span(2, 10, 30, 50) };
+
+            var orders = CallPrivate<List<List<int>>>("GeoOrders", points, param);
+
+            Assert.Equal(new[] { new[] { 1 }, new[] { 2 } }, orders.Select(o => o.ToArray()));
         }
 
         // Job 5: the feature queries 048/026 use: by layer name, largest plane, region, circle to polyline.
