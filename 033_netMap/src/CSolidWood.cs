@@ -1357,7 +1357,7 @@ namespace netMap
             var leftDTLine = CSWRouter.GenerateLine(topPoint, downPoint);
 
             // 2. Right  From Top To Down
-            if (PublicMath.AlmostEquals(downPoint.Y, topPoint.Y))
+            if (!PublicMath.AlmostEquals(downPoint.Y, topPoint.Y))
             {
                 topPoint = insideRec.TopLeft; downPoint = insideRec.BottomLeft;
             }

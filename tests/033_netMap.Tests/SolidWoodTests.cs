@@ -155,6 +155,17 @@ namespace NetMapTests
             Assert.Equal(new[] { new[] { 1 }, new[] { 2 } }, orders.Select(o => o.ToArray()));
         }
 
+        // The two split lines of an inner rectangle are its right edge and its left edge, each top to bottom.
+        [Fact]
+        public void PlaneSplitLinesAreTheRightAndLeftEdges()
+        {
+            var lines = CallPrivate<List<CPolyline>>("GeneratePlaneLeftRightSplitLine", new IxneNia(), new CRectangle(100, 0, 50, 0));
+
+            Assert.Equal(2, lines.Count);
+            AssertPoints(lines[0].Points, 100, 50, 100, 0);
+            AssertPoints(lines[1].Points, 0, 50, 0, 0);
+        }
+
         // Job 5: the feature queries 048/026 use: by layer name, largest plane, region, circle to polyline.
         [Fact]
         public void FeatureQueriesFindLayersPlanesAndPolylines()
