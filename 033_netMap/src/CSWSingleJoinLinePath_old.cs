@@ -293,14 +293,14 @@ namespace netMap
                         //先在交点处刀路中判断哪个刀路可以作为始点；
                         //  但首先要判断，此处是否是主副槽的相连处
                         bool isOnPoint = false;//判断是否在某条刀路上
-                        // This must end up at least 1: the prePoint lookup that follows reads
-                        // intersectF[intersectIndex - 1] and that feature's second-to-last point.
+                        // The index into tmpList of the feature found at curPoint; prePoint is that
+                        // feature's second-to-last point.
                         int intersectIndex = 0;//记录在第几个交点位置
 
                         //判断交点是主副槽的交汇处
                         FindCurPointJoinFeatures(tmpList, curPoint, joinF, intersectF, ref isOnPoint, ref intersectIndex);
                         //首先找到交点处的PrePoint，和之后的观用PrePoint和CurPoint的斜率走refPoint的方式建立路径
-                        var prePoint = intersectF[intersectIndex - 1].getPoints()[intersectF[intersectIndex - 1].getPoints().Length - 2];
+                        var prePoint = tmpList[intersectIndex].getPoints()[tmpList[intersectIndex].getPoints().Length - 2];
 
                         // The branch-point search overwrites both prePoint and curPoint through
                         // ref.
@@ -724,7 +724,7 @@ namespace netMap
             {
                 joinF.AddRange(curPointFeature);
                 // First throws when no feature has curPoint as a vertex.
-                intersectIndex = intersectF.IndexOf(curPointFeature.First());
+                intersectIndex = tmpList.IndexOf(curPointFeature.First());
             }
         }
 

@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using netDxf;
 using netDxf.Entities;
 using netCore.Model;
@@ -87,5 +92,44 @@ namespace NetMapTests
             Assert.Equal("700", ((CAnnonation)features[6].Shape).Text);
             Assert.True(features[5].IsMarkLine);
         }
+
+        // Job 6 with a cut that touches the panel's bottom edge at one end: the line path is built from the
+        // panel file's one cutter path, read back onto the panel layer.
+        private static List<Vector3[]> JoinLinePathOfOneCut(Vector3 from, Vector3 to)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "netmap-join-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var map = new IxneNia();
+                var cut = new CPolyline { LayerIndex = FeatureType.CUTTERPATH, GenID = 1 };
+                cut.Points.AddRange(new[] { from, to });
+                map.AddFeature(new CFeature { Shape = cut });
+                map.SolidWoodList.Add(new CSolidWoodPanel { InsPt = Vector3.Zero, EndPt = new Vector3(600, 300, 0) });
+                map.CalculateBoundingBox();
+                foreach (var kv in new Dictionary<string, object> { { "CutterDiameter", 6 }, { "Feed", "" }, { "Retreat", "" }, { "FeedLength", 0 }, { "RetreatLength", 0 }, { "file_path", dir } })
+                    map.SolidWoodParam[kv.Key] = kv.Value;
+
+                var run = Task.Run(() => CSWSingleJoinLinePath.TransferGeo(map, out string msg));
+                Assert.True(run.Wait(10000), "the line path search did not end");
+                Assert.True(run.Result);
+                return map.Features.Skip(1).Select(f => f.getPoints()).ToList();
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // The cut found at the current point is looked up in the feature list its index was taken from; a cut
+        // ending on the bottom edge gives the path from that edge point along the cut.
+        [Fact]
+        public void JoinLinePath_CutEndingOnThePanelBottomGivesItsPath()
+        {
+            var paths = JoinLinePathOfOneCut(new Vector3(600, 100, 0), new Vector3(0, 0, 0));
+
+            Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(600, 100, 0), new Vector3(600, 100, 0) }, paths[0]);
+        }
+
     }
 }
