@@ -323,7 +323,7 @@ namespace netMap
                         if (curPoint.X < tmpList[0].RightMost.X - 10)
                         {
                             LineLeftToRightStart(tmpList, curPoint, firstLine);
-                            if (tmpLeftIntersections.Count == 0)
+                            if (tmpLeftIntersections.Count == 0 && prePoint != curPoint)
                             {
                                 tmpLeftIntersections.Add(prePoint);
                             }

@@ -131,5 +131,15 @@ namespace NetMapTests
             Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(600, 100, 0), new Vector3(600, 100, 0) }, paths[0]);
         }
 
+        // A cut starting on the bottom edge: its point before the current point is the current point itself,
+        // which is not put back as a new start, so the search ends.
+        [Fact]
+        public void JoinLinePath_CutStartingOnThePanelBottomEnds()
+        {
+            var paths = JoinLinePathOfOneCut(new Vector3(0, 0, 0), new Vector3(600, 100, 0));
+
+            Assert.Equal(new Vector3(0, 0, 0), paths[0][0]);
+        }
+
     }
 }
