@@ -3043,6 +3043,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static List<CCutterCompensationLine> ReturnCutterLines(List<CFeature> linePath, Color color)
         {
+            var ret = new List<CCutterCompensationLine>();
             foreach (var item in linePath)
             {
                 // Vertices are taken at degree 1 and checked against a 60 degree limit.
@@ -3054,9 +3055,9 @@ namespace netMap
                     cutterLines = HandleCutterCompensationPoint(cutterLines, removelist);
                 }
 
-                return cutterLines;
+                ret.AddRange(cutterLines);
             }
-            return new List<CCutterCompensationLine>();
+            return ret;
 
 
         }

@@ -141,5 +141,25 @@ namespace NetMapTests
             Assert.Equal(new Vector3(0, 0, 0), paths[0][0]);
         }
 
+        private static object CallSolidWood(string name, params object[] args)
+        {
+            return typeof(CSolidWood).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
+        }
+
+        // Cutter lines are made for every feature of the line path, not only the first.
+        [Fact]
+        public void ReturnCutterLines_GivesALineForEveryFeature()
+        {
+            var a = new CPolyline();
+            a.Points.AddRange(new[] { new Vector3(0, 0, 0), new Vector3(100, 0, 0), new Vector3(100, 50, 0) });
+            var b = new CPolyline();
+            b.Points.AddRange(new[] { new Vector3(0, 100, 0), new Vector3(100, 100, 0), new Vector3(100, 150, 0) });
+
+            var lines = (List<CCutterCompensationLine>)CallSolidWood("ReturnCutterLines", new List<CFeature> { new CFeature { Shape = a }, new CFeature { Shape = b } }, Color.Red);
+
+            Assert.Equal(2, lines.Count);
+            Assert.Equal(new Vector3(0, 100, 0), lines[1].Points[0]);
+        }
+
     }
 }
