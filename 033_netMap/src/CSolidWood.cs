@@ -2844,9 +2844,9 @@ namespace netMap
         {
             AutoLineFeatrue temp = null;
             var excludes = excludeFeatures;
-            // Features are taken by Y, then layer, and only those whose lead point matches every
-            // excluded feature's lead point pass.
-            temp = featuresInRange.OrderBy(p => p.YPosition).ThenBy(p => p.operationLayer.Layer).Where(p => excludes.Where(e => e.specotorPoints == null || p.specotorPoints == null ? false: !e.specotorPoints[1].Equals(p.specotorPoints[1])).Count() == 0).FirstOrDefault();
+            // Features are taken by Y, then layer, and those whose lead point matches an excluded
+            // feature's lead point are passed over.
+            temp = featuresInRange.OrderBy(p => p.YPosition).ThenBy(p => p.operationLayer.Layer).Where(p => excludes.Where(e => e.specotorPoints == null || p.specotorPoints == null ? false: e.specotorPoints[1].Equals(p.specotorPoints[1])).Count() == 0).FirstOrDefault();
             return temp;
         }
 

@@ -146,6 +146,11 @@ namespace NetMapTests
             return typeof(CSolidWood).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
         }
 
+        private static AutoLineFeatrue LeadFeature(double y, Vector3 leadPoint)
+        {
+            return new AutoLineFeatrue { YPosition = y, specotorPoints = new List<Vector3> { new Vector3(0, y, 0), leadPoint }, operationLayer = new OperationLayer { Layer = 1 } };
+        }
+
         // Cutter lines are made for every feature of the line path, not only the first.
         [Fact]
         public void ReturnCutterLines_GivesALineForEveryFeature()
@@ -159,6 +164,19 @@ namespace NetMapTests
 
             Assert.Equal(2, lines.Count);
             Assert.Equal(new Vector3(0, 100, 0), lines[1].Points[0]);
+        }
+
+        // The lowest feature whose lead point is not that of an excluded feature is returned.
+        [Fact]
+        public void GetFirstFeature_PassesOverExcludedFeatures()
+        {
+            var low = LeadFeature(10, new Vector3(20, 10, 0));
+            var high = LeadFeature(40, new Vector3(20, 40, 0));
+            var excluded = LeadFeature(10, new Vector3(20, 10, 0));
+
+            var first = CallSolidWood("GetFirstFeature", new List<AutoLineFeatrue> { high, low }, new List<AutoLineFeatrue> { excluded });
+
+            Assert.Same(high, first);
         }
 
     }
