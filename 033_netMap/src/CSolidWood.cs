@@ -2853,7 +2853,7 @@ namespace netMap
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool GetReviseInLinePoint(AutoLineFeatrue autoLineFeatrue, out Vector3 point, List<Vector3> introPoints = null)
         {
-            if (autoLineFeatrue.leftsplits[0].X != autoLineFeatrue.leftsplits[0].X)
+            if (autoLineFeatrue.leftsplits[0].X != autoLineFeatrue.leftsplits[1].X)
             {
                 point = Vector3.NaN;
                 if (introPoints == null)

@@ -179,5 +179,17 @@ namespace NetMapTests
             Assert.Same(high, first);
         }
 
+        // A feature whose first two left points do not stand one above the other takes its in-line point from
+        // the intro points given.
+        [Fact]
+        public void GetReviseInLinePoint_SlantedLeftSideTakesTheIntroPoint()
+        {
+            var feature = new AutoLineFeatrue { featurePoints = new List<Vector3> { new Vector3(10, 0, 0), new Vector3(100, 0, 0), new Vector3(50, 80, 0), new Vector3(10, 0, 0) } };
+            feature.FixPointsOrder();
+            var args = new object[] { feature, null, new List<Vector3> { new Vector3(0, 40, 0), new Vector3(30, 40, 0) } };
+
+            Assert.True((bool)CallSolidWood("GetReviseInLinePoint", args));
+            Assert.Equal(new Vector3(30, 40, 0), args[1]);
+        }
     }
 }
