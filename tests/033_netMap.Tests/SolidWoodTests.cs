@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using netDxf;
 using netHole;
 using netMap;
@@ -119,7 +120,9 @@ namespace NetMapTests
             map.AddFeature(low);
             map.AddFeature(high);
 
-            CSolidWood.AutoAddLeadLineToFeatures(map, 10, out var sorted, out _);
+            List<List<AutoLineFeatrue>> sorted = null;
+            // A failed search shows a modal box, so the run is bounded instead of waiting on it.
+            Assert.True(Task.Run(() => CSolidWood.AutoAddLeadLineToFeatures(map, 10, out sorted, out _)).Wait(10000), "the search did not end");
 
             Assert.Equal(2, sorted.Count);
             Assert.Same(high, Assert.Single(sorted[0]).Polyline);
